@@ -1,0 +1,151 @@
+namespace BelraVex
+{
+    /// <summary>
+    /// Moves a weapon back to a hand hang point with FLOAT follow, once a hanger change is
+    /// requested and the action has triggered.
+    /// </summary>
+    [UEActionTypeName(UEActionType.AttachHoming)]
+    [UEDisplayName("武器回归手部")]
+    public class UEActionAttachHoming : UEActionComponent
+    {
+        protected bool mCanChangeHanger = false;
+        /// <summary>
+        /// The defaults suit a right-hand weapon; the editor or a loaded file can override them.
+        /// </summary>
+        protected string mAttachName = "RightHand";
+        protected string mAttachedNode = "HH_RightHandWeapon";
+        protected string mAttachNode = "CC_Weapon";
+
+        public UEActionAttachHoming() :
+            base(UEActionType.AttachHoming)
+        {
+        }
+
+        #region Display
+        [UEPropertyShow(UEPropertyShowType.ReadOnly)]
+        [UEDisplayName("挂件名称")]
+        [UEEditorField(UEEditorFieldTypes.AttachHanger)]
+        public string AttachName
+        {
+            get { return mAttachName; }
+            set { mAttachName = value; }
+        }
+
+        [UEDisplayName("CC挂点名称")]
+        public string AttachNode
+        {
+            get { return mAttachNode; }
+            set { mAttachNode = value; }
+        }
+
+        [UEDisplayName("HH挂点名称")]
+        public string AttachedNode
+        {
+            get { return mAttachedNode; }
+            set { mAttachedNode = value; }
+        }
+        #endregion
+
+        /// <summary>
+        /// The request can come before or after the trigger. If it comes after, it is applied now
+        /// and cleared; if before, BeginAction applies it.
+        /// </summary>
+        internal override void ChangeHanger()
+        {
+            mCanChangeHanger = true;
+            if (_Triggered)
+            {
+                ChangeAttacherHangPoint();
+                mCanChangeHanger = false;
+            }
+        }
+
+        internal override bool BeginAction()
+        {
+            base.BeginAction();
+
+            if (mCanChangeHanger)
+            {
+                ChangeAttacherHangPoint();
+            }
+            return true;
+        }
+        internal override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            mCanChangeHanger = false;
+        }
+
+        /// <summary>
+        /// The move is done on the action bar's owner model, not on the entity; a non-model owner
+        /// makes this do nothing without any error.
+        /// </summary>
+        internal void ChangeAttacherHangPoint()
+        {
+            if (Entity == null)
+            {
+                return;
+            }
+            UEModel Owner = EntityAct.Owner as UEModel;
+            if (Owner == null)
+            {
+                return;
+            }
+            // The arguments go in the order name, HH node, CC node, which differs from how the
+            // properties are listed.
+            Owner.ChangeAttacherHangPoint(AttachName, AttachedNode, AttachNode, ATTACH_FOLLOW_TYPE.FLOAT);
+        }
+
+        internal override bool CloneData(UEActionComponent clone)
+        {
+            if (!base.CloneData(clone))
+            {
+                return false;
+            }
+            AttachName = (clone as UEActionAttachHoming).AttachName;
+            AttachedNode = (clone as UEActionAttachHoming).AttachedNode;
+            AttachNode = (clone as UEActionAttachHoming).AttachNode;
+            return true;
+        }
+
+        public override bool Load(UEBinaryFile fs, uint version)
+        {
+            if (fs == null || fs.Reader == null)
+            {
+                return false;
+            }
+
+            if (!base.Load(fs, version))
+            {
+                return false;
+            }
+
+            // The strings are read in the order name, HH node, CC node, matching Save.
+            AttachName = EditSLBinary.LoadString(fs);
+            AttachedNode = EditSLBinary.LoadString(fs);
+            AttachNode = EditSLBinary.LoadString(fs);
+
+            return true;
+        }
+
+        public override bool Save(UEBinaryFile fs)
+        {
+            if (fs == null || fs.Writer == null)
+            {
+                return false;
+            }
+
+            if (!base.Save(fs))
+            {
+                return false;
+            }
+
+            EditSLBinary.SaveString(fs, AttachName);
+            EditSLBinary.SaveString(fs, AttachedNode);
+            EditSLBinary.SaveString(fs, AttachNode);
+
+            return true;
+        }
+    }
+}

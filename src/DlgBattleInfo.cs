@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder panel with no behaviour beyond DlgPanel.
+/// </summary>
+public class DlgBattleInfo : DlgPanel {
+}

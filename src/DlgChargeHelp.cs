@@ -1,0 +1,9 @@
+using UnityEngine;
+using UEngine;
+
+/// <summary>
+/// Opened by DlgCharge's help button.
+/// </summary>
+public class DlgChargeHelp : DlgPanel
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty panel whose behaviour comes entirely from DlgPanel.
+/// </summary>
+public class DlgLeagueHelp : DlgPanel{
+}

@@ -1,0 +1,13 @@
+using LANRAREL.Rpcdata;
+using LANRAREL.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Level rows need nothing beyond the base rank cell.
+/// </summary>
+public class DlgRankPlayerlevelCell : DlgRankCell
+{
+	public DlgRankPlayerlevelCell()
+	{
+	}
+}

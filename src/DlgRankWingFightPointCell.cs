@@ -1,0 +1,44 @@
+using LANRAREL.Rpcdata;
+using LANRAREL.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Wing row: value is the combat power, show2 the stage.
+/// </summary>
+public class DlgRankWingFightPointCell : DlgRankCell
+{
+    public UILabel _fightPower;
+
+    public UILabel _stage;
+
+    public DlgRankWingFightPointCell()
+    {
+    }
+
+    public override void Init(TopItem data, int rank)
+    {
+        base.Init(data, rank);
+        if (this._fightPower != null)
+        {
+            this._fightPower.text = data.value.ToString();
+        }
+        if (this._stage != null)
+        {
+            this._stage.text = data.show2.ToString();
+        }
+    }
+
+    protected override void ResetUI()
+    {
+        // Both extra labels are cleared so reused rows keep no stale text.
+        base.ResetUI();
+        if (this._fightPower != null)
+        {
+            this._fightPower.text = string.Empty;
+        }
+        if (this._stage != null)
+        {
+            this._stage.text = string.Empty;
+        }
+    }
+}

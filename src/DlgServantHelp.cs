@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Panel with no behaviour beyond DlgPanel.
+/// </summary>
+public class DlgServantHelp : DlgPanel {
+}

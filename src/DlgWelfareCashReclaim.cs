@@ -1,0 +1,6 @@
+/// <summary>
+/// Same behaviour as DlgWelfareMultiAward; it exists as its own panel type.
+/// </summary>
+public class DlgWelfareCashReclaim : DlgWelfareMultiAward
+{
+}

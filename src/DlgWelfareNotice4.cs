@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Same behaviour as DlgWelfareBase; it exists as its own panel type.
+/// </summary>
+public class DlgWelfareNotice4 : DlgWelfareBase 
+{
+}

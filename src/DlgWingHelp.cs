@@ -1,0 +1,6 @@
+/// <summary>
+/// Panel with no behaviour beyond DlgPanel.
+/// </summary>
+public class DlgWingHelp : DlgPanel
+{
+}

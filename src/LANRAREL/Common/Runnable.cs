@@ -1,0 +1,7 @@
+namespace LANRAREL.Common
+{
+	public abstract class Runnable
+	{
+		public abstract void run();
+	}
+}

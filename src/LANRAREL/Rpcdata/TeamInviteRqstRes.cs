@@ -1,0 +1,33 @@
+using LANRAREL.Common;
+
+namespace LANRAREL.Rpcdata
+{
+    /// <summary>
+    /// Reply to an invite request; retcode is the only field on the wire.
+    /// </summary>
+    public class TeamInviteRqstRes : MarshalData
+    {
+        public int retcode;
+        public TeamInviteRqstRes()
+        {
+            retcode = 0;
+        }
+        public override object Clone()
+        {
+            return new TeamInviteRqstRes { retcode = retcode };
+        }
+        public override OctetsStream marshal(OctetsStream os)
+        {
+            os.marshal(retcode);
+            return os;
+        }
+        /// <summary>
+        /// Overwrites retcode from the stream; a fresh instance holds zero until then.
+        /// </summary>
+        public override OctetsStream unmarshal(OctetsStream os)
+        {
+            os.unmarshal(ref retcode);
+            return os;
+        }
+    }
+}

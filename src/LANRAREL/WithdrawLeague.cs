@@ -1,0 +1,49 @@
+using LANRAREL.Common;
+namespace LANRAREL
+{
+	/// <summary>
+	/// Request to leave a league. Two fixed fields, in the order roleid then session.
+	/// </summary>
+	public class WithdrawLeague : Protocol
+	{
+		public const int PROTOCOL_TYPE = 916;
+		public long roleid;
+		public uint uclient_sid;
+		public WithdrawLeague() : base(916)
+		{
+			roleid = 0;
+			uclient_sid = 0;
+		}
+		public override object Clone()
+		{
+			return new WithdrawLeague()
+			{
+				roleid = roleid,
+				uclient_sid = uclient_sid
+			};
+		}
+		public override LANRAREL.Common.OctetsStream marshal(LANRAREL.Common.OctetsStream os)
+		{
+			os.marshal(roleid);
+			os.marshal(uclient_sid);
+			return os;
+		}
+		public override LANRAREL.Common.OctetsStream unmarshal(LANRAREL.Common.OctetsStream os)
+		{
+			os.unmarshal(ref roleid);
+			os.unmarshal(ref uclient_sid);
+			return os;
+		}
+		/// <summary>
+		/// Rejects payloads over 128 bytes.
+		/// </summary>
+		internal override bool SizePolicy(int size)
+		{
+			if (size < 0)
+				return true;
+			if (size > 128)
+				return false;
+			return true;
+		}
+	}
+}

@@ -1,0 +1,282 @@
+/// <summary>
+/// The values are protocol error codes and not a running sequence; the gaps are intentional, so
+/// keep every number as it is.
+/// </summary>
+public enum LEAGUE_ERROR
+{
+    SOCIAL_ERROR_TIMEOUT = 4,
+    SOCIAL_ERROR_COMMUNICATION = 8,
+    SOCIAL_ERROR_EXCEPTION = 42,
+    SOCIAL_ERROR_DATAERROR = 50,
+    SOCIAL_ERROR_CMD_INVALID = 501,
+    SOCIAL_ERROR_NAME_DUPLINAME = 504,
+    SOCIAL_ERROR_LEAGUE_NAME_EXIST = 530,
+    SOCIAL_ERROR_IMPOSSIBLE = 531,
+    SOCIAL_ERROR_CHARACTER_ERROR = 532,
+    SOCIAL_ERROR_ROLE_OFFLINE = 533,
+    SOCIAL_ERROR_REFERRER_CONFICT = 534,
+    SOCIAL_ERROR_REFERRER_FULL = 535,
+    SOCIAL_ERROR_ROLE_LOW_LEVEL = 536,
+    SOCIAL_ERROR_ROLE_CASTE_ERROR = 537,
+    SOCIAL_ERROR_ROLE_IN_APPLICANTS = 538,
+    SOCIAL_ERROR_ROLE_NOT_IN_APPLICANTS = 539,
+    SOCIAL_ERROR_ROLE_UNUSUAL = 540,
+    SOCIAL_ERROR_ROLE_NO_MONEY = 541,
+    SOCIAL_ERROR_ROLE_DELETED = 542,
+    SOCIAL_ERROR_ROLE_IN_LEAGUE = 543,
+    SOCIAL_ERROR_ROLE_NOT_IN_LEAGUE = 544,
+    SOCIAL_ERROR_POCKET_TIMESTAMP = 545,
+    /// <summary>
+    /// The LEAGUE_ERR_STORE_* codes 546 to 552 sit within the SOCIAL_ERROR_* range.
+    /// </summary>
+    LEAGUE_ERR_STORE_LOAD = 546,
+    LEAGUE_ERR_STORE_OPEN = 547,
+    LEAGUE_ERR_STORE_SERIAL = 548,
+    LEAGUE_ERR_STORE_PASSWORD = 549,
+    LEAGUE_ERR_STORE_PRIVILEGE = 550,
+    LEAGUE_ERR_STORE_CONSUME = 551,
+    LEAGUE_ERR_STORE_ITEM = 552,
+    SOCIAL_ERROR_LEAGUE_ID_ERROR = 571,
+    SOCIAL_ERROR_LEAGUE_FULL = 572,
+    SOCIAL_ERROR_LEAGUE_APPLICANTS_FULL = 573,
+    SOCIAL_ERROR_LEAGUE_LIST_EMPTY = 574,
+    SOCIAL_ERROR_LEAGUE_DELETING = 575,
+    SOCIAL_ERROR_LEAGUE_CANDIDATE_OFFLINE = 576,
+    SOCIAL_ERROR_LEAGUE_EXPEL_IN_FORCE = 577,
+    SOCIAL_ERROR_LEAGUE_NOT_AGREE = 578,
+    SOCIAL_ERROR_LEAGUE_TIME_ERROR = 579,
+    SOCIAL_ERROR_LEAGUE_NOT_FOUND = 580,
+    SOCIAL_ERROR_LEAGUE_NORMAL = 581,
+    SOCIAL_ERROR_LEAGUE_CASTE_FULL = 582,
+    SOCIAL_ERROR_LEAGUE_LEVEL_LOW = 583,
+}
+
+/// <summary>
+/// Failures are negative and success is 0, so any value below zero means the declaration failed.
+/// </summary>
+public enum LEAGUE_FREE_WAR_DECLARE_ERROR
+{
+    DLWR_SUCCESS = 0,
+    DLWR_INVALID_RID = -1,
+    DLWR_NO_LEAGUE = -2,
+    DLWR_NO_PRIVILEGE = -3,
+    DLWR_INVALID_LNAME = -4,
+    DLWR_INVALID_RNAME = -5,
+    DLWR_TARGET_NO_LEAGUE = -6,
+    DLWR_IN_LFREE_WAR = -7,
+    DLWR_EXCEED_ONCE = -8,
+    DLWR_TARGET_PROTECTED = -9,
+    DLWR_CHANLLENGE_OFFLINE = -10,
+    DLWR_CHANLLENGE_REFUSE = -11,
+    DLWR_LEVEL_TOO_LOW = -12,
+    DLWR_DEST_LEVEL_TOO_LOW = -13,
+}
+
+public enum LEAGUE_FREE_WAR_END_TYPE
+{
+    LEAGUE_FREE_WAR_END_ATTACKER_WIN = 0,
+    LEAGUE_FREE_WAR_END_DEFFENDER_WIN = 1,
+    LEAGUE_FREE_WAR_END_DRAW = 2,
+}
+
+public enum LEAGUE_FREE_WAR_MESSAGE_CATEGORY
+{
+    /// <summary>
+    /// The -1 for a failed declaration mirrors the negative failures of
+    /// LEAGUE_FREE_WAR_DECLARE_ERROR.
+    /// </summary>
+    LEAGUE_FREE_WAR_MSG_DECLARE_FAILED = -1,
+    LEAGUE_FREE_WAR_MSG_DECLARE_SUCCESS = 0,
+    LEAGUE_FREE_WAR_MSG_END = 1,
+}
+
+public enum LEAGUE_INCR_REPU
+{
+    LEAGUE_INCR_REPU_ACTIVE = 0,
+}
+
+public enum LEAGUE_LIST_SORT_BY
+{
+    LEAGUE_SORT_BY_LEVEL = 0,
+    LEAGUE_SORT_BY_MEMBERS = 1,
+    LEAGUE_SORT_BY_ACTIVITY = 2,
+    LEAGUE_SORT_MAX = 3,
+}
+
+public enum LEAGUE_LOG_CATEGORY
+{
+    LEAGUE_LOG_JOIN_REQUEST_APPROVED = 1,
+    LEAGUE_LOG_JOIN_REQUEST_REJECTED = 2,
+    LEAGUE_LOG_INVITE_AGREED = 3,
+    LEAGUE_LOG_CHAIRMAN_DIVERTED = 4,
+    LEAGUE_LOG_MEMBER_QUIT = 5,
+    LEAGUE_LOG_MEMBER_EXPELED = 6,
+}
+
+public enum LEAGUE_MESSAGE_CATEGORY
+{
+    LEAGUE_MSG_JOINED_BY_REQUEST = 1,
+    LEAGUE_MSG_JOINED_BY_INVITATION = 2,
+    LEAGUE_MSG_DISMISS_START = 3,
+    LEAGUE_MSG_DISMISS_WARNING = 4,
+    LEAGUE_MSG_DISMISSED = 5,
+    LEAGUE_MSG_MEMBER_QUIT = 6,
+    LEAGUE_MSG_MEMBER_EXPELED = 7,
+    LEAGUE_MSG_ANNOUNCEMENT = 8,
+    LEAGUE_MSG_RECOVERED = 9,
+    LEAGUE_MSG_NEW_JOIN_REQUEST = 10,
+    LEAGUE_MSG_CHAIRMAN_DIVERTED = 11,
+    LEAGUE_MSG_CASTE_CHANGED = 12,
+    LEAGUE_MSG_CASTENAME_CHANGED = 13,
+    LEAGUE_MSG_CASTEPRIVILEGE_CHANGED = 14,
+    LEAGUE_MSG_RECRUITMENT_ANNOUNCEMENT = 15,
+    LEAGUE_MSG_CHAIRMAN_DEMISED = 16,
+    LEAGUE_MSG_RECYCLE = 17,
+    LEAGUE_MSG_ACHIEVEMENT = 18,
+    LEAGUE_MSG_WILL_RECYCLE = 19,
+    LEAGUE_MSG_RESIGN = 20,
+    LEAGUE_MSG_LEVELUP = 21,
+    LEAGUE_MSG_RENAME = 22,
+    LEAGUE_MSG_SET_ACTIVITY = 23,
+    LEAGUE_MSG_AUTO_JOIN = 24,
+    LEAGUE_MSG_AUTO_CASTE_CHANGED = 25,
+}
+
+/// <summary>
+/// Single-bit flags meant to be combined with bitwise OR into a privilege mask; for example CHAT |
+/// EXPEL is 1 | 16 = 17. Bit 1 (value 2) is unused.
+/// </summary>
+internal enum LEAGUE_PRIVILEGE
+{
+    LEAGUE_PR_CHAT = 1,
+    LEAGUE_PR_RECRUIT = 4,
+    LEAGUE_PR_APPOINT = 8,
+    LEAGUE_PR_EXPEL = 16,
+    LEAGUE_PR_ANNOUNCE = 32,
+    LEAGUE_PR_EDIT_CASTE = 64,
+    LEAGUE_PR_PRIVILEGE = 128,
+    LEAGUE_PR_DECLARE_WAR = 256,
+    LEAGUE_PR_LVLUP = 512,
+    LEAGUE_PR_INVITE = 1024,
+    /// <summary>
+    /// There is a jump from 1024 to 16384 here, skipping bits 11 to 13.
+    /// </summary>
+    LEAGUE_PR_DISMISS = 16384,
+    LEAGUE_PR_UNDO_DISMISS = 32768,
+    /// <summary>
+    /// These bits are 20 to 23 and RENAME is bit 26; the bits in between have no members.
+    /// </summary>
+    LEAGUE_PR_DOMAIN_BATTLE = 1048576,
+    LEAGUE_PR_DEMOTION = 2097152,
+    LEAGUE_PR_DEMISE = 4194304,
+    LEAGUE_PR_WITHDRAW = 8388608,
+    LEAGUE_PR_RENAME = 67108864,
+    /// <summary>
+    /// LEAGUE_PR_MAX is a count equal to LEAGUE_RIGHTS.LEAGUE_PR_NUM, not a flag; because 17 = 16 |
+    /// 1, testing a mask against it sets off EXPEL and CHAT.
+    /// </summary>
+    LEAGUE_PR_MAX = 17,
+}
+
+public enum LEAGUE_REPU
+{
+    /// <summary>
+    /// Reputation ids are sparse; 6 to 10 and 12 to 21 have no members.
+    /// </summary>
+    LEAGUE_REPU_EXP = 1,
+    LEAGUE_REPU_MONEY = 2,
+    LEAGUE_REPU_RES3 = 3,
+    LEAGUE_REPU_RES4 = 4,
+    LEAGUE_REPU_RES5 = 5,
+    LEAGUE_REPU_BASE_LEVEL = 11,
+    LEAGUE_REPU_MIRACLE = 22,
+    LEAGUE_REPU_GATE_LEVEL = 23,
+    LEAGUE_REPU_SCIENCE_POINT = 24,
+    LEAGUE_REPU_TANK_LEVEL = 25,
+    LEAGUE_REPU_TOWER_LEVEL = 26,
+    LEAGUE_REPU_SUPER_WEAPON1 = 27,
+    LEAGUE_REPU_SUPER_WEAPON2 = 28,
+    LEAGUE_REPU_SUPER_WEAPON3 = 29,
+    LEAGUE_REPU_SUPER_WEAPON4 = 30,
+}
+
+public enum LEAGUE_REPUTATION_INDEX
+{
+    LEAGUE_REPUTATION_DEAFULT = 0,
+    LEAGUE_REPUTATION_EXP = 1,
+    LEAGUE_REPUTATION_MONEY = 2,
+    LEAGUE_REPUTATION_KP = 3,
+    /// <summary>
+    /// LEAGUE_REPUTATION_NUM is the count of the indices before it and can size an array.
+    /// </summary>
+    LEAGUE_REPUTATION_NUM = 4,
+}
+
+/// <summary>
+/// Index form of LEAGUE_PRIVILEGE in the same order: the first ten map as 1 &lt;&lt; index (for
+/// example INVITE 9 gives 1024), and later ones do not, such as DISMISS 10 against 16384 and
+/// CHANGE_NAME 16 against RENAME 67108864.
+/// </summary>
+public enum LEAGUE_RIGHTS
+{
+    LEAGUE_PR_CHAT = 0,
+    LEAGUE_PR_RECRUIT = 1,
+    LEAGUE_PR_APPOINT = 2,
+    LEAGUE_PR_EXPEL = 3,
+    LEAGUE_PR_ANNOUNCE = 4,
+    LEAGUE_PR_EDIT_CASTE = 5,
+    LEAGUE_PR_PRIVILEGE = 6,
+    LEAGUE_PR_DECLARE_WAR = 7,
+    LEAGUE_PR_LVLUP = 8,
+    LEAGUE_PR_INVITE = 9,
+    LEAGUE_PR_DISMISS = 10,
+    LEAGUE_PR_UNDO_DISMISS = 11,
+    LEAGUE_PR_DOMAIN_BATTLE = 12,
+    LEAGUE_PR_DEMOTION = 13,
+    LEAGUE_PR_DEMISE = 14,
+    LEAGUE_PR_WITHDRAW = 15,
+    LEAGUE_PR_CHANGE_NAME = 16,
+    LEAGUE_PR_NUM = 17,
+}
+
+/// <summary>
+/// The status values are single bits, 1, 32 and 64, so they may be tested as flags.
+/// </summary>
+public enum LEAGUE_STATUS
+{
+    STATUS_LEAGUE_NORMAL = 1,
+    STATUS_LEAGUE_DELETING = 32,
+    STATUS_LEAGUE_EXPEL_COOLING = 64,
+}
+
+public enum LEAGUE_WAR_MESSAGE_CATEGORY
+{
+    /// <summary>
+    /// Declaration is -1 so that the war phase messages from PREDICT onward start at 0.
+    /// </summary>
+    LEAGUE_WAR_MSG_DECLARE = -1,
+    LEAGUE_WAR_MSG_PREDICT = 0,
+    LEAGUE_WAR_MSG_PREPARE = 1,
+    LEAGUE_WAR_MSG_START = 2,
+    LEAGUE_WAR_MSG_BEFORE_END1 = 3,
+    LEAGUE_WAR_MSG_BEFORE_END2 = 4,
+}
+
+public enum LEAGUE_WAR_STATE
+{
+    /// <summary>
+    /// The war states run in order, from closed through bidding and battle to after battle.
+    /// </summary>
+    LWS_CLOSE = 0,
+    LWS_BIDDING = 1,
+    LWS_BEFORE_BATTLE = 2,
+    LWS_BATTLE = 3,
+    LWS_AFTER_BATTLE = 4,
+}
+
+public enum LeagueRetCodeType
+{
+    LEAGUE_RETCODE_BASE_APPLY = 0,
+    LEAGUE_RETCODE_BASE_ENTER = 1,
+    LEAGUE_RETCODE_BASE_LEAVE = 2,
+}

@@ -1,0 +1,12 @@
+using com.u3d.bases.display;
+using UEngine;
+
+/// <summary>
+/// Coordinate link for announcements; same data as its base.
+/// </summary>
+public class UELinkAnnounceCoord : UELinkCoordBase
+{
+    public UELinkAnnounceCoord()
+        : base(UEEditItemType.AnnounceCoord)
+    { }
+}

@@ -1,0 +1,12 @@
+using com.u3d.bases.display;
+using UEngine;
+
+/// <summary>
+/// Coordinate link for team chat; same data as its base.
+/// </summary>
+public class UELinkTeamCoord : UELinkCoordBase
+{
+    public UELinkTeamCoord()
+        : base(UEEditItemType.TeamCoord)
+    { }
+}

@@ -1,0 +1,9 @@
+using BelraVex;
+using UnityEngine;
+
+/// <summary>
+/// No members are declared.
+/// </summary>
+public class UEMatterUtil
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Update
+{
+    /// <summary>
+    /// 版本工具类，辅助版本更新
+    /// </summary>
+    public class UEUpdateUtil
+    {
+    }
+}
