@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 
 public class BuffInfo
 {

@@ -5,8 +5,6 @@ using System.Text;
 
 using UnityEngine;
 using BelraVex;
-using UEGSCommon;
-using UEGSClientProtocol;
 
 // client <--> s2c_server <--> client
 // client <--> s2c_server <--> s2c_server <--> client

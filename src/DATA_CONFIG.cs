@@ -1,4 +1,3 @@
-using ZALLENIX.Util;
 using System;
 using System.IO;
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using BelraVex;
-using UECharAppe;
 
 /// <summary>
 /// 显示demo单个人物信息

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using LANRAREL.Common;
-using LANRAREL.Protocol;
 using LANRAREL.Rpcdata;
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using LANRAREL.Common;
-using LANRAREL.Protocol;
 using LANRAREL.Rpcdata;
 
 

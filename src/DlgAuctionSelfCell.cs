@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using NduUtility.NetworkProtocol;
 
 /// <summary>
 /// One stall slot in the player's auction stall; status picks which child node is shown, and the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using NdUtility;
 
 /// <summary>
 /// Dialog for the player's own stall: a grid of stall slots and the list of bag items that can be

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network.Packet.GatewayServer;
 
 /// <summary>
 /// Reward table dialog for the battlefield: lists one row per award tier, once for the winning side

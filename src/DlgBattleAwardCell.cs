@@ -1,5 +1,4 @@
 using UnityEngine;
-using UETools;
 
 
 //战场奖励列表项Cell

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network.Packet.GatewayServer;
 
 /// <summary>
 /// Live ranking for one faction, re-requested from the server every 10 seconds while open.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network.Packet.GatewayServer;
 
 public class DlgBattleRankCell : DlgGridCell {
     public UISprite RankSp1;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network.Packet.GatewayServer;
 
 public class DlgBattleResult : DlgPanel
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UETools;
-using Network.Packet.GatewayServer;
 
 public class DlgBattleResultCell : MonoBehaviour {
     public UISprite RankSp1;

@@ -1,4 +1,3 @@
-using NtUetc;
 using UnityEngine;
 
 /// <summary>

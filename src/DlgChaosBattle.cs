@@ -1,5 +1,3 @@
-using GameCmd;
-using NtUetc;
 using System;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Lists the chaos war reward tiers from the config, one grid cell per tier with a nonzero

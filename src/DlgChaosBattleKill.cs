@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Kill and rank announcement that plays its open tween, stays for playTime milliseconds, then

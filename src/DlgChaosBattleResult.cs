@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// End-of-battle screen showing rewards, win or lose art, and a countdown before leaving.

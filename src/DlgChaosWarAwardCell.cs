@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 /// <summary>
 /// One reward tier row; it keeps the item ids so the buttons can show item hovers later.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 using BelraVex;
 
 /// <summary>

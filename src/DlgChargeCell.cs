@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Charge item cell. chargeIndex picks the config entry and is read only in Init.

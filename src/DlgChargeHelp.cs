@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Opened by DlgCharge's help button.

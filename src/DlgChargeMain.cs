@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Top-up window with four tabs, each opening its own dialog and closing the rest.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEGui;
 
 /// <summary>
 /// Mini-panel row: name and text share one bubble, and new messages fade out after a delay when

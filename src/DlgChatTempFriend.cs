@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UEGui;
  
 public class DlgChatTempFriend : DlgPanel {
     public DlgScrollView ChatTempFriendView;

@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Events;
-using UnityEngine.Assertions;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// 3D preview of an NPC model that plays a default action once it has loaded.

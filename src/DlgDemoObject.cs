@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Events;
-using UnityEngine.Assertions;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Base 3D preview that waits for an entity to load, parents it under _parent, applies mOffset and

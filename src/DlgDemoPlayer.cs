@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Events;
-using UnityEngine.Assertions;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Preview of a player model assembled from several resources.

@@ -2,7 +2,6 @@ using UnityEngine;
 using BelraVex;
 using System.Text;
 using System.Collections.Generic;
-using Pathfinding;
 
 /// <summary>
 /// Main equipment tooltip: name, requirements, base stats, addons, upgrade stars, gems and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding;
 using BelraVex;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using UEngine;
 using UnityEngine;
-using UEngine.UI;
 
 /// <summary>
 /// Exchange shop tab: a category list, paged item offers filtered by the player's class, and the

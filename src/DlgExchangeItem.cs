@@ -2,12 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LANRAREL;
 using LANRAREL.Rpcdata;
-using FastBuf;
-using SkillDef;
-using UIDataDef;
-using UEC2SPack;
-using UEHostDef;
-using UIConst;
 
 /// <summary>
 /// One shop offer: shows the reward item, its cost list and the remaining exchange count, and

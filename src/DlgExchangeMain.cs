@@ -1,6 +1,4 @@
-using UEngine;
 using UnityEngine;
-using UEngine.UI;
 
 /// <summary>
 /// Parent panel with two tabs; each tab opens its own child dialog and closing this panel closes

@@ -1,8 +1,6 @@
-using UEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UEngine.UI;
 
 /// <summary>
 /// Random shop tab: lists the current random store items and lets the player pay to refresh them.

@@ -1,7 +1,5 @@
 using System;
-using XEngineActor;
 using UnityEngine;
-using Const;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using XEngineActor;
 /// <summary>
 /// Experience bar that refreshes about every 500 ms instead of every frame.
 /// </summary>

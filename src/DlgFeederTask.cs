@@ -1,10 +1,7 @@
-using UEngine;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using System;
-using UEngine.Utility;
-using UEngine.GameCore.UEActiveAwardManager;
 /// <summary>
 /// List of the active main task and side tasks, with progress, rewards and new-task red points.
 /// </summary>

@@ -1,5 +1,4 @@
 using System.Text;
-using DG.Tweening;
 using UnityEngine;
 
 /// <summary>

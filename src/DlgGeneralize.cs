@@ -1,4 +1,3 @@
-using Common;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;

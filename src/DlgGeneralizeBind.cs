@@ -1,4 +1,3 @@
-using Common;
 using LANRAREL;
 using LANRAREL.Rpcdata;
 using System;

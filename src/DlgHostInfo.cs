@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// Stats tab of the host window: shows the host's profile and combat values, switches between peace

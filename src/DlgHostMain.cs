@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// Tabbed host window: tab 0 opens the stats panel and tab 1 the game settings. Each tab's panel is

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// On-screen portrait: shows level, current HP, PVP mode, the HP bar with a low-HP warning, the

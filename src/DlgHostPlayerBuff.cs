@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoTable;
 
 /// <summary>
 /// Buff bar with two views. The normal view puts buffs in the first five slots and debuffs in the

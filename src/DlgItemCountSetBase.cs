@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Quantity picker base: slider, text input, +/- buttons with hold-repeat, and min/max jumps.

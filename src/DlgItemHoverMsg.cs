@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Header section of the tooltip showing name, icon, count, level and descriptions.

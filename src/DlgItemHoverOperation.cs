@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Sell, auction, bind and previous/next stepping buttons for an item in the host's packs.

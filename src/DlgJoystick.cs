@@ -1,12 +1,5 @@
 using UnityEngine;
 
-//param struct for joystick move event.
-public class DlgJoystickParam {
-    public string joystickName;
-    public Vector2 joystickAxis;
-    public DlgJoystick joystick;
-}
-
 public class DlgJoystick : DlgPanel {
     public delegate void JoystickMoveStartHandler(DlgJoystickParam move);
     public delegate void JoystickMoveHandler(DlgJoystickParam move);

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ProtoTable;
 
 public class DlgLargeExp : DlgChild ,UETipTweenMan.ITipTween
 {

@@ -24,7 +24,7 @@ public class DlgLeagueJoin : DlgPanel
     public uint Page;
     public uint PageTotal;
 
-    private Common.RpcDataVector<Rpcdata.LeagueBasicInfo> mLeagues;
+    private LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.LeagueBasicInfo> mLeagues;
 
     public override void OnInit()
     {
@@ -44,7 +44,7 @@ public class DlgLeagueJoin : DlgPanel
     /// <summary>
     /// page is zero based while the label shows it one based, so page 0 of 3 reads "1/3".
     /// </summary>
-    public void Init(Common.RpcDataVector<Rpcdata.LeagueBasicInfo> leagues, uint page, uint page_total)
+    public void Init(LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.LeagueBasicInfo> leagues, uint page, uint page_total)
     {
         Page = page;
         PageTotal = page_total;
@@ -103,7 +103,7 @@ public class DlgLeagueJoin : DlgPanel
         bool canOneKeyJoin = true;
         for (int i = 0; i < mLeagues.Count; i++)
         {
-            Rpcdata.LeagueBasicInfo leagueInfo = (mLeagues[i] as Rpcdata.LeagueBasicInfo);
+            LANRAREL.Rpcdata.LeagueBasicInfo leagueInfo = (mLeagues[i] as LANRAREL.Rpcdata.LeagueBasicInfo);
 
             UInt32 group_status = leagueInfo.status;
             if ((group_status & (UInt32)Protocol.GProtoDef.group_status.GS_JGROUP) == 0)
@@ -132,7 +132,7 @@ public class DlgLeagueJoin : DlgPanel
             //加入界面显示出表格行
             CellList.Add(leagueCell);
 
-            leagueCell.Init(mLeagues[index] as Rpcdata.LeagueBasicInfo);
+            leagueCell.Init(mLeagues[index] as LANRAREL.Rpcdata.LeagueBasicInfo);
 
             // Even and odd rows use different backgrounds.
             if (index % 2 == 0)

@@ -19,10 +19,10 @@ public class DlgLeagueJoinCell : DlgScrollCell
     public GameObject Back1;
     public GameObject Back2;
 
-    private Rpcdata.LeagueBasicInfo mLeague;
+    private LANRAREL.Rpcdata.LeagueBasicInfo mLeague;
     private bool isFull = false;
 
-    public void Init(Rpcdata.LeagueBasicInfo league)
+    public void Init(LANRAREL.Rpcdata.LeagueBasicInfo league)
     {
         mLeague = league;
 

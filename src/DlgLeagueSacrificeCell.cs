@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ProtoTable;
 /// <summary>
 /// One altar slot in the guild offering dialog: shows the required item, how many the player holds,
 /// and whether the slot is done.

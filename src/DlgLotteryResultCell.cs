@@ -1,4 +1,3 @@
-using Networks;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Networks;
 using UnityEngine;
 
 /// <summary>

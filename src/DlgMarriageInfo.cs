@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using U3D_Render;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Text;
-using U3D_Render;
 using UnityEngine;
 
 /// <summary>

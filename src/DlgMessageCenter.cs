@@ -1,6 +1,5 @@
 using of = UnityEngine;
 using System;
-using Network;
 using System.Net.NetworkInformation;
 using System.Collections.Generic;
 

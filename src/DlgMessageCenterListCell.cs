@@ -1,5 +1,4 @@
 using of = UnityEngine;
-using Network;
 using System.Net.NetworkInformation;
 
 /// <summary>

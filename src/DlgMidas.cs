@@ -6,8 +6,6 @@ using System;
 
 using EID = UnityEngine.EventSystems.EventTriggerType;
 using EID_CALLBACK = UIEventListener.VoidDelegate;
-using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms;
 
 public class DlgMidas : DlgPanel
 {

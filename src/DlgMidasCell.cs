@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using groupname;
 
 /// <summary>
 /// List cell for one top-up option: diamond cost, gold gained and which diamond icon to show.

@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using groupname;
 
 /// <summary>
 /// Companion hub: three tabs each open one child dialog, plus a gold counter refreshed every tick.

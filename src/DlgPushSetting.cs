@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SDK;
 using UEPlatform;
 
 public class DlgPushSetting : DlgPanel
@@ -50,7 +49,7 @@ public class DlgPushSetting : DlgPanel
             // used.
             if (UEGlobal.IsUseChannelSDK())
             {
-                account.text = SDK.SDKMan.GetInstance().uid;
+                account.text = SDKMan.GetInstance().uid;
             }
             else
             {

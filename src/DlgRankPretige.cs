@@ -1,6 +1,5 @@
 using LANRAREL;
 using LANRAREL.Rpcdata;
-using LANRAREL.Utils;
 using UnityEngine;
 
 /// <summary>

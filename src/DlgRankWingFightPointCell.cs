@@ -1,5 +1,4 @@
 using LANRAREL.Rpcdata;
-using LANRAREL.Utils;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using LANRAREL.Constant;
-using LANRAREL.GsConfig;
 
 /// <summary>
 /// Revive dialog: the free button unlocks once the countdown from SetTimes runs out, and the pay

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using LANRAREL.Constant;
 
 /// <summary>
 /// Zone intro banner: hides the main UI on show, brings it back after _ShowUITime, and closes

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRAREL;
-using LANRAREL.Constant;
 using LANRAREL.Rpcdata;
 
 /// <summary>

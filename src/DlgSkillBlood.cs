@@ -1,5 +1,3 @@
-using common.attributes;
-using DG_GameInput.JoystickSystem;
 using System.Text;
 using UnityEngine;
 

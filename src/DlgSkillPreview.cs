@@ -1,4 +1,3 @@
-using DashFire;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Network.Packets;
-using GCGame.Table;
-using Protocol;
 
 public class DlgStrengthPoint : DlgPanel
 {

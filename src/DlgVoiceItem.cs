@@ -1,5 +1,4 @@
 using UnityEngine;
-using DashFire;
 
 /// <summary>
 /// Chat voice bubble that shows one status icon for the VoiceItem's state, together with its

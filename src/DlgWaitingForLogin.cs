@@ -1,15 +1,8 @@
 using UnityEngine;
-using UnityEngine.Events;
 using System;
 
-using UnityEngine.UI;
-using UnityEngine.Rendering;
 
-using UETools;
 using BelraVex;
-using net.sydevex.tordanix.client.common;
-using LitJson;
-using Mono.Data.SqliteClient;
 using System.Text;
 
 

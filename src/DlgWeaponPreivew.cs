@@ -1,19 +1,7 @@
 using UnityEngine;
-using net.sydevex.tordanix.client.common;
 using BelraVex;
-using UETools;
-using UEShare;
-using net.sydevex.tordanix.client.common.item;
-using net.sydevex.tordanix.client.common.droppedmoney;
-using net.sydevex.tordanix.client.common.shop;
-using net.sydevex.tordanix.client.common.skill;
-using net.sydevex.tordanix.client.common.protocol.player;
-using net.sydevex.tordanix.client.common.task;
 using System;
-using UnityEngine.UI;
-using LitJson;
 
-using BelraVex.UnrealEngineExtend;
 
 /// <summary>
 /// 3D preview of a weapon with its enhancement effect. Dual-wield professions get two copies, one

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DashFire;
 
 /// <summary>
 /// NGUI dialog hosting a UniWebView whose native view is fitted between two marker widgets.
@@ -165,7 +164,7 @@ public class DlgWebView : DlgObject
             BelraVex.UELogMan.LogMsg("SetWebViewWidget" + " top: " + viewPortTop + " left: " + viewPortLeft + " bottom: " + viewPortBottom + " right: " + viewPortRight, BelraVex.LoggerFile.LF_DEFAULT);
             // The insets are measured in pixels and converted to points, with the true flag on the
             // horizontal edges only.
-            WebView.insets = new UniWebViewEdgeInsets(UniWebViewHelper.ConvertPixelToPoint(viewPortTop), UniWebViewHelper.ConvertPixelToPoint(viewPortLeft, true), UniWebViewHelper.ConvertPixelToPoint(viewPortBottom), UniWebViewHelper.ConvertPixelToPoint(viewPortRight, true));
+            WebView.insets = new UniWebViewEdgeInsets(UniWebViewHelper.ConvertPixelToPoint(viewPortTop, false), UniWebViewHelper.ConvertPixelToPoint(viewPortLeft, true), UniWebViewHelper.ConvertPixelToPoint(viewPortBottom, false), UniWebViewHelper.ConvertPixelToPoint(viewPortRight, true));
         }
     }
 

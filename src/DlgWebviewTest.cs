@@ -1,6 +1,4 @@
 using UnityEngine;
-using UETools;
-using UEShare;
 using BelraVex;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using net.sydevex.tordanix.client.common.task;
-using UETools;
 
 /// <summary>
 /// Weekly task list. It refreshes on both init and every show, so reopening the panel shows current

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using UETools;
 using BelraVex;
 
 public class DlgWelfare : DlgPanel

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using UETools;
 using BelraVex;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
-using net.sydevex.tordanix.client.common;
 
-using UETools;
 using BelraVex;
 
 public class DlgWelfareBatchAwardCell : DlgWelfareBatchAwardCellBase

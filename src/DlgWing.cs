@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using engine;
 
 public class DlgWing : DlgPanel {
     public class LockedAttr {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Moves itself to the top 2D UI camera layer every time it is enabled.

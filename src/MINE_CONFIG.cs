@@ -1,4 +1,3 @@
-using ZALLENIX.Util;
 using System.IO;
 /// <summary>
 /// Gatherable resource settings, read in declaration order after the id and name header.

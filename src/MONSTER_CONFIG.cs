@@ -1,4 +1,3 @@
-using ZALLENIX.Util;
 using System.IO;
 /// <summary>
 /// Monster settings; load_data reads every field in declaration order, and array sizes are part of

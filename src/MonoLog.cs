@@ -1,5 +1,4 @@
 using UnityEngine;
-using DashFire;
 
 /// <summary>
 /// Attach to a GameObject to log its Awake, Start, OnEnable, OnDisable and OnDestroy calls under

@@ -247,18 +247,6 @@ public enum ItemUseError
 #endregion
 
 #region UI
-public enum DlgCamLayer
-{
-	/// <summary>
-	/// Layers start at 1, so 0, the default value, is not a named layer.
-	/// </summary>
-	UI_3D 			= 1,	    //!< 3D control 
-    UI_2D 			= 2,	    //!< screen dialog layer
-	UI_3D_Viewport 	= 3,		//!< used to adjust viewport only!
-	UI_3D_Top		= 4,		//!< stands for top most level layer, could be set to control all else layers
-	UI_2D_Top		= 5		//!< stands for top most level layer, could be set to control all else layers
-};
-
 public delegate void DelegateWithOneQTEBtn(DlgQTEBtn qteBtn);
 public delegate void DelegateAddEffect(UIEffect effect);
 public delegate void DelegateWithNoArg(DlgLoginCell cell);

@@ -1,5 +1,3 @@
-using com.u3d.bases.display;
-using UEngine;
 using UnityEngine;
 
 /// <summary>

@@ -2,9 +2,7 @@ using System.IO;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using UEngine;
 using BelraVex;
-using UEShare;
 
 /// <summary>
 /// Holds the five skill tables loaded from one binary file. Each table is a list plus a map from

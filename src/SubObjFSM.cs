@@ -1,4 +1,3 @@
-using UEngineDef;
 
 // 子物体状态机.
 public class UESubObjFSM : UEObjFSM

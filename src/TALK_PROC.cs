@@ -1,4 +1,3 @@
-using ZALLENIX.Util;
 using System.IO;
 /// <summary>
 /// Dialog entry read as twelve 4-byte fields; unlike the other records it does not check for

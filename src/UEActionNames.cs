@@ -1,5 +1,3 @@
-using UEngine;
-using UEngine.Def;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UIInterfaces;
 
 /// <summary>
 /// UEActivityMan.

@@ -3,7 +3,6 @@ using UnityEngine;
 using LANRAREL;
 using LANRAREL.Rpcdata;
 using System.Text;
-using UEGame;
 using BelraVex;
 
 //arena:竞技场

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using LANRAREL;
 using LANRAREL.Common;
-using LANRAREL.Protocols.Reward; 
 
 /// <summary>
 /// Static lookups for game data tables, item details and string wire encoding. Most single-table

@@ -5,7 +5,6 @@ using LANRAREL;
 using UnityEngine;
 using UEPlatform;
 using BelraVex;
-using UEScene;
 
 /// <summary>
 /// 优化程序debug命令行模式

@@ -1,22 +1,5 @@
 using UnityEngine;
 
-public enum UEEditItemType
-{
-    /// <summary>
-    /// The member is spelt Invalide; Count is 8, one past the last real kind.
-    /// </summary>
-    Invalide = -1,
-    Emotion = 0,
-    IvtrItem = 1,
-    InputCoord = 2,
-    TeamCoord = 3,
-    AnnounceCoord = 4,
-    Voice = 5,
-    PlayerName = 6,
-    Sacrifice = 7,
-    Count = 8,
-}
-
 /// <summary>
 /// Field names stay upper case as they stand, so that they line up with the item analytics event
 /// fields they fill.
@@ -58,8 +41,3 @@ public enum UETalkType
     TASK_SUB_TARGET_FINISH = 2,
 }
 
-public enum UEWaterMarkType
-{
-    WMT_FLEX = 0,
-    WMT_FIXED = 1,
-}

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UEGameEventModule;
-using UEGameDataPool;
 using BelraVex;
-using UEGameDataModule;
 
 /// <summary>
 /// Queues talks and plays them one at a time: only talkList[0] is ticked, and each talk walks its

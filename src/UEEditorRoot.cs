@@ -1,6 +1,5 @@
 using UnityEngine;
 using BelraVex;
-using LitJson;
 
 public class UEEditorRoot : MonoBehaviour {
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRAREL;
-using GAME;
-using GAMECLIENT;
 using BelraVex;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using com.u3d.bases.display;
-using UEngine;
 
 /// <summary>
 /// Emote link shown in the input as a localized "[label]" and sent as "*#img=&lt;emotion&gt;#*".

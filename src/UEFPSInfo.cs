@@ -1,12 +1,5 @@
 using UnityEngine;
-using UEngine;
 using LANRAREL;
-using UEngine.Platform;
-using UEngine.Data;
-using UEngine.Engine;
-using UEngine.Game;
-using UEngine.Text;
-using DataTable;
 
 /// <summary>
 /// Watches frame rate and, after a sustained low stretch, shows one notice and drops general

@@ -1,12 +1,5 @@
 using UnityEngine;
-using UEngine;
 using LANRAREL;
-using UEngine.Platform;
-using UEngine.Data;
-using UEngine.Engine;
-using UEngine.Game;
-using UEngine.Text;
-using DataTable;
 /// <summary>
 /// Holds the server-sent bitmask of feature switches; bit n set means FUNC_TYPE n is on.
 /// </summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using BelraVex;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public class UEGSCmdHandler {
   public delegate int GSCmdHandler(UEGSCmd gsCmd);

@@ -1,7 +1,6 @@
 using LANRAREL;
 using System.Collections.Generic;
 using UnityEngine;
-using UEngine;
 using System.Text;
 
 /// <summary>

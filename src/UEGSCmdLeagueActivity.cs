@@ -2,7 +2,6 @@ using LANRAREL;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using UEngine;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using LANRAREL;
 using UnityEngine;
-using UEngine;
 
 /// <summary>
 /// Handlers for lucky draw state and results. A packet of another type, or no lottery object, is

@@ -1,8 +1,6 @@
 using UnityEngine;
 using LANRAREL;
 using System.Collections.Generic;
-using UEngine;
-using UEngine.Utils;
 
 /// <summary>
 /// Static handlers for companion (servant) messages from the game server; each returns 0 and is

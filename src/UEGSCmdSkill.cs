@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRAREL;
-using UEngine;
 
 /// <summary>
 /// Routes skill messages to the host, another player or an NPC, going by the ID in the message.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRAREL;
-using UEngine;
 
 /// <summary>
 /// Handlers for skill learning, rune activation and branch (skill path) switching.

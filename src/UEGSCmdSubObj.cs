@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRAREL;
-using UEngine;
 
 /// <summary>
 /// Handlers for sub-objects, the effect objects spawned in the world.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRAREL;
-using UEngine;
 
 public class UEGSCmdTeam
 {

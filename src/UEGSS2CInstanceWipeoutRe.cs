@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LANRAREL.Common;
-using LANRAREL.Cmd;
 
 
 

@@ -1,5 +1,4 @@
 using LANRAREL.Common;
-using LANRAREL.Cmd;
 
 
 

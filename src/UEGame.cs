@@ -1,14 +1,7 @@
 using UnityEngine;
-using UEngine;
 using LANRAREL;
-using UEngine.Platform;
-using UEngine.Data;
-using UEngine.Engine;
-using UEngine.Game;
-using UEngine.Text;
 using System.Timers;
 using System.Collections.Generic;
-using DataTable;
 using System;
 
 public class UEGame

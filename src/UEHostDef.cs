@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEModel;
 
 /// <summary>
 /// Constants and stat holder for the host character; HostProp caches derived stats so they are not

@@ -1,7 +1,4 @@
 using UnityEngine;
-using UEngineClient;
-using UEngine.DataType;
-using UEngineDataType;
 
 public class UEHostFSM: UEObjFSM
 {

@@ -1,10 +1,5 @@
 using UnityEngine;
-using UEngineClient;
 using System.Collections.Generic;
-using UEngineDataType;
-using UEngineServerGateProxyData;
-using UEngineServerCommonData;
-using SCommonDataType;
 
 /// <summary>
 /// An action queued for the host to run once movement ends, with a wait measured in milliseconds or

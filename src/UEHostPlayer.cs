@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using LANRAREL;
-using XLua;
 using BelraVex;
 
 public class UEHostPlayer : UEPlayer

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using UEngine;
 using LANRAREL;
-using StageParams;
 
 public class UEHostSkillHandler
 {

@@ -1,6 +1,5 @@
 using System;
 using BelraVex;
-using UEDataModel;
 
 /// 主角客户端逻辑自身-状态-死亡
 public class UEHostStateDead : UEHostState

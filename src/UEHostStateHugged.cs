@@ -1,6 +1,5 @@
 using System;
 using BelraVex;
-using UEDataModel;
 
 public class UEHostStateHugged : UEHostState
 {

@@ -1,7 +1,6 @@
 using System;
 using BelraVex;
 using UnityEngine;
-using UEDataModel;
 
 /// 主角客户端逻辑自身-状态-漫游
 public class UEHostStatePathMove : UEHostState

@@ -2,59 +2,6 @@ using System;
 using UnityEngine;
 using BelraVex;
 
-public enum IVTR_ITEMCLASS
-{
-    ICID_INVALID = 0,
-    ICID_INVENTORY = 1,
-    ICID_EQUIP = 2,
-    ICID_TASKITEM = 3,
-    ICID_TASKDICE = 4,
-    
-    ICID_TASKMATTER = 5,
-    ICID_MATERIAL = 6,
-    
-    ICID_TASKNORMAL = 7,
-    ICID_MEDICINE = 8,
-    
-    ICID_EXPENDABLE = 9,
-    ICID_MINE = 10,
-    
-    ICID_SKILLMATTER = 11,
-    
-    ICID_TOWNSCROLL = 12,
-    
-    ICID_ENHANCEITEM = 13,
-    
-    ICID_ESSENCE = 14,
-    
-    ICID_FACTION = 15,
-    
-    ICID_FACTIONMAT = 16,
-    
-    ICID_QUIVER = 17,
-    
-    ICID_STONE = 18,
-    
-    ICID_BIBLE = 19,
-    
-    ICID_DESTSUCCURINFO = 20,
-    
-    ICID_LUCKYSTONE = 21,
-    
-    ICID_LOTTERY = 22,
-
-    ICID_GIFTBAG = 23,
-    ICID_GEM = 24,
-    
-    ICID_EQUIPSHARD = 25,
-    ICID_SERVANTSTONE = 26,
-    ICID_EQUIPMATERIAL = 27,
-
-    ICID_CLEARPROPERTY = 28,
-
-    ICID_MINIONMATERIAL = 29,
-}
-
 /// <summary>
 /// Base inventory item: the stack count, the bind bits, the ProcType restriction bits and the merge
 /// rules that every item class shares.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI;
 using BelraVex;
 
 //基础活动,每一种活动都有单独的类

@@ -17,7 +17,7 @@ public class UELeagueBoss
 
 	private LEAGUE_ACTIVITY_CONFIG.LeagueBoss mBossConf;
 
-	private Rpcdata.LeagueBossInfo mBossInfo;
+	private LANRAREL.Rpcdata.LeagueBossInfo mBossInfo;
 
 	public UELeagueBoss(LEAGUE_ACTIVITY_CONFIG.LeagueBoss bossConf, UEUIMiscConf.LeagueBossConf xmlBossConf)
 	{
@@ -25,7 +25,7 @@ public class UELeagueBoss
 		mXmlBossConf = xmlBossConf;
 	}
 
-	public void SetBossInfo(Rpcdata.LeagueBossInfo bossInfo)
+	public void SetBossInfo(LANRAREL.Rpcdata.LeagueBossInfo bossInfo)
 	{
 		mBossInfo = bossInfo;
 	}

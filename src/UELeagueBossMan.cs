@@ -40,7 +40,7 @@ public class UELeagueBossMan
 	/// <summary>
 	/// Entries pair by index with the boss list; extra entries on either side are ignored.
 	/// </summary>
-	public void SetLeagueBossInfo(RpcDataVector<Rpcdata.LeagueBossInfo> boss_infos)
+	public void SetLeagueBossInfo(RpcDataVector<LANRAREL.Rpcdata.LeagueBossInfo> boss_infos)
 	{
 		if (mLstBoss != null)
 		{
@@ -48,7 +48,7 @@ public class UELeagueBossMan
 			{
 				if (mLstBoss[i] != null && i >= 0 && i < boss_infos.Count)
 				{
-					mLstBoss[i].SetBossInfo((Rpcdata.LeagueBossInfo)boss_infos[i]);
+					mLstBoss[i].SetBossInfo((LANRAREL.Rpcdata.LeagueBossInfo)boss_infos[i]);
 				}
 			}
 		}

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Common;
-using UEngine;
 using LANRAREL;
 using LANRAREL.Rpcdata;
 

@@ -1,5 +1,3 @@
-using com.u3d.bases.display;
-using UEngine;
 
 /// <summary>
 /// Coordinate link for announcements; same data as its base.

@@ -1,5 +1,3 @@
-using com.u3d.bases.display;
-using UEngine;
 
 /// <summary>
 /// Coordinate link typed into the chat input; the only coord type counted by GetAllLinkItemCount.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Common;
 using UnityEngine;
-using UEngine;
 using LANRAREL;
 using LANRAREL.Rpcdata;
 

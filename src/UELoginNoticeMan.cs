@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using BelraVex;
 using Update;
-using Message;
 
 /// <summary>
 /// Loads the login notice, a key:value text file, from the persistent directory after a download,

@@ -350,9 +350,9 @@ public class UEMainFrame {
         {
             YunvaIM.MonoSingleton<YunvaIM.YunVaImSDK>.instance.OnApplicationQuit();
         }
-        if (MonoSingleton<EncodingHelper>.instance != null)
+        if (YunvaIM.MonoSingleton<EncodingHelper>.instance != null)
         {
-            MonoSingleton<EncodingHelper>.instance.OnApplicationQuit();
+            YunvaIM.MonoSingleton<EncodingHelper>.instance.OnApplicationQuit();
         }
         // Calls the static Java method QuitUnity on the current activity through the Unity player
         // class. This runs unconditionally after the Yunva and encoding helpers are shut down.

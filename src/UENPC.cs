@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using System;
-using UEngine;
 
 public class UENPC : UEObject {
     public enum DISAPPEAR_TYPE {

@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using BelraVex;
 using Update;
-using Message;
 
 /// <summary>
 /// Fetches the announcement notice and shows it. Every path ends in login state 2, either directly

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using XEngine;
-using WeldaNix;
 using BelraVex;
 
 public class UEObjectUtil

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BelraVex;
-using PlayersHoldCommonLogic;
 
 public class UEPreCacheMan
 {

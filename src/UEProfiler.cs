@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelraVex;
 using UnityEngine;
-using PlayersHoldCommonLogic;
 
 //info
 public class UEFPSProfiler : UEProfilerBase

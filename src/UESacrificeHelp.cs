@@ -1,5 +1,3 @@
-using com.u3d.bases.display;
-using UEngine;
 using System.Collections.Generic;
 /// <summary>
 /// Altar-help request link; the extra field is "&lt;role|sacrifice|token|altar&gt;".

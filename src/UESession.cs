@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 
 using BelraVex;
-using UEWorld;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -86,7 +85,7 @@ public class UESession
     public bool Close()
     {
         NetManager.Disconnect();
-        IO.PollIO.CloseIO();
+        LANRAREL.IO.PollIO.CloseIO();
         Broken = false;
         Connected = false;
         // 更新连网倒计时
@@ -100,7 +99,7 @@ public class UESession
     /// Called by the network layer, possibly on another thread. It only sets flags, and the main
     /// thread acts on them in Tick.
     /// </summary>
-    public int NetworkCallback(IO.Session Session, int evt)
+    public int NetworkCallback(LANRAREL.IO.Session Session, int evt)
     {
         switch (evt)
         {

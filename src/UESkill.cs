@@ -1,7 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GNETSKILL;
-using SkillExpTypes;
+using SKILL_PROCESS = SkillExpTypes.SKILL_PROCESS;
+using SKILL_ESSENCE = SkillExpTypes.SKILL_ESSENCE;
 
 
 public class UESkill

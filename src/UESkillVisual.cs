@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UEngine;
 
 /// <summary>
 /// Plays the visual side of a creature's skill: the action animation, facing, host camera changes

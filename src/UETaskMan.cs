@@ -5,8 +5,7 @@ using System.IO;
 using System;
 using UnityEngine;
 using BelraVex;
-using UETaskDef;
-using UEDataTable;
+using UETask = UETaskDef.UETask;
 
 /// <summary>
 /// Holds quest templates loaded from packed data, the localized name and description tables, and

@@ -2,9 +2,7 @@
 
 using System;
 using UnityEngine;
-using UETaskDef;
-using NewResourceSolution;
-using UEDataTable;
+using UETask = UETaskDef.UETask;
 
 public class UETaskUtil
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LANRAREL;
 using System.Collections.Generic;
-using UEngine;
 
 public class UETeamDungeonMan : UETeamPlatformBaseMan
 {
@@ -234,7 +233,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
 					UETeam team = UEGlobal.GetTeamMan().GetTeam((long)p.team_id);
 					if(team != null)
 					{
-						Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
+						LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
 						if( null != member)
 							roleName = member.name.getString("UNICODE");
 					}
@@ -274,7 +273,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
 					UETeam team = UEGlobal.GetTeamMan().GetTeam((long)p.team_id);
 					if(team != null)
 					{
-						Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
+						LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
 						if( null != member)
 							roleName = member.name.getString("UNICODE");
 					}
@@ -311,7 +310,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
 					UETeam team = UEGlobal.GetTeamMan().GetTeam((long)p.team_id);
 					if(team != null)
 					{
-						Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
+						LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
 						if( null != member)
 							roleName = member.name.getString("UNICODE");
 					}

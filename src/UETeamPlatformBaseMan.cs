@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using LANRAREL;
 using System.Collections.Generic;
-using UEngine;
 
 public class UETeamPlatformBaseMan
 {
@@ -29,9 +28,9 @@ public class UETeamPlatformBaseMan
         public int PoolId;
         public sbyte RandomType;
 
-        public Common.RpcDataVector<Rpcdata.PlatformMemberInfo> Memberlist= new Common.RpcDataVector<Rpcdata.PlatformMemberInfo>();
-        public Common.RpcDataVector<Rpcdata.PlatformMemberInfo> Acceptlist=new Common.RpcDataVector<Rpcdata.PlatformMemberInfo>();
-        public Common.RpcDataVector<Rpcdata.PlatformMemberInfo> Waitlist=new Common.RpcDataVector<Rpcdata.PlatformMemberInfo>();
+        public LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.PlatformMemberInfo> Memberlist= new LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.PlatformMemberInfo>();
+        public LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.PlatformMemberInfo> Acceptlist=new LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.PlatformMemberInfo>();
+        public LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.PlatformMemberInfo> Waitlist=new LANRAREL.Common.RpcDataVector<LANRAREL.Rpcdata.PlatformMemberInfo>();
        public void ClearMatchInfo()
            {
                if (Memberlist != null)
@@ -200,7 +199,7 @@ public class UETeamPlatformBaseMan
             {
                 for (int i=0;i<info.Acceptlist.Count;i++)
                 {
-                    Rpcdata.PlatformMemberInfo member = info.Acceptlist[i] as Rpcdata.PlatformMemberInfo;
+                    LANRAREL.Rpcdata.PlatformMemberInfo member = info.Acceptlist[i] as LANRAREL.Rpcdata.PlatformMemberInfo;
                     if (member != null && member.roleid == UEGlobal.GetHostPlayerID())
                     {
                         // Host readiness is only set when the host appears in the accept list;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DashFire;
 
 /// <summary>
 /// Base for widgets that carry one unsigned number and one object reference for their owner.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelraVex;
-using xx;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

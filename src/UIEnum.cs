@@ -58,7 +58,8 @@ public enum UIDataType
     /// or array sized by Count leaves GradeUp out.
     /// </summary>
     Count,
-	GradeUp				// 升级事件
+	GradeUp,			// 升级事件
+	Max
 };
 
 // The order of z-value

@@ -14,6 +14,8 @@ public class UIStage {
         Update = 1 << 1,
         Login = 1 << 2,
         Game = 1 << 3,
+        // Shares a bit with each of the stages above, so Register puts its dialogs in all of them.
+        Special = Update | Login | Game,
         Count = 9
     }
 

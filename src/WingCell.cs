@@ -1,5 +1,3 @@
-#if UNITY_EDITOR
-using UnityEditor;
 using UnityEngine;
 
 /// <summary>
@@ -20,4 +18,3 @@ public class WingCell
         isTimeActive = false;
     }
 }
-#endif

@@ -14,7 +14,7 @@ public class YunvaMsgBase
 				switch(CmdId)
 				{
 						case 69635:
-								return new ImThirdLoginResp(Parser);
+								return new YunvaIM.ImThirdLoginResp(Parser);
 						case 102402:
 								return new YunvaIM.ImRecordStopResp(Parser);
 						case 102409:

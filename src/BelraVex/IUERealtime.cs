@@ -1,4 +1,3 @@
-using UECommon;
 
 namespace BelraVex
 {

@@ -1,4 +1,3 @@
-using UEScript;
 using UnityEngine;
 
 namespace BelraVex

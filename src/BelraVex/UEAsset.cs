@@ -6,7 +6,9 @@ namespace BelraVex
 {
     public enum ASSET_STAY_TYPE
     {
+        NO,
         TEMPORARY,
+        USE_LIFE,
         SCENE_LIEF,
         SCENE_LIEF_HIGH_PERFORMANCE,
         SCENE_LIEF_HIGH_PERFORMANCE_PAGIN,

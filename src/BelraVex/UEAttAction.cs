@@ -1,5 +1,4 @@
 using UnityEngine;
-using UEScript;
 
 namespace BelraVex
 {

@@ -1,5 +1,3 @@
-using UECommon;
-using UResource;
 
 namespace BelraVex
 {

@@ -185,4 +185,105 @@ namespace BelraVex
             return str;
         }
     }
+
+    /// <summary>
+    /// Base of the game's binary and text files: it owns the stream, opened from a path or from a
+    /// byte buffer, and the encoding the readers and writers use.
+    /// </summary>
+    public class UEFile : UEVirtualFile
+    {
+        protected Stream mStream;
+
+        public UEFile(FILE_TYPE type)
+            : this(type, Encoding.UTF8)
+        {
+        }
+
+        public UEFile(FILE_TYPE type, Encoding encode)
+        {
+            FileType = type;
+            CurEncoding = encode ?? Encoding.UTF8;
+        }
+
+        public FILE_TYPE FileType { get; private set; }
+
+        public Encoding CurEncoding { get; protected set; }
+
+        /// <summary>
+        /// OPEN_READ needs an existing file, OPEN_WRITE empties an existing file, and
+        /// OPEN_WRITE_CREATE creates the file (or empties it). Returns false if the file can't be
+        /// opened that way.
+        /// </summary>
+        public virtual bool Open(string path, OPEN_MODE mode)
+        {
+            Close();
+            try
+            {
+                switch (mode)
+                {
+                    case OPEN_MODE.OPEN_READ:
+                        mStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
+                        break;
+                    case OPEN_MODE.OPEN_WRITE:
+                        mStream = new FileStream(path, FileMode.Truncate, FileAccess.Write, FileShare.Read);
+                        break;
+                    default:
+                        mStream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.Read);
+                        break;
+                }
+            }
+            catch (Exception)
+            {
+                mStream = null;
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Reads from, or writes into, the given buffer. Writing with no buffer writes into a new
+        /// growing memory stream.
+        /// </summary>
+        public virtual bool OpenMem(byte[] buf, OPEN_MODE mode)
+        {
+            Close();
+            if (mode == OPEN_MODE.OPEN_READ)
+            {
+                if (buf == null)
+                {
+                    return false;
+                }
+                mStream = new MemoryStream(buf, false);
+            }
+            else
+            {
+                mStream = buf != null ? new MemoryStream(buf, true) : new MemoryStream();
+            }
+            return true;
+        }
+
+        public override void Close()
+        {
+            if (mStream != null)
+            {
+                mStream.Close();
+                mStream = null;
+            }
+        }
+
+        public bool OpenRead(string path)
+        {
+            return Open(path, OPEN_MODE.OPEN_READ);
+        }
+
+        public bool OpenRead(byte[] buf)
+        {
+            return OpenMem(buf, OPEN_MODE.OPEN_READ);
+        }
+
+        public override bool OpenWrite(string path, OPEN_MODE mode)
+        {
+            return Open(path, mode);
+        }
+    }
 }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UEngine;
-using UESoundEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System;
 
 
-using GameLogic;
 
-using BelraVex.Game;
 namespace BelraVex
 {
     public class UETerrain

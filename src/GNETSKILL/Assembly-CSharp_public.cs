@@ -792,14 +792,6 @@ namespace BelraVex
 		ANIM_STOPED
 	}
 
-	public enum ASSET_STAY_TYPE
-	{
-		USE_LIFE,
-		SCENE_LIEF,
-		GAME_LIFE,
-		GAME_LIEF_HIGH_PERFORMANCE
-	}
-
 	public enum ATTACH_FOLLOW_TYPE
 	{
 		NONE,
@@ -876,15 +868,6 @@ namespace BelraVex
 		LOOP_ONEWAY,
 		LOOP_CICLE,
 		LOOP_RETURN
-	}
-
-	public enum BUNDLE_FILE_LOAD_STATE
-	{
-		BEGIN,
-		LOADING,
-		FAILED,
-		FINISHED,
-		END
 	}
 
 	public enum BUNDLE_PRETREATMENT_STATE

@@ -1,4 +1,3 @@
-using LANRAREL.Security;
 using LANRAREL.IO;
 
 

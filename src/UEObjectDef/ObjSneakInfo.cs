@@ -1,8 +1,6 @@
 using UnityEngine;
-using UEDataTool;
 using UEObjectDef;
 using BelraVex;
-using UET;
 
 namespace UEObjectDef
 {

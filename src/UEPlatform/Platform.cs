@@ -5,7 +5,6 @@ using System.Net.Sockets;
 
 using UnityEngine;
 using BelraVex;
-using HttpProc = UEHttpProc.HttpProc;
 
 namespace UEPlatform
 {

@@ -4,7 +4,6 @@ using System.Net.Sockets;
 
 using UnityEngine;
 using BelraVex;
-using HttpProc = UEHttpProc.HttpProc;
 
 namespace UEPlatform
 {

@@ -1,5 +1,3 @@
-namespace uedit
-{
     using System;
     using System.Collections.Generic;
     using UnityEngine;
@@ -198,4 +196,3 @@ namespace uedit
             }
         }
     }
-}

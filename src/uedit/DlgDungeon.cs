@@ -1,5 +1,3 @@
-namespace uedit
-{
     using System;
     using System.Collections.Generic;
     using BelraVex;
@@ -452,4 +450,3 @@ namespace uedit
             INFERNO
         }
     }
-}

@@ -1,12 +1,7 @@
 using System;
 using UnityEngine;
-using EC;
 using BelraVex;
-using UEGNetClient;
-using UEGNetClient.LANRAREL;
 
-namespace UEGNetClient.LANRAREL
-{
     public class UEGSS2CSelfInfo : UEGSCmd
     {
         public Int64 exp;                //角色经验值
@@ -1470,4 +1465,3 @@ namespace UEGNetClient.LANRAREL
             target = os.unmarshal_long();
         }
     }
-}
