@@ -397,7 +397,7 @@ public class UEGSS2CGemRemoveResult : UEGSCmd
 {
     #region 请自动生成的代码勿改
     public UEGSS2CGemRemoveResult()
-        : base((byte)UEGSProtocolType.UEG_S2C_GEM_REMOVE_RESULT)
+        : base((ushort)UEGSProtocolType.UEG_S2C_GEM_REMOVE_RESULT)
     {
     }
 
@@ -424,7 +424,7 @@ public class UEGSS2CGemComposeResult : UEGSCmd
 {
     #region 请自动生成的代码勿改
     public UEGSS2CGemComposeResult()
-        : base((byte)UEGSProtocolType.UEG_S2C_GEM_COMPOSE_RESULT)
+        : base((ushort)UEGSProtocolType.UEG_S2C_GEM_COMPOSE_RESULT)
     {
     }
 
@@ -503,7 +503,7 @@ public class UEGSS2CRefineResult : UEGSCmd
 {
     #region 请自动生成的代码勿改
     public UEGSS2CRefineResult()
-        : base((byte)UEGSProtocolType.UEG_S2C_REFINE_RESULT)
+        : base((ushort)UEGSProtocolType.UEG_S2C_REFINE_RESULT)
     {
     }
 
@@ -564,7 +564,7 @@ public class UEGSS2CReceiveFlowers : UEGSCmd
 {
     #region 请自动生成的代码勿改
     public UEGSS2CReceiveFlowers()
-        : base((byte)UEGSProtocolType.UEG_S2C_RECEIVE_FLOWERS)
+        : base((ushort)UEGSProtocolType.UEG_S2C_RECEIVE_FLOWERS)
     {
     }
     public long sender_roleid;
@@ -589,7 +589,7 @@ public class UEGSS2CCompensateExpInfo : UEGSCmd
 {
     #region 请自动生成的代码勿改
     public UEGSS2CCompensateExpInfo()
-        : base((byte)UEGSProtocolType.UEG_S2C_COMPENSATE_EXP_INFO)
+        : base((ushort)UEGSProtocolType.UEG_S2C_COMPENSATE_EXP_INFO)
     {
     }
     public int comsume_items_level1;
@@ -1103,7 +1103,7 @@ public class UEGSS2CSpareBloodSkills : UEGSCmd
 {
     #region 请自动生成的代码勿改
     public UEGSS2CSpareBloodSkills()
-        : base((byte)UEGSProtocolType.UEG_S2C_SPARE_BLOOD_SKILLS)
+        : base((ushort)UEGSProtocolType.UEG_S2C_SPARE_BLOOD_SKILLS)
     {
     }
     public Int32 size;

@@ -86,7 +86,7 @@ public class DlgArenaEnemyCell : DlgGridCell
         {
             UEHostPlayer Player = UEGlobal.GetHostPlayer();
             // Arena challenges are refused unless the host player is in normal bind mode.
-            if (Player != null && Player.BindMode != UEHostPlayer.EnBindMode.kBindMode_Normal)
+            if (Player != null && Player.BindMode != UEPlayerDef.BIND_MODE.BIND_NONE)
             {
                 UEGlobal.ShowNotify(UEGlobal.GetString("ARENA_BIND_MODE_ERROR"), DlgTipMan.MessageType.ERROR);
                 return;
@@ -94,7 +94,7 @@ public class DlgArenaEnemyCell : DlgGridCell
 
             // While in another arena state or registered for team dungeons, the player is asked to
             // confirm first instead of challenging directly.
-            if ((UEGlobal.GetArenaMan() != null && UEGlobal.GetArenaMan().GetArenaState() != ArenaMan.EnLadderArenraState.kState_None) ||
+            if ((UEGlobal.GetArenaMan() != null && UEGlobal.GetArenaMan().GetArenaState() != UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister) ||
                 (UEGlobal.GetTeamDungeonMan() != null && !UEGlobal.GetTeamDungeonMan().IsAllUnRegister()))
             {
                 UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, UEGlobal.GetString("IN_TEAM_PLAY_SINGGLE_HINT"), string.Empty, _challenge, _data);
@@ -117,13 +117,13 @@ public class DlgArenaEnemyCell : DlgGridCell
             if (param != null && param.roleID > 0 && param.rank > 0)
             {
                 UEHostPlayer Player = UEGlobal.GetHostPlayer();
-                if (Player != null && Player.BindMode != UEHostPlayer.EnBindMode.kBindMode_Normal)
+                if (Player != null && Player.BindMode != UEPlayerDef.BIND_MODE.BIND_NONE)
                 {
                     UEGlobal.ShowNotify(UEGlobal.GetString("ARENA_BIND_MODE_ERROR"), DlgTipMan.MessageType.ERROR);
                     return;
                 }
 
-                if ((UEGlobal.GetArenaMan() != null && UEGlobal.GetArenaMan().GetArenaState() != ArenaMan.EnLadderArenraState.kState_None) ||
+                if ((UEGlobal.GetArenaMan() != null && UEGlobal.GetArenaMan().GetArenaState() != UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister) ||
                 (UEGlobal.GetTeamDungeonMan() != null && !UEGlobal.GetTeamDungeonMan().IsAllUnRegister()))
                 {
                     _challengeCallBack(param.roleID, param.rank);

@@ -16,7 +16,7 @@ public class DlgChatMail : DlgPanel
         base.OnInit();
 
         // Initialised empty first; the real count is set by UpdateView once the mail list arrives.
-        ChatMailView.Init(0);
+        ChatMailView.Init(0, null);
 
         if (GetAllAttackBtn != null)
         {

@@ -765,7 +765,7 @@ public class DlgGemInlay : DlgPanel
         if (firstLessIndex == -1)
         {
             // The gem sorts after every listed gem, so it flies to the next empty position.
-            toPos = GemView.GetNextPos();
+            toPos = GemView.GetNextPos(false);
         }
         else
         {

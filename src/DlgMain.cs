@@ -330,7 +330,7 @@ public class DlgMain : DlgPanel
         if (ReleaseHug != null)
         {
             bool show = false;
-            if (hostPlayer != null && hostPlayer.BindMode != UEPlayerDef.BindMode.HOST_NOT_IN_BIND_MODE)
+            if (hostPlayer != null && hostPlayer.BindMode != UEPlayerDef.BIND_MODE.BIND_NONE)
                 show = true;
 
             // Show is called only when the state changes, which avoids repeated calls every slow
@@ -698,7 +698,7 @@ public class DlgMain : DlgPanel
                 UEHostPlayer hp =UEGlobal.GetHostPlayer();
                 if (hp != null)
                 {
-                    if (hp.BindMode != UEPlayerDef.BindMode.HOST_NOT_IN_BIND_MODE)
+                    if (hp.BindMode != UEPlayerDef.BIND_MODE.BIND_NONE)
                     {
                         UEGlobal.ShowNotify(UEGlobal.GetString("ROBOT_ERROR_BIND"), DlgTipMan.MessageType.ERROR);
                         return;
@@ -741,7 +741,7 @@ public class DlgMain : DlgPanel
     void ReleaseHugButtonOnClick()
     {
         UEHostPlayer hostPlayer =UEGlobal.GetHostPlayer();
-        if (hostPlayer == null || hostPlayer.BindMode == UEPlayerDef.BindMode.HOST_NOT_IN_BIND_MODE)
+        if (hostPlayer == null || hostPlayer.BindMode == UEPlayerDef.BIND_MODE.BIND_NONE)
             return;
 
         UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, UEGlobal.GetString("HUG_CANCEL_NOTIFY"), string.Empty,
@@ -749,7 +749,7 @@ public class DlgMain : DlgPanel
           {
               // The bind state is checked again when the box is answered, since the bind may have
               // ended while it was open; the player was captured when the button was pressed.
-              if (whichBtn == DlgMsgBox.MB_BUTTON.OK && hostPlayer != null && hostPlayer.BindMode != UEPlayerDef.BindMode.HOST_NOT_IN_BIND_MODE)
+              if (whichBtn == DlgMsgBox.MB_BUTTON.OK && hostPlayer != null && hostPlayer.BindMode != UEPlayerDef.BIND_MODE.BIND_NONE)
                   UEC2SCmd.CmdBindPlayerCancel();
           });
     }

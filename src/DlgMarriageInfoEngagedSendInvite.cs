@@ -264,7 +264,7 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 
 	private void DayCellCreate(DlgGridCell cell, int index)
 	{
-		UILabel cellComponent = cell.GetCellComponent<UILabel>();
+		UILabel cellComponent = cell.GetCellComponent<UILabel>(0);
 		if (cellComponent != null)
 		{
 			cellComponent.text = mDayList[index];
@@ -273,7 +273,7 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 
 	private void HourCellCreate(DlgGridCell cell, int index)
 	{
-		UILabel cellComponent = cell.GetCellComponent<UILabel>();
+		UILabel cellComponent = cell.GetCellComponent<UILabel>(0);
 		if (cellComponent != null)
 		{
 			cellComponent.text = string.Format(UEGlobal.GetString("STRING_TIME_HOUR_SHORT"), index);
@@ -282,7 +282,7 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 
 	private void MinuteCellCreate(DlgGridCell cell, int index)
 	{
-		UILabel cellComponent = cell.GetCellComponent<UILabel>();
+		UILabel cellComponent = cell.GetCellComponent<UILabel>(0);
 		if (cellComponent != null)
 		{
 			cellComponent.text = string.Format(UEGlobal.GetString("STRING_TIME_MINUTE_SHORT"), index);

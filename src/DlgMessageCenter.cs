@@ -168,7 +168,7 @@ public class DlgMessageCenter : DlgPanel
     {
         if (_gridView != null)
         {
-            return _gridView.GetNextPos();
+            return _gridView.GetNextPos(false);
         }
 
         return of.Vector3.zero;

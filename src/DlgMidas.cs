@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 
 
-using EID = UnityEngine.EventSystems.EventTriggerType;
 using EID_CALLBACK = UIEventListener.VoidDelegate;
 
 public class DlgMidas : DlgPanel

@@ -51,7 +51,7 @@ class DlgObserve : DlgPanel {
 				
 				// A caste name is added only for ranks above MEMBER; otherwise the format gets an
 				// empty string.
-				if (UEObserveMan.Get().leagueCast > (long)LEAGUE_CASTE.MEMBER)
+				if (UEObserveMan.Get().leagueCast > (long)LEAGUE_CASTES.CASTE_MEMBER)
 				{
 					UELeagueUtils.FormatCasteName(out _casteName, UEObserveMan.Get().leagueCast);
 				}

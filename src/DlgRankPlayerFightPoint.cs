@@ -17,7 +17,7 @@ public class DlgRankPlayerFightPoint : DlgRankingBase
         base.RequestPageData(pageIndex);
         // The list id sent to the server is REQUEST_ID offset by 2000, so the same board has a
         // distinct request id from the one set in Init.
-        UEC2SDlv.RequestRankList(UEGlobal.GetHostPlayerID(), DlgRankPlayerFightPoint.REQUEST_ID + 2000, pageIndex);
+        UEC2SDlv.RequestRankList(UEGlobal.GetHostPlayerID(), REQUEST_ID + 2000, pageIndex);
     }
 
     protected override void OnCreateScrollCell(DlgGridCell item, int index)
@@ -31,7 +31,7 @@ public class DlgRankPlayerFightPoint : DlgRankingBase
         {
             // Displayed rank is global across pages: with page 2 and index 3, rank = 2 *
             // PAGE_CELL_COUNT + 3 + 1.
-            component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * RankDlgBase.PAGE_CELL_COUNT + index + 1);
+            component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * PAGE_CELL_COUNT + index + 1);
             // Even rows show Back1 and odd rows Back2, giving alternating row backgrounds.
             if (index % 2 == 0)
             {

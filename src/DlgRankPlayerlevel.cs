@@ -27,7 +27,7 @@ public class DlgRankPlayerlevel : DlgRankingBase
 		if (component != null)
 		{
 			// Rank counts from 1 and continues across pages, using pageid times the page size.
-			component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * RankDlgBase.PAGE_CELL_COUNT + index + 1);
+			component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * PAGE_CELL_COUNT + index + 1);
 			// Alternate the row background by parity of the row index.
 			if (index % 2 == 0)
 			{

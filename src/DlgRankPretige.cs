@@ -15,7 +15,7 @@ public class DlgRankPretige : DlgRankingBase
     {
         base.RequestPageData(pageIndex);
         // Request id is REQUEST_ID + 2000, matching the other paged boards.
-        UEC2SDlv.RequestRankList(UEGlobal.GetHostPlayerID(), DlgRankPretige.REQUEST_ID + 2000, pageIndex);
+        UEC2SDlv.RequestRankList(UEGlobal.GetHostPlayerID(), REQUEST_ID + 2000, pageIndex);
     }
 
     protected override void OnCreateScrollCell(DlgGridCell item, int index)
@@ -28,7 +28,7 @@ public class DlgRankPretige : DlgRankingBase
         if (component != null)
         {
             // Rank is page offset plus row index plus one, so the first row of page 0 is rank 1.
-            component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * RankDlgBase.PAGE_CELL_COUNT + index + 1);
+            component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * PAGE_CELL_COUNT + index + 1);
             // Even rows use Back1, odd rows Back2.
             if (index % 2 == 0)
             {

@@ -15,7 +15,7 @@ internal class DlgRankServentFightPoint : DlgRankingBase
 	{
 		base.RequestPageData(pageIndex);
 		// Request id is REQUEST_ID + 2000, like the other paged boards.
-		UEC2SDlv.RequestRankList(UEGlobal.GetHostPlayerID(), DlgRankServentFightPoint.REQUEST_ID + 2000, pageIndex);
+		UEC2SDlv.RequestRankList(UEGlobal.GetHostPlayerID(), REQUEST_ID + 2000, pageIndex);
 	}
 
 	protected override void OnCreateScrollCell(DlgGridCell item, int index)
@@ -28,7 +28,7 @@ internal class DlgRankServentFightPoint : DlgRankingBase
 		if (component != null)
 		{
 			// Global rank across pages, counted from 1.
-			component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * RankDlgBase.PAGE_CELL_COUNT + index + 1);
+			component.Init(this._data[this.curIndex].items[index] as TopItem, this._data[this.curIndex].pageid * PAGE_CELL_COUNT + index + 1);
 			if (index % 2 == 0)
 			{
 				if (component.Back1 != null)

@@ -622,7 +622,7 @@ public class UEGSCmdHost
 			mount.OnMsgMountUnlock(cmd);
 
 			//关键资料状态上报（坐骑）
-			MyPet.PetItem pet = mount.GetUnlockMountInfo(cmd.tid);
+			UEHostMount.MountInfo.UnLockMount pet = mount.GetUnlockMountInfo(cmd.tid);
 			if (pet != null)
 			{
 				UEGrowthyMan.SendUserItemInfo(GROWTHY_USERITEM_CLASS.RIDING,
@@ -702,7 +702,7 @@ public class UEGSCmdHost
 				//关键资料状态上报（坐骑）
 				if (UEGlobal.GetHostMount() != null)
 				{
-					MyPet.PetItem pet = UEGlobal.GetHostMount().GetUnlockMountInfo((int)cmd.tid);
+					UEHostMount.MountInfo.UnLockMount pet = UEGlobal.GetHostMount().GetUnlockMountInfo((int)cmd.tid);
 					if (pet != null)
 					{
 						UEGrowthyMan.SendUserItemInfo(GROWTHY_USERITEM_CLASS.RIDING,
@@ -741,7 +741,7 @@ public class UEGSCmdHost
 				//关键资料状态上报（坐骑）
 				if (UEGlobal.GetHostMount() != null)
 				{
-					MyPet.PetItem pet = UEGlobal.GetHostMount().GetUnlockMountInfo((int)cmd.tid);
+					UEHostMount.MountInfo.UnLockMount pet = UEGlobal.GetHostMount().GetUnlockMountInfo((int)cmd.tid);
 					if (pet != null)
 					{
 						UEGrowthyMan.SendUserItemInfo(GROWTHY_USERITEM_CLASS.RIDING,

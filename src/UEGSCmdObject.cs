@@ -522,21 +522,21 @@ public class UEGSCmdObject
 
         // Each command id is mapped to one handler. Start-attack and stop-move are registered, but
         // their handlers only cast the message and return 0.
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_LEAVE_SLICE,      new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_LEAVE_SLICE) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_LEAVE_WORLD,     new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_LEAVE_WORLD) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_MOVE,     new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_MOVE) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_DISAPPEAR,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_DISAPPEAR) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_START_ATTACK,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_START_ATTACK) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OUTOF_SIGHT_LIST,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OUTOF_SIGHT_LIST) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_STOP_MOVE,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_STOP_MOVE) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_BE_ATTACKED, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BE_ATTACKED) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_SEAL_CHANGE, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_SEAL_CHANGE) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_UPDATE_BUFF_VISUAL, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_UPDATE_BUFF_VISUAL) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_BUFF_NOTIFY, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BUFF_NOTIFY) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_BUFF_TAKE_EFFECT, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BUFF_TAKE_EFFECT) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_FIGHT_BUBBLE_NOTIFY, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_FIGHT_BUBBLE_NOTIFY) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_BE_HURT, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BE_HURT) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_SNEAK, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_SNEAK) );
-        handler.RegisterCmdHandler( (uint)GSCMD.GSCMD_OBJECT_CHANGE_SHAPE, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_CHANGE_SHAPE) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_LEAVE_SLICE,      new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_LEAVE_SLICE) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_LEAVE_WORLD,     new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_LEAVE_WORLD) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_MOVE,     new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_MOVE) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_DISAPPEAR,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_DISAPPEAR) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_START_ATTACK,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_START_ATTACK) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OUTOF_SIGHT_LIST,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OUTOF_SIGHT_LIST) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_STOP_MOVE,   new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_STOP_MOVE) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_BE_ATTACKED, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BE_ATTACKED) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_SEAL_CHANGE, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_SEAL_CHANGE) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_UPDATE_BUFF_VISUAL, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_UPDATE_BUFF_VISUAL) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_BUFF_NOTIFY, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BUFF_NOTIFY) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_BUFF_TAKE_EFFECT, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BUFF_TAKE_EFFECT) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_FIGHT_BUBBLE_NOTIFY, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_FIGHT_BUBBLE_NOTIFY) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_BE_HURT, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_BE_HURT) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_SNEAK, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_SNEAK) );
+        handler.RegisterCmdHandler( (int)GSCMD.GSCMD_OBJECT_CHANGE_SHAPE, new UEGSCmdHandler.GSCmdHandler(On_GSCmd_OBJECT_CHANGE_SHAPE) );
     }
 }

@@ -147,7 +147,7 @@ public class UENPCSevTransmit : UENPCSev
 
 
 //**************************************************************
-public class UENetDef
+public partial class UENetDef
 {
     /// <summary>
     /// An id counts as a player when it is above ID_SPACE_START and the prefix bits selected by

@@ -245,7 +245,7 @@ public class UEGameRun
     /// <summary>
     /// Always returns true, even when there is no message manager and the message is dropped.
     /// </summary>
-    public bool PostMessage(int id, int subID, int p1 = 0, int p2 = 0, int p3 = 0, int p4 = 0)
+    public bool PostMessage(int id, int subID = 0, int p1 = 0, int p2 = 0, int p3 = 0, int p4 = 0)
     {
         UEMsg msg = new UEMsg();
         msg.id = id;

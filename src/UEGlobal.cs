@@ -9,7 +9,7 @@ using LANRAREL.Rpcdata;
 /// <summary>
 /// 全局变量类,方便外部调用指定功能
 /// </summary>
-public class UEGlobal
+public partial class UEGlobal
 {
 	/// <summary>
 	/// A far-off coordinate used as a marker for "no position" on all three axes.

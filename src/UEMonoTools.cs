@@ -9,6 +9,17 @@ using BelraVex;
 public class UEMonoTools
 {
     /// <summary>
+    /// Unity layers of the UI cameras (DlgRoot.GetLayerByCamLayer). The project's layer table is
+    /// not in the code: 2D uses Unity's own "UI" layer, the others free layers clear of those the
+    /// code names elsewhere (0, 9 and 13 models and scene, 11 head texts, 16 help-hint pictures).
+    /// </summary>
+    public const int LAYER_UI_2D = 5;
+    public const int LAYER_UI_3D = 8;
+    public const int LAYER_UI_3D_VIEWPORT = 10;
+    public const int LAYER_UI_2D_TOP = 14;
+    public const int LAYER_UI_3D_TOP = 15;
+
+    /// <summary>
     /// Helper function that returns a component.
     /// If the game object doesn't have the component, it is added.
     /// </summary>

@@ -283,7 +283,7 @@ public class UEWorldEvent
                 //修改屏幕特效
                 if (changeEnvironmentEvt.ChangeBloomParam)
                 {
-                    BelraVex.UEImageEffect effect = UEGlobal.GetCurImageEffect();
+                    UEImageEffect effect = UEGlobal.GetCurImageEffect();
                     if (effect != null)
                     {
                         effect.bloomBlurIterations = changeEnvironmentEvt.BloomIteration;
@@ -299,7 +299,7 @@ public class UEWorldEvent
                     // current instance's configuration and bloom is switched on.
                     UEInstance conf = UEGlobal.GetInsanceConf();
                     InstanceInfo info = conf.GetInstanceInfo(UEGlobal.GetCurWorld().InstanceID);
-                    BelraVex.UEImageEffect effect = UEGlobal.GetCurImageEffect();
+                    UEImageEffect effect = UEGlobal.GetCurImageEffect();
                     if (effect != null && info != null && info.bloomParam != null)
                     {
                         effect.bloomBlurIterations = info.bloomParam.bloomBlurIterations;

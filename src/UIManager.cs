@@ -42,7 +42,7 @@ public class UIManager
         LongPress,
         KeepPressTick,
 
-        Count
+        Max
     }
 
     #endregion

@@ -1,5 +1,4 @@
 namespace BelraVex {
-    using Debug = UEDebug;
     using UnityEngine;
 
 

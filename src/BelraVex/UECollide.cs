@@ -154,7 +154,7 @@ namespace BelraVex
         /// </summary>
         public override bool Load(UEBinaryFile fs, uint version)
         {
-            if (DataFlag == COLLIDE_DATA_FLAG.FLAG_CONVEX)
+            if (DataFlag == COLLIDE_DATA_FLAG.LOAD_CHF)
             {
                 return LoadCHF(fs, version);
             }
@@ -165,7 +165,7 @@ namespace BelraVex
         }
         public override bool Save(UEBinaryFile fs)
         {
-            if (DataFlag == COLLIDE_DATA_FLAG.FLAG_CONVEX)
+            if (DataFlag == COLLIDE_DATA_FLAG.LOAD_CHF)
             {
                 return SaveCHF(fs);
             }

@@ -172,6 +172,7 @@ namespace BelraVex
     /// </summary>
     public enum UEZLibError
     {
+        UEZLIB_ERR_NONE = 0,
         GZ_OK           = 0,
         GZ_STREAM_END   = 1,
         GZ_NEED_DICT    = 2,
@@ -973,6 +974,7 @@ namespace UEPlatform
 
     public enum LOG_TYPE
     {
+        LOG_INVALID = -1,           //关闭全部日志
         LOG_NO = 0,					//无日志
         LOG_FILE,					//文件日志
         LOG_FILE_AND_CONSOLE,		//文件日志和控制台日志

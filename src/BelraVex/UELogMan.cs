@@ -432,6 +432,28 @@ public class UELogMan
 		GetLoggerFile(file).LogException(ex);
 		
 	}
+
+	// Code outside namespace BelraVex names the global LoggerFile (declared at the top of this
+	// file); its members line up with BelraVex.LoggerFile, so these pass it on by value.
+	public static void LogWarning(string warning, global::LoggerFile file)
+	{
+		LogWarning(warning, (LoggerFile)(int)file);
+	}
+
+	public static void LogError(string error, global::LoggerFile file)
+	{
+		LogError(error, (LoggerFile)(int)file);
+	}
+
+	public static void LogMsg(string msg, global::LoggerFile file)
+	{
+		LogMsg(msg, (LoggerFile)(int)file);
+	}
+
+	public static void LogException(System.Exception ex, global::LoggerFile file)
+	{
+		LogException(ex, (LoggerFile)(int)file);
+	}
 	
 	public static string GetStackTrace()
 	{

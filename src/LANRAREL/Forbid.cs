@@ -15,6 +15,7 @@ namespace LANRAREL
             FBD_FORBID_SELLPTS		    =		104,	// 禁封寄售交易
             FBD_FORBID_CHEATER_LOGIN	=		105,	// 外挂嫌疑账号登录修仙大厅限制
             FBD_FORBID_SPECIAL_CHEATER_LOGIN = 115,    // 特殊账号登录修仙大厅限制
+            FBD_FORBID_PUNISHMENT_LOGIN = 106,      // punished player kept from logging in again (UEPrtclMisc); no file gives its number
         };
 
         /// <summary>

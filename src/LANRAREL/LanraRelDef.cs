@@ -7,6 +7,9 @@ namespace LANRAREL
 		public const int EVENT_ABORTSESSION = 3;
 		public const int EVENT_PINGRETURN = 4;
 		public const int EVENT_DISCONNECT = 5;
+		public const int EVENT_CONNECTED = 6;
+		public const int EVENT_REMOVESESSION = 7;
+		public const int EVENT_RESOLVEIPFAIL = 8;
 		
 		public const int HANDLE_BEGIN = -1;
 		public const int HANDLE_END = -1;

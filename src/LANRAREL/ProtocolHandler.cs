@@ -50,6 +50,14 @@ namespace LANRAREL
 
 	public class ProtocolHandler
 	{		
+        /// <summary>
+        /// PROCESS_DEFAULT and PROCESS_BREAK are handler results (PrtclRet.DONE and IGNORED).
+        /// PROCESS_WAITER is a LogicState: the handler runs in the game state.
+        /// </summary>
+        public const int PROCESS_DEFAULT = PrtclRet.DONE;
+        public const int PROCESS_BREAK = PrtclRet.IGNORED;
+        public const int PROCESS_WAITER = PrtclState.GAME;
+
         public ProtocolHandler()
 		{
 		}

@@ -245,7 +245,7 @@ namespace LANRAREL.Common
 			StringBuilder sb = new StringBuilder ();
 			for (int i = 0; i < count; i++)
 				sb.Append (buf[i].ToString ("x2")).Append (' ');
-			BelraVex.UELogMan.LogMsg ("Octets(" + count + "): " + sb.ToString (), BelraVex.LoggerFile.LF_DEFAULT);
+			Console.WriteLine ("Octets(" + count + "): " + sb.ToString ());
 		}
 
 		/// <summary>

@@ -367,6 +367,11 @@ namespace LANRAREL.Common
 			return this;
 		}
 		
+		public String unmarshal_String ()
+		{
+			return unmarshal_String (null);
+		}
+
 		public String unmarshal_String (String charset)
 		{
 			try

@@ -3,7 +3,7 @@ namespace LANRAREL.IO
     /// <summary>
     /// Rpc pairing a request argument with a result object under type 872.
     /// </summary>
-    internal class GetEngagedNotify : Rpc
+    internal class GetEngagedNotify : LANRAREL.Common.Rpc
 	{
         public const int PROTOCOL_TYPE = 872;
 

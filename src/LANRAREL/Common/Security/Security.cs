@@ -1,5 +1,30 @@
 namespace LANRAREL.Common.Security
 {
+	/// <summary>
+	/// A transform over a byte stream (cipher, hash, random source). Update transforms the data in
+	/// place and returns it (or returns the transformed data), Final ends a digest. Create gives
+	/// a fresh security by the name the link setup uses.
+	/// </summary>
+	public abstract class Security : System.ICloneable
+	{
+		protected int type;
+
+		public virtual void SetParameter(Octets param) { }
+		public virtual Octets Update(Octets o) { return o; }
+		public virtual Octets Final(Octets o) { return o; }
+		public abstract object Clone();
+
+		public static Security Create(string name)
+		{
+			switch (name)
+			{
+				case "ARCFOURSECURITY": return new ARCFourSecurity();
+				case "DECOMPRESSARCFOURSECURITY": return new DecompressARCFourSecurity();
+			}
+			throw new System.ArgumentException("unknown security " + name);
+		}
+	}
+
 	sealed public class HMAC_MD5Hash : Security
 	{ 
 		internal HMAC_MD5Hash()

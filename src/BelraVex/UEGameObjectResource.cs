@@ -1,0 +1,140 @@
+using System;
+using UnityEngine;
+
+namespace BelraVex
+{
+    /// <summary>
+    /// An engine object backed by one loaded prefab: Load asks the resource manager for the asset
+    /// at PathName (with this object's Priority), and when it arrives OnLoadRes instantiates it as
+    /// this object's GameObject and ResStatus becomes OK; SetGameObjectState then lets the
+    /// subclass measure what it needs. Destroy drops the instance and the asset reference.
+    /// </summary>
+    public class UEGameObjectResource : UEComponentOperation
+    {
+        protected GameObject mGameObject;
+        private UnityEngine.Object mAsset;
+        private bool mAssetHeld;
+
+        public UEGameObjectResource()
+        {
+            GUID = Guid.NewGuid();
+            Priority = LOADPRIORITY.NORMAL;
+            ResStatus = ResStatus.NONE;
+        }
+
+        public Guid GUID { get; private set; }
+
+        /// <summary>
+        /// Set directly when the object is built elsewhere (a model's skeleton); the resource then
+        /// counts as loaded while it has one.
+        /// </summary>
+        public GameObject GameObject
+        {
+            get { return mGameObject; }
+            internal set
+            {
+                mGameObject = value;
+                ResStatus = value != null ? ResStatus.OK : ResStatus.NONE;
+            }
+        }
+
+        public string PathName { get; set; }
+
+        public LOADPRIORITY Priority { get; set; }
+
+        public ResStatus ResStatus { get; protected set; }
+
+        public virtual bool IsLoaded()
+        {
+            return ResStatus == ResStatus.OK && mGameObject != null;
+        }
+
+        /// <summary>
+        /// Starts loading; false if there is no path or the request is refused. The result arrives
+        /// through OnLoadRes, possibly within this call.
+        /// </summary>
+        public virtual bool Load()
+        {
+            if (string.IsNullOrEmpty(PathName))
+            {
+                ResStatus = ResStatus.ERROR;
+                return false;
+            }
+            ResStatus = ResStatus.WAIT;
+            bool ret = BelraVexRoot.ResMgrImp.GetAsset(PathName, OnAssetLoaded, Priority);
+            if (!ret)
+            {
+                ResStatus = ResStatus.ERROR;
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// A component of the loaded GameObject, or null before load.
+        /// </summary>
+        public T GetUnityComponent<T>() where T : Component
+        {
+            if (mGameObject == null)
+            {
+                return null;
+            }
+            return mGameObject.GetComponent<T>();
+        }
+
+        public virtual void SetGameObjectState()
+        {
+        }
+
+        /// <summary>
+        /// Instantiates the loaded asset; false (and ResStatus ERROR) if it is missing or not a
+        /// GameObject.
+        /// </summary>
+        protected virtual bool OnLoadRes(string name)
+        {
+            GameObject obj = null;
+            if (mAsset != null)
+            {
+                obj = UEGameObjectUtil.Instantiate(mAsset) as GameObject;
+            }
+            if (obj == null)
+            {
+                ResStatus = ResStatus.ERROR;
+                return false;
+            }
+            obj.name = obj.name.Replace("(Clone)", string.Empty);
+            mGameObject = obj;
+            ResStatus = ResStatus.OK;
+            return true;
+        }
+
+        internal virtual void Destroy()
+        {
+            if (mGameObject != null)
+            {
+                UEGameObjectUtil.Destroy(mGameObject);
+                mGameObject = null;
+            }
+            if (!string.IsNullOrEmpty(PathName))
+            {
+                BelraVexRoot.ResMgrImp.ReleaseAssetCallback(PathName, OnAssetLoaded);
+                if (mAssetHeld)
+                {
+                    BelraVexRoot.ResMgrImp.ReleaseAsset(PathName, false);
+                }
+            }
+            mAsset = null;
+            mAssetHeld = false;
+            ResStatus = ResStatus.NONE;
+        }
+
+        private void OnAssetLoaded(string name, object obj)
+        {
+            mAsset = obj as UnityEngine.Object;
+            mAssetHeld = mAsset != null;
+            if (OnLoadRes(name))
+            {
+                SetGameObjectState();
+            }
+        }
+    }
+}

@@ -1,0 +1,37 @@
+namespace LANRAREL
+{
+	/// <summary>
+	/// Ids of the game server's commands to the client, as UEGSCmd.CreateS2CCmd numbers them (the
+	/// id a command carries in its first two bytes). Used to register the NPC, matter and misc
+	/// handlers with UEGSCmdHandler.
+	/// </summary>
+	public enum GS_CMD
+	{
+		GS_S2C_WORLD_STATUS = 1,
+		GS_S2C_NPC_INFO_LIST = 4,
+		GS_S2C_MATTER_INFO_LIST = 5,
+		GS_S2C_NPC_ENTER_SLICE = 6,
+		GS_S2C_NPC_ENTER_WORLD = 11,
+		GS_S2C_MATTER_ENTER_WORLD = 13,
+		GS_S2C_NPC_DIED = 15,
+		GS_S2C_AGGGRESSIVE_NOTIFY = 19,
+		GS_S2C_ERROR_MESSAGE = 20,
+		GS_S2C_MATTER_PICKUP = 25,
+		GS_S2C_SERVER_TIMESTAMP = 39,
+		GS_S2C_NPC_INFO_CHANGE = 63,
+		GS_S2C_NPC_INFO_CHANGE_2 = 64,
+		GS_S2C_NPC_STRONG_FACTOR_CHANGE = 65,
+		GS_S2C_MINE_STATUS_NOTIFY = 94,
+		GS_S2C_DYN_REGION_INFO = 95,
+		GS_S2C_DYN_REGION_CHG_INFO = 96,
+		GS_S2C_CAMERA_CTRL_START = 158,
+		GS_S2C_TANSPORT_RE = 159,
+		GS_S2C_BOSS_BREAK_NOTIFY = 203,
+		GS_S2C_PLAYER_BIND_INVITE = 232,
+		GS_S2C_PLAYER_BIND_INVITE_RE = 233,
+		GS_S2C_PLAYER_BIND_START = 234,
+		GS_S2C_PLAYER_BIND_STOP = 235,
+		GS_S2C_PLAYER_PORTRAIT_INFO = 239,
+		GS_S2C_SCENE_PK_MASK = 243,
+	}
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Xml;
+
+/// <summary>
+/// Charge (top-up) items in shop order: the store product id of each item and the welfare
+/// activity (card) it opens. One Item element a product under the ChargeConfig root.
+/// </summary>
+public class UEChargeConf : UEXmlConfigBase
+{
+    public class ItemConf
+    {
+        /// <summary>
+        /// Product id sent to the store.
+        /// </summary>
+        public string itemID;
+
+        /// <summary>
+        /// Welfare activity the purchase belongs to.
+        /// </summary>
+        public int activityID;
+    }
+
+    public List<ItemConf> data = new List<ItemConf>();
+
+    public UEChargeConf()
+    {
+    }
+
+    protected override void ParseData(XmlDocument document)
+    {
+        data.Clear();
+        XmlElement root = document["ChargeConfig"];
+
+        foreach (XmlElement element in root)
+        {
+            ItemConf item = new ItemConf();
+            item.itemID = UEXmlTools.GetStr(element, "itemID");
+            item.activityID = UEXmlTools.GetInt(element, "activityID");
+            data.Add(item);
+        }
+    }
+
+    /// <summary>
+    /// The item at the given shop position; null outside the list.
+    /// </summary>
+    public ItemConf GetChargeItemData(int index)
+    {
+        if (index < 0 || index >= data.Count)
+        {
+            return null;
+        }
+        return data[index];
+    }
+
+    /// <summary>
+    /// The item with the given product id; null when no item has it.
+    /// </summary>
+    public ItemConf GetChargeItemData(string itemID)
+    {
+        for (int i = 0; i < data.Count; i++)
+        {
+            if (data[i] != null && data[i].itemID == itemID)
+            {
+                return data[i];
+            }
+        }
+        return null;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for NGUI: TweenAlpha, fades the widget or panel of its object from `from` to `to`.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		UIRect rect = GetComponent<UIRect>();
+		if (rect != null) rect.alpha = Mathf.Lerp(from, to, factor);
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI: UISprite, a widget drawing one named sprite of an atlas.
+using UnityEngine;
+
+public class UISprite : UIBasicSprite
+{
+	UIAtlas mAtlas;
+	string mSpriteName;
+
+	public UIAtlas atlas
+	{
+		get { return mAtlas; }
+		set { mAtlas = value; }
+	}
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { mSpriteName = value; }
+	}
+
+	// Whole pixels, and the size the sprite has in its atlas.
+	public override void MakePixelPerfect()
+	{
+		base.MakePixelPerfect();
+		UISpriteData sp = GetAtlasSprite();
+		if (sp != null) SetDimensions(sp.width, sp.height);
+	}
+
+	// The atlas entry of the current sprite, or null.
+	public UISpriteData GetAtlasSprite()
+	{
+		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the OpenSSL wrapper's CryptoKey: the key type that ClientCertCallbackHandler
+// (src/GNETSKILL) names. Nothing makes one here.
+namespace OpensslLibrary.Crypto
+{
+	public class CryptoKey
+	{
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the OpenSSL wrapper's Ssl: the connection type that ClientCertCallbackHandler
+// (src/GNETSKILL) names. Nothing makes one here.
+namespace OpensslLibrary.SSL
+{
+	public class Ssl
+	{
+	}
+}

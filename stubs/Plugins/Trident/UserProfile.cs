@@ -1,0 +1,24 @@
+// Stand-in for the Trident SDK's UserProfile (a SWIG proxy of a user profile): it holds the native pointer it is
+// given. The native library is not here, so no native object is ever behind it.
+using System;
+using System.Runtime.InteropServices;
+
+namespace Trident
+{
+	public class UserProfile
+	{
+		private HandleRef swigCPtr;
+		protected bool swigCMemOwn;
+
+		internal UserProfile(IntPtr cPtr, bool cMemoryOwn)
+		{
+			swigCMemOwn = cMemoryOwn;
+			swigCPtr = new HandleRef(this, cPtr);
+		}
+
+		/// <summary>A copy is made by the native library, which is not here: the copy holds no object.</summary>
+		public UserProfile(UserProfile other) : this(IntPtr.Zero, true)
+		{
+		}
+	}
+}

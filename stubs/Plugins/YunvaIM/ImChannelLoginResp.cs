@@ -1,0 +1,11 @@
+// Stand-in for the Yunva voice SDK's ImChannelLoginResp (a message, built by YunvaMsgBase.GetMsg from the native
+// parser). The game reads nothing of it, and there is no native parser here.
+namespace YunvaIM
+{
+	public class ImChannelLoginResp : YunvaMsgBase
+	{
+		public ImChannelLoginResp(object parser)
+		{
+		}
+	}
+}

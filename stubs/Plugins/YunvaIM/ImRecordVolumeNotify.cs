@@ -1,0 +1,11 @@
+// Stand-in for the Yunva voice SDK's ImRecordVolumeNotify (a message, built by YunvaMsgBase.GetMsg from the native
+// parser). The game reads nothing of it, and there is no native parser here.
+namespace YunvaIM
+{
+	public class ImRecordVolumeNotify : YunvaMsgBase
+	{
+		public ImRecordVolumeNotify(object parser)
+		{
+		}
+	}
+}

@@ -1,0 +1,95 @@
+// Stand-in for the Unity engine: SkinnedMeshRenderer, LineRenderer, TrailRenderer and ParticleSystem; they keep what is set on them (nothing is drawn).
+namespace UnityEngine
+{
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh { get; set; }
+		public Transform[] bones { get; set; } = new Transform[0];
+		public Transform rootBone { get; set; }
+		public bool updateWhenOffscreen { get; set; }
+		public Bounds localBounds { get; set; }
+	}
+
+	public class LineRenderer : Renderer
+	{
+		Vector3[] m_Positions = new Vector3[0];
+
+		public bool useWorldSpace { get; set; } = true;
+		public float startWidth { get; set; } = 1f;
+		public float endWidth { get; set; } = 1f;
+		public Color startColor { get; set; } = Color.white;
+		public Color endColor { get; set; } = Color.white;
+
+		public int positionCount
+		{
+			get { return m_Positions.Length; }
+			set { System.Array.Resize(ref m_Positions, value < 0 ? 0 : value); }
+		}
+		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+		public Vector3 GetPosition(int index) { return m_Positions[index]; }
+		public void SetWidth(float start, float end)
+		{
+			startWidth = start;
+			endWidth = end;
+		}
+		public void SetColors(Color start, Color end)
+		{
+			startColor = start;
+			endColor = end;
+		}
+	}
+
+	public class TrailRenderer : Renderer
+	{
+		public float time { get; set; } = 5f;
+		public float startWidth { get; set; } = 1f;
+		public float endWidth { get; set; } = 1f;
+	}
+
+	public class ParticleSystem : Component
+	{
+		bool m_Playing;
+
+		public bool isPlaying { get { return m_Playing; } }
+		public bool isStopped { get { return !m_Playing; } }
+		public bool loop { get; set; } = true;
+		public float duration { get; set; } = 5f;
+		public float playbackSpeed { get; set; } = 1f;
+
+		public void Play() { m_Playing = true; }
+		public void Play(bool withChildren) { m_Playing = true; }
+		public void Stop() { m_Playing = false; }
+		public void Stop(bool withChildren) { m_Playing = false; }
+		public void Pause() { m_Playing = false; }
+		public void Clear() { }
+		public void Simulate(float t) { }
+	}
+
+	public sealed class MaterialPropertyBlock
+	{
+		readonly System.Collections.Generic.Dictionary<string, object> m_Values = new System.Collections.Generic.Dictionary<string, object>();
+
+		public void Clear() { m_Values.Clear(); }
+		public void SetFloat(string name, float value) { m_Values[name] = value; }
+		public void SetColor(string name, Color value) { m_Values[name] = value; }
+		public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
+		public void SetTexture(string name, Texture value) { m_Values[name] = value; }
+		public void SetMatrix(string name, Matrix4x4 value) { m_Values[name] = value; }
+		public float GetFloat(string name) { object v; return m_Values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+	}
+
+	public struct CombineInstance
+	{
+		public Mesh mesh { get; set; }
+		public int subMeshIndex { get; set; }
+		public Matrix4x4 transform { get; set; }
+	}
+
+	public sealed class StaticBatchingUtility
+	{
+		/// <summary>Batches the static meshes under the root for drawing; nothing is drawn here, so the objects stay as they are.</summary>
+		public static void Combine(GameObject staticBatchRoot) { }
+		public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
+	}
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine: Resources, loading files from a Resources/ folder as TextAssets.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public sealed class Resources
+	{
+		static string s_Root;
+
+		/// <summary>The folder holding Resources/: set it, or the first folder from the working directory
+		/// upwards that has a Resources/ folder is used.</summary>
+		public static string root
+		{
+			get
+			{
+				if (s_Root != null) return s_Root;
+				string dir = Directory.GetCurrentDirectory();
+				for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
+					if (Directory.Exists(Path.Combine(d.FullName, "Resources"))) return d.FullName;
+				return dir;
+			}
+			set { s_Root = value; }
+		}
+
+		/// <summary>The file Resources/&lt;path&gt;.&lt;any extension&gt;, or null.</summary>
+		internal static string FindFile(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			string full = Path.Combine(root, "Resources", path.Replace('\\', '/'));
+			string dir = Path.GetDirectoryName(full);
+			string name = Path.GetFileName(full);
+			if (!Directory.Exists(dir)) return null;
+			foreach (string f in Directory.GetFiles(dir, name + ".*"))
+				if (Path.GetFileNameWithoutExtension(f) == name) return f;
+			if (File.Exists(full)) return full;
+			return null;
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (systemTypeInstance == null) systemTypeInstance = typeof(Object);
+			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+			string file = FindFile(path);
+			if (file == null) return null;
+			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+			asset.name = Path.GetFileNameWithoutExtension(file);
+			return asset;
+		}
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+		public static ResourceRequest LoadAsync(string path, Type type)
+		{
+			ResourceRequest r = new ResourceRequest();
+			r.m_Asset = Load(path, type);
+			r.SetDone();
+			return r;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			AsyncOperation op = new AsyncOperation();
+			GC.Collect();
+			op.SetDone();
+			return op;
+		}
+		public static void UnloadAsset(Object assetToUnload) { }
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		internal Object m_Asset;
+		public Object asset { get { return m_Asset; } }
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine: TextAsset, a text or binary file's contents.
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		readonly byte[] m_Bytes;
+
+		public TextAsset() : this(new byte[0]) { }
+		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? "")) { }
+		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
+		public string text
+		{
+			get
+			{
+				int start = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_Bytes, start, m_Bytes.Length - start);
+			}
+		}
+		public override string ToString() { return text; }
+	}
+}
