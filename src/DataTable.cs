@@ -203,10 +203,22 @@ public class SKIN_CONFIG : DATA_CONFIG
 
 public class QTE_CONFIG : DATA_CONFIG
 {
+	/// <summary>
+	/// The record carries no field the client reads.
+	/// </summary>
+	public override void load_data(BinaryReader br)
+	{
+	}
 }
 
 public class QTE_PLAYER_MONSTER_INTERACTION_CONFIG : DATA_CONFIG
 {
+	/// <summary>
+	/// The record carries no field the client reads.
+	/// </summary>
+	public override void load_data(BinaryReader br)
+	{
+	}
 }
 
 /// <summary>
@@ -868,6 +880,12 @@ public class COPY_WIPEOUT_CONFIG : DATA_CONFIG
 
 public class SOLO_CHALLENGE_DUNGEON_CONFIG : DATA_CONFIG
 {
+	/// <summary>
+	/// The record carries no field the client reads.
+	/// </summary>
+	public override void load_data(BinaryReader br)
+	{
+	}
 }
 
 public class LEAGUE_CONFIG : DATA_CONFIG
@@ -985,14 +1003,32 @@ public class LEAGUE_CONFIG : DATA_CONFIG
 
 public class LEAGUE_REPU_CONFIG : DATA_CONFIG
 {
+	/// <summary>
+	/// The record carries no field the client reads.
+	/// </summary>
+	public override void load_data(BinaryReader br)
+	{
+	}
 }
 
 public class LEAGUE_WAR_MAP_CONFIG : DATA_CONFIG
 {
+	/// <summary>
+	/// The record carries no field the client reads.
+	/// </summary>
+	public override void load_data(BinaryReader br)
+	{
+	}
 }
 
 public class LEAGUE_WAR_COPY_CONFIG : DATA_CONFIG
 {
+	/// <summary>
+	/// The record carries no field the client reads.
+	/// </summary>
+	public override void load_data(BinaryReader br)
+	{
+	}
 }
 
 public class MONSTER_NPC_PACK_CONFIG : DATA_CONFIG

@@ -248,7 +248,7 @@ public class DlgArena3V3 : DlgPanel
             int moneyAward1 = 0, moneyAward2 = 0, cashAward1 = 0, cashAward2 = 0;
             // With no ticket and no games played today, every reward amount shows zero rather than
             // the zero-win table row.
-            if ((arenaMan.ArenaTicketStatus == ArenaTicketStatus.None)
+            if ((arenaMan.ArenaTicketStatus == UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL)
                 && arenaMan.TodayWinNum == 0 && arenaMan.TodayFailNum == 0)
             {
                 moneyAward1 = 0;
@@ -308,7 +308,7 @@ public class DlgArena3V3 : DlgPanel
         {
             // The claim flag shows only while a ticket is held and the daily run has ended, either
             // at exactly 5 wins or exactly 3 losses.
-            if ((arenaMan.ArenaTicketStatus != ArenaTicketStatus.None)
+            if ((arenaMan.ArenaTicketStatus != UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL)
                 && (arenaMan.TodayWinNum == 5 || arenaMan.TodayFailNum == 3))
             {
                 MailAwardFlag.SetActive(true);
@@ -329,7 +329,7 @@ public class DlgArena3V3 : DlgPanel
         if (UEGlobal.GetArenaMan() != null 
             && UEGlobal.GetArenaMan().GetArenaState() == UETeamPlatformBaseMan.TeamPlatform_STATE.None)
         {
-            if (UEGlobal.GetArenaMan().ArenaTicketStatus == ArenaTicketStatus.None)
+            if (UEGlobal.GetArenaMan().ArenaTicketStatus == UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL)
             {
                 if (JoinBtn != null)
                 {

@@ -79,6 +79,18 @@ public partial class DlgChatInput : DlgChild
     }
 
     /// <summary>
+    /// The countdown button tells how long the send cooldown still lasts.
+    /// </summary>
+    void LeftSecondBtnOnClick()
+    {
+        var chatMan = UEGlobal.GetChatMan();
+        if (chatMan != null && chatMan.GetSendLeftTime() > 0)
+        {
+            UEGlobal.ShowNotify(string.Format(UEGlobal.GetString("CHAT_TOO_EARLY"), chatMan.GetSendLeftTime()), DlgTipMan.MessageType.ERROR);
+        }
+    }
+
+    /// <summary>
     /// Polled every tick: while the send cooldown is above zero the countdown button replaces both
     /// send and voice buttons, otherwise voice shows for empty input and send for non-empty input.
     /// </summary>
@@ -479,7 +491,7 @@ public partial class DlgChatInput : DlgChild
 
 	private void RecrodOverCallBack(bool isSuccess, uint duration, string filePath)
     {
-		YunvaMan.RecordOverCallBack(isSuccess, duration, filePath);
+		YunvaMan.RecordOverCallBack(isSuccess, duration, filePath, false);
 	}
 
     /// <summary>

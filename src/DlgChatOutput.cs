@@ -8,6 +8,11 @@ public class DlgChatOutput : DlgChild
 {
     public DlgFitContentScrollView ChatScrollView;
 
+    /// <summary>
+    /// Holds at most this many messages; AppendNewMsg drops the oldest once the count is reached.
+    /// </summary>
+    public int MaxMsgCount = UEChatMan.MAX_CHANNEL_MSG_COUNT;
+
     List<ChatMsg> mMsgs = new List<ChatMsg>();
 
     public override void OnInit()
@@ -36,6 +41,10 @@ public class DlgChatOutput : DlgChild
         if (msg == null)
         {
             return;
+        }
+        if (mMsgs.Count >= MaxMsgCount && mMsgs.Count > 0)
+        {
+            mMsgs.RemoveAt(0);
         }
         mMsgs.Add(msg);
         Refresh();

@@ -157,7 +157,7 @@ public class DlgGemInlay : DlgPanel
             if (item != null)
             {
                 EquipNameLabel.text = item.Name.ToString();
-                EquipNameLabel.color = UEUtility.GetQualityColor32((ItemDef.QUALITY)item.Quality);
+                EquipNameLabel.color = UEUtility.GetQualityColor32(item.Quality);
             }
         }
         //宝石镶嵌

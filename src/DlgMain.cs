@@ -932,7 +932,7 @@ public class DlgMain : DlgPanel
 
     void TeamMatchOnClick()
     {
-       UEUiManager ui = UEGlobal.GetUIMan();
+       UIManager ui = UEGlobal.GetUIMan();
         // A ready match in the team dungeon is checked before one in the arena; if neither exists,
         // the waiting dialog opens.
         if (UEGlobal.GetTeamDungeonMan() != null && UEGlobal.GetTeamDungeonMan().MatchOkInfo != null)

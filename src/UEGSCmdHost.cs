@@ -67,7 +67,7 @@ public class UEGSCmdHost
 			}
 			else
 			{
-				UEElsePlayer otherPlayer = UEGlobal.GetPlayerMan().GetPlayer(cmd.idKiller);
+				UEElsePlayer otherPlayer = UEGlobal.GetPlayerMan().GetElsePlayer(cmd.idKiller);
 				if (otherPlayer != null)
 				{
 					strKiller = otherPlayer.Name;

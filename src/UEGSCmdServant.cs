@@ -255,7 +255,7 @@ public class UEGSCmdServant
         // On failure the server error is shown and nothing is changed, not even the dialog or the
         // notice.
         GS_ERROR ret = (GS_ERROR)cmdInfo.ret;
-        if (ret != GS_ERROR.ERROR_SUCCESS)       // 服务器出 Error 默认选择一种 错误处理机制
+        if (ret != GS_ERROR.ERR_SUCCESS)       // 服务器出 Error 默认选择一种 错误处理机制
         {
             UEGlobal.NotifyGSError(ret);
             return 0;
@@ -284,7 +284,7 @@ public class UEGSCmdServant
             return 0;
 
         GS_ERROR ret = (GS_ERROR)cmdInfo.ret;
-        if (ret != GS_ERROR.ERROR_SUCCESS)       // 服务器出 Error 默认选择一种 错误处理机制
+        if (ret != GS_ERROR.ERR_SUCCESS)       // 服务器出 Error 默认选择一种 错误处理机制
         {
             UEGlobal.NotifyGSError(ret);
             return 0;
@@ -344,7 +344,7 @@ public class UEGSCmdServant
             return 0;
 
         GS_ERROR ret = (GS_ERROR)cmdInfo.ret;
-        if (ret != GS_ERROR.ERROR_SUCCESS)       // 服务器出 Error 默认选择一种 错误处理机制
+        if (ret != GS_ERROR.ERR_SUCCESS)       // 服务器出 Error 默认选择一种 错误处理机制
         {
             UEGlobal.NotifyGSError(ret);
             return 0;

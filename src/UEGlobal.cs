@@ -495,7 +495,7 @@ public partial class UEGlobal
 	/// <param name="msg">message string</param>
 	/// <param name="tyep">message type</param>
 	/// <param name="showImmediately">if show message immediately</param>
-	public static void ShowNotify(string msg, DlgTipMan.MessageType tyep = DlgTipMan.MessageType.NORMAL, bool showImmediately = false)
+	public static void ShowNotify(string msg, DlgTipMan.MessageType tyep = DlgTipMan.MessageType.ERROR, bool showImmediately = false)
 	{
 		UETipMan.Instance.ShowNotify(msg, tyep, showImmediately);
 	}
@@ -1916,9 +1916,9 @@ public partial class UEGlobal
 	/// </summary>
 	public static bool IsLowLevelDevice()
 	{
-		ResourceLoadLevel loadLevel = UEMainFrame.GetResourceLoadLevel();
+		RESOURCE_LOADING_LEVEL loadLevel = UEMainFrame.GetResourceLoadLevel();
 
-		if (loadLevel == ResourceLoadLevel.LOAD_LEVEL_HIGH)
+		if (loadLevel == RESOURCE_LOADING_LEVEL.FASTEST)
 			return false;
 		else
 			return true;

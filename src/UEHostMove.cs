@@ -263,7 +263,7 @@ public class UEHostMove
     /// <param name="manual">是否主角移动操作</param>
     /// <param name="stop">是否停止操作</param>
     public void UpdateMoveStamp(Vector3 pos, Vector3 pushdir, bool manual, bool stop, bool pathmove = false,
-        SPECIAL_MOVE spmove = SPECIAL_MOVE.SPMOVE_NONE)
+        SPECIAL_MOVE spmove = SPECIAL_MOVE.SPECIAL_PM_NONE)
     {
         bool dirty = false;  //是否触发跳转同步
         bool jumpfall = false;

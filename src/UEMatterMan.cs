@@ -235,7 +235,7 @@ public class UEMatterMan : UEManager
         return string.Empty;
     }
 
-    public bool MatterEnter(InfoMatter info, bool born)
+    public bool MatterEnter(InfoMatter info, bool born = false)
     {
         UEMatter exist = GetMatter(info.mid);
         if (exist != null)

@@ -215,7 +215,7 @@ public class UENPCMan : UEManager
         return mLstMapNPC;
     }
 
-    public bool NPCEnter(InfoNPC info, bool born, bool infochange = false)
+    public bool NPCEnter(InfoNPC info, bool born = false, bool infochange = false)
     { 
         // Re-entry of a known NID: its visible info and buffs are copied before the old object is
         // released, then carried over to the new one.

@@ -144,12 +144,12 @@ public class UEPrtclChat
                     uint item_id = (uint)okLE.unmarshal_int();
                     UELottery.ResultType type1 = (UELottery.ResultType)okLE.unmarshal_int();
                     UEIvtrItem item = null;
-                    if (type1 == UELottery.ResultType.Item || type1 == UELottery.ResultType.Servant)
+                    if (type1 == UELottery.ResultType.IvtrItem || type1 == UELottery.ResultType.Servant)
                     {
                         string roleName = okLE.unmarshal_String();
                         string safeString = UEGlobal.GetDataMan().GetTextByID((uint)text_id);
                         string itemName = null;
-                        if (type1 == UELottery.ResultType.Item)
+                        if (type1 == UELottery.ResultType.IvtrItem)
                         {
                             uint time = okLE.unmarshal_uint();
                             ushort fluff = okLE.unmarshal_ushort();

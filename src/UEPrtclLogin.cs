@@ -27,7 +27,7 @@ public class UEPrtclLogin
 			return 1;
 		}
 		UELogMan.LogMsg("NET - protocol challenge,game.OnlineType =" + game.OnlineType, LoggerFile.LF_DEFAULT);
-		if (!game.OnlineType)
+		if (game.OnlineType == UEGame.ONLINE_TYPE.NORMAL_LOCAL)
 		{
 			// Without a channel SDK, an empty account name or password makes the reply impossible,
 			// so the session is closed. This path returns 0, not 1.
@@ -157,7 +157,7 @@ public class UEPrtclLogin
 		UEMainFrame uemainFrame = UEMainFrame.Get();
 		// When reconnecting in online mode, the role list is skipped and the remembered role is
 		// selected again, and key exchange mode is left first.
-		if (game != null && uemainFrame != null && uemainFrame.ClientState == UEMainFrame.CLIENT_STATE.RECONNECT && game.OnlineType)
+		if (game != null && uemainFrame != null && uemainFrame.ClientState == UEMainFrame.CLIENT_STATE.RECONNECT && game.OnlineType != UEGame.ONLINE_TYPE.NORMAL_LOCAL)
 		{
 			session.NetManager.SetOutKeyExchange();
 			UEC2SDlv.SelectRole((int)game.reconnectInfo.roleId, 0, game.reconnectInfo.flag);
@@ -260,7 +260,7 @@ public class UEPrtclLogin
 				bool flag = game != null && uemainFrame != null && uemainFrame.ClientState == UEMainFrame.CLIENT_STATE.RECONNECT;
 				if (flag)
 				{
-					if (!game.OnlineType)
+					if (game.OnlineType == UEGame.ONLINE_TYPE.NORMAL_LOCAL)
 					{
 						UEC2SDlv.SelectRole((int)game.reconnectInfo.roleId, 0, game.reconnectInfo.flag);
 					}

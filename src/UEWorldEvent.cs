@@ -410,7 +410,7 @@ public class UEWorldEvent
 	/// An id of -1 means the host player and 0 means no object. Any other value is cast to uint and
 	/// looked up as a template id in the world.
 	/// </summary>
-	BelraVex.UEObject GetObjectByID(int id)
+	UEObject GetObjectByID(int id)
 	{
 		if(id == -1)
 		{

@@ -161,6 +161,10 @@ public enum ThirdPartyTextType
 
 public enum USER_CHANNEL_TYPE
 {
+    /// <summary>
+    /// No chat window is open.
+    /// </summary>
+    NONE = -1,
     FRIEND = 0,
     COMPLEX = 1,
     LEAGUE = 2,

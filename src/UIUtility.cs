@@ -558,6 +558,15 @@ public class UIUtility
     }
 
     /// <summary>
+    /// Tween groups shared by several prefabs (group 0 is a panel's open/close group);
+    /// JUSTEXIST is the group that plays when a value has just been filled in.
+    /// </summary>
+    public enum TWEEN_TYPE
+    {
+        JUSTEXIST = 1,
+    }
+
+    /// <summary>
     /// Finds each begin...end token and takes the first comma-separated value inside parentheses as
     /// an id. A token with an empty or zero id, or whose lookup is empty, is left in place.
     /// Scanning resumes after the inserted text, so the inserted text is not scanned again. Always

@@ -808,14 +808,32 @@ public class MOUNT_TRANS_CARD_ESSENCE : DATA_ESSENCE
 
 public class GIFT_BAG_ESSENCE : DATA_ESSENCE
 {
+    /// <summary>
+    /// The record carries no field the client reads.
+    /// </summary>
+    public override void load_data(System.IO.BinaryReader br)
+    {
+    }
 };
 
 public class SKILLMATTER_ESSENCE : DATA_ESSENCE
 {
+    /// <summary>
+    /// The record carries no field the client reads.
+    /// </summary>
+    public override void load_data(System.IO.BinaryReader br)
+    {
+    }
 };
 
 public class TASKDICE_ESSENCE : DATA_ESSENCE
 {
+    /// <summary>
+    /// The record carries no field the client reads.
+    /// </summary>
+    public override void load_data(System.IO.BinaryReader br)
+    {
+    }
 };
 
 public class ENHANCE_ITEM_ESSENCE : DATA_ESSENCE

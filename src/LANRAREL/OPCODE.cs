@@ -3,7 +3,9 @@ namespace LANRAREL
 	/// <summary>
 	/// Ids of the game server's commands to the client, as UEGSCmd.CreateS2CCmd numbers them (the
 	/// id a command carries in its first two bytes). Used to register the skill, sub-object,
-	/// trade, team, task, servant and skill-rune handlers with UEGSCmdHandler.
+	/// trade, team, task, servant and skill-rune handlers with UEGSCmdHandler. CreateS2CCmd builds
+	/// neither TEAM_POS nor TEAM_MEMBER_PICKUP; theirs are the ids their command classes'
+	/// constructors give.
 	/// </summary>
 	public enum OPCODE
 	{

@@ -109,6 +109,11 @@ namespace UEPlayerDef
         BIND_HUG,       //叫起动作
         BIND_HUGGED,    //被叫起动作
         BIND_HUGGED_DETEACH, //同步接触绑定
+        /// <summary>
+        /// Not a state of a player: the default of UEActionNames.GetPlayerActionName, which then
+        /// leaves the action as it is.
+        /// </summary>
+        BIND_NOTHING,
     }
 
     public enum MOVE_DEST

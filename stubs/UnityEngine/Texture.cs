@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Texture, Texture2D and RenderTexture; they keep their size, pixels and settings (nothing is drawn).
+// Stand-in for the Unity engine: Texture and Texture2D; they keep their size, pixels and settings (nothing is drawn).
 using System;
 
 namespace UnityEngine
@@ -16,7 +16,7 @@ namespace UnityEngine
 		public float mipMapBias { get; set; }
 	}
 
-	public class Texture2D : Texture
+	public partial class Texture2D : Texture
 	{
 		Color32[] m_Pixels;
 

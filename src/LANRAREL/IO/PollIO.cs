@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
+using LANRAREL.Common;
 
 namespace LANRAREL.IO
 {
 	/// <summary>
-	/// The IO thread. Each pass asks every registered IO for its interest (UpdateEvent, which also
-	/// runs the session's receive and send work), waits briefly until a socket is readable or
-	/// writable, and calls PollIn/PollOut on it. An IO that reports itself closed is dropped and
-	/// its session's OnClose is called.
+	/// The IO thread. It drives WatchDog.Update, and each pass asks every registered IO for its
+	/// interest (UpdateEvent, which also runs the session's receive and send work), waits briefly
+	/// until a socket is readable or writable, and calls PollIn/PollOut on it. An IO that reports
+	/// itself closed is dropped and its session's OnClose is called.
 	/// </summary>
 	public abstract class PollIO
 	{
@@ -84,6 +85,8 @@ namespace LANRAREL.IO
 						return;
 					}
 				}
+				// Once a second the watchdog's observers (the managers) run their Update.
+				WatchDog.Update(true);
 				Poll();
 			}
 		}
