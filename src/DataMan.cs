@@ -38,7 +38,7 @@ public class DataMan
     /// This holds the uncompressed byte size of one record for each data type, filled in by
     /// LoadCompressedArray.
     /// </summary>
-    private int[] mLstTypeSize = new int[(int)DATA_TYPE.DT_NUM];
+    private int[] mLstTypeSize = new int[(int)DATA_TYPE.DT_MAX];
     /// <summary>
     /// This serializes calls into the zlib unpacker, because records can be decompressed lazily
     /// from whichever caller first asks for them.
@@ -49,7 +49,7 @@ public class DataMan
     {
         // The dictionaries must exist for every space before any load, because the loaders and
         // lookups index this list directly by space.
-        for(int i=0; i<(int)ID_SPACE.ID_SPACE_NUM; i++)
+        for(int i=0; i<(int)ID_SPACE.ID_SPACE_COUNT; i++)
         {
             Dictionary<uint, DataWrapper> dwd = new Dictionary<uint, DataWrapper>();
             mLstID2WapDict.Add(dwd);
@@ -171,9 +171,9 @@ public class DataMan
     private IDStringMap mSkillText = new IDStringMap();
     public bool LoadCompressedArray(BinaryReader br, DATA_TYPE dt, bool decompress = false)
     {
-        // Types outside the open range between zero and DT_NUM are rejected before they can index
+        // Types outside the open range between zero and DT_MAX are rejected before they can index
         // mLstTypeSize.
-        if( dt <= 0 || dt >= DATA_TYPE.DT_NUM ) return false;
+        if( dt <= 0 || dt >= DATA_TYPE.DT_MAX ) return false;
 
         ID_SPACE ids = ID_SPACE.ID_SPACE_INVALID;
         // A type with no entry in mDictDT2Space fails the load. Because LoadData walks every type
@@ -183,7 +183,7 @@ public class DataMan
             return false;
         }
 
-        if( ids <= ID_SPACE.ID_SPACE_INVALID || ids >= ID_SPACE.ID_SPACE_NUM ) return false;
+        if( ids <= ID_SPACE.ID_SPACE_INVALID || ids >= ID_SPACE.ID_SPACE_COUNT ) return false;
 
         Dictionary< uint, DataWrapper> dwd = mLstID2WapDict[(int)ids];
         if ( dwd == null)
@@ -342,7 +342,7 @@ public class DataMan
     /// </summary>
     public int GetDataTypeSize(DATA_TYPE dt)
     {
-        if( dt <= 0 || dt >= DATA_TYPE.DT_NUM )
+        if( dt <= 0 || dt >= DATA_TYPE.DT_MAX )
         {
             return 0;
         }
@@ -453,7 +453,7 @@ public class DataMan
                 // Types are read in enum order, with no per-type marker in the stream. The file
                 // must therefore contain a block for every type, in exactly this order, and
                 // inserting a new enum value shifts every later block.
-                for(DATA_TYPE dt = DATA_TYPE.DT_PROPERTY_ADDON; dt < DATA_TYPE.DT_NUM; dt++)
+                for(DATA_TYPE dt = DATA_TYPE.DT_PROPERTY_ADDON; dt < DATA_TYPE.DT_MAX; dt++)
                 {
                     if( !LoadCompressedArray(br, dt) )
                     {

@@ -87,13 +87,13 @@ public class DlgAdventureAchieve : DlgPanel
 		/// </summary>
 		public void SetAwardValue(AwardType type, long count, long id = 0)
 		{
-			if (_awardType1 == AwardType.Undefine)
+			if (_awardType1 == AwardType.None)
 			{
 				_awardType1 = type;
 				_awardCount1 = count;
 				_awardID1 = id;
 			}
-			else if (_awardType2 == AwardType.Undefine)
+			else if (_awardType2 == AwardType.None)
 			{
 				_awardType2 = type;
 				_awardCount2 = count;

@@ -327,7 +327,7 @@ public class DlgArena3V3 : DlgPanel
     public void RefreshRegisterState()
     {
         if (UEGlobal.GetArenaMan() != null 
-            && UEGlobal.GetArenaMan().GetArenaState() == UETeamPlatformBaseMan.TeamPlatform_STATE.None)
+            && UEGlobal.GetArenaMan().GetArenaState() == UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister)
         {
             if (UEGlobal.GetArenaMan().ArenaTicketStatus == UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL)
             {
@@ -431,7 +431,7 @@ public class DlgArena3V3 : DlgPanel
                 return;
             }
 
-            if (UEGlobal.GetArenaMan().GetArenaState() == UETeamPlatformBaseMan.TeamPlatform_STATE.None)
+            if (UEGlobal.GetArenaMan().GetArenaState() == UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister)
             {
                 return;
             }

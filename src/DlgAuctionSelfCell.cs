@@ -279,7 +279,7 @@ public class DlgAuctionSelfCell : MonoBehaviour
 
     void UnlockAuction(DlgMsgBox.MB_BUTTON whichBtn, object info1 = null, object info2 = null, object info3 = null)
     {
-        if (whichBtn == DlgMsgBox.MB_BUTTON.BUTTON_CANCEL)
+        if (whichBtn == DlgMsgBox.MB_BUTTON.CANCLE)
         {
             return;
         }
@@ -319,7 +319,7 @@ public class DlgAuctionSelfCell : MonoBehaviour
 
     void AuctionClose(DlgMsgBox.MB_BUTTON whichBtn, object info1 = null, object info2 = null, object info3 = null)
     {
-        if (whichBtn == DlgMsgBox.MB_BUTTON.BUTTON_CANCEL)
+        if (whichBtn == DlgMsgBox.MB_BUTTON.CANCLE)
         {
             return;
         }

@@ -141,7 +141,7 @@ public class DlgChaosBattleKill : DlgPanel
                     rankLabel.text = rankText;
                     // The rank line goes to chat only when a rank label exists, and the kill line
                     // only when a kill label exists.
-                    UEGlobal.AddChatMessage(rankText);
+                    UEGlobal.AddChatMessage(rankText, UENetDef.ChatChannel.BATTLE);
                 }
                 if (killLabel != null)
                 {
@@ -174,7 +174,7 @@ public class DlgChaosBattleKill : DlgPanel
                 if (killLabel != null)
                 {
                     killLabel.text = showText;
-                    UEGlobal.AddChatMessage(showText);
+                    UEGlobal.AddChatMessage(showText, UENetDef.ChatChannel.BATTLE);
                 }
                 break;
             case UENetCmd.GS2C_ARENA_KILL_INFO:
@@ -199,7 +199,7 @@ public class DlgChaosBattleKill : DlgPanel
                 if (killLabel != null)
                 {
                     killLabel.text = showText;
-                    UEGlobal.AddChatMessage(showText);
+                    UEGlobal.AddChatMessage(showText, UENetDef.ChatChannel.BATTLE);
                 }
                 break;
         }

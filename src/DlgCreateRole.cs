@@ -120,8 +120,8 @@ public class DlgCreateRole : DlgPanel
     protected override void BackButtonOnClick()
     {
         Close();
-        // Going back leaves role creation and returns login to channel selection.
-        UELogin.Get().SetLoginState(LoginState.LS_SELECT_CHANNEL);
+        // Going back leaves role creation and returns to the login window.
+        UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
     }
 
 }

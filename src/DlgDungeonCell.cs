@@ -633,7 +633,7 @@ public class DlgDungeonCell : DlgFoldingScrollCell
             return;
         }
         //退出pvp竞技状态
-        if ((null != UEGlobal.GetArenaMan() && ARENA_STATE.ARENA_STATE_IDLE != UEGlobal.GetArenaMan().GetArenaState())
+        if ((null != UEGlobal.GetArenaMan() && UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister != UEGlobal.GetArenaMan().GetArenaState())
             || (null != UEGlobal.GetTeamDungeonMan() && !UEGlobal.GetTeamDungeonMan().IsAllUnRegister()))
         {
             UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, UEGlobal.GetString("IN_TEAM_PLAY_SINGGLE_HINT"), string.Empty, CallbackEnterDungeon, _data);

@@ -55,16 +55,22 @@ public class DlgEndlessCenterScrollView : DlgScrollView
     }
 
     /// <summary>
-    /// After an update the selected (default) cell is brought to the middle.
+    /// After an update the selected (default) cell is brought to the middle; with no default the
+    /// first cell is, since the middle cell is always the selected one.
     /// </summary>
     protected override void OnUpdateView()
     {
         base.OnUpdateView();
 
-        if (CurSelectlIndex >= 0)
+        if (mCellList == null || mCellList.Count == 0)
         {
-            ScrollToCell(CurSelectlIndex, false);
+            return;
         }
+        if (CurSelectlIndex < 0)
+        {
+            SelectCell(0, false);
+        }
+        ScrollToCell(CurSelectlIndex, false);
     }
 
     /// <summary>

@@ -596,10 +596,10 @@ public class DlgGemSlotRefine : DlgPanel
         if (cmd.packType == 3)
         {
             UEInventory equipPack = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_EQUIPMENT);
-            UEIvtrItem equip = equipPack != null ? equipPack.GetItem(cmd.index) : null;
+            UEIvtrItem equip = equipPack != null ? equipPack.GetItem((int)cmd.index) : null;
             if(EquipView != null)
             {
-                var cell = EquipView.GetCell(cmd.index);
+                var cell = EquipView.GetCell((int)cmd.index);
                 if(cell != null)
                 {
                     var equipItem = cell.GetComponent<DlgGemEquipItem>();

@@ -98,7 +98,7 @@ public class DlgInstanceResult : Dlg3DPanel
 		{
 			return;
 		}
-		DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig((int)cmd.inst_id);
+		DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig((uint)cmd.inst_id);
 		if (dungeonConfig != null)
 		{
 			if (this.FastTimeLabel != null)
@@ -267,7 +267,7 @@ public class DlgInstanceResult : Dlg3DPanel
 	public override void OnInit()
 	{
 		base.OnInit();
-		this._Leavebtn.SetOnClickCallback(new DlgButton.ButtonDelegate(this.LeaveBtnOnClick));
+		this._Leavebtn.SetOnClickCallback(new DlgButton.ButtonDelegate(DlgInstanceResult.LeaveBtnOnClick));
 		this.mDelayOpen = new UECounter();
 		this.mDelayStar1 = new UECounter();
 		this.mDelayStar2 = new UECounter();

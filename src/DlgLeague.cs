@@ -144,7 +144,7 @@ public class DlgLeague : DlgPanel
         {
             // The rename button shows only when the host's caste is at least the caste listed for
             // LEAGUE_PR_RENAME in column 2 of the rights table.
-            if (mLeague.GetDetail().GetCaste(UEGlobal.GetHostPlayer().CID) >= (LEAGUE_CASTES)UELeagueDef.LEAGUE_RIGTH_DICT[(int)LEAGUE_RIGHTS.LEAGUE_PR_RENAME, 2])
+            if (mLeague.GetDetail().GetCaste(UEGlobal.GetHostPlayer().CID) >= (LEAGUE_CASTES)UELeagueDef.LEAGUE_RIGTH_DICT[(int)LEAGUE_RIGHTS.LEAGUE_PR_CHANGE_NAME, 2])
             {
                 ChangeNameBtn.gameObject.SetActive(true);
             }

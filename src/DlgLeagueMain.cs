@@ -72,7 +72,7 @@ public class DlgLeagueMain : DlgPanel
 
             if (null != league && null != league.GetDetail())
             {
-                KpLabel.text = league.GetDetail().GetReputation((int)UEDefSet.LEAGUE_REPUTATION_INDEX.REPUTATION_INDEX_CONTENDING).ToString();
+                KpLabel.text = league.GetDetail().GetReputation((int)LEAGUE_REPUTATION_INDEX.LEAGUE_REPUTATION_KP).ToString();
             }
         }
 

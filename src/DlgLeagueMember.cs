@@ -241,8 +241,8 @@ public class DlgLeagueMember : DlgPanel
       return;
     }
 
-    // Any caste from colonel up may resign its post but not quit; plain members only get quit.
-    if (caste >= LEAGUE_CASTES.CASTE_COLONEL)
+    // Any caste from elite up may resign its post but not quit; plain members only get quit.
+    if (caste >= LEAGUE_CASTES.CASTE_ELITE)
     {
       RecoverBtn.gameObject.SetActive(false);
       DismissBtn.gameObject.SetActive(false);

@@ -196,9 +196,9 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     if (league == null)
       return;
 
-    // Promotion steps one caste up and never past CASTE_PSEUDO; the server still decides whether
+    // Promotion steps one caste up and never past CASTE_VICECHAIRMAN; the server still decides whether
     // it is allowed.
-    if (Member.caste + 1 <= (int)LEAGUE_CASTES.CASTE_PSEUDO &&
+    if (Member.caste + 1 <= (int)LEAGUE_CASTES.CASTE_VICECHAIRMAN &&
       UEGlobal.GetLeagueMan() != null)
       UEGlobal.GetLeagueMan().RequestCommission(Member.roleid, (byte)(Member.caste + 1));
   }
@@ -330,12 +330,12 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
         
     // These defaults follow the target's caste alone; the check below then removes both when the
     // host does not outrank the target.
-    if (Member.caste == (int)LEAGUE_CASTES.CASTE_MARSHAL)
+    if (Member.caste == (int)LEAGUE_CASTES.CASTE_CHAIRMAN)
     {
         ImproveBtn.SetEnable(false);
         DeclineBtn.SetEnable(false);
     }
-    else if (Member.caste == (int)LEAGUE_CASTES.CASTE_PSEUDO)
+    else if (Member.caste == (int)LEAGUE_CASTES.CASTE_VICECHAIRMAN)
     {
         ImproveBtn.SetEnable(false);
         DeclineBtn.SetEnable(true);

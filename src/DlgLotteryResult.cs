@@ -220,7 +220,7 @@ public class DlgLotteryResult : Dlg3DPanel
             mIsShowAllResult = true;
             for (int i = 0; i < TenResult.Count; ++i)
             {
-                if (TenResult[i].CurPlayState == DlgLotteryResultCell.PlayState.notPlay)
+                if (TenResult[i].CurPlayState == DlgLotteryResultCell.PlayState.unPlay)
                 {
                     mIsShowAllResult = false;
                     break;

@@ -78,7 +78,7 @@ public class DlgLotteryResultCell : DlgGridCell
                 // cash draws purple for draw type 0 and orange otherwise.
                 if (item.index == -1)
                 {
-                    if (UEGlobal.GetLottery().GetLastFunType() == UELottery.FUND_TYPE.GOLD)
+                    if (UEGlobal.GetLottery().GetLastFunType() == UELottery.FUND_TYPE.MONEY)
                     {
                         FrameSp.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);
                         FrameSp1.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);
@@ -155,7 +155,7 @@ public class DlgLotteryResultCell : DlgGridCell
             PlayTween.onFinished.Add(new EventDelegate(this.OpenTweenOver));
         }
 
-        if (UEGlobal.GetLottery().GetLastFunType() == UELottery.FUND_TYPE.GOLD)
+        if (UEGlobal.GetLottery().GetLastFunType() == UELottery.FUND_TYPE.MONEY)
         {
             if (GoldNode != null)
                 GoldNode.SetActive(true);

@@ -291,7 +291,7 @@ public class DlgMain : DlgPanel
 
 		if( mSlowTickCounter != null )
 		{
-			mSlowTickCounter.IncCounter();
+			mSlowTickCounter.IncCounter(1);
 			if( mSlowTickCounter.IsFull() )
 			{
 				mSlowTickCounter.Reset();
@@ -438,10 +438,10 @@ public class DlgMain : DlgPanel
 
             if (_line != null && instInfo != null)
             {
-                // Repeat and team dungeons show the difficulty in the line label; everywhere else
+                // Single and team dungeons show the difficulty in the line label; everywhere else
                 // it shows the server line number. A difficulty matched by no branch leaves the
                 // previous text.
-                if (UEPlayerUtil.IsDungeonInstanceId(gameRun.GameWorld.InstanceID) && UEGlobal.GetDungeon() != null && (UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.REPET || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.TEAM))
+                if (UEPlayerUtil.IsDungeonInstanceId(gameRun.GameWorld.InstanceID) && UEGlobal.GetDungeon() != null && (UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.SINGLE || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.TEAM))
                 {
                     DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig(UEGlobal.GetDungeon().CurTemplID);
                     if (dungeonConfig != null)
@@ -637,7 +637,7 @@ public class DlgMain : DlgPanel
                 if (UEGlobal.GetDungeon().CountDownTime > 0)
                     show = true;
             }
-            else if (UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.REPET || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.TEAM)
+            else if (UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.SINGLE || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.TEAM)
                 show = true;
         }
 
@@ -896,7 +896,7 @@ public class DlgMain : DlgPanel
         // The button stays up while any matching queue is active: team dungeon, 3v3 arena, battle
         // or chaos war.
         if ((UEGlobal.GetTeamDungeonMan() != null && !UEGlobal.GetTeamDungeonMan().IsAllUnRegister()) ||
-            UEGlobal.GetArenaMan() != null && UEGlobal.GetArenaMan().GetArenaState() != ENUM_ARENA_STATE.IDLE ||
+            UEGlobal.GetArenaMan() != null && UEGlobal.GetArenaMan().GetArenaState() != UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister ||
             (UEGlobal.GetBattleMan() != null && !UEGlobal.GetBattleMan().IsAllUnRegister()) ||
             UEGlobal.GetChaorsWarMan() != null && !UEGlobal.GetChaorsWarMan().IsAllUnRegister())
         {

@@ -261,7 +261,7 @@ public class DlgMarriageInfo : DlgPanel
         int curSection = 0;                           // 进度开始
         int curEndSection = 0;                        // 进度结束
 
-        mHostMarry.GetMarrySection(curMarryLv, out curSection, out curEndSection);
+        mHostMarry.GetMarrySection(curMarryLv, ref curSection, ref curEndSection);
 
         if (MarryProLabel != null)
         {

@@ -141,7 +141,7 @@ public class DlgSelectRoleCell : DlgCreateRoleCell
     {
         if (RoleInfo == null)
         {
-            UELogin.Get().SetLoginState(UELogin.LoginState.CREATE_ROLE);
+            UELogin.Get().SetLoginState(UELogin.LoginState.CREATE);
         }
         else
         {

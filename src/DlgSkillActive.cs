@@ -649,15 +649,15 @@ public class DlgSkillActive : DlgPanel
                 // The calls are nested so that slot 1 is queried only when slot 0 returned 0 or 1,
                 // slot 2 only when slot 1 did, and so on. A slot whose result is not 0 or 1 ends
                 // the round, and the later slots keep their values from the earlier round.
-                if (0 == (resarr[0] = skillMgr.UpgradeCostMoney(mBranch, 0, out costarr[0], ref _totalMoney))
+                if (0 == (resarr[0] = skillMgr.UpgradeCostMoney(mBranch, 0, ref costarr[0], ref _totalMoney))
                     || resarr[0] == 1)
-                    if (0 == (resarr[1] = skillMgr.UpgradeCostMoney(mBranch, 1, out costarr[1], ref _totalMoney))
+                    if (0 == (resarr[1] = skillMgr.UpgradeCostMoney(mBranch, 1, ref costarr[1], ref _totalMoney))
                     || resarr[1] == 1)
-                        if (0 == (resarr[2] = skillMgr.UpgradeCostMoney(mBranch, 2, out costarr[2], ref _totalMoney))
+                        if (0 == (resarr[2] = skillMgr.UpgradeCostMoney(mBranch, 2, ref costarr[2], ref _totalMoney))
                         || resarr[2] == 1)
-                            if (0 == (resarr[3] = skillMgr.UpgradeCostMoney(mBranch, 3, out costarr[3], ref _totalMoney))
+                            if (0 == (resarr[3] = skillMgr.UpgradeCostMoney(mBranch, 3, ref costarr[3], ref _totalMoney))
                             || resarr[3] == 1)
-                                if (0 == (resarr[4] = skillMgr.UpgradeCostMoney(mBranch, 4, out costarr[4], ref _totalMoney))
+                                if (0 == (resarr[4] = skillMgr.UpgradeCostMoney(mBranch, 4, ref costarr[4], ref _totalMoney))
                                     || resarr[4] == 1)
                                     continue;
                 break;

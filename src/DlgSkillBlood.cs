@@ -160,7 +160,7 @@ public class DlgSkillBlood : DlgPanel
                     {
                         if(UIUtility.CheckPlayerLevel(cell.SkillData.GetUnlockLevel(),true))
                         {
-                            UEC2SCmd.CmdLearnSkill(cell.SkillData.GetSkillID(), true);
+                            UEC2SCmd.CmdLearnSkill(cell.SkillData.GetSkillID(), true, false);
                         }
                     }
                     else
@@ -219,7 +219,7 @@ public class DlgSkillBlood : DlgPanel
                 {
                     // The flag is false here, which makes the same learn command mean upgrade
                     // instead of unlock.
-                    UEC2SCmd.CmdLearnSkill(pSkillInfo.GetSkillID(), false);
+                    UEC2SCmd.CmdLearnSkill(pSkillInfo.GetSkillID(), false, false);
                 }
                 else
                 {

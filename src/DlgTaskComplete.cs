@@ -135,7 +135,7 @@ public class DlgTaskComplete : DlgPanel
                             UETaskUIMan.TASK_DATELY_TYPE type = taskUiMan.GetTypeByTaskId(taskID);
                             // A daily quest of day type opens the daily tab; any other type opens
                             // the weekly tab.
-                            if (type == UETaskUIMan.TASK_DATELY_TYPE.TDT_DAY)
+                            if (type == UETaskUIMan.TASK_DATELY_TYPE.Daily)
                             {
                                 DlgTaskMain taskMain = UEGlobal.GetUIMan().OpenDialog<DlgTaskMain>();
                                 if (taskMain != null)

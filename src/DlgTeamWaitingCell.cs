@@ -63,8 +63,8 @@ public class DlgTeamWaitingCell : DlgChild
             return;
         }
 
-        if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_TASK
-            || config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_TEAM)//世界任务,小队
+        if (config.type == (int)UEDungeon.DUNGEON_TYPE.TASK
+            || config.type == (int)UEDungeon.DUNGEON_TYPE.TEAM)//世界任务,小队
         {
             if (NameLabel != null)
             {
@@ -95,18 +95,18 @@ public class DlgTeamWaitingCell : DlgChild
                 }
                 else
                 {
-                    if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_TASK)
+                    if (config.type == (int)UEDungeon.DUNGEON_TYPE.TASK)
                     {
                         UEUITools.SetSpriteName(Icon, TaskIconStr);
                     }
-                    if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_TEAM)
+                    if (config.type == (int)UEDungeon.DUNGEON_TYPE.TEAM)
                     {
                         UEUITools.SetSpriteName(Icon, TeamIconStr);
                     }
                 }
             }
         }
-        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_ARENA) 
+        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.ARENA3V3) 
         {
             if (NameLabel != null)
             {
@@ -118,7 +118,7 @@ public class DlgTeamWaitingCell : DlgChild
                 UEUITools.SetSpriteName(Icon, ArenaIconStr);
             }
         }
-        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_FREEOVER)
+        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.BATTLE)
         {
             if (NameLabel != null)
             {
@@ -130,7 +130,7 @@ public class DlgTeamWaitingCell : DlgChild
                 UEUITools.SetSpriteName(Icon, BattleIconStr);
             }
         }
-        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_CHAORSWAR)
+        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.CHAOS_WAR)
         {
             if (NameLabel != null)
             {
@@ -167,8 +167,8 @@ public class DlgTeamWaitingCell : DlgChild
             return;
         }
 
-        if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_TASK
-            || config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_TEAM)//世界任务,小队
+        if (config.type == (int)UEDungeon.DUNGEON_TYPE.TASK
+            || config.type == (int)UEDungeon.DUNGEON_TYPE.TEAM)//世界任务,小队
         {
             UETeamDungeonMan team = UEGlobal.GetTeamDungeonMan();
             if (team != null)
@@ -185,7 +185,7 @@ public class DlgTeamWaitingCell : DlgChild
                 }
             }
         }
-        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_ARENA)
+        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.ARENA3V3)
         {
             UEArenaMan arena = UEGlobal.GetArenaMan();
             if (arena != null)
@@ -193,7 +193,7 @@ public class DlgTeamWaitingCell : DlgChild
                 arena.DoRegisterCancel(0);
             }
         }
-        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_FREEOVER)
+        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.BATTLE)
         {
             UEBattleMan battle = UEGlobal.GetBattleMan();
             if (battle != null)
@@ -201,7 +201,7 @@ public class DlgTeamWaitingCell : DlgChild
                 battle.DoRegisterCancel(mDungeonInfo.instanceId);
             }
         }
-        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.DUNGEON_TYPE_CHAORSWAR)
+        else if (config.type == (int)UEDungeon.DUNGEON_TYPE.CHAOS_WAR)
         {
             UEChaorsWarMan chaosWar = UEGlobal.GetChaorsWarMan();
             if (chaosWar != null) 

@@ -292,7 +292,7 @@ public class DlgWeaponPreivew : Dlg3DViewPort
             else
             {
                 Transform rootContainer = _modelRoot_single;
-                if (profession == (int)ROLEPROFESSION.ROLEPROFESSION_DANCER)
+                if (profession == DataDef.PROF_DANCER)
                 {
                     rootContainer = _modelRoot_Dancer;
                 }

@@ -48,7 +48,7 @@ public class DlgWelfareBatchAwardCellBase : DlgScrollCell
 	private void GoToBtnOnClick()
 	{
 		// The go-to link only works while the award cannot be claimed yet.
-		if(mState == UEWelfare.BatchAwardState.UseLess && mActivity != null && mBatchAward != null)
+		if(mState == UEWelfare.BatchAwardState.Unfinished && mActivity != null && mBatchAward != null)
 		{
 			mActivity.DoLink(mBatchAward.GetChargeID());
 		}

@@ -184,7 +184,7 @@ public class DlgWelfareBtn : DlgChild
 			{
 				// If the seven-day activity is missing, the button keeps whatever visibility it
 				// had.
-				UEWelfareActivity activity = UEGlobal.GetWelfareMan().GetActivityByID((int)UEDefinition.WELFARE_ACTIVITY_ID.WAID_SEVEN_DAYS_SUMMARY);
+				UEWelfareActivity activity = UEGlobal.GetWelfareMan().GetActivityByID(UEWelfare.UEWelfareDef.ACTIVITY_ID_SEVEN_DAYS);
 				if (activity != null)
 				{
 					WelfareSevenDaysBtn.Show(!(activity.GetState() == UEWelfareActivity.ActivityState.OutofDate));

@@ -30,7 +30,7 @@ public class DlgWelfareSingleOper : DlgWelfareBase
             // Selection order: the current award if not yet available, else the first unclaimed
             // one, else the next award; if none apply, the previous selection stays.
             var curIAwardIndex = mActivity.GetAwardIndex();
-            if (mActivity.GetAwardStateByIndex(curIAwardIndex) == UEWelfare.BatchAwardState.NotAvailable)
+            if (mActivity.GetAwardStateByIndex(curIAwardIndex) == UEWelfare.BatchAwardState.Unfinished)
             {
                 mCurSelectIndex = curIAwardIndex;
             }

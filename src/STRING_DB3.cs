@@ -388,7 +388,7 @@ public class UEElsePlayerStateMove : UEElsePlayerState
 			}
 			else
 			{
-				UEPlayerDef.PLAYER_ACTION act = UEPlayerUtil.GetMoveActPlaySpeed(speed, mElsePlayer.Fighting);
+				float act = UEPlayerUtil.GetMoveActPlaySpeed(speed, mElsePlayer.Fighting);
 				mElsePlayer.PlayMoveAction(mMoveDir, act);
 			}
 			return true;

@@ -9,6 +9,17 @@ using BelraVex;
 /// </summary>
 public class UECamCtrlMan
 {
+    /// <summary>
+    /// The camera messages ProcessMessage handles; the values are UEMsgType's.
+    /// </summary>
+    public enum ID
+    {
+        MSG_CAMERA_ROTATE = UEMsgType.MSG_CAM_ROTATE,
+        MSG_CAMERA_ZOOMING = UEMsgType.MSG_CAM_ZOOMING,
+        MSG_CAMERA_QUICK_RECOVER = UEMsgType.MSG_CAM_QUICKRECOVER,
+        MSG_CAMERA_PUSH = UEMsgType.MSG_CAM_PUSH,
+    }
+
     // 当前镜头
     private UECameraCtrl mCurCamCtrl;
     // 镜头集合

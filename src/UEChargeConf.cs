@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.Xml;
 
 /// <summary>
-/// Charge (top-up) items in shop order: the store product id of each item and the welfare
-/// activity (card) it opens. One Item element a product under the ChargeConfig root.
+/// Charge (top-up) items in shop order, one Item element a product under the ChargeConfig root:
+/// the store product id, name and description keys (resolved through the config text table),
+/// the price, the cash it adds and the price rate as the store takes them, and the welfare
+/// activity (card) it opens.
 /// </summary>
 public class UEChargeConf : UEXmlConfigBase
 {
@@ -13,6 +15,17 @@ public class UEChargeConf : UEXmlConfigBase
         /// Product id sent to the store.
         /// </summary>
         public string itemID;
+
+        public string itemName;
+        public string itemDes;
+        public string itemPrice;
+
+        /// <summary>
+        /// Cash the purchase adds.
+        /// </summary>
+        public string cashAdd;
+
+        public string priceRate;
 
         /// <summary>
         /// Welfare activity the purchase belongs to.
@@ -35,6 +48,11 @@ public class UEChargeConf : UEXmlConfigBase
         {
             ItemConf item = new ItemConf();
             item.itemID = UEXmlTools.GetStr(element, "itemID");
+            item.itemName = UEXmlConfigMan.GetInstance().GetConfigText(UEXmlTools.GetStr(element, "itemName"));
+            item.itemDes = UEXmlConfigMan.GetInstance().GetConfigText(UEXmlTools.GetStr(element, "itemDes"));
+            item.itemPrice = UEXmlTools.GetStr(element, "itemPrice");
+            item.cashAdd = UEXmlTools.GetStr(element, "cashAdd");
+            item.priceRate = UEXmlTools.GetStr(element, "priceRate");
             item.activityID = UEXmlTools.GetInt(element, "activityID");
             data.Add(item);
         }

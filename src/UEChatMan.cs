@@ -11,7 +11,9 @@ using UnityEngine;
 public class UEChatMan
 {
     /// <summary>
-    /// At most this many messages are kept per user channel and per friend; the oldest goes first.
+    /// At most this many messages are kept per user channel and per friend, the oldest going
+    /// first, unless the system setting gives the channel its own count (ChatMsgMaxNums, by
+    /// USER_CHANNEL_TYPE).
     /// </summary>
     public const int MAX_CHANNEL_MSG_COUNT = 100;
 
@@ -679,10 +681,10 @@ public class UEChatMan
         SetVoiceItem(chatMsg, false);
 
         USER_CHANNEL_TYPE userChannel = GetUserChannel(channel);
-        AddToList(GetChannelMsgs(USER_CHANNEL_TYPE.COMPLEX), chatMsg, MAX_CHANNEL_MSG_COUNT);
+        AddToList(GetChannelMsgs(USER_CHANNEL_TYPE.COMPLEX), chatMsg, GetMaxMsgCount(USER_CHANNEL_TYPE.COMPLEX));
         if (userChannel != USER_CHANNEL_TYPE.COMPLEX && userChannel != USER_CHANNEL_TYPE.FRIEND)
         {
-            AddToList(GetChannelMsgs(userChannel), chatMsg, MAX_CHANNEL_MSG_COUNT);
+            AddToList(GetChannelMsgs(userChannel), chatMsg, GetMaxMsgCount(userChannel));
         }
 
         UEChatMan chatMan = UEGlobal.GetChatMan();
@@ -763,7 +765,7 @@ public class UEChatMan
             list = new List<ChatMsg>();
             msFriendMsgs.Add(idPlayer, list);
         }
-        AddToList(list, chatMsg, MAX_CHANNEL_MSG_COUNT);
+        AddToList(list, chatMsg, GetMaxMsgCount(USER_CHANNEL_TYPE.FRIEND));
         return chatMsg;
     }
 
@@ -892,6 +894,18 @@ public class UEChatMan
             msChannelMsgs.Add(userChannel, list);
         }
         return list;
+    }
+
+    static int GetMaxMsgCount(USER_CHANNEL_TYPE userChannel)
+    {
+        UEConfig config = UEGlobal.GetConfig();
+        int[] maxNums = config != null ? config.SysSet.ChatMsgMaxNums : null;
+        int index = (int)userChannel;
+        if (maxNums != null && index >= 0 && index < maxNums.Length && maxNums[index] > 0)
+        {
+            return maxNums[index];
+        }
+        return MAX_CHANNEL_MSG_COUNT;
     }
 
     static void AddToList(List<ChatMsg> list, ChatMsg msg, int maxCount)

@@ -1125,7 +1125,7 @@ public class UEDebugCmd
 
 	private bool handler_CheckVersion(string[] args)
 	{
-		UEGlobal.GetGame().VersionCheck.Start();
+		UEGlobal.GetGame().VersionCheck.Start(null);
 		return true;
 	}
 

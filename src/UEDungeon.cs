@@ -35,6 +35,19 @@ public class UEDungeon
     }
 
     /// <summary>
+    /// The same difficulties as DUNGEON_GRADE under the names the dungeon labels use; DEBUG is
+    /// the default grade, which gets no label.
+    /// </summary>
+    public enum DUNGEON_DIFFICULTY
+    {
+        DEBUG = DUNGEON_GRADE.DUNGEON_GRADE_DEFULT,
+        NORMAL = DUNGEON_GRADE.DUNGEON_GRADE_COMMON,
+        HARD = DUNGEON_GRADE.DUNGEON_GRADE_HARD,
+        HELL = DUNGEON_GRADE.DUNGEON_GRADE_HELL,
+        INFERNO = DUNGEON_GRADE.DUNGEON_GRADE_INFERNO,
+    }
+
+    /// <summary>
     /// Entry count for one dungeon template for the current day; dailyMaxCounter comes from the
     /// template's daily_limit.
     /// </summary>

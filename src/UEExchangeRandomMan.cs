@@ -61,7 +61,7 @@ public class UEExchangeRandomMan
         List<int> newItems = this.GetRandomStoreItems();
         if (newItems != null && newItems.Count > 0 && this.mServerData.isTimeUpRefresh == 0 && UEGlobal.GetRedPointMan() != null)
         {
-            UEGlobal.GetRedPointMan().ShowNewRedPoint(UERedPointMan.RedPointNewType.RandomShop);
+            UEGlobal.GetRedPointMan().ShowNewRedPoint(UERedPointMan.RedPointNewType.RandomShop, true);
         }
     }
 

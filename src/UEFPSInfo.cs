@@ -1,4 +1,5 @@
 using UnityEngine;
+using BelraVex;
 using LANRAREL;
 
 /// <summary>

@@ -338,7 +338,7 @@ public class UEGSCmdDungeon
             }
         }
         //Growthy统计
-        UEGrowthyMan.SendChaosBattleDungeonEvent(cmd.iswin != 0 ? GROWTHY_PLAYEND_PWIN.WIN : GROWTHY_PLAYEND_PWIN.FAILED, UEDungeon.DUNGEON_TYPE.PVP);
+        UEGrowthyMan.SendChaosBattleDungeonEvent(cmd.iswin != 0 ? GROWTHY_PLAYEND_PWIN.WIN : GROWTHY_PLAYEND_PWIN.LOSE, UEDungeon.DUNGEON_TYPE.PVP);
         return 0;
     }
 

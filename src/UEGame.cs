@@ -1,4 +1,5 @@
 using UnityEngine;
+using BelraVex;
 using LANRAREL;
 using System.Timers;
 using System.Collections.Generic;
@@ -608,7 +609,7 @@ public class UEGame
                 }
                 else
                 {
-                    UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK, UEGlobal.GetString("CANNOT_BIND_LINE_CHECKFAIL"));
+                    UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK, UEGlobal.GetString("CANNOT_BIND_LINE_CHECKFAIL"), string.Empty);
                 }
 			}
 			break;

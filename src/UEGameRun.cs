@@ -226,7 +226,7 @@ public class UEGameRun
             UEGlobal.GetUIMan().OpenDialog<DlgLoading>(false);
         }
 
-        this.GameWorld = new UEWorld(WorldType.WORLD_TYPE_GAME, this);
+        this.GameWorld = new UEWorld(UEWorld.WorldType.Scene, this);
         if (this.GameWorld.Init(instid) == false)
         {
             BelraVex.UELogMan.LogError("init world error!", BelraVex.LoggerFile.LF_DEFAULT);

@@ -985,7 +985,7 @@ public partial class UEGlobal
 	/// The host's name comes directly from the host player. Other names come from the player info
 	/// cache, and null is returned when there is no cache.
 	/// </summary>
-	public static string GetPlayerName(long cid, bool autoGen)
+	public static string GetPlayerName(long cid, bool autoGen = false)
 	{
 		if (cid == GetHostPlayerID())
 		{
@@ -1693,7 +1693,7 @@ public partial class UEGlobal
     /// </summary>
     public static void BackToLogin()
     {
-        UELogin.Get().SetLoginState(UELogin.LOGIN_STATE.LOGIN_STATE_OF_RELOGIN);
+        UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
         UEC2SDlv.ReLogin(false);
     }
 
@@ -2185,7 +2185,7 @@ public partial class UEGlobal
             // The low 16 bits of a role ID hold the original cluster ID. For example, role ID
             // 0x12340005 maps to cluster 5.
             int orginalClusterID = (int)(roleID & 0xffff);
-            info1 = GetServerListMan().GetServerInfoByOriginalClusterID(orginalClusterID);
+            info1 = GetServerListMan().GetServerInfoByOriginalClusterID(orginalClusterID, false);
         }
         return info1;
     }

@@ -88,10 +88,10 @@ public class UEGrowthyMan
         }
         else
         {
-            // Grade 3 maps to SUPER, 2 to FAIR and anything else to LOW, while a grade above 0
-            // counts as a win, so grade 1 is a LOW win.
-            GROWTHY_PLAYEND_PWIN_DTL winDtl = cmd.grade == 3 ? GROWTHY_PLAYEND_PWIN_DTL.SUPER : 
-                cmd.grade == 2 ? GROWTHY_PLAYEND_PWIN_DTL.FAIR : GROWTHY_PLAYEND_PWIN_DTL.LOW;
+            // Grade 3 maps to STAR3, 2 to STAR2 and anything else to STAR1, while a grade above 0
+            // counts as a win, so grade 1 is a STAR1 win.
+            GROWTHY_PLAYEND_PWIN_DTL winDtl = cmd.grade == 3 ? GROWTHY_PLAYEND_PWIN_DTL.STAR3 : 
+                cmd.grade == 2 ? GROWTHY_PLAYEND_PWIN_DTL.STAR2 : GROWTHY_PLAYEND_PWIN_DTL.STAR1;
             string type = cfg.type == 0 ? UEDungeon.DUNGEON_TYPE.SINGLE.ToString() : UEDungeon.DUNGEON_TYPE.TEAM.ToString();
             GROWTHY_PLAYEND_PWIN win = cmd.grade > 0 ?  GROWTHY_PLAYEND_PWIN.WIN : GROWTHY_PLAYEND_PWIN.LOSE;
             param.LTG = GROWTHY_PLAYEND_TAG.PLAYEND.ToString();

@@ -294,7 +294,7 @@ public class UEHelpEventConf : UEXmlConfigBase
                 }
                 break;
 
-            case HelpEventType.TASK_ACCEPT:
+            case HelpEventType.ACCEPT_TASK:
                 int task;
                 hasKey = mDictTaskAccept.TryGetValue(evtparam, out task);
                 if (hasKey)
@@ -303,7 +303,7 @@ public class UEHelpEventConf : UEXmlConfigBase
                 }
                 break;
 
-            case HelpEventType.TASK_FINISH:
+            case HelpEventType.FINISH_TASK:
                 int task1;
                 hasKey = mDictTaskFinish.TryGetValue(evtparam, out task1);
                 if (hasKey)
@@ -349,7 +349,7 @@ public class UEHelpEventConf : UEXmlConfigBase
                 break;
             // No-parameter events still pass an event ID in evtparam, and that ID selects the
             // hint.
-            case HelpEventType.NO_PARAM_TRIGGER:
+            case HelpEventType.NO_PARAM:
                 int noparam;
                 hasKey = this.mDictNoParam.TryGetValue(evtparam, out noparam);
                 if (hasKey)
@@ -357,7 +357,7 @@ public class UEHelpEventConf : UEXmlConfigBase
                     hintID = noparam;
                 }
                 break;
-            case HelpEventType.BUFF_LEVEL:
+            case HelpEventType.BUFF_TO_SPEC_LEVEL:
                 // This is a linear scan with no break, so when several entries share the same buff
                 // and level, the last one in file order wins. Example: entries (5,2,100) then
                 // (5,2,101) give 101.

@@ -180,7 +180,7 @@ public class UEHelpHintMan
             DlgMainSkill skillDlg = UEGlobal.GetUIMan().GetDialog<DlgMainSkill>();
             if (skillDlg != null)
             {
-                skillDlg.Unfold(true);
+                skillDlg.Unfold(true, false);
             }
         }
 

@@ -238,7 +238,7 @@ public class UEHostUserSkin
                     if (cur != null)
                     {
                         UEIvtrEquip.EQUIP_STATE eState = UEGlobal.GetHostPlayer().CanUseEquipment(cur);
-                        if (eState == UEIvtrEquip.EQUIP_STATE.ES_OK)
+                        if (eState == UEIvtrEquip.EQUIP_STATE.OK)
                         {
                             return true;
                         }

@@ -31,6 +31,16 @@ public class UEHostCoolTime
         CD_TYPE_FOREVER,     // 永久
     }
 
+    /// <summary>
+    /// Normal cool-time ids (slots 1-99) the client names. SACRIFIC_HELP is the wait before the host
+    /// may ask the league for sacrifice help again; the id is the server's slot for it, free of the
+    /// other client-known ids (1, 8, 10, 11, 13, 14).
+    /// </summary>
+    public class COOL_TIME_TYPE
+    {
+        public const int SACRIFIC_HELP = 12;
+    }
+
     public Dictionary<int, LongCoolDown> LongCoolDownMap { get; set; }
 
     /// <summary>

@@ -544,7 +544,7 @@ public class UEHostInstr
                     player.UCSelectTarget(mon.NID);
                 }
 
-                UESkill skill =  UEGlobal.GetActiveSkillID();
+                UESkill skill =  UEGlobal.GetActiveSkillID(0);
                 UEHostInstr killTask = new UEHostInstr(INSTR_TYPE.INSTR_CASTSKILL, WAIT_TYPE.WAIT_TIME);
                 killTask.SetSkillCastParam(skill, mon.NID);
                 player.FSM.AfterMoveInstr = killTask;

@@ -280,7 +280,7 @@ public class UEHostMarry
         }
     }
 
-    public bool CanMarry(bool ShowNotify)
+    public bool CanMarry(bool ShowNotify = true)
     {
         UEHostPlayer host = UEGlobal.GetHostPlayer();
         MARRIED_CONFIG cfg = UEDataUtil.GetMarryConfig();

@@ -576,7 +576,7 @@ public class UEHostSkillHandler
 			hostPlayer.EnterPrepareFighting();
 			if ((int)UESkill.GetSkillMoveType(skill.GetEssence()) != (int)(GNETSKILL.SKILLMOVE_TYPE.MOVE_NONE) && hostPlayer.FSM.GetCurStateAs_Enchant() == null)
 			{
-				hostPlayer.FSM.ChangeCurState(STATE_ID.STATE_ENCHANT);
+				hostPlayer.FSM.ChangeCurState(STATE_ID.STATE_ENCHANT, EVENT_ID.EVENT_PERFORM);
 			}
 		}
 		return CHK_CAST_RET.CAST_OK_SENT;
@@ -593,8 +593,8 @@ public class UEHostSkillHandler
 		instr.SetSkillCastParam(skill, idTarget);
 		hostPlayer.FSM.AfterMoveInstr = instr;
 		// The follow-up cast is stored before the trace event fires so the move state can pick it
-		// up. This reports success only when OnEvent returns STATE_UNKNOWN.
-		if (hostPlayer.FSM.OnEvent(EVENT_ID.EVENT_HP_TRACE) != STATE_ID.STATE_UNKNOWN)
+		// up. This reports success only when OnEvent returns PROCESSED.
+		if (hostPlayer.FSM.OnEvent(EVENT_ID.EVENT_HP_TRACE) != EVENT_RET.PROCESSED)
 		{
 			return false;
 		}
@@ -686,7 +686,7 @@ public class UEHostSkillHandler
 			byte btType = 0;
 			if (!skill.IsChargeSkill(ref btType))
 			{
-				UEShortcutMan.Get().SetShortcutTime(cmd.skill);
+				UEShortcutMan.Get().SetShortcutTime(cmd.skill, true);
 			}
 			else
 			{
@@ -694,7 +694,7 @@ public class UEHostSkillHandler
 				// shortcut cooldown and returns, with no perform state change.
 				if (cmd.charge_time != 0)
 				{
-					UEShortcutMan.Get().SetShortcutTime(cmd.skill);
+					UEShortcutMan.Get().SetShortcutTime(cmd.skill, true);
 					return;
 				}
 			}
@@ -721,12 +721,12 @@ public class UEHostSkillHandler
 
 		PERFORM_PARAM param = new PERFORM_PARAM();
 		param.skill = skill;
-		param.iSklLvl = (int)cmd.level;
-		param.nPerform = (int)cmd.stage;
-		param.nPerfCycleCount = (int)cmd.cycle_count;
-		param.iPerfTime = (int)cmd.perform_time;
-		param.wChargeTime = (int)cmd.charge_time;
-		param.wChargeMax = (int)cmd.charge_time_max;
+		param.iSklLvl = (byte)cmd.level;
+		param.nPerform = (byte)cmd.stage;
+		param.nPerfCycleCount = (byte)cmd.cycle_count;
+		param.iPerfTime = (ushort)cmd.perform_time;
+		param.wChargeTime = (ushort)cmd.charge_time;
+		param.wChargeMax = (ushort)cmd.charge_time_max;
 		param.target = cmd.target;
 
 		hostPlayer.DoPerformStateTrans(param, param.target, vCastAtPos, vMoveToPos);

@@ -205,7 +205,7 @@ public class UEHostStateMove : UEHostState
         // fighting, allowed to auto-mount and in an instance that does not forbid riding.
         if (!mCounter.IsFull())
         {
-            mCounter.IncCounter(BelraVex.UEGlobal.GetTickTime());
+            mCounter.IncCounter(UEGlobal.GetTickTime());
         }
         else if (mHostPlayer.MountID == 0 && !this.mRequestMount && !mHostPlayer.Fighting && !mHostPlayer.PrepareFighting && mHostPlayer.AutoMountTraceTask && world.InstInfo != null && !world.InstInfo.ForbidRide)
         {

@@ -350,7 +350,7 @@ public class UEInputHandlers
         if (mEdgeTanValue < 0)
         {
             int degree = 45;
-            ClientSpecialConf conf = UEGlobal.GetClientSpecialConf();
+            UEClientSpecialConf conf = UEGlobal.GetClientSpecialConf();
             if (conf != null)
             {
                 degree = conf.CamRotateDegree;

@@ -1365,7 +1365,7 @@ public class UEInventory
 
         if (mIvtrType == IVTR_TYPE.IVTR_EQUIP_PACK
            || mIvtrType == IVTR_TYPE.IVTR_MINION_PACK
-           || mIvtrType == IVTR_TYPE.IVTR_BACKPACK)
+           || mIvtrType == IVTR_TYPE.IVTR_NORMAL_PACK)
         {
             DlgAuctionSell dlg = UEGlobal.GetUIMan().GetDialog<DlgAuctionSell>();
             if (dlg != null)

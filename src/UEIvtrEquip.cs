@@ -1237,7 +1237,7 @@ public class UEIvtrEquip : UEIvtrItem
         return inSuitCount;
     }
 
-    public int GetFinalFightPower(bool assumePuton)
+    public int GetFinalFightPower(bool assumePuton = false)
     {
         //战力公式：ⅰ装备的基础战力*{1+（当前强化值/max强化值）}+装备上的逐个行百洗练属性的战力+附加战力。注：首先计算装备的基础战力*{1+（当前强化值/max强化值）}，然后加上行百属性的战力，然后加上其他附加属性的战力
         if (EquipProp != null)

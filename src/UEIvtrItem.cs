@@ -169,7 +169,7 @@ public class UEIvtrItem
     }
 
     //静态创建方法
-    public static UEIvtrItem CreateItem(uint tid, uint expire, int count, byte[] content = null)
+    public static UEIvtrItem CreateItem(uint tid, uint expire = 0, int count = 1, byte[] content = null)
     {
         if (UEGlobal.GetDataMan() == null)
         {

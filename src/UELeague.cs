@@ -354,7 +354,7 @@ public class UELeague
     {
         if (m_pLeagueDetail != null && m_pLeagueDetail.GetLeagueApplyList() != null
              && m_pLeagueDetail.GetLeagueApplyList().Count > 0 
-            && m_pLeagueDetail.GetCaste(UEGlobal.GetHostPlayerID()) >= UELeagueDef.LEAGUE_RIGTH_DICT[1, 2]
+            && m_pLeagueDetail.GetCaste(UEGlobal.GetHostPlayerID()) >= (LEAGUE_CASTES)UELeagueDef.LEAGUE_RIGTH_DICT[1, 2]
             && !RedPointLeagueApply)
         {
             return true;

@@ -474,7 +474,7 @@ public class UELeagueDetail
             else//服务器配有权限
             {
                 
-                for (int i = 0; i < (int)LEAGUE_RIGHTS.RIGHT_MAX; i++)
+                for (int i = 0; i < (int)LEAGUE_RIGHTS.LEAGUE_PR_NUM; i++)
                 {
                     List<int> rightList = new List<int>();
                     // Entries that are null add no column, so column positions follow the order of
@@ -485,7 +485,7 @@ public class UELeagueDetail
                         if (rightInfo != null )
                         {
                             // Each right is tested against its own mask bit, so LEAGUE_RIGHT_MASK
-                            // must hold at least RIGHT_MAX entries; for example right 10 tests bit
+                            // must hold at least LEAGUE_PR_NUM entries; for example right 10 tests bit
                             // 0x4000.
                             if((rightInfo.rights & UELeagueDef.LEAGUE_RIGHT_MASK[i])>0)
                             {
@@ -524,7 +524,7 @@ public class UELeagueDetail
     public List<List<int>> GetDefaultSetting()
     {
         List<List<int>> standerDefaultRight = new List<List<int>>();
-        for (int i = 0; i < (int)LEAGUE_RIGHTS.RIGHT_MAX; i++)
+        for (int i = 0; i < (int)LEAGUE_RIGHTS.LEAGUE_PR_NUM; i++)
         {
             List<int> rightList = new List<int>();
             // Columns start at caste 1, so column j-1 holds caste j, which is the offset

@@ -245,7 +245,7 @@ public class UELeagueUtils
                     pos.z = os.unmarshal_float();
 
                     string field = null;
-                    if (active == UELeagueActivityMan.LeagueActivityType.LeagueWar)
+                    if (active == UELeagueActivityMan.LeagueActivityType.War)
                     {
                         InstanceInfo ins = UEGlobal.GetInsanceConf().GetInstanceInfo(configid);
                         if (ins != null)

@@ -445,7 +445,7 @@ public class UEMainFrame {
                 {
                     LogoutType = LOGOUT_TYPE.NONE;
                     Game.DoStartLogin(0, false);
-                    UELogin.Get().SetLoginState(UELogin.LOGINWIN_STATE.PRE_LOGIN);
+                    UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
                 }
             }
             else if (ClientState == CLIENT_STATE.GAMEINIT)

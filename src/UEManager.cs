@@ -70,6 +70,19 @@ public class UEManager
         public const int MAN_COUNT = 5;
 
         /// <summary>
+        /// The manager types as an enum, same numbers as the constants above; NUM is the count.
+        /// </summary>
+        public enum ID
+        {
+            MAN_PLAYER = MAN_TYPE.MAN_PLAYER,
+            MAN_NPC = MAN_TYPE.MAN_NPC,
+            MAN_MATTER = MAN_TYPE.MAN_MATTER,
+            MAN_SUBOBJ = MAN_TYPE.MAN_SUBOBJ,
+            MAN_WEDDING_CAR = MAN_TYPE.MAN_WEDDINGCAR,
+            NUM = MAN_TYPE.MAN_COUNT,
+        }
+
+        /// <summary>
         /// Bit mask for one manager type, 0 for out-of-range types. Example: MAN_MATTER (2) gives 1
         /// &lt;&lt; 2 = 4.
         /// </summary>

@@ -162,7 +162,7 @@ public class UEMatterMine : UEMatter
             {
                 return uint.MaxValue;
             }
-            if (dynconf.type == (byte)DYNAMIC_INSTANCE_CONFIG.TYPE.TYPE_TEAM)
+            if (dynconf.type == (int)UEDungeon.DUNGEON_TYPE.TEAM)
             {
                 if ((checkmask & GATHER_CHECK.CHECK_TEAM) > 0)
                 {

@@ -6,7 +6,7 @@ using BelraVex;
 /// <summary>
 /// Static helpers for creating, finding, parenting and destroying scene objects and components.
 /// </summary>
-public class UEMonoTools
+public static class UEMonoTools
 {
     /// <summary>
     /// Unity layers of the UI cameras (DlgRoot.GetLayerByCamLayer). The project's layer table is
@@ -23,7 +23,7 @@ public class UEMonoTools
     /// Helper function that returns a component.
     /// If the game object doesn't have the component, it is added.
     /// </summary>
-    public static T GetOrAddComponent<T>(GameObject target) where T : Component
+    public static T GetOrAddComponent<T>(this GameObject target) where T : Component
     {
         // return null immediate when target is null
         if (target == null)
@@ -47,7 +47,7 @@ public class UEMonoTools
     /// Destroys every child of parent, and parent itself when includeParent is true; a null parent
     /// does nothing.
     /// </summary>
-    static public void DestroyAllChildren(GameObject parent, bool includeParent)
+    static public void DestroyAllChildren(GameObject parent, bool includeParent = false)
     {
         // parent == null ?
         if (parent == null)
@@ -194,7 +194,7 @@ public class UEMonoTools
     /// <summary>
     /// 获取父节点下某名称的子节点的某个类型的组件。
     /// </summary>
-    static public T GetComponentInChildrenByName<T>(GameObject parent, string name, bool includeInactive = false, bool showLog = false) where T : Component
+    static public T GetComponentInChildrenByName<T>(this GameObject parent, string name, bool includeInactive = false, bool showLog = false) where T : Component
     {
         if (parent == null)
         {

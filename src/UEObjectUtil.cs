@@ -44,7 +44,7 @@ public class UEObjectUtil
         {
             if (sic.enemy_faction_conf_id != 0)
             {
-                DATA_TYPE dataType = DATA_TYPE.NUM;
+                DATA_TYPE dataType = DATA_TYPE.DT_MAX;
                 // The returned data is cast directly, so a config id pointing at another data kind
                 // makes this cast throw.
                 return (ENEMY_FACTION_CONFIG)(UEGlobal.GetDataMan().GetData(sic.enemy_faction_conf_id, ID_SPACE.ID_SPACE_CONFIG, out dataType));

@@ -6,6 +6,22 @@ using BelraVex;
 
 public class UEPlayer : UEObject
 {
+	/// <summary>
+	/// Bits of States that the special-state and invader messages set and clear: the bits of
+	/// UEDefDef.OBJECT_STATE, DART the following bit (1 &lt;&lt; 14, which carries the followed id),
+	/// and BF_IN_WAR_SCORE, a bit no file of the tree gives otherwise, to be matched to the
+	/// server's.
+	/// </summary>
+	public enum STATE : ulong
+	{
+		BF_INVADER = UEDefDef.OBJECT_STATE.OS_INVADER_FLAG,
+		DART = 1UL << 14,
+		BF_DYING = UEDefDef.OBJECT_STATE.OS_DYING,
+		BF_FLOATING = UEDefDef.OBJECT_STATE.OS_FLOATING,
+		BF_LEAGUE_WAR = UEDefDef.OBJECT_STATE.OS_INLEAGUEWAR,
+		BF_IN_WAR_SCORE = 1UL << 61,
+	}
+
 	protected UISprite mTeamLeaderFlag;
 	protected UISprite mTeamMemberFlag;
 

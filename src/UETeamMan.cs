@@ -73,7 +73,7 @@ public class UETeamMan
                 UEMessageCenterMan.InviteInfo info = new UEMessageCenterMan.InviteInfo();
                 info.Roleid = (long)argu.applyer_id;
                 info.Name = argu.name.getString("UNICODE");
-                info.Level = (uint)argu.level;
+                info.Level = (int)argu.level;
                 info.Profession = (byte)argu.prof;
                 info.Desc = desc;
                 info.time = UETimeUtil.GetTime();
@@ -118,7 +118,7 @@ public class UETeamMan
                 UEMessageCenterMan.InviteInfo info = new UEMessageCenterMan.InviteInfo();
                 info.Roleid = (long)argu.inviter_id;
                 info.Name = argu.name.getString("UNICODE");
-                info.Level = (uint)argu.level;
+                info.Level = (int)argu.level;
                 info.Profession = (byte)argu.prof;
                 info.Desc = desc;
                 info.InvType = UEMessageCenterMan.InviteType.TeamInvite;
@@ -187,7 +187,7 @@ public class UETeamMan
                 UEMessageCenterMan.InviteInfo info = new UEMessageCenterMan.InviteInfo();
                 info.Roleid = (long)argu.inviter_id;
                 info.Name = member.name.getString("Unicode");
-                info.Level = (uint)member.level;
+                info.Level = (int)member.level;
                 info.Profession = (byte)member.prof;
                 info.Desc = desc;
                 info.InvType = UEMessageCenterMan.InviteType.TeamInviteSuggest;
@@ -280,7 +280,7 @@ public class UETeamMan
     /// <summary>
     /// With createIfNull false, an unknown id returns null and nothing is added.
     /// </summary>
-    public UETeam GetTeam(long teamId, bool createIfNull)
+    public UETeam GetTeam(long teamId, bool createIfNull = false)
     {
         UETeam team = null;
         if (_teamDic.ContainsKey(teamId))

@@ -107,6 +107,17 @@ public class UEUtility
     /// </summary>
     public const int LEAGUE_NAME_CLR_NUM = 3;
 
+    /// <summary>
+    /// League name colours during an occupation war, as indices for GetLeagueNameColor: leagues
+    /// not in the war keep the default colour.
+    /// </summary>
+    public enum NAME_COLOR_SCHEME
+    {
+        NAME_COLOR_OTHER = LEAGUE_NAME_CLR_DEFAULT,
+        NAME_COLOR_ATTACKER = LEAGUE_NAME_CLR_PURGATORY_OWNER,
+        NAME_COLOR_DEFENDER = LEAGUE_NAME_CLR_OTHER_MAP_OWNER,
+    }
+
 
     // 头像离开选择时歪头距离
     static readonly float[] mProfUnSelectDist = new float[] {

@@ -377,7 +377,7 @@ public class UEWorldEvent
 					param.Hide = true;
 					mCurWorld.FadeDynBuilding(dynBuildEvt.DynBuildingName, param);
 				}
-				else if (dynBuildEvt.DynEventType == BelraVex.DYNAMIC_BUILDING_EVENT_TYPE.DYN_PLAY_ANIM)
+				else if (dynBuildEvt.DynEventType == BelraVex.DYNAMIC_BUILDING_EVENT_TYPE.DYN_PLAYANIMATION)
 				{
 					mCurWorld.PlayDynamicBuildAnim(dynBuildEvt.DynBuildingName, dynBuildEvt.AnimationName);
 				}

@@ -517,7 +517,7 @@ public class UIUtility
     /// </summary>
     public static bool IsEquipBetter(UEIvtrEquip curEquip)
     {
-        if (curEquip == null || UEGlobal.GetHostPlayer().CanUseEquipment(curEquip) != UEPlayer.CAN_USE_RESULT.USABLE)
+        if (curEquip == null || UEGlobal.GetHostPlayer().CanUseEquipment(curEquip) != UEIvtrEquip.EQUIP_STATE.OK)
             return false;
 
         UEIvtrEquip matchEquip = UIUtility.GetDestEquip(curEquip);

@@ -10,6 +10,15 @@ namespace BelraVex
     /// </summary>
     public class UEBundle
     {
+        /// <summary>
+        /// How a bundle is used, in BundleState's terms: Directory is a bundle loaded for its own
+        /// assets, not as another bundle's dependency.
+        /// </summary>
+        public static class BundleUsage
+        {
+            public const BUNDLE_STATE Directory = BUNDLE_STATE.NO_DEPENDENT_PACKAGE;
+        }
+
         const string PNGEND = "_Png";
         //包名
         public string BundleName { set; get; }

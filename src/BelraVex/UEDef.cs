@@ -113,6 +113,7 @@ namespace BelraVex
     {
         Self,
         Scene,
+        UEAttackFlyUseType_Bind,
     }
 
     public enum UEAttackActionType
@@ -149,6 +150,7 @@ namespace BelraVex
         enumBox = 0,
         enumSphere,
         enumCylinder,
+        enumRect,
         enumShapeNum,
     }
 
@@ -165,6 +167,8 @@ namespace BelraVex
         LOADED = 4,         //加载成功
         WAITING_DELETE = 5, //等待删除
         DELETE = 6,         //删除
+        DELAY = 7,          //延后加载: 首次Load只转入LOADING
+        DESTRORY = 8,       //已销毁, 不再加载
     }
 
     /// <summary>
@@ -255,6 +259,7 @@ namespace BelraVex
 
     public enum RES_LOAD_TYPE
     {
+        RESLOAD_INVALID = -1,               //未设置
         RESLOAD_NONE = 0,                   //什么都不做
         RESLOAD_FROM_BUNDLE = 1,             //只从Bundle查找资源
         RESLOAD_FROM_RESOURCES = 2,       //只从Resources查找资源
@@ -301,6 +306,10 @@ namespace BelraVex
         PREVIEW = -1,   //预览特效
         NORMAL = 0,
         LESS = 1,       //相似特效较少
+        LV_0 = 0,       //同NORMAL
+        LV_1 = 1,       //同LESS
+        CORPS_EFFECT_LV_MAIN = 2,   //跟随体特效: 主角
+        CORPS_EFFECT_LV_OTHER = 3,  //跟随体特效: 其他玩家
     }
 
     public enum PRECACHETYPE
@@ -432,7 +441,8 @@ namespace BelraVex
     }
 
     /// <summary>
-    /// SOT_NUMBER is the count of the types before it, so new types must go before it.
+    /// SOT_NUMBER is the count of the types before it, so new types must go before it; SOT_MAX
+    /// is another name for it.
     /// </summary>
     public enum ScnObjType
     {
@@ -443,11 +453,12 @@ namespace BelraVex
         SOT_ORNAMENT,
         SOT_EFFECT,
         SOT_COLLIDE,
-        SOT_NUMBER
+        SOT_NUMBER,
+        SOT_MAX = SOT_NUMBER
     };
 
     /// <summary>
-    /// SDT_NUMBER counts the entries before it and stays last.
+    /// SDT_NUMBER counts the entries before it and stays last; SDT_MAX is another name for it.
     /// </summary>
     public enum ScnDataType
     {
@@ -459,7 +470,8 @@ namespace BelraVex
         SDT_MINE,
         SDT_DYNOBJ,
         SDT_ROUTING,
-        SDT_NUMBER
+        SDT_NUMBER,
+        SDT_MAX = SDT_NUMBER
     }
 
     public enum NpcCreateType
@@ -501,6 +513,7 @@ namespace BelraVex
         TLF_REGION,
         TLF_DYNOBJ,
         TLF_PRECACHE,
+        TLF_CACHE = TLF_PRECACHE,   //预缓存, 同SCENE_LOAD_FLAG.CACHE
         /// <summary>
         /// TLF_MAX is a count and stays last.
         /// </summary>
@@ -511,22 +524,29 @@ namespace BelraVex
     {
         FASTEST = 0,      //最快
         COMMONLY = 1,     //普通
-        SLOW = 2         //慢速
+        SLOW = 2,        //慢速
+        LOW = 3,         //低速
+        LOWEST = 4,      //最低速
+        LOAD_NOLIFE = 5, //初始只加载常驻(GAME_LIFE/SCENE_LIEF)包
+        AFTER_ALL = 6    //最后
     }
 
     public enum TERRAINDATA_TYPE
     {
         CONVEX_HULL = 0,  //其实是地形碰撞数据包裹点
+        COLLIDES = CONVEX_HULL,  //地形碰撞数据(UECollide), 即CONVEX_HULL
         COLLIDE_WALL = 1,  //碰撞墙数据
         DYN_CONVEX_DATA = 2,  //动态物件包裹点数据
         /// <summary>
-        /// TDT_NUMBER is a count and stays last.
+        /// TDT_NUMBER is a count and stays last; MAX is another name for it.
         /// </summary>
-        TDT_NUMBER
+        TDT_NUMBER,
+        MAX = TDT_NUMBER
     };
 
     public enum SCENE_LOAD_STATE
     {
+        LOADING_NONE = 0,	// 尚未加载(首次), 与LOADING_BEGIN同值
         LOADING_BEGIN = 0,	// 开始加载
         LOADING_TRANSITION,	// 加载转场
         LOADING_TRANSITION_LOADED, // 加载转场完成
@@ -643,6 +663,7 @@ namespace BelraVex
     {
         INIT,
         LOADING_DATA,
+        LOADING_DATA_SUCCED,
         LOADING_COMPONENT,
         LOADING_DATA_FAILED,
         LOADING_FAILED,

@@ -24,7 +24,7 @@ namespace BelraVex
         public bool isBuilding = false;
 
 
-        public DissolveParam(UEEntity entity) : base(entity)
+        public DissolveParam(UEEntity entity = null) : base(entity)
         {
         }
 

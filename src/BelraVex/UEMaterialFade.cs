@@ -10,7 +10,7 @@ namespace BelraVex
         public bool Hide;
         public bool IsFadeIn = true;
         public bool InfluenceChild = true;
-        public FadeParam(UEEntity entity) : base(entity)
+        public FadeParam(UEEntity entity = null) : base(entity)
         {
 
         }

@@ -569,6 +569,7 @@ namespace BelraVex
 
 	public enum CastShadows
 	{
+		Invalid = -1,
 		Default,
 		Yes,
 		No

@@ -38,8 +38,7 @@ namespace UnityEngine
 			RemoveClip(newName);
 			m_States.Add(new AnimationState(clip, newName));
 		}
-		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-		public int GetClipCount() { return m_States.Count; }
+		internal void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
 
 		public bool Play() { return clip != null ? Play(clip.name) : false; }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
@@ -137,18 +136,13 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 	}
 
 	public enum WrapMode
 	{
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
 		Default = 0,
-		ClampForever = 8,
-		Clamp = 1
+		Loop = 2
 	}
 
 	public enum PlayMode
@@ -165,13 +159,11 @@ namespace UnityEngine
 
 	public enum AnimationBlendMode
 	{
-		Blend = 0,
-		Additive = 1
+		Blend = 0
 	}
 
 	public enum AnimationCullingType
 	{
-		AlwaysAnimate = 0,
-		BasedOnRenderers = 1
+		AlwaysAnimate = 0
 	}
 }

@@ -22,8 +22,8 @@ namespace UnityEngine
 
 		public float time { get; set; }
 		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
+		internal float inTangent { get; set; }
+		internal float outTangent { get; set; }
 	}
 
 	public class AnimationCurve

@@ -63,8 +63,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Object mainAsset { get { return m_Assets.Count > 0 ? Make(m_Assets[0]) : null; } }
-
 		public bool Contains(string name)
 		{
 			foreach (KeyValuePair<string, Func<TextAsset>> e in m_Assets)
@@ -117,6 +115,5 @@ namespace UnityEngine
 	{
 		internal Object m_Asset;
 		public Object asset { get { return m_Asset; } }
-		public Object[] allAssets { get { return m_Asset != null ? new Object[] { m_Asset } : new Object[0]; } }
 	}
 }

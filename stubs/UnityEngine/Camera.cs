@@ -15,6 +15,12 @@ namespace UnityEngine
 			base.DestroyNow();
 		}
 		internal override void OnRemoved() { s_All.Remove(this); }
+		internal override Component CloneOnto(GameObject target)
+		{
+			Component copy = base.CloneOnto(target);
+			s_All.Add((Camera)copy);
+			return copy;
+		}
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -22,7 +28,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in s_All)
-					if (!c.m_Destroyed && c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+					if (!c.m_Destroyed && c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera")) return c;
 				return null;
 			}
 		}
@@ -36,7 +42,6 @@ namespace UnityEngine
 				return list.ToArray();
 			}
 		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
@@ -60,9 +65,18 @@ namespace UnityEngine
 				return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height);
 			}
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
-		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
+		float m_Aspect = -1f;
+		/// <summary>Width over height: the pixel rect's ratio until a value is set.</summary>
+		public float aspect
+		{
+			get
+			{
+				if (m_Aspect > 0f) return m_Aspect;
+				Rect r = pixelRect;
+				return r.height > 0f ? r.width / r.height : 1f;
+			}
+			set { m_Aspect = value; }
+		}
 
 		public Matrix4x4 worldToCameraMatrix
 		{
@@ -99,17 +113,17 @@ namespace UnityEngine
 			Vector3 v = WorldToViewportPoint(position);
 			return ViewportToScreenPoint(v);
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 position)
+		internal Vector3 ViewportToScreenPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 position)
+		internal Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 position)
+		internal Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			Matrix4x4 inv = (projectionMatrix * worldToCameraMatrix).inverse;
 			// a point at distance z in front of the camera
@@ -124,7 +138,7 @@ namespace UnityEngine
 			return transform.position + dir * (along != 0f ? position.z / along : position.z);
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-		public Ray ViewportPointToRay(Vector3 position)
+		internal Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 p = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
 			Vector3 q = ViewportToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
@@ -139,17 +153,12 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		Color = 2,
 		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		Depth = 3
 	}
 
-	[System.Flags]
 	public enum DepthTextureMode
 	{
-		None = 0,
-		Depth = 1,
-		DepthNormals = 2
+		None = 0
 	}
 }

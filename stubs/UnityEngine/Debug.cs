@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug, logging to the console (and Debug.DrawLine etc., which draw nothing here).
+// Stand-in for the Unity engine: Debug, logging to the console (messages to standard output, warnings and errors to standard error).
 using System;
 
 namespace UnityEngine
@@ -7,10 +7,7 @@ namespace UnityEngine
 	{
 		static readonly object s_Lock = new object();
 
-		public static bool isDebugBuild { get { return true; } }
-		public static bool developerConsoleVisible { get; set; }
-
-		static void Write(LogType type, object message, Object context)
+		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			lock (s_Lock)
@@ -18,42 +15,17 @@ namespace UnityEngine
 				if (type == LogType.Log) Console.Out.WriteLine(text);
 				else Console.Error.WriteLine(type + ": " + text);
 			}
-			Application.RaiseLog(text, type == LogType.Exception ? Environment.StackTrace : "", type);
 		}
 
-		public static void Log(object message) { Write(LogType.Log, message, null); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message, context); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-		public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), context); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, context); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-		public static void LogError(object message) { Write(LogType.Error, message, null); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message, context); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
-		public static void LogException(Exception exception) { Write(LogType.Exception, exception, null); }
-		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception, context); }
-
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
-
-		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
-
-		// nothing is rendered here
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
+		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 	}
 
-	public enum LogType
+	internal enum LogType
 	{
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
 		Log = 3,
 		Exception = 4

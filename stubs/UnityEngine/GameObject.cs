@@ -35,14 +35,13 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 
 		public string tag
 		{
 			get { return m_Tag; }
 			set { m_Tag = value ?? "Untagged"; }
 		}
-		public bool CompareTag(string tag) { return m_Tag == tag; }
+		internal bool CompareTag(string tag) { return m_Tag == tag; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy
@@ -69,19 +68,11 @@ namespace UnityEngine
 			PlayerLoop.RefreshActiveState(this);
 		}
 
-		/// <summary>Legacy (Unity 4): sets the flag on this object and all its children.</summary>
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform c in m_Transform.ChildrenSnapshot()) c.gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
-
 		// Legacy (Unity 4) shortcuts to components.
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// ---- components ----
 
@@ -113,6 +104,9 @@ namespace UnityEngine
 				return null;
 			}
 			if (componentType == typeof(Transform)) return null;
+			// components the type requires are added first, when the object lacks them
+			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (req.m_Type != null && GetComponent(req.m_Type) == null) AddComponent(req.m_Type);
 			Component c = CreateComponent(componentType);
 			m_Components.Add(c);
 			MonoBehaviour mb = c as MonoBehaviour;
@@ -249,18 +243,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-				foreach (Component c in t.gameObject.m_Components)
-					if (!c.m_Destroyed && c is T) list.Add((T)(object)c);
-			}
-			return list.ToArray();
-		}
 
 		// ---- messages ----
 
@@ -270,17 +252,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = PlayerLoop.SendMessageTo(this, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; t != null; t = t.parent)
-				received |= PlayerLoop.SendMessageTo(t.gameObject, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -326,13 +297,6 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in PlayerLoop.AllGameObjects())
-				if (go.m_Tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
@@ -369,7 +333,6 @@ namespace UnityEngine
 			copy.m_ActiveSelf = m_ActiveSelf;
 			copy.m_Tag = m_Tag;
 			copy.layer = layer;
-			copy.isStatic = isStatic;
 			copy.hideFlags = hideFlags;
 			copy.m_Suspended = true;
 			PlayerLoop.RegisterGameObject(copy);

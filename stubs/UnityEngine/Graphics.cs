@@ -12,17 +12,13 @@ namespace UnityEngine
 
 	public sealed class RenderSettings
 	{
-		public static bool fog { get; set; }
 		public static Color fogColor { get; set; } = Color.gray;
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; } = 300f;
-		public static float fogDensity { get; set; } = 0.01f;
-		public static Color ambientLight { get; set; } = Color.gray;
 	}
 
 	public sealed class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

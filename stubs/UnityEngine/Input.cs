@@ -11,7 +11,6 @@ namespace UnityEngine
 		static readonly List<Touch> s_Touches = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		/// <summary>Driver hook: the key is held (down/up edges are seen for the next frame's queries).</summary>
 		public static void SetKey(KeyCode key, bool held)
@@ -19,8 +18,8 @@ namespace UnityEngine
 			if (held && s_Held.Add(key)) s_Down.Add(key);
 			if (!held && s_Held.Remove(key)) s_Up.Add(key);
 		}
-		/// <summary>Driver hook: clears the one-frame down/up edges.</summary>
-		public static void EndFrame()
+		// the one-frame down/up edges end with the frame
+		internal static void EndFrame()
 		{
 			s_Down.Clear();
 			s_Up.Clear();
@@ -46,19 +45,13 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum TouchPhase
 	{
 		Began = 0,
-		Moved = 1,
-		Stationary = 2,
 		Ended = 3,
 		Canceled = 4
 	}

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public enum NetworkDisconnection
 	{
-		LostConnection = 20,
 		Disconnected = 19
 	}
 

@@ -23,14 +23,9 @@ namespace UnityEngine
 			return s;
 		}
 
-		public int maximumLOD { get; set; }
 		public bool isSupported { get { return true; } }
 
 		public static void SetGlobalFloat(string propertyName, float value) { s_Globals[propertyName] = value; }
-		public static void SetGlobalColor(string propertyName, Color value) { s_Globals[propertyName] = value; }
-		public static void SetGlobalVector(string propertyName, Vector4 value) { s_Globals[propertyName] = value; }
-		public static void SetGlobalTexture(string propertyName, Texture value) { s_Globals[propertyName] = value; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 	}
 
 	public class Material : Object
@@ -54,10 +49,8 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 
 		List<string> m_Keywords = new List<string>();
-		public string[] shaderKeywords { get { return m_Keywords.ToArray(); } }
 		public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 		public int renderQueue { get; set; } = -1;
 
 		public Color color
@@ -69,11 +62,6 @@ namespace UnityEngine
 		{
 			get { return GetTexture("_MainTex"); }
 			set { SetTexture("_MainTex", value); }
-		}
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
 		}
 		public Vector2 mainTextureScale
 		{
@@ -89,22 +77,18 @@ namespace UnityEngine
 
 		public bool HasProperty(string propertyName) { return m_Properties.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color color) { m_Properties[propertyName] = color; }
-		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
+		internal Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetInt(string propertyName, int value) { m_Properties[propertyName] = (float)value; }
-		public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
 		public void SetVector(string propertyName, Vector4 vector) { m_Properties[propertyName] = vector; }
 		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture texture) { m_Properties[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Properties[propertyName + "_ST.offset"] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST.offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Properties[propertyName + "_ST.scale"] = scale; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Properties[propertyName + "_ST.offset"] = offset; }
 		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST.scale", Vector2.one); }
 		public void SetMatrix(string propertyName, Matrix4x4 matrix) { m_Properties[propertyName] = matrix; }
-		public Matrix4x4 GetMatrix(string propertyName) { return Get(propertyName, Matrix4x4.identity); }
-		public void CopyPropertiesFromMaterial(Material mat) { m_Properties = new Dictionary<string, object>(mat.m_Properties); }
 
 		internal override Object CloneAsset()
 		{

@@ -51,7 +51,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
+		internal static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity
 		{
 			get
@@ -62,16 +62,9 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isIdentity { get { return Equals(identity); } }
 		public Matrix4x4 inverse { get { return Inverse(this); } }
-		public Matrix4x4 transpose { get { return Transpose(this); } }
 
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
-
-		public Vector3 MultiplyPoint(Vector3 v)
+		internal Vector3 MultiplyPoint(Vector3 v)
 		{
 			Vector3 r;
 			r.x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
@@ -82,6 +75,18 @@ namespace UnityEngine
 			r.x *= w; r.y *= w; r.z *= w;
 			return r;
 		}
+		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
+		public Matrix4x4 transpose
+		{
+			get
+			{
+				Matrix4x4 r = new Matrix4x4();
+				for (int i = 0; i < 4; i++)
+					for (int j = 0; j < 4; j++) r[i, j] = this[j, i];
+				return r;
+			}
+		}
+
 		public Vector3 MultiplyPoint3x4(Vector3 v)
 		{
 			Vector3 r;
@@ -99,8 +104,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
@@ -114,11 +117,9 @@ namespace UnityEngine
 			m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
 			return m;
 		}
-		public static Matrix4x4 Translate(Vector3 v) { return TRS(v, Quaternion.identity, Vector3.one); }
-		public static Matrix4x4 Rotate(Quaternion q) { return TRS(Vector3.zero, q, Vector3.one); }
-		public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
+		internal static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
 
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
+		internal static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
 		{
 			Matrix4x4 m = identity;
 			m.m00 = 2f / (right - left);
@@ -129,7 +130,7 @@ namespace UnityEngine
 			m.m23 = -(zFar + zNear) / (zFar - zNear);
 			return m;
 		}
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
+		internal static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
 		{
 			float f = 1f / Mathf.Tan(fov * Mathf.Deg2Rad * 0.5f);
 			Matrix4x4 m = zero;
@@ -141,17 +142,7 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static Matrix4x4 Transpose(Matrix4x4 m)
-		{
-			Matrix4x4 r;
-			r.m00 = m.m00; r.m01 = m.m10; r.m02 = m.m20; r.m03 = m.m30;
-			r.m10 = m.m01; r.m11 = m.m11; r.m12 = m.m21; r.m13 = m.m31;
-			r.m20 = m.m02; r.m21 = m.m12; r.m22 = m.m22; r.m23 = m.m32;
-			r.m30 = m.m03; r.m31 = m.m13; r.m32 = m.m23; r.m33 = m.m33;
-			return r;
-		}
-
-		public static Matrix4x4 Inverse(Matrix4x4 m)
+		internal static Matrix4x4 Inverse(Matrix4x4 m)
 		{
 			float[] a = new float[16];
 			float[] inv = new float[16];

@@ -15,7 +15,6 @@ namespace UnityEngine
 			get { return (Vector3[])m_Vertices.Clone(); }
 			set { m_Vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
 		}
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public int subMeshCount { get { return m_SubMeshes.Count; } }
 
 		/// <summary>All triangles (every sub-mesh); setting them makes one sub-mesh.</summary>

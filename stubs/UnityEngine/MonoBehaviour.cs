@@ -13,13 +13,9 @@ namespace UnityEngine
 
 		public MonoBehaviour() { }
 
-		public bool useGUILayout { get; set; }
-
 		internal override void OnEnabledChanged() { PlayerLoop.RefreshComponent(this); }
 		internal override void OnRemoved() { PlayerLoop.TearDownBehaviour(this); }
 		internal override Component CloneOnto(GameObject target) { return PlayerLoop.CloneBehaviour(this, target); }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		// ---- Invoke ----
 
@@ -37,7 +33,6 @@ namespace UnityEngine
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return PlayerLoop.StartCoroutine(this, routine, null);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{

@@ -68,8 +68,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			obj.DestroyNow();
 		}
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		/// <summary>Tears the object down now; engine types that hold others override it.</summary>
 		internal virtual void DestroyNow()
@@ -175,6 +173,5 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) result[i] = (T)found[i];
 			return result;
 		}
-		public static Object[] FindObjectsOfTypeAll(Type type) { return PlayerLoop.FindObjects(type, true).ToArray(); }
 	}
 }

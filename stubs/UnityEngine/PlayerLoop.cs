@@ -16,6 +16,8 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
 		static readonly List<Action> s_EndOfFrameWork = new List<Action>();
+		const float FixedStep = 0.02f;
+		static float s_FixedTime;
 		static bool s_QuitRequested;
 		static bool s_QuitSent;
 
@@ -43,16 +45,16 @@ namespace UnityEngine
 			Time.Advance(deltaTime);
 
 			MonoBehaviour[] snapshot = s_Behaviours.ToArray();
-			float fixedStep = Time.fixedDeltaTime > 0f ? Time.fixedDeltaTime : 0.02f;
+			// FixedUpdate runs in steps of FixedStep seconds of game time, as many as fit
 			int fixedSteps = 0;
-			while (Time.fixedTime + fixedStep <= Time.time && fixedSteps < 50)
+			while (s_FixedTime + FixedStep <= Time.time && fixedSteps < 50)
 			{
-				Time.SetFixedTime(Time.fixedTime + fixedStep);
+				s_FixedTime += FixedStep;
 				fixedSteps++;
 				foreach (MonoBehaviour mb in snapshot)
 					if (mb.m_Started && IsRunning(mb)) CallMessage(mb, "FixedUpdate");
 			}
-			if (fixedSteps == 50) Time.SetFixedTime(Time.time);
+			if (fixedSteps == 50) s_FixedTime = Time.time;
 
 			foreach (MonoBehaviour mb in snapshot)
 				if (!mb.m_Started && IsRunning(mb))
@@ -78,6 +80,7 @@ namespace UnityEngine
 				foreach (Action a in work) a();
 			}
 			RunDestroys();
+			Input.EndFrame();
 
 			if (s_QuitRequested && !s_QuitSent) Quit();
 		}
@@ -141,8 +144,6 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 				{
 					if (c.m_Destroyed || !type.IsInstanceOfType(c)) continue;
-					Behaviour b = c as Behaviour;
-					if (!includeInactive && (object)b != null && !b.m_Enabled) continue;
 					found.Add(c);
 				}
 			}
@@ -310,7 +311,7 @@ namespace UnityEngine
 				return;
 			}
 			object y = co.routine.Current;
-			if (y == null || y is WaitForFixedUpdate)
+			if (y == null)
 				co.wait = CoroutineWait.NextFrame;
 			else if (y is WaitForSeconds)
 			{
@@ -324,7 +325,7 @@ namespace UnityEngine
 				co.wait = CoroutineWait.Child;
 				co.child = (Coroutine)y;
 			}
-			else if (y is IEnumerator && !(y is CustomYieldInstruction))
+			else if (y is IEnumerator)
 			{
 				co.wait = CoroutineWait.Child;
 				Coroutine child = new Coroutine { owner = co.owner, routine = (IEnumerator)y, parent = co };
@@ -332,7 +333,7 @@ namespace UnityEngine
 				s_Coroutines.Add(child);
 				Step(child);
 			}
-			else if (y is AsyncOperation || y is CustomYieldInstruction || y is IAsyncDone)
+			else if (y is AsyncOperation || y is IAsyncDone)
 			{
 				co.wait = CoroutineWait.Object;
 				co.waitObject = y;
@@ -359,7 +360,6 @@ namespace UnityEngine
 					if (endOfFrame) return false;
 					object o = co.waitObject;
 					if (o is AsyncOperation) return ((AsyncOperation)o).isDone;
-					if (o is CustomYieldInstruction) return !((CustomYieldInstruction)o).keepWaiting;
 					if (o is IAsyncDone) return ((IAsyncDone)o).isDone;
 					return true;
 			}
@@ -494,6 +494,8 @@ namespace UnityEngine
 		/// <summary>SendMessage: calls the method on every script of the object; true when one had it.</summary>
 		internal static bool SendMessageTo(GameObject go, string methodName, object value)
 		{
+			// messages are not sent to inactive objects
+			if (!go.activeInHierarchy) return false;
 			bool received = false;
 			foreach (Component c in go.m_Components.ToArray())
 			{
@@ -516,12 +518,21 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null) continue;
-					f.SetValue(copy, f.GetValue(original));
+					f.SetValue(copy, CopySerialized(f.GetValue(original)));
 				}
 			}
 			return copy;
+		}
+
+		// serialized arrays and lists are copied, not shared, as Unity serializes them
+		static object CopySerialized(object value)
+		{
+			if (value is Array && ((Array)value).Rank == 1) return ((Array)value).Clone();
+			if (value != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+				return Activator.CreateInstance(value.GetType(), value);
+			return value;
 		}
 
 		/// <summary>After a hierarchy is cloned, references to objects inside it point to their copies.</summary>
@@ -538,6 +549,22 @@ namespace UnityEngine
 						Object v = f.GetValue(c) as Object;
 						Object mapped;
 						if ((object)v != null && map.TryGetValue(v, out mapped) && f.FieldType.IsInstanceOfType(mapped)) f.SetValue(c, mapped);
+					}
+					else if (c is MonoBehaviour && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
+					{
+						System.Collections.IList list = f.GetValue(c) as System.Collections.IList;
+						if (list == null) continue;
+						for (int i = 0; i < list.Count; i++)
+						{
+							Object v = list[i] as Object;
+							Object mapped;
+							if ((object)v != null && map.TryGetValue(v, out mapped))
+							{
+								try { list[i] = mapped; }
+								catch (ArgumentException) { }
+								catch (InvalidCastException) { }
+							}
+						}
 					}
 				}
 			}

@@ -91,10 +91,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
 		public static void DeleteAll()
 		{
 			Values.Clear();

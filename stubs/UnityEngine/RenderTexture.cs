@@ -20,16 +20,13 @@ namespace UnityEngine
 		public void Release() { }
 		/// <summary>Tells the GPU the contents need not be kept; there is no GPU here.</summary>
 		public void DiscardContents() { }
-		public bool IsCreated() { return true; }
 	}
 
 	public enum RenderTextureFormat
 	{
 		ARGB32 = 0,
-		Depth = 1,
 		ARGBHalf = 2,
-		Default = 7,
-		RGB565 = 4,
-		ARGB4444 = 5
+		ARGB4444 = 5,
+		Default = 7
 	}
 }

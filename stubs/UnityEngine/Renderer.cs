@@ -7,10 +7,8 @@ namespace UnityEngine
 		bool m_MaterialsInstanced;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
-		public int sortingOrder { get; set; }
 		public int lightmapIndex { get; set; } = -1;
 		public Vector4 lightmapTilingOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -22,6 +20,7 @@ namespace UnityEngine
 			{
 				if (m_SharedMaterials.Length == 0) m_SharedMaterials = new Material[1];
 				m_SharedMaterials[0] = value;
+				m_MaterialsInstanced = false;
 			}
 		}
 		public Material[] sharedMaterials

@@ -5,9 +5,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
-		public bool updateWhenOffscreen { get; set; }
-		public Bounds localBounds { get; set; }
 	}
 
 	public class LineRenderer : Renderer
@@ -52,10 +49,8 @@ namespace UnityEngine
 		bool m_Playing;
 
 		public bool isPlaying { get { return m_Playing; } }
-		public bool isStopped { get { return !m_Playing; } }
 		public bool loop { get; set; } = true;
 		public float duration { get; set; } = 5f;
-		public float playbackSpeed { get; set; } = 1f;
 
 		public void Play() { m_Playing = true; }
 		public void Play(bool withChildren) { m_Playing = true; }
@@ -63,7 +58,6 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
 		public void Clear() { }
-		public void Simulate(float t) { }
 	}
 
 	public sealed class MaterialPropertyBlock

@@ -8,12 +8,11 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; }
+		public static float dpi { get { return 96f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static Resolution currentResolution
 		{
-			get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; }
+			get { return new Resolution { width = s_Width, height = s_Height }; }
 		}
 		public static Resolution[] resolutions { get { return new Resolution[] { currentResolution }; } }
 
@@ -21,7 +20,6 @@ namespace UnityEngine
 		{
 			s_Width = width;
 			s_Height = height;
-			fullScreen = fullscreen;
 		}
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
@@ -33,8 +31,7 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+		public override string ToString() { return width + " x " + height; }
 	}
 
 	public sealed class SleepTimeout

@@ -59,7 +59,6 @@ namespace UnityEngine
 		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text
 		{
 			get
@@ -77,7 +76,7 @@ namespace UnityEngine
 			{
 				int w, h;
 				if (!ImageSize(bytes, out w, out h)) { w = 8; h = 8; }
-				return new Texture2D(w, h);
+				return new Texture2D(w, h, TextureFormat.RGBA32, false);
 			}
 		}
 
@@ -93,7 +92,6 @@ namespace UnityEngine
 
 		public void Dispose() { }
 
-		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s); }
 		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
 		static bool ImageSize(byte[] b, out int w, out int h)

@@ -1,0 +1,11 @@
+/// <summary>
+/// Values of the open setting of a profession and gender at role creation
+/// (UELoginRoleConf.CreateRoleInfo.open, as UEPlayerUtil.GetProfGenderOpenState returns it).
+/// </summary>
+public class ProfGenderOpenState
+{
+    /// <summary>
+    /// The profession and gender can be created; 0 (also the answer without the config) is closed.
+    /// </summary>
+    public const int OPEN = 1;
+}

@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using BelraVex;
+using UnityEngine;
+using Xunit;
+
+public class EngineTests
+{
+    [Fact]
+    public void AabbGrownByVerticesAndMergedGivesCentreAndExtents()
+    {
+        var a = new AABB();
+        a.AddVertex(new Vector3(1, 2, 3));
+        a.AddVertex(new Vector3(-1, 0, 5));
+        a.CompleteCenterExts();
+        Assert.Equal(new Vector3(0, 1, 4), a.Center);
+        Assert.Equal(new Vector3(1, 1, 1), a.Extents);
+
+        a.Merge(new AABB(new Vector3(2, -2, 0), new Vector3(3, 0, 1)));
+        Assert.Equal(new Vector3(-1, -2, 0), a.Mins);
+        Assert.Equal(new Vector3(3, 2, 5), a.Maxs);
+        Assert.Equal(new Vector3(1, 0, 2.5f), a.Center);
+        Assert.Equal(new Vector3(2, 2, 2.5f), a.Extents);
+    }
+
+    // A unit box from (0,0,0) to (2,2,2) as a brush of six outward planes.
+    private static CDBrush Box()
+    {
+        var b = new CDBrush();
+        b.LstSides.Add(new BelraVex.Plane(Vector3.right, 2));
+        b.LstSides.Add(new BelraVex.Plane(new Vector3(-1f, 0f, 0f), 0));
+        b.LstSides.Add(new BelraVex.Plane(Vector3.up, 2));
+        b.LstSides.Add(new BelraVex.Plane(Vector3.down, 0));
+        b.LstSides.Add(new BelraVex.Plane(Vector3.forward, 2));
+        b.LstSides.Add(new BelraVex.Plane(new Vector3(0f, 0f, -1f), 0));
+        b.BoundAABB = new AABB(Vector3.zero, new Vector3(2, 2, 2));
+        return b;
+    }
+
+    [Fact]
+    public void BrushTraceHitsBoxAtFractionAndMissesBesideIt()
+    {
+        CDBrush box = Box();
+        var ray = new BrushTraceInfo();
+        // From x = -2 to x = 4 through the middle: enters the x = 0 face a third of the way.
+        ray.Init(new Vector3(-2, 1, 1), new Vector3(6, 0, 0), Vector3.zero, 0, true);
+        Assert.True(box.Trace(ray));
+        Assert.Equal(1f / 3f, ray.Fraction, 2);
+        Assert.Equal(new Vector3(-1f, 0f, 0f), ray.ClipPlane.Normal);
+        Assert.False(ray.StartSolid);
+
+        // A box of half size 0.5 touches the face when its centre is 0.5 short of it.
+        var sweep = new BrushTraceInfo();
+        sweep.Init(new Vector3(-2, 1, 1), new Vector3(6, 0, 0), new Vector3(0.5f, 0.5f, 0.5f), 0, false);
+        Assert.True(box.Trace(sweep));
+        Assert.Equal(1.5f / 6f, sweep.Fraction, 2);
+
+        var beside = new BrushTraceInfo();
+        beside.Init(new Vector3(-2, 3, 1), new Vector3(6, 0, 0), Vector3.zero, 0, true);
+        Assert.False(box.Trace(beside));
+
+        var inside = new BrushTraceInfo();
+        inside.Init(new Vector3(1, 1, 1), new Vector3(0.1f, 0, 0), Vector3.zero, 0, true);
+        Assert.True(box.Trace(inside));
+        Assert.True(inside.StartSolid && inside.AllSolid);
+        Assert.Equal(0f, inside.Fraction);
+    }
+
+    [Fact]
+    public void EditBinaryWritesValuesAndReadsThemBack()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "enginetest_" + Guid.NewGuid() + ".bin");
+        try
+        {
+            var w = new UEBinaryFile(Encoding.Unicode);
+            Assert.True(w.OpenWrite(path, OPEN_MODE.OPEN_WRITE_CREATE));
+            EditSLBinary.SaveString(w, "scene 01");
+            EditSLBinary.SaveString(w, null);
+            EditSLBinary.SaveBool(w, true);
+            EditSLBinary.SaveVector3(w, new Vector3(1.5f, -2, 3));
+            EditSLBinary.SaveColor(w, new Color(0.1f, 0.2f, 0.3f, 0.4f));
+            EditSLBinary.SaveAABB(w, new AABB(new Vector3(-1, -1, -1), new Vector3(1, 3, 1)));
+            Assert.True(Box().Save(w));
+            w.Close();
+
+            var r = new UEBinaryFile(Encoding.Unicode);
+            Assert.True(r.OpenRead(path));
+            Assert.Equal("scene 01", EditSLBinary.LoadString(r));
+            Assert.Equal("", EditSLBinary.LoadString(r));
+            Assert.True(EditSLBinary.LoadBool(r));
+            Assert.Equal(new Vector3(1.5f, -2, 3), EditSLBinary.LoadVector3(r));
+            Color c = EditSLBinary.LoadColor(r);
+            Assert.Equal(0.3f, c.b);
+            Assert.Equal(0.4f, c.a);
+            AABB box = EditSLBinary.LoadAABB(r);
+            Assert.Equal(new Vector3(0, 1, 0), box.Center);
+            Assert.Equal(new Vector3(1, 2, 1), box.Extents);
+            var brush = new CDBrush();
+            Assert.True(brush.Load(r));
+            Assert.Equal(6, brush.LstSides.Count);
+            Assert.Equal(new Vector3(0f, 0f, -1f), brush.LstSides[5].Normal);
+            r.Close();
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    private static string SignedFile(RSA signer, string data)
+    {
+        byte[] body = Encoding.UTF8.GetBytes(data);
+        byte[] sig = signer.SignData(body, HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1);
+        string path = Path.Combine(Path.GetTempPath(), "enginetest_" + Guid.NewGuid() + ".txt");
+        File.WriteAllText(path, data + UERSA.SIGN_BEGIN + Convert.ToBase64String(sig) + "\n" + UERSA.SIGN_END + "\n");
+        return path;
+    }
+
+    [Fact]
+    public void RsaRefusesAFileWhoseSignatureDoesNotMatch()
+    {
+        using (RSA key = RSA.Create(1024))
+        using (RSA other = RSA.Create(1024))
+        {
+            string publicKey = key.ToXmlString(false);
+            string good = SignedFile(key, "zone list\nline 1\n");
+            string forged = SignedFile(other, "zone list\nline 1\n");
+            string tampered = SignedFile(key, "zone list\nline 1\n");
+            File.WriteAllText(tampered, File.ReadAllText(tampered).Replace("line 1", "line 2"));
+            try
+            {
+                var rsa = new UERSA();
+                Assert.True(rsa.VerifyByText(good, publicKey));
+                Assert.False(rsa.VerifyByText(forged, publicKey));
+                Assert.False(rsa.VerifyByText(tampered, publicKey));
+            }
+            finally
+            {
+                File.Delete(good);
+                File.Delete(forged);
+                File.Delete(tampered);
+            }
+        }
+    }
+}
