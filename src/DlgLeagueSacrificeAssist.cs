@@ -88,7 +88,7 @@ public class DlgLeagueSacrificeAssist : DlgPanel
             mConfig = dataMan.GetData((uint)sacrificeId, ID_SPACE.ID_SPACE_CONFIG, out type) as SACRIFICE_CONFIG;
             if(mConfig != null)
             {
-                UEIvtrItem item = UEIvtrItem.CreateItem((uint)mConfig.info.ItemId, 0, mConfig.info.ItemId, null);
+                UEIvtrItem item = UEIvtrItem.CreateItem((uint)mConfig.info.ItemId, 0, mConfig.info.ItemCount, null);
                 if(SacrificeItem != null)
                 {
                     SacrificeItem.SetItem(item, -1);

@@ -301,7 +301,7 @@ public class UEElsePlayerStateStand : UEElsePlayerState
 			{
 				// Leaving a move for stand plays a finishing clip, with the weapon variant while
 				// fighting.
-				UEPlayerDef.PLAYER_ACTION first = mElsePlayer.Fighting ? UEPlayerDef.PLAYER_ACTION.ACT_FINISH_MOVE_WITH_W : UEPlayerDef.PLAYER_ACTION.ACT_FINISH_MOVE;
+				UEPlayerDef.PLAYER_ACTION first = mElsePlayer.Fighting ? UEPlayerDef.PLAYER_ACTION.ACT_EXIT_FIGHT_RUN : UEPlayerDef.PLAYER_ACTION.ACT_EXIT_RUN;
 				mElsePlayer.PlayAction(first, false, true);
 			}
 		}

@@ -178,22 +178,22 @@ public class UECamCtrlMan
     {
         switch (msg.id)
         {
-            case (UInt32)ID.MSG_CAMERA_ROTATE:
+            case (int)ID.MSG_CAMERA_ROTATE:
                 {
                     OnMsgRotate(msg);
                 }
                 break;
-            case (UInt32)ID.MSG_CAMERA_ZOOMING:
+            case (int)ID.MSG_CAMERA_ZOOMING:
                 {
                     OnMsgZooming(msg);
                 }
                 break;
-            case (UInt32)ID.MSG_CAMERA_QUICK_RECOVER:
+            case (int)ID.MSG_CAMERA_QUICK_RECOVER:
                 {
                     OnMsgQuickRecover(msg);
                 }
                 break;
-            case (UInt32)ID.MSG_CAMERA_PUSH:
+            case (int)ID.MSG_CAMERA_PUSH:
                 {
                     OnMsgCamerePush(msg);
                 }

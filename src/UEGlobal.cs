@@ -1874,6 +1874,12 @@ public partial class UEGlobal
         return null;
     }
 
+    /// <summary>
+    /// Map whose owner league is the attacker in the occupation war (the map id 9 that
+    /// GetLeagueNameColor checks).
+    /// </summary>
+    public const int LEAGUE_OCCU_ATTACKER = 9;
+
     public static long GetOccupationLeagueID(int MapId)
     {
         UEGameRun gr = GetGameRun();

@@ -498,12 +498,12 @@ public class UEHostStateMove : UEHostState
         // 寻路结束
         if (mHostFSM.TraceMove.Tracing)
         {
-            mHostFSM.StopTraceMove();
+            mHostFSM.StopTraceMove(true);
         }
         // 持续寻路结束
         else if (mHostFSM.AutoMove.Moving)
         {
-            mHostFSM.StopAutoMove();
+            mHostFSM.StopAutoMove(true);
         }
     }
     #endregion

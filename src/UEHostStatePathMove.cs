@@ -193,7 +193,7 @@ public class UEHostStatePathMove : UEHostState
 
         /// 走起来！
         UEBezierWalker walker = mHostPlayer.PathMoveWalker;
-        walker.StartWalk(false);
+        walker.StartWalk(false, true);
 
         Vector3 dir;
         float speed;

@@ -107,7 +107,7 @@ public class UEHostStateStand : UEHostState
         UEHostStateMove moveState = preState as UEHostStateMove;
         if (null != moveState && !mHostPlayer.IsFloating())
         {
-            PLAYER_ACTION playAction = mHostPlayer.PrepareFighting ? PLAYER_ACTION.ACT_STEPSTOP_0_1_2 : PLAYER_ACTION.ACT_EXITMOVE_0_1_2;
+            PLAYER_ACTION playAction = mHostPlayer.PrepareFighting ? PLAYER_ACTION.ACT_EXIT_FIGHT_RUN : PLAYER_ACTION.ACT_EXIT_RUN;
             mHostPlayer.PlayAction(playAction);
         }
     }

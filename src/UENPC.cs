@@ -621,7 +621,7 @@ public class UENPC : UEObject {
         } else {
             mp.moveType = UESkillVisual.MoveType.LINEAR;
         }
-        mp.moveCnt.period = cmd.duration;
+        mp.moveCnt.period = (uint)cmd.duration;
         float moveTime = (float)cmd.duration * 0.001f;
         // Landing begins 0.2 s before the move ends. A 1000 ms move gives a downTime of 0.8 s; it
         // is clamped at 0 for short moves.
@@ -1366,7 +1366,7 @@ public class UENPC : UEObject {
         mIsBreak = cmd.isEnter;
         CurBP = cmd.bp;
         if (mIsBreak) {
-            mCntBossBreak.period = cmd.dur_sec * 1000;
+            mCntBossBreak.period = (uint)cmd.dur_sec * 1000;
             mCntBossBreak.pause = false;
         } else {
             mCntBossBreak.pause = true;

@@ -109,7 +109,7 @@ public class UEPlayer : UEObject
 		mCntPathMoveFlyAct.Reset(false);
 		mLastPathMoveAct = UEPlayerDef.PLAYER_ACTION.ACT_INVALID;
 
-		CampMask = (uint)(UENetDef.BATTLE_CAMP.CAMP_RED | UENetDef.BATTLE_CAMP.CAMP_BLUE);
+		CampMask = (uint)(UENetDef.BATTLE_CAMP.INVADER | UENetDef.BATTLE_CAMP.DEFENDER);
 		BattleCamp = UENetDef.BATTLE_CAMP.NONE;
 		isFirstAchievementSyn = true;
 		mSpeicalPathMoveFlag = BelraVex.SPECIAL_MOVE.SPECIAL_PM_NONE;
@@ -1746,7 +1746,7 @@ public class UEPlayer : UEObject
 			}
 			else if (ShouldPlayFightingAction())
 			{
-				stand = (IsFloating() ? UEPlayerDef.PLAYER_ACTION.ACT_FLOAT_FIGHT_STAND : UEPlayerDef.PLAYER_ACTION.ACT_FIGHT_STAND);
+				stand = (IsFloating() ? UEPlayerDef.PLAYER_ACTION.ACT_FLOAT_STAND : UEPlayerDef.PLAYER_ACTION.ACT_FIGHT_STAND);
 			}
 		}
 
@@ -2068,7 +2068,7 @@ public class UEPlayer : UEObject
 		UEBubbleDecalList.BUBBLE_TYPE type = UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_UNKNOWN;
 		// An empty flag set shows as plain skill damage. Other flags are OR-combined into the
 		// bubble type.
-		if (flags == UENetDef.GP_DAMAGE_FLAG.GP_DAMAGE_NONE)
+		if (flags == UENetDef.GP_DAMAGE_FLAG.GP_DAMAGE_SKILL)
 		{
 			type |= UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_SKILL_DAMAGE;
 		}

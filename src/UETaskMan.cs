@@ -6,6 +6,7 @@ using System;
 using UnityEngine;
 using BelraVex;
 using UETask = UETaskDef.UETask;
+using ETaskCondition = UETaskDef.ETaskCondition;
 
 /// <summary>
 /// Holds quest templates loaded from packed data, the localized name and description tables, and

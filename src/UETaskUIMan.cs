@@ -144,7 +144,7 @@ public class UETaskUIMan
         for (int i = 0; i < activeTask.Count; i++)
         {
             UInt32 taskTempId =  (UInt32)activeTask[i].taskID;
-            bool isFinished = taskMan.IsTaskComplete(taskTempId, (UInt32)1);
+            bool isFinished = taskMan.IsTaskComplete(taskTempId, 1);
             UETaskDef.UETask taskTemp = taskTempMan.GetTaskTempByID(taskTempId);
             if (taskTemp == null)
             {

@@ -3,6 +3,7 @@
 using System;
 using UnityEngine;
 using UETask = UETaskDef.UETask;
+using EFinishMethod = UETaskDef.EFinishMethod;
 
 public class UETaskUtil
 {
@@ -83,7 +84,7 @@ public class UETaskUtil
             return;
         }
 
-		player.LockFaceTo ();
+		player.LockFaceTo (0, 0);
         
         UEHostTask taskMan = UEGlobal.GetHostTaskMan();
         UETaskMan taskManTemp = UEGlobal.GetTaskMan();
@@ -231,7 +232,7 @@ public class UETaskUtil
             return;
         }
 
-		player.LockFaceTo ();
+		player.LockFaceTo (0, 0);
 
         UEHostTask taskMan = UEGlobal.GetHostTaskMan();
         UETaskMan taskManTemp = UEGlobal.GetTaskMan();
