@@ -391,7 +391,7 @@ public class DlgArena3V3 : DlgPanel
                 float percent = 0.0f;
                 pingCounter = localInfo.GetPingPercent(ref percent);
             }
-            if (pingCounter >= PING_STATE.WEAK)
+            if (pingCounter >= PING_STATE.MIDDLE_LOWER)
             {
                 UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, UEGlobal.GetString("ARENA_LOW_NET"),
                     UEGlobal.GetString("ARENA_3V3"), RegisterConfirm, null, null, null, false, false, false);

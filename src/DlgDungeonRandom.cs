@@ -113,7 +113,7 @@ public class DlgDungeonRandom : DlgPanel
             for (int i = 0; i < man.RegisterInfoList.Count; i++)
             {
                 if (man.RegisterInfoList[i].type == UETeamPlatformBaseMan.ClientPlatformType.RANDOM_INSTANCE &&
-                    man.RegisterInfoList[i].state != UETeamPlatformBaseMan.UETeamRegisterState.Undo)
+                    man.RegisterInfoList[i].state != UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister)
                 {
                     state = true;
                 }

@@ -24,7 +24,7 @@ public class DlgEquipDemoPlayer : DlgDemoPlayer
                 npcInfo.gender = loginPlayer.Gender;
                 npcInfo.profession = loginPlayer.Profession;
                 npcInfo.skinId = loginPlayer.SkinID;
-                npcInfo.weaponId = loginPlayer.Equips[(int)EQUIPMENT_SLOT.ARMS];
+                npcInfo.weaponId = loginPlayer.Equips[(int)EQUIPMENT_SLOT.WEAPON];
                 npcInfo.effectLvl = loginPlayer.ServerEffectLvl;
 
                 if (UEGlobal.CanLoadUIModel(UEConfig.UIModelID.PLAYER_EQUIP_DEMO))

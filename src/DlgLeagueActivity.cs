@@ -28,7 +28,7 @@ public class DlgLeagueActivity : DlgChild
         {
             if (UEGlobal.GetActivityMan() != null)
             {
-                mActivity = UEGlobal.GetActivityMan().GetActivity((uint)UEActivityManager.PredefinedActivityType.PAT_LEAGUE);
+                mActivity = UEGlobal.GetActivityMan().GetActivity((int)UEActivityMan.PredefinedActivityType.PAT_LEAGUE);
             }
 
             // If the activity manager is absent, mActivity keeps its previous value.

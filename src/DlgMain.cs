@@ -277,7 +277,7 @@ public class DlgMain : DlgPanel
     {
         UEGameRun gameRun = UEGlobal.GetGameRun();
         if (gameRun != null)
-            gameRun.PostMessage((uint)UEMessageDef.MAIN_TAB_BUTTION_ON_CLICK);
+            gameRun.PostMessage(UEMsgType.MSG_HST_AUTOSELECT);
     }
 
 	/// <summary>

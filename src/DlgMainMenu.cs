@@ -350,15 +350,15 @@ public class DlgMainMenu : DlgPanel
             bool isRegisted = false;
             for (int i = 0; i < reginfoList.Count; i++)
             {
-                // Only the first entry with a non-NONE state counts; the loop stops there, so at
+                // Only the first entry with a registered state counts; the loop stops there, so at
                 // most one of isMatching and isRegisted can be true.
-                if (reginfoList[i].state != UETeamPlatformBaseMan.TeamPlatformState.NONE)
+                if (reginfoList[i].state != UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister)
                 {
                     if (reginfoList[i].type == UETeamPlatformBaseMan.ClientPlatformType.RANDOM_INSTANCE)
                     {
                         isRegisted = true;
                     }
-                    else if (reginfoList[i].type == UETeamPlatformBaseMan.ClientPlatformType.TEAM_MATCH)
+                    else if (reginfoList[i].type == UETeamPlatformBaseMan.ClientPlatformType.TEAM_INSTANCE)
                     {
                         isMatching = true;
                     }

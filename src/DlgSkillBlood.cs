@@ -334,9 +334,9 @@ public class DlgSkillBlood : DlgPanel
             string desc;
             string detailDesc;
             string name;
-            uint lv;
-            int iconID;
-            EffectPanelType type;
+            string lv;
+            string iconID;
+            string type;
 
             pSkillData.GetDesc(
                 out desc,
@@ -416,9 +416,9 @@ public class DlgSkillBlood : DlgPanel
                         string desc1;
                         string detailDesc1;
                         string name1;
-                        uint lv1;
-                        int iconID1;
-                        EffectPanelType type1;
+                        string lv1;
+                        string iconID1;
+                        string type1;
 
                         // The prerequisite's name comes from its own description. Only the name is
                         // used from these outputs.

@@ -132,7 +132,7 @@ class DlgTeamMate : DlgPanel
     {
         // Only normal teams can be dismissed or kicked from here. Other team types get an error
         // notice instead.
-        if (teamData.TeamType == UENetDef.TEAM_TYPE.TT_NORMAL)
+        if (teamData.TeamType == UETeam.Team_Type.Team_type_Freedom)
             UEC2SDlv.TeamDismiss();
         else
             UEGlobal.ShowNotify(UEGlobal.GetString("TEAM_NOT_DISMISS"), DlgTipMan.MessageType.ERROR);
@@ -169,7 +169,7 @@ class DlgTeamMate : DlgPanel
 
     void OperateClickKickout()
     {
-        if (teamData.TeamType == UENetDef.TEAM_TYPE.TT_NORMAL)
+        if (teamData.TeamType == UETeam.Team_Type.Team_type_Freedom)
         {
             DlgTeamMateCell cell = _gridView.GetCell(selectIndex) as DlgTeamMateCell;
             UEC2SDlv.TeamKickOut(cell.playerId);

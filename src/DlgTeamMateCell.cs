@@ -150,7 +150,7 @@ class DlgTeamMateCell : DlgGridCell
         if (host != null)
         {
             // Invites are allowed only for normal teams or when there is no team yet.
-            if (host.Team == null || host.Team.TeamType == UENetDef.TEAM_TYPE.TT_NORMAL)
+            if (host.Team == null || host.Team.TeamType == UETeam.Team_Type.Team_type_Freedom)
             {
                 UEGlobal.GetUIMan().OpenDialog<DlgTeamNearPlayer>();
                 DlgTeamMate dlg = UEGlobal.GetUIMan().GetDialog<DlgTeamMate>();

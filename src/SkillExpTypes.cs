@@ -38,6 +38,16 @@ public class SkillExpTypes
       REVERSE_PRAY	    // 反向吟唱
   };
 
+  /// <summary>
+  /// How the cast time of a skill shows (SKILL_ESSENCE.time_display_type): 0 no bar, 1 a bar that
+  /// fills, 2 a bar that empties (a channelled skill).
+  /// </summary>
+  public enum DISPLAY_TIME_TYPE
+  {
+      DTT_BAR_PRO_CREASE = 1,	// 进度条增加
+      DTT_BAR_PRO_REDUCE = 2,	// 进度条减少
+  };
+
   #region 表达式所用定义
 
   /// <summary>

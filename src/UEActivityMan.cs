@@ -7,6 +7,12 @@ using UnityEngine;
 /// </summary>
 public class UEActivityMan
 {
+	// Indexes of the activities that code looks up by name (the league's is the one its red point reads).
+	public enum PredefinedActivityType
+	{
+		PAT_LEAGUE = 9,
+	}
+
 	private List<UEActivity> mActivitys = new List<UEActivity>();
 	// use to show the red point
 	public Dictionary<int,bool> RedPointActivity = new Dictionary<int, bool>();

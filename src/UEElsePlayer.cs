@@ -397,9 +397,9 @@ public class UEElsePlayer : UEPlayer
         mMoveCD.Dir = dir;
         mMoveCD.Velocity = speed;
         mMoveCD.TimeSec = time;
-        // The step-ground fly flag turns off ground tracing, so the collision step keeps the
+        // The no-trace-ground move flag turns off ground tracing, so the collision step keeps the
         // height it is given.
-        mMoveCD.TraceGnd = ((MoveInfo.MoveFlags & (ushort)FLY_FLAG.FLY_FLAG_STEP_GROUND) > 0) ? false : true;
+        mMoveCD.TraceGnd = ((MoveInfo.MoveFlags & UENetDef.MOVE_FLAG.MOVE_NO_TRACE_GROUND) > 0) ? false : true;
 
         UECollision.ObjectGroundMove(mMoveCD);
 

@@ -409,7 +409,7 @@ public class UEGSCmdPlayer {
 				MINE_CONFIG pMineConf = pMatterMine.MineConf;
 				UEPlayer pPlayer = UEGlobal.GetPlayer(cmd.pid, 0, false);
 				if (pPlayer != null) {
-					pPlayer.StartGatherOperation(cmd.mid, (uint) UENetDef.CHANNEL_OP_TYPE.MINING, pMineConf.player_action);
+					pPlayer.StartGatherOperation(cmd.mid, actionSkill: pMineConf.player_action);
 					if (pPlayer.CID == UEGlobal.GetHostPlayerID()) {
                         string info = UEGlobal.GetDataMan().GetTextByID(pMineConf.progress_text_id);
 						UEProgressDescriptorBase gatheredDesc = DlgProgressBar.GetDescriptorByType(DlgProgressBar.DlgProgressType.Gather);

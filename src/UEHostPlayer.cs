@@ -1961,7 +1961,7 @@ public class UEHostPlayer : UEPlayer
 
         if (obj.IsHostPlayer())
         {
-            return IsDead() ? UEObjectDef.TARGET_JUDGE.JUDGE_ALREADY : UEObjectDef.TARGET_JUDGE.JUDGE_OK;
+            return IsDead() ? UEObjectDef.TARGET_JUDGE.JUDGE_NOTOK : UEObjectDef.TARGET_JUDGE.JUDGE_OK;
         }
         else if (obj.IsNPC())
         {

@@ -60,7 +60,7 @@ public class UEHostSkillHandler
 		{
 			// An out-of-range target doesn't fail the cast. It hands the skill to a trace move
 			// that casts after approaching. -1 is returned when the trace event isn't accepted.
-			ret = DoSkillTraceCast(pSkill, idTarget) ? CHK_CAST_RET.CAST_OK_TOTRACE : (CHK_CAST_RET)(-1);
+			ret = DoSkillTraceCast(pSkill, idTarget) ? CHK_CAST_RET.CAST_TRACING : (CHK_CAST_RET)(-1);
 		}
 
 		return ret;
@@ -150,7 +150,7 @@ public class UEHostSkillHandler
 		// For move-to-target skills the cast point is pulled back to the nearest reachable spot at
 		// touch distance. Any outcome other than full reach clears the position, so the cast then
 		// fails with CHK_POS_INVALID.
-		if (skill.GetSelectType() == GNETSKILL.SKILL_SELECT_TYPE.SELECT_NEARBY && skill.IsSkillHasMoveByType(GNETSKILL.SKILLMOVE_TYPE.MOVE_TO_TARGET_POS))
+		if (skill.GetSelectType() == GNETSKILL.SKILL_SELECT_TYPE.SELECT_TARGET && skill.IsSkillHasMoveByType(GNETSKILL.SKILLMOVE_TYPE.MOVE_TO_TARGET_POS))
 		{
 			if (pos != UEGlobal.INVALID_POS)
 			{

@@ -26,7 +26,7 @@ public class UEHostStateHugged : UEHostState
 
     override public EVENT_RET OnEvent_Stand()
     {
-        return ChangeCurState(UEHostState.STATE_ID.STATE_STAND, EVENT_ID.EVENT_STAND);
+        return ChangeCurState(STATE_ID.STATE_STAND, EVENT_ID.EVENT_STAND);
     }
     #endregion
 }

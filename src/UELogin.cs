@@ -382,7 +382,7 @@ public class UELogin
         // Queue updates arriving after the link has closed are dropped, so they cannot reopen the
         // wait dialog.
         if (sess == null || sess.NetManager == null
-            || sess.NetManager.linkState == LinkState.Closed)
+            || sess.NetManager.linkState == GLinkClient.LinkState.CLOSED)
         {
             return;
         }

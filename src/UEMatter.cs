@@ -326,6 +326,15 @@ public class UEMatter : UEObject
         base.Release();
     }
 
+	// The kinds of InfoMatter.type that CreateMatter builds: the same values the Is* checks above test.
+	public class MATTER_TYPE
+	{
+		public const byte ITEM = (byte)OBJECT_CLASS.OCID_MATTERITEM;
+		public const byte MONEY = (byte)OBJECT_CLASS.OCID_MATTERMONEY;
+		public const byte MINE = (byte)OBJECT_CLASS.OCID_MATTER;
+		public const byte DYNAMIC_OBJ = (byte)OBJECT_CLASS.OCID_MATTERDYNOBJ;
+	}
+
 	private UECounter mCntDisappear;
 	private DISAPPEAR_TYPE mDisappearType;
 	public enum DISAPPEAR_TYPE

@@ -653,7 +653,7 @@ public class UENPC : UEObject {
     //NPC和Player使用相同事件定义，可使用相同接口处理
     public void PlayAction(UENPCDef.NPC_ACTION act, bool queue = false, bool restart = false, float clipsec = 0, float speedratio = 1.0f) {
         if(ChangedEntity!=null && ChangedEntity.IsLoaded()) {
-            UEGlobal.ActionNames names = UEGlobal.GetActionNames();
+            UEActionNames names = UEGlobal.GetActionNames();
             UENPCDef.NPC_ACTION toplay = act;
             string actionname = names.GetNPCActionName(toplay);
             if(!string.IsNullOrEmpty(actionname)) {
@@ -679,12 +679,12 @@ public class UENPC : UEObject {
 
         string name = null;
         if (IsPlayerShadow()) {
-            UEGlobal.ActionNames names = UEGlobal.GetActionNames();
+            UEActionNames names = UEGlobal.GetActionNames();
             UEPlayerDef.PLAYER_ACTION toplay = names.GetNPCToPlayerAction(act);
             name = names.GetPlayerNormalActName(toplay);
         }
         else {
-            UEGlobal.ActionNames names = UEGlobal.GetActionNames();
+            UEActionNames names = UEGlobal.GetActionNames();
             name = names.GetNPCActionName(act);
         }
         

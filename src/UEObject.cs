@@ -22,6 +22,9 @@ public class UEObject
         OCID_PETNPC,
         OCID_MATTER,
         OCID_SUBOBJ,
+        OCID_MATTERITEM,
+        OCID_MATTERMONEY,
+        OCID_MATTERDYNOBJ,
         OCID_COUNT
     }
 

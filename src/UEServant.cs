@@ -684,8 +684,8 @@ public class UEServant
 			mTrailingInfo.IdleAllowCnt = 0;
 			mTrailingInfo.StateCnt = 0;
 
-			UENPCDef.NPC_ACTION act = UnityEngine.Random.Range( 0, 100 ) >= 50 ? UENPCDef.NPC_ACTION.ACT_SKILL_02 : UENPCDef.NPC_ACTION.ACT_SKILL_01;
-			// The skill animation plays first and the stand animation is queued after it. This
+			UENPCDef.NPC_ACTION act = UnityEngine.Random.Range( 0, 100 ) >= 50 ? UENPCDef.NPC_ACTION.ACT_IDLE2 : UENPCDef.NPC_ACTION.ACT_IDLE1;
+			// The idle animation plays first and the stand animation is queued after it. This
 			// lets the idle trick finish before returning to the stand loop.
 			PlayAction( act );
 			PlayAction( UENPCDef.NPC_ACTION.ACT_STAND, true );
@@ -847,7 +847,7 @@ public class UEServant
 			mFloatInfo.IdleAllowCnt = 0;
 			mFloatInfo.StateCnt = 0; 
 			
-			UENPCDef.NPC_ACTION act = UnityEngine.Random.Range( 0, 100 ) >= 50 ? UENPCDef.NPC_ACTION.ACT_SKILL_02 : UENPCDef.NPC_ACTION.ACT_SKILL_01;
+			UENPCDef.NPC_ACTION act = UnityEngine.Random.Range( 0, 100 ) >= 50 ? UENPCDef.NPC_ACTION.ACT_IDLE2 : UENPCDef.NPC_ACTION.ACT_IDLE1;
 			PlayAction( act );
 			PlayAction( UENPCDef.NPC_ACTION.ACT_STAND, true );
 		}

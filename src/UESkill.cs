@@ -989,12 +989,12 @@ public class UESkill
 
     public static bool InPositiveClass(SKILL_TYPE skillType)
     {
-        return ((int)skillType == (int)SKILL_TYPE.TYPE_SPELL) || (skillType == SKILL_TYPE.TYPE_BLESS) || (skillType == SKILL_TYPE.TYPE_CURSE);
+        return ((int)skillType == (int)SKILL_TYPE.TYPE_ATTACK) || (skillType == SKILL_TYPE.TYPE_BLESS) || (skillType == SKILL_TYPE.TYPE_CURSE);
     }
 
     public static bool InDamageClass(SKILL_TYPE skillType)
     {
-        return ((int)skillType == (int)SKILL_TYPE.TYPE_SPELL || skillType == SKILL_TYPE.TYPE_CURSE);
+        return ((int)skillType == (int)SKILL_TYPE.TYPE_ATTACK || skillType == SKILL_TYPE.TYPE_CURSE);
     }
 
     public static bool InBlessClass(SKILL_TYPE skillType)
@@ -1309,7 +1309,7 @@ public class UESkill
 
     public static bool IsPerformRangeSingleObj(SKILL_RANGE_TYPE range)
     {
-        return range == SKILL_RANGE_TYPE.RANGE_SELF_POINT || range == SKILL_RANGE_TYPE.RANGE_SINGLE || range == SKILL_RANGE_TYPE.RANGE_OWNER;
+        return range == SKILL_RANGE_TYPE.RANGE_SELF_POINT || range == SKILL_RANGE_TYPE.RANGE_TARGET_POINT || range == SKILL_RANGE_TYPE.RANGE_OWNER;
     }
 
     /// <summary>

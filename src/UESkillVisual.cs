@@ -194,7 +194,7 @@ public class UESkillVisual
 			{
 				// The camera values saved here are what StopSkill restores for the distance types.
 				playInfo.curSkillCamAdjType = (SkillCameraFaceAdjustType)sp.camera_adjust;
-				if (playInfo.curSkillCamAdjType != SkillCameraFaceAdjustType.SCFAT_NONE && 
+				if (playInfo.curSkillCamAdjType != SkillCameraFaceAdjustType.NONE && 
 					playInfo.curSkillCamAdjType != SkillCameraFaceAdjustType.RESERVED)
 				{
 					playInfo.isCtrlCameraFace = true;

@@ -369,6 +369,21 @@ public class UETeam
 	}
 	
 	/// <summary>
+	/// The member's last reported position (zero when none is known) and whether the member leads
+	/// the team.
+	/// </summary>
+	public void GetTeamMemberPosInfo(Int64 playerID, out UnityEngine.Vector3 pos, out UEElsePlayer.ELSEPLAYER_TEAMSTATE state)
+	{
+		TeamMemberInfo tmpinfo;
+		pos = UnityEngine.Vector3.zero;
+		if (mPosDic.TryGetValue(playerID, out tmpinfo))
+		{
+			pos = new UnityEngine.Vector3(tmpinfo.posx, tmpinfo.posy, tmpinfo.posz);
+		}
+		state = GetTeamState(playerID);
+	}
+
+	/// <summary>
 	/// Players with no computed status report NONE.
 	/// </summary>
 	public UETeamMan.MEMBERSTATE GetTeamMemberStatu(Int64 playerID)

@@ -216,7 +216,7 @@ public class UEWeddingCar : UEObject
             {
                 UEHostMount hostMount = UEGlobal.GetHostMount();
                 if (hostMount != null)
-                    hostMount.RequestMount(MountEntity.MMT_OTHER, (int)player.MountID);
+                    hostMount.RequestMount(0, (int)player.MountID);
             }
         }
     }

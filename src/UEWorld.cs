@@ -36,6 +36,8 @@ public class UEWorld
     public Dictionary<int, int> sceneVarInfo = new Dictionary<int, int>();//关卡计数器，客户端关卡控制和服务端同步用
     private ShadowManager mShadowManager = null;
     public enum WorldType{Scene,Teaser,};
+    // Instance ids of the scenes named in code: the login scene and the town (the capital city).
+    public enum SCENEID { LOGIN = UEConfig.LOGIN_INSTANCE_ID, OUTTOWN = UEConfig.CAPITAL_CITY_ID };
     public UEWorld(WorldType worldType,UEGameRun gameRun)
     {
         mWorldType = worldType; 

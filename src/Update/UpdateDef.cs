@@ -52,6 +52,7 @@ namespace Update
     /// </summary>
     public enum UPDATE_STATE
     {
+        STATE_NONE,                         //未开始更新流程
         STATE_SELECT_LANGUAGE,              //选择语言
         STATE_CHECK_SKIP_GRAB,              //检查是否跳过爬虫(测试用)
         STATE_CHECK_VERSION,                //爬虫检查服务器地址是否有效,以及最新版本(资源版本和app版本)                                      
@@ -62,6 +63,7 @@ namespace Update
 
     public enum UpdateSession
     {
+        None,                               // 未设置
         Connecting,                         // 在向服务器发起连接                           
         Updating,                           // 服务器验证客户端信息,设置需要更新的Bundle
         Login,                              // 向账户服请求密钥等信息并发起连接

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass. There is no Java VM here: objects can be
 // made, and every call returns the default value of its type.
-using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
@@ -13,7 +12,6 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args) { }
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: legacy Animation; it keeps its clips and which of them play (nothing is animated).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 
@@ -58,10 +57,6 @@ namespace UnityEngine
 			AnimationState st = this[name];
 			return st != null && st.enabled;
 		}
-		public void Stop()
-		{
-			foreach (AnimationState s in m_States) s.enabled = false;
-		}
 		public void Stop(string name)
 		{
 			AnimationState st = this[name];
@@ -92,11 +87,7 @@ namespace UnityEngine
 			}
 			return copy;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-
-		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 	}
 
 	public sealed class AnimationState

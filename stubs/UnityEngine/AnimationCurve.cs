@@ -12,13 +12,6 @@ namespace UnityEngine
 			inTangent = 0f;
 			outTangent = 0f;
 		}
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time;
-			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
-		}
 
 		public float time { get; set; }
 		public float value { get; set; }
@@ -31,11 +24,6 @@ namespace UnityEngine
 		readonly List<Keyframe> m_Keys = new List<Keyframe>();
 
 		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			m_Keys.AddRange(keys);
-			m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-		}
 
 		public Keyframe[] keys
 		{
@@ -47,8 +35,6 @@ namespace UnityEngine
 				m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
 			}
 		}
-		public int length { get { return m_Keys.Count; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		/// <summary>Adds a key with smooth tangents; returns its index, or -1 when a key already has that time.</summary>
 		public int AddKey(float time, float value)
@@ -60,14 +46,6 @@ namespace UnityEngine
 			SmoothTangents(i);
 			if (i > 0) SmoothTangents(i - 1);
 			if (i + 1 < m_Keys.Count) SmoothTangents(i + 1);
-			return i;
-		}
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-			if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
-			m_Keys.Insert(i, key);
 			return i;
 		}
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Animator (Mecanim); it keeps its parameters, speed and the state last played (nothing is animated).
+// Stand-in for the Unity engine: Animator (Mecanim); it keeps its parameters and the state last played (nothing is animated,
+// so a state stays at its start).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,28 +8,16 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		string m_State = "";
-		float m_StateTime;
 
-		public float speed { get; set; } = 1f;
-
-		public void Play(string stateName) { Play(stateName, -1, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime)
-		{
-			m_State = stateName ?? "";
-			m_StateTime = normalizedTime;
-		}
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+		public void Play(string stateName) { m_State = stateName ?? ""; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(m_State, m_StateTime);
+			return new AnimatorStateInfo(m_State, 0f);
 		}
 
 		public void SetBool(string name, bool value) { m_Params[name] = value; }
-		public bool GetBool(string name) { object v; return m_Params.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { m_Params[name] = value; }
-		public float GetFloat(string name) { object v; return m_Params.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 		public void SetInteger(string name, int value) { m_Params[name] = value; }
 	}
 

@@ -63,14 +63,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public bool Contains(string name)
-		{
-			foreach (KeyValuePair<string, Func<TextAsset>> e in m_Assets)
-				if (string.Equals(e.Key, name, StringComparison.OrdinalIgnoreCase)) return true;
-			return false;
-		}
-
-		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type)
 		{
 			if (m_Destroyed || type == null || !type.IsAssignableFrom(typeof(TextAsset))) return null;
@@ -80,9 +72,6 @@ namespace UnityEngine
 					return Make(e);
 			return null;
 		}
-		public Object LoadAsset(string name) { return Load(name, typeof(Object)); }
-		public Object LoadAsset(string name, Type type) { return Load(name, type); }
-		public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
 
 		public Object[] LoadAll() { return LoadAll(typeof(Object)); }
 		public Object[] LoadAll(Type type)
@@ -94,8 +83,7 @@ namespace UnityEngine
 		}
 
 		public AssetBundleRequest LoadAsync(string name, Type type) { return LoadAssetAsync(name, type); }
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type)
+		internal AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
 			AssetBundleRequest r = new AssetBundleRequest();
 			r.m_Asset = Load(name, type);

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public float length { get; set; }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -25,9 +24,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_Playing; } }
 
 		public void Play() { m_Playing = clip != null; }
-		public void Stop() { m_Playing = false; }
-		public void Pause() { m_Playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 

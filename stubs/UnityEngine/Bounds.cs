@@ -26,11 +26,6 @@ namespace UnityEngine
 			m_Center = min + m_Extents;
 		}
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
-		}
 		public bool Intersects(Bounds bounds)
 		{
 			return min.x <= bounds.max.x && max.x >= bounds.min.x && min.y <= bounds.max.y && max.y >= bounds.min.y
@@ -41,38 +36,7 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
-		public bool IntersectRay(Ray ray)
-		{
-			float d;
-			return IntersectRay(ray, out d);
-		}
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			// slab test
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			Vector3 lo = min, hi = max;
-			for (int i = 0; i < 3; i++)
-			{
-				float o = ray.origin[i], d = ray.direction[i];
-				if (Math.Abs(d) < 1E-12f)
-				{
-					if (o < lo[i] || o > hi[i]) { distance = 0f; return false; }
-				}
-				else
-				{
-					float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
-					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-					tmin = Math.Max(tmin, t1);
-					tmax = Math.Min(tmax, t2);
-				}
-			}
-			if (tmax < Math.Max(tmin, 0f)) { distance = 0f; return false; }
-			distance = tmin > 0f ? tmin : 0f;
-			return true;
-		}
 
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
 		public override bool Equals(object other) { return other is Bounds && Equals((Bounds)other); }
 		public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
 		public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }

@@ -57,7 +57,7 @@ namespace UnityEngine
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public bool useOcclusionCulling { get; set; } = true;
 
-		public Rect pixelRect
+		internal Rect pixelRect
 		{
 			get
 			{
@@ -78,7 +78,7 @@ namespace UnityEngine
 			set { m_Aspect = value; }
 		}
 
-		public Matrix4x4 worldToCameraMatrix
+		internal Matrix4x4 worldToCameraMatrix
 		{
 			get
 			{
@@ -88,7 +88,7 @@ namespace UnityEngine
 				return flip * m.inverse;
 			}
 		}
-		public Matrix4x4 projectionMatrix
+		internal Matrix4x4 projectionMatrix
 		{
 			get
 			{

@@ -21,6 +21,7 @@ namespace UnityEngine
 			m_Components.Add(m_Transform);
 			PlayerLoop.RegisterGameObject(this);
 		}
+
 		public GameObject(string name, params Type[] components) : this(name)
 		{
 			foreach (Type t in components) AddComponent(t);
@@ -146,46 +147,26 @@ namespace UnityEngine
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && TypeNameMatches(c.GetType(), type)) return c;
-			return null;
-		}
-		static bool TypeNameMatches(Type t, string name)
-		{
-			for (; t != null; t = t.BaseType)
-				if (t.Name == name || t.FullName == name) return true;
-			return false;
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			GetComponents<T>(list);
 			return list.ToArray();
 		}
-		public void GetComponents<T>(List<T> results)
+		void GetComponents<T>(List<T> results)
 		{
 			results.Clear();
 			foreach (Component c in m_Components)
 				if (!c.m_Destroyed && c is T) results.Add((T)(object)c);
 		}
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
+		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			Component c = GetComponentInChildren(typeof(T), includeInactive);
 			return (object)c == null ? default(T) : (T)(object)c;
 		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
+		internal Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return null;
 			Component c = GetComponent(type);
@@ -204,20 +185,12 @@ namespace UnityEngine
 			GetComponentsInChildren<T>(includeInactive, list);
 			return list.ToArray();
 		}
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+		void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
 			results.Clear();
 			List<Component> found = new List<Component>();
 			CollectInChildren(typeof(T), includeInactive, found);
 			foreach (Component c in found) results.Add((T)(object)c);
-		}
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren<T>(false, results); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> found = new List<Component>();
-			CollectInChildren(type, includeInactive, found);
-			return found.ToArray();
 		}
 		void CollectInChildren(Type type, bool includeInactive, List<Component> found)
 		{
@@ -233,7 +206,7 @@ namespace UnityEngine
 			Component c = GetComponentInParent(typeof(T));
 			return (object)c == null ? default(T) : (T)(object)c;
 		}
-		public Component GetComponentInParent(Type type)
+		internal Component GetComponentInParent(Type type)
 		{
 			for (Transform t = m_Transform; t != null; t = t.parent)
 			{
@@ -246,8 +219,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -256,8 +227,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			bool received = Broadcast(methodName, parameter);

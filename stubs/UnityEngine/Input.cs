@@ -10,8 +10,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 		static readonly List<Touch> s_Touches = new List<Touch>();
 
-		public static Vector3 mousePosition { get; set; }
-
 		/// <summary>Driver hook: the key is held (down/up edges are seen for the next frame's queries).</summary>
 		public static void SetKey(KeyCode key, bool held)
 		{
@@ -34,9 +32,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-		public static bool GetMouseButton(int button) { return s_Held.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return s_Up.Contains(KeyCode.Mouse0 + button); }
 
 		public static int touchCount { get { return s_Touches.Count; } }
 		public static Touch[] touches { get { return s_Touches.ToArray(); } }

@@ -25,9 +25,6 @@ namespace UnityEngine
 		F6 = 287,
 		F10 = 291,
 		F11 = 292,
-		F12 = 293,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325
+		F12 = 293
 	}
 }

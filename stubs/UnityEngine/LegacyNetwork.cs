@@ -12,17 +12,14 @@ namespace UnityEngine
 
 	public enum NetworkDisconnection
 	{
-		Disconnected = 19
 	}
 
 	public enum NetworkConnectionError
 	{
-		NoError = 0
 	}
 
 	public enum MasterServerEvent
 	{
-		RegistrationFailedGameName = 0
 	}
 
 	public sealed class BitStream

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
 		public Bounds bounds { get; set; }
 
 		public void Clear()
@@ -41,7 +40,6 @@ namespace UnityEngine
 			normals = new Vector3[0];
 			uv = new Vector2[0];
 			uv2 = new Vector2[0];
-			colors = new Color[0];
 		}
 
 		public void RecalculateBounds()
@@ -82,7 +80,6 @@ namespace UnityEngine
 			List<Vector3> norms = new List<Vector3>();
 			List<Vector2> uvs = new List<Vector2>();
 			List<Vector2> uvs2 = new List<Vector2>();
-			List<Color> cols = new List<Color>();
 			List<int[]> subs = new List<int[]>();
 			List<int> merged = new List<int>();
 			foreach (CombineInstance ci in combine)
@@ -96,12 +93,10 @@ namespace UnityEngine
 				for (int i = 0; i < m.m_Vertices.Length; i++)
 					norms.Add(i < mn.Length ? (useMatrices ? mat.MultiplyVector(mn[i]).normalized : mn[i]) : Vector3.zero);
 				Vector2[] mu = m.uv, mu2 = m.uv2;
-				Color[] mc = m.colors;
 				for (int i = 0; i < m.m_Vertices.Length; i++)
 				{
 					uvs.Add(i < mu.Length ? mu[i] : Vector2.zero);
 					uvs2.Add(i < mu2.Length ? mu2[i] : Vector2.zero);
-					cols.Add(i < mc.Length ? mc[i] : Color.white);
 				}
 				int first = ci.subMeshIndex >= 0 && ci.subMeshIndex < m.m_SubMeshes.Count ? ci.subMeshIndex : 0;
 				int[] src = m.m_SubMeshes[first];
@@ -114,7 +109,6 @@ namespace UnityEngine
 			normals = norms.ToArray();
 			uv = uvs.ToArray();
 			uv2 = uvs2.ToArray();
-			colors = cols.ToArray();
 			m_SubMeshes = mergeSubMeshes ? new List<int[]> { merged.ToArray() } : (subs.Count > 0 ? subs : new List<int[]> { new int[0] });
 			RecalculateBounds();
 		}

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
 		public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
 
 		// ---- coroutines ----
@@ -32,17 +31,6 @@ namespace UnityEngine
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return PlayerLoop.StartCoroutine(this, routine, null);
-		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = PlayerLoop.CallForRoutine(this, methodName, value);
-			if (routine == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			return PlayerLoop.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutines(this, methodName, null, null); }
 		public void StopCoroutine(IEnumerator routine) { if (routine != null) PlayerLoop.StopCoroutines(this, null, routine, null); }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Object, the base of every engine object (name, identity, Destroy, Instantiate, Find).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -31,9 +30,6 @@ namespace UnityEngine
 
 		internal void NewInstanceID() { m_InstanceID = System.Threading.Interlocked.Increment(ref s_NextInstanceID); }
 
-		/// <summary>True while the object exists: not destroyed (Unity's "fake null" for destroyed objects).</summary>
-		internal bool IsAlive { get { return !m_Destroyed; } }
-
 		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 
 		public static bool operator ==(Object x, Object y)
@@ -48,7 +44,7 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
-			if (o == null && other != null && !(other is Object)) return false;
+			if ((object)o == null && other != null) return false;
 			return this == o;
 		}
 		public override int GetHashCode() { return m_InstanceID; }
@@ -62,8 +58,7 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			PlayerLoop.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
 			if (IsNull(obj)) return;
 			obj.DestroyNow();
@@ -89,36 +84,9 @@ namespace UnityEngine
 
 		// ---- instantiation ----
 
-		public static Object Instantiate(Object original) { return Clone(original, null, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, null, false, true, position, rotation);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Clone(original, parent, false, true, position, rotation);
-		}
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
-		}
-
-		static Object Clone(Object original, Transform parent, bool worldStays, bool placed, Vector3 position, Quaternion rotation)
+		/// <summary>A copy of the object; for a GameObject (or one of its components) the whole hierarchy under it,
+		/// with references inside it pointing to the copies, and the copy's scripts woken as for a new object.</summary>
+		public static Object Instantiate(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
@@ -133,15 +101,14 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = go.CloneHierarchy(map);
 			clone.name = go.name + "(Clone)";
-			Transform t = clone.transform;
-			if (placed)
+			// the copy is a root object, where the original was in the world
+			Transform from = go.transform, to = clone.transform;
+			if (from.parent != null)
 			{
-				if (parent != null) t.SetParent(parent, true);
-				t.position = position;
-				t.rotation = rotation;
+				to.localPosition = from.position;
+				to.localRotation = from.rotation;
+				to.localScale = from.lossyScale;
 			}
-			else if (parent != null)
-				t.SetParent(parent, worldStays);
 			clone.ActivateHierarchyAfterClone();
 			if ((object)comp != null) return map[comp];
 			return clone;
@@ -161,14 +128,12 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (Object o in PlayerLoop.FindObjects(type, false)) return o;
+			foreach (Object o in PlayerLoop.FindObjects(type)) return o;
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return PlayerLoop.FindObjects(type, false).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<Object> found = PlayerLoop.FindObjects(typeof(T), false);
+			List<Object> found = PlayerLoop.FindObjects(typeof(T));
 			T[] result = new T[found.Count];
 			for (int i = 0; i < found.Count; i++) result[i] = (T)found[i];
 			return result;

@@ -36,7 +36,7 @@ namespace UnityEngine
 			public float time;
 		}
 
-		/// <summary>True once Application.Quit was called and OnApplicationQuit has been sent.</summary>
+		/// <summary>True once Application.Quit was called (OnApplicationQuit goes out at the end of that frame).</summary>
 		public static bool quitRequested { get { return s_QuitRequested; } }
 
 		/// <summary>Runs one frame: Time advances by deltaTime (seconds, unscaled).</summary>
@@ -45,6 +45,13 @@ namespace UnityEngine
 			Time.Advance(deltaTime);
 
 			MonoBehaviour[] snapshot = s_Behaviours.ToArray();
+			foreach (MonoBehaviour mb in snapshot)
+				if (!mb.m_Started && IsRunning(mb))
+				{
+					mb.m_Started = true;
+					CallMessage(mb, "Start");
+				}
+
 			// FixedUpdate runs in steps of FixedStep seconds of game time, as many as fit
 			int fixedSteps = 0;
 			while (s_FixedTime + FixedStep <= Time.time && fixedSteps < 50)
@@ -56,12 +63,6 @@ namespace UnityEngine
 			}
 			if (fixedSteps == 50) s_FixedTime = Time.time;
 
-			foreach (MonoBehaviour mb in snapshot)
-				if (!mb.m_Started && IsRunning(mb))
-				{
-					mb.m_Started = true;
-					CallMessage(mb, "Start");
-				}
 			foreach (MonoBehaviour mb in snapshot)
 				if (mb.m_Started && IsRunning(mb)) CallMessage(mb, "Update");
 
@@ -102,13 +103,6 @@ namespace UnityEngine
 				if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) CallMessage(mb, "OnApplicationPause", paused);
 		}
 
-		/// <summary>Sends OnApplicationFocus(focus) to every script.</summary>
-		public static void Focus(bool focus)
-		{
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-				if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) CallMessage(mb, "OnApplicationFocus", focus);
-		}
-
 		internal static void RequestQuit() { s_QuitRequested = true; }
 		internal static void AtEndOfFrame(Action work) { s_EndOfFrameWork.Add(work); }
 
@@ -132,14 +126,14 @@ namespace UnityEngine
 				if (go.transform != null && go.transform.parent == null) roots.Add(go);
 			return roots;
 		}
-		internal static int RootIndex(GameObject go) { return RootObjects().IndexOf(go); }
 
-		internal static List<Object> FindObjects(Type type, bool includeInactive)
+		/// <summary>The objects of the type on active GameObjects (FindObjectOfType(s)).</summary>
+		internal static List<Object> FindObjects(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in s_GameObjects)
 			{
-				if (go.m_Destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
+				if (go.m_Destroyed || !go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.m_Components)
 				{

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: PlayerPrefs, a key-value store kept in a file under Application.persistentDataPath.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -81,14 +80,6 @@ namespace UnityEngine
 			string v;
 			int r;
 			return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-		}
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v;
-			float r;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue;
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll()

@@ -14,32 +14,6 @@ namespace UnityEngine
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		public Vector3 eulerAngles
@@ -48,11 +22,6 @@ namespace UnityEngine
 			set { this = Euler(value); }
 		}
 
-		public Quaternion normalized { get { return Normalize(this); } }
-		public void Normalize() { this = Normalize(this); }
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
 		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
 		internal static Quaternion Normalize(Quaternion q)
@@ -90,28 +59,31 @@ namespace UnityEngine
 
 		static Vector3 ToEuler(Quaternion q)
 		{
-			q = Normalize(q);
-			float r02 = 2f * (q.x * q.z + q.w * q.y);
-			float r10 = 2f * (q.x * q.y + q.w * q.z);
-			float r11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-			float r12 = 2f * (q.y * q.z - q.w * q.x);
-			float r22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-			float ex, ey, ez;
-			float sx = Mathf.Clamp(-r12, -1f, 1f);
-			ex = Mathf.Asin(sx);
-			if (Mathf.Abs(sx) < 0.99999f)
+			// in double precision: near the poles the float terms lose too much
+			double n = Math.Sqrt((double)q.x * q.x + (double)q.y * q.y + (double)q.z * q.z + (double)q.w * q.w);
+			if (n < 1E-12) return Vector3.zero;
+			double x = q.x / n, y = q.y / n, z = q.z / n, w = q.w / n;
+			double r02 = 2.0 * (x * z + w * y);
+			double r10 = 2.0 * (x * y + w * z);
+			double r11 = 1.0 - 2.0 * (x * x + z * z);
+			double r12 = 2.0 * (y * z - w * x);
+			double r22 = 1.0 - 2.0 * (x * x + y * y);
+			double sx = Math.Max(-1.0, Math.Min(1.0, -r12));
+			double ex = Math.Asin(sx), ey, ez;
+			if (Math.Abs(sx) < 0.9999999)
 			{
-				ey = Mathf.Atan2(r02, r22);
-				ez = Mathf.Atan2(r10, r11);
+				ey = Math.Atan2(r02, r22);
+				ez = Math.Atan2(r10, r11);
 			}
 			else
 			{
-				float r00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-				float r20 = 2f * (q.x * q.z - q.w * q.y);
-				ey = Mathf.Atan2(-r20, r00);
-				ez = 0f;
+				double r00 = 1.0 - 2.0 * (y * y + z * z);
+				double r20 = 2.0 * (x * z - w * y);
+				ey = Math.Atan2(-r20, r00);
+				ez = 0.0;
 			}
-			return new Vector3(NormalizeAngle(ex * Mathf.Rad2Deg), NormalizeAngle(ey * Mathf.Rad2Deg), NormalizeAngle(ez * Mathf.Rad2Deg));
+			const double toDeg = 180.0 / Math.PI;
+			return new Vector3(NormalizeAngle((float)(ex * toDeg)), NormalizeAngle((float)(ey * toDeg)), NormalizeAngle((float)(ez * toDeg)));
 		}
 
 		// rotation whose columns are the given orthonormal axes

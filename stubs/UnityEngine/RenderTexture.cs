@@ -16,7 +16,6 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public static RenderTexture active { get; set; }
 
-		public bool Create() { return true; }
 		public void Release() { }
 		/// <summary>Tells the GPU the contents need not be kept; there is no GPU here.</summary>
 		public void DiscardContents() { }

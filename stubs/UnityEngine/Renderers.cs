@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: SkinnedMeshRenderer, LineRenderer, TrailRenderer and ParticleSystem; they keep what is set on them (nothing is drawn).
+// Stand-in for the Unity engine: SkinnedMeshRenderer, LineRenderer, TrailRenderer, ParticleSystem, MaterialPropertyBlock,
+// CombineInstance and StaticBatchingUtility; they keep what is set on them (nothing is drawn).
 namespace UnityEngine
 {
 	public class SkinnedMeshRenderer : Renderer
@@ -24,7 +25,6 @@ namespace UnityEngine
 		}
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 		public void SetWidth(float start, float end)
 		{
 			startWidth = start;
@@ -39,25 +39,12 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		public float time { get; set; } = 5f;
 		public float startWidth { get; set; } = 1f;
 		public float endWidth { get; set; } = 1f;
 	}
 
 	public class ParticleSystem : Component
 	{
-		bool m_Playing;
-
-		public bool isPlaying { get { return m_Playing; } }
-		public bool loop { get; set; } = true;
-		public float duration { get; set; } = 5f;
-
-		public void Play() { m_Playing = true; }
-		public void Play(bool withChildren) { m_Playing = true; }
-		public void Stop() { m_Playing = false; }
-		public void Stop(bool withChildren) { m_Playing = false; }
-		public void Pause() { m_Playing = false; }
-		public void Clear() { }
 	}
 
 	public sealed class MaterialPropertyBlock
@@ -65,12 +52,6 @@ namespace UnityEngine
 		readonly System.Collections.Generic.Dictionary<string, object> m_Values = new System.Collections.Generic.Dictionary<string, object>();
 
 		public void Clear() { m_Values.Clear(); }
-		public void SetFloat(string name, float value) { m_Values[name] = value; }
-		public void SetColor(string name, Color value) { m_Values[name] = value; }
-		public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
-		public void SetTexture(string name, Texture value) { m_Values[name] = value; }
-		public void SetMatrix(string name, Matrix4x4 value) { m_Values[name] = value; }
-		public float GetFloat(string name) { object v; return m_Values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 	}
 
 	public struct CombineInstance
@@ -84,6 +65,5 @@ namespace UnityEngine
 	{
 		/// <summary>Batches the static meshes under the root for drawing; nothing is drawn here, so the objects stay as they are.</summary>
 		public static void Combine(GameObject staticBatchRoot) { }
-		public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
 	}
 }

@@ -20,11 +20,8 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
-			this.format = format;
 			m_Pixels = new Color32[Math.Max(0, width * height)];
 		}
-
-		public TextureFormat format { get; private set; }
 
 		internal Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
 		public void Apply() { }

@@ -8,10 +8,10 @@ namespace UnityEngine
 {
 	public partial class Texture2D
 	{
-		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-		public byte[] EncodeToJPG(int quality)
+		/// <summary>The pixels as a JPEG file of quality 75 (Unity's default).</summary>
+		public byte[] EncodeToJPG()
 		{
-			quality = Mathf.Clamp(quality, 1, 100);
+			const int quality = 75;
 			JpegEncoder encoder = new JpegEncoder();
 			encoder.SetQuantizationTable(JpegStandardQuantizationTable.ScaleByQuality(JpegStandardQuantizationTable.GetLuminanceTable(JpegElementPrecision.Precision8Bit, 0), quality));
 			encoder.SetQuantizationTable(JpegStandardQuantizationTable.ScaleByQuality(JpegStandardQuantizationTable.GetChrominanceTable(JpegElementPrecision.Precision8Bit, 1), quality));

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Transform, position/rotation/scale and the parent-child hierarchy.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -171,10 +170,8 @@ namespace UnityEngine
 			{
 				if (part.Length == 0) continue;
 				Transform found = null;
-				if (part == "..") found = t.m_Parent;
-				else
-					foreach (Transform c in t.m_Children)
-						if (c.name == part) { found = c; break; }
+				foreach (Transform c in t.m_Children)
+					if (c.name == part) { found = c; break; }
 				if (found == null) return null;
 				t = found;
 			}

@@ -85,9 +85,16 @@ namespace LANRAREL.IO
 						return;
 					}
 				}
-				// Once a second the watchdog's observers (the managers) run their Update.
-				WatchDog.Update(true);
-				Poll();
+				try
+				{
+					// Once a second the watchdog's observers (the managers) run their Update.
+					WatchDog.Update(true);
+					Poll();
+				}
+				catch (Exception)
+				{
+					// A failing observer or logger must not end the IO thread of every session.
+				}
 			}
 		}
 

@@ -45,7 +45,8 @@ namespace LANRAREL.IO
 				}
 				catch (System.Exception e)
 				{
-					BelraVex.UELogMan.LogError(e.ToString(), BelraVex.LoggerFile.LF_DEFAULT);
+					// The worker goes on with the next task; a failing logger must not end it.
+					try { BelraVex.UELogMan.LogError(e.ToString(), BelraVex.LoggerFile.LF_DEFAULT); } catch (System.Exception) {}
 				}
 			}
 		}
