@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass. There is no Java VM here: objects can be
 // made, and every call returns the default value of its type.
-
 namespace UnityEngine
 {
 	public class AndroidJavaObject

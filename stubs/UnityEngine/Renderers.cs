@@ -47,11 +47,10 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>Per-renderer material values; the game only makes and clears one, so it holds nothing.</summary>
 	public sealed class MaterialPropertyBlock
 	{
-		readonly System.Collections.Generic.Dictionary<string, object> m_Values = new System.Collections.Generic.Dictionary<string, object>();
-
-		public void Clear() { m_Values.Clear(); }
+		public void Clear() { }
 	}
 
 	public struct CombineInstance

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The dialog layer: buttons and check boxes driven by NGUI's click message, and the stage rule of
+/// UIManager.OpenDialog.
+/// </summary>
+public class DialogTests
+{
+    [Fact]
+    public void ButtonClickMessageRunsClickCallbackAndLockedButtonRunsLockCallback()
+    {
+        var go = new GameObject("Btn");
+        var btn = go.AddComponent<DlgButton>();
+        int clicks = 0;
+        int lockClicks = 0;
+        object lockData = null;
+        btn.SetOnClickCallback(() => clicks++);
+        btn.SetOnClickLockCallback(data => { lockClicks++; lockData = data; }, "locked");
+
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.Equal(1, clicks);
+        Assert.Equal(0, lockClicks);
+
+        btn.LockClick(false, DlgButton.LockType.Normal);
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.Equal(1, clicks);
+        Assert.Equal(1, lockClicks);
+        Assert.Equal("locked", lockData);
+
+        btn.UnlockClick(false);
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.Equal(2, clicks);
+        Assert.Equal(1, lockClicks);
+    }
+
+    [Fact]
+    public void CheckBoxClickFlipsStateAndNotifiesOnceWithNewState()
+    {
+        var go = new GameObject("Check");
+        var box = go.AddComponent<DlgCheckBox>();
+        var notified = new List<bool>();
+        box.SetOnCheckCallback(isChecked => notified.Add(isChecked));
+
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.True(box.IsChecked());
+        Assert.Equal(new[] { true }, notified);
+
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Assert.False(box.IsChecked());
+        Assert.Equal(new[] { true, false }, notified);
+
+        // Setting the state it already has notifies nobody.
+        box.SetChecked(false, true);
+        Assert.Equal(2, notified.Count);
+    }
+
+    [Fact]
+    public void OpenDialogRefusesDialogOfAnotherStage()
+    {
+        UIStage.InitUIStage();
+        UIManager.Register<DlgActivityFestaval>(UIStage.UIStageType.Game);
+        UIManager.Register<DlgChatOfflineFriend>(UIStage.UIStageType.Login);
+
+        UIManager.Instance.ChangeStage(UIStage.UIStageType.Login);
+
+        // A Game dialog is refused while the Login stage is pending: nothing is created or kept.
+        Assert.Null(UIManager.Instance.OpenDialog<DlgActivityFestaval>());
+        Assert.DoesNotContain("DlgActivityFestaval", UIManager.Instance.GetAllExistDialogNames(false));
+
+        // A Login dialog gets past the rule and is looked up (it has no prefab here, so none
+        // opens, but the manager records the attempt).
+        UIManager.Instance.OpenDialog<DlgChatOfflineFriend>();
+        Assert.Contains("DlgChatOfflineFriend", UIManager.Instance.GetAllExistDialogNames(false));
+    }
+}
