@@ -2,6 +2,7 @@
 // GameObject, adds the UERoot component (found by name in the Game assembly, as Unity finds a scene's
 // scripts) and runs the engine stand-in's frame loop for --frames N frames at a fixed frame time.
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 
@@ -18,6 +19,14 @@ static class Program
             else { Console.Error.WriteLine("usage: UnityPlayer [--frames N]"); return 2; }
         }
 
+        // The game reads its server addresses from the device's debugconf.txt (Platform.LoadDebugInfo);
+        // here they point at this machine, never at the hosts the code names.
+        string debugConf = Path.Combine(Application.persistentDataPath, "debugconf.txt");
+        if (!File.Exists(debugConf))
+        {
+            File.WriteAllText(debugConf, "VersionServerUrl:127.0.0.1\nUpdateServerUrl:127.0.0.1\nSecondUpdateServerUrl:127.0.0.1\nServerListUrl:127.0.0.1\n");
+        }
+
         Type root = Assembly.Load("Game").GetType("UERoot");
         if (root == null)
         {
@@ -27,9 +36,17 @@ static class Program
         GameObject scene = new GameObject("UERoot");
         scene.AddComponent(root);
 
+        string state = null;
         for (int frame = 0; frame < frames && !PlayerLoop.quitRequested; frame++)
         {
             PlayerLoop.RunFrame(FrameTime);
+            UEMainFrame mainFrame = UEMainFrame.Get();
+            string now = mainFrame == null ? "none" : mainFrame.ClientState.ToString();
+            if (now != state)
+            {
+                state = now;
+                Console.WriteLine("player: frame " + Time.frameCount + ", client state " + state);
+            }
         }
         Console.WriteLine("player: ran " + Time.frameCount + " frames");
         return 0;

@@ -59,19 +59,20 @@ public class DialogTests
     [Fact]
     public void OpenDialogRefusesDialogOfAnotherStage()
     {
+        // The stage table alone, as UIConfig.Register fills it for these two dialogs.
         UIStage.InitUIStage();
-        UIManager.Register<DlgActivityFestaval>(UIStage.UIStageType.Game);
-        UIManager.Register<DlgChatOfflineFriend>(UIStage.UIStageType.Login);
+        UIStage.Register(UIStage.UIStageType.Game, "DlgMain");
+        UIStage.Register(UIStage.UIStageType.Login, "DlgLogin");
 
         UIManager.Instance.ChangeStage(UIStage.UIStageType.Login);
 
         // A Game dialog is refused while the Login stage is pending: nothing is created or kept.
-        Assert.Null(UIManager.Instance.OpenDialog<DlgActivityFestaval>());
-        Assert.DoesNotContain("DlgActivityFestaval", UIManager.Instance.GetAllExistDialogNames(false));
+        Assert.Null(UIManager.Instance.OpenDialog("DlgMain"));
+        Assert.DoesNotContain("DlgMain", UIManager.Instance.GetAllExistDialogNames(false));
 
         // A Login dialog gets past the rule and is looked up (it has no prefab here, so none
         // opens, but the manager records the attempt).
-        UIManager.Instance.OpenDialog<DlgChatOfflineFriend>();
-        Assert.Contains("DlgChatOfflineFriend", UIManager.Instance.GetAllExistDialogNames(false));
+        UIManager.Instance.OpenDialog("DlgLogin");
+        Assert.Contains("DlgLogin", UIManager.Instance.GetAllExistDialogNames(false));
     }
 }
