@@ -103,6 +103,8 @@ public class UESession
     {
         switch (evt)
         {
+            // GLinkClient reports the connected socket as ADDSESSION.
+            case LanraRelDef.EVENT_ADDSESSION:
             case LanraRelDef.EVENT_CONNECTED:
                 Connected = true;
                 Broken = false;
@@ -120,9 +122,6 @@ public class UESession
                 break;
 
             case LanraRelDef.EVENT_REMOVESESSION:
-                break;
-
-            case LanraRelDef.EVENT_ADDSESSION:
                 break;
 
             case LanraRelDef.EVENT_RESOLVEIPFAIL:
