@@ -1,0 +1,542 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using BelraVex;
+using LANRAREL;
+using LANRAREL.Common;
+using Xunit;
+
+/// <summary>
+/// Combat, items, equipment, profile, titles and tasks: what the game server sends comes in as a
+/// command built by UEGSCmd.CreateS2CCmd from its id and is dispatched by the game's command table
+/// (UEGSCmdHandler), and the tests check the host's state the handler keeps; what the client asks
+/// for is read, as the game server would receive it, from a server socket on this machine that the
+/// game's link is connected to.
+/// </summary>
+public class CombatItemTaskTests
+{
+    /// <summary>
+    /// A fresh UEGame under the main frame whose host user holds only the given managers (the full
+    /// UEHostUser constructor reads UI and binary data tables that are not in the repo). Each
+    /// manager goes into the host property of its type; Dispose puts the frame's previous game back.
+    /// </summary>
+    private sealed class Host : IDisposable
+    {
+        public readonly UEGame game;
+        public readonly UEHostUser user;
+        private readonly UEMainFrame frame;
+        private readonly UEGame prevGame;
+
+        public Host(params object[] managers)
+        {
+            // What UEMainFrame.Awake sets up first, where no test has started the frame yet.
+            UEMainFrame.CreateInstance();
+            if (!BelraVexRoot.IsRunning)
+                BelraVexRoot.InitRoot();
+            frame = UEMainFrame.Get();
+            prevGame = frame.Game;
+            game = new UEGame();
+            frame.Game = game;
+            user = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
+            foreach (object m in managers)
+            {
+                PropertyInfo slot = null;
+                foreach (PropertyInfo p in typeof(UEHostUser).GetProperties())
+                    if (p.PropertyType == m.GetType())
+                        slot = p;
+                Assert.NotNull(slot);
+                slot.SetValue(user, m);
+            }
+            game.GameRun.HostUser = user;
+        }
+
+        public void Dispose()
+        {
+            frame.Game = prevGame;
+        }
+    }
+
+    /// <summary>
+    /// The game's link (GLinkClient) connected to a server socket on this machine and moved to the
+    /// world stage, where UESession.SendGameData lets game commands out; Dispose closes the link.
+    /// </summary>
+    private sealed class ServerLink : IDisposable
+    {
+        private readonly GLinkClient link = GLinkClient.GetInstance();
+        private readonly Socket server;
+
+        public ServerLink(UESession session)
+        {
+            ProtocolList.RegisterProtocols();
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Assert.Equal(GLinkClient.LinkState.CLOSED, link.linkState);
+            Assert.True(link.Connect("127.0.0.1", (ushort)((IPEndPoint)listener.LocalEndpoint).Port));
+            server = listener.AcceptSocket();
+            listener.Stop();
+            try
+            {
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => link.session != null, 5000));
+                link.ChangeState(link.session, StateDef.State_DataExchgClient);
+                Assert.Same(link, session.NetManager);
+                server.ReceiveTimeout = 5000;
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        public void Stage(LANRAREL.IO.State state)
+        {
+            link.ChangeState(link.session, state);
+        }
+
+        /// <summary>The game command the next LineData the client sent carries.</summary>
+        public byte[] NextCommand()
+        {
+            var got = new System.Collections.Generic.List<byte>();
+            byte[] buf = new byte[4096];
+            while (true)
+            {
+                OctetsStream os = new OctetsStream(new Octets(got.ToArray()));
+                try
+                {
+                    int type = (int)os.uncompact_uint32();
+                    Octets body = new Octets();
+                    os.unmarshal(body);
+                    Assert.Equal(100, type);
+                    LineData line = Assert.IsType<LineData>(Protocol.Create(type));
+                    line.unmarshal(new OctetsStream(body));
+                    return line.command_data.getBytes();
+                }
+                catch (MarshalException)
+                {
+                }
+                int n = server.Receive(buf);
+                Assert.True(n > 0);
+                for (int i = 0; i < n; i++)
+                    got.Add(buf[i]);
+            }
+        }
+
+        public void Dispose()
+        {
+            if (link.session != null)
+                link.CloseSession(link.session);
+            System.Threading.SpinWait.SpinUntil(() => link.linkState == GLinkClient.LinkState.CLOSED, 5000);
+            server.Close();
+        }
+    }
+
+    private static readonly UEGSCmdHandler Dispatch = new UEGSCmdHandler();
+
+    /// <summary>
+    /// What ProtocolHandler.On_Protocol_GameDataSend does with a command's bytes: the id picks the
+    /// command class, which reads the whole message, and the handler table runs it.
+    /// </summary>
+    private static int Deliver(OctetsStreamLE data)
+    {
+        data.position(0);
+        ushort id = data.unmarshal_ushort();
+        UEGSCmd cmd = UEGSCmd.CreateS2CCmd(id);
+        Assert.NotNull(cmd);
+        data.position(0);
+        cmd.UnMarshal(data);
+        return Dispatch.ProcessCmd(cmd);
+    }
+
+    private static OctetsStreamLE Cmd(int id)
+    {
+        OctetsStreamLE os = new OctetsStreamLE();
+        os.marshal((ushort)id);
+        return os;
+    }
+
+    [Fact]
+    public void CooldownsFromTheServerAreKeptByIndexAndRunDownWithTheGameClock()
+    {
+        using (Host host = new Host(new UEHostCoolTime()))
+        {
+            // COOLDOWN_DATA: a common cooldown (5), a skill cooldown (1024 + 6), and an index in
+            // the unused range 100..1023.
+            OctetsStreamLE data = Cmd((int)UEGlobal.GS_COMMAND.GS_CMD_COOLDOWN_DATA);
+            data.marshal((short)3);
+            data.marshal((short)5).marshal(1500).marshal(3000);
+            data.marshal((short)1030).marshal(800).marshal(1000);
+            data.marshal((short)500).marshal(9).marshal(9);
+            Assert.Equal(0, Deliver(data));
+
+            UEHostCoolTime cd = host.user.CoolTimeMan;
+            Assert.Equal(1500, cd.GetCoolTime(5).CurTime);
+            Assert.Equal(3000, cd.GetCoolTime(5).MaxTime);
+            Assert.Equal(800, cd.GetCoolTime(1030).CurTime);
+            Assert.Equal(1000, cd.GetCoolTime(1030).MaxTime);
+            Assert.Null(cd.GetCoolTime(500));
+
+            // SET_COOLDOWN starts a cooldown full.
+            OctetsStreamLE set = Cmd((int)UEGlobal.GS_COMMAND.GS_CMD_SET_COOLDOWN);
+            set.marshal((short)1031).marshal(2000);
+            Assert.Equal(0, Deliver(set));
+            Assert.Equal(2000, cd.GetCoolTime(1031).CurTime);
+            Assert.Equal(2000, cd.GetCoolTime(1031).MaxTime);
+
+            // A tick takes the game's real frame time off every running cooldown, down to zero.
+            host.game.RealTickTime = 1000;
+            cd.Tick(0);
+            Assert.Equal(500, cd.GetCoolTime(5).CurTime);
+            Assert.Equal(0, cd.GetCoolTime(1030).CurTime);
+            Assert.Equal(1000, cd.GetCoolTime(1031).CurTime);
+            Assert.Equal(3000, cd.GetCoolTime(5).MaxTime);
+        }
+    }
+
+    [Fact]
+    public void VitalInfoSetsTheHostsStaminaAndTodaysPurchases()
+    {
+        using (Host host = new Host(new UEHostTreasure()))
+        {
+            OctetsStreamLE data = Cmd((int)UEGlobal.GS_COMMAND.GS_CMD_VITAL_INFO);
+            data.marshal(87).marshal((short)2).marshal(20).marshal((byte)1);
+            Assert.Equal(0, Deliver(data));
+            Assert.Equal(87, host.user.HostTreasure.CurVital);
+            Assert.Equal(2, host.user.HostTreasure.VitalBuyTimes);
+        }
+    }
+
+    [Fact]
+    public void DeliveredMoneyIsAddedThenTheServersTotalIsKept()
+    {
+        using (Host host = new Host(new UEHostTreasure()))
+        {
+            UEHostTreasure treasure = host.user.HostTreasure;
+            treasure.Money = 100;
+            treasure.MoneyCapacity = 1000;
+            // A loss of 30 is applied to the purse, then the server's total (160) is kept over
+            // the client's sum.
+            OctetsStreamLE data = Cmd((int)LANRAREL.OPCODE.DELIVER_MONEY);
+            data.marshal(-30L).marshal(160L).marshal(0);
+            Assert.Equal(0, Deliver(data));
+            Assert.Equal(160, treasure.Money);
+        }
+    }
+
+    /// <summary>
+    /// Puts material templates into the game's data table the way DataMan reads data_base: a
+    /// type block of record count, record size, the index (id and packed size), then the packed
+    /// records. Each record is the template id, its name id, and the 48-byte item block with the
+    /// stack size.
+    /// </summary>
+    private static void AddMaterials(DataMan dataMan, params uint[] tids)
+    {
+        var packed = new MemoryStream();
+        var index = new MemoryStream();
+        var iw = new BinaryWriter(index);
+        int size = 0;
+        foreach (uint tid in tids)
+        {
+            var rec = new MemoryStream();
+            var w = new BinaryWriter(rec);
+            w.Write(tid);
+            w.Write(0u);
+            for (int i = 0; i < 12; i++)
+                w.Write(i == 4 ? 99 : 0);   // pile_num_max is the fifth field
+            w.Flush();
+            size = (int)rec.Length;
+            var z = new MemoryStream();
+            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true))
+                zs.Write(rec.ToArray(), 0, (int)rec.Length);
+            iw.Write(tid);
+            iw.Write((ushort)z.Length);
+            packed.Write(z.ToArray(), 0, (int)z.Length);
+        }
+        iw.Flush();
+        var block = new MemoryStream();
+        var bw = new BinaryWriter(block);
+        bw.Write((uint)tids.Length);
+        bw.Write(size);
+        bw.Write(index.ToArray());
+        bw.Write((uint)packed.Length);
+        bw.Write(packed.ToArray());
+        bw.Flush();
+        block.Position = 0;
+        Assert.True(dataMan.LoadCompressedArray(new BinaryReader(block), DATA_TYPE.DT_COMMON_MATERIAL_ESSENCE));
+    }
+
+    [Fact]
+    public void PackDataFillsTheHostsPackThenServerSwapsMovesAndResizesIt()
+    {
+        UEHostPackSet packs = new UEHostPackSet();
+        Assert.True(packs.Init());
+        using (Host host = new Host(packs))
+        {
+            AddMaterials(host.game.DataMan, 3001, 3002);
+
+            // SELF_INVENTORY_DATA for the equip pack, 4 slots: each slot is tid, expiry, bind
+            // state and count; an empty slot has count 0.
+            var content = new MemoryStream();
+            var w = new BinaryWriter(content);
+            uint[,] slots = { { 3001, 0, 0, 7 }, { 0, 0, 0, 0 }, { 3002, 0, 1, 2 }, { 3001, 0, 0, 0 } };
+            for (int i = 0; i < 4; i++)
+            {
+                w.Write(slots[i, 0]); w.Write(slots[i, 1]); w.Write(slots[i, 2]); w.Write((int)slots[i, 3]);
+            }
+            w.Flush();
+            OctetsStreamLE data = Cmd(75);
+            data.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal((byte)4).marshal((byte)0).marshal((byte)0).marshal((byte)0);
+            data.marshal((int)content.Length).marshal(content.ToArray());
+            Assert.Equal(0, Deliver(data));
+
+            UEInventory pack = packs.EquipPack;
+            Assert.Equal(4, pack.GetSize());
+            Assert.Equal(3001u, pack.GetItem(0).Tid);
+            Assert.Equal(7, pack.GetItem(0).Count);
+            Assert.Null(pack.GetItem(1));
+            Assert.Equal(3002u, pack.GetItem(2).Tid);
+            Assert.Null(pack.GetItem(3));
+            Assert.Equal(0, packs.NormalPack.GetSize());
+
+            // SWAP_ITEM within the pack.
+            OctetsStreamLE swap = Cmd(71);
+            swap.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK)
+                .marshal((ushort)0).marshal((ushort)2).marshal((byte)0);
+            Assert.Equal(0, Deliver(swap));
+            Assert.Equal(3002u, pack.GetItem(0).Tid);
+            Assert.Equal(3001u, pack.GetItem(2).Tid);
+
+            // MOVE_ITEM splits 3 of the 7 into the empty slot.
+            OctetsStreamLE move = Cmd(70);
+            move.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal((ushort)2).marshal((ushort)1).marshal((ushort)3);
+            Assert.Equal(0, Deliver(move));
+            Assert.Equal(4, pack.GetItem(2).Count);
+            Assert.Equal(3001u, pack.GetItem(1).Tid);
+            Assert.Equal(3, pack.GetItem(1).Count);
+
+            // A bought pack extension resizes the named pack and keeps its items.
+            OctetsStreamLE size = Cmd(90);
+            size.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal(12);
+            Assert.Equal(0, Deliver(size));
+            Assert.Equal(12, pack.GetSize());
+            Assert.Equal(3, pack.GetItem(1).Count);
+        }
+    }
+
+    [Fact]
+    public void PickupMergesIntoTheStackAndAPackOutOfStepAsksForTheWholePackAgain()
+    {
+        UEHostPackSet packs = new UEHostPackSet();
+        Assert.True(packs.Init());
+        using (Host host = new Host(packs))
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            AddMaterials(host.game.DataMan, 3001, 3002);
+            UEInventory pack = packs.NormalPack;
+            pack.Resize(1);
+            Assert.True(pack.MergeItem(3002, 0, false, 2, 0));
+
+            // PICKUP_ITEM: tid, expiry, amount, the slot's new total, pack, slot, bind.
+            OctetsStreamLE pick = Cmd(79);
+            pick.marshal(3002u).marshal(0u).marshal((ushort)3).marshal((ushort)5)
+                .marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((short)0).marshal((byte)0);
+            Assert.Equal(0, Deliver(pick));
+            Assert.Equal(5, pack.GetItem(0).Count);
+
+            // The server puts another item into slot 4 of a pack the client holds full with one
+            // slot: the pack is asked for again, once the cache's counter allows.
+            OctetsStreamLE lost = Cmd(79);
+            lost.marshal(3001u).marshal(0u).marshal((ushort)1).marshal((ushort)1)
+                .marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((short)4).marshal((byte)0);
+            Assert.Equal(0, Deliver(lost));
+            Assert.Equal(3002u, pack.GetItem(0).Tid);
+            host.game.RealTickTime = 1000;
+            UEC2SCmd.GetCmdCache().Tick(0);
+            // Command 19 with the pack type.
+            Assert.Equal(new byte[] { 19, 0, 0 }, server.NextCommand());
+        }
+    }
+
+    [Fact]
+    public void SwappingItemsFreezesBothSlotsAndSendsTheSwapCommand()
+    {
+        UEHostPackSet packs = new UEHostPackSet();
+        Assert.True(packs.Init());
+        using (Host host = new Host(packs))
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            AddMaterials(host.game.DataMan, 3001);
+            UEInventory pack = packs.NormalPack;
+            pack.Resize(300);
+            Assert.True(pack.MergeItem(3001, 0, false, 5, 0));
+            Assert.True(pack.MergeItem(3001, 0, false, 1, 260));
+
+            // Both slots wait for the server's answer.
+            UEC2SCmd.CmdSwapItem(IVTR_TYPE.IVTR_NORMAL_PACK, IVTR_TYPE.IVTR_NORMAL_PACK, 0, 260);
+            Assert.True(pack.GetItem(0).Frozen);
+            Assert.True(pack.GetItem(260).Frozen);
+            // Command 16, the two pack types as bytes, the slots as 16-bit little-endian.
+            Assert.Equal(new byte[] { 16, 0, 0, 0, 0, 0, 4, 1 }, server.NextCommand());
+
+            // UNLOCK_INVENTORY_SLOT frees a slot again.
+            OctetsStreamLE unlock = Cmd(86);
+            unlock.marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((ushort)260);
+            Assert.Equal(0, Deliver(unlock));
+            Assert.False(pack.GetItem(260).Frozen);
+            Assert.True(pack.GetItem(0).Frozen);
+        }
+    }
+
+    [Fact]
+    public void EnhancementRequestsGoOutAsGameCommandsOnlyInTheWorldStage()
+    {
+        using (Host host = new Host())
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            // Before the world is entered (role selection) no game command goes out.
+            server.Stage(StateDef.State_SelectRoleClient);
+            UEC2SCmd.UEGSC2SReinforce(9, 99);
+            server.Stage(StateDef.State_DataExchgClient);
+            UEC2SCmd.UEGSC2SReinforce(7, 0x01020304);
+            // Command 26, the equipment slot, the material's template id.
+            Assert.Equal(new byte[] { 26, 0, 7, 0, 4, 3, 2, 1 }, server.NextCommand());
+
+            // Gem inlay (77): the equipment's pack, its slot, the gem's slot, the socket.
+            UEC2SCmd.GemInlay(IVTR_TYPE.IVTR_EQUIPMENT, 2, 11, 1);
+            Assert.Equal(new byte[] { 77, 0, 3, 2, 0, 11, 0, 1 }, server.NextCommand());
+        }
+    }
+
+    [Fact]
+    public void RepeatedLearnSkillRequestIsHeldBackUntilTheCacheCounterFills()
+    {
+        using (Host host = new Host())
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            // Command 50: skill id, 1 to unlock (2 otherwise), 1 to pay with contribution.
+            UEC2SCmd.CmdLearnSkill(4101, true, false);
+            Assert.Equal(new byte[] { 50, 0, 0x05, 0x10, 1, 0 }, server.NextCommand());
+            // The same skill again is dropped; another skill goes out at once.
+            UEC2SCmd.CmdLearnSkill(4101, true, false);
+            UEC2SCmd.CmdLearnSkill(4102, false, true);
+            Assert.Equal(new byte[] { 50, 0, 0x06, 0x10, 2, 1 }, server.NextCommand());
+            // Once the cache's counter has run its 100 ms, the skill can be asked for again.
+            host.game.RealTickTime = 100;
+            UEC2SCmd.GetCmdCache().Tick(0);
+            UEC2SCmd.CmdLearnSkill(4101, true, false);
+            Assert.Equal(new byte[] { 50, 0, 0x05, 0x10, 1, 0 }, server.NextCommand());
+
+            // Revive at once (56, paid) and the PK mode (111, signed byte).
+            UEC2SCmd.UEGSC2SRessurect(0);
+            Assert.Equal(new byte[] { 56, 0, 0 }, server.NextCommand());
+            UEC2SCmd.CmdSetPvPModel(-1);
+            Assert.Equal(new byte[] { 111, 0, 0xFF }, server.NextCommand());
+        }
+    }
+
+    [Fact]
+    public void RenameAndStaminaPurchaseGoOutAsGameCommands()
+    {
+        using (Host host = new Host())
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            // Command 57: the random-name flag, then the name's UTF-16 byte count and bytes.
+            UEC2SCmd.UEGSC2SRename("Ari", false);
+            Assert.Equal(new byte[] { 57, 0, 0, 6, 0, 0, 0, (byte)'A', 0, (byte)'r', 0, (byte)'i', 0 }, server.NextCommand());
+            // Command 48: stamina bought with an item (1) or with cash (0).
+            UEC2SCmd.CmdBuyVital(true);
+            Assert.Equal(new byte[] { 48, 0, 1 }, server.NextCommand());
+            UEC2SCmd.CmdBuyVital(false);
+            Assert.Equal(new byte[] { 48, 0, 0 }, server.NextCommand());
+        }
+    }
+
+    [Fact]
+    public void WornTitleAndViewedTitlesGoOutAsGameCommands()
+    {
+        using (Host host = new Host())
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            // Command 73: the operation byte, then the title id.
+            UEC2SCmd.TitleSelect(0, 17);
+            Assert.Equal(new byte[] { 73, 0, 0, 17, 0, 0, 0 }, server.NextCommand());
+            // Command 74: a 16-bit count, then each title id.
+            UEC2SCmd.TitleView(new[] { 17, 260 });
+            Assert.Equal(new byte[] { 74, 0, 2, 0, 17, 0, 0, 0, 4, 1, 0, 0 }, server.NextCommand());
+        }
+    }
+
+    [Fact]
+    public void TaskNotifyGoesOutWithItsReasonAndTaskId()
+    {
+        using (Host host = new Host())
+        using (ServerLink server = new ServerLink(host.game.GameSession))
+        {
+            // Command 55: the reason byte, then the task template id.
+            UEC2SCmd.UEGSC2STaskNotify(2, 70001);
+            Assert.Equal(new byte[] { 55, 0, 2, 0x71, 0x11, 0x01, 0 }, server.NextCommand());
+        }
+    }
+
+    /// <summary>
+    /// Loads a config the way UEXmlConfigMan.LoadAll does for one table: the asset named by the
+    /// manager's path, read as XML and parsed by the table's own class. The XML is written under a
+    /// fresh Resources/ folder.
+    /// </summary>
+    private static bool LoadConfig(UEXmlConfigBase config, string assetPath, string xml)
+    {
+        string root = Path.Combine(Path.GetTempPath(), "tests2-" + Guid.NewGuid().ToString("N"));
+        string file = Path.Combine(root, "Resources", BelraVexFileUtil.GetPathByName(assetPath) + ".xml");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, xml, new UTF8Encoding(false));
+        UnityEngine.Resources.root = root;
+        try
+        {
+            var asset = UnityEngine.Resources.Load<UnityEngine.TextAsset>(BelraVexFileUtil.GetPathByName(assetPath));
+            Assert.NotNull(asset);
+            return config.LoadData(asset);
+        }
+        finally
+        {
+            UnityEngine.Resources.root = null;
+            Directory.Delete(root, true);
+        }
+    }
+
+    [Fact]
+    public void WeaponEnhanceConfigIsReadPerProfessionAndLevelAndABadTableFails()
+    {
+        var conf = new UEWeaponEnhanceConf();
+        Assert.True(LoadConfig(conf, UEXmlConfigMan.WEAPON_ENHANCE_CONF,
+            "<root>" +
+            "<prof id=\"2\">" +
+            "<level lv=\"3\" effectTex=\"fx_glow\" weaponTintColor=\"1,0.5,0\" tillingX1=\"2\" tillingY1=\"4\" heatTime=\"1.5\" bindEffectName=\"fx_bind\"/>" +
+            "<level lv=\"5\" weaponTintColor=\"1,1\"/>" +
+            "</prof>" +
+            "<!-- a comment between professions is skipped -->" +
+            "<prof id=\"4\"><level lv=\"1\"/></prof>" +
+            "</root>"));
+
+        UEWeaponEnhanceConf.WeaponEnhanceSetting s = conf.GetSettingByProfAndLv(2, 3);
+        Assert.NotNull(s);
+        Assert.Equal("fx_glow", s.effectTex);
+        Assert.Equal(new UnityEngine.Color(1f, 0.5f, 0f, 1f), s.weaponTintColor);
+        Assert.Equal(new UnityEngine.Vector2(2, 4), s.tilling1);
+        Assert.Equal(1.5f, s.heatTime);
+        Assert.Equal("fx_bind", s.bindEffectName);
+        // A colour without three parts falls back to black; a missing one is black as well.
+        Assert.Equal(UnityEngine.Color.black, conf.GetSettingByProfAndLv(2, 5).weaponTintColor);
+        Assert.Equal(UnityEngine.Color.black, conf.GetSettingByProfAndLv(4, 1).weaponTintColor);
+        Assert.Null(conf.GetSettingByProfAndLv(2, 4));
+        Assert.Null(conf.GetProfEnhanceSettings(3));
+        Assert.Equal(2, conf.GetProfEnhanceSettings(2).Count);
+
+        // A level given twice for one profession fails the whole table.
+        Assert.False(LoadConfig(new UEWeaponEnhanceConf(), UEXmlConfigMan.WEAPON_ENHANCE_CONF,
+            "<root><prof id=\"1\"><level lv=\"2\"/><level lv=\"2\"/></prof></root>"));
+    }
+}

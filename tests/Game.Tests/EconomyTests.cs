@@ -1,0 +1,546 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using BelraVex;
+using LANRAREL;
+using LANRAREL.Common;
+using LANRAREL.Rpcdata;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The economy and service jobs: server messages go through the game's own dispatch
+/// (UEGSCmd.CreateS2CCmd + UEGSCmdHandler, or Protocol decode + ProtocolHandler) and the tests
+/// check the state the host's managers keep.
+/// </summary>
+public class EconomyTests
+{
+    /// <summary>
+    /// A game on the main frame whose host user holds only the given managers (the binary and UI
+    /// data tables the full UEHostUser constructor reads are not in the repo). Each manager goes
+    /// into the host property of its type; the frame's previous game is put back on Dispose.
+    /// </summary>
+    private sealed class HostScope : IDisposable
+    {
+        private readonly UEMainFrame frame;
+        private readonly UEGame previous;
+        public readonly UEGame Game;
+
+        public HostScope(params object[] managers)
+        {
+            // The engine root UEMainFrame.Awake starts; the game's camera control needs it.
+            if (!BelraVexRoot.IsRunning)
+                BelraVexRoot.InitRoot();
+            UEMainFrame.CreateInstance();
+            frame = UEMainFrame.Get();
+            previous = frame.Game;
+            Game = new UEGame();
+            frame.Game = Game;
+            UEHostUser user = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
+            foreach (object m in managers)
+            {
+                PropertyInfo slot = null;
+                foreach (PropertyInfo p in typeof(UEHostUser).GetProperties())
+                    if (p.PropertyType == m.GetType())
+                        slot = p;
+                Assert.NotNull(slot);
+                slot.SetValue(user, m);
+            }
+            Game.GameRun.HostUser = user;
+        }
+
+        public void Dispose()
+        {
+            frame.Game = previous;
+        }
+    }
+
+    /// <summary>
+    /// What ProtocolHandler.On_Protocol_GameDataSend does with a command: the class comes from the
+    /// id, it reads the whole command, then the registered handler runs.
+    /// </summary>
+    private static UEGSCmd Dispatch(OctetsStreamLE data)
+    {
+        data.position(0);
+        UEGSCmd cmd = UEGSCmd.CreateS2CCmd(data.unmarshal_ushort());
+        Assert.NotNull(cmd);
+        data.position(0);
+        cmd.UnMarshal(data);
+        Assert.Equal(0, new UEGSCmdHandler().ProcessCmd(cmd));
+        return cmd;
+    }
+
+    private static OctetsStreamLE Cmd(int id)
+    {
+        OctetsStreamLE os = new OctetsStreamLE();
+        os.marshal((ushort)id);
+        return os;
+    }
+
+    /// <summary>
+    /// The protocol as it arrives: encoded, rebuilt from its id by Protocol.Create, then handed to
+    /// the game's registered handlers.
+    /// </summary>
+    private static void Receive(Protocol sent, int expected = 0)
+    {
+        ProtocolList.RegisterProtocols();
+        OctetsStream os = new OctetsStream();
+        sent.Encode(os);
+        int type = (int)os.uncompact_uint32();
+        Octets body = new Octets();
+        os.unmarshal(body);
+        Protocol p = Protocol.Create(type);
+        Assert.NotNull(p);
+        p.unmarshal(new OctetsStream(body));
+        ProtocolHandler handler = new ProtocolHandler();
+        handler.RegisterPrtHandler();
+        Assert.Equal(expected, handler.Process(p));
+    }
+
+    [Fact]
+    public void AuctionRepliesKeepListingsSoldFlagBarsAndPage()
+    {
+        // Its constructor only sets the search filter from the level-interval UI table, which is
+        // not in the repo.
+        UEAuctionMan auction = (UEAuctionMan)RuntimeHelpers.GetUninitializedObject(typeof(UEAuctionMan));
+        auction.AuctionList = new List<UEAuctionMan.AuctionInfo>();
+        using (new HostScope(auction))
+        {
+            AuctionOpen_Re open = new AuctionOpen_Re();
+            open.auction_detail.info.auction_id = 77;
+            open.auction_detail.info.price = 1200;
+            open.auction_detail.info.count = 3;
+            open.auction_detail.info.end_time = 1765700000L;
+            Receive(open);
+            Assert.Single(auction.AuctionList);
+            Assert.Equal(77u, auction.AuctionList[0].AuctionId);
+            Assert.Equal(1200u, auction.AuctionList[0].Price);
+            Assert.Equal(UEAuctionMan.AUCTIONCELL_STATE.SELL, auction.AuctionList[0].state);
+
+            // A refused listing adds nothing.
+            AuctionOpen_Re refused = new AuctionOpen_Re();
+            refused.retcode = 5;
+            Receive(refused);
+            Assert.Single(auction.AuctionList);
+
+            Receive(new AuctionNotify());
+            Assert.True(auction.HaveSoldAuction);
+            // Taking a mail's attachment re-checks the list: only a selling entry is left.
+            GetAuctionMailAttach_Re attach = new GetAuctionMailAttach_Re();
+            attach.mail_id = 9;
+            attach.have_cash = 1;
+            Receive(attach);
+            Assert.False(auction.HaveSoldAuction);
+            Assert.Single(auction.AuctionList);
+
+            UnlockAuctionBar_Re bars = new UnlockAuctionBar_Re();
+            bars.auction_bar_unlocked = 3;
+            Receive(bars);
+            Assert.Equal(UEAuctionMan.INIT_BAR_LOCK + 3, auction.HostBarlock);
+
+            AuctionListWithFilters_Re page = new AuctionListWithFilters_Re();
+            page.begin = 1;
+            page.total = 3;
+            Receive(page);
+            Assert.Equal(1u, auction.CurPage);
+            Assert.Equal(3u, auction.TotalPage);
+            // A page past the end (listings expired meanwhile) turns into a search of the last one.
+            page.begin = 5;
+            Receive(page);
+            Assert.Equal(2u, auction.CurPage);
+            Assert.Equal(3u, auction.TotalPage);
+        }
+    }
+
+    [Fact]
+    public void LuckyDrawDataSetsFreeDrawsAndCooldownsAndResultKeepsTheWonItems()
+    {
+        UELottery lottery = new UELottery();
+        using (new HostScope(lottery))
+        {
+            // Two free money draws after 90 s; one free cash draw now.
+            Dispatch(Cmd(145).marshal((byte)2).marshal(90).marshal((byte)1).marshal(0));
+            Assert.False(lottery.IsMoneyFree());
+            Assert.Equal(90, lottery.GetMoneyLeftSecond());
+            Assert.True(lottery.IsCashFree());
+            lottery.Tick(89999);
+            Assert.True(lottery.IsMoneyCoolingDown());
+            lottery.Tick(1);
+            Assert.True(lottery.IsMoneyFree());
+            Assert.Equal(2, lottery.MoneyLeftTimes);
+
+            // A cash draw of two items uses up the free cash draw and restarts its cooldown.
+            Dispatch(Cmd(146)
+                .marshal((byte)UELottery.FUND_TYPE.CASH).marshal((byte)2)
+                .marshal(3).marshal((ushort)1).marshal((short)5)
+                .marshal(8).marshal((ushort)10).marshal((short)2)
+                .marshal((byte)0).marshal(600));
+            Assert.False(lottery.IsCashFree());
+            Assert.Equal(0, lottery.CashLeftTimes);
+            Assert.Equal(600, lottery.GetCashLeftSecond());
+            Assert.Equal(2, lottery.ResultItems.Length);
+            UEGSS2CLuckyDrawResult.Item won = new UEGSS2CLuckyDrawResult.Item { id = 8, count = 10, index = 2 };
+            Assert.Equal(1, lottery.GetItemIndex(won));
+            won.index = 3;
+            Assert.Equal(-1, lottery.GetItemIndex(won));
+            // The money draw is untouched by a cash result.
+            Assert.True(lottery.IsMoneyFree());
+        }
+    }
+
+    [Fact]
+    public void MountInfoSwitchesActiveMountAndReplacesUnlockedMountsById()
+    {
+        UEHostMount mount = new UEHostMount();
+        using (new HostScope(mount))
+        {
+            OctetsStreamLE info = Cmd(225).marshal(0).marshal(7).marshal((byte)1).marshal((short)2);
+            info.marshal(7).marshal((byte)3).marshal(new byte[] { 1, 2, 3, 0, 0, 0, 0, 0 }).marshal(40);
+            info.marshal(9).marshal((byte)1).marshal(new byte[8]).marshal(0);
+            Dispatch(info);
+            Assert.Equal(7u, mount.ActiveMount);
+            Assert.Equal(2, mount.GetUnlockMountCount());
+            Assert.Equal(3, mount.GetUnlockMountInfo(7).MountLevel);
+            Assert.Equal(3, mount.GetUnlockMountInfo(7).MountStarLevels[2]);
+            Assert.Equal(40, mount.GetUnlockMountInfo(7).Bless);
+
+            // Mount 7 upgraded: its record is replaced, not added; no switch keeps the active one.
+            OctetsStreamLE upgraded = Cmd(225).marshal(0).marshal(0).marshal((byte)1).marshal((short)1);
+            upgraded.marshal(7).marshal((byte)4).marshal(new byte[8]).marshal(0);
+            Dispatch(upgraded);
+            Assert.Equal(7u, mount.ActiveMount);
+            Assert.Equal(2, mount.GetUnlockMountCount());
+            Assert.Equal(4, mount.GetUnlockMountInfo(7).MountLevel);
+
+            // A switch-only message (no list follows) changes the active mount alone.
+            Dispatch(Cmd(225).marshal(0).marshal(9).marshal((byte)0));
+            Assert.Equal(9u, mount.ActiveMount);
+            Assert.Equal(2, mount.GetUnlockMountCount());
+            Assert.Null(mount.GetUnlockMountInfo(11));
+        }
+    }
+
+    [Fact]
+    public void ServantDataSetsSlotsAndShapesAndSlotUnlockReplyIsRefusedOnError()
+    {
+        UEHostServant servant = new UEHostServant();
+        using (new HostScope(servant))
+        {
+            // No companions, shapes 31 and 32 active, two summon slots.
+            Dispatch(Cmd(211).marshal((short)0).marshal((short)2).marshal(31u).marshal(32u)
+                .marshal((byte)2).marshal((byte)0));
+            Assert.Equal(2, servant.SummonLocationNum);
+            Assert.True(servant.IsShapeActived(31));
+            Assert.True(servant.IsShapeActived(32));
+            Assert.False(servant.IsShapeActived(33));
+            Assert.Null(servant.GetSummonServant(2));
+
+            // A refused unlock keeps the slots; a granted one sets the new total.
+            Dispatch(Cmd(215).marshal((short)1).marshal((byte)3));
+            Assert.Equal(2, servant.SummonLocationNum);
+            Dispatch(Cmd(215).marshal((short)0).marshal((byte)3));
+            Assert.Equal(3, servant.SummonLocationNum);
+
+            Dispatch(Cmd(218).marshal(33u));
+            Assert.True(servant.IsShapeActived(33));
+        }
+    }
+
+    [Fact]
+    public void SkinDataKeepsPermanentAndRunningSkinsAndTimedOnesRunOut()
+    {
+        UEHostUserSkin skin = new UEHostUserSkin();
+        using (HostScope host = new HostScope(skin))
+        {
+            long now = host.Game.GetServGMTTime();
+            Dispatch(Cmd(207).marshal((ushort)3)
+                .marshal((ushort)3).marshal(-1L)
+                .marshal((ushort)5).marshal(now + 2)
+                .marshal((ushort)6).marshal(now - 10));
+            Assert.True(skin.IsSkinUnlockFover(3));
+            Assert.True(skin.IsSkinUnlock(5));
+            Assert.False(skin.IsSkinUnlockFover(5));
+            Assert.False(skin.IsSkinUnlock(6));
+
+            // One second is counted per tick; the skin goes on the tick after its time reaches 0.
+            skin.Tick(1000);
+            skin.Tick(1000);
+            Assert.True(skin.IsSkinUnlock(5));
+            skin.Tick(1000);
+            Assert.False(skin.IsSkinUnlock(5));
+            Assert.True(skin.IsSkinUnlockFover(3));
+        }
+    }
+
+    [Fact]
+    public void VipInfoSetsTheHostsVipAndAPurchaseWithoutTheStoreGrantsNothing()
+    {
+        UEHostVip vip = new UEHostVip();
+        UEHostTreasure treasure = new UEHostTreasure();
+        treasure.Cash = 100;
+        using (new HostScope(vip, treasure))
+        {
+            Dispatch(Cmd(223).marshal((byte)4).marshal(3000).marshal(0x5));
+            Assert.Equal(4, UEGlobal.GetHostVipLevel());
+            Assert.Equal(3000, vip.CashAdd);
+            Assert.Equal(5, vip.VipGiftReceived);
+
+            // The channel SDK was neither started nor signed in: the purchase is dropped.
+            GameObject go = new GameObject("SDK");
+            try
+            {
+                go.AddComponent<SDKVietnam>().Purchase("1", "2", "cash_300", "300 cash", "", "0.99", "1", "USD", "1", "100");
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(go);
+            }
+            Assert.Equal(4, UEGlobal.GetHostVipLevel());
+            Assert.Equal(3000, vip.CashAdd);
+            Assert.Equal(100, treasure.Cash);
+        }
+    }
+
+    [Fact]
+    public void MidasExchangeAddsTheGoldToTheHostsMoney()
+    {
+        UEHostTreasure treasure = new UEHostTreasure();
+        treasure.Money = 500;
+        treasure.MoneyCapacity = 100000;
+        using (new HostScope(treasure))
+        {
+            Dispatch(Cmd(231).marshal(20).marshal(0).marshal(2000L).marshal((short)2));
+            Assert.Equal(2500, treasure.Money);
+            Dispatch(Cmd(231).marshal(0).marshal(40).marshal(4000L).marshal((short)3));
+            Assert.Equal(6500, treasure.Money);
+        }
+    }
+
+    [Fact]
+    public void CoupleSyncKeepsTheCoupleAndNamesTheSpouseOfTheHost()
+    {
+        UEHostMarry marry = new UEHostMarry();
+        using (new HostScope(marry))
+        {
+            Assert.Equal(string.Empty, marry.GetSpouseName());
+            // Without a host player the host's id is 0; here the host is the husband.
+            SyncCoupleInfoToClient sync = new SyncCoupleInfoToClient();
+            sync.handle = 5; // the wedding date was chosen
+            sync.member.marry_id = 31;
+            sync.member.husband = 0;
+            sync.member.wife = 555;
+            sync.member.husband_name = Octets.wrap("Aron", "UNICODE");
+            sync.member.wife_name = Octets.wrap("Lina", "UNICODE");
+            sync.member.wedding_index = 1;
+            sync.member.marry_status = 2;
+            Receive(sync, ProtocolHandler.PROCESS_BREAK);
+            Assert.Equal(31, marry.CoupleInfo.marry_id);
+            Assert.Equal(2, marry.CoupleInfo.marry_status);
+            Assert.Equal("Lina", marry.GetSpouseName());
+            Assert.Equal("MARRY_WEDDING_HIGHT", marry.GetHostWedTypeName());
+
+            // Seen from the wife's side the spouse is the husband.
+            sync.member.husband = 556;
+            sync.member.wife = 0;
+            sync.member.wedding_index = 0;
+            Receive(sync, ProtocolHandler.PROCESS_BREAK);
+            Assert.Equal("Aron", marry.GetSpouseName());
+            Assert.Equal("MARRY_WEDDING_LOW", marry.GetHostWedTypeName());
+        }
+    }
+
+    [Fact]
+    public void GameConfigFromTheServerRestoresTheSettingsTheClientSaved()
+    {
+        using (HostScope host = new HostScope())
+        {
+            UEConfig config = host.Game.Config;
+            config.DefaultGameSetting(ref config.GameSet);
+            config.GameSet.autoReborn = false;
+            config.GameSet.traceTask = 4242;
+            config.GameSet.isGameCam2DMode = true;
+            config.GameSet.teamInvited = true;
+            // What SaveGameConfigs sends with SetGameConfig.
+            OctetsStreamLE saved = config.MarshalGameConfig();
+
+            config.DefaultGameSetting(ref config.GameSet);
+            Assert.True(config.GameSet.autoReborn);
+            GetGameConfig_Re re = new GetGameConfig_Re();
+            re.game_config = saved;
+            Receive(re);
+            Assert.False(config.GameSet.autoReborn);
+            Assert.Equal(4242u, config.GameSet.traceTask);
+            Assert.True(config.GameSet.isGameCam2DMode);
+            Assert.True(config.GameSet.teamInvited);
+            Assert.True(config.GameSet.autoMatchOk);
+        }
+    }
+
+    [Fact]
+    public void FlowerRankFirstPageSetsTheRankOfRolesAndOtherPagesDoNot()
+    {
+        using (new HostScope())
+        {
+            GetIntimeTop_Re top = new GetIntimeTop_Re();
+            top.tid = DataDef.TOP_INTIME_PERSONAL_FLOWER_VALUE_LAST_WEEK;
+            top.pageid = 0;
+            foreach (long role in new long[] { 501, 502, 503 })
+            {
+                TopItem item = new TopItem();
+                item.roleid = role;
+                item.name = Octets.wrap("r" + role, "UNICODE");
+                top.items.Add(item);
+            }
+            Receive(top);
+            Assert.Equal(0, UEChatMan.GetRankIndex(501));
+            Assert.Equal(2, UEChatMan.GetRankIndex(503));
+            Assert.Equal(-1, UEChatMan.GetRankIndex(504));
+
+            // The second page is for the rank dialog only.
+            GetIntimeTop_Re page2 = new GetIntimeTop_Re();
+            page2.tid = DataDef.TOP_INTIME_PERSONAL_FLOWER_VALUE_LAST_WEEK;
+            page2.pageid = 1;
+            TopItem other = new TopItem();
+            other.roleid = 504;
+            other.name = Octets.wrap("r504", "UNICODE");
+            page2.items.Add(other);
+            Receive(page2);
+            Assert.Equal(-1, UEChatMan.GetRankIndex(504));
+            Assert.Equal(1, UEChatMan.GetRankIndex(502));
+        }
+    }
+
+    [Fact]
+    public void ExpCompensationOfferKeepsItsThreeTiers()
+    {
+        UEExpCompensationMan comp = new UEExpCompensationMan();
+        using (new HostScope(comp))
+        {
+            Assert.False(comp.CanShowSmalExpBtn);
+            Dispatch(Cmd(261).marshal(10).marshal(5000L).marshal(20).marshal(12000L).marshal(40).marshal(30000L));
+            Assert.True(comp.CanShowSmalExpBtn);
+            Assert.Equal(5000, comp.exp1);
+            Assert.Equal(30000, comp.exp3);
+            Assert.Equal(20, comp.cashCost2);
+            Assert.Equal(40, comp.cashCost3);
+        }
+    }
+
+    [Fact]
+    public void MessageCenterKeepsOneBallPerTypeAndExpiresOldInvites()
+    {
+        UEMessageCenterMan center = new UEMessageCenterMan();
+        using (new HostScope(center))
+        {
+            // New mail asks for a ball twice: the second is dropped.
+            UEPrtclMail.ShowCenterMsgMail();
+            UEPrtclMail.ShowCenterMsgMail();
+            Assert.Single(center.PropertyList);
+            Assert.True(center.ContainType(UEMessageCenterMan.MessageType.Mail));
+
+            int now = UETimeUtil.GetTime();
+            bool? answered = null;
+            object answeredFor = null;
+            UEMessageCenterMan.MessageDelegate reply = (agree, obj) => { answered = agree; answeredFor = obj; };
+            UEMessageCenterMan.InviteInfo old = new UEMessageCenterMan.InviteInfo { Roleid = 7, time = now - 40 };
+            UEMessageCenterMan.InviteInfo fresh = new UEMessageCenterMan.InviteInfo { Roleid = 8, time = now };
+            center.AddMessage("join my team", UEMessageCenterMan.MessageType.Invite, reply, old);
+            center.AddMessage("join my team", UEMessageCenterMan.MessageType.Invite, reply, fresh);
+            Assert.Equal(2, center.InvitePropertyList.Count);
+            Assert.True(center.HaveRepeatInvite("join my team", 7));
+            Assert.False(center.HaveRepeatInvite("join my league", 7));
+
+            // Invites older than 30 s go.
+            center.Tick(0);
+            Assert.Single(center.InvitePropertyList);
+            Assert.False(center.HaveRepeatInvite("join my team", 7));
+
+            // Answering runs the callback with the invite, then removes it.
+            center.ClickProperty(center.InvitePropertyList[0], false);
+            Assert.False(answered.Value);
+            Assert.Same(fresh, answeredFor);
+            Assert.Empty(center.InvitePropertyList);
+            Assert.True(center.ContainType(UEMessageCenterMan.MessageType.Mail));
+        }
+    }
+
+    [Fact]
+    public void SdkLoginCallbackTakesItsFourFieldsAndAShortMessageKeepsThem()
+    {
+        GameObject go = new GameObject("SDK");
+        try
+        {
+            SDKVietnam sdk = go.AddComponent<SDKVietnam>();
+            sdk.Reset();
+            sdk.LoginSuccessCallBack("device-1,uid-42,token-x,Aria");
+            Assert.True(sdk.isLoginSuccess);
+            Assert.Equal("device-1", sdk.deviceID);
+            Assert.Equal("uid-42", sdk.uid);
+            Assert.Equal("token-x", sdk.token);
+            Assert.Equal("Aria", sdk.username);
+
+            // A short message signs in but leaves the account fields as they were.
+            sdk.Reset();
+            sdk.LoginSuccessCallBack("device-2,uid-43");
+            Assert.True(sdk.isLoginSuccess);
+            Assert.Equal(string.Empty, sdk.uid);
+            Assert.Equal(string.Empty, sdk.token);
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(go);
+        }
+    }
+
+    [Fact]
+    public void RandomStoreDataOffersOnlyTheItemsOfTheConfiguredStore()
+    {
+        UEExchangeRandomMan shop = new UEExchangeRandomMan();
+        using (new HostScope(shop))
+        {
+            Assert.Empty(shop.GetRandomStoreItems());
+            uint mine = (uint)shop.GetRandomStroeID();
+            // Another store first, then the configured one with two items.
+            Dispatch(Cmd(188).marshal((byte)1).marshal(2u)
+                .marshal(mine + 1).marshal(1u).marshal(900u)
+                .marshal(mine).marshal(2u).marshal(301u).marshal(302u));
+            Assert.Equal(new List<int> { 301, 302 }, shop.GetRandomStoreItems());
+
+            // A store list without the configured store offers nothing.
+            Dispatch(Cmd(188).marshal((byte)0).marshal(1u).marshal(mine + 1).marshal(1u).marshal(900u));
+            Assert.Empty(shop.GetRandomStoreItems());
+        }
+    }
+
+    [Fact]
+    public void SpreadInfoReplyKeepsTheReferralGroupAndAnErrorReplyKeepsTheOldOne()
+    {
+        UeHostSpread spread = new UeHostSpread();
+        using (new HostScope(spread))
+        {
+            Assert.Null(spread.GetFollowers());
+            GetSpreadInfo_Re re = new GetSpreadInfo_Re();
+            re.info.leader.roleid = 100;
+            foreach (long role in new long[] { 201, 202 })
+            {
+                SpreadMember member = new SpreadMember();
+                member.roleid = role;
+                member.level = 30;
+                re.info.followers.Add(member);
+            }
+            re.online_members.Add(202L);
+            Receive(re);
+            Assert.Equal(100, spread.mInfo.leader.roleid);
+            Assert.Equal(2, spread.GetFollowers().Count);
+            Assert.Equal(202, ((SpreadMember)spread.GetFollowers()[1]).roleid);
+            Assert.Equal(new object[] { 202L }, spread.GetOnlineMember().ToArray());
+
+            GetSpreadInfo_Re failed = new GetSpreadInfo_Re();
+            failed.retcode = 1;
+            Receive(failed);
+            Assert.Equal(100, spread.mInfo.leader.roleid);
+            Assert.Equal(2, spread.GetFollowers().Count);
+        }
+    }
+}
