@@ -21,47 +21,6 @@ using Xunit;
 public class CombatItemTaskTests
 {
     /// <summary>
-    /// A fresh UEGame under the main frame whose host user holds only the given managers (the full
-    /// UEHostUser constructor reads UI and binary data tables that are not in the repo). Each
-    /// manager goes into the host property of its type; Dispose puts the frame's previous game back.
-    /// </summary>
-    private sealed class Host : IDisposable
-    {
-        public readonly UEGame game;
-        public readonly UEHostUser user;
-        private readonly UEMainFrame frame;
-        private readonly UEGame prevGame;
-
-        public Host(params object[] managers)
-        {
-            // What UEMainFrame.Awake sets up first, where no test has started the frame yet.
-            UEMainFrame.CreateInstance();
-            if (!BelraVexRoot.IsRunning)
-                BelraVexRoot.InitRoot();
-            frame = UEMainFrame.Get();
-            prevGame = frame.Game;
-            game = new UEGame();
-            frame.Game = game;
-            user = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
-            foreach (object m in managers)
-            {
-                PropertyInfo slot = null;
-                foreach (PropertyInfo p in typeof(UEHostUser).GetProperties())
-                    if (p.PropertyType == m.GetType())
-                        slot = p;
-                Assert.NotNull(slot);
-                slot.SetValue(user, m);
-            }
-            game.GameRun.HostUser = user;
-        }
-
-        public void Dispose()
-        {
-            frame.Game = prevGame;
-        }
-    }
-
-    /// <summary>
     /// The game's link (GLinkClient) connected to a server socket on this machine and moved to the
     /// world stage, where UESession.SendGameData lets game commands out; Dispose closes the link.
     /// </summary>
@@ -162,7 +121,7 @@ public class CombatItemTaskTests
     [Fact]
     public void CooldownsFromTheServerAreKeptByIndexAndRunDownWithTheGameClock()
     {
-        using (Host host = new Host(new UEHostCoolTime()))
+        using (HostScope host = new HostScope(new UEHostCoolTime()))
         {
             // COOLDOWN_DATA: a common cooldown (5), a skill cooldown (1024 + 6), and an index in
             // the unused range 100..1023.
@@ -173,7 +132,7 @@ public class CombatItemTaskTests
             data.marshal((short)500).marshal(9).marshal(9);
             Assert.Equal(0, Deliver(data));
 
-            UEHostCoolTime cd = host.user.CoolTimeMan;
+            UEHostCoolTime cd = host.User.CoolTimeMan;
             Assert.Equal(1500, cd.GetCoolTime(5).CurTime);
             Assert.Equal(3000, cd.GetCoolTime(5).MaxTime);
             Assert.Equal(800, cd.GetCoolTime(1030).CurTime);
@@ -188,7 +147,7 @@ public class CombatItemTaskTests
             Assert.Equal(2000, cd.GetCoolTime(1031).MaxTime);
 
             // A tick takes the game's real frame time off every running cooldown, down to zero.
-            host.game.RealTickTime = 1000;
+            host.Game.RealTickTime = 1000;
             cd.Tick(0);
             Assert.Equal(500, cd.GetCoolTime(5).CurTime);
             Assert.Equal(0, cd.GetCoolTime(1030).CurTime);
@@ -200,22 +159,22 @@ public class CombatItemTaskTests
     [Fact]
     public void VitalInfoSetsTheHostsStaminaAndTodaysPurchases()
     {
-        using (Host host = new Host(new UEHostTreasure()))
+        using (HostScope host = new HostScope(new UEHostTreasure()))
         {
             OctetsStreamLE data = Cmd((int)UEGlobal.GS_COMMAND.GS_CMD_VITAL_INFO);
             data.marshal(87).marshal((short)2).marshal(20).marshal((byte)1);
             Assert.Equal(0, Deliver(data));
-            Assert.Equal(87, host.user.HostTreasure.CurVital);
-            Assert.Equal(2, host.user.HostTreasure.VitalBuyTimes);
+            Assert.Equal(87, host.User.HostTreasure.CurVital);
+            Assert.Equal(2, host.User.HostTreasure.VitalBuyTimes);
         }
     }
 
     [Fact]
     public void DeliveredMoneyIsAddedThenTheServersTotalIsKept()
     {
-        using (Host host = new Host(new UEHostTreasure()))
+        using (HostScope host = new HostScope(new UEHostTreasure()))
         {
-            UEHostTreasure treasure = host.user.HostTreasure;
+            UEHostTreasure treasure = host.User.HostTreasure;
             treasure.Money = 100;
             treasure.MoneyCapacity = 1000;
             // A loss of 30 is applied to the purse, then the server's total (160) is kept over
@@ -274,9 +233,9 @@ public class CombatItemTaskTests
     {
         UEHostPackSet packs = new UEHostPackSet();
         Assert.True(packs.Init());
-        using (Host host = new Host(packs))
+        using (HostScope host = new HostScope(packs))
         {
-            AddMaterials(host.game.DataMan, 3001, 3002);
+            AddMaterials(host.Game.DataMan, 3001, 3002);
 
             // SELF_INVENTORY_DATA for the equip pack, 4 slots: each slot is tid, expiry, bind
             // state and count; an empty slot has count 0.
@@ -332,10 +291,10 @@ public class CombatItemTaskTests
     {
         UEHostPackSet packs = new UEHostPackSet();
         Assert.True(packs.Init());
-        using (Host host = new Host(packs))
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope(packs))
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
-            AddMaterials(host.game.DataMan, 3001, 3002);
+            AddMaterials(host.Game.DataMan, 3001, 3002);
             UEInventory pack = packs.NormalPack;
             pack.Resize(1);
             Assert.True(pack.MergeItem(3002, 0, false, 2, 0));
@@ -354,7 +313,7 @@ public class CombatItemTaskTests
                 .marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((short)4).marshal((byte)0);
             Assert.Equal(0, Deliver(lost));
             Assert.Equal(3002u, pack.GetItem(0).Tid);
-            host.game.RealTickTime = 1000;
+            host.Game.RealTickTime = 1000;
             UEC2SCmd.GetCmdCache().Tick(0);
             // Command 19 with the pack type.
             Assert.Equal(new byte[] { 19, 0, 0 }, server.NextCommand());
@@ -366,10 +325,10 @@ public class CombatItemTaskTests
     {
         UEHostPackSet packs = new UEHostPackSet();
         Assert.True(packs.Init());
-        using (Host host = new Host(packs))
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope(packs))
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
-            AddMaterials(host.game.DataMan, 3001);
+            AddMaterials(host.Game.DataMan, 3001);
             UEInventory pack = packs.NormalPack;
             pack.Resize(300);
             Assert.True(pack.MergeItem(3001, 0, false, 5, 0));
@@ -394,8 +353,8 @@ public class CombatItemTaskTests
     [Fact]
     public void EnhancementRequestsGoOutAsGameCommandsOnlyInTheWorldStage()
     {
-        using (Host host = new Host())
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope())
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
             // Before the world is entered (role selection) no game command goes out.
             server.Stage(StateDef.State_SelectRoleClient);
@@ -414,8 +373,8 @@ public class CombatItemTaskTests
     [Fact]
     public void RepeatedLearnSkillRequestIsHeldBackUntilTheCacheCounterFills()
     {
-        using (Host host = new Host())
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope())
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
             // Command 50: skill id, 1 to unlock (2 otherwise), 1 to pay with contribution.
             UEC2SCmd.CmdLearnSkill(4101, true, false);
@@ -425,7 +384,7 @@ public class CombatItemTaskTests
             UEC2SCmd.CmdLearnSkill(4102, false, true);
             Assert.Equal(new byte[] { 50, 0, 0x06, 0x10, 2, 1 }, server.NextCommand());
             // Once the cache's counter has run its 100 ms, the skill can be asked for again.
-            host.game.RealTickTime = 100;
+            host.Game.RealTickTime = 100;
             UEC2SCmd.GetCmdCache().Tick(0);
             UEC2SCmd.CmdLearnSkill(4101, true, false);
             Assert.Equal(new byte[] { 50, 0, 0x05, 0x10, 1, 0 }, server.NextCommand());
@@ -441,8 +400,8 @@ public class CombatItemTaskTests
     [Fact]
     public void RenameAndStaminaPurchaseGoOutAsGameCommands()
     {
-        using (Host host = new Host())
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope())
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
             // Command 57: the random-name flag, then the name's UTF-16 byte count and bytes.
             UEC2SCmd.UEGSC2SRename("Ari", false);
@@ -458,8 +417,8 @@ public class CombatItemTaskTests
     [Fact]
     public void WornTitleAndViewedTitlesGoOutAsGameCommands()
     {
-        using (Host host = new Host())
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope())
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
             // Command 73: the operation byte, then the title id.
             UEC2SCmd.TitleSelect(0, 17);
@@ -473,8 +432,8 @@ public class CombatItemTaskTests
     [Fact]
     public void TaskNotifyGoesOutWithItsReasonAndTaskId()
     {
-        using (Host host = new Host())
-        using (ServerLink server = new ServerLink(host.game.GameSession))
+        using (HostScope host = new HostScope())
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
             // Command 55: the reason byte, then the task template id.
             UEC2SCmd.UEGSC2STaskNotify(2, 70001);

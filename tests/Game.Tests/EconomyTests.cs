@@ -17,46 +17,6 @@ using Xunit;
 public class EconomyTests
 {
     /// <summary>
-    /// A game on the main frame whose host user holds only the given managers (the binary and UI
-    /// data tables the full UEHostUser constructor reads are not in the repo). Each manager goes
-    /// into the host property of its type; the frame's previous game is put back on Dispose.
-    /// </summary>
-    private sealed class HostScope : IDisposable
-    {
-        private readonly UEMainFrame frame;
-        private readonly UEGame previous;
-        public readonly UEGame Game;
-
-        public HostScope(params object[] managers)
-        {
-            // The engine root UEMainFrame.Awake starts; the game's camera control needs it.
-            if (!BelraVexRoot.IsRunning)
-                BelraVexRoot.InitRoot();
-            UEMainFrame.CreateInstance();
-            frame = UEMainFrame.Get();
-            previous = frame.Game;
-            Game = new UEGame();
-            frame.Game = Game;
-            UEHostUser user = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
-            foreach (object m in managers)
-            {
-                PropertyInfo slot = null;
-                foreach (PropertyInfo p in typeof(UEHostUser).GetProperties())
-                    if (p.PropertyType == m.GetType())
-                        slot = p;
-                Assert.NotNull(slot);
-                slot.SetValue(user, m);
-            }
-            Game.GameRun.HostUser = user;
-        }
-
-        public void Dispose()
-        {
-            frame.Game = previous;
-        }
-    }
-
-    /// <summary>
     /// What ProtocolHandler.On_Protocol_GameDataSend does with a command: the class comes from the
     /// id, it reads the whole command, then the registered handler runs.
     /// </summary>

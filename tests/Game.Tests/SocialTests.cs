@@ -1,0 +1,593 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using LANRAREL;
+using LANRAREL.Common;
+using LANRAREL.Rpcdata;
+using Xunit;
+
+/// <summary>
+/// Dungeons, teams, arenas, leagues, league activities, chat, friends and mail: what the servers
+/// send goes in through the game's own dispatch (ProtocolHandler.Process for link protocols,
+/// UEGSCmd.CreateS2CCmd and UEGSCmdHandler for game-server commands), and the tests check the state
+/// the host's managers keep, or the bytes the managers send, read on a local server socket.
+/// </summary>
+public class SocialTests
+{
+    /// <summary>
+    /// A fresh UEGame with its host user under the main frame; Connect links its session to a
+    /// server socket on this machine. Dispose puts back what it changed.
+    /// </summary>
+    private sealed class World : IDisposable
+    {
+        public readonly UEMainFrame frame;
+        public readonly UEGame game;
+        public readonly UEHostUser host;
+        public readonly UESession session;
+        public Socket server;
+
+        private readonly UEGame prevGame;
+        private TcpListener listener;
+        private readonly List<byte> inbox = new List<byte>();
+        private readonly ProtocolHandler handler = new ProtocolHandler();
+
+        public World()
+        {
+            // What UEMainFrame.Awake sets up first, where no test has started the frame yet.
+            UEMainFrame.CreateInstance();
+            SDKMan.CreateInstance();
+            if (!BelraVex.BelraVexRoot.IsRunning)
+                BelraVex.BelraVexRoot.InitRoot();
+            frame = UEMainFrame.Get();
+            prevGame = frame.Game;
+            game = new UEGame();
+            frame.Game = game;
+            session = game.GameSession;
+            // UEHostUser's constructor makes every manager of the host, and some of them read the
+            // UI data tables, which come from asset bundles that are not in the tree: the host
+            // here carries only the game's own managers these jobs use.
+            host = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
+            Give("Dungeon", new UEDungeon());
+            Give("TeamMan", new UETeamMan());
+            Give("MessageCenterMan", new UEMessageCenterMan());
+            Give("FriendMan", new UEFriendMan());
+            Give("ChatMan", new UEChatMan());
+            Give("MailMan", new UEMailMan());
+            Give("LeagueMan", new UELeagueMan());
+            Give("ArenaMan", new UEArenaMan());
+            Give("LeagueActivityMan", new UELeagueActivityMan());
+            Give("PlayerInfoCache", new UEPlayerInfoCache());
+            game.GameRun.HostUser = host;
+            handler.RegisterPrtHandler();
+        }
+
+        private void Give(string manager, object value)
+        {
+            typeof(UEHostUser).GetProperty(manager).SetValue(host, value);
+        }
+
+        /// <summary>What UESession.ProcessProtocols does with one protocol.</summary>
+        public int Handle(Protocol p)
+        {
+            return handler.Process(p);
+        }
+
+        /// <summary>
+        /// A game-server command as On_Protocol_GameDataSend builds and dispatches it.
+        /// </summary>
+        public static int HandleGS(OctetsStreamLE data)
+        {
+            data.position(0);
+            UEGSCmd cmd = UEGSCmd.CreateS2CCmd(data.unmarshal_ushort());
+            Assert.NotNull(cmd);
+            data.position(0);
+            cmd.UnMarshal(data);
+            return new UEGSCmdHandler().ProcessCmd(cmd);
+        }
+
+        /// <summary>
+        /// The link the session sends on, connected to a local server socket and moved to the
+        /// game stage (no key exchange, so nothing is ciphered).
+        /// </summary>
+        public void Connect()
+        {
+            ProtocolList.RegisterProtocols();
+            listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            GLinkClient link = GLinkClient.GetInstance();
+            Assert.True(link.Connect("127.0.0.1", (ushort)((IPEndPoint)listener.LocalEndpoint).Port));
+            server = listener.AcceptSocket();
+            Assert.True(SpinWait.SpinUntil(() => link.session != null && session.Connected, 5000));
+            link.ChangeState(link.session, StateDef.State_DataExchgClient);
+        }
+
+        /// <summary>The bytes of the next whole message the client sent (at most 5 s).</summary>
+        public byte[] NextMessage()
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < 5000)
+            {
+                int pos = 0;
+                uint type, size;
+                if (ReadCompact(ref pos, out type) && ReadCompact(ref pos, out size) && pos + size <= inbox.Count)
+                {
+                    byte[] msg = inbox.GetRange(0, pos + (int)size).ToArray();
+                    inbox.RemoveRange(0, msg.Length);
+                    return msg;
+                }
+                if (server.Poll(5000, SelectMode.SelectRead))
+                {
+                    byte[] chunk = new byte[8192];
+                    int n = server.Receive(chunk);
+                    if (n <= 0)
+                        return null;
+                    for (int i = 0; i < n; i++)
+                        inbox.Add(chunk[i]);
+                }
+            }
+            return null;
+        }
+
+        private bool ReadCompact(ref int pos, out uint v)
+        {
+            v = 0;
+            if (pos >= inbox.Count)
+                return false;
+            byte f = inbox[pos];
+            int n = (f & 0x80) == 0 ? 1 : (f & 0x40) == 0 ? 2 : (f & 0x20) == 0 ? 4 : 5;
+            if (pos + n > inbox.Count)
+                return false;
+            v = n == 5 ? 0u : (uint)(f & (0xFF >> n));
+            for (int i = 1; i < n; i++)
+                v = (v << 8) | inbox[pos + i];
+            pos += n;
+            return true;
+        }
+
+        public void Dispose()
+        {
+            GLinkClient link = GLinkClient.GetInstance();
+            if (server != null)
+            {
+                server.Close();
+                listener.Stop();
+                Assert.True(SpinWait.SpinUntil(() => link.linkState == GLinkClient.LinkState.CLOSED, 5000));
+            }
+            frame.Game = prevGame;
+            if (prevGame != null)
+                link.Attach(prevGame.GameSession.NetworkCallback);
+        }
+    }
+
+    private static byte[] Encoded(Protocol p)
+    {
+        OctetsStream os = new OctetsStream();
+        p.Encode(os);
+        return os.getBytes();
+    }
+
+    /// <summary>
+    /// A protocol as Protocol.Decode makes it from what arrived: the prototype of its type, read
+    /// from the body.
+    /// </summary>
+    private static Protocol Arrived(int type, OctetsStream body)
+    {
+        ProtocolList.RegisterProtocols();
+        Protocol p = Protocol.Create(type);
+        p.unmarshal(new OctetsStream(new Octets(body)));
+        return p;
+    }
+
+    /// <summary>A message the client sent, read back as the server reads it.</summary>
+    private static Protocol Decoded(byte[] message)
+    {
+        OctetsStream os = new OctetsStream(new Octets(message));
+        int type = (int)os.uncompact_uint32();
+        Octets body = new Octets();
+        os.unmarshal(body);
+        return Arrived(type, new OctetsStream(body));
+    }
+
+    /// <summary>A protocol as it is framed on the link: type, then the body with its size.</summary>
+    private static byte[] Framed(int type, OctetsStream body)
+    {
+        OctetsStream os = new OctetsStream();
+        os.compact_uint32((uint)type);
+        os.marshal(new Octets(body));
+        return os.getBytes();
+    }
+
+    // Player ids carry no object flag and lie above the reserved id space.
+    private const long ARIA = 0x10001;
+    private const long BRAN = 0x10002;
+    private const long CARA = 0x10003;
+
+    [Fact]
+    public void TeamInviteRequestWaitsInMessageCenterAndAgreeingAnswersTheRpc()
+    {
+        using (World w = new World())
+        {
+            w.Connect();
+            UEMessageCenterMan center = w.host.MessageCenterMan;
+
+            // The server asks (request bit set in the xid) whether the host joins Bran's team.
+            TeamInviteRqstReq ask = new TeamInviteRqstReq();
+            ask.inviter_id = BRAN;
+            ask.name = Octets.wrap("Bran", "UNICODE");
+            ask.prof = 2;
+            ask.level = 30;
+            const uint xid = 0x1234;
+            OctetsStream request = new OctetsStream().marshal(xid | 0x80000000u).marshal(ask);
+            Assert.Equal((int)H_RESULT.HR_NON_QUEUE, w.Handle(Arrived(606, request)));
+            Assert.Single(center.InvitePropertyList);
+            UEMessageCenterMan.UEMessageProperty invite = center.InvitePropertyList[0];
+            var info = Assert.IsType<UEMessageCenterMan.InviteInfo>(invite.obj);
+            Assert.Equal(BRAN, info.Roleid);
+            Assert.Equal("Bran", info.Name);
+            Assert.Equal(30, info.Level);
+            Assert.Equal(UEMessageCenterMan.InviteType.TeamInvite, info.InvType);
+            Assert.NotNull(w.session.GetRPC(1));
+
+            // The same invite again is not shown twice; its request is dropped unanswered.
+            w.Handle(Arrived(606, request));
+            Assert.Null(w.session.GetRPC(2));
+            Assert.NotNull(w.session.GetRPC(1));
+            Assert.Single(center.InvitePropertyList);
+
+            // An invite from a blacklisted player is never shown.
+            BlackInfo black = new BlackInfo();
+            black.roleid = CARA;
+            black.name = Octets.wrap("Cara", "UNICODE");
+            w.host.FriendMan.AddToBlackList(black);
+            ask.inviter_id = CARA;
+            ask.name = Octets.wrap("Cara", "UNICODE");
+            w.Handle(Arrived(606, new OctetsStream().marshal(0x99u | 0x80000000u).marshal(ask)));
+            Assert.Single(center.InvitePropertyList);
+
+            // Agreeing answers the first request: the xid without the request bit, retcode 0.
+            center.ClickProperty(invite, true);
+            Assert.Equal(Framed(606, new OctetsStream().marshal(xid).marshal(new TeamInviteRqstRes())), w.NextMessage());
+            Assert.Null(w.session.GetRPC(1));
+            Assert.Empty(center.InvitePropertyList);
+        }
+    }
+
+    [Fact]
+    public void DungeonGradesAndResetTimesFromTheGameServerAreKeptPerInstance()
+    {
+        using (World w = new World())
+        {
+            // Grades: a count, then each instance id and its stars; a later grade replaces one.
+            OctetsStreamLE grades = new OctetsStreamLE();
+            grades.marshal((ushort)109).marshal(2).marshal(1011u).marshal((byte)2).marshal(805u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(grades));
+            OctetsStreamLE better = new OctetsStreamLE();
+            better.marshal((ushort)109).marshal(1).marshal(1011u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(better));
+            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(1011));
+            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(805));
+            Assert.Equal(0, w.host.Dungeon.GetStarByInstanceID(63));
+
+            // Times: no daily counters, two difficulties with their resets.
+            OctetsStreamLE times = new OctetsStreamLE();
+            times.marshal((ushort)110).marshal((ushort)0).marshal((ushort)2)
+                .marshal((byte)1).marshal((ushort)2).marshal((byte)3).marshal((ushort)1);
+            Assert.Equal(0, World.HandleGS(times));
+            Assert.Equal(2, w.host.Dungeon.GetDifficultyResetTime(1));
+            Assert.Equal(1, w.host.Dungeon.GetDifficultyResetTime(3));
+            Assert.Equal(0, w.host.Dungeon.GetDifficultyResetTime(2));
+
+            // Entering a dungeon: the game-server command in a LineData, little-endian.
+            w.Connect();
+            UEC2SCmd.CmdCreateInstance(1011, 5, -1);
+            OctetsStreamLE create = new OctetsStreamLE();
+            create.marshal((ushort)40).marshal(1011).marshal(5L).marshal(-1L);
+            Assert.Equal(Encoded(new LineData { command_data = create }), w.NextMessage());
+        }
+    }
+
+    [Fact]
+    public void TeamJoinNoticesAddEachMemberOnceAndAFailedLeaveChangesNothing()
+    {
+        using (World w = new World())
+        {
+            TeamJoinMember join = new TeamJoinMember();
+            join.team_id = 77;
+            join.member.roleid = BRAN;
+            join.member.name = Octets.wrap("Bran", "UNICODE");
+            join.member.level = 30;
+            Assert.Equal(0, w.Handle(join));
+            // A repeated notice adds nobody.
+            Assert.Equal(0, w.Handle(join));
+            join.member = new TeamMember { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), level = 12 };
+            Assert.Equal(0, w.Handle(join));
+            UETeam team = w.host.TeamMan.GetTeam(77);
+            Assert.Equal(new[] { BRAN, CARA }, team.memberList.ConvertAll(m => m.roleid));
+            Assert.Same(team, w.host.TeamMan.GetTeamByPlayId(CARA));
+
+            // A failed leave changes nothing (a successful one needs the host player, whom
+            // only a loaded world makes).
+            TeamLeave_Re leave = new TeamLeave_Re();
+            leave.retcode = 1;
+            leave.team_id = 77;
+            leave.leaver_id = BRAN;
+            leave.new_leader_id = CARA;
+            leave.reason = 0;
+            Assert.Equal(1, w.Handle(leave));
+            Assert.True(team.IsContainMember(BRAN));
+            Assert.Equal(0, team.GetLeaderId());
+        }
+    }
+
+    [Fact]
+    public void ArenaInfoRegistrationAndCancelReachTheArenaManager()
+    {
+        using (World w = new World())
+        {
+            UEArenaMan arena = w.host.ArenaMan;
+            GetArenaInfo_Re info = new GetArenaInfo_Re();
+            info.arena_rank = 17;
+            info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL;
+            info.arena_day_win = 3;
+            info.arena_day_total = 5;
+            info.arena_week_win = 9;
+            info.arena_week_total = 20;
+            info.arena_reset_times = 1;
+            Assert.Equal(0, w.Handle(info));
+            Assert.Equal(17, arena.MyRank);
+            Assert.Equal(2, arena.TodayFailNum);
+            Assert.Equal(11, arena.WeekFailNum);
+            Assert.Equal(1, arena.ResetTimes);
+
+            // The game server's arena info carries the same counts.
+            OctetsStreamLE gs = new OctetsStreamLE();
+            gs.marshal((ushort)162).marshal(0).marshal(4).marshal(4).marshal(10).marshal(12)
+                .marshal(0).marshal(0).marshal(0).marshal(0).marshal(2);
+            Assert.Equal(0, World.HandleGS(gs));
+            Assert.Equal(0, arena.TodayFailNum);
+            Assert.Equal(2, arena.WeekFailNum);
+            Assert.Equal(2, arena.ResetTimes);
+
+            // Match queue: registered, then a cancel naming no instance cancels the arena's entry.
+            Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister, arena.GetArenaState());
+            PlatformRegister_Re reg = new PlatformRegister_Re();
+            reg.platform_type = (int)UETeamPlatformBaseMan.PlatformType.ARENA_INSTANCE;
+            reg.tid = UEArenaMan.ARENA3V3_INSTANCEID;
+            reg.pool_id = 6;
+            w.Handle(reg);
+            Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.Registered, arena.GetArenaState());
+            PlatformCancel_Re cancel = new PlatformCancel_Re();
+            cancel.platform_type = reg.platform_type;
+            cancel.tid = 0;
+            w.Handle(cancel);
+            Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister, arena.GetArenaState());
+        }
+    }
+
+    private static LeagueBasicInfo League(long id, string name, int members)
+    {
+        LeagueBasicInfo l = new LeagueBasicInfo();
+        l.league_id = id;
+        l.league_name = Octets.wrap(name, "UNICODE");
+        l.chairman_name = Octets.wrap("Chair", "UNICODE");
+        l.level = 2;
+        l.member_num = members;
+        return l;
+    }
+
+    [Fact]
+    public void LeagueListPageFillsTheLeagueManagerAndJoinRequestIsSentButNotFromCentralServer()
+    {
+        using (World w = new World())
+        {
+            w.Connect();
+            UELeagueMan leagues = w.host.LeagueMan;
+            GetLeagueBasicInfoList_Re page = new GetLeagueBasicInfoList_Re();
+            page.page_num = 1;
+            page.page_total = 3;
+            page.leagues.Add(League(501, "Iron", 20));
+            page.leagues.Add(League(502, "Oak", 8));
+            Assert.Equal(0, w.Handle(page));
+            Assert.Equal(2, leagues.GetLeagueList().Count);
+            Assert.Equal(8, leagues.GetLeague(502).MemberCount);
+            Assert.Equal("Iron", leagues.GetLeagueName(501));
+            Assert.Equal(3u, leagues.PageTotal);
+
+            // An empty page keeps what is shown; the next page replaces it.
+            Assert.Equal(0, w.Handle(new GetLeagueBasicInfoList_Re()));
+            Assert.Equal(2, leagues.GetLeagueList().Count);
+            page.page_num = 2;
+            page.leagues.Clear();
+            page.leagues.Add(League(503, "Elm", 30));
+            Assert.Equal(0, w.Handle(page));
+            Assert.Equal(503, Assert.Single(leagues.GetLeagueList()).GetId());
+
+            // From the central server the request is refused here; from the home server it goes.
+            w.session.CharacterID = ARIA;
+            w.game.OnlineType = UEGame.ONLINE_TYPE.CS_TO_CENTRALCS;
+            leagues.RequestJoinLeague(503);
+            w.game.OnlineType = UEGame.ONLINE_TYPE.NORMAL_LOCAL;
+            leagues.RequestJoinLeague(501);
+            Assert.Equal(Encoded(new ApplyJoinLeague { roleid = ARIA, league_id = 501 }), w.NextMessage());
+        }
+    }
+
+    [Fact]
+    public void LeagueActivityInfoAndExpFromTheGameServerBuildTheCurrentActivity()
+    {
+        using (World w = new World())
+        {
+            UELeagueActivityMan activities = w.host.LeagueActivityMan;
+            OctetsStreamLE dinner = new OctetsStreamLE();
+            dinner.marshal((ushort)168).marshal(1000).marshal((short)2)
+                .marshal(BRAN).marshal(300).marshal(CARA).marshal(50);
+            Assert.Equal(0, World.HandleGS(dinner));
+            UELeagueDinner feast = activities.GetLeagueDinner();
+            Assert.NotNull(feast);
+            Assert.Equal(new[] { 300, 50 }, feast.GetActivityInfos().ConvertAll(i => i.GetValue()));
+            Assert.Equal(CARA, feast.GetActivityInfos()[1].GetID());
+
+            // Exp sent for the dinner replaces what it had.
+            OctetsStreamLE exp = new OctetsStreamLE();
+            exp.marshal((ushort)167).marshal((byte)UELeagueActivityMan.LeagueActivityType.Dinner).marshal(400L);
+            Assert.Equal(0, World.HandleGS(exp));
+            Assert.Equal(0, World.HandleGS(exp));
+            Assert.Equal(400L, feast.GetRalateTaskExp());
+
+            // A war result does not end the dinner; war info replaces it with the war.
+            OctetsStreamLE result = new OctetsStreamLE();
+            result.marshal((ushort)164).marshal(501L).marshal(10L).marshal(5u).marshal(1u);
+            World.HandleGS(result);
+            Assert.Same(feast, activities.GetCurActivity());
+            OctetsStreamLE war = new OctetsStreamLE();
+            war.marshal((ushort)163).marshal((short)1).marshal(501L).marshal(90);
+            Assert.Equal(0, World.HandleGS(war));
+            Assert.NotNull(activities.GetLeagueWar());
+            Assert.Null(activities.GetLeagueDinner());
+        }
+    }
+
+    [Fact]
+    public void ChatFromAnUnknownPlayerWaitsForTheNameAndPrivateChatIsCached()
+    {
+        using (World w = new World())
+        {
+            w.Connect();
+            ChatMessage chat = new ChatMessage();
+            chat.channel = (byte)UENetDef.ChatChannel.WORLD;
+            chat.src_roleid = BRAN;
+            chat.msg = Octets.wrap("hi all", "UNICODE");
+            // The name is not known: the message is postponed and the name asked for.
+            Assert.Equal(2, w.Handle(chat));
+            w.session.ProcessProtocols();
+            GetPlayerBriefInfo ask = Assert.IsType<GetPlayerBriefInfo>(Decoded(w.NextMessage()));
+            Assert.Equal(new object[] { BRAN }, ask.playerlist.ToArray());
+
+            // A rename notice (source 1) carries the role id, a short and the name.
+            OctetsStreamLE rename = new OctetsStreamLE();
+            byte[] name = Encoding.Unicode.GetBytes("Bran");
+            rename.marshal(BRAN).marshal((short)0).marshal((uint)name.Length).marshal(name);
+            ChatMessage notice = new ChatMessage();
+            notice.src_roleid = (long)CHAT_SRC_TYPE.MSG_RENAME;
+            notice.data = new Octets(rename.getBytes());
+            Assert.Equal(0, w.Handle(notice));
+            Assert.Equal("Bran", UEGlobal.GetPlayerName(BRAN));
+            Assert.Equal(0, w.Handle(chat));
+
+            // A private message while not talking with the sender is kept as her new message.
+            PrivateChat pm = new PrivateChat();
+            pm.src_roleid = CARA;
+            pm.src_name = Octets.wrap("Cara", "UNICODE");
+            pm.msg = Octets.wrap("psst", "UNICODE");
+            Assert.Equal(0, w.Handle(pm));
+            Assert.Equal("psst", w.host.ChatMan.GetCachedNewMsg(CARA));
+        }
+    }
+
+    [Fact]
+    public void BlacklistedPlayersFriendRequestIsDroppedAndAcceptingAnotherSendsTheResponse()
+    {
+        using (World w = new World())
+        {
+            w.Connect();
+            w.session.CharacterID = ARIA;
+            UEFriendMan friends = w.host.FriendMan;
+            AddFriend_Re added = new AddFriend_Re();
+            added.friendinfo.roleid = BRAN;
+            added.friendinfo.name = Octets.wrap("Bran", "UNICODE");
+            Assert.Equal(0, w.Handle(added));
+            Assert.NotNull(friends.GetFriendByID(BRAN));
+
+            // Blacklisting a friend removes the friend.
+            AddToBlackList_Re black = new AddToBlackList_Re();
+            black.blackinfo.roleid = BRAN;
+            black.blackinfo.name = Octets.wrap("Bran", "UNICODE");
+            Assert.Equal(0, w.Handle(black));
+            Assert.True(friends.IsInBlackList(BRAN));
+            Assert.Null(friends.GetFriendByID(BRAN));
+
+            FriendStatus request = new FriendStatus();
+            request.status = (int)UENetDef.FRIEND_STATUS.FRIEND_ST_ISADDREQUESTOR;
+            request.roleid = BRAN;
+            request.name = Octets.wrap("Bran", "UNICODE");
+            Assert.Equal(0, w.Handle(request));
+            Assert.Empty(w.host.MessageCenterMan.InvitePropertyList);
+
+            request.roleid = CARA;
+            request.name = Octets.wrap("Cara", "UNICODE");
+            w.Handle(request);
+            w.Handle(request);
+            UEMessageCenterMan.UEMessageProperty invite = Assert.Single(w.host.MessageCenterMan.InvitePropertyList);
+            w.host.MessageCenterMan.ClickProperty(invite, true);
+            Assert.Equal(Encoded(new AddFriendResponse { src_roleid = ARIA, dst_roleid = CARA }), w.NextMessage());
+        }
+    }
+
+    private static MailHeader Header(ushort id, byte attribute, string title)
+    {
+        MailHeader h = new MailHeader();
+        h.id = id;
+        h.attribute = attribute;
+        h.title = Octets.wrap(title, "UNICODE");
+        return h;
+    }
+
+    [Fact]
+    public void MailListDetailAndAttachmentRepliesKeepTheMailboxCounts()
+    {
+        using (World w = new World())
+        {
+            w.Connect();
+            w.session.CharacterID = ARIA;
+            UEMailMan mail = w.host.MailMan;
+            GetMailList_Re list = new GetMailList_Re();
+            list.mail_list.Add(Header(1, MAIL_ATTRIBUTE.UNREAD, "a"));
+            list.mail_list.Add(Header(2, (byte)(MAIL_ATTRIBUTE.UNREAD | MAIL_ATTRIBUTE.ATTACH_OBJ), "b"));
+            list.mail_list.Add(Header(3, 0, "c"));
+            Assert.Equal(0, w.Handle(list));
+            Assert.Equal(3, mail.GetMailList().Count);
+            Assert.Equal(2, mail.GetNewMailNum());
+            Assert.Equal(1, mail.GetAttachUngetedMailNum());
+
+            // A later list updates a mail in place.
+            GetMailList_Re again = new GetMailList_Re();
+            again.mail_list.Add(Header(3, MAIL_ATTRIBUTE.UNREAD, "c"));
+            w.Handle(again);
+            Assert.Equal(3, mail.GetMailList().Count);
+            Assert.Equal(3, mail.GetNewMailNum());
+
+            // Reading a mail clears its unread flag.
+            GetMail_Re read = new GetMail_Re();
+            read.mail.header = Header(1, MAIL_ATTRIBUTE.UNREAD, "a");
+            read.mail.context = Octets.wrap("body", "UNICODE");
+            Assert.Equal(0, w.Handle(read));
+            Assert.False(mail.GetMailInfo(1).IsUnread());
+            Assert.True(mail.GetMailInfo(1).isGetDetail);
+            Assert.Equal(2, mail.GetNewMailNum());
+
+            // Taking an attachment goes to the game server as a mail operation wrapping the
+            // request's own bytes.
+            mail.RequestMailAttach(2);
+            byte[] inner = new OctetsStream().marshal(ARIA).marshal(0u).marshal((ushort)2).marshal(new VitalRoleData()).getBytes();
+            OctetsStreamLE op = new OctetsStreamLE();
+            op.marshal((ushort)58).marshal(406u).marshal((uint)inner.Length).marshal(inner);
+            Assert.Equal(Encoded(new LineData { command_data = op }), w.NextMessage());
+
+            // A failed attachment take keeps the mail; a taken one is removed.
+            GetMailAttach_Re take = new GetMailAttach_Re();
+            take.mail_id = 2;
+            take.retcode = 1;
+            Assert.Equal(1, w.Handle(take));
+            Assert.NotNull(mail.GetMailInfo(2));
+            take.retcode = 0;
+            w.Handle(take);
+            Assert.Null(mail.GetMailInfo(2));
+            Assert.Equal(0, mail.GetAttachUngetedMailNum());
+        }
+    }
+}
