@@ -1,15 +1,18 @@
-// Stand-in for the Unity engine: AssetBundle and AssetBundleRequest. Bundles are read the same plain way as
-// Resources: a bundle made from a folder holds each file in it as a TextAsset (named without extension);
-// a bundle made from a file (or downloaded bytes) holds that one file as a TextAsset.
+// Stand-in for the Unity engine: AssetBundle and AssetBundleRequest. A bundle is a folder of asset files, or a
+// zip archive of such a folder's contents (what a download brings); the asset named "A&B&C" is the file
+// "A/B/C.<ext>" in it. A .prefab file loads as a GameObject (the prefab reader), any other file as a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 
 namespace UnityEngine
 {
 	public sealed class AssetBundle : Object
 	{
-		readonly List<KeyValuePair<string, Func<TextAsset>>> m_Assets = new List<KeyValuePair<string, Func<TextAsset>>>();
+		// asset name -> (file extension, the file's bytes)
+		readonly SortedDictionary<string, KeyValuePair<string, Func<byte[]>>> m_Assets =
+			new SortedDictionary<string, KeyValuePair<string, Func<byte[]>>>(StringComparer.OrdinalIgnoreCase);
 
 		AssetBundle() { }
 
@@ -27,58 +30,89 @@ namespace UnityEngine
 			return pathOrUrl;
 		}
 
-		/// <summary>The bundle at the path (a file or a folder), or null when there is none.</summary>
+		// "A/B/C.ext" -> "A&B&C"
+		static string AssetName(string relativePath)
+		{
+			string noExt = relativePath.Substring(0, relativePath.Length - Path.GetExtension(relativePath).Length);
+			return noExt.Replace('\\', '/').Trim('/').Replace('/', '&');
+		}
+
+		void Add(string relativePath, Func<byte[]> read)
+		{
+			m_Assets[AssetName(relativePath)] = new KeyValuePair<string, Func<byte[]>>(Path.GetExtension(relativePath).ToLowerInvariant(), read);
+		}
+
+		/// <summary>The bundle at the path (a folder, or a zip file), or null when there is none.</summary>
 		public static AssetBundle CreateFromFile(string path)
 		{
 			path = LocalPath(path);
 			if (string.IsNullOrEmpty(path)) return null;
-			AssetBundle b = new AssetBundle();
-			b.name = Path.GetFileNameWithoutExtension(path.TrimEnd('/', '\\'));
+			string name = Path.GetFileName(path.TrimEnd('/', '\\'));
 			if (Directory.Exists(path))
 			{
-				foreach (string f in Directory.GetFiles(path))
+				AssetBundle b = new AssetBundle();
+				b.name = name;
+				string root = Path.GetFullPath(path);
+				foreach (string f in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
 				{
 					string file = f;
-					b.m_Assets.Add(new KeyValuePair<string, Func<TextAsset>>(Path.GetFileNameWithoutExtension(file), () => new TextAsset(File.ReadAllBytes(file))));
+					b.Add(Path.GetRelativePath(root, file), () => File.ReadAllBytes(file));
 				}
 				return b;
 			}
-			if (!File.Exists(path)) return null;
-			b.m_Assets.Add(new KeyValuePair<string, Func<TextAsset>>(b.name, () => new TextAsset(File.ReadAllBytes(path))));
-			return b;
+			return File.Exists(path) ? FromBytes(name, File.ReadAllBytes(path)) : null;
 		}
 
+		/// <summary>The bundle held in a zip archive's bytes; null when the bytes are no bundle.</summary>
 		internal static AssetBundle FromBytes(string name, byte[] bytes)
 		{
+			if (bytes == null || bytes.Length < 4 || bytes[0] != 'P' || bytes[1] != 'K') return null;
 			AssetBundle b = new AssetBundle();
 			b.name = name;
-			b.m_Assets.Add(new KeyValuePair<string, Func<TextAsset>>(name, () => new TextAsset(bytes)));
+			try
+			{
+				using (ZipArchive zip = new ZipArchive(new MemoryStream(bytes), ZipArchiveMode.Read))
+					foreach (ZipArchiveEntry e in zip.Entries)
+					{
+						if (e.FullName.EndsWith("/")) continue;
+						MemoryStream data = new MemoryStream();
+						using (Stream s = e.Open()) s.CopyTo(data);
+						byte[] content = data.ToArray();
+						b.Add(e.FullName, () => content);
+					}
+			}
+			catch (InvalidDataException)
+			{
+				return null;
+			}
 			return b;
 		}
 
-		static TextAsset Make(KeyValuePair<string, Func<TextAsset>> entry)
+		static Object Make(string name, KeyValuePair<string, Func<byte[]>> entry)
 		{
-			TextAsset t = entry.Value();
-			t.name = entry.Key;
-			return t;
+			Object asset = new TextAsset(entry.Value());
+			asset.name = name.Substring(name.LastIndexOf('&') + 1);
+			return asset;
 		}
 
 		public Object Load(string name, Type type)
 		{
-			if (m_Destroyed || type == null || !type.IsAssignableFrom(typeof(TextAsset))) return null;
-			string shortName = Path.GetFileNameWithoutExtension(name ?? "");
-			foreach (KeyValuePair<string, Func<TextAsset>> e in m_Assets)
-				if (string.Equals(e.Key, name, StringComparison.OrdinalIgnoreCase) || string.Equals(e.Key, shortName, StringComparison.OrdinalIgnoreCase))
-					return Make(e);
-			return null;
+			KeyValuePair<string, Func<byte[]>> entry;
+			if (m_Destroyed || name == null || !m_Assets.TryGetValue(name, out entry)) return null;
+			Object asset = Make(name, entry);
+			return type == null || type.IsInstanceOfType(asset) ? asset : null;
 		}
 
 		public Object[] LoadAll() { return LoadAll(typeof(Object)); }
 		public Object[] LoadAll(Type type)
 		{
 			List<Object> list = new List<Object>();
-			if (!m_Destroyed && type != null && type.IsAssignableFrom(typeof(TextAsset)))
-				foreach (KeyValuePair<string, Func<TextAsset>> e in m_Assets) list.Add(Make(e));
+			if (!m_Destroyed)
+				foreach (KeyValuePair<string, KeyValuePair<string, Func<byte[]>>> e in m_Assets)
+				{
+					Object asset = Make(e.Key, e.Value);
+					if (type == null || type.IsInstanceOfType(asset)) list.Add(asset);
+				}
 			return list.ToArray();
 		}
 

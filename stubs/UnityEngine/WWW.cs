@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: WWW, fetching a URL. Local files (file:// or plain paths) are read from disk;
-// http(s) URLs are fetched with HttpClient in the background; isDone turns true when the data is in.
+// Stand-in for the Unity engine: WWW, fetching a URL. Local files (file:// or plain paths) are read from disk and,
+// as in Unity, reported done on a later frame, never inside the constructor; a local folder is a bundle (see
+// AssetBundle). http(s) URLs are fetched with HttpClient in the background; isDone turns true when the data is in.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -12,6 +13,8 @@ namespace UnityEngine
 		static readonly HttpClient s_Http = new HttpClient();
 
 		readonly string m_Url;
+		readonly int m_LocalFrame = -1;
+		string m_Folder;
 		volatile bool m_Done;
 		byte[] m_Bytes;
 		string m_Error;
@@ -41,10 +44,12 @@ namespace UnityEngine
 				});
 				return;
 			}
+			m_LocalFrame = Time.frameCount;
 			try
 			{
 				string path = AssetBundle.LocalPath(url);
-				m_Bytes = File.ReadAllBytes(path);
+				if (Directory.Exists(path)) m_Folder = path;
+				else m_Bytes = File.ReadAllBytes(path);
 			}
 			catch (Exception e)
 			{
@@ -53,10 +58,10 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
-		public string error { get { return m_Done ? m_Error : null; } }
-		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
+		public bool isDone { get { return m_Done && Time.frameCount > m_LocalFrame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public string error { get { return isDone ? m_Error : null; } }
+		public byte[] bytes { get { return isDone && m_Bytes != null ? m_Bytes : new byte[0]; } }
 
 		/// <summary>A texture of the image's size (read from a PNG or JPEG header); the pixels are not decoded here.</summary>
 		public Texture2D texture
@@ -73,8 +78,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Bundle == null && m_Done && m_Error == null && m_Bytes != null)
-					m_Bundle = AssetBundle.FromBytes(Path.GetFileNameWithoutExtension(m_Url ?? ""), m_Bytes);
+				if (m_Bundle == null && isDone && m_Error == null)
+					m_Bundle = m_Folder != null ? AssetBundle.CreateFromFile(m_Folder) : AssetBundle.FromBytes(Path.GetFileName(m_Url ?? ""), m_Bytes);
 				return m_Bundle;
 			}
 		}
