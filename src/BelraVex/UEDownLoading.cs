@@ -433,7 +433,11 @@ namespace BelraVex
         }
         int SortLoaderByPriority(UEDownLoading l, UEDownLoading r)
         {
-            if (r.Param.Priority <= l.Param.Priority)
+            if (r.Param.Priority == l.Param.Priority)
+            {
+                return 0;
+            }
+            if (r.Param.Priority < l.Param.Priority)
             {
                 return -1;
             }
