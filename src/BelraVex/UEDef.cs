@@ -505,19 +505,19 @@ namespace BelraVex
 
     public enum SceneLoadFlag
     {
-        TLF_SCENE = 0,
-        TLF_HEIGHTMAP,
-        TLF_CONVEX,
-        TLF_NAVMESH,
-        TLF_BEZIER,
-        TLF_REGION,
-        TLF_DYNOBJ,
-        TLF_PRECACHE,
+        TLF_SCENE = 1 << 0,
+        TLF_HEIGHTMAP = 1 << 1,
+        TLF_CONVEX = 1 << 2,
+        TLF_NAVMESH = 1 << 3,
+        TLF_BEZIER = 1 << 4,
+        TLF_REGION = 1 << 5,
+        TLF_DYNOBJ = 1 << 6,
+        TLF_PRECACHE = 1 << 7,
         TLF_CACHE = TLF_PRECACHE,   //预缓存, 同SCENE_LOAD_FLAG.CACHE
         /// <summary>
         /// TLF_MAX is a count and stays last.
         /// </summary>
-        TLF_MAX,
+        TLF_MAX = 8,
     }
 
     public enum RESOURCE_LOADING_LEVEL
