@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: AndroidJavaObject/AndroidJavaClass. There is no Java VM here: objects can be
-// made, and every call returns the default value of its type.
+// made, a static object field (such as the player's currentActivity) is such an object, and every call returns
+// the default value of its type.
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -10,7 +11,10 @@ namespace UnityEngine
 
 		public void CallStatic(string methodName, params object[] args) { }
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+		public FieldType GetStatic<FieldType>(string fieldName)
+		{
+			return typeof(FieldType) == typeof(AndroidJavaObject) ? (FieldType)(object)new AndroidJavaObject(fieldName) : default(FieldType);
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
