@@ -1,13 +1,14 @@
 using System;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using BelraVex;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A game on the main frame whose host user holds only the given managers (the binary and UI data
-/// tables the full UEHostUser constructor reads are not in the repo). Each manager goes into the host
-/// property of its type; Dispose puts the frame's previous game back.
+/// A game on the main frame with its data loaded as GAMELOGIN loads it (UEGame.Init over the app
+/// package's bundles in StreamingAssets/), and the host user built as entering the world builds it
+/// (UEGameRun.CreateHostPlayer: new UEHostUser(), then Init). Each manager given replaces the host's
+/// own of its type; Dispose puts the frame's previous game back.
 /// </summary>
 internal sealed class HostScope : IDisposable
 {
@@ -18,15 +19,15 @@ internal sealed class HostScope : IDisposable
 
     public HostScope(params object[] managers)
     {
-        // What UEMainFrame.Awake sets up first, where no test has started the frame yet.
-        UEMainFrame.CreateInstance();
-        if (!BelraVexRoot.IsRunning)
-            BelraVexRoot.InitRoot();
+        LoadResources();
         frame = UEMainFrame.Get();
         previous = frame.Game;
         Game = new UEGame();
         frame.Game = Game;
-        User = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
+        Assert.True(Game.Init());
+        User = new UEHostUser();
+        Game.GameRun.HostUser = User;
+        User.Init();
         foreach (object m in managers)
         {
             PropertyInfo slot = null;
@@ -36,7 +37,26 @@ internal sealed class HostScope : IDisposable
             Assert.NotNull(slot);
             slot.SetValue(User, m);
         }
-        Game.GameRun.HostUser = User;
+    }
+
+    /// <summary>
+    /// What GAMEINIT does (UEMainFrame): the resource manager reads the bundle index and pre-loads
+    /// the start-up bundles, frame by frame, until the game data is ready.
+    /// </summary>
+    public static void LoadResources()
+    {
+        // What UEMainFrame.Awake sets up first, where no test has started the frame yet.
+        UEMainFrame.CreateInstance();
+        SDKMan.CreateInstance();
+        if (!BelraVexRoot.IsRunning)
+            BelraVexRoot.InitRoot();
+        Assert.True(BelraVexRoot.ResMgr.InitResourceMan());
+        for (int i = 0; i < 30 && !BelraVexRoot.ResMgr.IsGameDataInit(); i++)
+        {
+            PlayerLoop.RunFrame(1f / 30f);
+            BelraVexRoot.Root.Update();
+        }
+        Assert.True(BelraVexRoot.ResMgr.IsGameDataInit());
     }
 
     public void Dispose()
