@@ -322,8 +322,28 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// set while a clone is being assembled: no lifecycle calls until it is whole
+		// set while a clone is being assembled (no lifecycle calls until it is whole), and always on a prefab's objects
 		internal bool m_Suspended;
+
+		/// <summary>An object of a prefab asset: outside the scene and never woken; Instantiate makes the live copies.</summary>
+		internal static GameObject CreateAsset(string name, GameObject parent)
+		{
+			GameObject go = new GameObject(name, true);
+			go.m_Suspended = true;
+			go.m_Transform = (Transform)go.CreateComponent(typeof(Transform));
+			go.m_Components.Add(go.m_Transform);
+			if ((object)parent != null) go.m_Transform.AttachTo(parent.m_Transform);
+			return go;
+		}
+		internal Component AddAssetComponent(Type type)
+		{
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (req.m_Type != null && GetComponent(req.m_Type) == null) AddAssetComponent(req.m_Type);
+			Component c = CreateComponent(type);
+			m_Components.Add(c);
+			return c;
+		}
+		internal void SetAssetActive(bool value) { m_ActiveSelf = value; }
 
 		void FixReferences(Dictionary<Object, Object> map)
 		{

@@ -520,13 +520,31 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// serialized arrays and lists are copied, not shared, as Unity serializes them
-		static object CopySerialized(object value)
+		// serialized arrays, lists and [Serializable] class values are copied, not shared, as Unity serializes them
+		static object CopySerialized(object value) { return CopySerialized(value, 0); }
+		static object CopySerialized(object value, int depth)
 		{
-			if (value is Array && ((Array)value).Rank == 1) return ((Array)value).Clone();
-			if (value != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
-				return Activator.CreateInstance(value.GetType(), value);
-			return value;
+			if (value == null || depth > 7) return value;
+			Type type = value.GetType();
+			if (value is Array && ((Array)value).Rank == 1)
+			{
+				Array array = (Array)((Array)value).Clone();
+				if (Prefab.IsSerializableClass(type.GetElementType()))
+					for (int i = 0; i < array.Length; i++) array.SetValue(CopySerialized(array.GetValue(i), depth + 1), i);
+				return array;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (object v in (System.Collections.IList)value) list.Add(CopySerialized(v, depth + 1));
+				return list;
+			}
+			if (!Prefab.IsSerializableClass(type)) return value;
+			object copy = Activator.CreateInstance(type, true);
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (Prefab.IsSerialized(f)) f.SetValue(copy, CopySerialized(f.GetValue(value), depth + 1));
+			return copy;
 		}
 
 		/// <summary>After a hierarchy is cloned, references to objects inside it point to their copies.</summary>
@@ -538,30 +556,46 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.Name == "m_GameObject") continue;
-					if (typeof(Object).IsAssignableFrom(f.FieldType))
-					{
-						Object v = f.GetValue(c) as Object;
-						Object mapped;
-						if ((object)v != null && map.TryGetValue(v, out mapped) && f.FieldType.IsInstanceOfType(mapped)) f.SetValue(c, mapped);
-					}
-					else if (c is MonoBehaviour && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
-					{
-						System.Collections.IList list = f.GetValue(c) as System.Collections.IList;
-						if (list == null) continue;
-						for (int i = 0; i < list.Count; i++)
-						{
-							Object v = list[i] as Object;
-							Object mapped;
-							if ((object)v != null && map.TryGetValue(v, out mapped))
-							{
-								try { list[i] = mapped; }
-								catch (ArgumentException) { }
-								catch (InvalidCastException) { }
-							}
-						}
-					}
+					if (typeof(Object).IsAssignableFrom(f.FieldType) || c is MonoBehaviour) RemapField(c, f, map, 0);
 				}
 			}
+		}
+
+		static void RemapField(object holder, FieldInfo f, Dictionary<Object, Object> map, int depth)
+		{
+			object value = f.GetValue(holder);
+			if (typeof(Object).IsAssignableFrom(f.FieldType))
+			{
+				Object v = value as Object;
+				Object mapped;
+				if ((object)v != null && map.TryGetValue(v, out mapped) && f.FieldType.IsInstanceOfType(mapped)) f.SetValue(holder, mapped);
+			}
+			else if (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+			{
+				System.Collections.IList list = value as System.Collections.IList;
+				if (list == null) return;
+				for (int i = 0; i < list.Count; i++)
+				{
+					Object v = list[i] as Object;
+					Object mapped;
+					if ((object)v != null && map.TryGetValue(v, out mapped))
+					{
+						try { list[i] = mapped; }
+						catch (ArgumentException) { }
+						catch (InvalidCastException) { }
+					}
+					else if (list[i] != null && depth < 7 && Prefab.IsSerializableClass(list[i].GetType())) RemapInside(list[i], map, depth + 1);
+				}
+			}
+			else if (value != null && depth < 7 && Prefab.IsSerializableClass(value.GetType())) RemapInside(value, map, depth + 1);
+		}
+
+		// the fields of a [Serializable] class value held by a script
+		static void RemapInside(object value, Dictionary<Object, Object> map, int depth)
+		{
+			for (Type t = value.GetType(); t != null && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (Prefab.IsSerialized(f)) RemapField(value, f, map, depth);
 		}
 	}
 

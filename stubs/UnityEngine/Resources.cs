@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: Resources, loading files from a Resources/ folder as TextAssets.
+// Stand-in for the Unity engine: Resources, loading files from a Resources/ folder: a .prefab file as the
+// GameObject it holds (see Prefab.cs), any other as a TextAsset.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -37,13 +39,27 @@ namespace UnityEngine
 			return null;
 		}
 
+		// a prefab is read once; later loads return the same asset, as in Unity
+		static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (systemTypeInstance == null) systemTypeInstance = typeof(Object);
-			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			string file = FindFile(path);
 			if (file == null) return null;
+			if (Path.GetExtension(file) == ".prefab")
+			{
+				if (!systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return null;
+				GameObject prefab;
+				if (!s_Prefabs.TryGetValue(file, out prefab) || prefab == null)
+				{
+					prefab = Prefab.Load(file);
+					s_Prefabs[file] = prefab;
+				}
+				return prefab;
+			}
+			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
 			asset.name = Path.GetFileNameWithoutExtension(file);
 			return asset;
