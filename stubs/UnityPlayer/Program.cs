@@ -285,8 +285,9 @@ static class Program
         {
             lock (sLines)
             {
+                // the player's echo of the input lines is not the game's output
                 for (int i = sSeen; i < sLines.Count; i++)
-                    if (sLines[i].Contains(text))
+                    if (sLines[i].Contains(text) && !sLines[i].StartsWith("player: input "))
                     {
                         sSeen = i + 1;
                         return true;
