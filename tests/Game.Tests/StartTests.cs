@@ -8,7 +8,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void RootComponentDrivesMainFrameOutOfLogoState()
+    public void RootComponentDrivesMainFrameIntoUpdateScreenFromItsView()
     {
         // Server addresses come from the device's debug config, pointed at this machine.
         string debugConf = Path.Combine(Application.persistentDataPath, "debugconf.txt");
@@ -23,5 +23,15 @@ public class StartTests
             PlayerLoop.RunFrame(1f / 30f);
         }
         Assert.Equal(UEMainFrame.CLIENT_STATE.UPDATE, UEMainFrame.Get().ClientState);
+
+        // The update screen comes from its view, Resources/Update/DlgUpdate.prefab. No server allows
+        // the update here, so its message box shows the error, titled from the update texts.
+        Update.DlgUpdate dialog = Update.UEUpdate.Get().UpdateDialog;
+        Assert.NotNull(dialog);
+        Assert.True(dialog.gameObject.activeInHierarchy);
+        Assert.True(dialog.MessageBox.gameObject.activeInHierarchy);
+        Assert.Equal("Update failed", dialog.MessageBox._title.text);
+        Assert.True(dialog.MessageBox._btnOKCenter.gameObject.activeInHierarchy);
+        Assert.False(dialog.MessageBox._btnYes.gameObject.activeInHierarchy);
     }
 }
