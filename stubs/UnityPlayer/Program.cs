@@ -159,6 +159,7 @@ static class Program
                     if (gap < 0) throw new FormatException("type takes a path and a text");
                     UIInput field = Find(rest.Substring(0, gap)).GetComponent<UIInput>();
                     if (field == null) throw new InvalidOperationException(rest.Substring(0, gap) + " is not a text field");
+                    if (!field.gameObject.activeInHierarchy) throw new InvalidOperationException(rest.Substring(0, gap) + " is not shown; nothing is typed");
                     field.value = rest.Substring(gap + 1);
                     break;
                 case "key":
