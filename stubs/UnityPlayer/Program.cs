@@ -18,11 +18,13 @@ static class Program
     {
         int frames = 300;
         string inputFile = null;
+        int serverPort = 29000;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--frames" && i + 1 < args.Length && int.TryParse(args[i + 1], out frames)) i++;
             else if (args[i] == "--input" && i + 1 < args.Length) inputFile = args[++i];
-            else { Console.Error.WriteLine("usage: UnityPlayer [--frames N] [--input FILE]"); return 2; }
+            else if (args[i] == "--server-port" && i + 1 < args.Length && int.TryParse(args[i + 1], out serverPort)) i++;
+            else { Console.Error.WriteLine("usage: UnityPlayer [--frames N] [--input FILE] [--server-port N]"); return 2; }
         }
         Input input = null;
         if (inputFile != null)
@@ -36,11 +38,17 @@ static class Program
         }
 
         // The game reads its server addresses from the device's debugconf.txt (Platform.LoadDebugInfo);
-        // here they point at this machine, never at the hosts the code names.
+        // here they point at this machine, never at the hosts the code names: every address is
+        // 127.0.0.1 and every port the servers' stand-in's HTTP port (stubs/GameServer, --server-port).
+        // ForceNoSDK: the game's own account and password login, no channel sign-in.
         string debugConf = Path.Combine(Application.persistentDataPath, "debugconf.txt");
         if (!File.Exists(debugConf))
         {
-            File.WriteAllText(debugConf, "VersionServerUrl:127.0.0.1\nUpdateServerUrl:127.0.0.1\nSecondUpdateServerUrl:127.0.0.1\nServerListUrl:127.0.0.1\n");
+            StringBuilder conf = new StringBuilder();
+            foreach (string server in new[] { "VersionServer", "UpdateServer", "SecondUpdateServer", "ServerList" })
+                conf.Append(server).Append("Url:127.0.0.1\n").Append(server).Append("Port:").Append(serverPort).Append('\n');
+            conf.Append("ForceNoSDK:true\n");
+            File.WriteAllText(debugConf, conf.ToString());
         }
 
         Type root = Assembly.Load("Game").GetType("UERoot");
