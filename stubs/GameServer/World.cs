@@ -41,6 +41,8 @@ namespace GameServer
 		public float X = World.FieldX, Y = World.FieldY, Z = World.FieldZ;
 		public byte Dir;
 		public long Money;
+		/// <summary>The client's settings as it saved them (SetGameConfig).</summary>
+		public byte[] GameConfig = new byte[0];
 		public readonly List<Item> Items = new List<Item>();
 
 		/// <summary>The role as the link server lists it (RoleList_Re, CreateRole_Re).</summary>

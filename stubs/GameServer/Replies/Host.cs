@@ -1,0 +1,102 @@
+// Stand-in for the game's servers: what the client asks for once its role is in the world
+// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, friends,
+// enemies, blocked players, league, ranking or charge awards, so those lists come back empty;
+// its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
+using LANRAREL;
+using LANRAREL.Common;
+
+namespace GameServer
+{
+	static class Host
+	{
+		[Protocol(LANRAREL.QueryNewNotify.PROTOCOL_TYPE)]
+		static void QueryNewNotify(Link link, QueryNewNotify p)
+		{
+			link.Send(new QueryNewNotify_Re { flag = 0 });
+		}
+
+		[Protocol(LANRAREL.GetMailAndFriend.PROTOCOL_TYPE)]
+		static void GetMailAndFriend(Link link, GetMailAndFriend p)
+		{
+			link.Send(new GetMailAndFriend_Re { roleid = link.Role.Id });
+		}
+
+		[Protocol(LANRAREL.GetGameConfig.PROTOCOL_TYPE)]
+		static void GetGameConfig(Link link, GetGameConfig p)
+		{
+			GetGameConfig_Re r = new GetGameConfig_Re();
+			r.roleid = link.Role.Id;
+			r.game_config = new OctetsStreamLE(new Octets(link.Role.GameConfig));
+			link.Send(r);
+		}
+
+		[Protocol(LANRAREL.SetGameConfig.PROTOCOL_TYPE)]
+		static void SetGameConfig(Link link, SetGameConfig p)
+		{
+			link.Role.GameConfig = p.game_config.getBytes();
+			link.Send(new SetGameConfig_Re { roleid = link.Role.Id });
+		}
+
+		[Protocol(LANRAREL.GetBlackList.PROTOCOL_TYPE)]
+		static void GetBlackList(Link link, GetBlackList p)
+		{
+			link.Send(new GetBlackList_Re());
+		}
+
+		[Protocol(LANRAREL.GetEnemyList.PROTOCOL_TYPE)]
+		static void GetEnemyList(Link link, GetEnemyList p)
+		{
+			link.Send(new GetEnemyList_Re());
+		}
+
+		[Protocol(LANRAREL.GetChargeAwardInfo.PROTOCOL_TYPE)]
+		static void GetChargeAwardInfo(Link link, GetChargeAwardInfo p)
+		{
+			ChargeAwardNotify r = new ChargeAwardNotify();
+			r.accountid = new Octets(link.Account.Name);
+			r.roleid = link.Role.Id;
+			link.Send(r);
+		}
+
+		[Protocol(LANRAREL.GetAllMapOwnerLeague.PROTOCOL_TYPE)]
+		static void GetAllMapOwnerLeague(Link link, GetAllMapOwnerLeague p)
+		{
+			link.Send(new GetAllMapOwnerLeague_Re { roleid = link.Role.Id });
+		}
+
+		[Protocol(LANRAREL.GetIntimeTop.PROTOCOL_TYPE)]
+		static void GetIntimeTop(Link link, GetIntimeTop p)
+		{
+			link.Send(new GetIntimeTop_Re { tid = p.tid, pageid = p.pageid, selfrank = -1 });
+		}
+
+		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]
+		static void GetLeagueActivity(Link link, GetLeagueActivity p)
+		{
+			link.Send(new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = p.activity_type });
+		}
+
+		[Protocol(LANRAREL.GetLeagueActivityCfg.PROTOCOL_TYPE)]
+		static void GetLeagueActivityCfg(Link link, GetLeagueActivityCfg p)
+		{
+			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id });
+		}
+
+		[Protocol(LANRAREL.GetMailList.PROTOCOL_TYPE)]
+		static void GetMailList(Link link, GetMailList p)
+		{
+			link.Send(new GetMailList_Re { roleid = link.Role.Id });
+		}
+
+		/// <summary>The league altars (UEGSS2CSacrifiteData): five empty ones, no help given.</summary>
+		[Command(UEGSCmdC2S.GET_SACRIFICE_DATA)]
+		static void GetSacrificeData(Link link, OctetsStreamLE cmd)
+		{
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SACRIFICE_DATA);
+			for (int i = 0; i < 5; i++)
+				os.marshal(0).marshal((byte)0).marshal(0L);
+			os.marshal((byte)0).marshal(0L).marshal((byte)0);
+			link.SendCommand(os);
+		}
+	}
+}
