@@ -167,6 +167,7 @@ static class Program
                     if (gap < 0) throw new FormatException("type takes a path and a text");
                     UIInput field = Find(rest.Substring(0, gap)).GetComponent<UIInput>();
                     if (field == null) throw new InvalidOperationException(rest.Substring(0, gap) + " is not a text field");
+                    if (!field.gameObject.activeInHierarchy) throw new InvalidOperationException(rest.Substring(0, gap) + " is not shown; nothing is typed");
                     field.value = rest.Substring(gap + 1);
                     break;
                 case "key":
@@ -293,8 +294,9 @@ static class Program
         {
             lock (sLines)
             {
+                // the player's echo of the input lines is not the game's output
                 for (int i = sSeen; i < sLines.Count; i++)
-                    if (sLines[i].Contains(text))
+                    if (sLines[i].Contains(text) && !sLines[i].StartsWith("player: input "))
                     {
                         sSeen = i + 1;
                         return true;
