@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public sealed class AssetBundle : Object
 	{
-		// asset name -> (file extension, the file's bytes)
+		// asset name -> (its file, the file's bytes)
 		readonly SortedDictionary<string, KeyValuePair<string, Func<byte[]>>> m_Assets =
 			new SortedDictionary<string, KeyValuePair<string, Func<byte[]>>>(StringComparer.OrdinalIgnoreCase);
 
@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		void Add(string relativePath, Func<byte[]> read)
 		{
-			m_Assets[AssetName(relativePath)] = new KeyValuePair<string, Func<byte[]>>(Path.GetExtension(relativePath).ToLowerInvariant(), read);
+			m_Assets[AssetName(relativePath)] = new KeyValuePair<string, Func<byte[]>>(name + "/" + relativePath.Replace('\\', '/'), read);
 		}
 
 		/// <summary>The bundle at the path (a folder, or a zip file), or null when there is none.</summary>
@@ -90,8 +90,9 @@ namespace UnityEngine
 
 		static Object Make(string name, KeyValuePair<string, Func<byte[]>> entry)
 		{
-			Object asset = new TextAsset(entry.Value());
-			asset.name = name.Substring(name.LastIndexOf('&') + 1);
+			Object asset = entry.Key.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)
+				? (Object)Prefab.Load(entry.Key, entry.Value()) : new TextAsset(entry.Value());
+			if ((object)asset != null) asset.name = name.Substring(name.LastIndexOf('&') + 1);
 			return asset;
 		}
 
@@ -100,7 +101,7 @@ namespace UnityEngine
 			KeyValuePair<string, Func<byte[]>> entry;
 			if (m_Destroyed || name == null || !m_Assets.TryGetValue(name, out entry)) return null;
 			Object asset = Make(name, entry);
-			return type == null || type.IsInstanceOfType(asset) ? asset : null;
+			return (object)asset != null && (type == null || type.IsInstanceOfType(asset)) ? asset : null;
 		}
 
 		public Object[] LoadAll() { return LoadAll(typeof(Object)); }
@@ -111,7 +112,7 @@ namespace UnityEngine
 				foreach (KeyValuePair<string, KeyValuePair<string, Func<byte[]>>> e in m_Assets)
 				{
 					Object asset = Make(e.Key, e.Value);
-					if (type == null || type.IsInstanceOfType(asset)) list.Add(asset);
+					if ((object)asset != null && (type == null || type.IsInstanceOfType(asset))) list.Add(asset);
 				}
 			return list.ToArray();
 		}
