@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using BelraVex;
 using LANRAREL;
 using LANRAREL.Common;
@@ -61,12 +60,9 @@ public class EconomyTests
     [Fact]
     public void AuctionRepliesKeepListingsSoldFlagBarsAndPage()
     {
-        // Its constructor only sets the search filter from the level-interval UI table, which is
-        // not in the repo.
-        UEAuctionMan auction = (UEAuctionMan)RuntimeHelpers.GetUninitializedObject(typeof(UEAuctionMan));
-        auction.AuctionList = new List<UEAuctionMan.AuctionInfo>();
-        using (new HostScope(auction))
+        using (HostScope host = new HostScope())
         {
+            UEAuctionMan auction = host.User.AuctionMan;
             AuctionOpen_Re open = new AuctionOpen_Re();
             open.auction_detail.info.auction_id = 77;
             open.auction_detail.info.price = 1200;

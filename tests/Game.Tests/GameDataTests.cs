@@ -42,43 +42,45 @@ public class GameDataTests
     [Fact]
     public void GameLoginLoadsEveryKindOfTableFromTheAppPackage()
     {
-        // GAMEINIT reads the bundle index and pre-loads the tables; GAMELOGIN's new game loads them.
-        HostScope.LoadResources();
-        var game = new UEGame();
-        Assert.True(game.Init());
+        // GAMEINIT reads the bundle index and pre-loads the tables; the new game on the main frame
+        // loads them in UEGame.Init, as GAMELOGIN does (HostScope).
+        using (HostScope host = new HostScope())
+        {
+            UEGame game = host.Game;
 
-        // Data&data_base: zlib records, with their names (data_name_*) and paths (data_path).
-        DATA_TYPE dt;
-        var warrior = game.DataMan.GetData(101, ID_SPACE.ID_SPACE_CONFIG, out dt) as CHARACTER_CLASS_CONFIG;
-        Assert.Equal(DATA_TYPE.DT_CHARRACTER_CLASS_CONFIG, dt);
-        Assert.Equal("Warrior", warrior.name);
-        Assert.Equal(201u, warrior.default_skin_id);
-        Assert.Equal(120f, warrior.lvl_prop_data[0].hp);
-        var sword = game.DataMan.GetData(1001, ID_SPACE.ID_SPACE_ESSENCE, out dt) as EQUIPMENT_ESSENCE;
-        Assert.Equal("Training Sword", sword.name);
-        Assert.Equal("Model&Weapon&TrainingSword.mod", game.DataMan.GetPathByID(sword.file_model_male));
-        Assert.Null(game.DataMan.GetData(101, ID_SPACE.ID_SPACE_ESSENCE, out dt));
+            // Data&data_base: zlib records, with their names (data_name_*) and paths (data_path).
+            DATA_TYPE dt;
+            var warrior = game.DataMan.GetData(101, ID_SPACE.ID_SPACE_CONFIG, out dt) as CHARACTER_CLASS_CONFIG;
+            Assert.Equal(DATA_TYPE.DT_CHARRACTER_CLASS_CONFIG, dt);
+            Assert.Equal("Warrior", warrior.name);
+            Assert.Equal(201u, warrior.default_skin_id);
+            Assert.Equal(120f, warrior.lvl_prop_data[0].hp);
+            var sword = game.DataMan.GetData(1001, ID_SPACE.ID_SPACE_ESSENCE, out dt) as EQUIPMENT_ESSENCE;
+            Assert.Equal("Training Sword", sword.name);
+            Assert.Equal("Model&Weapon&TrainingSword.mod", game.DataMan.GetPathByID(sword.file_model_male));
+            Assert.Null(game.DataMan.GetData(101, ID_SPACE.ID_SPACE_ESSENCE, out dt));
 
-        // Data&skills and Data&tasks.
-        SkillExpTypes.SKILL_ESSENCE slash = game.SkillDataMan.GetEssence((uint)warrior.attack_skill_id);
-        Assert.Equal("Slash", slash.name);
-        Assert.Equal("Slash", game.DataMan.GetSkillTextByID(slash.display_name));
-        Assert.Equal(101u, game.TaskMan.version);
+            // Data&skills and Data&tasks.
+            SkillExpTypes.SKILL_ESSENCE slash = game.SkillDataMan.GetEssence((uint)warrior.attack_skill_id);
+            Assert.Equal("Slash", slash.name);
+            Assert.Equal("Slash", game.DataMan.GetSkillTextByID(slash.display_name));
+            Assert.Equal(101u, game.TaskMan.version);
 
-        // The string tables, the XML configs and the UI tables.
-        Assert.Equal("Mage", game.GlobalStrMap.GetString("MAGE"));
-        Assert.Equal("This account is locked.", game.NetErrorMsgMap.GetString("ERR_ACCOUNT_LOCKED"));
-        Assert.Null(game.GSErrorMsgMap.GetString("MAGE"));
-        var roles = UEXmlConfigMan.GetInstance().GetConfig<UELoginRoleConf>(UEXmlConfigMan.ConfigType.LoginRole);
-        UELoginRoleConf.CreateRoleInfo mage = roles.GetCreateRoleInfo(3, 1);
-        Assert.Equal(UELoginRoleConf.ROLE_OPEN.OPEN, mage.open);
-        Assert.Equal(1003u, mage.weapon);
-        Assert.Null(roles.GetCreateRoleInfo(2, 0));
-        var instances = UEXmlConfigMan.GetInstance().GetConfig<UEInstance>(UEXmlConfigMan.ConfigType.Instance);
-        Assert.Equal("Scene&Login&Login", instances.GetInstanceInfo(0).Path);
-        var tips = game.UIDataMan.GetDataList<UIDataLoadingTip>(UIDataType.LoadingTip);
-        Assert.Equal(2, tips.Count);
-        Assert.Equal("Tip: your skills grow stronger as you level up.", tips[1].Tip);
+            // The string tables, the XML configs and the UI tables.
+            Assert.Equal("Mage", game.GlobalStrMap.GetString("MAGE"));
+            Assert.Equal("This account is locked.", game.NetErrorMsgMap.GetString("ERR_ACCOUNT_LOCKED"));
+            Assert.Null(game.GSErrorMsgMap.GetString("MAGE"));
+            var roles = UEXmlConfigMan.GetInstance().GetConfig<UELoginRoleConf>(UEXmlConfigMan.ConfigType.LoginRole);
+            UELoginRoleConf.CreateRoleInfo mage = roles.GetCreateRoleInfo(3, 1);
+            Assert.Equal(UELoginRoleConf.ROLE_OPEN.OPEN, mage.open);
+            Assert.Equal(1003u, mage.weapon);
+            Assert.Null(roles.GetCreateRoleInfo(2, 0));
+            var instances = UEXmlConfigMan.GetInstance().GetConfig<UEInstance>(UEXmlConfigMan.ConfigType.Instance);
+            Assert.Equal("Scene&Login&Login", instances.GetInstanceInfo(0).Path);
+            var tips = game.UIDataMan.GetDataList<UIDataLoadingTip>(UIDataType.LoadingTip);
+            Assert.Equal(2, tips.Count);
+            Assert.Equal("Tip: your skills grow stronger as you level up.", tips[1].Tip);
+        }
     }
 
     // One MARRIED_CONFIG record as DataMan stores it: template id, name id, then the fields.

@@ -8,7 +8,8 @@ using Xunit;
 /// A game on the main frame with its data loaded as GAMELOGIN loads it (UEGame.Init over the app
 /// package's bundles in StreamingAssets/), and the host user built as entering the world builds it
 /// (UEGameRun.CreateHostPlayer: new UEHostUser(), then Init). Each manager given replaces the host's
-/// own of its type; Dispose puts the frame's previous game back.
+/// own of its type. Dispose puts the frame's previous game back and releases the engine's resources, as
+/// going back to UPDATE does (BelraVexRoot.Reset), so no later test finds the bundles loaded.
 /// </summary>
 internal sealed class HostScope : IDisposable
 {
@@ -62,5 +63,6 @@ internal sealed class HostScope : IDisposable
     public void Dispose()
     {
         frame.Game = previous;
+        BelraVexRoot.Reset();
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Net;
 using System.Net.Sockets;
@@ -20,8 +19,8 @@ using Xunit;
 public class SocialTests
 {
     /// <summary>
-    /// A fresh UEGame with its host user under the main frame; Connect links its session to a
-    /// server socket on this machine. Dispose puts back what it changed.
+    /// A fresh UEGame with its host user under the main frame (a HostScope); Connect links its
+    /// session to a server socket on this machine. Dispose puts back what it changed.
     /// </summary>
     private sealed class World : IDisposable
     {
@@ -31,44 +30,19 @@ public class SocialTests
         public readonly UESession session;
         public Socket server;
 
-        private readonly UEGame prevGame;
+        private readonly HostScope scope;
         private TcpListener listener;
         private readonly List<byte> inbox = new List<byte>();
         private readonly ProtocolHandler handler = new ProtocolHandler();
 
         public World()
         {
-            // What UEMainFrame.Awake sets up first, where no test has started the frame yet.
-            UEMainFrame.CreateInstance();
-            SDKMan.CreateInstance();
-            if (!BelraVex.BelraVexRoot.IsRunning)
-                BelraVex.BelraVexRoot.InitRoot();
+            scope = new HostScope();
             frame = UEMainFrame.Get();
-            prevGame = frame.Game;
-            game = new UEGame();
-            frame.Game = game;
+            game = scope.Game;
+            host = scope.User;
             session = game.GameSession;
-            // UEHostUser's constructor makes every manager of the host, and some of them read the
-            // UI data tables, which come from asset bundles that are not in the tree: the host
-            // here carries only the game's own managers these jobs use.
-            host = (UEHostUser)RuntimeHelpers.GetUninitializedObject(typeof(UEHostUser));
-            Give("Dungeon", new UEDungeon());
-            Give("TeamMan", new UETeamMan());
-            Give("MessageCenterMan", new UEMessageCenterMan());
-            Give("FriendMan", new UEFriendMan());
-            Give("ChatMan", new UEChatMan());
-            Give("MailMan", new UEMailMan());
-            Give("LeagueMan", new UELeagueMan());
-            Give("ArenaMan", new UEArenaMan());
-            Give("LeagueActivityMan", new UELeagueActivityMan());
-            Give("PlayerInfoCache", new UEPlayerInfoCache());
-            game.GameRun.HostUser = host;
             handler.RegisterPrtHandler();
-        }
-
-        private void Give(string manager, object value)
-        {
-            typeof(UEHostUser).GetProperty(manager).SetValue(host, value);
         }
 
         /// <summary>What UESession.ProcessProtocols does with one protocol.</summary>
@@ -158,9 +132,9 @@ public class SocialTests
                 listener.Stop();
                 Assert.True(SpinWait.SpinUntil(() => link.linkState == GLinkClient.LinkState.CLOSED, 5000));
             }
-            frame.Game = prevGame;
-            if (prevGame != null)
-                link.Attach(prevGame.GameSession.NetworkCallback);
+            scope.Dispose();
+            if (frame.Game != null)
+                link.Attach(frame.Game.GameSession.NetworkCallback);
         }
     }
 
