@@ -5,7 +5,8 @@
 public class ProfGenderOpenState
 {
     /// <summary>
-    /// The profession and gender can be created; 0 (also the answer without the config) is closed.
+    /// The profession and gender can be created: the config's own value (UELoginRoleConf.ROLE_OPEN);
+    /// 0 (also the answer without the config) is closed, 1 coming.
     /// </summary>
-    public const int OPEN = 1;
+    public const int OPEN = UELoginRoleConf.ROLE_OPEN.OPEN;
 }
