@@ -66,11 +66,15 @@ namespace GameServer
 			// Two header lines, then: (unused), name, cluster id, original id, zone id, zone name,
 			// inter-service, hidden, state, new, recommended, address, ports.
 			StringBuilder servers = new StringBuilder("servers of the stand-in\nno\tname\tcluster\torig\tzone\tzone name\tinter\thide\tstate\tnew\trecommend\taddress\tports\n");
+			// Zone 1 is the client's recommend zone, which it fills itself with the player's recent
+			// servers and the recommended ones (UEServerMan.LoadServerSelectRecord): a line with no
+			// server (cluster id 0) makes it; the servers are in zones 2 and 3.
 			string[][] lines = {
-				new[] { "East-1", "101", "1", "East", "0", "true", "true" },
-				new[] { "East-2", "102", "1", "East", "1", "false", "false" },
-				new[] { "West-1", "201", "2", "West", "0", "false", "false" },
-				new[] { "West-2", "202", "2", "West", "0", "true", "false" },
+				new[] { "Recommended", "0", "1", "Recommended", "0", "false", "false" },
+				new[] { "East-1", "101", "2", "East", "0", "true", "true" },
+				new[] { "East-2", "102", "2", "East", "1", "false", "false" },
+				new[] { "West-1", "201", "3", "West", "0", "false", "false" },
+				new[] { "West-2", "202", "3", "West", "0", "true", "true" },
 			};
 			for (int i = 0; i < lines.Length; i++)
 			{
