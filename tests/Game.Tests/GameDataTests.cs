@@ -73,6 +73,8 @@ public class GameDataTests
             var roles = UEXmlConfigMan.GetInstance().GetConfig<UELoginRoleConf>(UEXmlConfigMan.ConfigType.LoginRole);
             UELoginRoleConf.CreateRoleInfo mage = roles.GetCreateRoleInfo(3, 1);
             Assert.Equal(UELoginRoleConf.ROLE_OPEN.OPEN, mage.open);
+            // DlgCreateRole offers a profession only when its open value is ProfGenderOpenState.OPEN.
+            Assert.Equal(ProfGenderOpenState.OPEN, UEPlayerUtil.GetProfGenderOpenState(3, 1));
             Assert.Equal(1003u, mage.weapon);
             Assert.Null(roles.GetCreateRoleInfo(2, 0));
             var instances = UEXmlConfigMan.GetInstance().GetConfig<UEInstance>(UEXmlConfigMan.ConfigType.Instance);
