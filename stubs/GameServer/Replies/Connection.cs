@@ -3,7 +3,7 @@
 // reply (the client's states accept none). The game-server command LOGOUT takes the role out of
 // the world (PlayerLogout with the same logout type: 1 back to role selection, 0 out of the
 // game). ReLogin moves the role to another line (PlayerChangeLine_Re), after which the client
-// enters the world again; GetLineList lists the lines.
+// enters the world again; GetLineList lists the lines (the client acknowledges them).
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -53,6 +53,12 @@ namespace GameServer
 				}
 			}
 			link.Send(r);
+		}
+
+		/// <summary>The client's acknowledgement of a line list: nothing to answer.</summary>
+		[Protocol(LANRAREL.LineList_Re.PROTOCOL_TYPE)]
+		static void LineListAcknowledged(Link link, LineList_Re p)
+		{
 		}
 
 		[Protocol(LANRAREL.GetLineList.PROTOCOL_TYPE)]
