@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The dialog layer: buttons and check boxes driven by NGUI's click message, and the stage rule of
-/// UIManager.OpenDialog.
+/// The dialog layer: buttons and check boxes driven by NGUI's click message, a message box opened
+/// from its view and tapped, and the stage rule of UIManager.OpenDialog.
 /// </summary>
 public class DialogTests
 {
@@ -54,6 +54,49 @@ public class DialogTests
         // Setting the state it already has notifies nobody.
         box.SetChecked(false, true);
         Assert.Equal(2, notified.Count);
+    }
+
+    [Fact]
+    public void TapOnMessageBoxButtonRunsItsCallbackAndClosesTheBox()
+    {
+        // The message boxes' views come from the app package's bundles, as GAMEINIT loads them;
+        // the two dialogs are registered as UIConfig.Register does (once a process: it throws on a repeat).
+        HostScope.LoadResources();
+        if (DlgPanelMapping.GetTypeByName("DlgMsgBox") == null)
+        {
+            UIStage.InitUIStage();
+            UIManager.Register<DlgMsgBox>(UIStage.UIStageType.Special);
+            UIManager.Register<DlgMsgBoxManager>(UIStage.UIStageType.Special);
+        }
+        // No stage is pending (a test before may have left one; the stage rule has its own test).
+        UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+        try
+        {
+            var pressed = new List<DlgMsgBox.MB_BUTTON>();
+            UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, "Delete the role?", "Role",
+                (button, info1, info2, info3) => { pressed.Add(button); Assert.Equal(7L, info1); }, 7L);
+            // Each game tick opens one queued box (another test may have queued some before).
+            for (int i = 0; i < 5; i++)
+                UEMsgBoxMan.Instance.Tick(0f);
+            DlgMsgBox box = System.Array.Find(Object.FindObjectsOfType<DlgMsgBox>(), b => b._text.text == "Delete the role?");
+            Assert.NotNull(box);
+            Assert.True(box._btnCancel.gameObject.activeInHierarchy);
+            Assert.False(box._btnOKCenter.gameObject.activeInHierarchy);
+
+            // A tap as NGUI's UICamera sends it to the button's object.
+            GameObject cancel = box._btnCancel.gameObject;
+            UICamera.hoveredObject = cancel;
+            cancel.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            cancel.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            cancel.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+
+            Assert.Equal(new[] { DlgMsgBox.MB_BUTTON.CANCLE }, pressed);
+            Assert.True(box.IsClosed());
+        }
+        finally
+        {
+            BelraVex.BelraVexRoot.Reset();
+        }
     }
 
     [Fact]
