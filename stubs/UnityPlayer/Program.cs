@@ -61,8 +61,13 @@ static class Program
         scene.AddComponent(root);
 
         string state = null;
+        // A frame takes its time, as in Unity, so the game's frame-timed waits and the network's real
+        // time agree.
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         for (int frame = 0; frame < frames && !PlayerLoop.quitRequested; frame++)
         {
+            long ahead = (long)(frame * FrameTime * 1000) - clock.ElapsedMilliseconds;
+            if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
             if (input != null) input.BeforeFrame();
             PlayerLoop.RunFrame(FrameTime);
             UEMainFrame mainFrame = UEMainFrame.Get();
