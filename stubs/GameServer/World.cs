@@ -25,7 +25,7 @@ namespace GameServer
 		public short Slot;
 	}
 
-	sealed class Role
+	sealed partial class Role
 	{
 		public long Id;
 		public string Name;
