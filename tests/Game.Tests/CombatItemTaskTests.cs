@@ -187,102 +187,80 @@ public class CombatItemTaskTests
     }
 
     /// <summary>
-    /// Puts material templates into the game's data table the way DataMan reads data_base: a
-    /// type block of record count, record size, the index (id and packed size), then the packed
-    /// records. Each record is the template id, its name id, and the 48-byte item block with the
-    /// stack size.
+    /// SELF_INVENTORY_DETAIL_DATA for one pack: its size, then each item with its slot, template,
+    /// expiry, bind state, count and no item info.
     /// </summary>
-    private static void AddMaterials(DataMan dataMan, params uint[] tids)
+    private static OctetsStreamLE PackDetail(IVTR_TYPE pack, int size, params int[] slotTidCount)
     {
-        var packed = new MemoryStream();
-        var index = new MemoryStream();
-        var iw = new BinaryWriter(index);
-        int size = 0;
-        foreach (uint tid in tids)
+        var content = new MemoryStream();
+        var w = new BinaryWriter(content);
+        w.Write(slotTidCount.Length / 3);
+        for (int i = 0; i < slotTidCount.Length; i += 3)
         {
-            var rec = new MemoryStream();
-            var w = new BinaryWriter(rec);
-            w.Write(tid);
-            w.Write(0u);
-            for (int i = 0; i < 12; i++)
-                w.Write(i == 4 ? 99 : 0);   // pile_num_max is the fifth field
-            w.Flush();
-            size = (int)rec.Length;
-            var z = new MemoryStream();
-            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true))
-                zs.Write(rec.ToArray(), 0, (int)rec.Length);
-            iw.Write(tid);
-            iw.Write((ushort)z.Length);
-            packed.Write(z.ToArray(), 0, (int)z.Length);
+            w.Write(slotTidCount[i]); w.Write(slotTidCount[i + 1]); w.Write(0u); w.Write(0u); w.Write(slotTidCount[i + 2]); w.Write((short)0);
         }
-        iw.Flush();
-        var block = new MemoryStream();
-        var bw = new BinaryWriter(block);
-        bw.Write((uint)tids.Length);
-        bw.Write(size);
-        bw.Write(index.ToArray());
-        bw.Write((uint)packed.Length);
-        bw.Write(packed.ToArray());
-        bw.Flush();
-        block.Position = 0;
-        Assert.True(dataMan.LoadCompressedArray(new BinaryReader(block), DATA_TYPE.DT_COMMON_MATERIAL_ESSENCE));
+        w.Flush();
+        OctetsStreamLE data = Cmd((int)UEGSCmdS2C.SELF_INVENTORY_DETAIL_DATA);
+        data.marshal((byte)pack).marshal((ushort)size).marshal((byte)0).marshal((byte)0).marshal((byte)0);
+        data.marshal((uint)content.Length);
+        foreach (byte b in content.ToArray())
+            data.marshal(b);
+        return data;
     }
 
     [Fact]
-    public void PackDataFillsTheHostsPackThenServerSwapsMovesAndResizesIt()
+    public void PackDataFillsTheHostsPackThenArrangingSellingAndUnlockingChangeIt()
     {
         UEHostPackSet packs = new UEHostPackSet();
         Assert.True(packs.Init());
-        using (HostScope host = new HostScope(packs))
+        using (HostScope host = new HostScope(packs, new UEHostTreasure()))
         {
-            AddMaterials(host.Game.DataMan, 3001, 3002);
+            // The items pack as the server sends it: herbs (18003) in slots 0 and 5, pelts (18004)
+            // in slot 1, templates and names from the shipped tables.
+            Assert.Equal(0, Deliver(PackDetail(IVTR_TYPE.IVTR_NORMAL_PACK, 48, 0, 18003, 10, 1, 18004, 3, 5, 18003, 4)));
+            UEInventory pack = packs.NormalPack;
+            Assert.Equal(48, pack.GetSize());
+            Assert.Equal("Healing Herb", pack.GetItem(0).Name);
+            Assert.Equal("Wolf Pelt", pack.GetItem(1).Name);
+            Assert.Equal(5, pack.GetItem(0).SellPrice);
 
-            // SELF_INVENTORY_DATA for the equip pack, 4 slots: each slot is tid, expiry, bind
-            // state and count; an empty slot has count 0.
-            var content = new MemoryStream();
-            var w = new BinaryWriter(content);
-            uint[,] slots = { { 3001, 0, 0, 7 }, { 0, 0, 0, 0 }, { 3002, 0, 1, 2 }, { 3001, 0, 0, 0 } };
-            for (int i = 0; i < 4; i++)
-            {
-                w.Write(slots[i, 0]); w.Write(slots[i, 1]); w.Write(slots[i, 2]); w.Write((int)slots[i, 3]);
-            }
-            w.Flush();
-            OctetsStreamLE data = Cmd(75);
-            data.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal((byte)4).marshal((byte)0).marshal((byte)0).marshal((byte)0);
-            data.marshal((int)content.Length).marshal(content.ToArray());
-            Assert.Equal(0, Deliver(data));
+            // MOVE_MULTI_ITEM: the four herbs of slot 5 merged into slot 0.
+            OctetsStreamLE merge = Cmd((int)UEGSCmdS2C.MOVE_MULTI_ITEM);
+            merge.marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((ushort)1).marshal((ushort)1)
+                .marshal((ushort)5).marshal((ushort)0).marshal((ushort)4);
+            Assert.Equal(0, Deliver(merge));
+            Assert.Equal(14, pack.GetItem(0).Count);
+            Assert.Null(pack.GetItem(5));
 
-            UEInventory pack = packs.EquipPack;
-            Assert.Equal(4, pack.GetSize());
-            Assert.Equal(3001u, pack.GetItem(0).Tid);
-            Assert.Equal(7, pack.GetItem(0).Count);
+            // SORT_INVENTORY swaps the two stacks (source and destination, by destination as the
+            // client asks).
+            OctetsStreamLE sort = Cmd((int)UEGSCmdS2C.SORT_INVENTORY);
+            sort.marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((ushort)2)
+                .marshal((ushort)1).marshal((ushort)0).marshal((ushort)0).marshal((ushort)1);
+            Assert.Equal(0, Deliver(sort));
+            Assert.Equal(18004u, pack.GetItem(0).Tid);
+            Assert.Equal(18003u, pack.GetItem(1).Tid);
+
+            // Selling the herbs: the stack leaves the pack (PLAYER_DROP_ITEM), the price is added
+            // to the money the host had (ITEM_TO_MONEY).
+            UEHostTreasure treasure = host.User.HostTreasure;
+            treasure.Money = 30;
+            treasure.MoneyCapacity = 1000;
+            OctetsStreamLE drop = Cmd((int)UEGSCmdS2C.PLAYER_DROP_ITEM);
+            drop.marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((ushort)1).marshal((ushort)14).marshal(18003).marshal((byte)0).marshal(0L);
+            Assert.Equal(0, Deliver(drop));
+            OctetsStreamLE sold = Cmd((int)UEGSCmdS2C.ITEM_TO_MONEY);
+            sold.marshal(18003u).marshal(14).marshal(70L);
+            Assert.Equal(0, Deliver(sold));
             Assert.Null(pack.GetItem(1));
-            Assert.Equal(3002u, pack.GetItem(2).Tid);
-            Assert.Null(pack.GetItem(3));
-            Assert.Equal(0, packs.NormalPack.GetSize());
+            Assert.Equal(100, treasure.Money);
 
-            // SWAP_ITEM within the pack.
-            OctetsStreamLE swap = Cmd(71);
-            swap.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK)
-                .marshal((ushort)0).marshal((ushort)2).marshal((byte)0);
-            Assert.Equal(0, Deliver(swap));
-            Assert.Equal(3002u, pack.GetItem(0).Tid);
-            Assert.Equal(3001u, pack.GetItem(2).Tid);
-
-            // MOVE_ITEM splits 3 of the 7 into the empty slot.
-            OctetsStreamLE move = Cmd(70);
-            move.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal((ushort)2).marshal((ushort)1).marshal((ushort)3);
-            Assert.Equal(0, Deliver(move));
-            Assert.Equal(4, pack.GetItem(2).Count);
-            Assert.Equal(3001u, pack.GetItem(1).Tid);
-            Assert.Equal(3, pack.GetItem(1).Count);
-
-            // A bought pack extension resizes the named pack and keeps its items.
-            OctetsStreamLE size = Cmd(90);
-            size.marshal((byte)IVTR_TYPE.IVTR_EQUIP_PACK).marshal(12);
+            // An unlocked slot resizes the pack and keeps its items.
+            OctetsStreamLE size = Cmd((int)UEGSCmdS2C.PLAYER_CHANGE_INVENTORY_SIZE);
+            size.marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal(49);
             Assert.Equal(0, Deliver(size));
-            Assert.Equal(12, pack.GetSize());
-            Assert.Equal(3, pack.GetItem(1).Count);
+            Assert.Equal(49, pack.GetSize());
+            Assert.Equal(3, pack.GetItem(0).Count);
         }
     }
 
@@ -294,14 +272,13 @@ public class CombatItemTaskTests
         using (HostScope host = new HostScope(packs))
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
-            AddMaterials(host.Game.DataMan, 3001, 3002);
             UEInventory pack = packs.NormalPack;
             pack.Resize(1);
-            Assert.True(pack.MergeItem(3002, 0, false, 2, 0));
+            Assert.True(pack.MergeItem(18004, 0, false, 2, 0));
 
             // PICKUP_ITEM: tid, expiry, amount, the slot's new total, pack, slot, bind.
             OctetsStreamLE pick = Cmd(79);
-            pick.marshal(3002u).marshal(0u).marshal((ushort)3).marshal((ushort)5)
+            pick.marshal(18004u).marshal(0u).marshal((ushort)3).marshal((ushort)5)
                 .marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((short)0).marshal((byte)0);
             Assert.Equal(0, Deliver(pick));
             Assert.Equal(5, pack.GetItem(0).Count);
@@ -309,10 +286,10 @@ public class CombatItemTaskTests
             // The server puts another item into slot 4 of a pack the client holds full with one
             // slot: the pack is asked for again, once the cache's counter allows.
             OctetsStreamLE lost = Cmd(79);
-            lost.marshal(3001u).marshal(0u).marshal((ushort)1).marshal((ushort)1)
+            lost.marshal(18003u).marshal(0u).marshal((ushort)1).marshal((ushort)1)
                 .marshal((byte)IVTR_TYPE.IVTR_NORMAL_PACK).marshal((short)4).marshal((byte)0);
             Assert.Equal(0, Deliver(lost));
-            Assert.Equal(3002u, pack.GetItem(0).Tid);
+            Assert.Equal(18004u, pack.GetItem(0).Tid);
             host.Game.RealTickTime = 1000;
             UEC2SCmd.GetCmdCache().Tick(0);
             // Command 19 with the pack type.
@@ -328,11 +305,10 @@ public class CombatItemTaskTests
         using (HostScope host = new HostScope(packs))
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
-            AddMaterials(host.Game.DataMan, 3001);
             UEInventory pack = packs.NormalPack;
             pack.Resize(300);
-            Assert.True(pack.MergeItem(3001, 0, false, 5, 0));
-            Assert.True(pack.MergeItem(3001, 0, false, 1, 260));
+            Assert.True(pack.MergeItem(18003, 0, false, 5, 0));
+            Assert.True(pack.MergeItem(18003, 0, false, 1, 260));
 
             // Both slots wait for the server's answer.
             UEC2SCmd.CmdSwapItem(IVTR_TYPE.IVTR_NORMAL_PACK, IVTR_TYPE.IVTR_NORMAL_PACK, 0, 260);
