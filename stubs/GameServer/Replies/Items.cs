@@ -54,6 +54,19 @@ namespace GameServer
 		/// <summary>The item templates the packs hold (data_base.txt) and what one sells for.</summary>
 		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 } };
 
+		/// <summary>The fight power of the equipment templates (data_base.txt).</summary>
+		static readonly Dictionary<int, int> FightPower = new Dictionary<int, int> { { 18001, 30 }, { 18002, 30 } };
+
+		/// <summary>The fight power of the role's worn equipment.</summary>
+		public static int EquipPower(Role r)
+		{
+			int power, sum = 0;
+			foreach (Item it in r.Items)
+				if (it.Pack == Equipment && FightPower.TryGetValue(it.Tid, out power))
+					sum += power;
+			return sum;
+		}
+
 		/// <summary>What a new role carries: its first weapon worn, a better one and three stacks in its packs (two of one herb, for
 		/// arranging to merge).</summary>
 		static void FirstItems(Role r)
