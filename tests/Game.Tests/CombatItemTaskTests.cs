@@ -326,23 +326,71 @@ public class CombatItemTaskTests
         }
     }
 
-    [Fact]
-    public void EnhancementRequestsGoOutAsGameCommandsOnlyInTheWorldStage()
+    /// <summary>
+    /// An equipment's info as the server sends it: two records, EQUIP (its reinforce level among
+    /// 80 bytes) and INLAY (its open slots and four gems).
+    /// </summary>
+    private static byte[] EquipInfo(sbyte level, byte slots, uint gem)
     {
-        using (HostScope host = new HostScope())
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        w.Write((ushort)2); w.Write((ushort)0);
+        w.Write((sbyte)1); w.Write((sbyte)80); w.Write((sbyte)0); w.Write((sbyte)80);
+        w.Write((sbyte)0); w.Write(level); w.Write(new byte[78]);
+        w.Write((sbyte)3); w.Write((sbyte)17); w.Write((sbyte)0); w.Write((sbyte)17);
+        w.Write(slots); w.Write(gem); w.Write(0u); w.Write(0u); w.Write(0u);
+        w.Flush();
+        return ms.ToArray();
+    }
+
+    [Fact]
+    public void ReinforcingGoesOutInTheWorldStageAndTheItemInfoBackRaisesTheLevelAndInlaysTheGem()
+    {
+        UEHostPackSet packs = new UEHostPackSet();
+        Assert.True(packs.Init());
+        using (HostScope host = new HostScope(packs))
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
+            // SELF_ITEM_INFO: the worn Steel Sword (18005), level 0, one open gem slot.
+            byte[] info = EquipInfo(0, 1, 0);
+            OctetsStreamLE worn = Cmd((int)UEGSCmdS2C.SELF_ITEM_INFO);
+            worn.marshal((byte)IVTR_TYPE.IVTR_EQUIPMENT).marshal((ushort)0).marshal(18005).marshal((byte)0)
+                .marshal(0).marshal(0).marshal(1u).marshal((ushort)0).marshal((ushort)info.Length);
+            foreach (byte b in info)
+                worn.marshal(b);
+            Assert.Equal(0, Deliver(worn));
+            UEIvtrEquip sword = Assert.IsType<UEIvtrEquip>(packs.Equipment.GetItem(0));
+            // What the next level costs comes from the shipped enhance configs: a stone, 10 gold.
+            Assert.Equal(0, sword.EquipProp.level);
+            Assert.Equal(18007u, sword.EquipProp.needTid);
+            Assert.Equal(10u, sword.EquipProp.needMoney);
+            Assert.Equal(1, sword.GetSlotNum());
+
             // Before the world is entered (role selection) no game command goes out.
             server.Stage(StateDef.State_SelectRoleClient);
             UEC2SCmd.UEGSC2SReinforce(9, 99);
             server.Stage(StateDef.State_DataExchgClient);
-            UEC2SCmd.UEGSC2SReinforce(7, 0x01020304);
-            // Command 26, the equipment slot, the material's template id.
-            Assert.Equal(new byte[] { 26, 0, 7, 0, 4, 3, 2, 1 }, server.NextCommand());
-
+            // Command 26, the equipment slot, the equipment's template id.
+            UEC2SCmd.UEGSC2SReinforce(0, 18005);
+            Assert.Equal(new byte[] { 26, 0, 0, 0, 0x55, 0x46, 0, 0 }, server.NextCommand());
             // Gem inlay (77): the equipment's pack, its slot, the gem's slot, the socket.
-            UEC2SCmd.GemInlay(IVTR_TYPE.IVTR_EQUIPMENT, 2, 11, 1);
-            Assert.Equal(new byte[] { 77, 0, 3, 2, 0, 11, 0, 1 }, server.NextCommand());
+            UEC2SCmd.GemInlay(IVTR_TYPE.IVTR_EQUIPMENT, 0, 11, 0);
+            Assert.Equal(new byte[] { 77, 0, 3, 0, 0, 11, 0, 0 }, server.NextCommand());
+
+            // The server's answer: the same sword's info at level 1 with the ruby (18008) inlaid.
+            info = EquipInfo(1, 1, 18008);
+            OctetsStreamLE after = Cmd((int)UEGSCmdS2C.SELF_ITEM_INFO);
+            after.marshal((byte)IVTR_TYPE.IVTR_EQUIPMENT).marshal((ushort)0).marshal(18005).marshal((byte)0)
+                .marshal(0).marshal(0).marshal(1u).marshal((ushort)0).marshal((ushort)info.Length);
+            foreach (byte b in info)
+                after.marshal(b);
+            Assert.Equal(0, Deliver(after));
+            Assert.Same(sword, packs.Equipment.GetItem(0));
+            Assert.Equal(1, sword.EquipProp.level);
+            Assert.Equal(0.05f, sword.EquipProp.ratio);
+            Assert.Equal(20u, sword.EquipProp.needMoney);
+            Assert.Equal(18008u, sword.GetInlayGem()[0]);
+            Assert.Equal(1, sword.GetNowGemNum());
         }
     }
 

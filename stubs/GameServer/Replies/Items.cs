@@ -52,10 +52,10 @@ namespace GameServer
 		const short MergeCoolDown = 10, SortCoolDown = 11;
 		const int ArrangeTime = 3000;
 		/// <summary>The item templates the packs hold (data_base.txt) and what one sells for.</summary>
-		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 } };
+		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 }, { 18005, 30 }, { 18006, 30 }, { 18007, 8 }, { 18008, 15 } };
 
 		/// <summary>The fight power of the equipment templates (data_base.txt).</summary>
-		static readonly Dictionary<int, int> FightPower = new Dictionary<int, int> { { 18001, 30 }, { 18002, 30 } };
+		static readonly Dictionary<int, int> FightPower = new Dictionary<int, int> { { 18001, 30 }, { 18002, 30 }, { 18005, 40 }, { 18006, 40 } };
 
 		/// <summary>The fight power of the role's worn equipment.</summary>
 		public static int EquipPower(Role r)
@@ -67,16 +67,22 @@ namespace GameServer
 			return sum;
 		}
 
-		/// <summary>What a new role carries: its first weapon worn, a better one and three stacks in its packs (two of one herb, for
-		/// arranging to merge).</summary>
+		/// <summary>
+		/// What a new role carries: a weapon worn, another for its profession and a forging stone in the
+		/// equipment pack, a ruby and three stacks of materials in the items pack (two of one herb, for
+		/// arranging to merge), and 100 gold.
+		/// </summary>
 		static void FirstItems(Role r)
 		{
 			r.Equipped = true;
-			r.Items.Add(new Item { Tid = r.Prof == 3 ? 1003 : 1001, Count = 1, Pack = Equipment, Slot = 0 });
-			r.AddItem(EquipPack, r.Prof == 3 ? 18002 : 18001, 1);
+			r.Items.Add(new Item { Tid = r.Prof == 3 ? 18002 : 18001, Count = 1, Pack = Equipment, Slot = 0 });
+			r.AddItem(EquipPack, r.Prof == 3 ? 18006 : 18005, 1);
+			r.AddItem(EquipPack, 18007, 1);
 			r.AddItem(NormalPack, 18003, 10);
 			r.AddItem(NormalPack, 18004, 3);
+			r.AddItem(NormalPack, 18008, 1);
 			r.Items.Add(new Item { Tid = 18003, Count = 4, Pack = NormalPack, Slot = 5 });
+			r.Money += 100;
 		}
 
 		/// <summary>The role's money, cash and packs, as the full data brings them.</summary>
@@ -110,7 +116,7 @@ namespace GameServer
 			w.Write(items.Count);
 			foreach (Item it in items)
 			{
-				byte[] info = ItemInfo(r, it);
+				byte[] info = Enhance.Info(r, it);
 				w.Write((int)it.Slot);
 				w.Write(it.Tid);
 				w.Write(0u);
@@ -126,12 +132,6 @@ namespace GameServer
 			foreach (byte b in ms.ToArray())
 				os.marshal(b);
 			link.SendCommand(os);
-		}
-
-		/// <summary>An item's own data (none but the equipment's, see Equips).</summary>
-		static byte[] ItemInfo(Role r, Item it)
-		{
-			return new byte[0];
 		}
 
 		[Command(UEGSCmdC2S.GET_INVENTORY_DATA)]

@@ -1,0 +1,181 @@
+// Stand-in for the game's game server: equipment enhancement. Each piece of equipment the role holds
+// keeps its reinforce level, its open gem slots and the gems in them; the client reads them from the
+// item's info (UEIvtrEquipDynaData.SetItemInfo: an EQUIP record with the level, an INLAY record with
+// the slots and gems). Reinforcing takes a forging stone from the equipment pack and gold and raises the
+// level; inlaying takes a gem from the items pack and gold; removing puts the gem back.
+using System.Collections.Generic;
+using System.IO;
+using LANRAREL;
+using LANRAREL.Common;
+
+namespace GameServer
+{
+	/// <summary>What one piece of equipment keeps beside its template.</summary>
+	sealed class EquipState
+	{
+		public sbyte Level;
+		public byte Slots;
+		public readonly uint[] Gems = new uint[4];
+	}
+
+	sealed partial class Role
+	{
+		public readonly Dictionary<Item, EquipState> Equips = new Dictionary<Item, EquipState>();
+	}
+
+	static class Enhance
+	{
+		/// <summary>The gem slots each equipment template opens with (gem_slot_num in data_base.txt).</summary>
+		static readonly Dictionary<int, byte> GemSlots = new Dictionary<int, byte> { { 18001, 2 }, { 18002, 2 }, { 18005, 1 }, { 18006, 1 } };
+		/// <summary>The reinforce data (ENHANCE_RATIO_CONFIG 18102): the stone, one a level, 10 gold a level more; ten levels.</summary>
+		const int Stone = 18007, MaxLevel = 10;
+		/// <summary>Gold an inlay and a removal cost (SPECIAL_ID_CONFIG gem_inlay_money, gem_unlay_money).</summary>
+		const int InlayMoney = 10, UnlayMoney = 10;
+
+		public static EquipState State(Role r, Item it)
+		{
+			EquipState s;
+			byte slots;
+			if (r.Equips.TryGetValue(it, out s))
+				return s;
+			if (!GemSlots.TryGetValue(it.Tid, out slots))
+				return null;
+			s = new EquipState { Slots = slots };
+			r.Equips[it] = s;
+			return s;
+		}
+
+		/// <summary>The item's info as the client reads it: count and size, then an EQUIP and an INLAY record.</summary>
+		public static byte[] Info(Role r, Item it)
+		{
+			EquipState s = State(r, it);
+			if (s == null)
+				return new byte[0];
+			MemoryStream ms = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(ms);
+			w.Write((ushort)2);
+			w.Write((ushort)0);
+			// EQUIP (1): name length, level, 7 ratios, flags, 6 refine add-ons, special group, suit, unused
+			const sbyte equipLength = 1 + 1 + 7 * 4 + 4 + 6 * 6 + 2 + 4 + 4;
+			w.Write((sbyte)1); w.Write(equipLength); w.Write((sbyte)0); w.Write(equipLength);
+			w.Write((sbyte)0);
+			w.Write(s.Level);
+			w.Write(new byte[7 * 4 + 4 + 6 * 6 + 2 + 4 + 4]);
+			// INLAY (3): open slots, the four gems
+			const sbyte inlayLength = 1 + 4 * 4;
+			w.Write((sbyte)3); w.Write(inlayLength); w.Write((sbyte)0); w.Write(inlayLength);
+			w.Write(s.Slots);
+			foreach (uint g in s.Gems)
+				w.Write(g);
+			w.Flush();
+			return ms.ToArray();
+		}
+
+		/// <summary>The item in that slot, in full (UEGSS2CSelfItemInfo), so the client takes its new info.</summary>
+		static void SendItem(Link link, Item it)
+		{
+			byte[] info = Info(link.Role, it);
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SELF_ITEM_INFO).marshal(it.Pack).marshal((ushort)it.Slot).marshal(it.Tid).marshal((byte)0);
+			os.marshal(0).marshal(0).marshal((uint)it.Count).marshal((ushort)0).marshal((ushort)info.Length);
+			foreach (byte b in info)
+				os.marshal(b);
+			link.SendCommand(os);
+		}
+
+		/// <summary>Takes count of an item from a slot, as the client's pack is told (PLAYER_DROP_ITEM).</summary>
+		static void Take(Link link, Item it, int count)
+		{
+			it.Count -= count;
+			if (it.Count == 0)
+				link.Role.Items.Remove(it);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(it.Pack).marshal((ushort)it.Slot).marshal((ushort)count)
+				.marshal(it.Tid).marshal((byte)0).marshal(0L));
+		}
+
+		static void Spend(Link link, long money)
+		{
+			link.Role.Money -= money;
+			link.SendCommand(Replies.Command(UEGSCmdS2C.SPEND_MONEY).marshal(money).marshal((byte)0));
+		}
+
+		/// <summary>Reinforces the worn equipment in a slot: one stone and 10 gold a level, success always.</summary>
+		[Command(UEGSCmdC2S.REINFORCE)]
+		static void Reinforce(Link link, OctetsStreamLE cmd)
+		{
+			ushort index = cmd.unmarshal_ushort();
+			Role r = link.Role;
+			Item it = r.ItemAt(Items.Equipment, index);
+			EquipState s = it == null ? null : State(r, it);
+			Item stone = r.Items.Find(i => i.Pack == Items.EquipPack && i.Tid == Stone);
+			long money = 10 * (s == null ? 0 : s.Level + 1);
+			sbyte result = 0;
+			if (s == null || s.Level >= MaxLevel || stone == null)
+				result = -1;
+			else if (r.Money < money)
+				result = -2;
+			if (result == 0)
+			{
+				Take(link, stone, 1);
+				Spend(link, money);
+				s.Level++;
+				SendItem(link, it);
+				Profile.SendFightValue(link);
+			}
+			else
+				link.Log("REINFORCE refused");
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_REINFORCE_RESULT).marshal(index).marshal(s == null ? (sbyte)0 : s.Level).marshal(result));
+		}
+
+		/// <summary>Inlays a gem of the items pack into an open, empty slot of a worn piece.</summary>
+		[Command(UEGSCmdC2S.GEM_INLAY)]
+		static void GemInlay(Link link, OctetsStreamLE cmd)
+		{
+			byte where = cmd.unmarshal_byte();
+			short index = cmd.unmarshal_short(), gemIndex = cmd.unmarshal_short();
+			byte slot = cmd.unmarshal_byte();
+			Role r = link.Role;
+			Item it = r.ItemAt(where, index), gem = r.ItemAt(Items.NormalPack, gemIndex);
+			EquipState s = it == null ? null : State(r, it);
+			GS_ERROR result = GS_ERROR.ERR_SUCCESS;
+			if (s == null || gem == null || gem.Tid != 18008 || slot >= s.Slots || s.Gems[slot] != 0)
+				result = GS_ERROR.ERR_CAN_NOT_INLAY_GEM;
+			else if (r.Money < InlayMoney)
+				result = GS_ERROR.ERR_NOT_ENOUGH_MONEY;
+			if (result == GS_ERROR.ERR_SUCCESS)
+			{
+				Take(link, gem, 1);
+				Spend(link, InlayMoney);
+				s.Gems[slot] = (uint)gem.Tid;
+				SendItem(link, it);
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.INLAY_GEM_RESULT).marshal(where).marshal((uint)index).marshal((uint)gemIndex).marshal(slot).marshal((int)result));
+		}
+
+		/// <summary>Takes a gem out of a worn piece back into the items pack.</summary>
+		[Command(UEGSCmdC2S.GEM_REMOVE)]
+		static void GemRemove(Link link, OctetsStreamLE cmd)
+		{
+			byte where = cmd.unmarshal_byte();
+			short index = cmd.unmarshal_short();
+			byte slot = cmd.unmarshal_byte();
+			Role r = link.Role;
+			Item it = r.ItemAt(where, index);
+			EquipState s = it == null ? null : State(r, it);
+			int packSlot = r.FreeSlot(Items.NormalPack);
+			GS_ERROR result = GS_ERROR.ERR_SUCCESS;
+			if (s == null || slot >= s.Slots || s.Gems[slot] == 0 || packSlot < 0)
+				result = GS_ERROR.ERR_CAN_NOT_REMOVE_GEM;
+			else if (r.Money < UnlayMoney)
+				result = GS_ERROR.ERR_NOT_ENOUGH_MONEY;
+			if (result == GS_ERROR.ERR_SUCCESS)
+			{
+				Spend(link, UnlayMoney);
+				Item gem = r.AddItem(Items.NormalPack, (int)s.Gems[slot], 1);
+				s.Gems[slot] = 0;
+				SendItem(link, it);
+				SendItem(link, gem);
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.REMOVE_GEM_RESULT).marshal(where).marshal((uint)index).marshal(slot).marshal(packSlot).marshal((int)result));
+		}
+	}
+}
