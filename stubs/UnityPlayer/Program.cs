@@ -59,6 +59,8 @@ static class Program
         }
         GameObject scene = new GameObject("UERoot");
         scene.AddComponent(root);
+        // The player's window has the focus from the start, which Unity tells the scene's scripts.
+        scene.SendMessage("OnApplicationFocus", true, SendMessageOptions.DontRequireReceiver);
 
         string state = null;
         // A frame takes its time, as in Unity, so the game's frame-timed waits and the network's real

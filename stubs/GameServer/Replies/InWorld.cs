@@ -40,7 +40,7 @@ namespace GameServer
 			os.marshal((ushort)0);					// equipment CRC
 			os.marshal(r.Dir).marshal(r.Prof).marshal((byte)0).marshal(r.Level);	// branch 0
 			os.marshal((byte)0).marshal((byte)0);	// PK level, hidden equipment
-			os.marshal(0u);							// faction
+			os.marshal(r.Faction);					// faction (camp bits)
 			os.marshal((ushort)0).marshal(0u);		// skin, flowers
 			os.marshal((byte)0).marshal(0L).marshal((byte)0);	// sacrifice help, spouse, marriage
 			os.marshal(0UL);						// state bits: none, so no state fields follow
@@ -52,6 +52,8 @@ namespace GameServer
 		{
 			// The role owns no skins; this reply ends the full data.
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));
+			Combat.Stats(link);
+			Presence.Enter(link);
 		}
 	}
 }
