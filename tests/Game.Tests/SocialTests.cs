@@ -452,6 +452,12 @@ public class SocialTests
             Assert.Equal(0, w.Handle(notice));
             Assert.Equal("Bran", UEGlobal.GetPlayerName(BRAN));
             Assert.Equal(0, w.Handle(chat));
+            // The world channel's own protocol (what the servers send for WORLD) is shown at once now.
+            WorldChat world = new WorldChat();
+            world.channel = (byte)UENetDef.ChatChannel.WORLD;
+            world.roleid = BRAN;
+            world.msg = Octets.wrap("hello again", "UNICODE");
+            Assert.Equal(0, w.Handle(world));
 
             // A private message while not talking with the sender is kept as her new message.
             PrivateChat pm = new PrivateChat();

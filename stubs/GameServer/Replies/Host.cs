@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
-// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, friends,
-// enemies, blocked players, league, ranking or charge awards, so those lists come back empty;
+// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, league,
+// ranking or charge awards, so those lists come back empty (friends: Replies/Friends.cs);
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -13,12 +13,6 @@ namespace GameServer
 		static void QueryNewNotify(Link link, QueryNewNotify p)
 		{
 			link.Send(new QueryNewNotify_Re { flag = 0 });
-		}
-
-		[Protocol(LANRAREL.GetMailAndFriend.PROTOCOL_TYPE)]
-		static void GetMailAndFriend(Link link, GetMailAndFriend p)
-		{
-			link.Send(new GetMailAndFriend_Re { roleid = link.Role.Id });
 		}
 
 		[Protocol(LANRAREL.GetGameConfig.PROTOCOL_TYPE)]
@@ -35,18 +29,6 @@ namespace GameServer
 		{
 			link.Role.GameConfig = p.game_config.getBytes();
 			link.Send(new SetGameConfig_Re { roleid = link.Role.Id });
-		}
-
-		[Protocol(LANRAREL.GetBlackList.PROTOCOL_TYPE)]
-		static void GetBlackList(Link link, GetBlackList p)
-		{
-			link.Send(new GetBlackList_Re());
-		}
-
-		[Protocol(LANRAREL.GetEnemyList.PROTOCOL_TYPE)]
-		static void GetEnemyList(Link link, GetEnemyList p)
-		{
-			link.Send(new GetEnemyList_Re());
 		}
 
 		[Protocol(LANRAREL.GetChargeAwardInfo.PROTOCOL_TYPE)]
