@@ -66,7 +66,7 @@ namespace GameServer
 		}
 	}
 
-	static class World
+	static partial class World
 	{
 		/// <summary>The field map a new role starts on (its world id), and the place in it.</summary>
 		public const int FieldMap = 1;

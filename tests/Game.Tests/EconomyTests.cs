@@ -57,6 +57,67 @@ public class EconomyTests
         Assert.Equal(expected, handler.Process(p));
     }
 
+    /// <summary>
+    /// Registers a dialog as UIConfig.Register does (once a process: a repeat throws), and lets
+    /// dialogs of every stage open.
+    /// </summary>
+    private static void Register<T>() where T : DlgPanel
+    {
+        if (DlgPanelMapping.GetTypeByName(typeof(T).Name) == null)
+        {
+            if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                UIStage.InitUIStage();
+            UIManager.Register<T>(UIStage.UIStageType.Game);
+        }
+        UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+    }
+
+    [Fact]
+    public void RankListOpensItsBoardFromTheRankTableAndShowsTheServersPage()
+    {
+        using (new HostScope())
+        {
+            Register<DlgRanksMain>();
+            Register<DlgRankPlayerlevel>();
+            DlgRanksMain main = UEGlobal.GetUIMan().OpenDialog<DlgRanksMain>(false);
+            try
+            {
+                // The roots of the Rank table in RankType order; the Level root folds open its
+                // sub-lists, and its first opens the level board.
+                List<DlgGridCell> roots = main._rankScrollView.GetCellList();
+                Assert.Equal(9, roots.Count);
+                main._rankScrollView.SelectCell((int)DlgRanksMain.RankType.PLAYER_LEVEL_RANK);
+                DlgRanksMainCell level = (DlgRanksMainCell)roots[1];
+                Assert.Equal("Level", level.NameLabel.text);
+                Assert.Equal(5, level.SubScrollView.GetCellList().Count);
+                DlgRankPlayerlevel board = UEGlobal.GetUIMan().GetDialog<DlgRankPlayerlevel>();
+                Assert.NotNull(board);
+
+                GetIntimeTop_Re page = new GetIntimeTop_Re { tid = 2001, maxsize = 2, selfrank = 2 };
+                foreach (string name in new[] { "Aron", "Lina" })
+                {
+                    TopItem item = new TopItem();
+                    item.roleid = name.Length * 100 + page.items.Count;
+                    item.name = Octets.wrap(name, "UNICODE");
+                    item.value = 30 - page.items.Count;
+                    page.items.Add(item);
+                }
+                Receive(page);
+                List<DlgGridCell> rows = board._scrollView.GetCellList();
+                DlgRankCell second = (DlgRankCell)rows[1];
+                Assert.Equal("2", second._rank.text);
+                Assert.Equal("Lina", second._name.text);
+                Assert.Equal("29", second._lv.text);
+                Assert.Equal("2", board._hostRank.text);
+                Assert.Equal("Page 1/1", board._pageLabel.text);
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+    }
+
     [Fact]
     public void AuctionRepliesKeepListingsSoldFlagBarsAndPage()
     {

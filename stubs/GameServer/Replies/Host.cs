@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
 // (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, friends,
-// enemies, blocked players, league, ranking or charge awards, so those lists come back empty;
+// enemies, blocked players, league or charge awards, so those lists come back empty;
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -62,12 +62,6 @@ namespace GameServer
 		static void GetAllMapOwnerLeague(Link link, GetAllMapOwnerLeague p)
 		{
 			link.Send(new GetAllMapOwnerLeague_Re { roleid = link.Role.Id });
-		}
-
-		[Protocol(LANRAREL.GetIntimeTop.PROTOCOL_TYPE)]
-		static void GetIntimeTop(Link link, GetIntimeTop p)
-		{
-			link.Send(new GetIntimeTop_Re { tid = p.tid, pageid = p.pageid, selfrank = -1 });
 		}
 
 		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]

@@ -17,6 +17,11 @@ namespace GameServer
 		/// <summary>The client refuses a challenge of a code version above its own, 7.</summary>
 		const int CodeVersion = 7;
 		static readonly byte[] challengeNonce = RandomNumberGenerator.GetBytes(16);
+		/// <summary>The server's switches the client reads from the challenge (UEFunctionSwtich): the
+		/// functions this server offers.</summary>
+		static readonly long FuncMask = new[] {
+			UEFunctionSwtich.FUNC_TYPE.FUNC_GRAB_RANKLIST,
+		}.Aggregate(0L, (mask, f) => mask | 1L << (int)f);
 
 		public static void Challenge(Link link)
 		{
@@ -25,7 +30,7 @@ namespace GameServer
 			c.server_time = World.Now;
 			c.timezone_bias = -(int)System.TimeZoneInfo.Local.BaseUtcOffset.TotalMinutes;
 			c.version = CodeVersion;
-			c.func_mask = 0;
+			c.func_mask = FuncMask;
 			link.Send(c);
 			link.Log("connected, Challenge sent");
 		}

@@ -1,0 +1,66 @@
+// Stand-in for the game's servers: the rank lists (GetIntimeTop -> GetIntimeTop_Re), made when asked
+// from the roles the server holds (of every account, deleted ones left out), a page of 20 at a time,
+// with the asker's own place. A list is ordered by the value it ranks; the level lists rank the
+// level, and the lists of a value the server keeps nothing of (fight power, arena, flowers, ...)
+// rank every role at 0, then by level. The profession lists hold the roles of one profession. The
+// league list ranks leagues, and the server holds none.
+using System.Collections.Generic;
+using System.Linq;
+using LANRAREL;
+using LANRAREL.Common;
+using LANRAREL.Rpcdata;
+
+namespace GameServer
+{
+	static partial class World
+	{
+		/// <summary>Every role of every account.</summary>
+		public static List<Role> AllRoles()
+		{
+			return accounts.Values.SelectMany(a => a.Roles).ToList();
+		}
+	}
+
+	static class Ranks
+	{
+		/// <summary>Rows a page (DlgRankingBase.PAGE_CELL_COUNT).</summary>
+		const int PageSize = 20;
+		const int Level = 2001, LeagueList = 2101;
+		/// <summary>The profession of each profession's level list (DlgRanksMainCell: its sub-lists 1-4).</summary>
+		static readonly Dictionary<int, byte> professionLists = new Dictionary<int, byte> { { 2008, 1 }, { 2010, 2 }, { 2009, 3 }, { 2011, 4 } };
+		/// <summary>The lists whose rows show the level in show1 (their cells' level label).</summary>
+		static readonly int[] levelInShow1 = { 2012, 13, 6013, 2014, 2015 };
+
+		static long Value(int list, Role r)
+		{
+			return list == Level || professionLists.ContainsKey(list) ? r.Level : 0;
+		}
+
+		[Protocol(LANRAREL.GetIntimeTop.PROTOCOL_TYPE)]
+		static void GetIntimeTop(Link link, GetIntimeTop p)
+		{
+			List<Role> roles;
+			lock (World.Lock)
+				roles = p.tid == LeagueList ? new List<Role>() : World.AllRoles().Where(r => r.DeleteTime == 0
+					&& (!professionLists.ContainsKey(p.tid) || professionLists[p.tid] == r.Prof))
+					.OrderByDescending(r => Value(p.tid, r)).ThenByDescending(r => r.Level).ThenByDescending(r => r.Exp)
+					.ThenBy(r => r.Id).ToList();
+			GetIntimeTop_Re re = new GetIntimeTop_Re { tid = p.tid, pageid = p.pageid, maxsize = roles.Count };
+			re.selfrank = roles.FindIndex(r => r.Id == link.Role.Id) + 1;
+			foreach (Role r in roles.Skip(p.pageid * PageSize).Take(PageSize))
+			{
+				TopItem item = new TopItem();
+				item.roleid = r.Id;
+				item.name = Octets.wrap(r.Name, "UNICODE");
+				item.prof = r.Prof;
+				item.gender = r.Gender;
+				item.value = Value(p.tid, r);
+				if (levelInShow1.Contains(p.tid))
+					item.show1 = r.Level;
+				re.items.Add(item);
+			}
+			link.Send(re);
+			link.Log("list " + p.tid + " page " + p.pageid + ": " + re.items.Count + " of " + roles.Count + ", the asker's place " + re.selfrank);
+		}
+	}
+}
