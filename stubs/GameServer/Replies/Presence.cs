@@ -36,8 +36,6 @@ namespace GameServer
 		public long Target;
 		/// <summary>The mines it has gathered, cooling down until it next enters the world.</summary>
 		public readonly HashSet<long> Gathered = new HashSet<long>();
-		/// <summary>The slots of its normal pack (IVTR_NORMAL), which holds Items of pack 0.</summary>
-		public int PackSize = 16;
 	}
 
 	static class Presence
@@ -181,27 +179,24 @@ namespace GameServer
 				Error(link, GS_ERROR.ERR_OUT_OF_RANGE);
 				return;
 			}
-			short slot = -1;
+			Item herb;
 			lock (World.Lock)
 			{
-				for (short s = 0; s < r.PackSize && slot < 0; s++)
-					if (!r.Items.Exists(i => i.Pack == 0 && i.Slot == s))
-						slot = s;
-				if (slot < 0)
+				herb = r.AddItem(GameServer.Items.NormalPack, HerbItem, 1);
+				if (herb == null)
 				{
 					link.Log("gather refused: the pack is full");
 					Error(link, GS_ERROR.ERR_INVENTORY_IS_FULL);
 					return;
 				}
-				r.Items.Add(new Item { Tid = HerbItem, Count = 1, Pack = 0, Slot = slot });
 				r.Gathered.Add(mid);
 			}
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_GATHER_OP_START).marshal(r.Id).marshal(mid).marshal((byte)0));
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_GATHER_END).marshal(r.Id).marshal(mid));
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PICKUP_ITEM).marshal((uint)HerbItem).marshal(0u).marshal((ushort)1)
-				.marshal((ushort)1).marshal((byte)0).marshal(slot).marshal((byte)0));
+				.marshal((ushort)1).marshal(GameServer.Items.NormalPack).marshal(herb.Slot).marshal((byte)0));
 			link.SendCommand(Replies.Command(UEGSCmdS2C.MINE_STATUS_NOTIRY).marshal(mid).marshal((byte)2).marshal(r.Id));
-			link.Log("gathered the herb into slot " + slot);
+			link.Log("gathered the herb into slot " + herb.Slot);
 		}
 	}
 }
