@@ -127,14 +127,18 @@ namespace GameServer
 			return p;
 		}
 
+		/// <summary>Sends p; a reply on a timer may send beside the link's own thread, so one at a time.</summary>
 		public void Send(Protocol p)
 		{
 			OctetsStream os = new OctetsStream();
 			p.Encode(os);
-			byte[] bytes = os.getBytes();
-			if (outCipher != null)
-				bytes = outCipher.Update(new Octets(compressor.Compress(bytes))).getBytes();
-			socket.Send(bytes);
+			lock (socket)
+			{
+				byte[] bytes = os.getBytes();
+				if (outCipher != null)
+					bytes = outCipher.Update(new Octets(compressor.Compress(bytes))).getBytes();
+				socket.Send(bytes);
+			}
 		}
 
 		/// <summary>A game-server command to the client, inside LineData.</summary>

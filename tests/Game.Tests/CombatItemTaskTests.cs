@@ -429,15 +429,43 @@ public class CombatItemTaskTests
         }
     }
 
+    /// <summary>A TASK_VAR_DATA command of that reason for the task (its payload follows).</summary>
+    private static OctetsStreamLE TaskVar(UETaskDef.ServerNotification reason, uint tid)
+    {
+        return Cmd((int)LANRAREL.OPCODE.TASK_VAR_DATA).marshal((byte)reason).marshal(tid);
+    }
+
     [Fact]
-    public void TaskNotifyGoesOutWithItsReasonAndTaskId()
+    public void TheElderTaskIsGivenWithItsTalkThenDoneHandedInAndCountedOnce()
     {
         using (HostScope host = new HostScope())
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
-            // Command 55: the reason byte, then the task template id.
-            UEC2SCmd.UEGSC2STaskNotify(2, 70001);
-            Assert.Equal(new byte[] { 55, 0, 2, 0x71, 0x11, 0x01, 0 }, server.NextCommand());
+            UEHostTask tasks = host.User.UserTask;
+            // The shipped task 19011 (the elder's watch) is given: it starts the elder's talk.
+            OctetsStreamLE given = TaskVar(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_NEW, 19011);
+            given.marshal(100u).marshal(0u).marshal((byte)1).marshal((byte)0);
+            Assert.Equal(0, Deliver(given));
+            Assert.NotNull(tasks.GetActiveTaskByID(19011));
+            Assert.Equal(19001u, host.Game.GameRun.DialogMan.talkList[0].curDialog.dialogTID);
+            Assert.False(tasks.CanGetTaskAward(19011));
+
+            // Done with success: its award can be asked for, which goes out as command 55 reason 1.
+            OctetsStreamLE done = TaskVar(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_FINISHED, 19011);
+            done.marshal(103u).marshal(3);
+            Assert.Equal(0, Deliver(done));
+            Assert.True(tasks.CanGetTaskAward(19011));
+            UEC2SCmd.UEGSC2STaskNotify(1, 19011);
+            Assert.Equal(new byte[] { 55, 0, 1, 0x43, 0x4A, 0, 0 }, server.NextCommand());
+
+            // Handed in and counted: it is no longer held, and being done once it cannot be taken again.
+            Assert.Equal(0, Deliver(TaskVar(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_COMPLETE, 19011)));
+            OctetsStreamLE counted = TaskVar(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_FINISH_TIME, 19011);
+            counted.marshal(110u).marshal(110u).marshal(1u).marshal(110u);
+            Assert.Equal(0, Deliver(counted));
+            Assert.Null(tasks.GetActiveTaskByID(19011));
+            Assert.Equal(1, tasks.GetTaskCompleteCount(19011));
+            Assert.True(tasks.IsTaskComplete(19011));
         }
     }
 

@@ -50,6 +50,7 @@ namespace GameServer
 		[Command(UEGSCmdC2S.GET_ALL_DATA)]
 		static void GetAllData(Link link, OctetsStreamLE cmd)
 		{
+			Tasks.SendList(link);
 			// The role owns no skins; this reply ends the full data.
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));
 		}
