@@ -477,6 +477,18 @@ public class SocialTests
             w.Connect();
             w.session.CharacterID = ARIA;
             UEFriendMan friends = w.host.FriendMan;
+            // The friend list: Cara, a two-way friend, left a message while the host was away. The
+            // client then asks for the account's invitations, which names the account.
+            w.session.AccountID = "aria";
+            GetMailAndFriend_Re list = new GetMailAndFriend_Re();
+            list.friend_ver = 1;
+            list.black_count = 0;
+            list.friends.Add(new FriendInfo { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), bltwoway = 1 });
+            list.messages.Add(new MessageInfo { roleid = CARA, msg = Octets.wrap("call me", "UNICODE") });
+            Assert.Equal(0, w.Handle(list));
+            Assert.Equal("call me", friends.GetFriendByID(CARA).newMsg);
+            Assert.Equal(1, w.host.ChatMan.GetSavedFriendNewMsgNum());
+            Assert.NotNull(w.NextMessage());
             AddFriend_Re added = new AddFriend_Re();
             added.friendinfo.roleid = BRAN;
             added.friendinfo.name = Octets.wrap("Bran", "UNICODE");
