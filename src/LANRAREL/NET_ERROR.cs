@@ -40,9 +40,10 @@ namespace LANRAREL
 		ERR_LEAGUE_HELP_INFO_OK = 201,
 		ERR_LEAGUE_ROLE_NOT_IN_APPLICANTS = 202,
 
-		// friends: the refusals of the servers' stand-in (stubs/GameServer)
+		// friends and mail: the refusals of the servers' stand-in (stubs/GameServer)
 		ERR_FRIEND_ROLE_NOT_FOUND = 2000,
 		ERR_FRIEND_ADD_SELF = 2001,
+		ERR_MAIL_RECEIVER_NOT_FOUND = 2002,
 
 		// matching platform
 		ERR_PLATFORM_CANCEL_PLAYER = 301,

@@ -3,7 +3,7 @@
 // with each role). Aria and Bran play near the host and are online; Cara and Dorn are offline. A
 // role's social state is made the first time it is asked for: Aria and Cara are its friends, Dorn
 // its enemy (he killed it once), Bran a temporary friend (they met in a dungeon), and Cara left it
-// a message while it was away. The other roles' ids are 20001-20004.
+// a message while it was away (and, Replies/Mail.cs, two mails). The other roles' ids are 20001-20004.
 using System.Collections.Generic;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -43,6 +43,7 @@ namespace GameServer
 				Enemies.Add(Society.Dorn.Id);
 				TempFriends.Add(Society.Bran.Id);
 				Society.Message(Society.Cara, this, "Sorry I missed you. Write me when you are back!");
+				MailBox.First(this);
 			}
 			return this;
 		}

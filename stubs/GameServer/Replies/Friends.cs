@@ -23,7 +23,7 @@ namespace GameServer
 				r.friend_ver = host.FriendVersion;
 				r.temp_friend_count = host.TempFriends.Count;
 				r.black_count = host.Blacklist.Count;
-				r.unread_mail_count = 0;
+				r.unread_mail_count = host.UnreadMails();
 				foreach (long id in host.Friends)
 				{
 					Role f = Society.Find(link, id);

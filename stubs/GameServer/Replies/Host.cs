@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
-// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, league,
-// ranking or charge awards, so those lists come back empty (friends: Replies/Friends.cs);
+// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no league, ranking
+// or charge awards, so those lists come back empty (friends and mail: Replies/Friends.cs, Mail.cs);
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -76,12 +76,6 @@ namespace GameServer
 			int length = (int)cmd.unmarshal_uint();
 			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
 			Replies.Answer(link, p);
-		}
-
-		[Protocol(LANRAREL.GetMailList.PROTOCOL_TYPE)]
-		static void GetMailList(Link link, GetMailList p)
-		{
-			link.Send(new GetMailList_Re { roleid = link.Role.Id });
 		}
 
 		/// <summary>The league altars (UEGSS2CSacrifiteData): five empty ones, no help given.</summary>
