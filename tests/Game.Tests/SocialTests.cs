@@ -580,6 +580,15 @@ public class SocialTests
             w.Handle(take);
             Assert.Null(mail.GetMailInfo(2));
             Assert.Equal(0, mail.GetAttachUngetedMailNum());
+
+            // A new mail announced asks for the list again, as a mail operation.
+            AnnounceNewMail news = new AnnounceNewMail();
+            news.mail_ids.Add((ushort)20002);
+            Assert.Equal(0, w.Handle(news));
+            byte[] again2 = new OctetsStream().marshal(ARIA).marshal(0u).getBytes();
+            OctetsStreamLE listOp = new OctetsStreamLE();
+            listOp.marshal((ushort)58).marshal(402u).marshal((uint)again2.Length).marshal(again2);
+            Assert.Equal(Encoded(new LineData { command_data = listOp }), w.NextMessage());
         }
     }
 }

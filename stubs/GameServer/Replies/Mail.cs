@@ -109,19 +109,13 @@ namespace GameServer
 					return;
 				host.Money += m.attach_money;
 				foreach (RoleItem it in m.attach_objs)
-					host.Items.Add(new Item { Tid = it.id, Count = it.total_count, Pack = 0, Slot = FreeSlot(host) });
+					host.AddItem(Items.NormalPack, it.id, it.total_count);
 				host.Mails.Remove(m);
 				link.Log("attachment taken: " + m.attach_money + " money, " + m.attach_objs.Count + " item(s)");
 			}
+			Items.SendMoney(link);
+			Items.SendPack(link, Items.NormalPack);
 			link.Send(r);
-		}
-
-		static short FreeSlot(Role r)
-		{
-			short slot = 0;
-			while (r.Items.Exists(i => i.Pack == 0 && i.Slot == slot))
-				slot++;
-			return slot;
 		}
 
 		[Protocol(LANRAREL.DeleteMail.PROTOCOL_TYPE)]
