@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: chat. A public message goes back to the host (the world channel
 // as WorldChat, the others as ChatMessage), and an online role near the host (Society) answers the
-// host's first world message. A private message is kept on both sides (Society.Message); an online
+// host's first world message; a pack item linked goes with the message (LinkedItem). A private
+// message is kept on both sides (Society.Message); an online
 // role answers it, an offline one finds it when it comes back. GetMessage gives the messages with a
 // role, GetNewMessage the unread ones, and GetPlayerBriefInfo the names of the roles the server
 // knows.
@@ -27,9 +28,29 @@ namespace GameServer
 				greet = p.channel == (byte)UENetDef.ChatChannel.WORLD && !link.Role.Greeted;
 				link.Role.Greeted |= greet;
 			}
-			Say(link, p.channel, link.Role, p.msg, p.emotion, p.data);
+			Say(link, p.channel, link.Role, p.msg, p.emotion, LinkedItem(link.Role, p.data));
 			if (greet)
 				Say(link, p.channel, Society.Aria, Octets.wrap(Society.Aria.Reply, "UNICODE"), 0, new Octets());
+		}
+
+		/// <summary>
+		/// The item a message links, as the receivers get it (ChatEquipItemS2C: its template, expiry, state
+		/// and data), from the pack slot the sender names (ChatEquipItemC2S); empty when it names none.
+		/// </summary>
+		static Octets LinkedItem(Role sender, Octets data)
+		{
+			if (data == null || data.size() == 0)
+				return new Octets();
+			OctetsStreamLE c2s = new OctetsStreamLE(data);
+			short cmd = c2s.unmarshal_short();
+			byte pack = c2s.unmarshal_byte();
+			short slot = c2s.unmarshal_short();
+			Item it;
+			lock (World.Lock)
+				it = sender.ItemAt(pack, slot);
+			if (it == null)
+				return new Octets();
+			return new OctetsStreamLE().marshal(cmd).marshal(it.Tid).marshal(0).marshal(0u).marshal((ushort)0);
 		}
 
 		/// <summary>What a role says in a public channel, as the host's client gets it.</summary>
@@ -65,7 +86,7 @@ namespace GameServer
 				other = Society.Find(link, p.dst_roleid);
 				if (other == null)
 					return;
-				Society.Message(link.Role, other, UEDataUtil.UnmarshalString(p.msg), p.data);
+				Society.Message(link.Role, other, UEDataUtil.UnmarshalString(p.msg), LinkedItem(link.Role, p.data));
 				if (!other.Online || other.Reply == null)
 					return;
 				Society.Message(other, link.Role, other.Reply);
