@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
-// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, friends,
-// enemies, blocked players, league, ranking or charge awards, so those lists come back empty;
+// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no league
+// or charge awards, so those lists come back empty (friends and mail: Replies/Friends.cs, Mail.cs);
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -13,12 +13,6 @@ namespace GameServer
 		static void QueryNewNotify(Link link, QueryNewNotify p)
 		{
 			link.Send(new QueryNewNotify_Re { flag = 0 });
-		}
-
-		[Protocol(LANRAREL.GetMailAndFriend.PROTOCOL_TYPE)]
-		static void GetMailAndFriend(Link link, GetMailAndFriend p)
-		{
-			link.Send(new GetMailAndFriend_Re { roleid = link.Role.Id });
 		}
 
 		[Protocol(LANRAREL.GetGameConfig.PROTOCOL_TYPE)]
@@ -37,18 +31,6 @@ namespace GameServer
 			link.Send(new SetGameConfig_Re { roleid = link.Role.Id });
 		}
 
-		[Protocol(LANRAREL.GetBlackList.PROTOCOL_TYPE)]
-		static void GetBlackList(Link link, GetBlackList p)
-		{
-			link.Send(new GetBlackList_Re());
-		}
-
-		[Protocol(LANRAREL.GetEnemyList.PROTOCOL_TYPE)]
-		static void GetEnemyList(Link link, GetEnemyList p)
-		{
-			link.Send(new GetEnemyList_Re());
-		}
-
 		[Protocol(LANRAREL.GetChargeAwardInfo.PROTOCOL_TYPE)]
 		static void GetChargeAwardInfo(Link link, GetChargeAwardInfo p)
 		{
@@ -62,12 +44,6 @@ namespace GameServer
 		static void GetAllMapOwnerLeague(Link link, GetAllMapOwnerLeague p)
 		{
 			link.Send(new GetAllMapOwnerLeague_Re { roleid = link.Role.Id });
-		}
-
-		[Protocol(LANRAREL.GetIntimeTop.PROTOCOL_TYPE)]
-		static void GetIntimeTop(Link link, GetIntimeTop p)
-		{
-			link.Send(new GetIntimeTop_Re { tid = p.tid, pageid = p.pageid, selfrank = -1 });
 		}
 
 		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]
@@ -94,12 +70,6 @@ namespace GameServer
 			int length = (int)cmd.unmarshal_uint();
 			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
 			Replies.Answer(link, p);
-		}
-
-		[Protocol(LANRAREL.GetMailList.PROTOCOL_TYPE)]
-		static void GetMailList(Link link, GetMailList p)
-		{
-			link.Send(new GetMailList_Re { roleid = link.Role.Id });
 		}
 
 		/// <summary>The league altars (UEGSS2CSacrifiteData): five empty ones, no help given.</summary>
