@@ -52,6 +52,7 @@ namespace GameServer
 			r.id = Id;
 			r.name = Octets.wrap(Name, "UNICODE");
 			r.create_time = CreateTime;
+			r.rename_time = RenameTime;
 			r.gender = Gender;
 			r.prof = Prof;
 			r.level = Level;

@@ -157,19 +157,6 @@ public class CombatItemTaskTests
     }
 
     [Fact]
-    public void VitalInfoSetsTheHostsStaminaAndTodaysPurchases()
-    {
-        using (HostScope host = new HostScope(new UEHostTreasure()))
-        {
-            OctetsStreamLE data = Cmd((int)UEGlobal.GS_COMMAND.GS_CMD_VITAL_INFO);
-            data.marshal(87).marshal((short)2).marshal(20).marshal((byte)1);
-            Assert.Equal(0, Deliver(data));
-            Assert.Equal(87, host.User.HostTreasure.CurVital);
-            Assert.Equal(2, host.User.HostTreasure.VitalBuyTimes);
-        }
-    }
-
-    [Fact]
     public void DeliveredMoneyIsAddedThenTheServersTotalIsKept()
     {
         using (HostScope host = new HostScope(new UEHostTreasure()))
@@ -422,11 +409,15 @@ public class CombatItemTaskTests
     }
 
     [Fact]
-    public void RenameAndStaminaPurchaseGoOutAsGameCommands()
+    public void RenameRefusesBadNamesThenGoesOutAndStaminaBoughtComesBack()
     {
-        using (HostScope host = new HostScope())
+        using (HostScope host = new HostScope(new UEHostTreasure()))
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
+            // The shipped bad names refuse a name that holds one; a plain name passes.
+            Assert.False(UEGlobal.CheckNameBadWords("gm"));
+            Assert.False(UEGlobal.CheckNameBadWords(""));
+            Assert.True(UEGlobal.CheckNameBadWords("Aldric"));
             // Command 57: the random-name flag, then the name's UTF-16 byte count and bytes.
             UEC2SCmd.UEGSC2SRename("Ari", false);
             Assert.Equal(new byte[] { 57, 0, 0, 6, 0, 0, 0, (byte)'A', 0, (byte)'r', 0, (byte)'i', 0 }, server.NextCommand());
@@ -435,6 +426,13 @@ public class CombatItemTaskTests
             Assert.Equal(new byte[] { 48, 0, 1 }, server.NextCommand());
             UEC2SCmd.CmdBuyVital(false);
             Assert.Equal(new byte[] { 48, 0, 0 }, server.NextCommand());
+
+            // VITAL_INFO: the stamina now, the purchases today, what was added and why (2: an item).
+            OctetsStreamLE data = Cmd((int)UEGlobal.GS_COMMAND.GS_CMD_VITAL_INFO);
+            data.marshal(80).marshal((short)1).marshal(20).marshal((byte)2);
+            Assert.Equal(0, Deliver(data));
+            Assert.Equal(80, host.User.HostTreasure.CurVital);
+            Assert.Equal(1, host.User.HostTreasure.VitalBuyTimes);
         }
     }
 

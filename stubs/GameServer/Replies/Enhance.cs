@@ -45,12 +45,16 @@ namespace GameServer
 			return s;
 		}
 
-		/// <summary>The item's info as the client reads it: count and size, then an EQUIP and an INLAY record.</summary>
+		/// <summary>The item's info as the client reads it (none for what is not equipment).</summary>
 		public static byte[] Info(Role r, Item it)
 		{
 			EquipState s = State(r, it);
-			if (s == null)
-				return new byte[0];
+			return s == null ? new byte[0] : Info(s.Level, s.Slots, s.Gems);
+		}
+
+		/// <summary>Equipment's info: count and size, then an EQUIP record (its level) and an INLAY record (slots, gems).</summary>
+		public static byte[] Info(sbyte level, byte slots, uint[] gems)
+		{
 			MemoryStream ms = new MemoryStream();
 			BinaryWriter w = new BinaryWriter(ms);
 			w.Write((ushort)2);
@@ -59,14 +63,14 @@ namespace GameServer
 			const sbyte equipLength = 1 + 1 + 7 * 4 + 4 + 6 * 6 + 2 + 4 + 4;
 			w.Write((sbyte)1); w.Write(equipLength); w.Write((sbyte)0); w.Write(equipLength);
 			w.Write((sbyte)0);
-			w.Write(s.Level);
-			w.Write(new byte[7 * 4 + 4 + 6 * 6 + 2 + 4 + 4]);
+			w.Write(level);
+			w.Write(new byte[equipLength - 2]);
 			// INLAY (3): open slots, the four gems
 			const sbyte inlayLength = 1 + 4 * 4;
 			w.Write((sbyte)3); w.Write(inlayLength); w.Write((sbyte)0); w.Write(inlayLength);
-			w.Write(s.Slots);
-			foreach (uint g in s.Gems)
-				w.Write(g);
+			w.Write(slots);
+			for (int i = 0; i < 4; i++)
+				w.Write(i < gems.Length ? gems[i] : 0u);
 			w.Flush();
 			return ms.ToArray();
 		}
