@@ -437,17 +437,34 @@ public class CombatItemTaskTests
     }
 
     [Fact]
-    public void WornTitleAndViewedTitlesGoOutAsGameCommands()
+    public void TitleListMarksTheHeldTitlesOfTheTableAndTheChosenOneGoesOut()
     {
         using (HostScope host = new HostScope())
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
+            // The titles come from the shipped Title table and their TITLE_PROP_CONFIG records.
+            UETitleMan titles = UETitleMan.Get();
+            titles.Init();
+            Assert.Equal(3, titles.titleInfo.Count);
+            Assert.Equal("Dragon Slayer", titles.getTitleInfo(18203).name);
+
+            // TITLE_LIST: none shown, two held (never running out), the first not yet seen.
+            OctetsStreamLE list = Cmd((int)UEGSCmdS2C.PLAYER_TITLE_LIST);
+            list.marshal(0).marshal(2u).marshal(18201).marshal(0L).marshal(false).marshal(18202).marshal(0L).marshal(true);
+            Assert.Equal(0, Deliver(list));
+            Assert.True(titles.getTitleInfo(18201).CanUse);
+            Assert.True(titles.getTitleInfo(18201).isRed);
+            Assert.False(titles.getTitleInfo(18202).isRed);
+            Assert.False(titles.getTitleInfo(18203).CanUse);
+            // The held title of most fight power (the table's) is the recommended one.
+            Assert.True(titles.getTitleInfo(18202).isHighestpower);
+
             // Command 73: the operation byte, then the title id.
-            UEC2SCmd.TitleSelect(0, 17);
-            Assert.Equal(new byte[] { 73, 0, 0, 17, 0, 0, 0 }, server.NextCommand());
+            UEC2SCmd.TitleSelect(0, 18202);
+            Assert.Equal(new byte[] { 73, 0, 0, 0x1A, 0x47, 0, 0 }, server.NextCommand());
             // Command 74: a 16-bit count, then each title id.
-            UEC2SCmd.TitleView(new[] { 17, 260 });
-            Assert.Equal(new byte[] { 74, 0, 2, 0, 17, 0, 0, 0, 4, 1, 0, 0 }, server.NextCommand());
+            UEC2SCmd.TitleView(new[] { 18201 });
+            Assert.Equal(new byte[] { 74, 0, 1, 0, 0x19, 0x47, 0, 0 }, server.NextCommand());
         }
     }
 

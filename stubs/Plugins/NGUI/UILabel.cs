@@ -14,7 +14,7 @@ public class UILabel : UIWidget
 		Outline8,
 	}
 
-	string mText = "";
+	[SerializeField] string mText = "";
 	int mFontSize = 16;
 	FontStyle mFontStyle = FontStyle.Normal;
 	Effect mEffectStyle = Effect.None;
