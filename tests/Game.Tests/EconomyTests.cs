@@ -207,34 +207,35 @@ public class EconomyTests
     }
 
     [Fact]
-    public void MountInfoSwitchesActiveMountAndReplacesUnlockedMountsById()
+    public void MountInfoUnlocksAShippedMountAnUpgradeAddsAStarAndASwitchChangesTheCalledOne()
     {
         UEHostMount mount = new UEHostMount();
         using (new HostScope(mount))
         {
-            OctetsStreamLE info = Cmd(225).marshal(0).marshal(7).marshal((byte)1).marshal((short)2);
-            info.marshal(7).marshal((byte)3).marshal(new byte[] { 1, 2, 3, 0, 0, 0, 0, 0 }).marshal(40);
-            info.marshal(9).marshal((byte)1).marshal(new byte[8]).marshal(0);
+            // MOUNT_INFO: the horse (18401) unlocked at stage 1 and called, no stars yet; the ram
+            // (18402) of the shipped Mount table stays locked.
+            OctetsStreamLE info = Cmd(225).marshal(0).marshal(18401).marshal((byte)1).marshal((short)1);
+            info.marshal(18401).marshal((byte)1).marshal(new byte[8]).marshal(0);
             Dispatch(info);
-            Assert.Equal(7u, mount.ActiveMount);
-            Assert.Equal(2, mount.GetUnlockMountCount());
-            Assert.Equal(3, mount.GetUnlockMountInfo(7).MountLevel);
-            Assert.Equal(3, mount.GetUnlockMountInfo(7).MountStarLevels[2]);
-            Assert.Equal(40, mount.GetUnlockMountInfo(7).Bless);
+            Assert.Equal(18401u, mount.ActiveMount);
+            var cells = mount.GetMountCellData();
+            Assert.Equal(new[] { 18401, 18402 }, cells.ConvertAll(c => c.mountID));
+            Assert.False(cells[0].islock);
+            Assert.True(cells[1].islock);
+            Assert.Equal(1, mount.GetMountMaxStage(18401));
 
-            // Mount 7 upgraded: its record is replaced, not added; no switch keeps the active one.
-            OctetsStreamLE upgraded = Cmd(225).marshal(0).marshal(0).marshal((byte)1).marshal((short)1);
-            upgraded.marshal(7).marshal((byte)4).marshal(new byte[8]).marshal(0);
-            Dispatch(upgraded);
-            Assert.Equal(7u, mount.ActiveMount);
-            Assert.Equal(2, mount.GetUnlockMountCount());
-            Assert.Equal(4, mount.GetUnlockMountInfo(7).MountLevel);
+            // MOUNT_UPGRADE (result 0): the first value's star; the stage's two open values are
+            // full only at ten stars each.
+            Dispatch(Cmd(226).marshal(18401).marshal((byte)0).marshal((byte)0).marshal(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 }));
+            Assert.Equal(1, mount.GetUnlockMountInfo(18401).MountStarLevels[0]);
+            Assert.False(mount.IsMountStarFull(mount.GetUnlockMountInfo(18401)));
+            Dispatch(Cmd(226).marshal(18401).marshal((byte)1).marshal((byte)0).marshal(new byte[] { 10, 10, 0, 0, 0, 0, 0, 0 }));
+            Assert.True(mount.IsMountStarFull(mount.GetUnlockMountInfo(18401)));
 
-            // A switch-only message (no list follows) changes the active mount alone.
-            Dispatch(Cmd(225).marshal(0).marshal(9).marshal((byte)0));
-            Assert.Equal(9u, mount.ActiveMount);
-            Assert.Equal(2, mount.GetUnlockMountCount());
-            Assert.Null(mount.GetUnlockMountInfo(11));
+            // A switch-only message (no list follows) changes the called mount alone.
+            Dispatch(Cmd(225).marshal(0).marshal(18402).marshal((byte)0));
+            Assert.Equal(18402u, mount.ActiveMount);
+            Assert.Equal(1, mount.GetUnlockMountCount());
         }
     }
 

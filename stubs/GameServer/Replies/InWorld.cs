@@ -53,6 +53,8 @@ namespace GameServer
 			Items.SendAll(link);
 			Profile.SendAll(link);
 			Titles.SendAll(link);
+			Mounts.SendAll(link);
+			Wings.SendAll(link);
 			Tasks.SendList(link);
 			// The role owns no skins; this reply ends the full data.
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));

@@ -69,7 +69,7 @@ namespace GameServer
 
 		/// <summary>
 		/// What a new role carries: a weapon worn, another for its profession and a forging stone in the
-		/// equipment pack, a ruby, two stamina potions and three stacks of materials in the items pack (two of one herb, for
+		/// equipment pack, a ruby, two stamina potions, a horse whistle, a fodder, a feather and three stacks of materials in the items pack (two of one herb, for
 		/// arranging to merge), and 100 gold.
 		/// </summary>
 		static void FirstItems(Role r)
@@ -82,7 +82,11 @@ namespace GameServer
 			r.AddItem(NormalPack, 18004, 3);
 			r.AddItem(NormalPack, 18008, 1);
 			r.AddItem(NormalPack, Profile.StaminaPotion, 2);
-			r.Items.Add(new Item { Tid = 18003, Count = 4, Pack = NormalPack, Slot = 5 });
+			r.AddItem(NormalPack, 18010, 1);
+			r.AddItem(NormalPack, 18011, 1);
+			r.AddItem(NormalPack, 18012, 1);
+			// the second stack of herbs, a slot apart from the rest
+			r.Items.Add(new Item { Tid = 18003, Count = 4, Pack = NormalPack, Slot = (short)(r.FreeSlot(NormalPack) + 1) });
 			r.Money += 100;
 		}
 
