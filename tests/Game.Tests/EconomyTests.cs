@@ -266,7 +266,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void SkinDataKeepsPermanentAndRunningSkinsAndTimedOnesRunOut()
+    public void SkinDataKeepsPermanentAndRunningSkinsTimedOnesRunOutAndAnUnlockOpensAShippedSkin()
     {
         UEHostUserSkin skin = new UEHostUserSkin();
         using (HostScope host = new HostScope(skin))
@@ -288,6 +288,13 @@ public class EconomyTests
             skin.Tick(1000);
             Assert.False(skin.IsSkinUnlock(5));
             Assert.True(skin.IsSkinUnlockFover(3));
+
+            // PLAYER_UNLOCK_SKIN for the shipped Knight's Attire (18601, worn with the vest and the
+            // helm); the Ember Garb (18602) stays locked.
+            Assert.Equal(new uint[] { 18013, 18014 }, skin.GetValidEquipIDs(18601));
+            Dispatch(Cmd(208).marshal((ushort)18601).marshal(-1L));
+            Assert.True(skin.IsSkinUnlockFover(18601));
+            Assert.False(skin.IsSkinUnlock(18602));
         }
     }
 

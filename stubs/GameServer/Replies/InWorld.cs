@@ -41,7 +41,7 @@ namespace GameServer
 			os.marshal(r.Dir).marshal(r.Prof).marshal((byte)0).marshal(r.Level);	// branch 0
 			os.marshal((byte)0).marshal((byte)0);	// PK level, hidden equipment
 			os.marshal(r.Faction);					// faction (camp bits)
-			os.marshal((ushort)0).marshal(0u);		// skin, flowers
+			os.marshal(r.Skin).marshal(0u);			// skin, flowers
 			os.marshal((byte)0).marshal(0L).marshal((byte)0);	// sacrifice help, spouse, marriage
 			os.marshal(0UL);						// state bits: none, so no state fields follow
 			link.SendCommand(os);
@@ -56,8 +56,8 @@ namespace GameServer
 			Mounts.SendAll(link);
 			Wings.SendAll(link);
 			Tasks.SendList(link);
-			// The role owns no skins; this reply ends the full data.
-			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));
+			// The role's skins end the full data.
+			Skins.SendData(link);
 			Combat.Stats(link);
 			Presence.Enter(link);
 		}

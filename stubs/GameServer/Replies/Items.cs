@@ -68,15 +68,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// What a new role carries: a weapon worn, another for its profession and a forging stone in the
-		/// equipment pack, a ruby, two stamina potions, a horse whistle, a fodder, a feather and three stacks of materials in the items pack (two of one herb, for
-		/// arranging to merge), and 100 gold.
+		/// What a new role carries: a weapon and a leather vest worn, another weapon for its profession, an iron
+		/// helm and a forging stone in the equipment pack, a ruby, two stamina potions, a horse whistle, a fodder,
+		/// a feather and three stacks of materials in the items pack (two of one herb, for arranging to merge),
+		/// and 100 gold.
 		/// </summary>
 		static void FirstItems(Role r)
 		{
 			r.Equipped = true;
 			r.Items.Add(new Item { Tid = r.Prof == 3 ? 18002 : 18001, Count = 1, Pack = Equipment, Slot = 0 });
 			r.AddItem(EquipPack, r.Prof == 3 ? 18006 : 18005, 1);
+			r.Items.Add(new Item { Tid = 18013, Count = 1, Pack = Equipment, Slot = 4 });
+			r.AddItem(EquipPack, 18014, 1);
 			r.AddItem(EquipPack, 18007, 1);
 			r.AddItem(NormalPack, 18003, 10);
 			r.AddItem(NormalPack, 18004, 3);
