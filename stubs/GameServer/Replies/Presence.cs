@@ -60,9 +60,11 @@ namespace GameServer
 		public static readonly Resident Herb = new Resident { Id = MatterFlag | 17021, Tid = 17003, X = -7f, Z = 0f };
 		const int HerbItem = 17004;
 
-		/// <summary>The residents enter the client's world around the role (after its full data).</summary>
+		/// <summary>The residents enter the client's world around the role (after its full data, or a transport), on the field map.</summary>
 		public static void Enter(Link link)
 		{
+			if (link.Role.WorldTid != World.FieldMap)
+				return;
 			foreach (Resident p in Players)
 			{
 				OctetsStreamLE os = Replies.Command(UEGSCmdS2C.PLAYER_ENTER_WORLD);
