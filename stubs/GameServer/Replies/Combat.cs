@@ -1,7 +1,11 @@
 // Stand-in for the game's game server: the role in combat. Its stats (OWN_EXT_PROP: the most HP and MP,
 // attack, run speed) and its state (SELF_INFO_0: level, HP, MP) come with its full data, reckoned from
 // its profession and level as the class configs of the app package give them (warrior 120 HP and
-// 12 more a level, mage 90 and 9).
+// 12 more a level, mage 90 and 9); so do its skills (HOST_SKILL_DATA, and BRANCH_DATA for the skill
+// screen): the profession's normal attack and four skills, three not learned yet. LEARN_SKILL
+// raises a skill by a level for the money the skill's learn record asks (the skills.txt costs),
+// refusing one that would pass the role's level or its money.
+using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
 
@@ -10,8 +14,12 @@ namespace GameServer
 	sealed partial class Role
 	{
 		public int Hp = -1, Mp = -1;
+		/// <summary>Its skills and their levels (0: known but not learned), made with its first full data.</summary>
+		public SortedDictionary<int, byte> Skills;
 		/// <summary>Fighting: attacked or attacking since it last rested.</summary>
 		public bool Fighting;
+		/// <summary>How often it has died (the revive dialog's count).</summary>
+		public int Deaths;
 
 		public int MaxHp
 		{
@@ -27,9 +35,29 @@ namespace GameServer
 	static class Combat
 	{
 		const float RunSpeed = 5f;
+		/// <summary>The profession's normal attack, its four skills (the last three not learned yet) and the
+		/// normal attack's second and third strikes (SkillShortcutConfig, skills.txt; the runes, locked, are
+		/// not the role's yet), and what
+		/// learning the next level costs from each level (their SDT_SKILL_LEARN upgradeMoney).</summary>
+		static readonly Dictionary<byte, int[]> ProfSkills = new Dictionary<byte, int[]> { { 1, new[] { 1, 1701, 1702, 1710, 1711, 1706, 1707 } }, { 3, new[] { 2, 1703, 1704, 1724, 1725, 1708, 1709 } } };
+		static readonly Dictionary<int, int[]> LearnCost = new Dictionary<int, int[]>
+		{
+			{ 1, new[] { 30, 80, 150 } }, { 2, new[] { 30, 80, 150 } },
+			{ 1701, new[] { 50, 120, 200 } }, { 1702, new[] { 80, 160, 260 } },
+			{ 1703, new[] { 50, 120, 200 } }, { 1704, new[] { 80, 160, 260 } },
+			{ 1710, new[] { 100, 200, 300 } }, { 1711, new[] { 100, 200, 300 } }, { 1724, new[] { 100, 200, 300 } }, { 1725, new[] { 100, 200, 300 } },
+		};
 
-		/// <summary>The role's stats and state, as its full data brings them (and after a change of level).</summary>
+		/// <summary>The role's stats, state and skills, as its full data brings them.</summary>
 		public static void Stats(Link link)
+		{
+			ExtProp(link);
+			State(link);
+			SendSkills(link);
+		}
+
+		/// <summary>The role's stats (OWN_EXT_PROP), reckoned from its profession and level.</summary>
+		static void ExtProp(Link link)
 		{
 			Role r = link.Role;
 			if (r.Hp < 0 || r.Hp > r.MaxHp) r.Hp = r.MaxHp;
@@ -44,7 +72,6 @@ namespace GameServer
 			os.marshal(0f).marshal(0).marshal(0f).marshal(0).marshal(0f);		// damage ratio, critical rates
 			os.marshal(0).marshal(0).marshal(0).marshal(0);						// luck, direct damage, exp and heal add-ons
 			link.SendCommand(os);
-			State(link);
 		}
 
 		/// <summary>The role's level, HP and MP (SELF_INFO_0).</summary>
@@ -53,6 +80,201 @@ namespace GameServer
 			Role r = link.Role;
 			link.SendCommand(Replies.Command(UEGSCmdS2C.SELF_INFO_0).marshal((short)r.Level).marshal((byte)(r.Fighting ? 1 : 0))
 				.marshal(r.Hp).marshal(r.MaxHp).marshal(r.Mp).marshal(r.MaxMp).marshal(0).marshal(100));
+		}
+
+		static void SendSkills(Link link)
+		{
+			Role r = link.Role;
+			if (r.Skills == null)
+			{
+				r.Skills = new SortedDictionary<int, byte>();
+				int[] skills;
+				if (ProfSkills.TryGetValue(r.Prof, out skills))
+					for (int i = 0; i < skills.Length; i++)
+						r.Skills[skills[i]] = (byte)(i >= 2 && i <= 4 ? 0 : 1);
+			}
+			OctetsStreamLE data = Replies.Command(UEGSCmdS2C.HOST_SKILL_DATA).marshal((short)r.Skills.Count);
+			foreach (KeyValuePair<int, byte> s in r.Skills)
+				data.marshal((short)s.Key).marshal(s.Value);
+			link.SendCommand(data);
+			// the skill screen's branch: the skills with their levels, no rune active
+			OctetsStreamLE branch = Replies.Command(UEGSCmdS2C.BRANCH_DATA).marshal((byte)0).marshal((ushort)r.Skills.Count);
+			foreach (KeyValuePair<int, byte> s in r.Skills)
+				branch.marshal((ushort)s.Key).marshal(s.Value);
+			for (int i = 0; i < 4; i++)
+				branch.marshal((ushort)0);
+			link.SendCommand(branch);
+		}
+
+		/// <summary>What a cast of the role's skill does to the target: 20 and 8 more a level of the skill.</summary>
+		static int Damage(Role r, int skill)
+		{
+			byte level;
+			r.Skills.TryGetValue(skill, out level);
+			return 20 + 8 * level;
+		}
+
+		/// <summary>How hard the field's wolf bites back, and what killing one is worth (its MONSTER_CONFIG exp).</summary>
+		const int WolfBite = 45;
+		const int KillExp = 40;
+
+		/// <summary>The experience a level takes to pass: 30 a level (level 1 to 2: 30).</summary>
+		public static long LevelExp(int level)
+		{
+			return 30L * level;
+		}
+
+		/// <summary>
+		/// The role gains experience (HOST_EXP, its total in the level); each level it passes raises its
+		/// level (LEVEL_UP), its stats and its HP and MP to the new most.
+		/// </summary>
+		public static void GainExp(Link link, long exp)
+		{
+			Role r = link.Role;
+			bool up = false;
+			lock (World.Lock)
+			{
+				r.Exp += exp;
+				while (r.Exp >= LevelExp(r.Level))
+				{
+					r.Exp -= LevelExp(r.Level);
+					r.Level++;
+					up = true;
+				}
+			}
+			link.Log("the role gains " + exp + " exp: level " + r.Level + ", " + r.Exp + " exp");
+			if (up)
+			{
+				r.Hp = r.MaxHp;
+				r.Mp = r.MaxMp;
+				link.SendCommand(Replies.Command(UEGSCmdS2C.LEVEL_UP).marshal(r.Id).marshal((ushort)r.Level));
+				ExtProp(link);
+			}
+			State(link);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_EXP).marshal(r.Exp));
+		}
+		const float Reach = 6f;
+
+		/// <summary>
+		/// A cast on the selected NPC: the role performs the skill (OBJECT_PERFORM_SKILL), the target is
+		/// struck (OBJECT_BE_ATTACKED), the skill ends (STOP_SKILL) and the target's HP falls (NPC_INFO_0); an NPC with no HP left dies (NPC_DIED)
+		/// and gives the role its experience. A wolf still standing bites back; the role with no HP left
+		/// dies (HOST_DIED), with the revive dialog's data (HOST_RESURRECT_INFO).
+		/// </summary>
+		[Command(UEGSCmdC2S.CAST_SKILL)]
+		static void CastSkill(Link link, OctetsStreamLE cmd)
+		{
+			int skill = cmd.unmarshal_ushort();
+			long target = cmd.unmarshal_long();
+			Role r = link.Role;
+			Resident npc = Presence.Find(target);
+			if (r.Hp <= 0 || r.Skills == null || !r.Skills.ContainsKey(skill) || npc == null || npc.Tid == 0 || npc.Hp <= 0)
+			{
+				Presence.Error(link, GS_ERROR.ERR_SKILL_NOT_AVAILABLE);
+				return;
+			}
+			if (Presence.Distance(r, npc) > Reach)
+			{
+				Presence.Error(link, GS_ERROR.ERR_OUT_OF_RANGE);
+				return;
+			}
+			byte level = r.Skills[skill];
+			int damage = Damage(r, skill);
+			OctetsStreamLE perform = Replies.Command(UEGSCmdS2C.OBJECT_PERFORM_SKILL).marshal(r.Id).marshal((ushort)skill).marshal(level)
+				.marshal((byte)0).marshal((ushort)500).marshal((byte)0).marshal((byte)0).marshal(target);
+			for (int i = 0; i < 8; i++)
+				perform.marshal(0f);
+			link.SendCommand(perform);
+			Strike(link, r.Id, target, damage, skill, level);
+			// the skill's one stage is over
+			link.SendCommand(Replies.Command(UEGSCmdS2C.STOP_SKILL).marshal(r.Id).marshal((ushort)skill).marshal((byte)0));
+			lock (World.Lock)
+			{
+				npc.Hp = System.Math.Max(0, npc.Hp - damage);
+				npc.Target = r.Id;
+				r.Fighting = true;
+			}
+			link.Log("skill " + skill + " on " + target + ": " + damage + " damage, " + npc.Hp + " HP left");
+			Presence.SendNpcInfo(link, npc);
+			if (npc.Hp == 0)
+			{
+				link.SendCommand(Replies.Command(UEGSCmdS2C.NPC_DIED).marshal(target).marshal(r.Id).marshal(false).marshal(false).marshal((byte)0));
+				r.Fighting = false;
+				GainExp(link, KillExp);
+				return;
+			}
+			// the wolf bites back
+			Strike(link, target, r.Id, WolfBite, 0, 0);
+			r.Hp = System.Math.Max(0, r.Hp - WolfBite);
+			State(link);
+			if (r.Hp == 0)
+			{
+				r.Deaths++;
+				r.Fighting = false;
+				npc.Target = 0;
+				link.Log("the role died (" + r.Deaths + " deaths)");
+				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_DIED).marshal(target).marshal(r.X).marshal(r.Y).marshal(r.Z).marshal(false));
+				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_RESURRECT_INFO).marshal(r.Deaths).marshal(0));
+			}
+		}
+
+		static void Strike(Link link, long attacker, long victim, int damage, int skill, byte level)
+		{
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.OBJECT_BE_ATTACKED).marshal(attacker).marshal(victim).marshal(damage)
+				.marshal((ushort)skill).marshal(level).marshal(0).marshal((byte)0);
+			for (int i = 0; i < 8; i++)
+				os.marshal(0f);
+			link.SendCommand(os);
+		}
+
+		/// <summary>The revive dialog's buttons: free (1) at 30% of the most HP, paid (0) at full.</summary>
+		[Command(UEGSCmdC2S.RESURRECT_AT_ONCE)]
+		static void Resurrect(Link link, OctetsStreamLE cmd)
+		{
+			byte free = cmd.unmarshal_byte();
+			Role r = link.Role;
+			if (r.Hp > 0)
+				return;
+			r.Hp = free == 1 ? r.MaxHp * 3 / 10 : r.MaxHp;
+			link.Log("the role revived with " + r.Hp + " HP");
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_REVIVE).marshal(r.Id).marshal((int)(free == 1 ? 0 : 1)).marshal(r.X).marshal(r.Y).marshal(r.Z));
+			State(link);
+		}
+
+		[Command(UEGSCmdC2S.LEARN_SKILL)]
+		static void LearnSkill(Link link, OctetsStreamLE cmd)
+		{
+			int id = cmd.unmarshal_ushort();
+			Role r = link.Role;
+			byte level;
+			int[] cost;
+			if (r.Skills == null || !r.Skills.TryGetValue(id, out level) || !LearnCost.TryGetValue(id, out cost) || level >= cost.Length)
+			{
+				Presence.Error(link, GS_ERROR.ERR_CANNOT_LEARN_SKILL);
+				return;
+			}
+			int price = level > 0 ? cost[level - 1] : 0;
+			if (level >= r.Level)
+			{
+				link.Log("skill " + id + " refused: level " + (level + 1) + " is above the role's " + r.Level);
+				Presence.Error(link, GS_ERROR.ERR_LEVEL_NOT_MATCH);
+				return;
+			}
+			if (r.Money < price)
+			{
+				link.Log("skill " + id + " refused: it costs " + price + ", the role has " + r.Money);
+				Presence.Error(link, GS_ERROR.ERR_NOT_ENOUGH_MONEY);
+				return;
+			}
+			lock (World.Lock)
+			{
+				r.Money -= price;
+				r.Skills[id] = ++level;
+			}
+			link.Log("skill " + id + " learned: level " + level + " for " + price);
+			if (price > 0)
+				Items.SendMoney(link);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_LEARN_SKILL).marshal((sbyte)0).marshal((ushort)id).marshal(level).marshal(level));
 		}
 	}
 }

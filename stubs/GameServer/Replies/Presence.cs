@@ -52,9 +52,9 @@ namespace GameServer
 		};
 		public static readonly Resident[] Npcs =
 		{
-			new Resident { Id = NpcFlag | 17011, Tid = 17001, Level = 3, X = -6f, Z = 4f, Hp = 200, MaxHp = 200, Faction = 2, Target = 17001 },
+			new Resident { Id = NpcFlag | 17011, Tid = 17001, Level = 3, X = -6f, Z = 4f, Hp = 110, MaxHp = 110, Faction = 2, Target = 17001 },
 			new Resident { Id = NpcFlag | 17012, Tid = 17002, Level = 10, X = -5f, Z = -4f, Hp = 500, MaxHp = 500, Faction = 1 },
-			new Resident { Id = NpcFlag | 17013, Tid = 17001, Level = 3, X = -70f, Z = 30f, Hp = 200, MaxHp = 200, Faction = 2 },
+			new Resident { Id = NpcFlag | 17013, Tid = 17001, Level = 3, X = -70f, Z = 30f, Hp = 110, MaxHp = 110, Faction = 2 },
 		};
 		/// <summary>The herb (MINE_CONFIG 17003) and what it yields (17004).</summary>
 		public static readonly Resident Herb = new Resident { Id = MatterFlag | 17021, Tid = 17003, X = -7f, Z = 0f };
@@ -79,6 +79,7 @@ namespace GameServer
 			}
 			foreach (Resident n in Npcs)
 			{
+				n.Hp = n.MaxHp;
 				OctetsStreamLE os = Replies.Command(UEGSCmdS2C.NPC_ENTER_WORLD);
 				os.marshal(n.Id).marshal(n.Tid).marshal(n.Tid).marshal(n.X).marshal(0f).marshal(n.Z);
 				os.marshal((ushort)0).marshal((byte)0).marshal(n.Level).marshal(1f);		// seed, direction, level, strength

@@ -4,7 +4,7 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
 	UIAtlas mAtlas;
-	string mSpriteName;
+	[SerializeField] string mSpriteName;
 
 	public UIAtlas atlas
 	{
