@@ -232,35 +232,37 @@ public class SocialTests
     }
 
     [Fact]
-    public void DungeonGradesAndResetTimesFromTheGameServerAreKeptPerInstance()
+    public void DungeonRunsCountAgainstTheShippedDailyLimitAndEnteringSendsTheTemplate()
     {
         using (World w = new World())
         {
-            // Grades: a count, then each instance id and its stars; a later grade replaces one.
-            OctetsStreamLE grades = new OctetsStreamLE();
-            grades.marshal((ushort)109).marshal(2).marshal(1011u).marshal((byte)2).marshal(805u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(grades));
-            OctetsStreamLE better = new OctetsStreamLE();
-            better.marshal((ushort)109).marshal(1).marshal(1011u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(better));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(1011));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(805));
-            Assert.Equal(0, w.host.Dungeon.GetStarByInstanceID(63));
+            UEDungeon dungeon = w.host.Dungeon;
+            // No run yet: the shipped Bandit Hideout (template 1903) allows one a day.
+            Assert.Equal(0, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
 
-            // Times: no daily counters, two difficulties with their resets.
+            // Times: its one run, and one reset of normal runs; a later count replaces one.
             OctetsStreamLE times = new OctetsStreamLE();
-            times.marshal((ushort)110).marshal((ushort)0).marshal((ushort)2)
-                .marshal((byte)1).marshal((ushort)2).marshal((byte)3).marshal((ushort)1);
+            times.marshal((ushort)110).marshal((ushort)1).marshal((ushort)1)
+                .marshal(1903u).marshal((ushort)1).marshal((byte)1).marshal((ushort)1);
             Assert.Equal(0, World.HandleGS(times));
-            Assert.Equal(2, w.host.Dungeon.GetDifficultyResetTime(1));
-            Assert.Equal(1, w.host.Dungeon.GetDifficultyResetTime(3));
-            Assert.Equal(0, w.host.Dungeon.GetDifficultyResetTime(2));
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
+            Assert.Equal(1, dungeon.GetDifficultyResetTime(1));
+            Assert.Equal(0, dungeon.GetDifficultyResetTime(2));
 
-            // Entering a dungeon: the game-server command in a LineData, little-endian.
+            // Grades: a count, then each template and its stars.
+            OctetsStreamLE grades = new OctetsStreamLE();
+            grades.marshal((ushort)109).marshal(1).marshal(1903u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(grades));
+            Assert.Equal(3, dungeon.GetStarByInstanceID(1903));
+            Assert.Equal(0, dungeon.GetStarByInstanceID(1901));
+
+            // Entering the Wolf Den: the game-server command in a LineData, little-endian.
             w.Connect();
-            UEC2SCmd.CmdCreateInstance(1011, 5, -1);
+            UEC2SCmd.CmdCreateInstance(1901, 0, 0);
             OctetsStreamLE create = new OctetsStreamLE();
-            create.marshal((ushort)40).marshal(1011).marshal(5L).marshal(-1L);
+            create.marshal((ushort)40).marshal(1901).marshal(0L).marshal(0L);
             Assert.Equal(Encoded(new LineData { command_data = create }), w.NextMessage());
         }
     }

@@ -52,6 +52,7 @@ namespace GameServer
 		{
 			Items.SendAll(link);
 			Tasks.SendList(link);
+			Dungeons.SendAll(link);
 			// The role owns no skins; this reply ends the full data.
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));
 		}

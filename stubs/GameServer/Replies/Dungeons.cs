@@ -1,0 +1,184 @@
+// Stand-in for the game's game server: dungeons. The role's runs today and resets bought are sent
+// with the full data (PLAYER_INSTANCE_TIMES_DATA, PLAYER_INSTANCE_GRADES_DATA). Entering a dungeon
+// (CREATE_INSTANCE) is checked against its config (Data&data_base: daily_limit, level), counted, and
+// answered with the result, the move into its instance (NOTIFY_HOSTPOS) and its world status; the
+// stand-in has no monsters to fight, so it grades the run itself after a while (INSTANCE_GRADE, three
+// stars, the config's evaluation exp and money). Leaving takes the role back to the field; a reset
+// (RESET_INSTANCE_TIMES) clears the dungeon's runs and counts the reset.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using LANRAREL.Common;
+
+namespace GameServer
+{
+	sealed partial class Role
+	{
+		/// <summary>Today's runs of each dungeon instance.</summary>
+		public readonly Dictionary<uint, ushort> InstanceRuns = new Dictionary<uint, ushort>();
+		/// <summary>The resets bought today, by difficulty.</summary>
+		public readonly Dictionary<byte, ushort> InstanceResets = new Dictionary<byte, ushort>();
+		/// <summary>The best grade of each dungeon instance.</summary>
+		public readonly Dictionary<uint, byte> InstanceGrades = new Dictionary<uint, byte>();
+		/// <summary>The dungeon (its template) the role is in, or 0 on the field; when it entered.</summary>
+		public uint Instance;
+		public int InstanceEntered;
+	}
+
+	static class Dungeons
+	{
+		/// <summary>WORLD_STATUS world types (UEGSCmdMisc): a dungeon, the field entered from elsewhere.</summary>
+		const byte DungeonWorld = 2, FieldWorld = 4;
+		/// <summary>NOTIFY_HOSTPOS reason: a teleport.</summary>
+		const byte Teleport = 1;
+		/// <summary>How long the stand-in's run of a dungeon takes, s.</summary>
+		const int RunTime = 5;
+
+		public static void SendAll(Link link)
+		{
+			SendTimes(link);
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.PLAYER_INSTANCE_GRADES_DATA);
+			lock (World.Lock)
+			{
+				os.marshal(link.Role.InstanceGrades.Count);
+				foreach (KeyValuePair<uint, byte> g in link.Role.InstanceGrades)
+					os.marshal(g.Key).marshal(g.Value);
+			}
+			link.SendCommand(os);
+		}
+
+		static void SendTimes(Link link)
+		{
+			Role r = link.Role;
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.PLAYER_INSTANCE_TIMES_DATA);
+			lock (World.Lock)
+			{
+				os.marshal((ushort)r.InstanceRuns.Count).marshal((ushort)r.InstanceResets.Count);
+				foreach (KeyValuePair<uint, ushort> t in r.InstanceRuns)
+					os.marshal(t.Key).marshal(t.Value);
+				foreach (KeyValuePair<byte, ushort> t in r.InstanceResets)
+					os.marshal(t.Key).marshal(t.Value);
+			}
+			link.SendCommand(os);
+		}
+
+		/// <summary>
+		/// The role is moved into the map at its start, and told what world it is: a dungeon (its
+		/// template and count-down) or the field.
+		/// </summary>
+		static void MoveTo(Link link, int map, byte worldType, uint template, int countDown)
+		{
+			Role r = link.Role;
+			link.SendCommand(Replies.Command(UEGSCmdS2C.NOTIFY_HOSTPOS).marshal(r.X).marshal(r.Y).marshal(r.Z)
+				.marshal(r.Dir).marshal(map).marshal(Teleport));
+			link.SendCommand(Replies.Command(UEGSCmdS2C.WORLD_STATUS).marshal(worldType).marshal((int)template)
+				.marshal(countDown).marshal(0L).marshal(0L));
+		}
+
+		[Command(UEGSCmdC2S.CREATE_INSTANCE)]
+		static void CreateInstance(Link link, OctetsStreamLE cmd)
+		{
+			uint tid = (uint)cmd.unmarshal_int();
+			Role r = link.Role;
+			DYNAMIC_INSTANCE_CONFIG config = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(tid);
+			int result = (int)USRC_CODE.SRC_SUCCESS;
+			lock (World.Lock)
+			{
+				ushort runs;
+				r.InstanceRuns.TryGetValue(tid, out runs);
+				if (config == null || r.Level < config.level || r.Instance != 0)
+					result = -1;
+				else if (runs >= config.daily_limit)
+					result = (int)USRC_CODE.SRC_INST_NO_HP;
+				else
+				{
+					r.InstanceRuns[tid] = (ushort)(runs + 1);
+					r.Instance = tid;
+					r.InstanceEntered = World.Now;
+				}
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.INSTANCE_CREATE_RESULT).marshal(result).marshal(tid).marshal(r.Id));
+			if (result != (int)USRC_CODE.SRC_SUCCESS)
+			{
+				link.Log("dungeon " + tid + " refused: " + result);
+				return;
+			}
+			link.Log("dungeon " + tid + " entered");
+			MoveTo(link, config.id_instance, DungeonWorld, tid, config.last_seconds);
+			SendTimes(link);
+			Timer timer = null;
+			timer = new Timer(_ =>
+			{
+				timer.Dispose();
+				try
+				{
+					Grade(link, tid, config);
+				}
+				catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
+				{
+					// the client has gone
+				}
+			}, null, RunTime * 1000, Timeout.Infinite);
+		}
+
+		/// <summary>The stand-in's run is over: three stars, the config's first evaluation's exp and money.</summary>
+		static void Grade(Link link, uint tid, DYNAMIC_INSTANCE_CONFIG config)
+		{
+			Role r = link.Role;
+			const byte grade = 3;
+			bool first;
+			long exp = config.instance_evaluate[0].eva_exp, money = config.instance_evaluate[0].eva_money;
+			lock (World.Lock)
+			{
+				if (r.Instance != tid)
+					return;
+				byte best;
+				first = !r.InstanceGrades.TryGetValue(tid, out best) || best < grade;
+				r.InstanceGrades[tid] = grade;
+				r.Exp += exp;
+				r.Money += money;
+			}
+			link.Log("dungeon " + tid + " cleared: " + grade + " stars");
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.INSTANCE_GRADE).marshal(tid).marshal(grade).marshal((byte)(first ? 1 : 0))
+				.marshal(exp).marshal(money).marshal(RunTime);
+			if (first)
+			{
+				os.marshal(config.first_3star_reward_bind_cash).marshal((long)config.first_3star_reward_bind_money);
+				for (int i = 0; i < 3; i++)
+					os.marshal(0u).marshal(0);
+			}
+			link.SendCommand(os);
+		}
+
+		[Command(UEGSCmdC2S.LEAVE_INSTANCE)]
+		static void LeaveInstance(Link link, OctetsStreamLE cmd)
+		{
+			lock (World.Lock)
+			{
+				if (link.Role.Instance == 0)
+					return;
+				link.Role.Instance = 0;
+			}
+			link.Log("dungeon left");
+			MoveTo(link, link.Role.WorldTid, FieldWorld, 0, 0);
+		}
+
+		[Command(UEGSCmdC2S.RESET_INSTANCE_TIMES)]
+		static void ResetInstanceTimes(Link link, OctetsStreamLE cmd)
+		{
+			uint tid = cmd.unmarshal_uint();
+			DYNAMIC_INSTANCE_CONFIG config = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(tid);
+			if (config == null)
+				return;
+			lock (World.Lock)
+			{
+				ushort resets;
+				link.Role.InstanceResets.TryGetValue((byte)config.difficulty, out resets);
+				link.Role.InstanceResets[(byte)config.difficulty] = (ushort)(resets + 1);
+				link.Role.InstanceRuns[tid] = 0;
+			}
+			link.Log("dungeon " + tid + " runs reset");
+			SendTimes(link);
+		}
+	}
+}
