@@ -479,6 +479,18 @@ public class SocialTests
             w.Connect();
             w.session.CharacterID = ARIA;
             UEFriendMan friends = w.host.FriendMan;
+            // The friend list: Cara, a two-way friend, left a message while the host was away. The
+            // client then asks for the account's invitations, which names the account.
+            w.session.AccountID = "aria";
+            GetMailAndFriend_Re list = new GetMailAndFriend_Re();
+            list.friend_ver = 1;
+            list.black_count = 0;
+            list.friends.Add(new FriendInfo { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), bltwoway = 1 });
+            list.messages.Add(new MessageInfo { roleid = CARA, msg = Octets.wrap("call me", "UNICODE") });
+            Assert.Equal(0, w.Handle(list));
+            Assert.Equal("call me", friends.GetFriendByID(CARA).newMsg);
+            Assert.Equal(1, w.host.ChatMan.GetSavedFriendNewMsgNum());
+            Assert.NotNull(w.NextMessage());
             AddFriend_Re added = new AddFriend_Re();
             added.friendinfo.roleid = BRAN;
             added.friendinfo.name = Octets.wrap("Bran", "UNICODE");
@@ -570,6 +582,15 @@ public class SocialTests
             w.Handle(take);
             Assert.Null(mail.GetMailInfo(2));
             Assert.Equal(0, mail.GetAttachUngetedMailNum());
+
+            // A new mail announced asks for the list again, as a mail operation.
+            AnnounceNewMail news = new AnnounceNewMail();
+            news.mail_ids.Add((ushort)20002);
+            Assert.Equal(0, w.Handle(news));
+            byte[] again2 = new OctetsStream().marshal(ARIA).marshal(0u).getBytes();
+            OctetsStreamLE listOp = new OctetsStreamLE();
+            listOp.marshal((ushort)58).marshal(402u).marshal((uint)again2.Length).marshal(again2);
+            Assert.Equal(Encoded(new LineData { command_data = listOp }), w.NextMessage());
         }
     }
 }
