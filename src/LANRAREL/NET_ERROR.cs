@@ -40,10 +40,11 @@ namespace LANRAREL
 		ERR_LEAGUE_HELP_INFO_OK = 201,
 		ERR_LEAGUE_ROLE_NOT_IN_APPLICANTS = 202,
 
-		// friends and mail: the refusals of the servers' stand-in (stubs/GameServer)
+		// friends, mail and leagues: the refusals of the servers' stand-in (stubs/GameServer)
 		ERR_FRIEND_ROLE_NOT_FOUND = 2000,
 		ERR_FRIEND_ADD_SELF = 2001,
 		ERR_MAIL_RECEIVER_NOT_FOUND = 2002,
+		ERR_LEAGUE_NAME_USED = 2003,
 
 		// matching platform
 		ERR_PLATFORM_CANCEL_PLAYER = 301,

@@ -36,6 +36,7 @@ namespace GameServer
 			social = true;
 			if (Id < Society.FirstId || Id > Society.LastId)
 			{
+				Online = true;
 				Friends.Add(Society.Aria.Id);
 				Friends.Add(Society.Cara.Id);
 				Society.Aria.Friends.Add(Id);

@@ -388,6 +388,14 @@ public class SocialTests
             w.game.OnlineType = UEGame.ONLINE_TYPE.NORMAL_LOCAL;
             leagues.RequestJoinLeague(501);
             Assert.Equal(Encoded(new ApplyJoinLeague { roleid = ARIA, league_id = 501 }), w.NextMessage());
+
+            // Creating one goes to the game server as a league operation wrapping the request.
+            UEC2SCmd.CreateLeague("Elm", true);
+            CreateLeague create = new CreateLeague { roleid = ARIA, cost_type = 1, league_name = UEDataUtil.MarshalString("Elm", false) };
+            byte[] inner = new OctetsStream().marshal(create).getBytes();
+            OctetsStreamLE op = new OctetsStreamLE();
+            op.marshal((ushort)63).marshal((uint)CreateLeague.PROTOCOL_TYPE).marshal((uint)inner.Length).marshal(inner);
+            Assert.Equal(Encoded(new LineData { command_data = op }), w.NextMessage());
         }
     }
 

@@ -1,0 +1,345 @@
+// Stand-in for the game's servers: leagues. The server keeps two leagues of the other roles
+// (Society): Iron (Aria, chairman, and Cara) and Oak (Dorn), ids 20001-20002. A role lists them
+// (GetLeagueBasicInfoList), applies to one (an online chairman accepts at once), or creates its
+// own (CreateLeague, inside LEAGUE_OP, paid in money or diamonds): it is the chairman, and Bran, who
+// has no league, applies to it at once. The chairman accepts or refuses applications
+// (LeagueAuditApply), changes the announcement (ModifyLeagueAnnounce, broadcast to the league);
+// each such event goes into the league's record. The chairman may change the castes' rights. Leaving (WithdrawLeague) hands the chairmanship to
+// the next member, or ends a league left empty.
+using System.Collections.Generic;
+using LANRAREL;
+using LANRAREL.Common;
+using LANRAREL.Rpcdata;
+
+namespace GameServer
+{
+	sealed partial class Role
+	{
+		/// <summary>The role's league, or 0.</summary>
+		public long LeagueId;
+		public byte Caste;
+		public int Contribution;
+	}
+
+	sealed class LeagueState
+	{
+		public long Id;
+		public string Name;
+		public string Announce = "";
+		public byte Level = 1;
+		/// <summary>The league's reputations (LEAGUE_REPUTATION_INDEX): activity, funds, kill points.</summary>
+		public int Exp, Funds, Kp;
+		public long Chairman;
+		public readonly List<Role> Members = new List<Role>();
+		public readonly List<Role> Applicants = new List<Role>();
+		public readonly List<LeagueMessageInfo> Record = new List<LeagueMessageInfo>();
+		/// <summary>The castes' rights as the chairman set them (LeagueModifyRights); null for the defaults.</summary>
+		public RpcDataVector<LeagueRightsInfo> Rights;
+
+		public LeagueBasicInfo Basic()
+		{
+			Role chairman = Members.Find(m => m.Id == Chairman);
+			return new LeagueBasicInfo { league_id = Id, league_name = Octets.wrap(Name, "UNICODE"), level = Level, chairman_name = Octets.wrap(chairman != null ? chairman.Name : "", "UNICODE"), member_num = Members.Count };
+		}
+
+		public LeagueMemberInfo Member(Role r)
+		{
+			return new LeagueMemberInfo { roleid = r.Id, name = Octets.wrap(r.Name, "UNICODE"), caste = r.Caste, prof = r.Prof, level = r.Level, status = (byte)(r.Online ? 1 : 0), contribution = r.Contribution, contribution_total = r.Contribution, offline_time = r.Online ? 0 : World.Now - 7200 };
+		}
+
+		/// <summary>The league in detail, the asker's own entry first (the client reads it as the host's).</summary>
+		public LeagueInfo Info(Role asker)
+		{
+			LeagueInfo i = new LeagueInfo();
+			i.league_id = Id;
+			i.league_name = Octets.wrap(Name, "UNICODE");
+			i.announce = Octets.wrap(Announce, "UNICODE");
+			i.level = Level;
+			i.chairman_id = Chairman;
+			i.reputation = new OctetsStream().marshal(0).marshal(4).marshal(0).marshal(Exp).marshal(Funds).marshal(Kp);
+			i.full_members_num = Members.FindAll(m => m.Caste != (byte)LEAGUE_CASTES.CASTE_RESERVE).Count;
+			i.reserve_members_num = Members.Count - i.full_members_num;
+			if (Members.Contains(asker))
+				i.members.Add(Member(asker));
+			foreach (Role m in Members)
+				if (m != asker)
+					i.members.Add(Member(m));
+			foreach (Role a in Applicants)
+				i.applys.Add(Apply(a));
+			// Each caste has the rights the chairman gave it, or those the client's table (UELeagueDef)
+			// gives it by default.
+			if (Rights != null)
+				i.rights = Rights;
+			else for (int caste = 1; caste < (int)LEAGUE_CASTES.CASTE_MAX; caste++)
+			{
+				LeagueRightsInfo r = new LeagueRightsInfo { caste = (byte)caste };
+				for (int right = 0; right < UELeagueDef.LEAGUE_RIGHT_MASK.Length; right++)
+					if (caste <= UELeagueDef.LEAGUE_RIGTH_DICT[right, 1] && caste >= UELeagueDef.LEAGUE_RIGTH_DICT[right, 2])
+						r.rights += UELeagueDef.LEAGUE_RIGHT_MASK[right];
+				i.rights.Add(r);
+			}
+			foreach (LeagueMessageInfo m in Record)
+				i.messages.Add(m);
+			return i;
+		}
+
+		public static LeagueApplyInfo Apply(Role r)
+		{
+			return new LeagueApplyInfo { roleid = r.Id, name = Octets.wrap(r.Name, "UNICODE"), prof = r.Prof, level = r.Level, fight_value = r.Level * 100, apply_time = World.Now };
+		}
+
+		/// <summary>An event of the league: its record, and the broadcast its online members get.</summary>
+		public LeagueMessageInfo Note(LEAGUE_MESSAGE_CATEGORY category, Role who, Role affected, Octets extra = null)
+		{
+			OctetsStream data = new OctetsStream().marshal(World.Now);
+			if (extra != null)
+				data.marshal(extra);
+			LeagueMessageInfo m = new LeagueMessageInfo { roleid = who.Id, role_name = Octets.wrap(who.Name, "UNICODE"), category = (byte)category, data = data };
+			if (affected != null)
+			{
+				m.affect_id = affected.Id;
+				m.affect_name = Octets.wrap(affected.Name, "UNICODE");
+			}
+			Record.Add(m);
+			return m;
+		}
+
+		public void Join(Role r, byte caste)
+		{
+			r.LeagueId = Id;
+			r.Caste = caste;
+			Members.Add(r);
+			Applicants.Remove(r);
+		}
+	}
+
+	static class Leagues
+	{
+		static readonly List<LeagueState> all = new List<LeagueState>();
+		static long nextId = 20002;
+
+		static Leagues()
+		{
+			LeagueState iron = new LeagueState { Id = 20001, Name = "Iron", Level = 2, Chairman = Society.Aria.Id, Announce = "Raid every evening.", Exp = 1200, Funds = 8000, Kp = 40 };
+			iron.Join(Society.Aria, (byte)LEAGUE_CASTES.CASTE_CHAIRMAN);
+			iron.Join(Society.Cara, (byte)LEAGUE_CASTES.CASTE_ELITE);
+			LeagueState oak = new LeagueState { Id = 20002, Name = "Oak", Chairman = Society.Dorn.Id };
+			oak.Join(Society.Dorn, (byte)LEAGUE_CASTES.CASTE_CHAIRMAN);
+			all.Add(iron);
+			all.Add(oak);
+		}
+
+		public static LeagueState Of(Role r)
+		{
+			return r.LeagueId != 0 ? all.Find(l => l.Id == r.LeagueId) : null;
+		}
+
+		/// <summary>League requests come inside the game-server command LEAGUE_OP, as mail ones do in MAIL_OP.</summary>
+		[Command(UEGSCmdC2S.LEAGUE_OP)]
+		static void LeagueOp(Link link, OctetsStreamLE cmd)
+		{
+			Protocol p = Protocol.Create((int)cmd.unmarshal_uint());
+			int length = (int)cmd.unmarshal_uint();
+			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
+			Replies.Answer(link, p);
+		}
+
+		[Protocol(LANRAREL.GetLeagueBasicInfoList.PROTOCOL_TYPE)]
+		static void GetLeagueBasicInfoList(Link link, GetLeagueBasicInfoList p)
+		{
+			GetLeagueBasicInfoList_Re r = new GetLeagueBasicInfoList_Re { roleid = link.Role.Id, page_num = 0, page_total = 1 };
+			lock (World.Lock)
+				foreach (LeagueState l in all)
+					r.leagues.Add(l.Basic());
+			link.Send(r);
+		}
+
+		/// <summary>
+		/// An application waits for the league's chairman; an online chairman (Aria) accepts it at once:
+		/// the role joins as a reserve member and gets its league (JoinLeagueResult, LeagueGet_Re).
+		/// </summary>
+		[Protocol(LANRAREL.ApplyJoinLeague.PROTOCOL_TYPE)]
+		static void ApplyJoinLeague(Link link, ApplyJoinLeague p)
+		{
+			LeagueGet_Re joined = null;
+			lock (World.Lock)
+			{
+				Role host = link.Role;
+				LeagueState l = all.Find(x => x.Id == p.league_id);
+				if (l != null && host.LeagueId == 0 && !l.Applicants.Contains(host))
+				{
+					l.Applicants.Add(host);
+					Role chairman = l.Members.Find(m => m.Id == l.Chairman);
+					if (chairman != null && chairman.Online)
+					{
+						l.Join(host, (byte)LEAGUE_CASTES.CASTE_RESERVE);
+						l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_JOINED_BY_REQUEST, host, chairman);
+						joined = new LeagueGet_Re { roleid = host.Id, league_info = l.Info(host) };
+						link.Log(chairman.Name + " accepts the application to " + l.Name);
+					}
+					else
+						link.Log("application to " + l.Name + " waits for its chairman");
+				}
+			}
+			link.Send(new ApplyJoinLeague_Re { roleid = link.Role.Id, league_id = p.league_id });
+			if (joined == null)
+				return;
+			link.Send(new JoinLeagueResult { roleid = link.Role.Id, bAgree = 1 });
+			link.Send(joined);
+		}
+
+		[Protocol(LANRAREL.CreateLeague.PROTOCOL_TYPE)]
+		static void CreateLeague(Link link, CreateLeague p)
+		{
+			CreateLeague_Re r = new CreateLeague_Re { roleid = link.Role.Id };
+			lock (World.Lock)
+			{
+				Role host = link.Role;
+				string name = UEDataUtil.UnmarshalString(p.league_name);
+				if (host.LeagueId != 0 || all.Exists(l => l.Name == name))
+				{
+					r.retcode = (uint)NET_ERROR.ERR_LEAGUE_NAME_USED;
+					link.Send(r);
+					return;
+				}
+				if (p.cost_type == 1)
+					host.Cash -= CostCash;
+				else
+					host.Money -= CostMoney;
+				foreach (LeagueState other in all)
+					other.Applicants.Remove(host);
+				LeagueState league = new LeagueState { Id = ++nextId, Name = name, Chairman = host.Id };
+				league.Join(host, (byte)LEAGUE_CASTES.CASTE_CHAIRMAN);
+				league.Applicants.Add(Society.Bran);
+				all.Add(league);
+				r.league_info = league.Info(host);
+				link.Log("league " + name + " created; Bran applies to it");
+			}
+			Items.SendMoney(link);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
+			link.Send(r);
+		}
+
+		/// <summary>What creating a league costs (the league config 1119 of the app package).</summary>
+		const int CostMoney = 1000, CostCash = 5;
+
+		[Protocol(LANRAREL.LeagueGet.PROTOCOL_TYPE)]
+		static void LeagueGet(Link link, LeagueGet p)
+		{
+			LeagueGet_Re r = new LeagueGet_Re { roleid = link.Role.Id };
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				r.league_info = l != null ? l.Info(link.Role) : new LeagueInfo();
+			}
+			link.Send(r);
+		}
+
+		[Protocol(LANRAREL.GetLeagueMemberInfo.PROTOCOL_TYPE)]
+		static void GetLeagueMemberInfo(Link link, GetLeagueMemberInfo p)
+		{
+			GetLeagueMemberInfo_Re r = new GetLeagueMemberInfo_Re { roleid = link.Role.Id, page = 0, page_total = 1 };
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				if (l != null)
+					foreach (Role m in l.Members)
+						r.members.Add(l.Member(m));
+			}
+			link.Send(r);
+		}
+
+		[Protocol(LANRAREL.GetLeagueApplyList.PROTOCOL_TYPE)]
+		static void GetLeagueApplyList(Link link, GetLeagueApplyList p)
+		{
+			GetLeagueApplyList_Re r = new GetLeagueApplyList_Re { roleid = link.Role.Id, page_num = 0, page_total = 1 };
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				if (l != null)
+					foreach (Role a in l.Applicants)
+						r.applyinfos.Add(LeagueState.Apply(a));
+			}
+			link.Send(r);
+		}
+
+		[Protocol(LANRAREL.LeagueAuditApply.PROTOCOL_TYPE)]
+		static void LeagueAuditApply(Link link, LeagueAuditApply p)
+		{
+			LeagueAuditApply_Re r = new LeagueAuditApply_Re { roleid = link.Role.Id, apply_player_id = p.apply_player_id, bAgree = p.bAgree };
+			LeagueMessageInfo joined = null;
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				Role a = l != null ? l.Applicants.Find(x => x.Id == p.apply_player_id) : null;
+				if (a == null)
+					r.retcode = (int)NET_ERROR.ERR_LEAGUE_ROLE_NOT_IN_APPLICANTS;
+				else if (p.bAgree == 1)
+				{
+					l.Join(a, (byte)LEAGUE_CASTES.CASTE_RESERVE);
+					joined = l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_JOINED_BY_REQUEST, a, link.Role);
+				}
+				else
+					l.Applicants.Remove(a);
+			}
+			link.Send(r);
+			if (joined != null)
+				link.Send(new LeagueBroadcast { msginfo = joined });
+		}
+
+		[Protocol(LANRAREL.ModifyLeagueAnnounce.PROTOCOL_TYPE)]
+		static void ModifyLeagueAnnounce(Link link, ModifyLeagueAnnounce p)
+		{
+			LeagueMessageInfo note;
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				if (l == null)
+					return;
+				l.Announce = UEDataUtil.UnmarshalString(p.league_announce);
+				note = l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_ANNOUNCEMENT, link.Role, null, Octets.wrap(l.Announce, "UNICODE"));
+			}
+			link.Send(new ModifyLeagueAnnounce_Re());
+			link.Send(new LeagueBroadcast { msginfo = note });
+		}
+
+		[Protocol(LANRAREL.LeagueModifyRights.PROTOCOL_TYPE)]
+		static void LeagueModifyRights(Link link, LeagueModifyRights p)
+		{
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				if (l == null)
+					return;
+				l.Rights = p.rights;
+			}
+			link.Send(new LeagueModifyRights_Re { roleid = link.Role.Id, rights = p.rights });
+		}
+
+		[Protocol(LANRAREL.WithdrawLeague.PROTOCOL_TYPE)]
+		static void WithdrawLeague(Link link, WithdrawLeague p)
+		{
+			lock (World.Lock)
+			{
+				Role host = link.Role;
+				LeagueState l = Of(host);
+				if (l != null)
+				{
+					l.Members.Remove(host);
+					l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_MEMBER_QUIT, host, null);
+					if (l.Members.Count == 0)
+						all.Remove(l);
+					else if (l.Chairman == host.Id)
+					{
+						l.Chairman = l.Members[0].Id;
+						l.Members[0].Caste = (byte)LEAGUE_CASTES.CASTE_CHAIRMAN;
+					}
+					link.Log(host.Name + " left " + l.Name + (l.Members.Count == 0 ? ", which ends" : ""));
+				}
+				host.LeagueId = 0;
+				host.Caste = 0;
+			}
+			link.Send(new WithdrawLeague_Re { roleid = link.Role.Id });
+		}
+	}
+}
