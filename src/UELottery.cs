@@ -198,12 +198,12 @@ public class UELottery
     {
         // Integer division truncates the remainder: period 90000 and counter 1500 give 88 seconds,
         // not 88.5.
-        return (int) ((mMoneyCounter.period - mMoneyCounter.counter) / 1000);
+        return IsMoneyCoolingDown() ? (int) ((mMoneyCounter.period - mMoneyCounter.counter) / 1000) : 0;
     }
 
     public int GetCashLeftSecond()
     {
-        return (int) ((mCashCounter.period - mCashCounter.counter) / 1000);
+        return IsCashCoolingDown() ? (int) ((mCashCounter.period - mCashCounter.counter) / 1000) : 0;
     }
 
     /// <summary>

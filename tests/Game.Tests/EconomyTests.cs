@@ -186,6 +186,13 @@ public class EconomyTests
             lottery.Tick(1);
             Assert.True(lottery.IsMoneyFree());
             Assert.Equal(2, lottery.MoneyLeftTimes);
+            // A cooldown run out leaves no time to wait, however long ago it ended.
+            lottery.Tick(5000);
+            Assert.Equal(0, lottery.GetMoneyLeftSecond());
+            Assert.Equal(0, lottery.GetCashLeftSecond());
+            // The shipped pools: the crystal draw's cost, and the justice chest's four prizes.
+            Assert.Equal(100, lottery.GetCost(UELottery.FUND_TYPE.MONEY, UELottery.DRAW_TYPE.ONE_TIME));
+            Assert.Equal(4, lottery.GetLotteryAwardShow(UELottery.FUND_TYPE.JUSTICE).Count);
 
             // A cash draw of two items uses up the free cash draw and restarts its cooldown.
             Dispatch(Cmd(146)

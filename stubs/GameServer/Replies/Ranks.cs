@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the rank lists (GetIntimeTop -> GetIntimeTop_Re), made when asked
-// from the roles the server holds (of every account, deleted ones left out), a page of 20 at a time,
+// from the roles the server holds (of every account, deleted ones left out, and the social jobs' others), a page of 20 at a time,
 // with the asker's own place. A list is ordered by the value it ranks; the level lists rank the
 // level, and the lists of a value the server keeps nothing of (fight power, arena, flowers, ...)
 // rank every role at 0, then by level. The profession lists hold the roles of one profession. The
@@ -14,10 +14,10 @@ namespace GameServer
 {
 	static partial class World
 	{
-		/// <summary>Every role of every account.</summary>
+		/// <summary>Every role of every account, and the other roles the server keeps (Society).</summary>
 		public static List<Role> AllRoles()
 		{
-			return accounts.Values.SelectMany(a => a.Roles).ToList();
+			return accounts.Values.SelectMany(a => a.Roles).Concat(new[] { Society.Aria, Society.Bran, Society.Cara, Society.Dorn }).ToList();
 		}
 	}
 
