@@ -232,35 +232,37 @@ public class SocialTests
     }
 
     [Fact]
-    public void DungeonGradesAndResetTimesFromTheGameServerAreKeptPerInstance()
+    public void DungeonRunsCountAgainstTheShippedDailyLimitAndEnteringSendsTheTemplate()
     {
         using (World w = new World())
         {
-            // Grades: a count, then each instance id and its stars; a later grade replaces one.
-            OctetsStreamLE grades = new OctetsStreamLE();
-            grades.marshal((ushort)109).marshal(2).marshal(1011u).marshal((byte)2).marshal(805u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(grades));
-            OctetsStreamLE better = new OctetsStreamLE();
-            better.marshal((ushort)109).marshal(1).marshal(1011u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(better));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(1011));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(805));
-            Assert.Equal(0, w.host.Dungeon.GetStarByInstanceID(63));
+            UEDungeon dungeon = w.host.Dungeon;
+            // No run yet: the shipped Bandit Hideout (template 1903) allows one a day.
+            Assert.Equal(0, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
 
-            // Times: no daily counters, two difficulties with their resets.
+            // Times: its one run, and one reset of normal runs; a later count replaces one.
             OctetsStreamLE times = new OctetsStreamLE();
-            times.marshal((ushort)110).marshal((ushort)0).marshal((ushort)2)
-                .marshal((byte)1).marshal((ushort)2).marshal((byte)3).marshal((ushort)1);
+            times.marshal((ushort)110).marshal((ushort)1).marshal((ushort)1)
+                .marshal(1903u).marshal((ushort)1).marshal((byte)1).marshal((ushort)1);
             Assert.Equal(0, World.HandleGS(times));
-            Assert.Equal(2, w.host.Dungeon.GetDifficultyResetTime(1));
-            Assert.Equal(1, w.host.Dungeon.GetDifficultyResetTime(3));
-            Assert.Equal(0, w.host.Dungeon.GetDifficultyResetTime(2));
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
+            Assert.Equal(1, dungeon.GetDifficultyResetTime(1));
+            Assert.Equal(0, dungeon.GetDifficultyResetTime(2));
 
-            // Entering a dungeon: the game-server command in a LineData, little-endian.
+            // Grades: a count, then each template and its stars.
+            OctetsStreamLE grades = new OctetsStreamLE();
+            grades.marshal((ushort)109).marshal(1).marshal(1903u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(grades));
+            Assert.Equal(3, dungeon.GetStarByInstanceID(1903));
+            Assert.Equal(0, dungeon.GetStarByInstanceID(1901));
+
+            // Entering the Wolf Den: the game-server command in a LineData, little-endian.
             w.Connect();
-            UEC2SCmd.CmdCreateInstance(1011, 5, -1);
+            UEC2SCmd.CmdCreateInstance(1901, 0, 0);
             OctetsStreamLE create = new OctetsStreamLE();
-            create.marshal((ushort)40).marshal(1011).marshal(5L).marshal(-1L);
+            create.marshal((ushort)40).marshal(1901).marshal(0L).marshal(0L);
             Assert.Equal(Encoded(new LineData { command_data = create }), w.NextMessage());
         }
     }
@@ -388,6 +390,14 @@ public class SocialTests
             w.game.OnlineType = UEGame.ONLINE_TYPE.NORMAL_LOCAL;
             leagues.RequestJoinLeague(501);
             Assert.Equal(Encoded(new ApplyJoinLeague { roleid = ARIA, league_id = 501 }), w.NextMessage());
+
+            // Creating one goes to the game server as a league operation wrapping the request.
+            UEC2SCmd.CreateLeague("Elm", true);
+            CreateLeague create = new CreateLeague { roleid = ARIA, cost_type = 1, league_name = UEDataUtil.MarshalString("Elm", false) };
+            byte[] inner = new OctetsStream().marshal(create).getBytes();
+            OctetsStreamLE op = new OctetsStreamLE();
+            op.marshal((ushort)63).marshal((uint)CreateLeague.PROTOCOL_TYPE).marshal((uint)inner.Length).marshal(inner);
+            Assert.Equal(Encoded(new LineData { command_data = op }), w.NextMessage());
         }
     }
 
@@ -477,6 +487,18 @@ public class SocialTests
             w.Connect();
             w.session.CharacterID = ARIA;
             UEFriendMan friends = w.host.FriendMan;
+            // The friend list: Cara, a two-way friend, left a message while the host was away. The
+            // client then asks for the account's invitations, which names the account.
+            w.session.AccountID = "aria";
+            GetMailAndFriend_Re list = new GetMailAndFriend_Re();
+            list.friend_ver = 1;
+            list.black_count = 0;
+            list.friends.Add(new FriendInfo { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), bltwoway = 1 });
+            list.messages.Add(new MessageInfo { roleid = CARA, msg = Octets.wrap("call me", "UNICODE") });
+            Assert.Equal(0, w.Handle(list));
+            Assert.Equal("call me", friends.GetFriendByID(CARA).newMsg);
+            Assert.Equal(1, w.host.ChatMan.GetSavedFriendNewMsgNum());
+            Assert.NotNull(w.NextMessage());
             AddFriend_Re added = new AddFriend_Re();
             added.friendinfo.roleid = BRAN;
             added.friendinfo.name = Octets.wrap("Bran", "UNICODE");
@@ -568,6 +590,15 @@ public class SocialTests
             w.Handle(take);
             Assert.Null(mail.GetMailInfo(2));
             Assert.Equal(0, mail.GetAttachUngetedMailNum());
+
+            // A new mail announced asks for the list again, as a mail operation.
+            AnnounceNewMail news = new AnnounceNewMail();
+            news.mail_ids.Add((ushort)20002);
+            Assert.Equal(0, w.Handle(news));
+            byte[] again2 = new OctetsStream().marshal(ARIA).marshal(0u).getBytes();
+            OctetsStreamLE listOp = new OctetsStreamLE();
+            listOp.marshal((ushort)58).marshal(402u).marshal((uint)again2.Length).marshal(again2);
+            Assert.Equal(Encoded(new LineData { command_data = listOp }), w.NextMessage());
         }
     }
 }
