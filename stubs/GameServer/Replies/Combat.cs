@@ -4,7 +4,8 @@
 // 12 more a level, mage 90 and 9); so do its skills (HOST_SKILL_DATA, and BRANCH_DATA for the skill
 // screen): the profession's normal attack and four skills, three not learned yet. LEARN_SKILL
 // raises a skill by a level for the money the skill's learn record asks (the skills.txt costs),
-// refusing one that would pass the role's level or its money.
+// refusing one that would pass the role's level or its money. PLAYER_SET_FORCE_ATTACK keeps the PK
+// mode the role chose (it comes with the full data, peace at first).
 using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
@@ -20,6 +21,8 @@ namespace GameServer
 		public bool Fighting;
 		/// <summary>How often it has died (the revive dialog's count).</summary>
 		public int Deaths;
+		/// <summary>Its PK mode (the PVP mask of UENetDef.PVP_ATTACK_MODEL): peace at first.</summary>
+		public sbyte PkMask = UENetDef.PVP_ATTACK_MODEL.PVPMODEL_JUSTICE;
 
 		public int MaxHp
 		{
@@ -54,6 +57,16 @@ namespace GameServer
 			ExtProp(link);
 			State(link);
 			SendSkills(link);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SET_FORCE_ATTACK_RE).marshal(link.Role.PkMask));
+		}
+
+		/// <summary>The PK mode the role chose (peace or kill), kept and confirmed.</summary>
+		[Command(UEGSCmdC2S.PLAYER_SET_FORCE_ATTACK)]
+		static void SetPvpModel(Link link, OctetsStreamLE cmd)
+		{
+			link.Role.PkMask = cmd.unmarshal_sbyte();
+			link.Log("PK mode " + link.Role.PkMask);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SET_FORCE_ATTACK_RE).marshal(link.Role.PkMask));
 		}
 
 		/// <summary>The role's stats (OWN_EXT_PROP), reckoned from its profession and level.</summary>
@@ -116,7 +129,9 @@ namespace GameServer
 
 		/// <summary>How hard the field's wolf bites back, and what killing one is worth (its MONSTER_CONFIG exp).</summary>
 		const int WolfBite = 45;
-		const int KillExp = 40;
+		const int KillExp = 40, KillMoney = 60;
+		/// <summary>The seconds before the free revive is offered.</summary>
+		const int ReviveDelay = 5;
 
 		/// <summary>The experience a level takes to pass: 30 a level (level 1 to 2: 30).</summary>
 		public static long LevelExp(int level)
@@ -158,7 +173,7 @@ namespace GameServer
 		/// <summary>
 		/// A cast on the selected NPC: the role performs the skill (OBJECT_PERFORM_SKILL), the target is
 		/// struck (OBJECT_BE_ATTACKED), the skill ends (STOP_SKILL) and the target's HP falls (NPC_INFO_0); an NPC with no HP left dies (NPC_DIED)
-		/// and gives the role its experience. A wolf still standing bites back; the role with no HP left
+		/// and gives the role its money (PICKUP_MONEY) and experience. A wolf still standing bites back; the role with no HP left
 		/// dies (HOST_DIED), with the revive dialog's data (HOST_RESURRECT_INFO).
 		/// </summary>
 		[Command(UEGSCmdC2S.CAST_SKILL)]
@@ -200,6 +215,8 @@ namespace GameServer
 			{
 				link.SendCommand(Replies.Command(UEGSCmdS2C.NPC_DIED).marshal(target).marshal(r.Id).marshal(false).marshal(false).marshal((byte)0));
 				r.Fighting = false;
+				r.Money += KillMoney;
+				link.SendCommand(Replies.Command(UEGSCmdS2C.PICKUP_MONEY).marshal(KillMoney));
 				GainExp(link, KillExp);
 				return;
 			}
@@ -214,7 +231,7 @@ namespace GameServer
 				npc.Target = 0;
 				link.Log("the role died (" + r.Deaths + " deaths)");
 				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_DIED).marshal(target).marshal(r.X).marshal(r.Y).marshal(r.Z).marshal(false));
-				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_RESURRECT_INFO).marshal(r.Deaths).marshal(0));
+				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_RESURRECT_INFO).marshal(r.Deaths).marshal(ReviveDelay));
 			}
 		}
 
