@@ -15,6 +15,8 @@ public class UERoot : MonoBehaviour {
 		// returns an instance.
 		UEMainFrame.CreateInstance();
 		UEMainFrame.Get().Awake();
+		// the debug keys (the console's back quote), which act only with the debug setting
+		gameObject.AddComponent<UEDebugInput>();
 	}
 	
 	void Start()
