@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
-	UIAtlas mAtlas;
+	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
 
 	public UIAtlas atlas
