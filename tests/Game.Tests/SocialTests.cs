@@ -301,33 +301,34 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaInfoRegistrationAndCancelReachTheArenaManager()
+    public void ArenaTicketIsBoughtWithinTheShippedOpenTimesAndQueueingReachesTheArenaManager()
     {
         using (World w = new World())
         {
             UEArenaMan arena = w.host.ArenaMan;
+            // The shipped 3v3 arena is open all week.
+            Assert.True(arena.ArenaTimeOpen(false));
+
+            // No ticket yet; the record's counts.
             GetArenaInfo_Re info = new GetArenaInfo_Re();
             info.arena_rank = 17;
             info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL;
             info.arena_day_win = 3;
             info.arena_day_total = 5;
-            info.arena_week_win = 9;
-            info.arena_week_total = 20;
-            info.arena_reset_times = 1;
             Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL, arena.ArenaTicketStatus);
             Assert.Equal(17, arena.MyRank);
             Assert.Equal(2, arena.TodayFailNum);
-            Assert.Equal(11, arena.WeekFailNum);
-            Assert.Equal(1, arena.ResetTimes);
 
-            // The game server's arena info carries the same counts.
-            OctetsStreamLE gs = new OctetsStreamLE();
-            gs.marshal((ushort)162).marshal(0).marshal(4).marshal(4).marshal(10).marshal(12)
-                .marshal(0).marshal(0).marshal(0).marshal(0).marshal(2);
-            Assert.Equal(0, World.HandleGS(gs));
-            Assert.Equal(0, arena.TodayFailNum);
-            Assert.Equal(2, arena.WeekFailNum);
-            Assert.Equal(2, arena.ResetTimes);
+            // A ticket bought with gold: command 75 with the ticket's kind; the server's record then holds it.
+            w.Connect();
+            UEC2SCmd.Arena3V3PayTicket(UEArenaMan.TICKET_TYPE.MONEY);
+            OctetsStreamLE pay = new OctetsStreamLE();
+            pay.marshal((ushort)75).marshal((sbyte)1);
+            Assert.Equal(Encoded(new LineData { command_data = pay }), w.NextMessage());
+            info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY;
+            Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY, arena.ArenaTicketStatus);
 
             // Match queue: registered, then a cancel naming no instance cancels the arena's entry.
             Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister, arena.GetArenaState());

@@ -1,7 +1,8 @@
 // Stand-in for the game's game server: dungeons. The role's runs today and resets bought are sent
 // with the full data (PLAYER_INSTANCE_TIMES_DATA, PLAYER_INSTANCE_GRADES_DATA). Entering a dungeon
 // (CREATE_INSTANCE) is checked against its config (Data&data_base: daily_limit, level), counted, and
-// answered with the result, the move into its instance (NOTIFY_HOSTPOS) and its world status; the
+// answered with the result, the move into its instance (NOTIFY_HOSTPOS) and its world status (the
+// proving ring's template is the ladder's challenge, Arena.cs); the
 // stand-in has no monsters to fight, so it grades the run itself after a while (INSTANCE_GRADE, three
 // stars, the config's evaluation exp and money). Leaving takes the role back to the field; a reset
 // (RESET_INSTANCE_TIMES) clears the dungeon's runs and counts the reset.
@@ -79,8 +80,15 @@ namespace GameServer
 		static void CreateInstance(Link link, OctetsStreamLE cmd)
 		{
 			uint tid = (uint)cmd.unmarshal_int();
+			long param1 = cmd.unmarshal_long(), param2 = cmd.unmarshal_long();
 			Role r = link.Role;
 			DYNAMIC_INSTANCE_CONFIG config = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(tid);
+			// the proving ring: a challenge of the ladder (the rival, its rank)
+			if (tid == Arena.RingTemplate && config != null)
+			{
+				Arena.Challenge(link, config, param1, (int)param2);
+				return;
+			}
 			int result = (int)USRC_CODE.SRC_SUCCESS;
 			lock (World.Lock)
 			{

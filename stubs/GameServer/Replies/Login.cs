@@ -21,6 +21,8 @@ namespace GameServer
 		/// functions this server offers.</summary>
 		static readonly long FuncMask = new[] {
 			UEFunctionSwtich.FUNC_TYPE.FUNC_GRAB_RANKLIST,
+			UEFunctionSwtich.FUNC_TYPE.FUNC_BATTLE,
+			UEFunctionSwtich.FUNC_TYPE.FUNC_CHAOS_WAR,
 		}.Aggregate(0L, (mask, f) => mask | 1L << (int)f);
 
 		public static void Challenge(Link link)
