@@ -405,6 +405,9 @@ public class SocialTests
         using (World w = new World())
         {
             UELeagueActivityMan activities = w.host.LeagueActivityMan;
+            // The shipped league activity config: the banquet runs all day, the war on no day of the week.
+            Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner));
+            Assert.False(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.War));
             OctetsStreamLE dinner = new OctetsStreamLE();
             dinner.marshal((ushort)168).marshal(1000).marshal((short)2)
                 .marshal(BRAN).marshal(300).marshal(CARA).marshal(50);

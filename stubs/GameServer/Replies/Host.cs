@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
-// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no league
-// or charge awards, so those lists come back empty (friends and mail: Replies/Friends.cs, Mail.cs);
+// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no charge
+// awards, so that list comes back empty (friends, mail, leagues: Replies/Friends.cs, Mail.cs, League*.cs);
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -46,18 +46,6 @@ namespace GameServer
 			link.Send(new GetAllMapOwnerLeague_Re { roleid = link.Role.Id });
 		}
 
-		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]
-		static void GetLeagueActivity(Link link, GetLeagueActivity p)
-		{
-			link.Send(new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = p.activity_type });
-		}
-
-		[Protocol(LANRAREL.GetLeagueActivityCfg.PROTOCOL_TYPE)]
-		static void GetLeagueActivityCfg(Link link, GetLeagueActivityCfg p)
-		{
-			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id });
-		}
-
 		/// <summary>
 		/// Mail requests come inside the game-server command MAIL_OP (UEC2SCmd.CmdMailOp: the inner
 		/// protocol's type, its length and its marshalled body); the inner protocol is answered as
@@ -70,17 +58,6 @@ namespace GameServer
 			int length = (int)cmd.unmarshal_uint();
 			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
 			Replies.Answer(link, p);
-		}
-
-		/// <summary>The league altars (UEGSS2CSacrifiteData): five empty ones, no help given.</summary>
-		[Command(UEGSCmdC2S.GET_SACRIFICE_DATA)]
-		static void GetSacrificeData(Link link, OctetsStreamLE cmd)
-		{
-			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SACRIFICE_DATA);
-			for (int i = 0; i < 5; i++)
-				os.marshal(0).marshal((byte)0).marshal(0L);
-			os.marshal((byte)0).marshal(0L).marshal((byte)0);
-			link.SendCommand(os);
 		}
 	}
 }

@@ -221,7 +221,7 @@ namespace GameServer
 		}
 
 		/// <summary>What creating a league costs (the league config 1119 of the app package).</summary>
-		const int CostMoney = 1000, CostCash = 5;
+		const int CostMoney = 1000, CostCash = 3;
 
 		[Protocol(LANRAREL.LeagueGet.PROTOCOL_TYPE)]
 		static void LeagueGet(Link link, LeagueGet p)

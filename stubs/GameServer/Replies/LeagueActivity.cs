@@ -1,0 +1,190 @@
+// Stand-in for the game's servers: the leagues' activities. The times are the app package's league
+// activity config (5493): the banquet (dinner) runs all day, the league war on no day of this week
+// (GetLeagueActivityCfg gives the purgatory war's remaining time, three days). A league's dinner is
+// declared by its chairman (SetLeagueActivity): till then GetLeagueActivity answers it is not ready;
+// once declared, the league gets the declaration (LeagueBroadcast, which tells where it is) and the
+// dinner's state (LEAGUE_DINNER_INFO: its cash and who donated how much), and each donation
+// (LEAGUE_DINNER_DONATE) costs the donor diamonds. The altars (GET_SACRIFICE_DATA) each want items of
+// the pack (sacrifice configs 20021-20025); a sacrifice (SACRIFICE) takes them and completes the altar.
+using System.Collections.Generic;
+using LANRAREL;
+using LANRAREL.Common;
+using LANRAREL.Rpcdata;
+
+namespace GameServer
+{
+	sealed partial class Role
+	{
+		/// <summary>The altars (by index) the role has completed this period.</summary>
+		public readonly HashSet<int> Altars = new HashSet<int>();
+	}
+
+	static class LeagueActivity
+	{
+		const byte Dinner = (byte)UELeagueActivityMan.LeagueActivityType.Dinner;
+		/// <summary>Where the dinner is laid: the field map, near where roles start.</summary>
+		const int DinnerMap = World.FieldMap;
+		const float DinnerX = 4f, DinnerZ = 4f;
+		/// <summary>What a donation to the dinner costs in diamonds (banquet_levelup_cash_required of config 5493).</summary>
+		const int DonationCash = 2;
+		/// <summary>The altars' sacrifice configs, and what each wants (the herb of the pack, 2 of it).</summary>
+		static readonly int[] Altars = { 20021, 20022, 20023, 20024, 20025 };
+		const int AltarItem = 18003, AltarItemCount = 2;
+
+		static readonly Dictionary<long, Dictionary<long, int>> donations = new Dictionary<long, Dictionary<long, int>>();
+
+		[Protocol(LANRAREL.GetLeagueActivityCfg.PROTOCOL_TYPE)]
+		static void GetLeagueActivityCfg(Link link, GetLeagueActivityCfg p)
+		{
+			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id, remain_time = 3 * 24 * 3600 });
+		}
+
+		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]
+		static void GetLeagueActivity(Link link, GetLeagueActivity p)
+		{
+			bool open;
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Of(link.Role);
+				open = p.activity_type == Dinner && l != null && donations.ContainsKey(l.Id);
+			}
+			link.Send(Activity(link, p.activity_type, open));
+			if (open)
+				DinnerInfo(link);
+		}
+
+		static GetLeagueActivity_Re Activity(Link link, byte type, bool open)
+		{
+			return new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = type, map_id = open ? (uint)DinnerMap : 0, pos_x = DinnerX, pos_z = DinnerZ, open_state = (byte)(open ? 1 : 0) };
+		}
+
+		/// <summary>The chairman (or vice chairman) declares the league's dinner.</summary>
+		[Protocol(LANRAREL.SetLeagueActivity.PROTOCOL_TYPE)]
+		static void SetLeagueActivity(Link link, SetLeagueActivity p)
+		{
+			SetLeagueActivity_Re r = new SetLeagueActivity_Re { roleid = link.Role.Id, activity_type = p.activity_type };
+			LeagueMessageInfo note = null;
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Of(link.Role);
+				if (l == null || p.activity_type != Dinner || link.Role.Caste < (byte)LEAGUE_CASTES.CASTE_VICECHAIRMAN)
+					r.retcode = (int)NET_ERROR.ERR_LEAGUE_NO_RIGHT;
+				else
+				{
+					if (!donations.ContainsKey(l.Id))
+						donations[l.Id] = new Dictionary<long, int>();
+					// after the time: the activity, its line, its map, where, the declarer's caste (twice)
+					note = l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_SET_ACTIVITY, link.Role, null);
+					note.data = new OctetsStream().marshal(World.Now).marshal(Dinner).marshal(0).marshal((uint)DinnerMap)
+						.marshal(DinnerX).marshal(0f).marshal(DinnerZ).marshal(link.Role.Caste).marshal(link.Role.Caste);
+					link.Log(l.Name + "'s dinner is declared");
+				}
+			}
+			link.Send(r);
+			if (note == null)
+				return;
+			link.Send(new LeagueBroadcast { msginfo = note });
+			DinnerInfo(link);
+		}
+
+		/// <summary>The dinner's state (UEGSS2CLeagueDinnerInfo): its cash, then each donor and what he gave.</summary>
+		static void DinnerInfo(Link link)
+		{
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.LEAGUE_DINNER_INFO);
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Of(link.Role);
+				Dictionary<long, int> given;
+				if (l == null || !donations.TryGetValue(l.Id, out given))
+					return;
+				int cash = 0;
+				foreach (int v in given.Values)
+					cash += v;
+				os.marshal(cash).marshal((short)given.Count);
+				foreach (KeyValuePair<long, int> d in given)
+					os.marshal(d.Key).marshal(d.Value);
+			}
+			link.SendCommand(os);
+		}
+
+		[Command(UEGSCmdC2S.LEAGUE_DINNER_DONATE)]
+		static void LeagueDinnerDonate(Link link, OctetsStreamLE cmd)
+		{
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Of(link.Role);
+				Dictionary<long, int> given;
+				if (l == null || !donations.TryGetValue(l.Id, out given) || link.Role.Cash < DonationCash)
+				{
+					Presence.Error(link, GS_ERROR.ERR_NOT_ENOUGH_CASH);
+					return;
+				}
+				link.Role.Cash -= DonationCash;
+				int had;
+				given.TryGetValue(link.Role.Id, out had);
+				given[link.Role.Id] = had + DonationCash;
+				link.Log(link.Role.Name + " gives the dinner " + DonationCash + " diamonds");
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
+			DinnerInfo(link);
+		}
+
+		[Protocol(LANRAREL.GetLeagueWarMapList.PROTOCOL_TYPE)]
+		static void GetLeagueWarMapList(Link link, GetLeagueWarMapList p)
+		{
+			GetLeagueWarMapList_Re r = new GetLeagueWarMapList_Re();
+			r.maps_tid.Add(World.FieldMap);
+			link.Send(r);
+		}
+
+		/// <summary>The league altars (UEGSS2CSacrifiteData): the five altars, done or not, no help given.</summary>
+		[Command(UEGSCmdC2S.GET_SACRIFICE_DATA)]
+		static void GetSacrificeData(Link link, OctetsStreamLE cmd)
+		{
+			SacrificeData(link);
+		}
+
+		static void SacrificeData(Link link)
+		{
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SACRIFICE_DATA);
+			lock (World.Lock)
+				for (int i = 0; i < Altars.Length; i++)
+					os.marshal(Altars[i]).marshal((byte)(link.Role.Altars.Contains(i) ? 1 : 0)).marshal(0L);
+			os.marshal((byte)0).marshal((long)World.Now).marshal((byte)0);
+			link.SendCommand(os);
+		}
+
+		[Command(UEGSCmdC2S.SACRIFICE)]
+		static void Sacrifice(Link link, OctetsStreamLE cmd)
+		{
+			int altar = cmd.unmarshal_int();	// the altar's index
+			lock (World.Lock)
+			{
+				Role r = link.Role;
+				int have = 0;
+				foreach (Item it in r.Items)
+					if (it.Pack == Items.NormalPack && it.Tid == AltarItem)
+						have += it.Count;
+				if (altar < 0 || altar >= Altars.Length || r.Altars.Contains(altar) || have < AltarItemCount)
+				{
+					Presence.Error(link, GS_ERROR.ERR_NOT_ENOUGH_MATERIAL);
+					return;
+				}
+				int left = AltarItemCount;
+				foreach (Item it in r.Items.FindAll(i => i.Pack == Items.NormalPack && i.Tid == AltarItem))
+				{
+					int take = System.Math.Min(left, it.Count);
+					it.Count -= take;
+					left -= take;
+					if (it.Count == 0)
+						r.Items.Remove(it);
+				}
+				r.Altars.Add(altar);
+				link.Log("altar " + altar + " completed");
+			}
+			Items.SendPack(link, Items.NormalPack);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.SACRIFICE_RE).marshal(altar).marshal(0L));
+			SacrificeData(link);
+		}
+	}
+}
