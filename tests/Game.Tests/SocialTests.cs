@@ -405,9 +405,19 @@ public class SocialTests
         using (World w = new World())
         {
             UELeagueActivityMan activities = w.host.LeagueActivityMan;
-            // The shipped league activity config: the banquet runs all day, the war on no day of the week.
-            Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner));
-            Assert.False(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.War));
+            // The dinner's state opens its dialog by name (registered as UIConfig.Register does, once
+            // a process: a repeat throws).
+            if (DlgPanelMapping.GetTypeByName("DlgLeagueDinner") == null)
+            {
+                if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                    UIStage.InitUIStage();
+                UIManager.Register<DlgLeagueDinner>(UIStage.UIStageType.Game);
+            }
+            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            // The shipped league activity config: the banquet runs all day (here at noon), the war at
+            // its hour on no day of the week.
+            Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner, 12 * 3600));
+            Assert.False(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.War, 20.5f * 3600));
             OctetsStreamLE dinner = new OctetsStreamLE();
             dinner.marshal((ushort)168).marshal(1000).marshal((short)2)
                 .marshal(BRAN).marshal(300).marshal(CARA).marshal(50);
