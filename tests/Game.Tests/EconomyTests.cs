@@ -524,7 +524,11 @@ public class EconomyTests
         using (new HostScope(shop))
         {
             Assert.Empty(shop.GetRandomStoreItems());
+            // The shipped merchant: ClientSpecialConf names its store, whose record prices a refresh.
             uint mine = (uint)shop.GetRandomStroeID();
+            Assert.Equal(21052u, mine);
+            shop.Init();
+            Assert.Equal(3, shop.GetRefreshCostCash());
             // Another store first, then the configured one with two items.
             Dispatch(Cmd(188).marshal((byte)1).marshal(2u)
                 .marshal(mine + 1).marshal(1u).marshal(900u)

@@ -3,8 +3,9 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
-	UIAtlas mAtlas;
-	string mSpriteName;
+	// Serialized, as in NGUI, so a view can name its sprite in its atlas.
+	[SerializeField] UIAtlas mAtlas;
+	[SerializeField] string mSpriteName;
 
 	public UIAtlas atlas
 	{
