@@ -307,6 +307,10 @@ public class EconomyTests
         {
             Dispatch(Cmd(223).marshal((byte)4).marshal(3000).marshal(0x5));
             Assert.Equal(4, UEGlobal.GetHostVipLevel());
+            // The shipped VIP levels: level 4 is reached at 2000 diamonds charged, its gift is a batch award.
+            VIP_CONFIG levels = UEDataUtil.GetVipConfig();
+            Assert.Equal(2000, levels.level_conf[4].need_charge);
+            Assert.Contains(UIDataUtil.GetLstBatchAward(), b => b.id == levels.level_conf[4].award_content_id);
             Assert.Equal(3000, vip.CashAdd);
             Assert.Equal(5, vip.VipGiftReceived);
 

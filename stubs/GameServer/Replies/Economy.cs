@@ -12,6 +12,13 @@ namespace GameServer
 {
 	static class Economy
 	{
+		/// <summary>What the full data brings of the economy: the shops' counts and offers, the VIP state.</summary>
+		public static void SendAll(Link link)
+		{
+			Shops.SendAll(link);
+			Vip.SendInfo(link);
+		}
+
 		/// <summary>The most of one item a stack holds (the items' pile_num_max).</summary>
 		const int StackMax = 99;
 

@@ -51,7 +51,7 @@ namespace GameServer
 		static void GetAllData(Link link, OctetsStreamLE cmd)
 		{
 			Items.SendAll(link);
-			Shops.SendAll(link);
+			Economy.SendAll(link);
 			// The role owns no skins; this reply ends the full data.
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));
 		}

@@ -21,6 +21,9 @@ namespace GameServer
 		/// functions this server offers.</summary>
 		static readonly long FuncMask = new[] {
 			UEFunctionSwtich.FUNC_TYPE.FUNC_GRAB_RANKLIST,
+			UEFunctionSwtich.FUNC_TYPE.FUNC_OPEN_VIP,
+			UEFunctionSwtich.FUNC_TYPE.FUNC_OPEN_CHARGE,
+			UEFunctionSwtich.FUNC_TYPE.FUNC_GIFT_CARD,
 		}.Aggregate(0L, (mask, f) => mask | 1L << (int)f);
 
 		public static void Challenge(Link link)

@@ -23,7 +23,6 @@ namespace GameServer
 		public int RandomRefreshes;
 		/// <summary>The gold conversions made today.</summary>
 		public short MidasToday;
-		public byte VipLevel;
 	}
 
 	static class Shops
@@ -50,9 +49,9 @@ namespace GameServer
 			{ 21067, new Offer { Tid = 21004, Count = 10, Cash = 8, Limit = 1 } },
 		};
 		/// <summary>ClientSpecialConf's RandomStoreID, its refresh's price, the offers it shows.</summary>
-		const int RandomStore = 21052, RefreshPrice = 3, RandomShown = 2;
+		const int RandomStore = 21052, RefreshPrice = 2, RandomShown = 2;
 		/// <summary>ItemPriceConfig: the quick buy's price of an item in diamonds.</summary>
-		static readonly Dictionary<int, int> prices = new Dictionary<int, int> { { 21001, 10 } };
+		static readonly Dictionary<int, int> prices = new Dictionary<int, int> { { 21001, 1 } };
 		/// <summary>MIDAS_CONFIG: each conversion's diamonds and money, the money a level adds; VIP_CONFIG's conversions a day.</summary>
 		static readonly int[] midasCash = { 2, 4, 6, 8, 10, 12 };
 		static readonly long[] midasMoney = { 1000, 1500, 2000, 2500, 3000, 3500 };
