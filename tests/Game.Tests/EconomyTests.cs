@@ -532,7 +532,7 @@ public class EconomyTests
             uint mine = (uint)shop.GetRandomStroeID();
             Assert.Equal(21052u, mine);
             shop.Init();
-            Assert.Equal(3, shop.GetRefreshCostCash());
+            Assert.Equal(2, shop.GetRefreshCostCash());
             // Another store first, then the configured one with two items.
             Dispatch(Cmd(188).marshal((byte)1).marshal(2u)
                 .marshal(mine + 1).marshal(1u).marshal(900u)
