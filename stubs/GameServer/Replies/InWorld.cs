@@ -54,6 +54,7 @@ namespace GameServer
 			Profile.SendAll(link);
 			Tasks.SendList(link);
 			Dungeons.SendAll(link);
+			Economy.SendAll(link);
 			// The role owns no skins; this reply ends the full data.
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SKIN_DATA).marshal((ushort)0));
 			Combat.Stats(link);
