@@ -82,12 +82,6 @@ public class UEGSCmdPlayer {
 			effParam.CanRelease = true;
 			UEGlobal.AddEntityEffect(host.GetActiveEntity(false), effParam);
 
-			//升级飘字提示
-            if (UEGlobal.GetTipTweenMan() != null)
-            {
-                UEGlobal.GetTipTweenMan().AddTween(UETipTweenMan.TipTweenType.LvlUp);
-            }
-
 			// 更新活动的红点
 			if (UEGlobal.GetRedPointMan() != null && UEGlobal.GetActivityMan() != null) {
 				// GetNewOpen receives the old level and the new level, so only activities that
@@ -111,6 +105,12 @@ public class UEGSCmdPlayer {
 			// cmd.LV, and after the limit checks above; moving it up makes both comparisons see
 			// the new level.
 			host.Level = cmd.LV;
+
+			//升级飘字提示 (after the new level is set: the banner shows the host's level)
+            if (UEGlobal.GetTipTweenMan() != null)
+            {
+                UEGlobal.GetTipTweenMan().AddTween(UETipTweenMan.TipTweenType.LvlUp);
+            }
 
 			// 血战 战竞因本次升级开放时显示红点
 			if (UEGlobal.GetRedPointMan() != null && !battle_open && lv_ids != null && lv_ids.Count > 0 && !UEGlobal.IsLimited(lv_ids[0].battle_limit)){

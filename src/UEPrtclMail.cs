@@ -145,6 +145,8 @@ public class UEPrtclMail
 			// The whole list is requested again instead of adding the announced ids directly.
 			UEGlobal.GetMailMan().RequestMailList();
 		}
+		// the new mail waits in the HUD's message center
+		ShowCenterMsgMail();
 		for (int i = 0; i < announceNewMail.mail_ids.Count; i++)
 		{
 			// Each announced id is looked up as a system mail config. Only a config with non-empty

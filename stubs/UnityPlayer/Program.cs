@@ -247,6 +247,10 @@ static class Program
                     if (label.gameObject.GetComponentInParent<DlgPanel>() != dlg) continue;
                     sb.Append("show:   ").Append(PathIn(dlg.transform, label.transform)).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
                 }
+                // a button's red point is art with no text: it is named when it shows
+                foreach (DlgButton button in dlg.GetComponentsInChildren<DlgButton>())
+                    if (button.IsRedPointNodeShow() && button.gameObject.GetComponentInParent<DlgPanel>() == dlg)
+                        sb.Append("show:   ").Append(PathIn(dlg.transform, button.transform)).Append(": (red point)\n");
             }
             Console.Write(sb.ToString());
         }

@@ -50,6 +50,8 @@ namespace GameServer
 			{ 1703, new[] { 50, 120, 200 } }, { 1704, new[] { 80, 160, 260 } },
 			{ 1710, new[] { 100, 200, 300 } }, { 1711, new[] { 100, 200, 300 } }, { 1724, new[] { 100, 200, 300 } }, { 1725, new[] { 100, 200, 300 } },
 		};
+		/// <summary>The skills a role learns (level 0 to 1) only from level 2 (their init_unlock_level).</summary>
+		static readonly HashSet<int> FromLevel2 = new HashSet<int> { 1702, 1710, 1711, 1704, 1724, 1725 };
 
 		/// <summary>The role's stats, state and skills, as its full data brings them.</summary>
 		public static void Stats(Link link)
@@ -147,6 +149,7 @@ namespace GameServer
 		{
 			Role r = link.Role;
 			bool up = false;
+			int from = r.Level;
 			lock (World.Lock)
 			{
 				r.Exp += exp;
@@ -167,6 +170,8 @@ namespace GameServer
 			}
 			State(link);
 			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_EXP).marshal(r.Exp));
+			if (up)
+				Guidance.LeveledUp(link, from);
 		}
 		const float Reach = 6f;
 
@@ -271,7 +276,7 @@ namespace GameServer
 				return;
 			}
 			int price = level > 0 ? cost[level - 1] : 0;
-			if (level >= r.Level)
+			if (level >= r.Level || (level == 0 && FromLevel2.Contains(id) && r.Level < 2))
 			{
 				link.Log("skill " + id + " refused: level " + (level + 1) + " is above the role's " + r.Level);
 				Presence.Error(link, GS_ERROR.ERR_LEVEL_NOT_MATCH);
