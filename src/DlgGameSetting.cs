@@ -393,7 +393,7 @@ public class DlgGameSetting : DlgPanel
     {
         if (btn == DlgMsgBox.MB_BUTTON.OK)
         {
-            UEGlobal.GetConfig().SaveGameConfigs();
+            UEGlobal.GetConfig().SaveGameConfigs(true);
             UEC2SCmd.CmdLogout(1);
         }
     }
