@@ -52,6 +52,7 @@ namespace GameServer
 		{
 			Items.SendAll(link);
 			Profile.SendAll(link);
+			Titles.SendAll(link);
 			Tasks.SendList(link);
 			Dungeons.SendAll(link);
 			Economy.SendAll(link);
