@@ -45,6 +45,8 @@ namespace LANRAREL
 		ERR_FRIEND_ADD_SELF = 2001,
 		ERR_MAIL_RECEIVER_NOT_FOUND = 2002,
 		ERR_LEAGUE_NAME_USED = 2003,
+		// teams: the refusal of the servers' stand-in
+		ERR_TEAM_ALREADY_MEMBER = 1901,
 
 		// matching platform
 		ERR_PLATFORM_CANCEL_PLAYER = 301,

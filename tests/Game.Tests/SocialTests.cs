@@ -268,35 +268,49 @@ public class SocialTests
     }
 
     [Fact]
-    public void TeamJoinNoticesAddEachMemberOnceAndAFailedLeaveChangesNothing()
+    public void TeamListAndTheTeamDungeonsMatchReachTheTeamManagers()
     {
         using (World w = new World())
         {
-            TeamJoinMember join = new TeamJoinMember();
-            join.team_id = 77;
-            join.member.roleid = BRAN;
-            join.member.name = Octets.wrap("Bran", "UNICODE");
-            join.member.level = 30;
-            Assert.Equal(0, w.Handle(join));
-            // A repeated notice adds nobody.
-            Assert.Equal(0, w.Handle(join));
-            join.member = new TeamMember { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), level = 12 };
-            Assert.Equal(0, w.Handle(join));
+            // The server's list of the team: its leader and members; the same list again adds nobody.
+            TeamListNotify list = new TeamListNotify();
+            list.team_id = 77;
+            list.leader_id = BRAN;
+            list.members.Add(new TeamMember { roleid = BRAN, name = Octets.wrap("Bran", "UNICODE"), level = 30, weapon = new RoleItem() });
+            list.members.Add(new TeamMember { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), level = 12, weapon = new RoleItem() });
+            w.Handle(list);
+            w.Handle(list);
             UETeam team = w.host.TeamMan.GetTeam(77);
             Assert.Equal(new[] { BRAN, CARA }, team.memberList.ConvertAll(m => m.roleid));
-            Assert.Same(team, w.host.TeamMan.GetTeamByPlayId(CARA));
+            Assert.Equal(BRAN, team.GetLeaderId());
 
-            // A failed leave changes nothing (a successful one needs the host player, whom
-            // only a loaded world makes).
+            // A failed leave changes nothing.
             TeamLeave_Re leave = new TeamLeave_Re();
             leave.retcode = 1;
             leave.team_id = 77;
             leave.leaver_id = BRAN;
             leave.new_leader_id = CARA;
-            leave.reason = 0;
             Assert.Equal(1, w.Handle(leave));
             Assert.True(team.IsContainMember(BRAN));
-            Assert.Equal(0, team.GetLeaderId());
+
+            // The shipped Wolf Den's team run (1902): queued, then matched with two others.
+            UETeamDungeonMan dungeons = w.host.TeamDungeonMan;
+            PlatformRegister_Re reg = new PlatformRegister_Re();
+            reg.platform_type = (int)UETeamPlatformBaseMan.PlatformType.TEAM_INSTANCE;
+            reg.tid = 1902;
+            reg.pool_id = 1;
+            w.Handle(reg);
+            Assert.True(dungeons.IsRegisteDungeon(1902, UETeamPlatformBaseMan.ClientPlatformType.TEAM_INSTANCE));
+            PlatformTeamInvite match = new PlatformTeamInvite();
+            match.tid = 1902;
+            match.platform_type = reg.platform_type;
+            match.pool_id = 1;
+            match.timeout = 30;
+            match.member_list.Add(new PlatformMemberInfo { accountid = new Octets(), roleid = BRAN, name = Octets.wrap("Bran", "UNICODE") });
+            match.member_list.Add(new PlatformMemberInfo { accountid = new Octets(), roleid = CARA, name = Octets.wrap("Cara", "UNICODE") });
+            w.Handle(match);
+            Assert.Equal(1902, dungeons.MatchOkInfo.instanceId);
+            Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.MatchOk, dungeons.MatchOkInfo.state);
         }
     }
 

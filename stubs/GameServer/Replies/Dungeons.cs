@@ -81,7 +81,6 @@ namespace GameServer
 		{
 			uint tid = (uint)cmd.unmarshal_int();
 			long param1 = cmd.unmarshal_long(), param2 = cmd.unmarshal_long();
-			Role r = link.Role;
 			DYNAMIC_INSTANCE_CONFIG config = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(tid);
 			// the proving ring: a challenge of the ladder (the rival, its rank)
 			if (tid == Arena.RingTemplate && config != null)
@@ -89,6 +88,17 @@ namespace GameServer
 				Arena.Challenge(link, config, param1, (int)param2);
 				return;
 			}
+			Enter(link, tid, config);
+		}
+
+		/// <summary>
+		/// The role enters the dungeon of that template, if it may (its level, a run left today):
+		/// the run is counted, the client told (INSTANCE_CREATE_RESULT) and moved into the map; the
+		/// stand-in grades the run after RunTime. False when refused.
+		/// </summary>
+		public static bool Enter(Link link, uint tid, DYNAMIC_INSTANCE_CONFIG config)
+		{
+			Role r = link.Role;
 			int result = (int)USRC_CODE.SRC_SUCCESS;
 			lock (World.Lock)
 			{
@@ -109,7 +119,7 @@ namespace GameServer
 			if (result != (int)USRC_CODE.SRC_SUCCESS)
 			{
 				link.Log("dungeon " + tid + " refused: " + result);
-				return;
+				return false;
 			}
 			link.Log("dungeon " + tid + " entered");
 			MoveTo(link, config.id_instance, DungeonWorld, tid, config.last_seconds);
@@ -127,6 +137,7 @@ namespace GameServer
 					// the client has gone
 				}
 			}, null, RunTime * 1000, Timeout.Infinite);
+			return true;
 		}
 
 		/// <summary>The stand-in's run is over: three stars, the config's first evaluation's exp and money.</summary>
