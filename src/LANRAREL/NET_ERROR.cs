@@ -45,6 +45,7 @@ namespace LANRAREL
 		ERR_FRIEND_ADD_SELF = 2001,
 		ERR_MAIL_RECEIVER_NOT_FOUND = 2002,
 		ERR_LEAGUE_NAME_USED = 2003,
+		ERR_LEAGUE_NO_RIGHT = 2004,
 		// teams: the refusal of the servers' stand-in
 		ERR_TEAM_ALREADY_MEMBER = 1901,
 
