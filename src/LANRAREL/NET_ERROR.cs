@@ -40,12 +40,16 @@ namespace LANRAREL
 		ERR_LEAGUE_HELP_INFO_OK = 201,
 		ERR_LEAGUE_ROLE_NOT_IN_APPLICANTS = 202,
 
-		// friends, mail and leagues: the refusals of the servers' stand-in (stubs/GameServer)
+		// friends, mail, leagues and marriage: the refusals of the servers' stand-in (stubs/GameServer)
 		ERR_FRIEND_ROLE_NOT_FOUND = 2000,
 		ERR_FRIEND_ADD_SELF = 2001,
 		ERR_MAIL_RECEIVER_NOT_FOUND = 2002,
 		ERR_LEAGUE_NAME_USED = 2003,
 		ERR_LEAGUE_NO_RIGHT = 2004,
+		ERR_ENGAGE_NO_TARGET = 2005,
+		ERR_ENGAGE_SAME_GENDER = 2006,
+		ERR_ENGAGE_TARGET_ENGAGED = 2007,
+		ERR_ENGAGE_NOT_SINGLE = 2008,
 
 		// matching platform
 		ERR_PLATFORM_CANCEL_PLAYER = 301,

@@ -364,6 +364,11 @@ public class EconomyTests
             Receive(sync, ProtocolHandler.PROCESS_BREAK);
             Assert.Equal("Aron", marry.GetSpouseName());
             Assert.Equal("MARRY_WEDDING_LOW", marry.GetHostWedTypeName());
+
+            // The shipped marriage config: no ring is needed to propose, and engaged roles get the
+            // marriage task that leads to the wedding.
+            Assert.True(marry.CheckEngageItem());
+            Assert.Equal(20001, UEDataUtil.GetMarryConfig().marry_task_id);
         }
     }
 

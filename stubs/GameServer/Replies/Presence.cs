@@ -20,6 +20,8 @@ namespace GameServer
 		public uint Tid;
 		public string Name;
 		public byte Prof;
+		/// <summary>A player's gender (0 male, 1 female).</summary>
+		public byte Gender;
 		public byte Level;
 		public float X, Z;
 		public int Hp, MaxHp;
@@ -164,7 +166,7 @@ namespace GameServer
 				GetPlayerBaseInfo_Re r = new GetPlayerBaseInfo_Re();
 				r.roleid = link.Role.Id;
 				r.uclient_sid = p.uclient_sid;
-				r.player = new ElsePlayerBaseInfo { id = o.Id, name = Octets.wrap(o.Name, "UNICODE"), prof = o.Prof, rename_time = 1 };
+				r.player = new ElsePlayerBaseInfo { id = o.Id, name = Octets.wrap(o.Name, "UNICODE"), prof = o.Prof, gender = o.Gender, rename_time = 1 };
 				link.Send(r);
 			}
 		}

@@ -46,7 +46,7 @@ namespace GameServer
 		const byte NotifyManuallyDeliver = (byte)UETaskDef.ClientNotification.TASK_CLT_NOTIFY_MANUALLY_DELV;
 		const int Success = (int)(UETaskDef.ActiveTask.StateFlag.TS_FINISHED | UETaskDef.ActiveTask.StateFlag.TS_SUCCESS);
 
-		static readonly Dictionary<uint, UETask> templates = Load();
+		internal static readonly Dictionary<uint, UETask> templates = Load();
 
 		/// <summary>The task templates of the app package, read as UETaskMan.LoadData reads them.</summary>
 		static Dictionary<uint, UETask> Load()
@@ -130,7 +130,7 @@ namespace GameServer
 				link.Log("task notify " + reason + " not answered");
 		}
 
-		static void Take(Link link, UETask task)
+		internal static void Take(Link link, UETask task)
 		{
 			Role r = link.Role;
 			UETaskDef.TaskErrorCode error = UETaskDef.TaskErrorCode.TASK_ERR_SUCCESS;

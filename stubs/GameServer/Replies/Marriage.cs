@@ -1,0 +1,157 @@
+// Stand-in for the game's servers: engagement, marriage and divorce. A role proposes to a player of
+// the field (ENGAGED): one of the same gender, or one engaged or married already, is refused
+// (GetEngagedResponse); otherwise the proposal is sent (GetEngagedResponse 0) and the other player,
+// who is online, accepts at once: both are engaged (SyncCoupleInfoToClient), and the role is given
+// the marriage task (20001), whose notice leads to the wedding. Asking to marry (GET_MARRIED) the one
+// it is engaged to is sent (GetMarriedResponse 0) and agreed to at once: both are married. Asking
+// for a divorce (Divorce 0) is agreed to by the spouse at once: both are single again.
+using System.Collections.Generic;
+using LANRAREL;
+using LANRAREL.Common;
+using LANRAREL.Rpcdata;
+using MARRIAGE_STATE = UEPlayerDef.MARRIAGE_STATE;
+
+namespace GameServer
+{
+	sealed partial class Role
+	{
+		/// <summary>The role's couple (it and its partner), or null while single.</summary>
+		public CoupleMember Couple;
+	}
+
+	static class Marriage
+	{
+		/// <summary>The task that leads an engaged role to its wedding (marry_task_id of config 8157).</summary>
+		const uint MarryTask = 20001;
+		/// <summary>SyncCoupleInfoToClient's reasons (UEPrtclMarry.COUPLE_HANDLE).</summary>
+		const int Engage = 1, Marry = 7, Divorce = 10, ConfirmDivorce = 12;
+		static long nextMarryId = 20000;
+
+		/// <summary>The couples of the field's players, by player id.</summary>
+		static readonly Dictionary<long, CoupleMember> couples = new Dictionary<long, CoupleMember>();
+
+		static MARRIAGE_STATE State(CoupleMember c)
+		{
+			return c != null ? (MARRIAGE_STATE)c.marry_status : MARRIAGE_STATE.SINGLE;
+		}
+
+		[Command(UEGSCmdC2S.ENGAGED)]
+		static void Engaged(Link link, OctetsStreamLE cmd)
+		{
+			long target = cmd.unmarshal_long();
+			Role host = link.Role;
+			GetEngagedResponse r = new GetEngagedResponse { requestor = host.Id, target = target };
+			CoupleMember couple = null;
+			lock (World.Lock)
+			{
+				Resident other = Presence.Find(target);
+				CoupleMember theirs;
+				couples.TryGetValue(target, out theirs);
+				if (other == null || other.Tid != 0)
+					r.retcode = (int)NET_ERROR.ERR_ENGAGE_NO_TARGET;
+				else if (other.Gender == host.Gender)
+					r.retcode = (int)NET_ERROR.ERR_ENGAGE_SAME_GENDER;
+				else if (State(theirs) != MARRIAGE_STATE.SINGLE)
+					r.retcode = (int)NET_ERROR.ERR_ENGAGE_TARGET_ENGAGED;
+				else if (State(host.Couple) != MARRIAGE_STATE.SINGLE)
+					r.retcode = (int)NET_ERROR.ERR_ENGAGE_NOT_SINGLE;
+				else
+				{
+					bool hostIsHusband = host.Gender == 0;
+					couple = new CoupleMember { marry_id = ++nextMarryId, marry_status = (sbyte)MARRIAGE_STATE.ENGAGEMENT };
+					Partner(couple, hostIsHusband, host.Id, host.Name, host.Level, host.Prof, host.Gender);
+					Partner(couple, !hostIsHusband, other.Id, other.Name, other.Level, other.Prof, other.Gender);
+					host.Couple = couple;
+					couples[other.Id] = couple;
+				}
+			}
+			link.Send(r);
+			if (couple == null)
+			{
+				link.Log("proposal to " + target + " refused: " + (NET_ERROR)r.retcode);
+				return;
+			}
+			link.Log("the proposal is accepted: engaged");
+			Sync(link, Engage);
+			UETaskDef.UETask task;
+			if (Tasks.templates.TryGetValue(MarryTask, out task))
+				Tasks.Take(link, task);
+		}
+
+		static void Partner(CoupleMember c, bool husband, long id, string name, byte level, byte prof, byte gender)
+		{
+			if (husband)
+			{
+				c.husband = id;
+				c.husband_name = Octets.wrap(name, "UNICODE");
+				c.husband_level = level;
+				c.husband_prof = prof;
+				c.husband_gender = gender;
+			}
+			else
+			{
+				c.wife = id;
+				c.wife_name = Octets.wrap(name, "UNICODE");
+				c.wife_level = level;
+				c.wife_prof = prof;
+				c.wife_gender = gender;
+			}
+		}
+
+		static void Sync(Link link, int handle)
+		{
+			link.Send(new SyncCoupleInfoToClient { roleid = link.Role.Id, member = link.Role.Couple, handle = handle });
+		}
+
+		[Command(UEGSCmdC2S.GET_MARRIED)]
+		static void GetMarried(Link link, OctetsStreamLE cmd)
+		{
+			long spouse = cmd.unmarshal_long();
+			GetMarriedResponse r = new GetMarriedResponse();
+			lock (World.Lock)
+			{
+				CoupleMember c = link.Role.Couple;
+				if (State(c) != MARRIAGE_STATE.ENGAGEMENT || (c.husband != spouse && c.wife != spouse))
+					r.retcode = (int)NET_ERROR.ERR_ENGAGE_NOT_SINGLE;
+				else
+					c.marry_status = (sbyte)MARRIAGE_STATE.MARRIED;
+			}
+			link.Send(r);
+			if (r.retcode != 0)
+				return;
+			link.Log("the spouse agrees: married");
+			Sync(link, Marry);
+		}
+
+		[Protocol(LANRAREL.Divorce.PROTOCOL_TYPE)]
+		static void DivorceAsked(Link link, LANRAREL.Divorce p)
+		{
+			Divorce_Re r = new Divorce_Re { roleid = link.Role.Id };
+			lock (World.Lock)
+			{
+				CoupleMember c = link.Role.Couple;
+				if (p.flag != 0 || State(c) != MARRIAGE_STATE.MARRIED)
+					r.retcode = (int)NET_ERROR.ERR_ENGAGE_NOT_SINGLE;
+				else
+				{
+					c.marry_status = (sbyte)MARRIAGE_STATE.INDIVORCE;
+					c.divorce_sponser = link.Role.Id;
+				}
+			}
+			link.Send(r);
+			if (r.retcode != 0)
+				return;
+			Sync(link, Divorce);
+			lock (World.Lock)
+			{
+				CoupleMember c = link.Role.Couple;
+				c.marry_status = (sbyte)MARRIAGE_STATE.SINGLE;
+				couples.Remove(c.husband == link.Role.Id ? c.wife : c.husband);
+			}
+			link.Log("the spouse agrees to the divorce: single");
+			Sync(link, ConfirmDivorce);
+			lock (World.Lock)
+				link.Role.Couple = null;
+		}
+	}
+}
