@@ -186,6 +186,13 @@ public class EconomyTests
             lottery.Tick(1);
             Assert.True(lottery.IsMoneyFree());
             Assert.Equal(2, lottery.MoneyLeftTimes);
+            // A cooldown run out leaves no time to wait, however long ago it ended.
+            lottery.Tick(5000);
+            Assert.Equal(0, lottery.GetMoneyLeftSecond());
+            Assert.Equal(0, lottery.GetCashLeftSecond());
+            // The shipped pools: the crystal draw's cost, and the justice chest's four prizes.
+            Assert.Equal(100, lottery.GetCost(UELottery.FUND_TYPE.MONEY, UELottery.DRAW_TYPE.ONE_TIME));
+            Assert.Equal(4, lottery.GetLotteryAwardShow(UELottery.FUND_TYPE.JUSTICE).Count);
 
             // A cash draw of two items uses up the free cash draw and restarts its cooldown.
             Dispatch(Cmd(146)
@@ -300,6 +307,10 @@ public class EconomyTests
         {
             Dispatch(Cmd(223).marshal((byte)4).marshal(3000).marshal(0x5));
             Assert.Equal(4, UEGlobal.GetHostVipLevel());
+            // The shipped VIP levels: level 4 is reached at 2000 diamonds charged, its gift is a batch award.
+            VIP_CONFIG levels = UEDataUtil.GetVipConfig();
+            Assert.Equal(2000, levels.level_conf[4].need_charge);
+            Assert.Contains(UIDataUtil.GetLstBatchAward(), b => b.id == levels.level_conf[4].award_content_id);
             Assert.Equal(3000, vip.CashAdd);
             Assert.Equal(5, vip.VipGiftReceived);
 
@@ -522,7 +533,11 @@ public class EconomyTests
         using (new HostScope(shop))
         {
             Assert.Empty(shop.GetRandomStoreItems());
+            // The shipped merchant: ClientSpecialConf names its store, whose record prices a refresh.
             uint mine = (uint)shop.GetRandomStroeID();
+            Assert.Equal(21052u, mine);
+            shop.Init();
+            Assert.Equal(2, shop.GetRefreshCostCash());
             // Another store first, then the configured one with two items.
             Dispatch(Cmd(188).marshal((byte)1).marshal(2u)
                 .marshal(mine + 1).marshal(1u).marshal(900u)

@@ -232,35 +232,37 @@ public class SocialTests
     }
 
     [Fact]
-    public void DungeonGradesAndResetTimesFromTheGameServerAreKeptPerInstance()
+    public void DungeonRunsCountAgainstTheShippedDailyLimitAndEnteringSendsTheTemplate()
     {
         using (World w = new World())
         {
-            // Grades: a count, then each instance id and its stars; a later grade replaces one.
-            OctetsStreamLE grades = new OctetsStreamLE();
-            grades.marshal((ushort)109).marshal(2).marshal(1011u).marshal((byte)2).marshal(805u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(grades));
-            OctetsStreamLE better = new OctetsStreamLE();
-            better.marshal((ushort)109).marshal(1).marshal(1011u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(better));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(1011));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(805));
-            Assert.Equal(0, w.host.Dungeon.GetStarByInstanceID(63));
+            UEDungeon dungeon = w.host.Dungeon;
+            // No run yet: the shipped Bandit Hideout (template 1903) allows one a day.
+            Assert.Equal(0, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
 
-            // Times: no daily counters, two difficulties with their resets.
+            // Times: its one run, and one reset of normal runs; a later count replaces one.
             OctetsStreamLE times = new OctetsStreamLE();
-            times.marshal((ushort)110).marshal((ushort)0).marshal((ushort)2)
-                .marshal((byte)1).marshal((ushort)2).marshal((byte)3).marshal((ushort)1);
+            times.marshal((ushort)110).marshal((ushort)1).marshal((ushort)1)
+                .marshal(1903u).marshal((ushort)1).marshal((byte)1).marshal((ushort)1);
             Assert.Equal(0, World.HandleGS(times));
-            Assert.Equal(2, w.host.Dungeon.GetDifficultyResetTime(1));
-            Assert.Equal(1, w.host.Dungeon.GetDifficultyResetTime(3));
-            Assert.Equal(0, w.host.Dungeon.GetDifficultyResetTime(2));
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
+            Assert.Equal(1, dungeon.GetDifficultyResetTime(1));
+            Assert.Equal(0, dungeon.GetDifficultyResetTime(2));
 
-            // Entering a dungeon: the game-server command in a LineData, little-endian.
+            // Grades: a count, then each template and its stars.
+            OctetsStreamLE grades = new OctetsStreamLE();
+            grades.marshal((ushort)109).marshal(1).marshal(1903u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(grades));
+            Assert.Equal(3, dungeon.GetStarByInstanceID(1903));
+            Assert.Equal(0, dungeon.GetStarByInstanceID(1901));
+
+            // Entering the Wolf Den: the game-server command in a LineData, little-endian.
             w.Connect();
-            UEC2SCmd.CmdCreateInstance(1011, 5, -1);
+            UEC2SCmd.CmdCreateInstance(1901, 0, 0);
             OctetsStreamLE create = new OctetsStreamLE();
-            create.marshal((ushort)40).marshal(1011).marshal(5L).marshal(-1L);
+            create.marshal((ushort)40).marshal(1901).marshal(0L).marshal(0L);
             Assert.Equal(Encoded(new LineData { command_data = create }), w.NextMessage());
         }
     }
@@ -299,33 +301,34 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaInfoRegistrationAndCancelReachTheArenaManager()
+    public void ArenaTicketIsBoughtWithinTheShippedOpenTimesAndQueueingReachesTheArenaManager()
     {
         using (World w = new World())
         {
             UEArenaMan arena = w.host.ArenaMan;
+            // The shipped 3v3 arena is open all week.
+            Assert.True(arena.ArenaTimeOpen(false));
+
+            // No ticket yet; the record's counts.
             GetArenaInfo_Re info = new GetArenaInfo_Re();
             info.arena_rank = 17;
             info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL;
             info.arena_day_win = 3;
             info.arena_day_total = 5;
-            info.arena_week_win = 9;
-            info.arena_week_total = 20;
-            info.arena_reset_times = 1;
             Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL, arena.ArenaTicketStatus);
             Assert.Equal(17, arena.MyRank);
             Assert.Equal(2, arena.TodayFailNum);
-            Assert.Equal(11, arena.WeekFailNum);
-            Assert.Equal(1, arena.ResetTimes);
 
-            // The game server's arena info carries the same counts.
-            OctetsStreamLE gs = new OctetsStreamLE();
-            gs.marshal((ushort)162).marshal(0).marshal(4).marshal(4).marshal(10).marshal(12)
-                .marshal(0).marshal(0).marshal(0).marshal(0).marshal(2);
-            Assert.Equal(0, World.HandleGS(gs));
-            Assert.Equal(0, arena.TodayFailNum);
-            Assert.Equal(2, arena.WeekFailNum);
-            Assert.Equal(2, arena.ResetTimes);
+            // A ticket bought with gold: command 75 with the ticket's kind; the server's record then holds it.
+            w.Connect();
+            UEC2SCmd.Arena3V3PayTicket(UEArenaMan.TICKET_TYPE.MONEY);
+            OctetsStreamLE pay = new OctetsStreamLE();
+            pay.marshal((ushort)75).marshal((sbyte)1);
+            Assert.Equal(Encoded(new LineData { command_data = pay }), w.NextMessage());
+            info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY;
+            Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY, arena.ArenaTicketStatus);
 
             // Match queue: registered, then a cancel naming no instance cancels the arena's entry.
             Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister, arena.GetArenaState());
