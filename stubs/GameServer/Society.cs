@@ -24,6 +24,8 @@ namespace GameServer
 		public readonly Dictionary<long, List<MessageInfo>> Messages = new Dictionary<long, List<MessageInfo>>();
 		/// <summary>The roles whose messages this role has not read yet.</summary>
 		public readonly HashSet<long> Unread = new HashSet<long>();
+		/// <summary>The flowers the role has been given.</summary>
+		public int Flowers;
 		/// <summary>Raised each time the friend list changes, so the client reloads it.</summary>
 		public int FriendVersion = 1;
 		bool social;

@@ -1,10 +1,9 @@
 // Stand-in for the game's servers: chat. A public message goes back to the host (the world channel
-// as WorldChat, the others as ChatMessage), and an online role near the host (Society) answers the
-// host's first world message; a pack item linked goes with the message (LinkedItem). A private
-// message is kept on both sides (Society.Message); an online
-// role answers it, an offline one finds it when it comes back. GetMessage gives the messages with a
-// role, GetNewMessage the unread ones, and GetPlayerBriefInfo the names of the roles the server
-// knows.
+// as WorldChat, the others as ChatMessage), and an online role near the host (Society), one it has not
+// blacklisted, answers the host's first world message; a pack item linked goes with the message
+// (LinkedItem). A private message is kept on both sides (Society.Message); an online role answers it,
+// an offline one finds it when it comes back. GetMessage gives the messages with a role,
+// GetNewMessage the unread ones, and GetPlayerBriefInfo the names of the roles the server knows.
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -22,15 +21,17 @@ namespace GameServer
 		[Protocol(LANRAREL.PublicChat.PROTOCOL_TYPE)]
 		static void PublicChat(Link link, PublicChat p)
 		{
-			bool greet;
+			Role greeter = null;
 			lock (World.Lock)
-			{
-				greet = p.channel == (byte)UENetDef.ChatChannel.WORLD && !link.Role.Greeted;
-				link.Role.Greeted |= greet;
-			}
+				if (p.channel == (byte)UENetDef.ChatChannel.WORLD && !link.Role.Greeted)
+				{
+					// the first near role the host has not blacklisted
+					greeter = link.Role.Social().Blacklist.Contains(Society.Aria.Id) ? Society.Bran : Society.Aria;
+					link.Role.Greeted = true;
+				}
 			Say(link, p.channel, link.Role, p.msg, p.emotion, LinkedItem(link.Role, p.data));
-			if (greet)
-				Say(link, p.channel, Society.Aria, Octets.wrap(Society.Aria.Reply, "UNICODE"), 0, new Octets());
+			if (greeter != null)
+				Say(link, p.channel, greeter, Octets.wrap(greeter.Reply, "UNICODE"), 0, new Octets());
 		}
 
 		/// <summary>

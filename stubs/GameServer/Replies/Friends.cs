@@ -2,7 +2,7 @@
 // role's social state (Society). GetMailAndFriend lists the friends with the unread messages and
 // the counts; adding a friend asks the other role, who answers (AddFriendResponse) when it is
 // online, and both become friends of each other; an offline role gets the request when it comes
-// back. A name the server does not know, or the role's own, is refused.
+// back. A name the server does not know, or the role's own, is refused. Flowers are given for diamonds.
 using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
@@ -114,6 +114,48 @@ namespace GameServer
 			s.prof = who.Prof;
 			s.gender = who.Gender;
 			return s;
+		}
+
+		/// <summary>What a flower costs in diamonds, and what the giver is given back in money for each (the special ids' record).</summary>
+		const int FlowerCash = 1, FlowerMoney = 10;
+
+		/// <summary>
+		/// Flowers (SEND_FLOWERS) are paid in diamonds; the giver gets money back for each (SendFlowers_Re), and
+		/// an online receiver returns one flower (RECEIVE_FLOWERS).
+		/// </summary>
+		[Command(UEGSCmdC2S.SEND_FLOWERS)]
+		static void SendFlowers(Link link, OctetsStreamLE cmd)
+		{
+			long target = cmd.unmarshal_long();
+			int num = cmd.unmarshal_int();
+			Role to;
+			SendFlowers_Re r = new SendFlowers_Re { send_flowers = num };
+			lock (World.Lock)
+			{
+				Role host = link.Role;
+				to = Society.Find(link, target);
+				if (to == null || num <= 0 || host.Cash < num * FlowerCash)
+				{
+					r.retcode = (int)NET_ERROR.ERR_FRIEND_ROLE_NOT_FOUND;
+					link.Send(r);
+					return;
+				}
+				host.Cash -= num * FlowerCash;
+				host.Money += num * FlowerMoney;
+				to.Flowers += num;
+				r.name = Octets.wrap(to.Name, "UNICODE");
+				r.money = num * FlowerMoney;
+				link.Log(host.Name + " gives " + to.Name + " " + num + " flowers");
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
+			Items.SendMoney(link);
+			link.Send(r);
+			if (!to.Online)
+				return;
+			lock (World.Lock)
+				link.Role.Flowers++;
+			byte[] name = System.Text.Encoding.Unicode.GetBytes(to.Name);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.RECEIVE_FLOWERS).marshal(to.Id).marshal((uint)name.Length).marshal(name).marshal(1).marshal(link.Role.Flowers));
 		}
 
 		[Protocol(LANRAREL.DelFriend.PROTOCOL_TYPE)]
