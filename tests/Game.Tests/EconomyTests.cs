@@ -440,11 +440,36 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ExpCompensationOfferKeepsItsThreeTiers()
+    public void WelfareTiersFollowTheChargeAwardNoticeAndTheExpOfferKeepsItsThreeTiers()
     {
         UEExpCompensationMan comp = new UEExpCompensationMan();
-        using (new HostScope(comp))
+        using (HostScope host = new HostScope(comp))
         {
+            // The Welfare table's activities in their dates, the level gifts first (three tiers); the
+            // gift code only while the server's switch allows it.
+            UEWelfareMan welfare = host.User.WelfareMan;
+            List<UEWelfareActivity> listed = welfare.GetNormalActivitysInDate();
+            Assert.Equal(6, listed.Count);
+            UEWelfareActivity gifts = listed[0];
+            Assert.Equal(UEWelfare.UEWelfareDef.ACTIVITY_ID_LEVEL_GIFT, gifts.GetID());
+            Assert.Equal(3, gifts.GetAwards().Count);
+            Assert.Equal(UEWelfare.BatchAwardState.Unfinished, gifts.GetAwardStateByIndex(0));
+
+            // The delivery server's notice: tier 0 reached and not taken, then taken.
+            ChargeAwardNotify notice = new ChargeAwardNotify();
+            ChargeAwardInfo info = new ChargeAwardInfo();
+            info.tid = gifts.GetID();
+            info.award_idx = 0;
+            info.award_mask = 1;
+            notice.award.Add(info);
+            Receive(notice);
+            Assert.Equal(UEWelfare.BatchAwardState.Ungeted, gifts.GetAwardStateByIndex(0));
+            Assert.Equal(UEWelfare.BatchAwardState.Unfinished, gifts.GetAwardStateByIndex(1));
+            info.award_mask = 0;
+            Receive(notice);
+            Assert.Equal(UEWelfare.BatchAwardState.Geted, gifts.GetAwardStateByIndex(0));
+            Assert.False(gifts.HasUngetedAward());
+
             Assert.False(comp.CanShowSmalExpBtn);
             Dispatch(Cmd(261).marshal(10).marshal(5000L).marshal(20).marshal(12000L).marshal(40).marshal(30000L));
             Assert.True(comp.CanShowSmalExpBtn);

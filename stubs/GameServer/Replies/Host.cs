@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
-// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail, league
-// or charge awards, so those lists come back empty (friends: Replies/Friends.cs);
+// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail or league,
+// so those lists come back empty (friends: Replies/Friends.cs; charge awards: Replies/Welfare.cs);
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -29,15 +29,6 @@ namespace GameServer
 		{
 			link.Role.GameConfig = p.game_config.getBytes();
 			link.Send(new SetGameConfig_Re { roleid = link.Role.Id });
-		}
-
-		[Protocol(LANRAREL.GetChargeAwardInfo.PROTOCOL_TYPE)]
-		static void GetChargeAwardInfo(Link link, GetChargeAwardInfo p)
-		{
-			ChargeAwardNotify r = new ChargeAwardNotify();
-			r.accountid = new Octets(link.Account.Name);
-			r.roleid = link.Role.Id;
-			link.Send(r);
 		}
 
 		[Protocol(LANRAREL.GetAllMapOwnerLeague.PROTOCOL_TYPE)]
