@@ -232,35 +232,37 @@ public class SocialTests
     }
 
     [Fact]
-    public void DungeonGradesAndResetTimesFromTheGameServerAreKeptPerInstance()
+    public void DungeonRunsCountAgainstTheShippedDailyLimitAndEnteringSendsTheTemplate()
     {
         using (World w = new World())
         {
-            // Grades: a count, then each instance id and its stars; a later grade replaces one.
-            OctetsStreamLE grades = new OctetsStreamLE();
-            grades.marshal((ushort)109).marshal(2).marshal(1011u).marshal((byte)2).marshal(805u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(grades));
-            OctetsStreamLE better = new OctetsStreamLE();
-            better.marshal((ushort)109).marshal(1).marshal(1011u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(better));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(1011));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(805));
-            Assert.Equal(0, w.host.Dungeon.GetStarByInstanceID(63));
+            UEDungeon dungeon = w.host.Dungeon;
+            // No run yet: the shipped Bandit Hideout (template 1903) allows one a day.
+            Assert.Equal(0, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
 
-            // Times: no daily counters, two difficulties with their resets.
+            // Times: its one run, and one reset of normal runs; a later count replaces one.
             OctetsStreamLE times = new OctetsStreamLE();
-            times.marshal((ushort)110).marshal((ushort)0).marshal((ushort)2)
-                .marshal((byte)1).marshal((ushort)2).marshal((byte)3).marshal((ushort)1);
+            times.marshal((ushort)110).marshal((ushort)1).marshal((ushort)1)
+                .marshal(1903u).marshal((ushort)1).marshal((byte)1).marshal((ushort)1);
             Assert.Equal(0, World.HandleGS(times));
-            Assert.Equal(2, w.host.Dungeon.GetDifficultyResetTime(1));
-            Assert.Equal(1, w.host.Dungeon.GetDifficultyResetTime(3));
-            Assert.Equal(0, w.host.Dungeon.GetDifficultyResetTime(2));
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
+            Assert.Equal(1, dungeon.GetDifficultyResetTime(1));
+            Assert.Equal(0, dungeon.GetDifficultyResetTime(2));
 
-            // Entering a dungeon: the game-server command in a LineData, little-endian.
+            // Grades: a count, then each template and its stars.
+            OctetsStreamLE grades = new OctetsStreamLE();
+            grades.marshal((ushort)109).marshal(1).marshal(1903u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(grades));
+            Assert.Equal(3, dungeon.GetStarByInstanceID(1903));
+            Assert.Equal(0, dungeon.GetStarByInstanceID(1901));
+
+            // Entering the Wolf Den: the game-server command in a LineData, little-endian.
             w.Connect();
-            UEC2SCmd.CmdCreateInstance(1011, 5, -1);
+            UEC2SCmd.CmdCreateInstance(1901, 0, 0);
             OctetsStreamLE create = new OctetsStreamLE();
-            create.marshal((ushort)40).marshal(1011).marshal(5L).marshal(-1L);
+            create.marshal((ushort)40).marshal(1901).marshal(0L).marshal(0L);
             Assert.Equal(Encoded(new LineData { command_data = create }), w.NextMessage());
         }
     }
@@ -299,33 +301,34 @@ public class SocialTests
     }
 
     [Fact]
-    public void ArenaInfoRegistrationAndCancelReachTheArenaManager()
+    public void ArenaTicketIsBoughtWithinTheShippedOpenTimesAndQueueingReachesTheArenaManager()
     {
         using (World w = new World())
         {
             UEArenaMan arena = w.host.ArenaMan;
+            // The shipped 3v3 arena is open all week.
+            Assert.True(arena.ArenaTimeOpen(false));
+
+            // No ticket yet; the record's counts.
             GetArenaInfo_Re info = new GetArenaInfo_Re();
             info.arena_rank = 17;
             info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL;
             info.arena_day_win = 3;
             info.arena_day_total = 5;
-            info.arena_week_win = 9;
-            info.arena_week_total = 20;
-            info.arena_reset_times = 1;
             Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL, arena.ArenaTicketStatus);
             Assert.Equal(17, arena.MyRank);
             Assert.Equal(2, arena.TodayFailNum);
-            Assert.Equal(11, arena.WeekFailNum);
-            Assert.Equal(1, arena.ResetTimes);
 
-            // The game server's arena info carries the same counts.
-            OctetsStreamLE gs = new OctetsStreamLE();
-            gs.marshal((ushort)162).marshal(0).marshal(4).marshal(4).marshal(10).marshal(12)
-                .marshal(0).marshal(0).marshal(0).marshal(0).marshal(2);
-            Assert.Equal(0, World.HandleGS(gs));
-            Assert.Equal(0, arena.TodayFailNum);
-            Assert.Equal(2, arena.WeekFailNum);
-            Assert.Equal(2, arena.ResetTimes);
+            // A ticket bought with gold: command 75 with the ticket's kind; the server's record then holds it.
+            w.Connect();
+            UEC2SCmd.Arena3V3PayTicket(UEArenaMan.TICKET_TYPE.MONEY);
+            OctetsStreamLE pay = new OctetsStreamLE();
+            pay.marshal((ushort)75).marshal((sbyte)1);
+            Assert.Equal(Encoded(new LineData { command_data = pay }), w.NextMessage());
+            info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY;
+            Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY, arena.ArenaTicketStatus);
 
             // Match queue: registered, then a cancel naming no instance cancels the arena's entry.
             Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister, arena.GetArenaState());
@@ -388,6 +391,14 @@ public class SocialTests
             w.game.OnlineType = UEGame.ONLINE_TYPE.NORMAL_LOCAL;
             leagues.RequestJoinLeague(501);
             Assert.Equal(Encoded(new ApplyJoinLeague { roleid = ARIA, league_id = 501 }), w.NextMessage());
+
+            // Creating one goes to the game server as a league operation wrapping the request.
+            UEC2SCmd.CreateLeague("Elm", true);
+            CreateLeague create = new CreateLeague { roleid = ARIA, cost_type = 1, league_name = UEDataUtil.MarshalString("Elm", false) };
+            byte[] inner = new OctetsStream().marshal(create).getBytes();
+            OctetsStreamLE op = new OctetsStreamLE();
+            op.marshal((ushort)63).marshal((uint)CreateLeague.PROTOCOL_TYPE).marshal((uint)inner.Length).marshal(inner);
+            Assert.Equal(Encoded(new LineData { command_data = op }), w.NextMessage());
         }
     }
 
@@ -397,6 +408,19 @@ public class SocialTests
         using (World w = new World())
         {
             UELeagueActivityMan activities = w.host.LeagueActivityMan;
+            // The dinner's state opens its dialog by name (registered as UIConfig.Register does, once
+            // a process: a repeat throws).
+            if (DlgPanelMapping.GetTypeByName("DlgLeagueDinner") == null)
+            {
+                if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                    UIStage.InitUIStage();
+                UIManager.Register<DlgLeagueDinner>(UIStage.UIStageType.Game);
+            }
+            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            // The shipped league activity config: the banquet runs all day (here at noon), the war at
+            // its hour on no day of the week.
+            Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner, 12 * 3600));
+            Assert.False(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.War, 20.5f * 3600));
             OctetsStreamLE dinner = new OctetsStreamLE();
             dinner.marshal((ushort)168).marshal(1000).marshal((short)2)
                 .marshal(BRAN).marshal(300).marshal(CARA).marshal(50);
@@ -477,6 +501,18 @@ public class SocialTests
             w.Connect();
             w.session.CharacterID = ARIA;
             UEFriendMan friends = w.host.FriendMan;
+            // The friend list: Cara, a two-way friend, left a message while the host was away. The
+            // client then asks for the account's invitations, which names the account.
+            w.session.AccountID = "aria";
+            GetMailAndFriend_Re list = new GetMailAndFriend_Re();
+            list.friend_ver = 1;
+            list.black_count = 0;
+            list.friends.Add(new FriendInfo { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), bltwoway = 1 });
+            list.messages.Add(new MessageInfo { roleid = CARA, msg = Octets.wrap("call me", "UNICODE") });
+            Assert.Equal(0, w.Handle(list));
+            Assert.Equal("call me", friends.GetFriendByID(CARA).newMsg);
+            Assert.Equal(1, w.host.ChatMan.GetSavedFriendNewMsgNum());
+            Assert.NotNull(w.NextMessage());
             AddFriend_Re added = new AddFriend_Re();
             added.friendinfo.roleid = BRAN;
             added.friendinfo.name = Octets.wrap("Bran", "UNICODE");
@@ -568,6 +604,15 @@ public class SocialTests
             w.Handle(take);
             Assert.Null(mail.GetMailInfo(2));
             Assert.Equal(0, mail.GetAttachUngetedMailNum());
+
+            // A new mail announced asks for the list again, as a mail operation.
+            AnnounceNewMail news = new AnnounceNewMail();
+            news.mail_ids.Add((ushort)20002);
+            Assert.Equal(0, w.Handle(news));
+            byte[] again2 = new OctetsStream().marshal(ARIA).marshal(0u).getBytes();
+            OctetsStreamLE listOp = new OctetsStreamLE();
+            listOp.marshal((ushort)58).marshal(402u).marshal((uint)again2.Length).marshal(again2);
+            Assert.Equal(Encoded(new LineData { command_data = listOp }), w.NextMessage());
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: what the client asks for once its role is in the world
-// (UEHostPlayer.InitFirst), answered with the role's state. A new role has no mail or league,
-// so those lists come back empty (friends: Replies/Friends.cs; charge awards: Replies/Welfare.cs);
+// (UEHostPlayer.InitFirst), answered with the role's state (friends, mail, leagues: Replies/Friends.cs,
+// Mail.cs, League*.cs; charge awards: Replies/Welfare.cs);
 // its settings (GetGameConfig) are what it last saved (SetGameConfig), none at first.
 using LANRAREL;
 using LANRAREL.Common;
@@ -37,18 +37,6 @@ namespace GameServer
 			link.Send(new GetAllMapOwnerLeague_Re { roleid = link.Role.Id });
 		}
 
-		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]
-		static void GetLeagueActivity(Link link, GetLeagueActivity p)
-		{
-			link.Send(new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = p.activity_type });
-		}
-
-		[Protocol(LANRAREL.GetLeagueActivityCfg.PROTOCOL_TYPE)]
-		static void GetLeagueActivityCfg(Link link, GetLeagueActivityCfg p)
-		{
-			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id });
-		}
-
 		/// <summary>
 		/// Mail requests come inside the game-server command MAIL_OP (UEC2SCmd.CmdMailOp: the inner
 		/// protocol's type, its length and its marshalled body); the inner protocol is answered as
@@ -61,23 +49,6 @@ namespace GameServer
 			int length = (int)cmd.unmarshal_uint();
 			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
 			Replies.Answer(link, p);
-		}
-
-		[Protocol(LANRAREL.GetMailList.PROTOCOL_TYPE)]
-		static void GetMailList(Link link, GetMailList p)
-		{
-			link.Send(new GetMailList_Re { roleid = link.Role.Id });
-		}
-
-		/// <summary>The league altars (UEGSS2CSacrifiteData): five empty ones, no help given.</summary>
-		[Command(UEGSCmdC2S.GET_SACRIFICE_DATA)]
-		static void GetSacrificeData(Link link, OctetsStreamLE cmd)
-		{
-			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SACRIFICE_DATA);
-			for (int i = 0; i < 5; i++)
-				os.marshal(0).marshal((byte)0).marshal(0L);
-			os.marshal((byte)0).marshal(0L).marshal((byte)0);
-			link.SendCommand(os);
 		}
 	}
 }
