@@ -395,29 +395,58 @@ public class CombatItemTaskTests
     }
 
     [Fact]
-    public void RepeatedLearnSkillRequestIsHeldBackUntilTheCacheCounterFills()
+    public void WarriorSkillScreenAndCastsComeFromTheShippedSkillsAndItsRequestsGoOutOnce()
     {
         using (HostScope host = new HostScope())
         using (ServerLink server = new ServerLink(host.Game.GameSession))
         {
-            // Command 50: skill id, 1 to unlock (2 otherwise), 1 to pay with contribution.
-            UEC2SCmd.CmdLearnSkill(4101, true, false);
-            Assert.Equal(new byte[] { 50, 0, 0x05, 0x10, 1, 0 }, server.NextCommand());
-            // The same skill again is dropped; another skill goes out at once.
-            UEC2SCmd.CmdLearnSkill(4101, true, false);
-            UEC2SCmd.CmdLearnSkill(4102, false, true);
-            Assert.Equal(new byte[] { 50, 0, 0x06, 0x10, 2, 1 }, server.NextCommand());
-            // Once the cache's counter has run its 100 ms, the skill can be asked for again.
+            // The warrior's skill screen (branch 0): the normal attack's three strikes on button 0,
+            // then four rune positions on each of the four skill buttons, as DlgSkillActive's cells
+            // need them.
+            SkillShortcutSet screen = UEGlobal.GetXmlConfigMan().GetConfig<UESkillShortcutConfig>(UEXmlConfigMan.ConfigType.SkillShortcut)
+                .GetSkillShortcutByProfessionAndBranch(1, 0);
+            Assert.Equal(3, screen.GetSkillMacro(0).GetRuneSkill(0).skillCellList.Count);
+            for (int btn = 1; btn <= 4; btn++)
+                for (int pos = 0; pos < 4; pos++)
+                    Assert.NotEmpty(screen.GetSkillMacro(btn).GetRuneSkill(pos).skillCellList);
+            int cleave = screen.GetSkillMacro(1).GetRuneSkill(0).defaultSkillId;
+            Assert.Equal(1701, cleave);
+
+            // Cleave: its name and description, the cost of its next level, its reach (a Lua
+            // formula of the skill expressions) and the stage the server's perform reply plays.
+            UESkill skill = UESkill.CreateSkill(cleave);
+            string desc, compDesc, name, attackType, action, position;
+            UESkill.GetDesc(cleave, 1, out desc, out compDesc, out name, out attackType, out action, out position);
+            Assert.Equal("Cleave", name);
+            Assert.Equal("Cleaves the target for 28 damage.", desc);
+            Assert.Equal(50, UESkillUtility.GetSkillLearn((uint)cleave).upgradeMoney[0]);
+            Assert.Equal(4f, skill.GetCastMaxDist());
+            Assert.NotNull(skill.GetProcessByIndex(0));
+
+            // Command 50: skill id, 1 to unlock (2 otherwise), 1 to pay with contribution. The same
+            // skill again is dropped; another goes out at once; the first again after the cache's
+            // 100 ms.
+            UEC2SCmd.CmdLearnSkill(cleave, false, false);
+            Assert.Equal(new byte[] { 50, 0, 0xA5, 0x06, 2, 0 }, server.NextCommand());
+            UEC2SCmd.CmdLearnSkill(cleave, false, false);
+            UEC2SCmd.CmdLearnSkill(1702, true, false);
+            Assert.Equal(new byte[] { 50, 0, 0xA6, 0x06, 1, 0 }, server.NextCommand());
             host.Game.RealTickTime = 100;
             UEC2SCmd.GetCmdCache().Tick(0);
-            UEC2SCmd.CmdLearnSkill(4101, true, false);
-            Assert.Equal(new byte[] { 50, 0, 0x05, 0x10, 1, 0 }, server.NextCommand());
+            UEC2SCmd.CmdLearnSkill(cleave, false, false);
+            Assert.Equal(new byte[] { 50, 0, 0xA5, 0x06, 2, 0 }, server.NextCommand());
 
-            // Revive at once (56, paid) and the PK mode (111, signed byte).
-            UEC2SCmd.UEGSC2SRessurect(0);
-            Assert.Equal(new byte[] { 56, 0, 0 }, server.NextCommand());
-            UEC2SCmd.CmdSetPvPModel(-1);
-            Assert.Equal(new byte[] { 111, 0, 0xFF }, server.NextCommand());
+            // The revive dialog's config (its id fixed in DlgRevive): a price and a revive item for
+            // each of the ten death counts. Revive at once (56, free) and the PK mode (111).
+            DATA_TYPE type;
+            RESURRECT_TIME_CONFIG revive = UEGlobal.GetDataMan().GetData(2583, ID_SPACE.ID_SPACE_CONFIG, out type) as RESURRECT_TIME_CONFIG;
+            Assert.Equal(0.3f, revive.resurrect_free_hp_recover);
+            foreach (RESURRECT_TIME_CONFIG.ResurrectData price in revive.ResurrectList)
+                Assert.True(price.resurrect_item_num > 0 && UEGlobal.GetDataMan().GetData(price.resurrect_item_tid, ID_SPACE.ID_SPACE_ESSENCE, out type) != null);
+            UEC2SCmd.UEGSC2SRessurect(1);
+            Assert.Equal(new byte[] { 56, 0, 1 }, server.NextCommand());
+            UEC2SCmd.CmdSetPvPModel(UENetDef.PVP_ATTACK_MODEL.PVPMODEL_CONSORTIA);
+            Assert.Equal(new byte[] { 111, 0, (byte)UENetDef.PVP_ATTACK_MODEL.PVPMODEL_CONSORTIA }, server.NextCommand());
         }
     }
 

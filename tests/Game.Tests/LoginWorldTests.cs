@@ -592,6 +592,72 @@ public class LoginWorldTests
     }
 
     [Fact]
+    public void ChangingRoleSavesTheSettingsToTheServerAtOnceAndTheNextLoginReadsThemBack()
+    {
+        using (Link w = new Link())
+        {
+            w.Open();
+            UEC2SDlv.StartGame();
+            Assert.IsType<EnterWorld>(w.Next());
+
+            // The 2.5D view and the push notices off, then the settings' change of role, confirmed
+            // (the callback its message box calls): the settings go to the server before the logout,
+            // though the 3-minute save counter has not run.
+            UEConfig config = UEGlobal.GetConfig();
+            config.DefaultGameSetting(ref config.GameSet);
+            config.GameSet.isGameCam2DMode = true;
+            config.GameSet.isReceivePush = false;
+            byte[] saved = config.MarshalGameConfig().getBytes();
+            typeof(DlgGameSetting).GetMethod("OnChangeRoleCallBack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { DlgMsgBox.MB_BUTTON.OK, null, null, null });
+            SetGameConfig set = Assert.IsType<SetGameConfig>(w.Next());
+            Assert.Equal(saved, set.game_config.getBytes());
+            Assert.IsType<LineData>(w.Next());
+            OctetsStreamLE logout = new OctetsStreamLE();
+            logout.marshal((ushort)UEGSCmdC2S.LOGOUT).marshal((ushort)1);
+            Assert.Equal(Encoded(GsData(logout)), w.lastMessage);
+
+            // The next login's GetGameConfig answer puts them back.
+            config.DefaultGameSetting(ref config.GameSet);
+            Assert.False(config.GameSet.isGameCam2DMode);
+            GetGameConfig_Re back = new GetGameConfig_Re();
+            back.game_config = new OctetsStreamLE(new Octets(saved));
+            w.Send(back);
+            Assert.True(w.HandleUntil(() => config.GameSet.isGameCam2DMode));
+            Assert.False(config.GameSet.isReceivePush);
+        }
+    }
+
+    [Fact]
+    public void MainMenusSkillButtonIsLockedBelowLevelTwoByTheShippedUnlockTable()
+    {
+        using (HostScope host = new HostScope())
+        {
+            // The main menu's view from the app package, checked as UIUnlockMan checks a panel it
+            // shows: the skill button's row (GeneralLimit 1702: level 2) locks it while the host is
+            // below level 2, with the row's tip for a tap; the other buttons stay free.
+            UIUnlockMan unlock = UIUnlockMan.GetInstance();
+            unlock.InitData();
+            GameObject menu = UnityEngine.Object.Instantiate(UEUITools.GetPanelPrefab("Interface&Dialog&Pad&DlgMainMenu", true)) as GameObject;
+            DlgMainMenu panel = menu.GetComponent<DlgMainMenu>();
+            panel.PanelName = "DlgMainMenu";
+            try
+            {
+                unlock.CheckLock(panel);
+                Assert.True(menu.transform.Find("Buttons/Skill").GetComponent<DlgButton>().IsLocked());
+                Assert.False(menu.transform.Find("Buttons/Map").GetComponent<DlgButton>().IsLocked());
+                UIDataUnLock row = Assert.Single(unlock.GetUnLockInfo("DlgMainMenu"));
+                Assert.Equal("The skills open at level 2.", row.errorTip);
+                Assert.Equal(2, UIDataUtil.GetGeneralLimit(row.limitId).limitLv);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(menu);
+            }
+        }
+    }
+
+    [Fact]
     public void ConsoleCommandsAreParsedIntoDebugGameCommands()
     {
         using (Link w = new Link())
@@ -617,6 +683,13 @@ public class LoginWorldTests
             raw.marshal((ushort)9).marshal((ushort)'a').marshal((ushort)'b');
             Assert.IsType<LineData>(w.Next());
             Assert.Equal(Encoded(GsData(raw)), w.lastMessage);
+
+            // A named GS command: "money N" is the GM command 1987 with N.
+            console.ApplyCommand("money 500");
+            OctetsStreamLE money = new OctetsStreamLE();
+            money.marshal((ushort)1987).marshal(500);
+            Assert.IsType<LineData>(w.Next());
+            Assert.Equal(Encoded(GsData(money)), w.lastMessage);
         }
     }
 }
