@@ -3,7 +3,8 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
-	UIAtlas mAtlas;
+	// Serialized, as in NGUI, so a view can name its sprite in its atlas.
+	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
 
 	public UIAtlas atlas
