@@ -53,6 +53,8 @@ namespace GameServer
 			Items.SendAll(link);
 			Profile.SendAll(link);
 			Titles.SendAll(link);
+			Mounts.SendAll(link);
+			Wings.SendAll(link);
 			Tasks.SendList(link);
 			Dungeons.SendAll(link);
 			Economy.SendAll(link);
