@@ -246,28 +246,61 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ServantDataSetsSlotsAndShapesAndSlotUnlockReplyIsRefusedOnError()
+    public void ShippedServantsAreActivatedRaisedFedAndSummonedByTheServersReplies()
     {
-        UEHostServant servant = new UEHostServant();
-        using (new HostScope(servant))
+        using (HostScope host = new HostScope())
         {
-            // No companions, shapes 31 and 32 active, two summon slots.
-            Dispatch(Cmd(211).marshal((short)0).marshal((short)2).marshal(31u).marshal(32u)
-                .marshal((byte)2).marshal((byte)0));
-            Assert.Equal(2, servant.SummonLocationNum);
-            Assert.True(servant.IsShapeActived(31));
-            Assert.True(servant.IsShapeActived(32));
-            Assert.False(servant.IsShapeActived(33));
-            Assert.Null(servant.GetSummonServant(2));
+            // The host's servants are the ServantItem table's, with their configs; none is active.
+            UEHostServant servant = host.User.HostServant;
+            Assert.Equal(3, servant.LstServantItem.Count);
+            Assert.Equal(2, servant.LstServantShape.Count);
+            UEHostServant.ServantItem fox = servant.GetServantItem(1911), sprite = servant.GetServantItem(1913);
+            Assert.False(fox.Actived);
+            // Activating costs the soulstones of the stars up to the first: 10 for one star, 30 for two.
+            Assert.Equal(10, fox.GetUpgradeCostStoneCount());
+            Assert.Equal(30, servant.GetServantItem(1912).GetUpgradeCostStoneCount());
 
-            // A refused unlock keeps the slots; a granted one sets the new total.
-            Dispatch(Cmd(215).marshal((short)1).marshal((byte)3));
-            Assert.Equal(2, servant.SummonLocationNum);
-            Dispatch(Cmd(215).marshal((short)0).marshal((byte)3));
-            Assert.Equal(3, servant.SummonLocationNum);
+            // The full data: the fox (one star, level 1, its skill points), two slots, the fox in the first.
+            Dispatch(Cmd(211).marshal((short)1)
+                .marshal(1911u).marshal((byte)1).marshal((byte)1).marshal(0L)
+                .marshal(321).marshal(20).marshal(8).marshal(200)
+                .marshal((short)2).marshal((ushort)1901).marshal(12).marshal((ushort)1902).marshal(6)
+                .marshal((short)0).marshal((byte)2).marshal((byte)1).marshal(1911u).marshal((sbyte)0));
+            Assert.True(fox.Actived);
+            Assert.Same(fox, servant.GetSummonServant(0));
+            Assert.Equal(20, fox.GetUpgradeCostStoneCount());
+            // A skill's level is the point thresholds it reaches (10, 30, 60): 12 points give 1, 6 none.
+            List<UEHostServant.SERVANT_SKILL> skills = servant.GetServantSkillList(1911);
+            Assert.Equal(1, skills[0].Level);
+            Assert.Equal(0, skills[1].Level);
 
-            Dispatch(Cmd(218).marshal(33u));
-            Assert.True(servant.IsShapeActived(33));
+            // A refused star keeps the fox's; a granted one raises it, and activates the sprite.
+            Dispatch(Cmd(217).marshal((short)GS_ERROR.ERR_SERVANT_UPGRADE_ITEM).marshal(1911u).marshal((byte)0));
+            Assert.Equal(1, fox.StarNum);
+            Dispatch(Cmd(217).marshal((short)0).marshal(1911u).marshal((byte)2));
+            Assert.Equal(2, fox.StarNum);
+            Dispatch(Cmd(217).marshal((short)0).marshal(1913u).marshal((byte)1));
+            Assert.True(sprite.Actived);
+
+            // An exp stone's exp is added; the sprite summoned into the second slot.
+            Dispatch(Cmd(213).marshal(1911u).marshal(150L));
+            Assert.Equal(150, fox.Exp);
+            Dispatch(Cmd(216).marshal((short)0).marshal((byte)1).marshal(1913u).marshal((sbyte)1));
+            Assert.Same(sprite, servant.GetSummonServant(1));
+            Assert.Equal(2, servant.GetCurSummonNum());
+
+            // The fox spirit's need (the fox at one star) is met, the ember wisp's not; the unlock arrives.
+            Assert.True(servant.CanUnlockServantShape(1921));
+            Assert.False(servant.CanUnlockServantShape(1922));
+            Dispatch(Cmd(218).marshal(1921u));
+            Assert.True(servant.IsShapeActived(1921));
+
+            // A skill's description: the ServantSkill table's formulas at its level, computed by Lua.
+            string desc, comp, name;
+            UEServantUitl.GetDesc(1905, 2, out desc, out comp, out name);
+            Assert.Equal("Fox Fire", name);
+            Assert.Equal("Calls fox fire down on the target for 50 damage.", desc);
+            Assert.Equal("Cooldown: 28 s.", comp);
         }
     }
 

@@ -4,7 +4,7 @@
 // answered with the result, the move into its instance (NOTIFY_HOSTPOS) and its world status (the
 // proving ring's template is the ladder's challenge, Arena.cs); the
 // stand-in has no monsters to fight, so it grades the run itself after a while (INSTANCE_GRADE, three
-// stars, the config's evaluation exp and money). Leaving takes the role back to the field; a reset
+// stars, the config's evaluation exp, gained as the combat job's kills give it, and money). Leaving takes the role back to the field; a reset
 // (RESET_INSTANCE_TIMES) clears the dungeon's runs and counts the reset.
 using System;
 using System.Collections.Generic;
@@ -154,10 +154,11 @@ namespace GameServer
 				byte best;
 				first = !r.InstanceGrades.TryGetValue(tid, out best) || best < grade;
 				r.InstanceGrades[tid] = grade;
-				r.Exp += exp;
 				r.Money += money;
 			}
 			link.Log("dungeon " + tid + " cleared: " + grade + " stars");
+			Combat.GainExp(link, exp);
+			Items.SendMoney(link);
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.INSTANCE_GRADE).marshal(tid).marshal(grade).marshal((byte)(first ? 1 : 0))
 				.marshal(exp).marshal(money).marshal(RunTime);
 			if (first)

@@ -51,6 +51,7 @@ namespace GameServer
 		static void GetAllData(Link link, OctetsStreamLE cmd)
 		{
 			Items.SendAll(link);
+			Servants.SendAll(link);
 			Profile.SendAll(link);
 			Tasks.SendList(link);
 			Dungeons.SendAll(link);
