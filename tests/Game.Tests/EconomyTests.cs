@@ -340,6 +340,10 @@ public class EconomyTests
         {
             Dispatch(Cmd(223).marshal((byte)4).marshal(3000).marshal(0x5));
             Assert.Equal(4, UEGlobal.GetHostVipLevel());
+            // The shipped VIP levels: level 4 is reached at 2000 diamonds charged, its gift is a batch award.
+            VIP_CONFIG levels = UEDataUtil.GetVipConfig();
+            Assert.Equal(2000, levels.level_conf[4].need_charge);
+            Assert.Contains(UIDataUtil.GetLstBatchAward(), b => b.id == levels.level_conf[4].award_content_id);
             Assert.Equal(3000, vip.CashAdd);
             Assert.Equal(5, vip.VipGiftReceived);
 
@@ -404,6 +408,11 @@ public class EconomyTests
             Receive(sync, ProtocolHandler.PROCESS_BREAK);
             Assert.Equal("Aron", marry.GetSpouseName());
             Assert.Equal("MARRY_WEDDING_LOW", marry.GetHostWedTypeName());
+
+            // The shipped marriage config: no ring is needed to propose, and engaged roles get the
+            // marriage task that leads to the wedding.
+            Assert.True(marry.CheckEngageItem());
+            Assert.Equal(20001, UEDataUtil.GetMarryConfig().marry_task_id);
         }
     }
 
@@ -469,11 +478,36 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ExpCompensationOfferKeepsItsThreeTiers()
+    public void WelfareTiersFollowTheChargeAwardNoticeAndTheExpOfferKeepsItsThreeTiers()
     {
         UEExpCompensationMan comp = new UEExpCompensationMan();
-        using (new HostScope(comp))
+        using (HostScope host = new HostScope(comp))
         {
+            // The Welfare table's activities in their dates, the level gifts first (three tiers); the
+            // gift code only while the server's switch allows it.
+            UEWelfareMan welfare = host.User.WelfareMan;
+            List<UEWelfareActivity> listed = welfare.GetNormalActivitysInDate();
+            Assert.Equal(6, listed.Count);
+            UEWelfareActivity gifts = listed[0];
+            Assert.Equal(UEWelfare.UEWelfareDef.ACTIVITY_ID_LEVEL_GIFT, gifts.GetID());
+            Assert.Equal(3, gifts.GetAwards().Count);
+            Assert.Equal(UEWelfare.BatchAwardState.Unfinished, gifts.GetAwardStateByIndex(0));
+
+            // The delivery server's notice: tier 0 reached and not taken, then taken.
+            ChargeAwardNotify notice = new ChargeAwardNotify();
+            ChargeAwardInfo info = new ChargeAwardInfo();
+            info.tid = gifts.GetID();
+            info.award_idx = 0;
+            info.award_mask = 1;
+            notice.award.Add(info);
+            Receive(notice);
+            Assert.Equal(UEWelfare.BatchAwardState.Ungeted, gifts.GetAwardStateByIndex(0));
+            Assert.Equal(UEWelfare.BatchAwardState.Unfinished, gifts.GetAwardStateByIndex(1));
+            info.award_mask = 0;
+            Receive(notice);
+            Assert.Equal(UEWelfare.BatchAwardState.Geted, gifts.GetAwardStateByIndex(0));
+            Assert.False(gifts.HasUngetedAward());
+
             Assert.False(comp.CanShowSmalExpBtn);
             Dispatch(Cmd(261).marshal(10).marshal(5000L).marshal(20).marshal(12000L).marshal(40).marshal(30000L));
             Assert.True(comp.CanShowSmalExpBtn);
@@ -557,7 +591,11 @@ public class EconomyTests
         using (new HostScope(shop))
         {
             Assert.Empty(shop.GetRandomStoreItems());
+            // The shipped merchant: ClientSpecialConf names its store, whose record prices a refresh.
             uint mine = (uint)shop.GetRandomStroeID();
+            Assert.Equal(21052u, mine);
+            shop.Init();
+            Assert.Equal(2, shop.GetRefreshCostCash());
             // Another store first, then the configured one with two items.
             Dispatch(Cmd(188).marshal((byte)1).marshal(2u)
                 .marshal(mine + 1).marshal(1u).marshal(900u)

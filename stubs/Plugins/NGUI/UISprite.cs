@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
+	// Serialized, as in NGUI, so a view can name its sprite in its atlas.
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
 
