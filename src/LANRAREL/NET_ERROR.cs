@@ -47,6 +47,10 @@ namespace LANRAREL
 		ERR_LEAGUE_NAME_USED = 2003,
 		ERR_LEAGUE_NO_RIGHT = 2004,
 
+		// the auction house: the refusals of the servers' stand-in
+		ERR_AUCTION_BID_FAILED = 2100,
+		ERR_AUCTION_OPEN_FAILED = 2101,
+
 		// matching platform
 		ERR_PLATFORM_CANCEL_PLAYER = 301,
 		ERR_PLATFORM_CANCEL_TEAM_DISBAND = 302,

@@ -123,6 +123,12 @@ public class EconomyTests
     {
         using (HostScope host = new HostScope())
         {
+            // The shipped kinds of goods, and a potion's price limits as DlgAuctionSellSetting reads them.
+            Assert.Equal(3, UIDataUtil.GetLstAuctionType().Count);
+            DATA_TYPE type;
+            DATA_ESSENCE potion = host.Game.DataMan.GetData(21001, ID_SPACE.ID_SPACE_ESSENCE, out type) as DATA_ESSENCE;
+            Assert.Equal(1u, potion.item_prop.auction_price_min);
+            Assert.Equal(20u, potion.item_prop.auction_price_max);
             UEAuctionMan auction = host.User.AuctionMan;
             AuctionOpen_Re open = new AuctionOpen_Re();
             open.auction_detail.info.auction_id = 77;
