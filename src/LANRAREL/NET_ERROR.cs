@@ -53,6 +53,10 @@ namespace LANRAREL
 		// teams: the refusal of the servers' stand-in
 		ERR_TEAM_ALREADY_MEMBER = 1901,
 
+		// the auction house: the refusals of the servers' stand-in
+		ERR_AUCTION_BID_FAILED = 2100,
+		ERR_AUCTION_OPEN_FAILED = 2101,
+
 		// matching platform
 		ERR_PLATFORM_CANCEL_PLAYER = 301,
 		ERR_PLATFORM_CANCEL_TEAM_DISBAND = 302,
