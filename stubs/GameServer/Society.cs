@@ -24,6 +24,8 @@ namespace GameServer
 		public readonly Dictionary<long, List<MessageInfo>> Messages = new Dictionary<long, List<MessageInfo>>();
 		/// <summary>The roles whose messages this role has not read yet.</summary>
 		public readonly HashSet<long> Unread = new HashSet<long>();
+		/// <summary>The flowers the role has been given.</summary>
+		public int Flowers;
 		/// <summary>Raised each time the friend list changes, so the client reloads it.</summary>
 		public int FriendVersion = 1;
 		bool social;
@@ -36,6 +38,7 @@ namespace GameServer
 			social = true;
 			if (Id < Society.FirstId || Id > Society.LastId)
 			{
+				Online = true;
 				Friends.Add(Society.Aria.Id);
 				Friends.Add(Society.Cara.Id);
 				Society.Aria.Friends.Add(Id);

@@ -123,6 +123,12 @@ public class EconomyTests
     {
         using (HostScope host = new HostScope())
         {
+            // The shipped kinds of goods, and a potion's price limits as DlgAuctionSellSetting reads them.
+            Assert.Equal(3, UIDataUtil.GetLstAuctionType().Count);
+            DATA_TYPE type;
+            DATA_ESSENCE potion = host.Game.DataMan.GetData(21001, ID_SPACE.ID_SPACE_ESSENCE, out type) as DATA_ESSENCE;
+            Assert.Equal(1u, potion.item_prop.auction_price_min);
+            Assert.Equal(20u, potion.item_prop.auction_price_max);
             UEAuctionMan auction = host.User.AuctionMan;
             AuctionOpen_Re open = new AuctionOpen_Re();
             open.auction_detail.info.auction_id = 77;
@@ -186,6 +192,13 @@ public class EconomyTests
             lottery.Tick(1);
             Assert.True(lottery.IsMoneyFree());
             Assert.Equal(2, lottery.MoneyLeftTimes);
+            // A cooldown run out leaves no time to wait, however long ago it ended.
+            lottery.Tick(5000);
+            Assert.Equal(0, lottery.GetMoneyLeftSecond());
+            Assert.Equal(0, lottery.GetCashLeftSecond());
+            // The shipped pools: the crystal draw's cost, and the justice chest's four prizes.
+            Assert.Equal(100, lottery.GetCost(UELottery.FUND_TYPE.MONEY, UELottery.DRAW_TYPE.ONE_TIME));
+            Assert.Equal(4, lottery.GetLotteryAwardShow(UELottery.FUND_TYPE.JUSTICE).Count);
 
             // A cash draw of two items uses up the free cash draw and restarts its cooldown.
             Dispatch(Cmd(146)
@@ -240,28 +253,61 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ServantDataSetsSlotsAndShapesAndSlotUnlockReplyIsRefusedOnError()
+    public void ShippedServantsAreActivatedRaisedFedAndSummonedByTheServersReplies()
     {
-        UEHostServant servant = new UEHostServant();
-        using (new HostScope(servant))
+        using (HostScope host = new HostScope())
         {
-            // No companions, shapes 31 and 32 active, two summon slots.
-            Dispatch(Cmd(211).marshal((short)0).marshal((short)2).marshal(31u).marshal(32u)
-                .marshal((byte)2).marshal((byte)0));
-            Assert.Equal(2, servant.SummonLocationNum);
-            Assert.True(servant.IsShapeActived(31));
-            Assert.True(servant.IsShapeActived(32));
-            Assert.False(servant.IsShapeActived(33));
-            Assert.Null(servant.GetSummonServant(2));
+            // The host's servants are the ServantItem table's, with their configs; none is active.
+            UEHostServant servant = host.User.HostServant;
+            Assert.Equal(3, servant.LstServantItem.Count);
+            Assert.Equal(2, servant.LstServantShape.Count);
+            UEHostServant.ServantItem fox = servant.GetServantItem(1911), sprite = servant.GetServantItem(1913);
+            Assert.False(fox.Actived);
+            // Activating costs the soulstones of the stars up to the first: 10 for one star, 30 for two.
+            Assert.Equal(10, fox.GetUpgradeCostStoneCount());
+            Assert.Equal(30, servant.GetServantItem(1912).GetUpgradeCostStoneCount());
 
-            // A refused unlock keeps the slots; a granted one sets the new total.
-            Dispatch(Cmd(215).marshal((short)1).marshal((byte)3));
-            Assert.Equal(2, servant.SummonLocationNum);
-            Dispatch(Cmd(215).marshal((short)0).marshal((byte)3));
-            Assert.Equal(3, servant.SummonLocationNum);
+            // The full data: the fox (one star, level 1, its skill points), two slots, the fox in the first.
+            Dispatch(Cmd(211).marshal((short)1)
+                .marshal(1911u).marshal((byte)1).marshal((byte)1).marshal(0L)
+                .marshal(321).marshal(20).marshal(8).marshal(200)
+                .marshal((short)2).marshal((ushort)1901).marshal(12).marshal((ushort)1902).marshal(6)
+                .marshal((short)0).marshal((byte)2).marshal((byte)1).marshal(1911u).marshal((sbyte)0));
+            Assert.True(fox.Actived);
+            Assert.Same(fox, servant.GetSummonServant(0));
+            Assert.Equal(20, fox.GetUpgradeCostStoneCount());
+            // A skill's level is the point thresholds it reaches (10, 30, 60): 12 points give 1, 6 none.
+            List<UEHostServant.SERVANT_SKILL> skills = servant.GetServantSkillList(1911);
+            Assert.Equal(1, skills[0].Level);
+            Assert.Equal(0, skills[1].Level);
 
-            Dispatch(Cmd(218).marshal(33u));
-            Assert.True(servant.IsShapeActived(33));
+            // A refused star keeps the fox's; a granted one raises it, and activates the sprite.
+            Dispatch(Cmd(217).marshal((short)GS_ERROR.ERR_SERVANT_UPGRADE_ITEM).marshal(1911u).marshal((byte)0));
+            Assert.Equal(1, fox.StarNum);
+            Dispatch(Cmd(217).marshal((short)0).marshal(1911u).marshal((byte)2));
+            Assert.Equal(2, fox.StarNum);
+            Dispatch(Cmd(217).marshal((short)0).marshal(1913u).marshal((byte)1));
+            Assert.True(sprite.Actived);
+
+            // An exp stone's exp is added; the sprite summoned into the second slot.
+            Dispatch(Cmd(213).marshal(1911u).marshal(150L));
+            Assert.Equal(150, fox.Exp);
+            Dispatch(Cmd(216).marshal((short)0).marshal((byte)1).marshal(1913u).marshal((sbyte)1));
+            Assert.Same(sprite, servant.GetSummonServant(1));
+            Assert.Equal(2, servant.GetCurSummonNum());
+
+            // The fox spirit's need (the fox at one star) is met, the ember wisp's not; the unlock arrives.
+            Assert.True(servant.CanUnlockServantShape(1921));
+            Assert.False(servant.CanUnlockServantShape(1922));
+            Dispatch(Cmd(218).marshal(1921u));
+            Assert.True(servant.IsShapeActived(1921));
+
+            // A skill's description: the ServantSkill table's formulas at its level, computed by Lua.
+            string desc, comp, name;
+            UEServantUitl.GetDesc(1905, 2, out desc, out comp, out name);
+            Assert.Equal("Fox Fire", name);
+            Assert.Equal("Calls fox fire down on the target for 50 damage.", desc);
+            Assert.Equal("Cooldown: 28 s.", comp);
         }
     }
 
@@ -308,6 +354,10 @@ public class EconomyTests
         {
             Dispatch(Cmd(223).marshal((byte)4).marshal(3000).marshal(0x5));
             Assert.Equal(4, UEGlobal.GetHostVipLevel());
+            // The shipped VIP levels: level 4 is reached at 2000 diamonds charged, its gift is a batch award.
+            VIP_CONFIG levels = UEDataUtil.GetVipConfig();
+            Assert.Equal(2000, levels.level_conf[4].need_charge);
+            Assert.Contains(UIDataUtil.GetLstBatchAward(), b => b.id == levels.level_conf[4].award_content_id);
             Assert.Equal(3000, vip.CashAdd);
             Assert.Equal(5, vip.VipGiftReceived);
 
@@ -372,6 +422,11 @@ public class EconomyTests
             Receive(sync, ProtocolHandler.PROCESS_BREAK);
             Assert.Equal("Aron", marry.GetSpouseName());
             Assert.Equal("MARRY_WEDDING_LOW", marry.GetHostWedTypeName());
+
+            // The shipped marriage config: no ring is needed to propose, and engaged roles get the
+            // marriage task that leads to the wedding.
+            Assert.True(marry.CheckEngageItem());
+            Assert.Equal(20001, UEDataUtil.GetMarryConfig().marry_task_id);
         }
     }
 
@@ -437,11 +492,36 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ExpCompensationOfferKeepsItsThreeTiers()
+    public void WelfareTiersFollowTheChargeAwardNoticeAndTheExpOfferKeepsItsThreeTiers()
     {
         UEExpCompensationMan comp = new UEExpCompensationMan();
-        using (new HostScope(comp))
+        using (HostScope host = new HostScope(comp))
         {
+            // The Welfare table's activities in their dates, the level gifts first (three tiers); the
+            // gift code only while the server's switch allows it.
+            UEWelfareMan welfare = host.User.WelfareMan;
+            List<UEWelfareActivity> listed = welfare.GetNormalActivitysInDate();
+            Assert.Equal(6, listed.Count);
+            UEWelfareActivity gifts = listed[0];
+            Assert.Equal(UEWelfare.UEWelfareDef.ACTIVITY_ID_LEVEL_GIFT, gifts.GetID());
+            Assert.Equal(3, gifts.GetAwards().Count);
+            Assert.Equal(UEWelfare.BatchAwardState.Unfinished, gifts.GetAwardStateByIndex(0));
+
+            // The delivery server's notice: tier 0 reached and not taken, then taken.
+            ChargeAwardNotify notice = new ChargeAwardNotify();
+            ChargeAwardInfo info = new ChargeAwardInfo();
+            info.tid = gifts.GetID();
+            info.award_idx = 0;
+            info.award_mask = 1;
+            notice.award.Add(info);
+            Receive(notice);
+            Assert.Equal(UEWelfare.BatchAwardState.Ungeted, gifts.GetAwardStateByIndex(0));
+            Assert.Equal(UEWelfare.BatchAwardState.Unfinished, gifts.GetAwardStateByIndex(1));
+            info.award_mask = 0;
+            Receive(notice);
+            Assert.Equal(UEWelfare.BatchAwardState.Geted, gifts.GetAwardStateByIndex(0));
+            Assert.False(gifts.HasUngetedAward());
+
             Assert.False(comp.CanShowSmalExpBtn);
             Dispatch(Cmd(261).marshal(10).marshal(5000L).marshal(20).marshal(12000L).marshal(40).marshal(30000L));
             Assert.True(comp.CanShowSmalExpBtn);
@@ -525,7 +605,11 @@ public class EconomyTests
         using (new HostScope(shop))
         {
             Assert.Empty(shop.GetRandomStoreItems());
+            // The shipped merchant: ClientSpecialConf names its store, whose record prices a refresh.
             uint mine = (uint)shop.GetRandomStroeID();
+            Assert.Equal(21052u, mine);
+            shop.Init();
+            Assert.Equal(2, shop.GetRefreshCostCash());
             // Another store first, then the configured one with two items.
             Dispatch(Cmd(188).marshal((byte)1).marshal(2u)
                 .marshal(mine + 1).marshal(1u).marshal(900u)

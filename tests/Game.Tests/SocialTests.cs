@@ -232,100 +232,117 @@ public class SocialTests
     }
 
     [Fact]
-    public void DungeonGradesAndResetTimesFromTheGameServerAreKeptPerInstance()
+    public void DungeonRunsCountAgainstTheShippedDailyLimitAndEnteringSendsTheTemplate()
     {
         using (World w = new World())
         {
-            // Grades: a count, then each instance id and its stars; a later grade replaces one.
-            OctetsStreamLE grades = new OctetsStreamLE();
-            grades.marshal((ushort)109).marshal(2).marshal(1011u).marshal((byte)2).marshal(805u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(grades));
-            OctetsStreamLE better = new OctetsStreamLE();
-            better.marshal((ushort)109).marshal(1).marshal(1011u).marshal((byte)3);
-            Assert.Equal(0, World.HandleGS(better));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(1011));
-            Assert.Equal(3, w.host.Dungeon.GetStarByInstanceID(805));
-            Assert.Equal(0, w.host.Dungeon.GetStarByInstanceID(63));
+            UEDungeon dungeon = w.host.Dungeon;
+            // No run yet: the shipped Bandit Hideout (template 1903) allows one a day.
+            Assert.Equal(0, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
 
-            // Times: no daily counters, two difficulties with their resets.
+            // Times: its one run, and one reset of normal runs; a later count replaces one.
             OctetsStreamLE times = new OctetsStreamLE();
-            times.marshal((ushort)110).marshal((ushort)0).marshal((ushort)2)
-                .marshal((byte)1).marshal((ushort)2).marshal((byte)3).marshal((ushort)1);
+            times.marshal((ushort)110).marshal((ushort)1).marshal((ushort)1)
+                .marshal(1903u).marshal((ushort)1).marshal((byte)1).marshal((ushort)1);
             Assert.Equal(0, World.HandleGS(times));
-            Assert.Equal(2, w.host.Dungeon.GetDifficultyResetTime(1));
-            Assert.Equal(1, w.host.Dungeon.GetDifficultyResetTime(3));
-            Assert.Equal(0, w.host.Dungeon.GetDifficultyResetTime(2));
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyCounter);
+            Assert.Equal(1, dungeon.GetDailyCounter(1903).dailyMaxCounter);
+            Assert.Equal(1, dungeon.GetDifficultyResetTime(1));
+            Assert.Equal(0, dungeon.GetDifficultyResetTime(2));
 
-            // Entering a dungeon: the game-server command in a LineData, little-endian.
+            // Grades: a count, then each template and its stars.
+            OctetsStreamLE grades = new OctetsStreamLE();
+            grades.marshal((ushort)109).marshal(1).marshal(1903u).marshal((byte)3);
+            Assert.Equal(0, World.HandleGS(grades));
+            Assert.Equal(3, dungeon.GetStarByInstanceID(1903));
+            Assert.Equal(0, dungeon.GetStarByInstanceID(1901));
+
+            // Entering the Wolf Den: the game-server command in a LineData, little-endian.
             w.Connect();
-            UEC2SCmd.CmdCreateInstance(1011, 5, -1);
+            UEC2SCmd.CmdCreateInstance(1901, 0, 0);
             OctetsStreamLE create = new OctetsStreamLE();
-            create.marshal((ushort)40).marshal(1011).marshal(5L).marshal(-1L);
+            create.marshal((ushort)40).marshal(1901).marshal(0L).marshal(0L);
             Assert.Equal(Encoded(new LineData { command_data = create }), w.NextMessage());
         }
     }
 
     [Fact]
-    public void TeamJoinNoticesAddEachMemberOnceAndAFailedLeaveChangesNothing()
+    public void TeamListAndTheTeamDungeonsMatchReachTheTeamManagers()
     {
         using (World w = new World())
         {
-            TeamJoinMember join = new TeamJoinMember();
-            join.team_id = 77;
-            join.member.roleid = BRAN;
-            join.member.name = Octets.wrap("Bran", "UNICODE");
-            join.member.level = 30;
-            Assert.Equal(0, w.Handle(join));
-            // A repeated notice adds nobody.
-            Assert.Equal(0, w.Handle(join));
-            join.member = new TeamMember { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), level = 12 };
-            Assert.Equal(0, w.Handle(join));
+            // The server's list of the team: its leader and members; the same list again adds nobody.
+            TeamListNotify list = new TeamListNotify();
+            list.team_id = 77;
+            list.leader_id = BRAN;
+            list.members.Add(new TeamMember { roleid = BRAN, name = Octets.wrap("Bran", "UNICODE"), level = 30, weapon = new RoleItem() });
+            list.members.Add(new TeamMember { roleid = CARA, name = Octets.wrap("Cara", "UNICODE"), level = 12, weapon = new RoleItem() });
+            w.Handle(list);
+            w.Handle(list);
             UETeam team = w.host.TeamMan.GetTeam(77);
             Assert.Equal(new[] { BRAN, CARA }, team.memberList.ConvertAll(m => m.roleid));
-            Assert.Same(team, w.host.TeamMan.GetTeamByPlayId(CARA));
+            Assert.Equal(BRAN, team.GetLeaderId());
 
-            // A failed leave changes nothing (a successful one needs the host player, whom
-            // only a loaded world makes).
+            // A failed leave changes nothing.
             TeamLeave_Re leave = new TeamLeave_Re();
             leave.retcode = 1;
             leave.team_id = 77;
             leave.leaver_id = BRAN;
             leave.new_leader_id = CARA;
-            leave.reason = 0;
             Assert.Equal(1, w.Handle(leave));
             Assert.True(team.IsContainMember(BRAN));
-            Assert.Equal(0, team.GetLeaderId());
+
+            // The shipped Wolf Den's team run (1902): queued, then matched with two others.
+            UETeamDungeonMan dungeons = w.host.TeamDungeonMan;
+            PlatformRegister_Re reg = new PlatformRegister_Re();
+            reg.platform_type = (int)UETeamPlatformBaseMan.PlatformType.TEAM_INSTANCE;
+            reg.tid = 1902;
+            reg.pool_id = 1;
+            w.Handle(reg);
+            Assert.True(dungeons.IsRegisteDungeon(1902, UETeamPlatformBaseMan.ClientPlatformType.TEAM_INSTANCE));
+            PlatformTeamInvite match = new PlatformTeamInvite();
+            match.tid = 1902;
+            match.platform_type = reg.platform_type;
+            match.pool_id = 1;
+            match.timeout = 30;
+            match.member_list.Add(new PlatformMemberInfo { accountid = new Octets(), roleid = BRAN, name = Octets.wrap("Bran", "UNICODE") });
+            match.member_list.Add(new PlatformMemberInfo { accountid = new Octets(), roleid = CARA, name = Octets.wrap("Cara", "UNICODE") });
+            w.Handle(match);
+            Assert.Equal(1902, dungeons.MatchOkInfo.instanceId);
+            Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.MatchOk, dungeons.MatchOkInfo.state);
         }
     }
 
     [Fact]
-    public void ArenaInfoRegistrationAndCancelReachTheArenaManager()
+    public void ArenaTicketIsBoughtWithinTheShippedOpenTimesAndQueueingReachesTheArenaManager()
     {
         using (World w = new World())
         {
             UEArenaMan arena = w.host.ArenaMan;
+            // The shipped 3v3 arena is open all week.
+            Assert.True(arena.ArenaTimeOpen(false));
+
+            // No ticket yet; the record's counts.
             GetArenaInfo_Re info = new GetArenaInfo_Re();
             info.arena_rank = 17;
             info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL;
             info.arena_day_win = 3;
             info.arena_day_total = 5;
-            info.arena_week_win = 9;
-            info.arena_week_total = 20;
-            info.arena_reset_times = 1;
             Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_NULL, arena.ArenaTicketStatus);
             Assert.Equal(17, arena.MyRank);
             Assert.Equal(2, arena.TodayFailNum);
-            Assert.Equal(11, arena.WeekFailNum);
-            Assert.Equal(1, arena.ResetTimes);
 
-            // The game server's arena info carries the same counts.
-            OctetsStreamLE gs = new OctetsStreamLE();
-            gs.marshal((ushort)162).marshal(0).marshal(4).marshal(4).marshal(10).marshal(12)
-                .marshal(0).marshal(0).marshal(0).marshal(0).marshal(2);
-            Assert.Equal(0, World.HandleGS(gs));
-            Assert.Equal(0, arena.TodayFailNum);
-            Assert.Equal(2, arena.WeekFailNum);
-            Assert.Equal(2, arena.ResetTimes);
+            // A ticket bought with gold: command 75 with the ticket's kind; the server's record then holds it.
+            w.Connect();
+            UEC2SCmd.Arena3V3PayTicket(UEArenaMan.TICKET_TYPE.MONEY);
+            OctetsStreamLE pay = new OctetsStreamLE();
+            pay.marshal((ushort)75).marshal((sbyte)1);
+            Assert.Equal(Encoded(new LineData { command_data = pay }), w.NextMessage());
+            info.arena_status = (int)UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY;
+            Assert.Equal(0, w.Handle(info));
+            Assert.Equal(UEArenaMan.TICKET_STATUS.TICKET_STATUS_MONEY, arena.ArenaTicketStatus);
 
             // Match queue: registered, then a cancel naming no instance cancels the arena's entry.
             Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.UnRegister, arena.GetArenaState());
@@ -388,6 +405,14 @@ public class SocialTests
             w.game.OnlineType = UEGame.ONLINE_TYPE.NORMAL_LOCAL;
             leagues.RequestJoinLeague(501);
             Assert.Equal(Encoded(new ApplyJoinLeague { roleid = ARIA, league_id = 501 }), w.NextMessage());
+
+            // Creating one goes to the game server as a league operation wrapping the request.
+            UEC2SCmd.CreateLeague("Elm", true);
+            CreateLeague create = new CreateLeague { roleid = ARIA, cost_type = 1, league_name = UEDataUtil.MarshalString("Elm", false) };
+            byte[] inner = new OctetsStream().marshal(create).getBytes();
+            OctetsStreamLE op = new OctetsStreamLE();
+            op.marshal((ushort)63).marshal((uint)CreateLeague.PROTOCOL_TYPE).marshal((uint)inner.Length).marshal(inner);
+            Assert.Equal(Encoded(new LineData { command_data = op }), w.NextMessage());
         }
     }
 
@@ -397,6 +422,19 @@ public class SocialTests
         using (World w = new World())
         {
             UELeagueActivityMan activities = w.host.LeagueActivityMan;
+            // The dinner's state opens its dialog by name (registered as UIConfig.Register does, once
+            // a process: a repeat throws).
+            if (DlgPanelMapping.GetTypeByName("DlgLeagueDinner") == null)
+            {
+                if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                    UIStage.InitUIStage();
+                UIManager.Register<DlgLeagueDinner>(UIStage.UIStageType.Game);
+            }
+            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            // The shipped league activity config: the banquet runs all day (here at noon), the war at
+            // its hour on no day of the week.
+            Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner, 12 * 3600));
+            Assert.False(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.War, 20.5f * 3600));
             OctetsStreamLE dinner = new OctetsStreamLE();
             dinner.marshal((ushort)168).marshal(1000).marshal((short)2)
                 .marshal(BRAN).marshal(300).marshal(CARA).marshal(50);
