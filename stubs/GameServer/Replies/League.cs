@@ -5,8 +5,10 @@
 // has no league, applies to it at once. The chairman accepts or refuses applications
 // (LeagueAuditApply), changes the announcement (ModifyLeagueAnnounce, broadcast to the league);
 // each such event goes into the league's record. The chairman may change the castes' rights. Leaving (WithdrawLeague) hands the chairmanship to
-// the next member, or ends a league left empty.
+// the next member, or ends a league left empty. A member donates once (the league tasks of DlgLeagueDonation):
+// money or diamonds into the league's funds, and contribution for the member.
 using System.Collections.Generic;
+using System.Linq;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -56,7 +58,7 @@ namespace GameServer
 			i.announce = Octets.wrap(Announce, "UNICODE");
 			i.level = Level;
 			i.chairman_id = Chairman;
-			i.reputation = new OctetsStream().marshal(0).marshal(4).marshal(0).marshal(Exp).marshal(Funds).marshal(Kp);
+			i.reputation = Reputation();
 			i.full_members_num = Members.FindAll(m => m.Caste != (byte)LEAGUE_CASTES.CASTE_RESERVE).Count;
 			i.reserve_members_num = Members.Count - i.full_members_num;
 			if (Members.Contains(asker))
@@ -81,6 +83,12 @@ namespace GameServer
 			foreach (LeagueMessageInfo m in Record)
 				i.messages.Add(m);
 			return i;
+		}
+
+		/// <summary>The reputations as UELeagueDetail.SetReputation reads them: a minimum level, their count, each.</summary>
+		public Octets Reputation()
+		{
+			return new OctetsStream().marshal(0).marshal(4).marshal(0).marshal(Exp).marshal(Funds).marshal(Kp);
 		}
 
 		public static LeagueApplyInfo Apply(Role r)
@@ -314,6 +322,66 @@ namespace GameServer
 				l.Rights = p.rights;
 			}
 			link.Send(new LeagueModifyRights_Re { roleid = link.Role.Id, rights = p.rights });
+		}
+
+		/// <summary>
+		/// The day's donation (DlgLeagueDonation): what each of its league tasks costs (the dialog's own prices, in
+		/// money or diamonds) and brings the league's funds and the donor's contribution.
+		/// </summary>
+		static readonly Dictionary<uint, int[]> donations = new Dictionary<uint, int[]>
+		{
+			{ DlgLeagueDonation.TASKID1, new[] { (int)DlgLeagueDonation.MONEY1, 0, 5000, 50 } },
+			{ DlgLeagueDonation.TASKID2, new[] { 0, (int)DlgLeagueDonation.MONEY2, 10000, 100 } },
+			{ DlgLeagueDonation.TASKID3, new[] { 0, (int)DlgLeagueDonation.MONEY3, 100000, 1000 } },
+		};
+
+		/// <summary>
+		/// A donation, taken by hand as its league task (TASK_NOTIFY); false for any other task. A member who
+		/// has not donated yet pays, the league's funds and the member's contribution grow (LeagueReputationNotify,
+		/// PLAYER_CHANGE_REPUTATION), and the task, which has no target, is done and ended at once (its finish
+		/// counter, shared by the three, ends the day's donation).
+		/// </summary>
+		internal static bool Donate(Link link, UETaskDef.UETask task)
+		{
+			int[] d;
+			if (!donations.TryGetValue(task.taskId, out d))
+				return false;
+			Role r = link.Role;
+			LeagueState l;
+			UETaskDef.TaskErrorCode error = UETaskDef.TaskErrorCode.TASK_ERR_SUCCESS;
+			lock (World.Lock)
+			{
+				l = Of(r);
+				if (l == null)
+					error = UETaskDef.TaskErrorCode.TASK_ERR_LEAGUE_MEMBER;
+				else if (donations.Keys.Any(tid => r.TasksDone.ContainsKey(tid)))
+					error = UETaskDef.TaskErrorCode.TASK_ERR_FINISH_COUNT;
+				else if (!(d[0] > 0 ? Economy.PayMoney(link, d[0]) : Economy.PayCash(link, d[1])))
+					error = d[0] > 0 ? UETaskDef.TaskErrorCode.TASK_ERR_MONEY : UETaskDef.TaskErrorCode.TASK_ERR_CASH;
+				else
+				{
+					l.Funds += d[2];
+					r.Contribution += d[3];
+					r.TasksDone[task.taskId] = 1;
+				}
+			}
+			if (error != UETaskDef.TaskErrorCode.TASK_ERR_SUCCESS)
+			{
+				link.Log("donation refused: " + error);
+				link.SendCommand(Tasks.Notify(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_ERROR_CODE, task.taskId).marshal((uint)error));
+				return true;
+			}
+			link.Log(r.Name + " donates to " + l.Name + ": its funds " + l.Funds + ", the donor's contribution " + r.Contribution);
+			uint now = (uint)World.Now;
+			const int success = (int)(UETaskDef.ActiveTask.StateFlag.TS_FINISHED | UETaskDef.ActiveTask.StateFlag.TS_SUCCESS);
+			link.SendCommand(Tasks.Notify(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_NEW, task.taskId).marshal(now).marshal(0u).marshal((byte)0));
+			link.SendCommand(Tasks.Notify(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_FINISHED, task.taskId).marshal(now).marshal(success));
+			link.SendCommand(Tasks.Notify(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_COMPLETE, task.taskId));
+			link.SendCommand(Tasks.Notify(UETaskDef.ServerNotification.TASK_SVR_NOTIFY_FINISH_TIME, task.taskId).marshal(now).marshal(now).marshal(1u).marshal(now));
+			link.Send(new LeagueReputationNotify { leagueid = l.Id, category = 0, reputation = l.Reputation() });
+			foreach (UEHostDef.ReputationIndex index in new[] { UEHostDef.ReputationIndex.PLAYER_REPU_CONTRIBUTION, UEHostDef.ReputationIndex.PLAYER_REPU_CONTRIBUTION_TOTAL })
+				link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_CHANGE_REPUTATION).marshal((int)index).marshal(r.Contribution).marshal((byte)1));
+			return true;
 		}
 
 		[Protocol(LANRAREL.WithdrawLeague.PROTOCOL_TYPE)]

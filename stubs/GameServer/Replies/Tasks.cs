@@ -106,7 +106,7 @@ namespace GameServer
 		}
 
 		/// <summary>A TASK_VAR_DATA of that reason for the task, its payload to follow.</summary>
-		static OctetsStreamLE Notify(UETaskDef.ServerNotification reason, uint tid)
+		internal static OctetsStreamLE Notify(UETaskDef.ServerNotification reason, uint tid)
 		{
 			return Replies.Command(UEGSCmdS2C.TASK_VAR_DATA).marshal((byte)reason).marshal(tid);
 		}
@@ -123,7 +123,10 @@ namespace GameServer
 				return;
 			}
 			if (reason == NotifyManuallyDeliver)
-				Take(link, task);
+			{
+				if (!Leagues.Donate(link, task))
+					Take(link, task);
+			}
 			else if (reason == NotifyGetAward)
 				Award(link, task);
 			else
