@@ -201,6 +201,11 @@ static class Program
             if (collider == null) throw new InvalidOperationException(path + " has no collider; the tap goes nowhere");
             if (!collider.enabled) throw new InvalidOperationException(path + " has its collider disabled; the tap goes nowhere");
             UICamera.hoveredObject = go;
+            // the tap lands on the object's position, where NGUI's raycast would have hit it
+            RaycastHit hit = new RaycastHit();
+            hit.point = go.transform.position;
+            UICamera.lastHit = hit;
+            UICamera.lastWorldPosition = hit.point;
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

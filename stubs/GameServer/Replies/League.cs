@@ -194,6 +194,7 @@ namespace GameServer
 				return;
 			link.Send(new JoinLeagueResult { roleid = link.Role.Id, bAgree = 1 });
 			link.Send(joined);
+			LeagueActivity.CallsForHelp(link, Of(link.Role));
 		}
 
 		[Protocol(LANRAREL.CreateLeague.PROTOCOL_TYPE)]

@@ -6,6 +6,11 @@
 // dinner's state (LEAGUE_DINNER_INFO: its cash and who donated how much), and each donation
 // (LEAGUE_DINNER_DONATE) costs the donor diamonds. The altars (GET_SACRIFICE_DATA) each want items of
 // the pack (sacrifice configs 20021-20025); a sacrifice (SACRIFICE) takes them and completes the altar.
+// Aria lacks the herbs for two of her altars: she asks her league for help (a league chat line with its
+// link, MSG_LEAGUE_HELP_SACRIFICE) as soon as another member is online in it (one joins). A member who taps
+// the link is told what the altar wants (HelpSacrifice, only asking: ERR_LEAGUE_HELP_INFO_OK); helping gives
+// the herbs of the helper's pack, completes her altar and is told to the league (MSG_LEAGUE_HELP_SACRIFICE_RE),
+// once a day for each helper.
 using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
@@ -17,6 +22,15 @@ namespace GameServer
 	{
 		/// <summary>The altars (by index) the role has completed this period.</summary>
 		public readonly HashSet<int> Altars = new HashSet<int>();
+		/// <summary>How often the role has helped others' altars today.</summary>
+		public byte HelpsGiven;
+	}
+
+	/// <summary>A member's call for help at one of its altars, known by its token.</summary>
+	sealed class HelpCall
+	{
+		public Role Role;
+		public int Altar, Token;
 	}
 
 	static class LeagueActivity
@@ -32,6 +46,14 @@ namespace GameServer
 		const int AltarItem = 18003, AltarItemCount = 2;
 
 		static readonly Dictionary<long, Dictionary<long, int>> donations = new Dictionary<long, Dictionary<long, int>>();
+		/// <summary>How often a day a role may help (sacrifice_max_help_num of the special-id config 57).</summary>
+		const int MaxHelps = 1;
+		/// <summary>The calls for help not answered yet: Aria's, at her second and third altars.</summary>
+		static readonly List<HelpCall> helpCalls = new List<HelpCall>
+		{
+			new HelpCall { Role = Society.Aria, Altar = 1, Token = 20031 },
+			new HelpCall { Role = Society.Aria, Altar = 2, Token = 20032 },
+		};
 
 		[Protocol(LANRAREL.GetLeagueActivityCfg.PROTOCOL_TYPE)]
 		static void GetLeagueActivityCfg(Link link, GetLeagueActivityCfg p)
@@ -150,7 +172,7 @@ namespace GameServer
 			lock (World.Lock)
 				for (int i = 0; i < Altars.Length; i++)
 					os.marshal(Altars[i]).marshal((byte)(link.Role.Altars.Contains(i) ? 1 : 0)).marshal(0L);
-			os.marshal((byte)0).marshal((long)World.Now).marshal((byte)0);
+			os.marshal(link.Role.HelpsGiven).marshal((long)World.Now).marshal((byte)0);
 			link.SendCommand(os);
 		}
 
@@ -185,6 +207,80 @@ namespace GameServer
 			Items.SendPack(link, Items.NormalPack);
 			link.SendCommand(Replies.Command(UEGSCmdS2C.SACRIFICE_RE).marshal(altar).marshal(0L));
 			SacrificeData(link);
+		}
+
+		/// <summary>
+		/// The league's calls for help, told to a member who has just joined it (one chat line each, as the
+		/// league hears them): those of its online members.
+		/// </summary>
+		public static void CallsForHelp(Link link, LeagueState l)
+		{
+			List<ChatMessage> lines = new List<ChatMessage>();
+			lock (World.Lock)
+				foreach (HelpCall c in helpCalls)
+					if (c.Role != link.Role && c.Role.Online && l.Members.Contains(c.Role))
+						lines.Add(LeagueLine(CHAT_SRC_TYPE.MSG_LEAGUE_HELP_SACRIFICE, new OctetsStreamLE().marshal(c.Role.Id).marshal(c.Altar)
+							.marshal(Altars[c.Altar]).marshal(c.Role.Id).marshal(Text(c.Role.Name)).marshal(c.Token)));
+			foreach (ChatMessage m in lines)
+			{
+				link.Log("league chat: a call for help");
+				link.Send(m);
+			}
+		}
+
+		/// <summary>A text as OctetsStreamLE.unmarshal_String reads it: its UTF-8 length, then its bytes.</summary>
+		static byte[] Text(string text)
+		{
+			byte[] b = System.Text.Encoding.UTF8.GetBytes(text);
+			return new OctetsStreamLE().marshal((uint)b.Length).marshal(b).getBytes();
+		}
+
+		/// <summary>A line of the league channel of a special source (its data in the message).</summary>
+		static ChatMessage LeagueLine(CHAT_SRC_TYPE source, OctetsStreamLE data)
+		{
+			return new ChatMessage { channel = (byte)UENetDef.ChatChannel.LEAGUE, src_roleid = (long)source, msg = new Octets(data.getBytes()), data = new Octets() };
+		}
+
+		/// <summary>
+		/// A member answers a call for help: asking (only_query) tells the altar, helping pays its items from
+		/// the helper's pack and completes it. An unknown call (answered already) is refused, and so is a helper
+		/// past the day's helps or without the herbs (which the client checks first).
+		/// </summary>
+		[Protocol(LANRAREL.HelpSacrifice.PROTOCOL_TYPE)]
+		static void HelpSacrifice(Link link, HelpSacrifice p)
+		{
+			Role host = link.Role;
+			HelpSacrifice_Re r = new HelpSacrifice_Re { roleid = host.Id, target_rid = p.target_rid, token = p.token };
+			HelpCall helped = null;
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Of(host);
+				HelpCall c = helpCalls.Find(x => x.Role.Id == p.target_rid && x.Token == p.token && l != null && l.Members.Contains(x.Role));
+				if (c == null)
+					r.retcode = (int)NET_ERROR.ERR_LEAGUE_HELP_NOT_FOUND;
+				else
+				{
+					r.altar_id = (byte)c.Altar;
+					r.sacrifice_tid = Altars[c.Altar];
+					if (p.only_query != 0)
+						r.retcode = (int)NET_ERROR.ERR_LEAGUE_HELP_INFO_OK;
+					else if (host.HelpsGiven >= MaxHelps || !Economy.Take(link, AltarItem, AltarItemCount))
+						r.retcode = (int)NET_ERROR.ERR_LEAGUE_HELP_NOT_FOUND;
+					else
+					{
+						c.Role.Altars.Add(c.Altar);
+						helpCalls.Remove(c);
+						host.HelpsGiven++;
+						helped = c;
+					}
+				}
+			}
+			link.Send(r);
+			if (helped == null)
+				return;
+			link.Log(host.Name + " helps " + helped.Role.Name + "'s altar " + helped.Altar);
+			link.Send(LeagueLine(CHAT_SRC_TYPE.MSG_LEAGUE_HELP_SACRIFICE_RE, new OctetsStreamLE().marshal(helped.Role.Id).marshal(helped.Altar)
+				.marshal(Altars[helped.Altar]).marshal(host.Id).marshal(Text(helped.Role.Name)).marshal(Text(host.Name))));
 		}
 	}
 }
