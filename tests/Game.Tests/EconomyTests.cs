@@ -125,6 +125,10 @@ public class EconomyTests
         {
             // The shipped kinds of goods, and a potion's price limits as DlgAuctionSellSetting reads them.
             Assert.Equal(3, UIDataUtil.GetLstAuctionType().Count);
+            // The detailed search's kinds (DlgAuctionInquiry), from AuctionConfig with their names.
+            UEAuctionConf kinds = UEGlobal.GetXmlConfigMan().GetConfig<UEAuctionConf>(UEXmlConfigMan.ConfigType.Auction);
+            Assert.Equal(new[] { 1, 2 }, kinds.DataList.ConvertAll(k => k.id));
+            Assert.Equal("Charms and ores", kinds.DataList[1].name);
             DATA_TYPE type;
             DATA_ESSENCE potion = host.Game.DataMan.GetData(21001, ID_SPACE.ID_SPACE_ESSENCE, out type) as DATA_ESSENCE;
             Assert.Equal(1u, potion.item_prop.auction_price_min);

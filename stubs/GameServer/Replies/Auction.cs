@@ -87,7 +87,7 @@ namespace GameServer
 			foreach (Listing l in found.Skip((int)p.begin * PageSize).Take(PageSize))
 				re.auction_details.Add(Detail(l));
 			link.Send(re);
-			link.Log(found.Count + " listings of kind " + p.filter_info.item_class0 + " found");
+			link.Log(found.Count + " listings of kind " + p.filter_info.item_class0 + (text.Length > 0 ? " named \"" + text + "\"" : "") + " found");
 		}
 
 		[Protocol(LANRAREL.AuctionBid.PROTOCOL_TYPE)]
