@@ -51,8 +51,11 @@ namespace GameServer
 		static void GetAllData(Link link, OctetsStreamLE cmd)
 		{
 			Items.SendAll(link);
+			Servants.SendAll(link);
 			Profile.SendAll(link);
 			Titles.SendAll(link);
+			Mounts.SendAll(link);
+			Wings.SendAll(link);
 			Tasks.SendList(link);
 			Dungeons.SendAll(link);
 			Economy.SendAll(link);
