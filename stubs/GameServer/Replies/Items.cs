@@ -52,7 +52,8 @@ namespace GameServer
 		const short MergeCoolDown = 10, SortCoolDown = 11;
 		const int ArrangeTime = 3000;
 		/// <summary>The item templates the packs hold (data_base.txt) and what one sells for.</summary>
-		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 }, { 18005, 30 }, { 18006, 30 }, { 18007, 8 }, { 18008, 15 } };
+		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 }, { 18005, 30 }, { 18006, 30 }, { 18007, 8 }, { 18008, 15 },
+			{ 1655, 10 }, { 18010, 10 }, { 18011, 2 }, { 18012, 5 }, { 18013, 10 }, { 18014, 10 }, { 18015, 40 } };
 
 		/// <summary>The fight power of the equipment templates (data_base.txt).</summary>
 		static readonly Dictionary<int, int> FightPower = new Dictionary<int, int> { { 18001, 30 }, { 18002, 30 }, { 18005, 40 }, { 18006, 40 } };
