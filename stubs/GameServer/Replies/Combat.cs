@@ -135,11 +135,13 @@ namespace GameServer
 		/// <summary>The seconds before the free revive is offered.</summary>
 		const int ReviveDelay = 5;
 
-		/// <summary>The experience a level takes to pass: 30 a level (level 1 to 2: 30).</summary>
+		/// <summary>The experience a level takes to pass, from the app package's level table (the client's exp bar reads it too).</summary>
 		public static long LevelExp(int level)
 		{
-			return 30L * level;
+			return AppData.Get<PLAYER_LEVELEXP_CONFIG>(LevelExpConfig).player_levels[level].need_exp;
 		}
+
+		const uint LevelExpConfig = 385;
 
 		/// <summary>
 		/// The role gains experience (HOST_EXP, its total in the level); each level it passes raises its
