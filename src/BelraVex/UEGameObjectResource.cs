@@ -14,6 +14,7 @@ namespace BelraVex
         protected GameObject mGameObject;
         private UnityEngine.Object mAsset;
         private bool mAssetHeld;
+        private bool mSetDirectly;
 
         public UEGameObjectResource()
         {
@@ -26,15 +27,23 @@ namespace BelraVex
 
         /// <summary>
         /// Set directly when the object is built elsewhere (a model's skeleton); the resource then
-        /// counts as loaded while it has one.
+        /// counts as loaded while it has one, and a new object is taken in through OnLoadRes as an
+        /// instantiated asset is.
         /// </summary>
         public GameObject GameObject
         {
             get { return mGameObject; }
             internal set
             {
+                bool taken = value != null && value != mGameObject;
                 mGameObject = value;
                 ResStatus = value != null ? ResStatus.OK : ResStatus.NONE;
+                if (taken)
+                {
+                    mSetDirectly = true;
+                    OnLoadRes(PathName);
+                    mSetDirectly = false;
+                }
             }
         }
 
@@ -86,13 +95,13 @@ namespace BelraVex
         }
 
         /// <summary>
-        /// Instantiates the loaded asset; false (and ResStatus ERROR) if it is missing or not a
-        /// GameObject.
+        /// Instantiates the loaded asset (or takes the object just set directly); false (and
+        /// ResStatus ERROR) if it is missing or not a GameObject.
         /// </summary>
         protected virtual bool OnLoadRes(string name)
         {
-            GameObject obj = null;
-            if (mAsset != null)
+            GameObject obj = mSetDirectly ? mGameObject : null;
+            if (obj == null && mAsset != null)
             {
                 obj = UEGameObjectUtil.Instantiate(mAsset) as GameObject;
             }
