@@ -60,6 +60,18 @@ namespace GameServer
 			return new OctetsStreamLE().marshal((ushort)id);
 		}
 
+		/// <summary>
+		/// A protocol carried inside a game-server command (MAIL_OP, LEAGUE_OP, AUCTION_OP: the inner
+		/// protocol's type, its length and its marshalled body), answered as if it had come alone.
+		/// </summary>
+		public static void AnswerInner(Link link, OctetsStreamLE cmd)
+		{
+			Protocol p = Protocol.Create((int)cmd.unmarshal_uint());
+			int length = (int)cmd.unmarshal_uint();
+			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
+			Answer(link, p);
+		}
+
 		public static void Answer(Link link, Protocol p)
 		{
 			LineData data = p as LineData;

@@ -65,10 +65,7 @@ namespace GameServer
 		[Command(UEGSCmdC2S.AUCTION_OP)]
 		static void AuctionOp(Link link, OctetsStreamLE cmd)
 		{
-			Protocol p = Protocol.Create((int)cmd.unmarshal_uint());
-			int length = (int)cmd.unmarshal_uint();
-			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
-			Replies.Answer(link, p);
+			Replies.AnswerInner(link, cmd);
 		}
 
 		[Protocol(LANRAREL.AuctionListWithFilters.PROTOCOL_TYPE)]
@@ -135,11 +132,7 @@ namespace GameServer
 				return;
 			}
 			Economy.PayMoney(link, deposit);
-			it.Count -= count;
-			if (it.Count == 0)
-				r.Items.Remove(it);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal((byte)it.Pack).marshal((ushort)it.Slot)
-				.marshal((ushort)count).marshal(tid).marshal((byte)0).marshal(0L));
+			Economy.TakeFrom(link, it, count);
 			Listing l = new Listing { Seller = r, Tid = tid, Count = count, Price = p.info.price, End = World.Now + Duration };
 			lock (World.Lock)
 			{

@@ -63,16 +63,22 @@ namespace GameServer
 			foreach (Item it in r.Items.Where(i => i.Pack == Items.NormalPack && i.Tid == tid).OrderBy(i => i.Slot).ToList())
 			{
 				int n = Math.Min(count, it.Count);
-				it.Count -= n;
+				TakeFrom(link, it, n);
 				count -= n;
-				if (it.Count == 0)
-					r.Items.Remove(it);
-				link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(Items.NormalPack).marshal((ushort)it.Slot)
-					.marshal((ushort)n).marshal(tid).marshal((byte)0).marshal(0L));
 				if (count == 0)
 					break;
 			}
 			return true;
+		}
+
+		/// <summary>Takes count of an item from its slot, as the client's pack is told (PLAYER_DROP_ITEM).</summary>
+		public static void TakeFrom(Link link, Item it, int count)
+		{
+			it.Count -= count;
+			if (it.Count == 0)
+				link.Role.Items.Remove(it);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(it.Pack).marshal((ushort)it.Slot).marshal((ushort)count)
+				.marshal(it.Tid).marshal((byte)0).marshal(0L));
 		}
 
 		/// <summary>Pays cost in diamonds, bound ones first; false (nothing paid) when the role has fewer.</summary>

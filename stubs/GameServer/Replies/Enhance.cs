@@ -86,16 +86,6 @@ namespace GameServer
 			link.SendCommand(os);
 		}
 
-		/// <summary>Takes count of an item from a slot, as the client's pack is told (PLAYER_DROP_ITEM).</summary>
-		static void Take(Link link, Item it, int count)
-		{
-			it.Count -= count;
-			if (it.Count == 0)
-				link.Role.Items.Remove(it);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(it.Pack).marshal((ushort)it.Slot).marshal((ushort)count)
-				.marshal(it.Tid).marshal((byte)0).marshal(0L));
-		}
-
 		static void Spend(Link link, long money)
 		{
 			link.Role.Money -= money;
@@ -119,7 +109,7 @@ namespace GameServer
 				result = -2;
 			if (result == 0)
 			{
-				Take(link, stone, 1);
+				Economy.TakeFrom(link, stone, 1);
 				Spend(link, money);
 				s.Level++;
 				SendItem(link, it);
@@ -147,7 +137,7 @@ namespace GameServer
 				result = GS_ERROR.ERR_NOT_ENOUGH_MONEY;
 			if (result == GS_ERROR.ERR_SUCCESS)
 			{
-				Take(link, gem, 1);
+				Economy.TakeFrom(link, gem, 1);
 				Spend(link, InlayMoney);
 				s.Gems[slot] = (uint)gem.Tid;
 				SendItem(link, it);

@@ -37,18 +37,11 @@ namespace GameServer
 			link.Send(new GetAllMapOwnerLeague_Re { roleid = link.Role.Id });
 		}
 
-		/// <summary>
-		/// Mail requests come inside the game-server command MAIL_OP (UEC2SCmd.CmdMailOp: the inner
-		/// protocol's type, its length and its marshalled body); the inner protocol is answered as
-		/// if it had come alone.
-		/// </summary>
+		/// <summary>Mail requests come inside the game-server command MAIL_OP (UEC2SCmd.CmdMailOp).</summary>
 		[Command(UEGSCmdC2S.MAIL_OP)]
 		static void MailOp(Link link, OctetsStreamLE cmd)
 		{
-			Protocol p = Protocol.Create((int)cmd.unmarshal_uint());
-			int length = (int)cmd.unmarshal_uint();
-			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
-			Replies.Answer(link, p);
+			Replies.AnswerInner(link, cmd);
 		}
 	}
 }

@@ -146,10 +146,7 @@ namespace GameServer
 		[Command(UEGSCmdC2S.LEAGUE_OP)]
 		static void LeagueOp(Link link, OctetsStreamLE cmd)
 		{
-			Protocol p = Protocol.Create((int)cmd.unmarshal_uint());
-			int length = (int)cmd.unmarshal_uint();
-			p.unmarshal(new OctetsStream(new Octets(cmd, cmd.position(), length)));
-			Replies.Answer(link, p);
+			Replies.AnswerInner(link, cmd);
 		}
 
 		[Protocol(LANRAREL.GetLeagueBasicInfoList.PROTOCOL_TYPE)]

@@ -60,15 +60,6 @@ namespace GameServer
 			return r.Items.Find(i => i.Pack == Items.NormalPack && i.Tid == tid);
 		}
 
-		static void Take(Link link, Item it, int count)
-		{
-			it.Count -= count;
-			if (it.Count == 0)
-				link.Role.Items.Remove(it);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(it.Pack).marshal((ushort)it.Slot).marshal((ushort)count)
-				.marshal(it.Tid).marshal((byte)0).marshal(0L));
-		}
-
 		[Command(UEGSCmdC2S.MOUNT_UNLOCK)]
 		static void MountUnlock(Link link, OctetsStreamLE cmd)
 		{
@@ -81,7 +72,7 @@ namespace GameServer
 				link.SendCommand(Replies.Command(UEGSCmdS2C.ERROR_MESSAGE).marshal((int)GS_ERROR.ERR_MOUNT_UNLOCK_NOT_AVAILABLE).marshal((byte)0));
 				return;
 			}
-			Take(link, whistle, needed);
+			Economy.TakeFrom(link, whistle, needed);
 			MountState m = new MountState();
 			for (int i = 0; i < OpenValues; i++)
 				m.Stars[i] = 0;
@@ -114,7 +105,7 @@ namespace GameServer
 				link.SendCommand(Replies.Command(UEGSCmdS2C.ERROR_MESSAGE).marshal((int)error).marshal((byte)0));
 				return;
 			}
-			Take(link, fodder, 1);
+			Economy.TakeFrom(link, fodder, 1);
 			r.Money -= UpgradeMoney;
 			link.SendCommand(Replies.Command(UEGSCmdS2C.SPEND_MONEY).marshal((long)UpgradeMoney).marshal((byte)0));
 			m.Stars[slot]++;

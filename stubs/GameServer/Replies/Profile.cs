@@ -70,11 +70,7 @@ namespace GameServer
 			}
 			if (useItem)
 			{
-				potion.Count--;
-				if (potion.Count == 0)
-					r.Items.Remove(potion);
-				link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(potion.Pack).marshal((ushort)potion.Slot).marshal((ushort)1)
-					.marshal(StaminaPotion).marshal((byte)0).marshal(0L));
+				Economy.TakeFrom(link, potion, 1);
 			}
 			else
 			{

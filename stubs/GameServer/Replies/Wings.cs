@@ -94,11 +94,7 @@ namespace GameServer
 				Refuse(link, error);
 				return;
 			}
-			feather.Count--;
-			if (feather.Count == 0)
-				r.Items.Remove(feather);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_DROP_ITEM).marshal(feather.Pack).marshal((ushort)feather.Slot).marshal((ushort)1)
-				.marshal(Feather).marshal((byte)0).marshal(0L));
+			Economy.TakeFrom(link, feather, 1);
 			r.Money -= TrainMoney;
 			link.SendCommand(Replies.Command(UEGSCmdS2C.SPEND_MONEY).marshal((long)TrainMoney).marshal((byte)0));
 			w.Trained[slot]++;
