@@ -262,7 +262,7 @@ public class UEPrtclLogin
 				{
 					if (game.OnlineType == UEGame.ONLINE_TYPE.NORMAL_LOCAL)
 					{
-						UEC2SDlv.SelectRole((int)game.reconnectInfo.roleId, 0, game.reconnectInfo.flag);
+						UEC2SDlv.SelectRole(game.reconnectInfo.roleId, 0, game.reconnectInfo.flag);
 					}
 				}
 				else if (login.GetRoleInfos() == null || login.GetRoleInfos().Count == 0)

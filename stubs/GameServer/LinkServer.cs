@@ -43,6 +43,8 @@ namespace GameServer
 	/// <summary>One client's connection, and who it has logged in as.</summary>
 	sealed class Link
 	{
+		/// <summary>The links open now (Drop closes them).</summary>
+		static readonly List<Link> open = new List<Link>();
 		readonly Socket socket;
 		readonly int number;
 		readonly List<byte> inbox = new List<byte>();
@@ -68,6 +70,8 @@ namespace GameServer
 
 		public void Run()
 		{
+			lock (open)
+				open.Add(this);
 			try
 			{
 				Login.Challenge(this);
@@ -98,8 +102,21 @@ namespace GameServer
 			{
 				Log("dropped: " + e);
 			}
+			lock (open)
+				open.Remove(this);
 			socket.Close();
 			Log("closed");
+		}
+
+		/// <summary>Closes every client's link (the client sees its link lost); the state stays.</summary>
+		public static void Drop()
+		{
+			lock (open)
+			{
+				Program.Log("drop: closing " + open.Count + " link(s)");
+				foreach (Link link in open)
+					link.socket.Shutdown(SocketShutdown.Both);
+			}
 		}
 
 		/// <summary>The next whole message from the client, or null until it has all arrived.</summary>

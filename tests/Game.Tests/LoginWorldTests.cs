@@ -503,6 +503,22 @@ public class LoginWorldTests
     }
 
     [Fact]
+    public void ReconnectSelectsTheRememberedRoleWhenTheRoleListEnds()
+    {
+        using (Link w = new Link())
+        {
+            w.Open();
+            UEC2SDlv.SelectRole(4503599627370498L, 0);
+            Assert.IsType<SelectRole>(w.Next());
+            // The link was lost and the client logged in again: the end of the role list selects
+            // the role it was in, by its whole id.
+            w.EnterClientState(UEMainFrame.CLIENT_STATE.RECONNECT, w.game);
+            w.session.AddNewProtocol(RolePage(-1, null));
+            Assert.Equal(4503599627370498L, Assert.IsType<SelectRole>(w.Next()).roleid);
+        }
+    }
+
+    [Fact]
     public void TargetAndMoveGoOutAsGameCommandsAndRepeatedTargetWaitsForItsCounter()
     {
         using (Link w = new Link())

@@ -100,6 +100,7 @@ namespace GameServer
 					r.x = role.X;
 					r.y = role.Y;
 					r.z = role.Z;
+					link.Log("selected role " + role.Name + " (" + role.Id + ") on line " + link.Line);
 				}
 			}
 			link.Send(r);
