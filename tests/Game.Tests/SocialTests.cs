@@ -35,9 +35,9 @@ public class SocialTests
         private readonly List<byte> inbox = new List<byte>();
         private readonly ProtocolHandler handler = new ProtocolHandler();
 
-        public World()
+        public World(params object[] managers)
         {
-            scope = new HostScope();
+            scope = new HostScope(managers);
             frame = UEMainFrame.Get();
             game = scope.Game;
             host = scope.User;
@@ -461,6 +461,49 @@ public class SocialTests
             Assert.Equal(0, World.HandleGS(war));
             Assert.NotNull(activities.GetLeagueWar());
             Assert.Null(activities.GetLeagueDinner());
+        }
+    }
+
+    [Fact]
+    public void AnAltarChosenByATapIsTheOneSacrificedAt()
+    {
+        UEHostPackSet packs = new UEHostPackSet();
+        Assert.True(packs.Init());
+        using (World w = new World(packs))
+        {
+            w.Connect();
+            packs.NormalPack.Resize(48);
+            Assert.True(packs.NormalPack.MergeItem(18003, 0, false, 4, 0));
+            if (DlgPanelMapping.GetTypeByName("DlgLeagueSacrifice") == null)
+            {
+                if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                    UIStage.InitUIStage();
+                UIManager.Register<DlgLeagueSacrifice>(UIStage.UIStageType.Game);
+            }
+            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            DlgLeagueSacrifice altars = UIManager.Instance.OpenDialog<DlgLeagueSacrifice>(false);
+            try
+            {
+                // Opened, it asks for the altars (GET_SACRIFICE_DATA); they come with the first done,
+                // so the second is chosen.
+                Assert.Equal(Encoded(new LineData { command_data = new OctetsStreamLE().marshal((ushort)85) }), w.NextMessage());
+                OctetsStreamLE data = new OctetsStreamLE();
+                data.marshal((ushort)178);
+                for (int i = 0; i < 5; i++)
+                    data.marshal(20021 + i).marshal((byte)(i == 0 ? 1 : 0)).marshal(0L);
+                data.marshal((byte)0).marshal(0L).marshal((byte)0);
+                Assert.Equal(0, World.HandleGS(data));
+
+                // A tap on the fourth altar chooses it (the shipped altar configs, in grid order), and
+                // Sacrifice asks for that one (SACRIFICE with its index).
+                altars.AltarView.GetCell(3).OnClickCell();
+                altars.SacrificeBtn.SimulateClick();
+                Assert.Equal(Encoded(new LineData { command_data = new OctetsStreamLE().marshal((ushort)86).marshal(3) }), w.NextMessage());
+            }
+            finally
+            {
+                altars.Close();
+            }
         }
     }
 
