@@ -4,8 +4,8 @@
 // task the client asks to take (TASK_NOTIFY, manually delivered) is checked against its level conditions
 // and the tasks held, then given (TASK_VAR_DATA NEW); a target of waiting is done by the server
 // when its time is up (SUB_FINISHED, FINISHED with success). Asking for the award of a task done
-// gives its experience and money (TASK_DELIVER_EXP, DELIVER_MONEY), ends it (COMPLETE) and counts it
-// (FINISH_TIME).
+// gives its experience and money (TASK_DELIVER_EXP, then the level-ups and the exp as the combat job's
+// kills give them: Combat.GainExp; DELIVER_MONEY), ends it (COMPLETE) and counts it (FINISH_TIME).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -215,12 +215,14 @@ namespace GameServer
 				uint times;
 				r.TasksDone.TryGetValue(task.taskId, out times);
 				r.TasksDone[task.taskId] = done = times + 1;
-				r.Exp += exp;
 				r.Money += money;
 			}
 			link.Log("task " + task.taskId + " awarded: " + exp + " exp, " + money + " money");
 			if (exp > 0)
+			{
 				link.SendCommand(Replies.Command(UEGSCmdS2C.TASK_DELIVER_EXP).marshal(exp).marshal(0));
+				Combat.GainExp(link, exp);
+			}
 			if (money > 0)
 				link.SendCommand(Replies.Command(UEGSCmdS2C.DELIVER_MONEY).marshal(money).marshal(r.Money)
 					.marshal((int)UENetDef.MoneyChangeReason.MONEY_CHANGE_REASON_TASK));
