@@ -537,6 +537,38 @@ public class CombatItemTaskTests
         }
     }
 
+    [Fact]
+    public void ATasksExpAwardMovesTheLevelAndBarByTheLevelUpAndHostExpThatFollowIt()
+    {
+        bool sdk = UEPlatform.Platform.ForceNoSDK;
+        UEPlatform.Platform.ForceNoSDK = true;
+        try
+        {
+            using (HostScope host = new HostScope())
+            {
+                UEHostPlayer player = new UEHostPlayer(null);
+                player.CID = 7;
+                player.Level = 1;
+                host.Game.GameRun.HostPlayer = player;
+                long exp, need;
+                // 19011's 500 exp (TASK_DELIVER_EXP) alone leaves the level and the bar (the shipped level table).
+                Assert.Equal(0, Deliver(Cmd((int)LANRAREL.OPCODE.TASK_DELIVER_EXP).marshal(500L).marshal(0)));
+                UEPlayerUtil.GetExp(out exp, out need);
+                Assert.Equal(new long[] { 1, 0, 30 }, new long[] { player.Level, exp, need });
+
+                // The level-up and the exp left that follow it, as a kill's: level 6, 50 of 180.
+                Assert.Equal(0, Deliver(Cmd(33).marshal(7L).marshal((ushort)6)));
+                Assert.Equal(0, Deliver(Cmd(32).marshal(50L)));
+                UEPlayerUtil.GetExp(out exp, out need);
+                Assert.Equal(new long[] { 6, 50, 180 }, new long[] { player.Level, exp, need });
+            }
+        }
+        finally
+        {
+            UEPlatform.Platform.ForceNoSDK = sdk;
+        }
+    }
+
     /// <summary>
     /// Loads a config the way UEXmlConfigMan.LoadAll does for one table: the asset named by the
     /// manager's path, read as XML and parsed by the table's own class. The XML is written under a
