@@ -139,7 +139,7 @@ namespace GameServer
 		}
 
 		/// <summary>Runs act after some seconds, unless the client has gone.</summary>
-		static void After(int seconds, Action act)
+		internal static void After(int seconds, Action act)
 		{
 			Timer timer = null;
 			timer = new Timer(_ =>

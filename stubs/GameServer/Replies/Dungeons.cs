@@ -4,7 +4,8 @@
 // answered with the result, the move into its instance (NOTIFY_HOSTPOS) and its world status (the
 // proving ring's template is the ladder's challenge, Arena.cs); the
 // stand-in has no monsters to fight, so it grades the run itself after a while (INSTANCE_GRADE, three
-// stars, the config's evaluation exp, gained as the combat job's kills give it, and money). Leaving takes the role back to the field; a reset
+// stars, the config's evaluation exp, gained as the combat job's kills give it, and money). Leaving takes the role back to the field,
+// as does the close of a team run's instance when the config's count-down on finish is out (INSTANCE_LEAVE_TIME_NOTIFY); a reset
 // (RESET_INSTANCE_TIMES) clears the dungeon's runs and counts the reset.
 using System;
 using System.Collections.Generic;
@@ -168,6 +169,24 @@ namespace GameServer
 					os.marshal(0u).marshal(0);
 			}
 			link.SendCommand(os);
+			// a team run has no result to leave from: its instance closes when the count-down on finish is out
+			if (config.type == (int)UEDungeon.DUNGEON_TYPE.TEAM)
+				Arena.After((int)config.count_down_on_finish, () => Close(link, tid));
+		}
+
+		/// <summary>The team run's instance closes: the client ends the dungeon (INSTANCE_LEAVE_TIME_NOTIFY: no time left, won) and the role is moved back to the field.</summary>
+		static void Close(Link link, uint tid)
+		{
+			lock (World.Lock)
+			{
+				if (link.Role.Instance != tid)
+					return;
+				link.Role.Instance = 0;
+			}
+			link.Log("dungeon " + tid + " closed");
+			link.SendCommand(Replies.Command(UEGSCmdS2C.INSTANCE_LEAVE_TIME_NOTIFY).marshal(0)
+				.marshal((int)UEGSS2CInstanceLeaveTimeNotify.LEAVE_TYPE.KICKOUT_WIN));
+			MoveTo(link, link.Role.WorldTid, FieldWorld, 0, 0);
 		}
 
 		[Command(UEGSCmdC2S.LEAVE_INSTANCE)]
