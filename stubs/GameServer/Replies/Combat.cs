@@ -227,8 +227,8 @@ namespace GameServer
 				GainExp(link, KillExp);
 				return;
 			}
-			// the wolf bites back
-			Strike(link, target, r.Id, WolfBite, 0, 0);
+			// the wolf bites back, with its normal attack
+			Strike(link, target, r.Id, WolfBite, (int)AppData.Get<MONSTER_CONFIG>(npc.Tid).id_normal_attack, 1);
 			r.Hp = System.Math.Max(0, r.Hp - WolfBite);
 			State(link);
 			if (r.Hp == 0)
