@@ -97,10 +97,10 @@ public class DlgChatNormal : DlgPanel
 
     protected override void BackButtonOnClick()
     {
-        base.BackButtonOnClick();
-
         // A private chat goes back to the friend list.
-        if (IsFriendChat)
+        bool friendChat = IsFriendChat;
+        base.BackButtonOnClick();
+        if (friendChat)
         {
             UEGlobal.GetUIMan().OpenDialog<DlgChatFriend>(false);
         }

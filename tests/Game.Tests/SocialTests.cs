@@ -465,6 +465,31 @@ public class SocialTests
     }
 
     [Fact]
+    public void PrivateChatsBackButtonReopensTheFriendList()
+    {
+        using (World w = new World())
+        {
+            // The two dialogs, registered as UIConfig.Register does (once a process: a repeat throws).
+            if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                UIStage.InitUIStage();
+            if (DlgPanelMapping.GetTypeByName("DlgChatNormal") == null)
+                UIManager.Register<DlgChatNormal>(UIStage.UIStageType.Game);
+            if (DlgPanelMapping.GetTypeByName("DlgChatFriend") == null)
+                UIManager.Register<DlgChatFriend>(UIStage.UIStageType.Game);
+            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            // The private chat with Cara, as the friend list's cell opens it; a tap on its back button.
+            DlgChatNormal chat = UEGlobal.GetUIMan().OpenDialog<DlgChatNormal>(false);
+            chat.Init(new UEFriendMan.FRIEND { id = CARA, name = "Cara" });
+            chat.BackButton.gameObject.SendMessage("OnClick", UnityEngine.SendMessageOptions.DontRequireReceiver);
+            Assert.True(chat.IsClosed());
+            DlgChatFriend list = UEGlobal.GetUIMan().GetDialog<DlgChatFriend>();
+            Assert.NotNull(list);
+            Assert.False(list.IsClosed());
+            list.Close();
+        }
+    }
+
+    [Fact]
     public void ChatFromAnUnknownPlayerWaitsForTheNameAndPrivateChatIsCached()
     {
         using (World w = new World())
