@@ -62,8 +62,8 @@ namespace GameServer
 	{
 		/// <summary>The post office's mails (system mail configs): a welcome, and a mail kept for an offline receiver.</summary>
 		public const uint Welcome = 20001, Kept = 20002;
-		/// <summary>The item Cara sends (essence 20010 of the app package).</summary>
-		public const int CaraGift = 20010;
+		/// <summary>The item Cara sends (the Healing Potion, essence 21001 of the app package).</summary>
+		public const int CaraGift = 21001;
 
 		/// <summary>The mails a role finds in its box at first (Role.Social).</summary>
 		public static void First(Role r)
