@@ -148,8 +148,9 @@ namespace GameServer
 				r.receiver = to.Id;
 				to.Social().Post(host, 0, UEDataUtil.UnmarshalString(p.title), UEDataUtil.UnmarshalString(p.context), 0, 0, 0);
 				link.Log("mail delivered to " + to.Name);
+				// An answer keeps the title of the letter it answers.
 				if (to.Online && to.Reply != null)
-					answer = host.Post(to, 0, host.Name, to.Reply, 0, 0, 0);
+					answer = host.Post(to, 0, UEDataUtil.UnmarshalString(p.title), to.Reply, 0, 0, 0);
 				else
 					answer = host.Post(null, Kept, "", "", 0, 0, 0);
 			}
