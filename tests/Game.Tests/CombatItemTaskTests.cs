@@ -60,6 +60,13 @@ public class CombatItemTaskTests
         /// <summary>The game command the next LineData the client sent carries.</summary>
         public byte[] NextCommand()
         {
+            LineData line = Assert.IsType<LineData>(Next());
+            return line.command_data.getBytes();
+        }
+
+        /// <summary>The next protocol the client sent.</summary>
+        public Protocol Next()
+        {
             var got = new System.Collections.Generic.List<byte>();
             byte[] buf = new byte[4096];
             while (true)
@@ -70,10 +77,9 @@ public class CombatItemTaskTests
                     int type = (int)os.uncompact_uint32();
                     Octets body = new Octets();
                     os.unmarshal(body);
-                    Assert.Equal(100, type);
-                    LineData line = Assert.IsType<LineData>(Protocol.Create(type));
-                    line.unmarshal(new OctetsStream(body));
-                    return line.command_data.getBytes();
+                    Protocol p = Protocol.Create(type);
+                    p.unmarshal(new OctetsStream(body));
+                    return p;
                 }
                 catch (MarshalException)
                 {
@@ -378,6 +384,46 @@ public class CombatItemTaskTests
             Assert.Equal(20u, sword.EquipProp.needMoney);
             Assert.Equal(18008u, sword.GetInlayGem()[0]);
             Assert.Equal(1, sword.GetNowGemNum());
+        }
+    }
+
+    [Fact]
+    public void ComposeListsTheShippedPiecesCountsTheOreOfTheEquipmentPackAndItsLogIsReported()
+    {
+        UEHostPackSet packs = new UEHostPackSet();
+        Assert.True(packs.Init());
+        using (HostScope host = new HostScope(packs))
+        using (ServerLink server = new ServerLink(host.Game.GameSession))
+        {
+            // The Compose table's tier: the warrior's Steel Sword and Iron Helm.
+            UEEqiupForgeMan forge = UEEqiupForgeMan.GetInstance();
+            UEEqiupForgeMan.EQUIP_LEVEL_ID tier = Assert.Single(forge.EquipList);
+            Assert.Equal(new[] { 18005, 18014 }, tier.warriorEquipTids);
+            // The sword's compose config asks two iron ore (18009), counted in the equipment pack.
+            packs.EquipPack.Resize(48);
+            Assert.True(packs.EquipPack.MergeItem(18009, 0, false, 4, 0));
+            DATA_TYPE dt;
+            EQUIPMENT_ESSENCE sword = Assert.IsType<EQUIPMENT_ESSENCE>(host.Game.DataMan.GetData(18005, ID_SPACE.ID_SPACE_ESSENCE, out dt));
+            System.Collections.Generic.List<UEEqiupForgeMan.COMPOSE_MATERIAL> materials = null;
+            bool enough = false, alternative = false, money = false;
+            forge.CheckComposeCondition(sword, false, true, ref materials, ref enough, ref alternative, ref money);
+            Assert.True(enough);
+            UEEqiupForgeMan.COMPOSE_MATERIAL ore = Assert.Single(materials);
+            Assert.Equal(18009u, ore.requireItem.Tid);
+            Assert.Equal(4, ore.bagCount);
+            Assert.Equal(2, ore.needCount);
+
+            // Command 24: the piece, the count and the materials; the upload log, kept through the
+            // scene's profiler, reports it when its minute is full.
+            new UnityEngine.GameObject("UERoot").AddComponent<UEProfiler>();
+            UnityEngine.PlayerLoop.RunFrame(1f / 30f);
+            UEC2SCmd.CmdEquipCompose(18005, new[] { ore.requireItem.Tid });
+            Assert.Equal(new byte[] { 24, 0, 0x55, 0x46, 0, 0, 1, 0x59, 0x46, 0, 0 }, server.NextCommand());
+            UEUploadLog.Get().Tick(60000);
+            ClientLogReport report = Assert.IsType<ClientLogReport>(server.Next());
+            OctetsStream lines = new OctetsStream(report.data);
+            Assert.Equal(1, lines.unmarshal_int());
+            Assert.EndsWith("compose equip 18005 using 18009 ", lines.unmarshal_String());
         }
     }
 

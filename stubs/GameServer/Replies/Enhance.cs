@@ -2,7 +2,8 @@
 // keeps its reinforce level, its open gem slots and the gems in them; the client reads them from the
 // item's info (UEIvtrEquipDynaData.SetItemInfo: an EQUIP record with the level, an INLAY record with
 // the slots and gems). Reinforcing takes a forging stone from the equipment pack and gold and raises the
-// level; inlaying takes a gem from the items pack and gold; removing puts the gem back.
+// level; inlaying takes a gem from the items pack and gold; removing puts the gem back. Composing takes
+// iron ore from the equipment pack and gold and puts the new piece there.
 using System.Collections.Generic;
 using System.IO;
 using LANRAREL;
@@ -31,6 +32,9 @@ namespace GameServer
 		const int Stone = 18007, MaxLevel = 10;
 		/// <summary>Gold an inlay and a removal cost (SPECIAL_ID_CONFIG gem_inlay_money, gem_unlay_money).</summary>
 		const int InlayMoney = 10, UnlayMoney = 10;
+		/// <summary>What composes (EQUIPMENT_COMPOSE_CONFIG 18021): the pieces, of two iron ore and 10 gold each.</summary>
+		static readonly int[] Composed = { 18005, 18006, 18014 };
+		const int Ore = 18009, OreCount = 2, ComposeMoney = 10;
 
 		public static EquipState State(Role r, Item it)
 		{
@@ -170,6 +174,29 @@ namespace GameServer
 				SendItem(link, gem);
 			}
 			link.SendCommand(Replies.Command(UEGSCmdS2C.REMOVE_GEM_RESULT).marshal(where).marshal((uint)index).marshal(slot).marshal(packSlot).marshal((int)result));
+		}
+
+		/// <summary>Composes a piece from its materials into the equipment pack (the client lists the materials).</summary>
+		[Command(UEGSCmdC2S.COMPOSE_EQUIP)]
+		static void ComposeEquip(Link link, OctetsStreamLE cmd)
+		{
+			uint tid = cmd.unmarshal_uint();
+			Role r = link.Role;
+			Item ore = r.Items.Find(i => i.Pack == Items.EquipPack && i.Tid == Ore);
+			GS_ERROR result = GS_ERROR.ERR_SUCCESS;
+			if (System.Array.IndexOf(Composed, (int)tid) < 0 || ore == null || ore.Count < OreCount)
+				result = GS_ERROR.ERR_NOT_ENOUGH_MATERIAL;
+			else if (r.Money < ComposeMoney)
+				result = GS_ERROR.ERR_NOT_ENOUGH_MONEY;
+			else if (r.FreeSlot(Items.EquipPack) < 0)
+				result = GS_ERROR.ERR_INVENTORY_IS_FULL;
+			if (result == GS_ERROR.ERR_SUCCESS)
+			{
+				Economy.TakeFrom(link, ore, OreCount);
+				Spend(link, ComposeMoney);
+				SendItem(link, r.AddItem(Items.EquipPack, (int)tid, 1));
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.COMPOSE_EQUIP_RESULT).marshal((short)result).marshal(tid));
 		}
 	}
 }

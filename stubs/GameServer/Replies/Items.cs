@@ -52,7 +52,7 @@ namespace GameServer
 		const short MergeCoolDown = 10, SortCoolDown = 11;
 		const int ArrangeTime = 3000;
 		/// <summary>The item templates the packs hold (data_base.txt) and what one sells for.</summary>
-		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 }, { 18005, 30 }, { 18006, 30 }, { 18007, 8 }, { 18008, 15 },
+		static readonly Dictionary<int, int> SellPrice = new Dictionary<int, int> { { 18001, 20 }, { 18002, 20 }, { 18003, 5 }, { 18004, 12 }, { 18005, 30 }, { 18006, 30 }, { 18007, 8 }, { 18008, 15 }, { 18009, 3 },
 			{ 1655, 10 }, { 18010, 10 }, { 18011, 2 }, { 18012, 5 }, { 18013, 10 }, { 18014, 10 }, { 18015, 40 } };
 
 		/// <summary>The fight power of the equipment templates (data_base.txt).</summary>
@@ -70,9 +70,9 @@ namespace GameServer
 
 		/// <summary>
 		/// What a new role carries: a weapon and a leather vest worn, another weapon for its profession, an iron
-		/// helm and a forging stone in the equipment pack, a ruby, two stamina potions, a horse whistle, a fodder,
-		/// a feather and three stacks of materials in the items pack (two of one herb, for arranging to merge),
-		/// and 100 gold.
+		/// helm, two forging stones and four iron ore in the equipment pack, two rubies, two stamina potions, a
+		/// horse whistle, a fodder, a feather and three stacks of materials in the items pack (two of one herb,
+		/// for arranging to merge), and 100 gold.
 		/// </summary>
 		static void FirstItems(Role r)
 		{
@@ -81,10 +81,11 @@ namespace GameServer
 			r.AddItem(EquipPack, r.Prof == 3 ? 18006 : 18005, 1);
 			r.Items.Add(new Item { Tid = 18013, Count = 1, Pack = Equipment, Slot = 4 });
 			r.AddItem(EquipPack, 18014, 1);
-			r.AddItem(EquipPack, 18007, 1);
+			r.AddItem(EquipPack, 18007, 2);
+			r.AddItem(EquipPack, 18009, 4);
 			r.AddItem(NormalPack, 18003, 10);
 			r.AddItem(NormalPack, 18004, 3);
-			r.AddItem(NormalPack, 18008, 1);
+			r.AddItem(NormalPack, 18008, 2);
 			r.AddItem(NormalPack, Profile.StaminaPotion, 2);
 			r.AddItem(NormalPack, 18010, 1);
 			r.AddItem(NormalPack, 18011, 1);
