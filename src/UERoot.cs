@@ -17,6 +17,8 @@ public class UERoot : MonoBehaviour {
 		UEMainFrame.Get().Awake();
 		// the debug keys (the console's back quote), which act only with the debug setting
 		gameObject.AddComponent<UEDebugInput>();
+		// the profiler, through which the upload log keeps its lines (nothing else made it)
+		gameObject.AddComponent<UEProfiler>();
 	}
 	
 	void Start()

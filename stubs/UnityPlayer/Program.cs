@@ -59,8 +59,6 @@ static class Program
         }
         GameObject scene = new GameObject("UERoot");
         scene.AddComponent(root);
-        // The scene's profiler (UEProfiler, which no script adds): the upload log keeps its lines through it.
-        scene.AddComponent(root.Assembly.GetType("UEProfiler"));
         // The player's window has the focus from the start, which Unity tells the scene's scripts.
         scene.SendMessage("OnApplicationFocus", true, SendMessageOptions.DontRequireReceiver);
 
