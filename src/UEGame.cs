@@ -548,6 +548,10 @@ public class UEGame
 		{
 		case LOADING_TYPE.FIRST_LOGIN:
 			{
+				DlgLoading dlgLoading = UEGlobal.GetUIMan().GetDialog<DlgLoading>();
+				if (dlgLoading != null && dlgLoading.IsShow())
+					dlgLoading.DelayClose(1);
+
 				Update.UEUpdate.Get().EndUpdate();
 				
 				GameRun.CamCtrlMan.SetCurCamCtrl(UECameraCtrl.CTRL_TYPE.LOGIN);
@@ -714,7 +718,7 @@ public class UEGame
 	/// </summary>
 	public int GetCurServStampTime()
 	{
-		if (mSyncTimeStamp <= 0)
+		if (!SyncedServerTime)
 			return 0;
 		int curlocstap = (int)UETimeUtil.GetMilliSecond ();
 		int deltapstap = (curlocstap - mSyncTimeStamp)/1000;

@@ -57,7 +57,8 @@ namespace GameServer
 		public byte[] Proof;
 		/// <summary>The nonce of the server's KeyExchange.</summary>
 		public byte[] KeyNonce;
-		/// <summary>Set by a reply that refuses the client: nothing more is answered.</summary>
+		/// <summary>Set by a reply that refuses the client: nothing more is answered, and the client closes the
+		/// link once it has read the refusal (a close from this side would drop it unread).</summary>
 		public bool Closing;
 
 		public Link(Socket socket, int number)
@@ -86,9 +87,6 @@ namespace GameServer
 					Protocol p;
 					while (!Closing && (p = Take()) != null)
 						Replies.Answer(this, p);
-					// Refused: the client reads what was sent, then closes its side.
-					if (Closing)
-						socket.Shutdown(SocketShutdown.Send);
 				}
 			}
 			catch (Exception e) when (e is SocketException || e is ObjectDisposedException)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: AssetBundle and AssetBundleRequest. A bundle is a folder of asset files, or a
 // zip archive of such a folder's contents (what a download brings); the asset named "A&B&C" is the file
-// "A/B/C.<ext>" in it. A .prefab file loads as a GameObject (the prefab reader), any other file as a TextAsset.
+// "A/B/C.<ext>" in it. A .prefab file loads as a GameObject (the prefab reader), a .png file as a Texture2D of its
+// size, any other file as a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,7 +92,8 @@ namespace UnityEngine
 		static Object Make(string name, KeyValuePair<string, Func<byte[]>> entry)
 		{
 			Object asset = entry.Key.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)
-				? (Object)Prefab.Load(entry.Key, entry.Value()) : new TextAsset(entry.Value());
+				? (Object)Prefab.Load(entry.Key, entry.Value())
+				: entry.Key.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? Texture2D.FromPng(entry.Value()) : new TextAsset(entry.Value());
 			if ((object)asset != null) asset.name = name.Substring(name.LastIndexOf('&') + 1);
 			return asset;
 		}

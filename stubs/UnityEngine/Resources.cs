@@ -66,6 +66,21 @@ namespace UnityEngine
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
+		/// <summary>Each asset of that type in the folder Resources/&lt;path&gt; (MoonSharp's script loader
+		/// asks for its scripts so, when the Lua stand-in makes its first Script).</summary>
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			List<Object> assets = new List<Object>();
+			string dir = Path.Combine(root, "Resources", path);
+			if (Directory.Exists(dir))
+				foreach (string f in Directory.GetFiles(dir))
+				{
+					Object asset = Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance);
+					if (asset != null) assets.Add(asset);
+				}
+			return assets.ToArray();
+		}
+
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();

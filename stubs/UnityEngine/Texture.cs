@@ -23,6 +23,12 @@ namespace UnityEngine
 			m_Pixels = new Color32[Math.Max(0, width * height)];
 		}
 
+		/// <summary>A texture of a PNG file's size (read from its header); its pixels stay blank.</summary>
+		internal static Texture2D FromPng(byte[] png)
+		{
+			return new Texture2D(png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19], png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23], TextureFormat.RGBA32, false);
+		}
+
 		internal Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
 		public void Apply() { }
 		/// <summary>Reading pixels back from the screen: there is no screen here, so the area stays as it is.</summary>

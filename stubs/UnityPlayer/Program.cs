@@ -92,9 +92,10 @@ static class Program
     /// <summary>
     /// The user's input, one command a line, run in order between frames: wait N (frames), waitfor TEXT
     /// (frames until a line printed since the last waitfor contains TEXT), click PATH (a tap, as NGUI's
-    /// UICamera gives it), type PATH TEXT (a UIInput's value), key NAME (a KeyCode down for one frame, up
-    /// the next), show (each open dialog and the texts of its active labels). PATH is an object's path from
-    /// its dialog root, the first part being the dialog's name (DlgUpdate/MessageBox/ButtonOKCenter).
+    /// UICamera gives it), type PATH TEXT (a UIInput's value; type PATH alone empties it), key NAME (a
+    /// KeyCode down for one frame, up the next), show (each open dialog and the texts of its active labels).
+    /// PATH is an object's path from its dialog root, the first part being the dialog's name
+    /// (DlgUpdate/MessageBox/ButtonOKCenter).
     /// </summary>
     class Input
     {
@@ -171,11 +172,11 @@ static class Program
                     break;
                 case "type":
                     int gap = rest.IndexOf(' ');
-                    if (gap < 0) throw new FormatException("type takes a path and a text");
-                    UIInput field = Find(rest.Substring(0, gap)).GetComponent<UIInput>();
-                    if (field == null) throw new InvalidOperationException(rest.Substring(0, gap) + " is not a text field");
-                    if (!field.gameObject.activeInHierarchy) throw new InvalidOperationException(rest.Substring(0, gap) + " is not shown; nothing is typed");
-                    field.value = rest.Substring(gap + 1);
+                    string path = gap < 0 ? rest : rest.Substring(0, gap);
+                    UIInput field = Find(path).GetComponent<UIInput>();
+                    if (field == null) throw new InvalidOperationException(path + " is not a text field");
+                    if (!field.gameObject.activeInHierarchy) throw new InvalidOperationException(path + " is not shown; nothing is typed");
+                    field.value = gap < 0 ? string.Empty : rest.Substring(gap + 1);
                     break;
                 case "key":
                     KeyCode key;
