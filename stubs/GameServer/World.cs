@@ -104,6 +104,7 @@ namespace GameServer
 		public static Role CreateRole(Account a, byte prof, byte gender)
 		{
 			Role r = new Role { Id = ++nextRoleId, Name = a.Name + (a.Roles.Count + 1), Prof = prof, Gender = gender, CreateTime = Now };
+			Skins.Default.TryGetValue(prof, out r.Skin);
 			a.Roles.Add(r);
 			return r;
 		}

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -358,6 +359,74 @@ public class LoginWorldTests
             w.server.ReceiveTimeout = 5000;
             Assert.Equal(0, w.server.Receive(new byte[64]));
             Assert.False(w.session.Connected);
+        }
+    }
+
+    [Fact]
+    public void WrongPasswordShowsTheNetErrorsOwnMessageAndClosesTheLink()
+    {
+        using (Link w = new Link())
+        {
+            try
+            {
+                w.Open();
+                // The strings from the app package (UEGame.Init at GAMELOGIN), the message boxes
+                // registered as UIConfig.Register does (once a process).
+                HostScope.LoadResources();
+                Assert.True(w.game.Init());
+                if (DlgPanelMapping.GetTypeByName("DlgMsgBox") == null)
+                {
+                    UIStage.InitUIStage();
+                    UIManager.Register<DlgMsgBox>(UIStage.UIStageType.Special);
+                    UIManager.Register<DlgMsgBoxManager>(UIStage.UIStageType.Special);
+                }
+                // The link server refuses the Response's proof and leaves the close to the client.
+                ErrorInfo error = new ErrorInfo();
+                error.errcode = (int)NET_ERROR.ERR_INVALID_PASSWORD;
+                error.info = new Octets("wrong password");
+                w.Send(error);
+                Assert.True(w.HandleUntil(() => GLinkClient.GetInstance().linkState == GLinkClient.LinkState.CLOSED));
+                // No stage is pending (a test before may have left one), and each tick opens one queued box.
+                UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+                for (int i = 0; i < 5; i++)
+                    UEMsgBoxMan.Instance.Tick(0f);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<DlgMsgBox>(),
+                    b => b._text.text == "The account or password is wrong., press OK to return to the login screen.");
+            }
+            finally
+            {
+                BelraVex.BelraVexRoot.Reset();
+            }
+        }
+    }
+
+    [Fact]
+    public void RoleDeletedAtTheChallengesServerTimeCountsDownSevenDays()
+    {
+        FieldInfo clockStart = typeof(UETimeUtil).GetField("_startTime", BindingFlags.NonPublic | BindingFlags.Static);
+        object prevStart = clockStart.GetValue(null);
+        using (Link w = new Link())
+        {
+            try
+            {
+                w.Open();
+                // As at a start, the Challenge's server time is taken while the local clock
+                // (UETimeUtil.GetMilliSecond) still reads 0.
+                clockStart.SetValue(null, DateTime.Now.AddSeconds(5));
+                Challenge challenge = new Challenge();
+                challenge.nonce = new Octets(new byte[] { 1, 2, 3, 4 });
+                challenge.server_time = 1765600000;
+                challenge.version = 7;
+                w.Send(challenge);
+                Assert.IsType<Response>(w.Next());
+                DlgSelectRoleCell cell = new GameObject("RoleCell").AddComponent<DlgSelectRoleCell>();
+                Assert.Equal(DlgSelectRoleCell.ROLE_DELETE_TIME, cell.GetDeleteRemainTime(1765600000));
+                UnityEngine.Object.Destroy(cell.gameObject);
+            }
+            finally
+            {
+                clockStart.SetValue(null, prevStart);
+            }
         }
     }
 

@@ -2,7 +2,7 @@
 // (PLAYER_SKIN_DATA, each never running out); the skin it wears comes with the role itself (SELF_INFO).
 // Unlocking a skin (PLAYER_UNLOCK_SKIN) needs every piece of equipment its SKIN_CONFIG names worn, as the
 // client counts it; wearing one (PLAYER_SWITCH_SKIN) needs it unlocked (or 0, the profession's own look) and
-// is told back as PLAYER_SWITCH_SKIN_RE.
+// is told back as PLAYER_SWITCH_SKIN_RE. A new role wears its profession's default skin.
 using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
@@ -12,12 +12,15 @@ namespace GameServer
 	sealed partial class Role
 	{
 		public readonly List<ushort> Skins = new List<ushort>();
-		/// <summary>The skin worn (0: the profession's own look).</summary>
+		/// <summary>The skin worn: at first the profession's default (Skins.Default); 0 for none.</summary>
 		public ushort Skin;
 	}
 
 	static class Skins
 	{
+		/// <summary>The skin a new role wears, its profession's default (CHARRACTER_CLASS_CONFIG default_skin_id).</summary>
+		public static readonly Dictionary<byte, ushort> Default = new Dictionary<byte, ushort> { { 1, 201 }, { 3, 203 } };
+
 		/// <summary>The equipment each skin's unlocking needs (SKIN_CONFIG unlock_equip_ids in data_base.txt).</summary>
 		static readonly Dictionary<ushort, int[]> EquipNeeded = new Dictionary<ushort, int[]>
 		{
