@@ -2,8 +2,9 @@
 // the field (ENGAGED): one of the same gender, or one engaged or married already, is refused
 // (GetEngagedResponse); otherwise the proposal is sent (GetEngagedResponse 0) and the other player,
 // who is online, accepts at once: both are engaged (SyncCoupleInfoToClient), and the role is given
-// the marriage task (20001), whose notice leads to the wedding. Asking to marry (GET_MARRIED) the one
-// it is engaged to is sent (GetMarriedResponse 0) and agreed to at once: both are married. Asking
+// the marriage task (20001), whose notice leads to the wedding, and the wedding attire, which it
+// wears (the client lets only a role in it marry). Asking to marry (GET_MARRIED) the one it is
+// engaged to is sent (GetMarriedResponse 0) and agreed to at once: both are married. Asking
 // for a divorce (Divorce 0) is agreed to by the spouse at once: both are single again.
 using System.Collections.Generic;
 using LANRAREL;
@@ -23,6 +24,8 @@ namespace GameServer
 	{
 		/// <summary>The task that leads an engaged role to its wedding (marry_task_id of config 8157).</summary>
 		const uint MarryTask = 20001;
+		/// <summary>The wedding attire (SKIN_CONFIG 18604).</summary>
+		const ushort Dress = 18604;
 		/// <summary>SyncCoupleInfoToClient's reasons (UEPrtclMarry.COUPLE_HANDLE).</summary>
 		const int Engage = 1, Marry = 7, Divorce = 10, ConfirmDivorce = 12;
 		static long nextMarryId = 20000;
@@ -76,6 +79,12 @@ namespace GameServer
 			UETaskDef.UETask task;
 			if (Tasks.templates.TryGetValue(MarryTask, out task))
 				Tasks.Take(link, task);
+			// the wedding attire (marry_dressId of config 8157), which the client asks the role to wear to
+			// marry: given to the engaged role and worn
+			host.Skins.Add(Dress);
+			host.Skin = Dress;
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_UNLOCK_SKIN).marshal(Dress).marshal(-1L));
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SWITCH_SKIN_RE).marshal(host.Id).marshal(Dress).marshal((byte)0));
 		}
 
 		static void Partner(CoupleMember c, bool husband, long id, string name, byte level, byte prof, byte gender)
