@@ -57,28 +57,13 @@ public class EconomyTests
         Assert.Equal(expected, handler.Process(p));
     }
 
-    /// <summary>
-    /// Registers a dialog as UIConfig.Register does (once a process: a repeat throws), and lets
-    /// dialogs of every stage open.
-    /// </summary>
-    private static void Register<T>() where T : DlgPanel
-    {
-        if (DlgPanelMapping.GetTypeByName(typeof(T).Name) == null)
-        {
-            if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
-                UIStage.InitUIStage();
-            UIManager.Register<T>(UIStage.UIStageType.Game);
-        }
-        UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
-    }
-
     [Fact]
     public void RankListOpensItsBoardFromTheRankTableAndShowsTheServersPage()
     {
         using (new HostScope())
         {
-            Register<DlgRanksMain>();
-            Register<DlgRankPlayerlevel>();
+            HostScope.Register<DlgRanksMain>();
+            HostScope.Register<DlgRankPlayerlevel>();
             DlgRanksMain main = UEGlobal.GetUIMan().OpenDialog<DlgRanksMain>(false);
             try
             {

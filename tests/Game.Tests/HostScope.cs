@@ -41,6 +41,21 @@ internal sealed class HostScope : IDisposable
     }
 
     /// <summary>
+    /// Registers a dialog as UIConfig.Register does (once a process: a repeat throws), and lets
+    /// dialogs of every stage open.
+    /// </summary>
+    public static void Register<T>() where T : DlgPanel
+    {
+        if (DlgPanelMapping.GetTypeByName(typeof(T).Name) == null)
+        {
+            if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
+                UIStage.InitUIStage();
+            UIManager.Register<T>(UIStage.UIStageType.Game);
+        }
+        UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+    }
+
+    /// <summary>
     /// What GAMEINIT does (UEMainFrame): the resource manager reads the bundle index and pre-loads
     /// the start-up bundles, frame by frame, until the game data is ready.
     /// </summary>

@@ -474,13 +474,7 @@ public class SocialTests
             w.Connect();
             packs.NormalPack.Resize(48);
             Assert.True(packs.NormalPack.MergeItem(18003, 0, false, 4, 0));
-            if (DlgPanelMapping.GetTypeByName("DlgLeagueSacrifice") == null)
-            {
-                if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
-                    UIStage.InitUIStage();
-                UIManager.Register<DlgLeagueSacrifice>(UIStage.UIStageType.Game);
-            }
-            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            HostScope.Register<DlgLeagueSacrifice>();
             DlgLeagueSacrifice altars = UIManager.Instance.OpenDialog<DlgLeagueSacrifice>(false);
             try
             {
@@ -512,14 +506,8 @@ public class SocialTests
     {
         using (World w = new World())
         {
-            // The two dialogs, registered as UIConfig.Register does (once a process: a repeat throws).
-            if (UIStage.GetUIStage(UIStage.UIStageType.Game) == null)
-                UIStage.InitUIStage();
-            if (DlgPanelMapping.GetTypeByName("DlgChatNormal") == null)
-                UIManager.Register<DlgChatNormal>(UIStage.UIStageType.Game);
-            if (DlgPanelMapping.GetTypeByName("DlgChatFriend") == null)
-                UIManager.Register<DlgChatFriend>(UIStage.UIStageType.Game);
-            UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            HostScope.Register<DlgChatNormal>();
+            HostScope.Register<DlgChatFriend>();
             // The private chat with Cara, as the friend list's cell opens it; a tap on its back button.
             DlgChatNormal chat = UEGlobal.GetUIMan().OpenDialog<DlgChatNormal>(false);
             chat.Init(new UEFriendMan.FRIEND { id = CARA, name = "Cara" });
