@@ -1,8 +1,9 @@
 // Stand-in for the game's servers: the rank lists (GetIntimeTop -> GetIntimeTop_Re), made when asked
 // from the roles the server holds (of every account, deleted ones left out, and the social jobs' others), a page of 20 at a time,
 // with the asker's own place. A list is ordered by the value it ranks; the level lists rank the
-// level, and the lists of a value the server keeps nothing of (fight power, arena, flowers, ...)
-// rank every role at 0, then by level. The profession lists hold the roles of one profession. The
+// level, this week's flowers list the flowers each role was given (Society), and the lists of a
+// value the server keeps nothing of (fight power, arena, last week's flowers, ...) rank every role
+// at 0, then by level. The profession lists hold the roles of one profession. The
 // league list ranks leagues, and the server holds none.
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace GameServer
 	{
 		/// <summary>Rows a page (DlgRankingBase.PAGE_CELL_COUNT).</summary>
 		const int PageSize = 20;
-		const int Level = 2001, LeagueList = 2101;
+		const int Level = 2001, LeagueList = 2101, Flowers = 13;
 		/// <summary>The profession of each profession's level list (DlgRanksMainCell: its sub-lists 1-4).</summary>
 		static readonly Dictionary<int, byte> professionLists = new Dictionary<int, byte> { { 2008, 1 }, { 2010, 2 }, { 2009, 3 }, { 2011, 4 } };
 		/// <summary>The lists whose rows show the level in show1 (their cells' level label).</summary>
@@ -33,7 +34,7 @@ namespace GameServer
 
 		static long Value(int list, Role r)
 		{
-			return list == Level || professionLists.ContainsKey(list) ? r.Level : 0;
+			return list == Level || professionLists.ContainsKey(list) ? r.Level : list == Flowers ? r.Flowers : 0;
 		}
 
 		[Protocol(LANRAREL.GetIntimeTop.PROTOCOL_TYPE)]
