@@ -160,7 +160,7 @@ public class UEPrtclLogin
 		if (game != null && uemainFrame != null && uemainFrame.ClientState == UEMainFrame.CLIENT_STATE.RECONNECT && game.OnlineType != UEGame.ONLINE_TYPE.NORMAL_LOCAL)
 		{
 			session.NetManager.SetOutKeyExchange();
-			UEC2SDlv.SelectRole((int)game.reconnectInfo.roleId, 0, game.reconnectInfo.flag);
+			UEC2SDlv.SelectRole(game.reconnectInfo.roleId, 0, game.reconnectInfo.flag);
 		}
 		else
 		{
