@@ -465,6 +465,22 @@ public class SocialTests
     }
 
     [Fact]
+    public void TheBanquetTasksExpDeliveriesAddUpInTheDinner()
+    {
+        using (World w = new World())
+        {
+            // RECEIVE_EXP for a task (reason 4) with the league activity config's banquet task: each
+            // delivery is the dinner's, and they add up.
+            OctetsStreamLE exp = new OctetsStreamLE();
+            exp.marshal((ushort)31).marshal(6).marshal((byte)4)
+                .marshal((int)UELeagueActivityMan.GetLeagueRelateTaskID(UELeagueActivityMan.LeagueActivityType.Dinner));
+            Assert.Equal(0, World.HandleGS(exp));
+            Assert.Equal(0, World.HandleGS(exp));
+            Assert.Equal(12L, w.host.LeagueActivityMan.GetLeagueDinner().GetRalateTaskExp());
+        }
+    }
+
+    [Fact]
     public void AnAltarChosenByATapIsTheOneSacrificedAt()
     {
         UEHostPackSet packs = new UEHostPackSet();

@@ -4,14 +4,20 @@
 // declared by its chairman (SetLeagueActivity): till then GetLeagueActivity answers it is not ready;
 // once declared, the league gets the declaration (LeagueBroadcast, which tells where it is) and the
 // dinner's state (LEAGUE_DINNER_INFO: its cash and who donated how much), and each donation
-// (LEAGUE_DINNER_DONATE) costs the donor diamonds. The altars (GET_SACRIFICE_DATA) each want items of
-// the pack (sacrifice configs 20021-20025); a sacrifice (SACRIFICE) takes them and completes the altar.
+// (LEAGUE_DINNER_DONATE) costs the donor diamonds. A member who knows of the declared dinner is given,
+// each banquet_task_deliver_interval of config 5493 that it stands at the dinner, the experience of the
+// banquet task (banquet_task_id), more by banquet_levelup_exp_enhance_ratio for each level the donations
+// raised the dinner (RECEIVE_EXP with the task reason and the task's id, then Combat.GainExp). The altars
+// (GET_SACRIFICE_DATA) each want items of the pack (sacrifice configs 20021-20025); a sacrifice (SACRIFICE)
+// takes them and completes the altar.
 // Aria lacks the herbs for two of her altars: she asks her league for help (a league chat line with its
 // link, MSG_LEAGUE_HELP_SACRIFICE) as soon as another member is online in it (one joins). A member who taps
 // the link is told what the altar wants (HelpSacrifice, only asking: ERR_LEAGUE_HELP_INFO_OK); helping gives
 // the herbs of the helper's pack, completes her altar and is told to the league (MSG_LEAGUE_HELP_SACRIFICE_RE),
 // once a day for each helper.
+using System;
 using System.Collections.Generic;
+using System.Threading;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -24,6 +30,8 @@ namespace GameServer
 		public readonly HashSet<int> Altars = new HashSet<int>();
 		/// <summary>How often the role has helped others' altars today.</summary>
 		public byte HelpsGiven;
+		/// <summary>The link on which the league's dinner gives the role its experience, or null.</summary>
+		public Link Feasting;
 	}
 
 	/// <summary>A member's call for help at one of its altars, known by its token.</summary>
@@ -39,6 +47,8 @@ namespace GameServer
 		/// <summary>Where the dinner is laid: the field map, near where roles start.</summary>
 		const int DinnerMap = World.FieldMap;
 		const float DinnerX = 4f, DinnerZ = 4f;
+		/// <summary>How near the dinner's place a role stands to be at the dinner.</summary>
+		const float DinnerReach = 3f;
 		/// <summary>What a donation to the dinner costs in diamonds (banquet_levelup_cash_required of config 5493).</summary>
 		const int DonationCash = 2;
 		/// <summary>The altars' sacrifice configs, and what each wants (the herb of the pack, 2 of it).</summary>
@@ -72,7 +82,10 @@ namespace GameServer
 			}
 			link.Send(Activity(link, p.activity_type, open));
 			if (open)
+			{
 				DinnerInfo(link);
+				Feast(link);
+			}
 		}
 
 		static GetLeagueActivity_Re Activity(Link link, byte type, bool open)
@@ -107,6 +120,65 @@ namespace GameServer
 				return;
 			link.Send(new LeagueBroadcast { msginfo = note });
 			DinnerInfo(link);
+			Feast(link);
+		}
+
+		/// <summary>The role knows of its league's dinner: from now on, each interval, the dinner feeds it (once a link).</summary>
+		static void Feast(Link link)
+		{
+			Role r = link.Role;
+			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
+			lock (World.Lock)
+			{
+				if (r.Feasting == link)
+					return;
+				r.Feasting = link;
+			}
+			Timer timer = null;
+			timer = new Timer(_ =>
+			{
+				try
+				{
+					if (r.Feasting != link)
+						timer.Dispose();
+					else
+						Fed(link, c);
+				}
+				catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
+				{
+					// the client has gone
+					timer.Dispose();
+				}
+			}, null, c.banquet_task_deliver_interval * 1000, c.banquet_task_deliver_interval * 1000);
+		}
+
+		/// <summary>
+		/// One interval of the dinner: a role of its league standing at it gets the banquet task's experience, raised
+		/// by the ratio for each level past the first (one level each DonationCash given, up to banquet_level_max).
+		/// </summary>
+		static void Fed(Link link, LEAGUE_ACTIVITY_CONFIG c)
+		{
+			Role r = link.Role;
+			long exp = 0;
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Of(r);
+				Dictionary<long, int> given;
+				float dx = r.X - DinnerX, dz = r.Z - DinnerZ;
+				if (l == null || !donations.TryGetValue(l.Id, out given) || r.WorldTid != DinnerMap || dx * dx + dz * dz > DinnerReach * DinnerReach)
+					return;
+				int cash = 0;
+				foreach (int v in given.Values)
+					cash += v;
+				int level = Math.Min(1 + cash / DonationCash, (int)c.banquet_level_max);
+				foreach (UETaskDef.UETask.TaskOperation op in Tasks.templates[(uint)c.banquet_task_id].taskFinishOps)
+					if (op.expParam != null)
+						exp += op.expParam.awardExp;
+				exp = (long)(exp * (1 + c.banquet_levelup_exp_enhance_ratio * (level - 1)));
+				link.Log(l.Name + "'s dinner (level " + level + ") gives " + r.Name + " " + exp + " exp");
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.RECEIVE_EXP).marshal((int)exp).marshal((byte)UEGSS2CReceiveExp.ReasonType.TASK).marshal(c.banquet_task_id));
+			Combat.GainExp(link, exp);
 		}
 
 		/// <summary>The dinner's state (UEGSS2CLeagueDinnerInfo): its cash, then each donor and what he gave.</summary>
