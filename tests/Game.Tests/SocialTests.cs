@@ -311,6 +311,10 @@ public class SocialTests
             w.Handle(match);
             Assert.Equal(1902, dungeons.MatchOkInfo.instanceId);
             Assert.Equal(UETeamPlatformBaseMan.TeamPlatform_STATE.MatchOk, dungeons.MatchOkInfo.state);
+
+            // The line change into its instance's world (192) drops the queue entry.
+            w.Handle(new PlayerChangeLine_Re { line_id = 1, world_tid = 192 });
+            Assert.False(dungeons.IsRegisteDungeon(1902, UETeamPlatformBaseMan.ClientPlatformType.TEAM_INSTANCE));
         }
     }
 

@@ -2,7 +2,8 @@
 // with the full data (PLAYER_INSTANCE_TIMES_DATA, PLAYER_INSTANCE_GRADES_DATA). Entering a dungeon
 // (CREATE_INSTANCE) is checked against its config (Data&data_base: daily_limit, level), counted, and
 // answered with the result, the move into its instance (NOTIFY_HOSTPOS) and its world status (the
-// proving ring's template is the ladder's challenge, Arena.cs); the
+// proving ring's template is the ladder's challenge, Arena.cs); a team run's instance is entered by a
+// line change into its world (PlayerChangeLine_Re), whose world status comes as the client enters it; the
 // stand-in has no monsters to fight, so it grades the run itself after a while (INSTANCE_GRADE, three
 // stars, the config's evaluation exp, gained as the combat job's kills give it, and money). Leaving takes the role back to the field,
 // as does the close of a team run's instance when the config's count-down on finish is out (INSTANCE_LEAVE_TIME_NOTIFY); a reset
@@ -73,8 +74,27 @@ namespace GameServer
 			Role r = link.Role;
 			link.SendCommand(Replies.Command(UEGSCmdS2C.NOTIFY_HOSTPOS).marshal(r.X).marshal(r.Y).marshal(r.Z)
 				.marshal(r.Dir).marshal(map).marshal(Teleport));
+			WorldStatus(link, worldType, template, countDown);
+		}
+
+		static void WorldStatus(Link link, byte worldType, uint template, int countDown)
+		{
 			link.SendCommand(Replies.Command(UEGSCmdS2C.WORLD_STATUS).marshal(worldType).marshal((int)template)
 				.marshal(countDown).marshal(0L).marshal(0L));
+		}
+
+		/// <summary>
+		/// The role enters the world in its dungeon's instance (after the line change into a team
+		/// run's): the dungeon's world status, with the count-down left. False on the field.
+		/// </summary>
+		public static bool EnterInstance(Link link)
+		{
+			Role r = link.Role;
+			DYNAMIC_INSTANCE_CONFIG config = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(r.Instance);
+			if (r.Instance == 0 || config == null)
+				return false;
+			WorldStatus(link, DungeonWorld, r.Instance, config.last_seconds - (World.Now - r.InstanceEntered));
+			return true;
 		}
 
 		[Command(UEGSCmdC2S.CREATE_INSTANCE)]
@@ -123,7 +143,13 @@ namespace GameServer
 				return false;
 			}
 			link.Log("dungeon " + tid + " entered");
-			MoveTo(link, config.id_instance, DungeonWorld, tid, config.last_seconds);
+			// the team is moved into its instance by a line change into the instance's world (the
+			// client drops its queue entries then), and enters that world (InWorld.EnterWorld)
+			if (config.type == (int)UEDungeon.DUNGEON_TYPE.TEAM)
+				link.Send(new LANRAREL.PlayerChangeLine_Re { line_id = link.Line, world_tid = config.id_instance,
+					world_pos = new LANRAREL.Rpcdata.UCoordinate { world_id = (uint)config.id_instance, x = r.X, y = r.Y, z = r.Z } });
+			else
+				MoveTo(link, config.id_instance, DungeonWorld, tid, config.last_seconds);
 			SendTimes(link);
 			Timer timer = null;
 			timer = new Timer(_ =>

@@ -1,5 +1,6 @@
 // Stand-in for the game's game server: entering the world. EnterWorld gets the server's time, the
-// role itself (SELF_INFO) and the kind of world it is in (WORLD_STATUS: the field), which opens the
+// role itself (SELF_INFO) and the kind of world it is in (WORLD_STATUS: the field, or the dungeon a
+// team run's line change took it into), which opens the
 // client's HUD. The full data the client then asks for (GET_ALL_DATA) ends with the role's skins
 // (PLAYER_SKIN_DATA), which the client takes as the end of it.
 using LANRAREL;
@@ -22,7 +23,8 @@ namespace GameServer
 			}
 			ServerTime(link);
 			SelfInfo(link);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.WORLD_STATUS).marshal(FieldLogin).marshal(0).marshal(0).marshal(0L).marshal(0L));
+			if (!Dungeons.EnterInstance(link))
+				link.SendCommand(Replies.Command(UEGSCmdS2C.WORLD_STATUS).marshal(FieldLogin).marshal(0).marshal(0).marshal(0L).marshal(0L));
 		}
 
 		public static void ServerTime(Link link)

@@ -5,8 +5,8 @@
 // in it (TeamLeave_Re). A queue for a team dungeon (PlatformRegister) is joined (PlatformRegister_Re)
 // and, 3 s later, matched with the residents (PlatformTeamInvite); accepting the match
 // (PlatformTeamInvite_Re) is answered with who has accepted (PlatformTeamInviteStatusNotify) and, for
-// a team dungeon, the run begins (Dungeons.Enter); leaving a queue (PlatformCancel) is answered with
-// PlatformCancel_Re.
+// a team dungeon, the queue is left (PlatformCancel_Re) and the run begins (Dungeons.Enter); leaving a
+// queue (PlatformCancel) is answered with PlatformCancel_Re.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -158,9 +158,14 @@ namespace GameServer
 				status.accept_list.Add(Entry(o.Id, o.Name, o.Prof, o.Level));
 			link.Log("queue " + p.tid + " match accepted");
 			link.Send(status);
-			// all have accepted: a team dungeon's run begins
+			// all have accepted: a team dungeon's run begins, its queue entry dropped (PlatformCancel_Re:
+			// the client drops its entry and the match it shows, which the line change into the
+			// instance leaves, so the dungeon can be queued again)
 			if (p.platform_type == (int)UETeamPlatformBaseMan.PlatformType.TEAM_INSTANCE)
+			{
+				link.Send(new PlatformCancel_Re { tid = p.tid, platform_type = p.platform_type });
 				Dungeons.Enter(link, (uint)p.tid, AppData.Get<DYNAMIC_INSTANCE_CONFIG>((uint)p.tid));
+			}
 		}
 
 		[Protocol(LANRAREL.PlatformCancel.PROTOCOL_TYPE)]
