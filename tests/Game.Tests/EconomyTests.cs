@@ -402,7 +402,7 @@ public class EconomyTests
             Assert.Equal(31, marry.CoupleInfo.marry_id);
             Assert.Equal(2, marry.CoupleInfo.marry_status);
             Assert.Equal("Lina", marry.GetSpouseName());
-            Assert.Equal("MARRY_WEDDING_HIGHT", marry.GetHostWedTypeName());
+            Assert.Equal("Grand wedding", marry.GetHostWedTypeName());
 
             // Seen from the wife's side the spouse is the husband.
             sync.member.husband = 556;
@@ -410,7 +410,7 @@ public class EconomyTests
             sync.member.wedding_index = 0;
             Receive(sync, ProtocolHandler.PROCESS_BREAK);
             Assert.Equal("Aron", marry.GetSpouseName());
-            Assert.Equal("MARRY_WEDDING_LOW", marry.GetHostWedTypeName());
+            Assert.Equal("Simple wedding", marry.GetHostWedTypeName());
 
             // The shipped marriage config: no ring is needed to propose, and engaged roles get the
             // marriage task that leads to the wedding.
