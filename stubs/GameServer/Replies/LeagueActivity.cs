@@ -17,7 +17,6 @@
 // once a day for each helper.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -134,22 +133,17 @@ namespace GameServer
 					return;
 				r.Feasting = link;
 			}
-			Timer timer = null;
-			timer = new Timer(_ =>
-			{
-				try
-				{
-					if (r.Feasting != link)
-						timer.Dispose();
-					else
-						Fed(link, c);
-				}
-				catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
-				{
-					// the client has gone
-					timer.Dispose();
-				}
-			}, null, c.banquet_task_deliver_interval * 1000, c.banquet_task_deliver_interval * 1000);
+			Arena.After(c.banquet_task_deliver_interval, () => Feed(link, c));
+		}
+
+		/// <summary>Each interval while the link is the role's: the dinner feeds the role, then waits the next interval
+		/// (till the client has gone).</summary>
+		static void Feed(Link link, LEAGUE_ACTIVITY_CONFIG c)
+		{
+			if (link.Role.Feasting != link)
+				return;
+			Fed(link, c);
+			Arena.After(c.banquet_task_deliver_interval, () => Feed(link, c));
 		}
 
 		/// <summary>
