@@ -10,7 +10,6 @@
 // (RESET_INSTANCE_TIMES) clears the dungeon's runs and counts the reset.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using LANRAREL.Common;
 
 namespace GameServer
@@ -151,19 +150,7 @@ namespace GameServer
 			else
 				MoveTo(link, config.id_instance, DungeonWorld, tid, config.last_seconds);
 			SendTimes(link);
-			Timer timer = null;
-			timer = new Timer(_ =>
-			{
-				timer.Dispose();
-				try
-				{
-					Grade(link, tid, config);
-				}
-				catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
-				{
-					// the client has gone
-				}
-			}, null, RunTime * 1000, Timeout.Infinite);
+			Arena.After(RunTime, () => Grade(link, tid, config));
 			return true;
 		}
 

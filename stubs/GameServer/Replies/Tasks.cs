@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using LANRAREL.Common;
 using UnityEngine;
 using UETask = UETaskDef.UETask;
@@ -160,19 +159,7 @@ namespace GameServer
 			if (task.taskTargets.Count > 0 && task.taskTargets[0].waitParam != null)
 			{
 				uint tid = task.taskId;
-				Timer timer = null;
-				timer = new Timer(_ =>
-				{
-					timer.Dispose();
-					try
-					{
-						Waited(link, tid);
-					}
-					catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
-					{
-						// the client has gone
-					}
-				}, null, (int)task.taskTargets[0].waitParam.waitTime * 1000, Timeout.Infinite);
+				Arena.After((int)task.taskTargets[0].waitParam.waitTime, () => Waited(link, tid));
 			}
 		}
 

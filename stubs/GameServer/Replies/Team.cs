@@ -9,7 +9,6 @@
 // queue (PlatformCancel) is answered with PlatformCancel_Re.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.Rpcdata;
@@ -100,19 +99,7 @@ namespace GameServer
 				r.Queues[p.tid] = p.platform_type;
 			link.Send(new PlatformRegister_Re { roleid = r.Id, team_id = p.team_id, tid = p.tid, pool_id = Pool, random_register = p.random_register, platform_type = p.platform_type });
 			link.Log("queue " + p.tid + " joined");
-			Timer timer = null;
-			timer = new Timer(_ =>
-			{
-				timer.Dispose();
-				try
-				{
-					Matched(link, p.tid);
-				}
-				catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
-				{
-					// the client has gone
-				}
-			}, null, MatchTime * 1000, Timeout.Infinite);
+			Arena.After(MatchTime, () => Matched(link, p.tid));
 		}
 
 		static PlatformMemberInfo Entry(long id, string name, byte prof, byte level)
