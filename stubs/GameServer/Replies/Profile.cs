@@ -26,6 +26,11 @@ namespace GameServer
 		}
 
 		/// <summary>The role's fight power: its own, by level, and its worn equipment's.</summary>
+		public static int FightPower(Role r)
+		{
+			return 100 * r.Level + Items.EquipPower(r);
+		}
+
 		public static void SendFightValue(Link link)
 		{
 			Role r = link.Role;
