@@ -92,7 +92,7 @@ static class Program
     /// <summary>
     /// The user's input, one command a line, run in order between frames: wait N (frames), waitfor TEXT
     /// (frames until a line printed since the last waitfor contains TEXT), click PATH (a tap, as NGUI's
-    /// UICamera gives it), type PATH TEXT (a UIInput's value; type PATH alone empties it), key NAME (a
+    /// UICamera gives it), press PATH and release PATH (a touch held on it, then lifted), type PATH TEXT (a UIInput's value; type PATH alone empties it), key NAME (a
     /// KeyCode down for one frame, up the next), show (each open dialog and the texts of its active labels).
     /// PATH is an object's path from its dialog root, the first part being the dialog's name
     /// (DlgUpdate/MessageBox/ButtonOKCenter).
@@ -170,6 +170,12 @@ static class Program
                 case "click":
                     Click(rest);
                     break;
+                case "press":
+                    Press(rest, true);
+                    break;
+                case "release":
+                    Press(rest, false);
+                    break;
                 case "type":
                     int gap = rest.IndexOf(' ');
                     string path = gap < 0 ? rest : rest.Substring(0, gap);
@@ -193,8 +199,27 @@ static class Program
             }
         }
 
+        // a touch held on the object (press) and lifted over it (release), as UICamera sends them: the press
+        // alone, then the release and the click
+        static void Press(string path, bool pressed)
+        {
+            GameObject go = Touched(path);
+            go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+            if (!pressed)
+                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
         // what UICamera does for a tap on the object's collider: the press, the release, the click
         static void Click(string path)
+        {
+            GameObject go = Touched(path);
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        // the object a touch lands on, hovered, with the touch's point at its position
+        static GameObject Touched(string path)
         {
             GameObject go = Find(path);
             if (!go.activeInHierarchy) throw new InvalidOperationException(path + " is not shown; the tap goes nowhere");
@@ -207,9 +232,7 @@ static class Program
             hit.point = go.transform.position;
             UICamera.lastHit = hit;
             UICamera.lastWorldPosition = hit.point;
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return go;
         }
 
         // the open dialogs, as the UI shows them: each DlgPanel on an active object

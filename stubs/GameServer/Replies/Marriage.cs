@@ -5,7 +5,10 @@
 // the marriage task (20001), whose notice leads to the wedding, and the wedding attire, which it
 // wears (the client lets only a role in it marry). Asking to marry (GET_MARRIED) the one it is
 // engaged to is sent (GetMarriedResponse 0) and agreed to at once: both are married. Asking
-// for a divorce (Divorce 0) is agreed to by the spouse at once: both are single again.
+// for a divorce (Divorce 0) is agreed to by the spouse at once: both are single again. While engaged,
+// the couple buys its wedding (SELECT_WEDDING: the simple or the grand one, or the simple one upgraded,
+// at the marriage config's prices) and sends its invitations (SEND_INVITATION: the first free, later
+// ones for the wedding's invitation_cost), each answered with the couple's new state.
 using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
@@ -27,7 +30,10 @@ namespace GameServer
 		/// <summary>The wedding attire (SKIN_CONFIG 18604).</summary>
 		const ushort Dress = 18604;
 		/// <summary>SyncCoupleInfoToClient's reasons (UEPrtclMarry.COUPLE_HANDLE).</summary>
-		const int Engage = 1, Marry = 7, Divorce = 10, ConfirmDivorce = 12;
+		const int Engage = 1, SelectWedding = 5, Marry = 7, Divorce = 10, ConfirmDivorce = 12, Mail = 13;
+		/// <summary>The marriage config (UEDataUtil's fixed id) and its cost types (gold, bound diamonds, diamonds).</summary>
+		const uint MarryConfig = 8157;
+		const int Gold = 1, BindDiamond = 2, Diamond = 3;
 		static long nextMarryId = 20000;
 
 		/// <summary>The couples of the field's players, by player id.</summary>
@@ -61,7 +67,7 @@ namespace GameServer
 				else
 				{
 					bool hostIsHusband = host.Gender == 0;
-					couple = new CoupleMember { marry_id = ++nextMarryId, marry_status = (sbyte)MARRIAGE_STATE.ENGAGEMENT };
+					couple = new CoupleMember { marry_id = ++nextMarryId, marry_status = (sbyte)MARRIAGE_STATE.ENGAGEMENT, wedding_index = -1 };
 					Partner(couple, hostIsHusband, host.Id, host.Name, host.Level, host.Prof, host.Gender);
 					Partner(couple, !hostIsHusband, other.Id, other.Name, other.Level, other.Prof, other.Gender);
 					host.Couple = couple;
@@ -161,6 +167,116 @@ namespace GameServer
 			Sync(link, ConfirmDivorce);
 			lock (World.Lock)
 				link.Role.Couple = null;
+		}
+
+		/// <summary>
+		/// The couple buys a wedding (from none: the chosen one at its cost) or upgrades the simple one to the grand
+		/// one (at the grand one's upgrade price), paid by the engaged role; answered with the couple (reason 5).
+		/// </summary>
+		[Command(UEGSCmdC2S.SELECT_WEDDING)]
+		static void SelectWeddingAsked(Link link, OctetsStreamLE cmd)
+		{
+			cmd.unmarshal_int();
+			int from = cmd.unmarshal_int();
+			int index = cmd.unmarshal_int();
+			MARRIED_CONFIG config = AppData.Get<MARRIED_CONFIG>(MarryConfig);
+			string refused = null;
+			lock (World.Lock)
+			{
+				Role host = link.Role;
+				CoupleMember c = host.Couple;
+				if (State(c) != MARRIAGE_STATE.ENGAGEMENT || config == null || index < 0 || index >= config.weddings.Length || c.wedding_index != from || index <= from)
+					refused = "not engaged, or that wedding is not to be bought";
+				else
+				{
+					bool upgrade = from >= 0;
+					int type = upgrade ? config.weddings[index].upgrade_type : config.weddings[index].cost_type;
+					int cost = upgrade ? config.weddings[index].upgrade_num : config.weddings[index].cost_num;
+					if (!Pay(host, type, cost))
+						refused = "the role cannot pay " + cost;
+					else
+						c.wedding_index = index;
+				}
+			}
+			if (refused != null)
+			{
+				link.Log("wedding " + index + " refused: " + refused);
+				return;
+			}
+			link.Log("the couple has its wedding " + index);
+			Items.SendMoney(link);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
+			Sync(link, SelectWedding);
+		}
+
+		/// <summary>Takes the cost in gold, bound diamonds (then diamonds) or diamonds; false when the role has too little.</summary>
+		static bool Pay(Role r, int type, int cost)
+		{
+			if (type == Gold)
+			{
+				if (r.Money < cost)
+					return false;
+				r.Money -= cost;
+				return true;
+			}
+			int bind = type == BindDiamond ? System.Math.Min(r.BindCash, cost) : 0;
+			if (r.Cash < cost - bind)
+				return false;
+			r.BindCash -= bind;
+			r.Cash -= cost - bind;
+			return true;
+		}
+
+		/// <summary>
+		/// The invitations (a WeddingInvitation inside the command, with the wedding's time): the sender's side is
+		/// marked as sent at that time; a later sending costs the wedding's invitation_cost in diamonds. Answered
+		/// with the couple (reason 13); the guests are the sender's friends.
+		/// </summary>
+		[Command(UEGSCmdC2S.SEND_INVITATION)]
+		static void SendInvitation(Link link, OctetsStreamLE cmd)
+		{
+			bool first = cmd.unmarshal_byte() == 0;
+			int index = cmd.unmarshal_byte();
+			WeddingInvitation invitation = new WeddingInvitation();
+			invitation.unmarshal(new OctetsStream(new Octets(cmd.unmarshal_bytes())));
+			MARRIED_CONFIG config = AppData.Get<MARRIED_CONFIG>(MarryConfig);
+			string refused = null;
+			int guests = 0;
+			lock (World.Lock)
+			{
+				Role host = link.Role;
+				CoupleMember c = host.Couple;
+				bool husband = c != null && c.husband == host.Id;
+				if (State(c) != MARRIAGE_STATE.ENGAGEMENT || config == null || c.wedding_index != index || index < 0 || index >= config.weddings.Length)
+					refused = "no wedding bought";
+				else if ((husband ? c.husband_first : c.wife_first) == 0 != first)
+					refused = first ? "sent already" : "never sent";
+				else if (!first && !Pay(host, Diamond, config.weddings[index].invitation_cost))
+					refused = "the role cannot pay " + config.weddings[index].invitation_cost;
+				else
+				{
+					if (husband)
+					{
+						c.husband_first = 1;
+						c.husband_time = invitation.time;
+					}
+					else
+					{
+						c.wife_first = 1;
+						c.wife_time = invitation.time;
+					}
+					guests = host.Social().Friends.Count;
+				}
+			}
+			if (refused != null)
+			{
+				link.Log("invitations refused: " + refused);
+				return;
+			}
+			link.Log("the invitations go to " + guests + " friends, for " + invitation.time);
+			if (!first)
+				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
+			Sync(link, Mail);
 		}
 	}
 }

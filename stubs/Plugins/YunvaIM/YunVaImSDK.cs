@@ -1,7 +1,11 @@
 // Stand-in for the Yunva voice SDK's YunVaImSDK (voice chat: record, play, upload, speech to text).
-// The SDK is a device service of the phone; there is none here. Init answers failure, and every
-// request answers through its callback, on the next frame (Update) as the SDK answers later, with a
-// failure result (RESULT_FAILED) and no data.
+// Init starts the SDK (its folder under the path the game gives), and the login to the voice service
+// is accepted for any user (the service stands in here, as the game's servers do in stubs/GameServer),
+// so the SDK is connected and the game may record. A recording starts and stops as asked, but this
+// machine has no microphone: nothing is recorded, so the stop answers a failure. Every other request
+// (play, upload, download, speech to text) needs a recording or the voice service's files and answers
+// a failure too. Answers come through their callbacks on the next frame (Update), as the SDK answers
+// later.
 using System;
 using System.Collections.Generic;
 
@@ -17,10 +21,14 @@ namespace YunvaIM
 
 		private readonly Queue<Action> mAnswers = new Queue<Action>();
 
-		/// <summary>0 when the SDK started; here always RESULT_FAILED.</summary>
+		/// <summary>The file of the recording running, or null.</summary>
+		private string mRecording;
+
+		/// <summary>0 when the SDK started: its folder is there.</summary>
 		public int YunVa_Init(int context, uint appid, string path, bool isTest, bool oversea)
 		{
-			return RESULT_FAILED;
+			System.IO.Directory.CreateDirectory(path);
+			return 0;
 		}
 
 		public void SpeechSetLanguage(Yvimspeech_language langueage, yvimspeech_outlanguage outlanguage)
@@ -29,16 +37,22 @@ namespace YunvaIM
 
 		public void YunVaOnLogin(string tt, string gameServerID, string[] wildCard, int readStatus, Action<ImThirdLoginResp> callback)
 		{
-			Answer(callback, new ImThirdLoginResp(null));
+			// the service takes any user the game names
+			Answer(callback, new ImThirdLoginResp(0, string.Empty));
 		}
 
 		public void RecordStartRequest(string filePath, int speech, string ext)
 		{
+			mRecording = filePath;
 		}
 
+		/// <summary>Stops the recording: nothing was recorded (no microphone), a failure with the recording's file.</summary>
 		public void RecordStopRequest(Action<ImRecordStopResp> callback)
 		{
-			Answer(callback, new ImRecordStopResp(null));
+			ImRecordStopResp response = new ImRecordStopResp(null);
+			response.strfilepath = mRecording;
+			mRecording = null;
+			Answer(callback, response);
 		}
 
 		public void RecordStartPlayRequest(string filePath, string url, string ext, Action<ImRecordFinishPlayResp> callback)
