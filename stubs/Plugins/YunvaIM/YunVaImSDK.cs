@@ -13,7 +13,7 @@ namespace YunvaIM
 {
 	public class YunVaImSDK : MonoSingleton<YunVaImSDK>
 	{
-		/// <summary>The result code of every answer here (0 would mean success).</summary>
+		/// <summary>The result code of a failed answer (0 is success, as the login answers).</summary>
 		public const int RESULT_FAILED = -1;
 
 		/// <summary>What a failed answer says.</summary>
