@@ -93,7 +93,8 @@ static class Program
     /// The user's input, one command a line, run in order between frames: wait N (frames), waitfor TEXT
     /// (frames until a line printed since the last waitfor contains TEXT), click PATH (a tap, as NGUI's
     /// UICamera gives it), type PATH TEXT (a UIInput's value; type PATH alone empties it), key NAME (a
-    /// KeyCode down for one frame, up the next), show (each open dialog and the texts of its active labels).
+    /// KeyCode down for one frame, up the next), show (each open dialog and the texts of its active labels),
+    /// lowmemory (the host's low-memory message to the root, UERoot.OnReceiveLowMemoryWarning).
     /// PATH is an object's path from its dialog root, the first part being the dialog's name
     /// (DlgUpdate/MessageBox/ButtonOKCenter).
     /// </summary>
@@ -187,6 +188,10 @@ static class Program
                     break;
                 case "show":
                     Show();
+                    break;
+                case "lowmemory":
+                    // the host's low-memory message, which it sends to the root by name (UnitySendMessage)
+                    GameObject.Find("UERoot").SendMessage("OnReceiveLowMemoryWarning", SendMessageOptions.DontRequireReceiver);
                     break;
                 default:
                     throw new FormatException("no command " + command);

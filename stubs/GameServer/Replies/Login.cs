@@ -26,6 +26,7 @@ namespace GameServer
 			UEFunctionSwtich.FUNC_TYPE.FUNC_OPEN_VIP,
 			UEFunctionSwtich.FUNC_TYPE.FUNC_OPEN_CHARGE,
 			UEFunctionSwtich.FUNC_TYPE.FUNC_GIFT_CARD,
+			UEFunctionSwtich.FUNC_TYPE.FUNC_OPEN_SPREAD,
 		}.Aggregate(0L, (mask, f) => mask | 1L << (int)f);
 
 		public static void Challenge(Link link)
