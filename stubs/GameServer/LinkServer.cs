@@ -63,6 +63,13 @@ namespace GameServer
 		/// link once it has read the refusal (a close from this side would drop it unread).</summary>
 		public bool Closing;
 
+		/// <summary>Whether a link is in the game as that role now.</summary>
+		public static bool InGame(Role role)
+		{
+			lock (open)
+				return open.Exists(l => l.Role == role);
+		}
+
 		public Link(Socket socket, int number)
 		{
 			this.socket = socket;

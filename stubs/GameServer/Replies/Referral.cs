@@ -48,6 +48,12 @@ namespace GameServer
 			return r != null ? r : World.FindRole(id);
 		}
 
+		/// <summary>The social jobs' other roles are online as they are set; a role of an account while a link plays it.</summary>
+		static bool Online(Role r)
+		{
+			return r.Id >= Society.FirstId && r.Id <= Society.LastId ? r.Online : Link.InGame(r);
+		}
+
 		static SpreadMember Member(Role r, int since)
 		{
 			SpreadMember m = new SpreadMember();
@@ -70,7 +76,7 @@ namespace GameServer
 			if (leader != null)
 			{
 				re.info.leader = Member(leader, r.SpreadTime);
-				if (leader.Online)
+				if (Online(leader))
 					re.online_members.Add(leader.Id);
 			}
 			else
@@ -81,7 +87,7 @@ namespace GameServer
 				if (f == null)
 					continue;
 				re.info.followers.Add(Member(f, f.SpreadTime));
-				if (f.Online)
+				if (Online(f))
 					re.online_members.Add(f.Id);
 			}
 			re.info.followers_capacity = FollowersMax;
