@@ -164,13 +164,12 @@ public class DlgGeneralizeBind : DlgPanel
             }
             if (batchAward != null)
             {
+                mAwardList.Clear();
                 if (batchAward.award_id1 != 0 && batchAward.award_mount1 > 0)
                 {
                     AwardData data1 = new AwardData();
                     data1.id = batchAward.award_id1;
                     data1.num = batchAward.award_mount1;
-                    // mAwardList is never cleared in this class, so each UpdateUI call on the
-                    // unbound path adds the entries again.
                     mAwardList.Add(data1);
                 }
                 if (batchAward.award_id2 != 0 && batchAward.award_mount2 > 0)
