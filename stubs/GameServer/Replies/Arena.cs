@@ -5,9 +5,10 @@
 // takes the role into the ring; when the client starts the fight (ENTER_PVPLADDER_COMBA) the ring
 // opens (PVPLADDER_COMBAT_OPEN), and as an image does not fight back the challenger wins after 3 s
 // (PVPLADDER_CHALLENGE_AWARD): the two swap ranks, a best rank brings diamonds, and both fights are
-// logged (GetPvpladderRecord). Leaving the ring (PVPLADDER_LEAVE), or 10 s after the fight, takes
-// the role back to the field. The 3v3 arena's record (GetArenaInfo) shows whether the role holds a
-// ticket, which it buys with gold or diamonds at the arena config's price (PAY_ARENA_TICKET).
+// logged (GetPvpladderRecord); the ladder's rank list (list 8001 of GetIntimeTop, Ranks) is the role's
+// ladder. Leaving the ring (PVPLADDER_LEAVE), or 10 s after the fight, takes the role back to the field.
+// The 3v3 arena's record (GetArenaInfo) shows whether the role holds a ticket, which it buys with gold or
+// diamonds at the arena config's price (PAY_ARENA_TICKET).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,15 +85,35 @@ namespace GameServer
 				re.maxsize = ladder.Count;
 				for (int i = Math.Max(0, rank - 4); i < rank - 1; i++)
 				{
-					LadderFighter f = ladder[i];
-					PvpLadderBrief brief = new PvpLadderBrief { level = f.Level, fight_value = f.FightValue, gender = f.Gender, league_name = new Octets() };
-					re.items.Add(new TopItem { roleid = f.Id, name = Octets.wrap(f.Name, "UNICODE"), prof = f.Prof, gender = f.Gender, extdata = brief.marshal(new OctetsStream()) });
+					re.items.Add(Item(ladder[i]));
 					re.poslist.Add(i + 1);
 				}
 				link.SendCommand(Replies.Command(UEGSCmdS2C.PVPLADDER_CHALLENGE_DATA).marshal(r.LadderChallenges).marshal(0).marshal(DailyChallenges));
 			}
 			link.Send(re);
 			link.Log("ladder: rank " + re.selfrank + ", " + re.items.Count + " rivals");
+		}
+
+		/// <summary>A fighter as a rank list's row: its name, profession and gender, and its image's level, fight power and gender (PvpLadderBrief).</summary>
+		static TopItem Item(LadderFighter f)
+		{
+			PvpLadderBrief brief = new PvpLadderBrief { level = f.Level, fight_value = f.FightValue, gender = f.Gender, league_name = new Octets() };
+			return new TopItem { roleid = f.Id, name = Octets.wrap(f.Name, "UNICODE"), prof = f.Prof, gender = f.Gender, extdata = brief.marshal(new OctetsStream()) };
+		}
+
+		/// <summary>The ladder's rank list (GetIntimeTop of list 8001, Ranks): a page of the role's ladder, best first, and the role's rank.</summary>
+		public static GetIntimeTop_Re LadderPage(Role r, GetIntimeTop p, int pageSize)
+		{
+			GetIntimeTop_Re re = new GetIntimeTop_Re { tid = p.tid, pageid = p.pageid };
+			lock (World.Lock)
+			{
+				List<LadderFighter> ladder = Ladder(r);
+				re.maxsize = ladder.Count;
+				re.selfrank = ladder.FindIndex(f => f.Id == r.Id) + 1;
+				foreach (LadderFighter f in ladder.Skip(p.pageid * pageSize).Take(pageSize))
+					re.items.Add(Item(f));
+			}
+			return re;
 		}
 
 		/// <summary>A challenge (from Dungeons' CREATE_INSTANCE of the ring): the role goes into the ring.</summary>

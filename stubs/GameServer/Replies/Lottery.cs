@@ -2,8 +2,9 @@
 // every ten minutes, and one free diamond draw a day (QueryLuckyDrawData -> LUCKY_DRAW_DATA). A draw
 // (LuckyDraw) is paid as its pool asks - free, money, diamonds, or the justice chest's Lucky Charms -
 // and draws one prize a time from its pool's four (the pools of data_base.txt's LOTTERY_CONFIG
-// records), each with the pool's fixed prize; they go into the pack and LUCKY_DRAW_RESULT lists the
-// prizes drawn. Without what it costs the draw is refused.
+// records), each with the pool's fixed prize; they go into the pack (a servant, the crystal pool's Ember
+// Sprite, goes to the role's servants: Servants.Drawn) and LUCKY_DRAW_RESULT lists the prizes drawn.
+// Without what it costs the draw is refused.
 using System;
 using System.Collections.Generic;
 using LANRAREL;
@@ -34,7 +35,7 @@ namespace GameServer
 		/// <summary>The pools by fund type: their cost once and ten times, their prizes.</summary>
 		static readonly Pool[] pools =
 		{
-			new Pool { One = 100, Ten = 900, Tids = new[] { 21001, 21002, 21004, 21003 }, Counts = new[] { 5, 3, 2, 1 } },
+			new Pool { One = 100, Ten = 900, Tids = new[] { 21001, 21002, 1913, 21003 }, Counts = new[] { 5, 3, 1, 1 } },
 			new Pool { One = 10, Ten = 90, Tids = new[] { 21003, 21002, 21001, 21004 }, Counts = new[] { 2, 5, 10, 5 } },
 			new Pool { One = 1, Ten = 10, Tids = new[] { 21002, 21004, 21001, 21003 }, Counts = new[] { 10, 10, 20, 3 } },
 			new Pool { One = 5000, Ten = 45000, Tids = new[] { 21003, 21004, 21002, 21001 }, Counts = new[] { 5, 20, 20, 30 } },
@@ -94,7 +95,10 @@ namespace GameServer
 			for (int i = 0; i < draws; i++)
 			{
 				int prize = random.Next(pool.Tids.Length);
-				Economy.Give(link, pool.Tids[prize], pool.Counts[prize]);
+				if (AppData.Get<SERVANT_CONFIG>((uint)pool.Tids[prize]) != null)
+					Servants.Drawn(link, (uint)pool.Tids[prize]);
+				else
+					Economy.Give(link, pool.Tids[prize], pool.Counts[prize]);
 				Economy.Give(link, FixedPrize, 1);
 				os.marshal(pool.Tids[prize]).marshal((ushort)pool.Counts[prize]).marshal((short)prize);
 				drawn.Add(pool.Tids[prize] + " x" + pool.Counts[prize]);

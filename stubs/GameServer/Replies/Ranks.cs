@@ -2,9 +2,10 @@
 // from the roles the server holds (of every account, deleted ones left out, and the social jobs' others), a page of 20 at a time,
 // with the asker's own place. A list is ordered by the value it ranks; the level lists rank the
 // level, this week's flowers list the flowers each role was given (Society), and the lists of a
-// value the server keeps nothing of (fight power, arena, last week's flowers, ...) rank every role
-// at 0, then by level. The profession lists hold the roles of one profession. The
-// league list ranks leagues, and the server holds none.
+// value the server keeps nothing of (fight power, last week's flowers, ...) rank every role
+// at 0, then by level; the arena list is the asker's ladder of the proving ring (Arena). The
+// profession lists hold the roles of one profession. The league list ranks leagues, and the server
+// holds none.
 using System.Collections.Generic;
 using System.Linq;
 using LANRAREL;
@@ -26,7 +27,7 @@ namespace GameServer
 	{
 		/// <summary>Rows a page (DlgRankingBase.PAGE_CELL_COUNT).</summary>
 		const int PageSize = 20;
-		const int Level = 2001, LeagueList = 2101, Flowers = 13;
+		const int Level = 2001, LeagueList = 2101, Flowers = 13, ArenaLadder = 8001;
 		/// <summary>The profession of each profession's level list (DlgRanksMainCell: its sub-lists 1-4).</summary>
 		static readonly Dictionary<int, byte> professionLists = new Dictionary<int, byte> { { 2008, 1 }, { 2010, 2 }, { 2009, 3 }, { 2011, 4 } };
 		/// <summary>The lists whose rows show the level in show1 (their cells' level label).</summary>
@@ -40,6 +41,13 @@ namespace GameServer
 		[Protocol(LANRAREL.GetIntimeTop.PROTOCOL_TYPE)]
 		static void GetIntimeTop(Link link, GetIntimeTop p)
 		{
+			if (p.tid == ArenaLadder)
+			{
+				GetIntimeTop_Re ladder = Arena.LadderPage(link.Role, p, PageSize);
+				link.Send(ladder);
+				link.Log("list " + p.tid + " page " + p.pageid + ": " + ladder.items.Count + " of the ladder's " + ladder.maxsize + ", the asker's place " + ladder.selfrank);
+				return;
+			}
 			List<Role> roles;
 			lock (World.Lock)
 				roles = p.tid == LeagueList ? new List<Role>() : World.AllRoles().Where(r => r.DeleteTime == 0

@@ -7,7 +7,8 @@
 // the changed pack. Summoning and recalling (SUMMON_SERVANT) fill and empty the slots (SERVANT_SUMMON_RE), a
 // slot is bought with money (SUMMON_LOCATION_UNLOCK); a shape whose servants are met is unlocked
 // (PLAYER_UNLOCK_SERVANT_SHAPE: SERVANT_UNLOCK_SHAPE), and an unlocked one taken on with its fortune skill
-// (ACTIVE_SERVANT_SKILL: PLAYER_CHANGE_SERVANT_SHAPE). A servant's stats are the client's formulas over its
+// (ACTIVE_SERVANT_SKILL: PLAYER_CHANGE_SERVANT_SHAPE). A servant drawn in the lottery is activated, or comes
+// as its soulstones when it is held (SERVANT_INFO_CHANGE, the minion pack). A servant's stats are the client's formulas over its
 // config (UEServantUitl).
 using System;
 using System.Collections.Generic;
@@ -148,6 +149,35 @@ namespace GameServer
 					r.Items.Remove(it);
 				if (n == 0)
 					break;
+			}
+		}
+
+		/// <summary>A servant drawn in the lottery (Lottery): a servant the role lacks is activated at its first stars;
+		/// one it holds comes as the soulstones its activation takes.</summary>
+		public static void Drawn(Link link, uint tid)
+		{
+			Role r = link.Role;
+			SERVANT_CONFIG c = AppData.Get<SERVANT_CONFIG>(tid);
+			SERVANT_COMMNON_CONFIG common = Common;
+			ServantState s = null;
+			int stones = 0;
+			lock (World.Lock)
+			{
+				if (!r.Servants.ContainsKey(tid))
+					r.Servants[tid] = s = new ServantState { Tid = tid, Star = (byte)c.init_star };
+				else
+					for (int i = 0; i < c.init_star && i < common.star_conf.Length; i++)
+						stones += common.star_conf[i].cost_stone_num;
+			}
+			if (s != null)
+			{
+				link.Log("servant " + tid + " drawn: activated, " + s.Star + " stars");
+				SendInfo(link, s);
+			}
+			else
+			{
+				link.Log("servant " + tid + " drawn, held already: " + stones + " soulstones");
+				Economy.Give(link, (int)c.stone_id, stones);
 			}
 		}
 
