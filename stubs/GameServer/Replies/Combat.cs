@@ -40,9 +40,9 @@ namespace GameServer
 		const float RunSpeed = 5f;
 		/// <summary>The profession's normal attack, its four skills (the last three not learned yet) and the
 		/// normal attack's second and third strikes (SkillShortcutConfig, skills.txt; the runes, locked, are
-		/// not the role's yet), and what
+		/// not the role's yet), the QTE's two skills (Qte.cs), and what
 		/// learning the next level costs from each level (their SDT_SKILL_LEARN upgradeMoney).</summary>
-		static readonly Dictionary<byte, int[]> ProfSkills = new Dictionary<byte, int[]> { { 1, new[] { 1, 1701, 1702, 1710, 1711, 1706, 1707 } }, { 3, new[] { 2, 1703, 1704, 1724, 1725, 1708, 1709 } } };
+		static readonly Dictionary<byte, int[]> ProfSkills = new Dictionary<byte, int[]> { { 1, new[] { 1, 1701, 1702, 1710, 1711, 1706, 1707, 3461, 3462 } }, { 3, new[] { 2, 1703, 1704, 1724, 1725, 1708, 1709, 3461, 3462 } } };
 		static readonly Dictionary<int, int[]> LearnCost = new Dictionary<int, int[]>
 		{
 			{ 1, new[] { 30, 80, 150 } }, { 2, new[] { 30, 80, 150 } },
@@ -180,7 +180,7 @@ namespace GameServer
 		/// <summary>
 		/// A cast on the selected NPC: the role performs the skill (OBJECT_PERFORM_SKILL), the target is
 		/// struck (OBJECT_BE_ATTACKED), the skill ends (STOP_SKILL) and the target's HP falls (NPC_INFO_0); an NPC with no HP left dies (NPC_DIED)
-		/// and gives the role its money (PICKUP_MONEY) and experience. A wolf still standing bites back; the role with no HP left
+		/// and gives the role its money (PICKUP_MONEY) and experience. A wolf still standing (not a broken boss, Qte.cs) bites back; the role with no HP left
 		/// dies (HOST_DIED), with the revive dialog's data (HOST_RESURRECT_INFO).
 		/// </summary>
 		[Command(UEGSCmdC2S.CAST_SKILL)]
@@ -227,6 +227,8 @@ namespace GameServer
 				GainExp(link, KillExp);
 				return;
 			}
+			if (Qte.Struck(link, npc, skill, damage))
+				return;
 			// the wolf bites back, with its normal attack
 			Strike(link, target, r.Id, WolfBite, (int)AppData.Get<MONSTER_CONFIG>(npc.Tid).id_normal_attack, 1);
 			r.Hp = System.Math.Max(0, r.Hp - WolfBite);

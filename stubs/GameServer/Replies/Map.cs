@@ -49,6 +49,7 @@ namespace GameServer
 			// the new world's status opens the HUD again (the jump closed the dialogs)
 			link.SendCommand(Replies.Command(UEGSCmdS2C.WORLD_STATUS).marshal(FieldPve).marshal(0).marshal(0).marshal(0L).marshal(0L));
 			Presence.Enter(link);
+			Qte.Enter(link);
 		}
 	}
 }

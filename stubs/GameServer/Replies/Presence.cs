@@ -111,6 +111,7 @@ namespace GameServer
 				if (p.Id == id) return p;
 			foreach (Resident n in Npcs)
 				if (n.Id == id) return n;
+			if (Qte.Boss.Id == id) return Qte.Boss;
 			return Herb.Id == id ? Herb : null;
 		}
 
