@@ -6,7 +6,6 @@
 // qte_enter_skill_id, and at the end of each stage that stage's trigger_skill_id; the cast of the last
 // stage's (qte_stage_num) ends the QTE and the break (both notifies with the leave flag), the break points
 // whole again. A broken boss strikes no one back.
-using System.Collections.Generic;
 using LANRAREL.Common;
 
 namespace GameServer
