@@ -142,6 +142,11 @@ namespace GameServer
 			return r.LeagueId != 0 ? all.Find(l => l.Id == r.LeagueId) : null;
 		}
 
+		public static LeagueState Find(long id)
+		{
+			return all.Find(l => l.Id == id);
+		}
+
 		/// <summary>League requests come inside the game-server command LEAGUE_OP, as mail ones do in MAIL_OP.</summary>
 		[Command(UEGSCmdC2S.LEAGUE_OP)]
 		static void LeagueOp(Link link, OctetsStreamLE cmd)
@@ -224,6 +229,7 @@ namespace GameServer
 			Items.SendMoney(link);
 			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
 			link.Send(r);
+			LeagueActivity.WarNotice(link);
 		}
 
 		/// <summary>What creating a league costs (the league config 1119 of the app package).</summary>
@@ -306,6 +312,46 @@ namespace GameServer
 				note = l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_ANNOUNCEMENT, link.Role, null, Octets.wrap(l.Announce, "UNICODE"));
 			}
 			link.Send(new ModifyLeagueAnnounce_Re());
+			link.Send(new LeagueBroadcast { msginfo = note });
+		}
+
+		/// <summary>What renaming a league costs in diamonds (rename_league_cash of the special-id config 57).</summary>
+		const int RenameCash = 3;
+
+		/// <summary>
+		/// The chairman renames the league (inside LEAGUE_OP), paid in diamonds: a name another league has is
+		/// refused; else the league takes it (SyncLeagueName), the record and the members hear it (LeagueBroadcast).
+		/// </summary>
+		[Protocol(LANRAREL.LeagueRename.PROTOCOL_TYPE)]
+		static void LeagueRename(Link link, LeagueRename p)
+		{
+			LeagueRename_Re r = new LeagueRename_Re { roleid = link.Role.Id };
+			LeagueState l;
+			LeagueMessageInfo note = null;
+			lock (World.Lock)
+			{
+				l = Of(link.Role);
+				string name = UEDataUtil.UnmarshalString(p.league_name);
+				if (l == null || link.Role.Caste != (byte)LEAGUE_CASTES.CASTE_CHAIRMAN)
+					r.retcode = (int)NET_ERROR.ERR_LEAGUE_NO_RIGHT;
+				else if (all.Exists(x => x.Name == name))
+					r.retcode = (int)NET_ERROR.ERR_LEAGUE_NAME_USED;
+				else if (!Economy.PayCash(link, RenameCash))
+				{
+					Presence.Error(link, GS_ERROR.ERR_NOT_ENOUGH_CASH);
+					return;
+				}
+				else
+				{
+					link.Log("league " + l.Name + " renamed " + name);
+					l.Name = name;
+					note = l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_RENAME, link.Role, null, Octets.wrap(name, "UNICODE"));
+				}
+			}
+			link.Send(r);
+			if (note == null)
+				return;
+			link.Send(new SyncLeagueName { leagueid = l.Id, league_name = Octets.wrap(l.Name, "UNICODE") });
 			link.Send(new LeagueBroadcast { msginfo = note });
 		}
 

@@ -67,7 +67,197 @@ namespace GameServer
 		[Protocol(LANRAREL.GetLeagueActivityCfg.PROTOCOL_TYPE)]
 		static void GetLeagueActivityCfg(Link link, GetLeagueActivityCfg p)
 		{
-			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id, remain_time = 3 * 24 * 3600 });
+			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id, remain_time = PurgatoryRemain() });
+		}
+
+		const byte War = (byte)UELeagueActivityMan.LeagueActivityType.War;
+		/// <summary>When the stand-in started: its first day is the server's first day.</summary>
+		static readonly DateTime opened = System.Diagnostics.Process.GetCurrentProcess().StartTime;
+		/// <summary>How many purgatory wars have been fought: the next is a week after the last.</summary>
+		static int warsFought;
+		/// <summary>How long a war lasts in the stand-in, which has no fighters: its scores stand as the leagues' strength.</summary>
+		const int WarSeconds = 20;
+		/// <summary>Each league in a war with the map it chose (SetLeagueActivity).</summary>
+		static readonly Dictionary<long, uint> warTargets = new Dictionary<long, uint>();
+
+		/// <summary>
+		/// The seconds till the purgatory war starts (below 0 once it has): config 5493's purgatory_war_start_weekday
+		/// counts the server's days (1 its first day), the war starting at freewar_start_time; a week later once fought.
+		/// </summary>
+		static int PurgatoryRemain()
+		{
+			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
+			WEEKDAY_TIME t = c.freewar_start_time;
+			DateTime start = opened.Date.AddDays(c.purgatory_war_start_weekday - 1 + 7 * warsFought).AddSeconds(t.hour * 3600 + t.minute * 60 + t.second);
+			return (int)(start - DateTime.Now).TotalSeconds;
+		}
+
+		/// <summary>Whether the purgatory war is on now: its day, between the config's war times.</summary>
+		static bool WarOn()
+		{
+			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
+			WEEKDAY_TIME e = c.freewar_end_time;
+			int remain = PurgatoryRemain();
+			return remain <= 0 && -remain < e.hour * 3600 + e.minute * 60 + e.second - UETimeUtil.GetWeekdayTotalSeconds(c.freewar_start_time);
+		}
+
+		/// <summary>
+		/// A league that comes to be while the war is on: its chairman is told the war is on (GetLeagueActivity_Re
+		/// of the war, its target not chosen yet), the war's notice.
+		/// </summary>
+		public static void WarNotice(Link link)
+		{
+			if (WarOn())
+				link.Send(Activity(link, War, false));
+		}
+
+		/// <summary>The league's score in the war: the strength of its members (10 a level of each) and its kill points.</summary>
+		static int Score(LeagueState l)
+		{
+			int score = l.Kp;
+			foreach (Role m in l.Members)
+				score += m.Level * 10;
+			return score;
+		}
+
+		/// <summary>The leagues in the war on a map: those that chose it, and the one holding it (the first league, Iron).</summary>
+		static List<LeagueState> Fighting(uint map)
+		{
+			List<LeagueState> list = new List<LeagueState>();
+			foreach (KeyValuePair<long, uint> t in warTargets)
+				if (t.Value == map && Leagues.Find(t.Key) != null)
+					list.Add(Leagues.Find(t.Key));
+			LeagueState holder = Leagues.Find(20001);
+			if (holder != null && !list.Contains(holder))
+				list.Add(holder);
+			list.Sort((a, b) => Score(b).CompareTo(Score(a)));
+			return list;
+		}
+
+		/// <summary>
+		/// The chairman chooses the war's map (a war map of GetLeagueWarMapList): the league hears it (LeagueBroadcast), its
+		/// notice turns ready; the league enters the war: the host's war state, the leagues' scores (LEAGUE_FREEWAR_INFO)
+		/// and its own (LEAGUE_FREEWAR_SELF); after WarSeconds the war ends (EndWar).
+		/// </summary>
+		static void ChooseWarMap(Link link, SetLeagueActivity p)
+		{
+			SetLeagueActivity_Re r = new SetLeagueActivity_Re { roleid = link.Role.Id, activity_type = p.activity_type };
+			LeagueState l;
+			LeagueMessageInfo note = null;
+			lock (World.Lock)
+			{
+				l = Leagues.Of(link.Role);
+				if (l == null || link.Role.Caste < (byte)LEAGUE_CASTES.CASTE_VICECHAIRMAN || !WarOn() || p.map_id != (uint)World.FieldMap)
+					r.retcode = (int)NET_ERROR.ERR_LEAGUE_NO_RIGHT;
+				else
+				{
+					warTargets[l.Id] = p.map_id;
+					note = l.Note(LEAGUE_MESSAGE_CATEGORY.LEAGUE_MSG_SET_ACTIVITY, link.Role, null);
+					note.data = new OctetsStream().marshal(World.Now).marshal(War).marshal((int)p.line_id).marshal(p.map_id)
+						.marshal(0f).marshal(0f).marshal(0f).marshal(link.Role.Caste).marshal(link.Role.Caste);
+					link.Log(l.Name + " goes to war on map " + p.map_id + ", line " + p.line_id);
+				}
+			}
+			link.Send(r);
+			if (note == null)
+				return;
+			link.Send(new LeagueBroadcast { msginfo = note });
+			GetLeagueActivity_Re ready = Activity(link, War, true);
+			ready.line_id = p.line_id;
+			ready.map_id = p.map_id;
+			link.Send(ready);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_ENTER_SPEC_STATE).marshal(link.Role.Id).marshal((byte)UENetDef.SPEC_STATE.LEAGUE_WAR).marshal(0));
+			WarInfo(link, p.map_id);
+			Arena.After(WarSeconds, () => EndWar(link, l, p.map_id));
+		}
+
+		/// <summary>The war's scores on the map (UEGSS2CLeagueFreeWarInfo), then the host league's own (LEAGUE_FREEWAR_SELF).</summary>
+		static void WarInfo(Link link, uint map)
+		{
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.LEAGUE_FREEWAR_INFO);
+			OctetsStreamLE self = Replies.Command(UEGSCmdS2C.LEAGUE_FREEWAR_SELF);
+			lock (World.Lock)
+			{
+				List<LeagueState> list = Fighting(map);
+				os.marshal((short)list.Count);
+				foreach (LeagueState f in list)
+					os.marshal(f.Id).marshal(Score(f));
+				LeagueState l = Leagues.Of(link.Role);
+				self.marshal(l.Id).marshal(Score(l));
+			}
+			link.SendCommand(os);
+			link.SendCommand(self);
+		}
+
+		/// <summary>
+		/// A league's kill ranking in the war (UEGSS2CLeagueKillerTopList): its members by their score (10 a level);
+		/// no one has killed in the stand-in.
+		/// </summary>
+		[Command(UEGSCmdC2S.GET_LEAGUE_KILLER_TOP_LIST)]
+		static void GetLeagueKillerTopList(Link link, OctetsStreamLE cmd)
+		{
+			long id = cmd.unmarshal_long();
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.LEAGUE_KILLER_TOP_LIST).marshal(id);
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Find(id);
+				List<Role> members = l != null ? new List<Role>(l.Members) : new List<Role>();
+				members.Sort((a, b) => b.Level.CompareTo(a.Level));
+				os.marshal((uint)members.Count);
+				foreach (Role m in members)
+				{
+					byte[] name = System.Text.Encoding.Unicode.GetBytes(m.Name);
+					os.marshal(m.Id).marshal((uint)name.Length).marshal(name).marshal(m.Prof).marshal(m.Gender).marshal(0u).marshal((uint)(m.Level * 10));
+				}
+			}
+			link.SendCommand(os);
+		}
+
+		/// <summary>
+		/// The war ends: the league of the highest score wins (and holds the map); the host leaves the war state and gets
+		/// the result (LEAGUE_FREEWAR_RESULT): the winner, its experience (the war's exp task's, freewar_exp_task_id, none
+		/// here: 100 a level), its score, and the kill points its league won by its place (free_war_award_kp, once its
+		/// score reaches free_war_award_threshold), which its league gains; the next purgatory war is a week later
+		/// (GetLeagueActivityCfg_Re).
+		/// </summary>
+		static void EndWar(Link link, LeagueState l, uint map)
+		{
+			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
+			long winner;
+			int score, kp = 0;
+			lock (World.Lock)
+			{
+				if (!warTargets.ContainsKey(l.Id))
+					return;
+				List<LeagueState> list = Fighting(map);
+				winner = list[0].Id;
+				score = Score(l);
+				int place = list.IndexOf(l);
+				if (score >= c.free_war_award_threshold && place < c.free_war_award_kp.Length)
+					kp = c.free_war_award_kp[place];
+				l.Kp += kp;
+				warTargets.Clear();
+				warsFought++;
+				link.Log("the league war ends: " + list[0].Name + " wins; " + l.Name + " scores " + score + ", wins " + kp + " kill points");
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_LEAVE_SPEC_STATE).marshal(link.Role.Id).marshal((byte)UENetDef.SPEC_STATE.LEAGUE_WAR));
+			link.SendCommand(Replies.Command(UEGSCmdS2C.LEAGUE_FREEWAR_RESULT).marshal(winner).marshal((long)(link.Role.Level * 100)).marshal((uint)score).marshal((uint)kp));
+			link.Send(new LeagueReputationNotify { leagueid = l.Id, category = 0, reputation = l.Reputation() });
+			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id, remain_time = PurgatoryRemain() });
+		}
+
+		[Protocol(LANRAREL.GetLeagueBriefInfo.PROTOCOL_TYPE)]
+		static void GetLeagueBriefInfo(Link link, GetLeagueBriefInfo p)
+		{
+			GetLeagueBriefInfo_Re r = new GetLeagueBriefInfo_Re { roleid = link.Role.Id };
+			lock (World.Lock)
+			{
+				LeagueState l = Leagues.Find(p.league_id);
+				if (l == null)
+					return;
+				r.league_info = new LeagueBriefInfo { league_id = l.Id, league_name = Octets.wrap(l.Name, "UNICODE"), level = l.Level };
+			}
+			link.Send(r);
 		}
 
 		[Protocol(LANRAREL.GetLeagueActivity.PROTOCOL_TYPE)]
@@ -92,10 +282,15 @@ namespace GameServer
 			return new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = type, map_id = open ? (uint)DinnerMap : 0, pos_x = DinnerX, pos_z = DinnerZ, open_state = (byte)(open ? 1 : 0) };
 		}
 
-		/// <summary>The chairman (or vice chairman) declares the league's dinner.</summary>
+		/// <summary>The chairman (or vice chairman) declares the league's dinner, or chooses the war's map.</summary>
 		[Protocol(LANRAREL.SetLeagueActivity.PROTOCOL_TYPE)]
 		static void SetLeagueActivity(Link link, SetLeagueActivity p)
 		{
+			if (p.activity_type == War)
+			{
+				ChooseWarMap(link, p);
+				return;
+			}
 			SetLeagueActivity_Re r = new SetLeagueActivity_Re { roleid = link.Role.Id, activity_type = p.activity_type };
 			LeagueMessageInfo note = null;
 			lock (World.Lock)
