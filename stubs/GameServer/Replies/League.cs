@@ -197,6 +197,7 @@ namespace GameServer
 			link.Send(new JoinLeagueResult { roleid = link.Role.Id, bAgree = 1 });
 			link.Send(joined);
 			LeagueActivity.CallsForHelp(link, Of(link.Role));
+			LeagueActivity.BossNotice(link, Of(link.Role));
 		}
 
 		[Protocol(LANRAREL.CreateLeague.PROTOCOL_TYPE)]

@@ -71,6 +71,7 @@ namespace GameServer
 		}
 
 		const byte War = (byte)UELeagueActivityMan.LeagueActivityType.War;
+		const byte Boss = (byte)UELeagueActivityMan.LeagueActivityType.Boss;
 		/// <summary>When the stand-in started: its first day is the server's first day.</summary>
 		static readonly DateTime opened = System.Diagnostics.Process.GetCurrentProcess().StartTime;
 		/// <summary>How many purgatory wars have been fought: the next is a week after the last.</summary>
@@ -232,18 +233,65 @@ namespace GameServer
 				List<LeagueState> list = Fighting(map);
 				winner = list[0].Id;
 				score = Score(l);
-				int place = list.IndexOf(l);
-				if (score >= c.free_war_award_threshold && place < c.free_war_award_kp.Length)
-					kp = c.free_war_award_kp[place];
-				l.Kp += kp;
+				for (int place = 0; place < list.Count; place++)
+				{
+					int won = Score(list[place]) >= c.free_war_award_threshold && place < c.free_war_award_kp.Length ? c.free_war_award_kp[place] : 0;
+					list[place].Kp += won;
+					if (list[place] == l)
+						kp = won;
+				}
 				warTargets.Clear();
 				warsFought++;
 				link.Log("the league war ends: " + list[0].Name + " wins; " + l.Name + " scores " + score + ", wins " + kp + " kill points");
+				foreach (LeagueState f in list)
+					if (f.Chairman >= Society.FirstId && f.Chairman <= Society.LastId)
+						CallBoss(link, f, c);
 			}
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_LEAVE_SPEC_STATE).marshal(link.Role.Id).marshal((byte)UENetDef.SPEC_STATE.LEAGUE_WAR));
 			link.SendCommand(Replies.Command(UEGSCmdS2C.LEAGUE_FREEWAR_RESULT).marshal(winner).marshal((long)(link.Role.Level * 100)).marshal((uint)score).marshal((uint)kp));
 			link.Send(new LeagueReputationNotify { leagueid = l.Id, category = 0, reputation = l.Reputation() });
 			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id, remain_time = PurgatoryRemain() });
+		}
+
+		/// <summary>The leagues whose boss is up: the boss (its index in config 5493) and when its time ends.</summary>
+		static readonly Dictionary<long, KeyValuePair<int, DateTime>> bosses = new Dictionary<long, KeyValuePair<int, DateTime>>();
+		/// <summary>Where a league's boss stands: the field map, past the dinner.</summary>
+		const float BossX = -4f, BossZ = 6f;
+
+		/// <summary>
+		/// A league chaired by a resident of the server (Iron's Aria) calls its first boss once the war's kill points
+		/// pay for it (cost_kp, and its funds cost_league_repu_money of config 5493): the boss is up for its
+		/// boss_war_time.
+		/// </summary>
+		static void CallBoss(Link link, LeagueState l, LEAGUE_ACTIVITY_CONFIG c)
+		{
+			LEAGUE_ACTIVITY_CONFIG.LeagueBoss b = c.arr_league_boss[0];
+			if (bosses.ContainsKey(l.Id) || l.Kp < b.cost_kp || l.Funds < b.cost_league_repu_money)
+				return;
+			l.Kp -= b.cost_kp;
+			l.Funds -= b.cost_league_repu_money;
+			bosses[l.Id] = new KeyValuePair<int, DateTime>(0, DateTime.Now.AddSeconds(b.boss_war_time));
+			link.Log(l.Name + " calls its boss " + b.boss_id + " for " + b.boss_war_time + " s");
+		}
+
+		/// <summary>
+		/// A role that has just joined a league whose boss is up is told of it: the boss's notice (GetLeagueActivity_Re of
+		/// the boss, ready, where it stands) and its time left (LEAGUE_BOSS_ACTIVITY_INFO); when its time ends, that it
+		/// is over (not ready).
+		/// </summary>
+		public static void BossNotice(Link link, LeagueState l)
+		{
+			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
+			KeyValuePair<int, DateTime> boss;
+			lock (World.Lock)
+				if (l == null || !bosses.TryGetValue(l.Id, out boss) || boss.Value <= DateTime.Now)
+					return;
+			int left = (int)(boss.Value - DateTime.Now).TotalSeconds;
+			GetLeagueActivity_Re up = new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = Boss, map_id = (uint)World.FieldMap, pos_x = BossX, pos_z = BossZ, open_state = 1 };
+			link.Send(up);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.LEAGUE_BOSS_ACTIVITY_INFO).marshal(c.arr_league_boss[boss.Key].boss_id).marshal((uint)left));
+			link.Log("told of " + l.Name + "'s boss, " + left + " s left");
+			Arena.After(left, () => link.Send(new GetLeagueActivity_Re { roleid = link.Role.Id, activity_type = Boss }));
 		}
 
 		[Protocol(LANRAREL.GetLeagueBriefInfo.PROTOCOL_TYPE)]
