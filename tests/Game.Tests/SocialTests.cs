@@ -435,8 +435,8 @@ public class SocialTests
                 UIManager.Register<DlgLeagueDinner>(UIStage.UIStageType.Game);
             }
             UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
-            // The shipped league activity config: the banquet runs all day (here at noon), the war at
-            // its hour on no day of the week.
+            // The shipped league activity config: the banquet runs all day (here at noon), the war on
+            // no day of the week (but the purgatory war's day, which no server has told here).
             Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner, 12 * 3600));
             Assert.False(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.War, 20.5f * 3600));
             OctetsStreamLE dinner = new OctetsStreamLE();
@@ -465,6 +465,50 @@ public class SocialTests
             Assert.Equal(0, World.HandleGS(war));
             Assert.NotNull(activities.GetLeagueWar());
             Assert.Null(activities.GetLeagueDinner());
+        }
+    }
+
+    [Fact]
+    public void TheLeagueWarsResultEndsTheWarAndShowsTheWinnerAndTheAward()
+    {
+        using (World w = new World())
+        {
+            UELeagueActivityMan activities = w.host.LeagueActivityMan;
+            HostScope.Register<DlgLeagueWar>();
+            HostScope.Register<DlgLeagueWarResult>();
+            // The leagues the server listed, so the winner's name is known.
+            GetLeagueBasicInfoList_Re page = new GetLeagueBasicInfoList_Re();
+            page.leagues.Add(League(501, "Iron", 20));
+            page.leagues.Add(League(502, "Oak", 8));
+            Assert.Equal(0, w.Handle(page));
+            // The war's scores make the war the current activity.
+            OctetsStreamLE war = new OctetsStreamLE();
+            war.marshal((ushort)163).marshal((short)2).marshal(501L).marshal(660).marshal(502L).marshal(10);
+            Assert.Equal(0, World.HandleGS(war));
+            Assert.NotNull(activities.GetLeagueWar());
+
+            // The result (LEAGUE_FREE_WAR_RESULT): Iron won; the host gets 100 exp, its score 10 and 20 kill points.
+            OctetsStreamLE result = new OctetsStreamLE();
+            result.marshal((ushort)164).marshal(501L).marshal(100L).marshal(10u).marshal(20u);
+            Assert.Equal(0, World.HandleGS(result));
+            DlgLeagueWarResult dlg = UEGlobal.GetUIMan().GetDialog<DlgLeagueWarResult>();
+            try
+            {
+                // The war is over, and its result is shown; the winner's name follows on the next frame.
+                Assert.Null(activities.GetLeagueWar());
+                Assert.Null(activities.GetCurActivity());
+                Assert.NotNull(dlg);
+                Assert.Equal("100", dlg.Exp.text);
+                Assert.Equal("10", dlg.Score.text);
+                Assert.Equal("20", dlg.Kp.text);
+                UnityEngine.PlayerLoop.RunFrame(1f / 30f);
+                Assert.Equal("Iron", dlg.LeagueName.text);
+            }
+            finally
+            {
+                if (dlg != null)
+                    dlg.Close();
+            }
         }
     }
 
