@@ -5,7 +5,8 @@
 // has no league, applies to it at once. The chairman accepts or refuses applications
 // (LeagueAuditApply), changes the announcement (ModifyLeagueAnnounce, broadcast to the league);
 // each such event goes into the league's record. The chairman may change the castes' rights. Leaving (WithdrawLeague) hands the chairmanship to
-// the next member, or ends a league left empty. A member donates once (the league tasks of DlgLeagueDonation):
+// the next member, or ends a league left empty. The chairman renames the league (LeagueRename, paid in
+// diamonds; a name a league has is refused). A member donates once (the league tasks of DlgLeagueDonation):
 // money or diamonds into the league's funds, and contribution for the member.
 using System.Collections.Generic;
 using System.Linq;

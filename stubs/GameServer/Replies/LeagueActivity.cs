@@ -1,6 +1,12 @@
 // Stand-in for the game's servers: the leagues' activities. The times are the app package's league
-// activity config (5493): the banquet (dinner) runs all day, the league war on no day of this week
-// (GetLeagueActivityCfg gives the purgatory war's remaining time, three days). A league's dinner is
+// activity config (5493): the banquet (dinner) runs all day, the league war on no weekday but the
+// purgatory war, all day on the server's first day (GetLeagueActivityCfg gives the time till it, below 0
+// once on; a week later once fought). A league founded while it is on is told (its notice); its chairman
+// chooses the war's map (SetLeagueActivity): the league enters the war, the host gets the war's state and
+// the leagues' scores (their members' levels and kill points), each league's kill ranking
+// (GET_LEAGUE_KILLER_TOP_LIST), and after WarSeconds the result: the best score wins, each league gets the
+// kill points of its place. Iron, whose chairman is a resident, then calls its boss, up for its
+// boss_war_time; a role joining Iron meanwhile is told (the boss's notice and time). A league's dinner is
 // declared by its chairman (SetLeagueActivity): till then GetLeagueActivity answers it is not ready;
 // once declared, the league gets the declaration (LeagueBroadcast, which tells where it is) and the
 // dinner's state (LEAGUE_DINNER_INFO: its cash and who donated how much), and each donation
