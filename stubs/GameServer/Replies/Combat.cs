@@ -2,10 +2,14 @@
 // attack, run speed) and its state (SELF_INFO_0: level, HP, MP) come with its full data, reckoned from
 // its profession and level as the class configs of the app package give them (warrior 120 HP and
 // 12 more a level, mage 90 and 9); so do its skills (HOST_SKILL_DATA, and BRANCH_DATA for the skill
-// screen): the profession's normal attack and four skills, three not learned yet. LEARN_SKILL
+// screen): the profession's normal attack and four skills, three not learned yet, and the bloodline skills
+// of its class config, none learned (the bloodline tab's; not in BRANCH_DATA, which is the active skills'). LEARN_SKILL
 // raises a skill by a level for the money the skill's learn record asks (the skills.txt costs),
 // refusing one that would pass the role's level or its money. PLAYER_SET_FORCE_ATTACK keeps the PK
-// mode the role chose (it comes with the full data, peace at first).
+// mode the role chose (it comes with the full data, peace at first). SWITCH_BRANCH changes the role's
+// skill branch to the other of its profession's two (SwitchProf table: 1 or 2), once its adventure
+// level allows a change (3, as UEGlobal.CanChangeBranch asks), answered by SWITCH_BRANCH_RE and the
+// new branch's BRANCH_DATA; any other request is refused with a non-zero result.
 using System.Collections.Generic;
 using LANRAREL;
 using LANRAREL.Common;
@@ -23,6 +27,10 @@ namespace GameServer
 		public int Deaths;
 		/// <summary>Its PK mode (the PVP mask of UENetDef.PVP_ATTACK_MODEL): peace at first.</summary>
 		public sbyte PkMask = UENetDef.PVP_ATTACK_MODEL.PVPMODEL_JUSTICE;
+		/// <summary>Its skill branch: 0 until it chooses one of its profession's two.</summary>
+		public byte Branch;
+		/// <summary>Its adventure level (PLAYER_REPU_ADVENTURE_LEVEL), 0 at first.</summary>
+		public int AdventureLevel;
 
 		public int MaxHp
 		{
@@ -49,9 +57,12 @@ namespace GameServer
 			{ 1701, new[] { 50, 120, 200 } }, { 1702, new[] { 80, 160, 260 } },
 			{ 1703, new[] { 50, 120, 200 } }, { 1704, new[] { 80, 160, 260 } },
 			{ 1710, new[] { 100, 200, 300 } }, { 1711, new[] { 100, 200, 300 } }, { 1724, new[] { 100, 200, 300 } }, { 1725, new[] { 100, 200, 300 } },
+			{ 1750, new[] { 100, 200, 300, 400 } },
 		};
+		/// <summary>The bloodline skills of both professions' class configs (data_base.txt: two stages of a main skill and two runes).</summary>
+		static readonly int[] BloodSkills = { 1750, 1751, 1752, 1753, 1754, 1755 };
 		/// <summary>The skills a role learns (level 0 to 1) only from level 2 (their init_unlock_level).</summary>
-		static readonly HashSet<int> FromLevel2 = new HashSet<int> { 1702, 1710, 1711, 1704, 1724, 1725 };
+		static readonly HashSet<int> FromLevel2 = new HashSet<int> { 1702, 1710, 1711, 1704, 1724, 1725, 1750 };
 
 		/// <summary>The role's stats, state and skills, as its full data brings them.</summary>
 		public static void Stats(Link link)
@@ -71,14 +82,15 @@ namespace GameServer
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SET_FORCE_ATTACK_RE).marshal(link.Role.PkMask));
 		}
 
-		/// <summary>The role's stats (OWN_EXT_PROP), reckoned from its profession and level.</summary>
-		static void ExtProp(Link link)
+		/// <summary>The role's stats (OWN_EXT_PROP), reckoned from its profession and level; with tips (a level-up)
+		/// the client shows what rose (DlgTipProp).</summary>
+		static void ExtProp(Link link, bool tips = false)
 		{
 			Role r = link.Role;
 			if (r.Hp < 0 || r.Hp > r.MaxHp) r.Hp = r.MaxHp;
 			if (r.Mp < 0 || r.Mp > r.MaxMp) r.Mp = r.MaxMp;
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.OWN_EXT_PROP);
-			os.marshal((byte)0).marshal(r.MaxHp).marshal(r.MaxMp).marshal(100);	// no tips; the most HP, MP, XP
+			os.marshal((byte)(tips ? 1 : 0)).marshal(r.MaxHp).marshal(r.MaxMp).marshal(100);	// tips; the most HP, MP, XP
 			for (int i = 0; i < 2 + 2 + 2 + 5 + 5 + 1 + 15 + 15; i++)			// regeneration, damage and defence
 				os.marshal(0);													// corrections, luck, masteries, resistances
 			os.marshal(RunSpeed).marshal(RunSpeed).marshal(RunSpeed);			// run, mount, fly
@@ -107,15 +119,24 @@ namespace GameServer
 				if (ProfSkills.TryGetValue(r.Prof, out skills))
 					for (int i = 0; i < skills.Length; i++)
 						r.Skills[skills[i]] = (byte)(i >= 2 && i <= 4 ? 0 : 1);
+				foreach (int b in BloodSkills)
+					r.Skills[b] = 0;
 			}
 			OctetsStreamLE data = Replies.Command(UEGSCmdS2C.HOST_SKILL_DATA).marshal((short)r.Skills.Count);
 			foreach (KeyValuePair<int, byte> s in r.Skills)
 				data.marshal((short)s.Key).marshal(s.Value);
 			link.SendCommand(data);
-			// the skill screen's branch: the skills with their levels, no rune active
-			OctetsStreamLE branch = Replies.Command(UEGSCmdS2C.BRANCH_DATA).marshal((byte)0).marshal((ushort)r.Skills.Count);
+			SendBranch(link);
+		}
+
+		/// <summary>The skill screen's branch, the role's: the skills with their levels, no rune active.</summary>
+		static void SendBranch(Link link)
+		{
+			Role r = link.Role;
+			OctetsStreamLE branch = Replies.Command(UEGSCmdS2C.BRANCH_DATA).marshal(r.Branch).marshal((ushort)(r.Skills.Count - BloodSkills.Length));
 			foreach (KeyValuePair<int, byte> s in r.Skills)
-				branch.marshal((ushort)s.Key).marshal(s.Value);
+				if (System.Array.IndexOf(BloodSkills, s.Key) < 0)
+					branch.marshal((ushort)s.Key).marshal(s.Value);
 			for (int i = 0; i < 4; i++)
 				branch.marshal((ushort)0);
 			link.SendCommand(branch);
@@ -168,7 +189,7 @@ namespace GameServer
 				r.Hp = r.MaxHp;
 				r.Mp = r.MaxMp;
 				link.SendCommand(Replies.Command(UEGSCmdS2C.LEVEL_UP).marshal(r.Id).marshal((ushort)r.Level));
-				ExtProp(link);
+				ExtProp(link, true);
 			}
 			State(link);
 			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_EXP).marshal(r.Exp));
@@ -263,6 +284,24 @@ namespace GameServer
 			link.Log("the role revived with " + r.Hp + " HP");
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_REVIVE).marshal(r.Id).marshal((int)(free == 1 ? 0 : 1)).marshal(r.X).marshal(r.Y).marshal(r.Z));
 			State(link);
+		}
+
+		/// <summary>The role's skill branch changed to the one asked, when its adventure level allows it.</summary>
+		[Command(UEGSCmdC2S.SWITCH_BRANCH)]
+		static void SwitchBranch(Link link, OctetsStreamLE cmd)
+		{
+			byte branch = cmd.unmarshal_byte();
+			Role r = link.Role;
+			if (r.AdventureLevel < 3 || branch < 1 || branch > 2 || branch == r.Branch)
+			{
+				link.Log("branch " + branch + " refused: the role's branch is " + r.Branch + ", its adventure level " + r.AdventureLevel);
+				link.SendCommand(Replies.Command(UEGSCmdS2C.SWITCH_BRANCH_RE).marshal((sbyte)-1).marshal(r.Branch));
+				return;
+			}
+			r.Branch = branch;
+			link.Log("branch " + branch + " chosen");
+			link.SendCommand(Replies.Command(UEGSCmdS2C.SWITCH_BRANCH_RE).marshal((sbyte)0).marshal(r.Branch));
+			SendBranch(link);
 		}
 
 		[Command(UEGSCmdC2S.LEARN_SKILL)]

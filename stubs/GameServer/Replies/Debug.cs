@@ -2,7 +2,8 @@
 // The console sends a command's own id with its integer arguments ("gs ID ARGS", or a named command
 // such as "money N", id 1987). The stand-in answers the money command (the role's money becomes N)
 // and its own level command, id 1700 ("gs 1700 N": the role goes up to level N, when that is above its level, as a level-up from
-// the server: LEVEL_UP, its stats); other ids get no reply.
+// the server: LEVEL_UP, its stats) and its adventure level command, id 1701 ("gs 1701 N": the role's adventure
+// level becomes N, PLAYER_CHANGE_REPUTATION of PLAYER_REPU_ADVENTURE_LEVEL); other ids get no reply.
 using LANRAREL.Common;
 
 namespace GameServer
@@ -13,6 +14,8 @@ namespace GameServer
 		const ushort SetMoney = 1987;
 		/// <summary>The stand-in's level command.</summary>
 		const ushort SetLevel = 1700;
+		/// <summary>The stand-in's adventure level command.</summary>
+		const ushort SetAdventureLevel = 1701;
 
 		[Command(SetMoney)]
 		static void Money(Link link, OctetsStreamLE cmd)
@@ -36,6 +39,15 @@ namespace GameServer
 				exp += Combat.LevelExp(l);
 			link.Log("GM: level " + level);
 			Combat.GainExp(link, exp - r.Exp);
+		}
+
+		[Command(SetAdventureLevel)]
+		static void AdventureLevel(Link link, OctetsStreamLE cmd)
+		{
+			int level = System.Math.Max(0, cmd.unmarshal_int());
+			link.Role.AdventureLevel = level;
+			link.Log("GM: adventure level " + level);
+			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_CHANGE_REPUTATION).marshal((int)UEHostDef.ReputationIndex.PLAYER_REPU_ADVENTURE_LEVEL).marshal(level).marshal((byte)1));
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace GameServer
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SELF_INFO);
 			os.marshal(r.Exp).marshal(r.Id).marshal(r.X).marshal(r.Y).marshal(r.Z);
 			os.marshal((ushort)0);					// equipment CRC
-			os.marshal(r.Dir).marshal(r.Prof).marshal((byte)0).marshal(r.Level);	// branch 0
+			os.marshal(r.Dir).marshal(r.Prof).marshal(r.Branch).marshal(r.Level);
 			os.marshal((byte)0).marshal((byte)0);	// PK level, hidden equipment
 			os.marshal(r.Faction);					// faction (camp bits)
 			os.marshal(r.Skin).marshal(0u);			// skin, flowers
