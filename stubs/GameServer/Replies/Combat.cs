@@ -5,7 +5,7 @@
 // screen): the profession's normal attack and four skills, three not learned yet, and the bloodline skills
 // of its class config, none learned (the bloodline tab's; not in BRANCH_DATA, which is the active skills'). LEARN_SKILL
 // raises a skill by a level for the money the skill's learn record asks (the skills.txt costs),
-// refusing one that would pass the role's level or its money. PLAYER_SET_FORCE_ATTACK keeps the PK
+// refusing one that would pass the role's level or its money (and the wolf pelts a level of Wolf Blood takes). PLAYER_SET_FORCE_ATTACK keeps the PK
 // mode the role chose (it comes with the full data, peace at first). SWITCH_BRANCH changes the role's
 // skill branch to the other of its profession's two (SwitchProf table: 1 or 2), once its adventure
 // level allows a change (3, as UEGlobal.CanChangeBranch asks), answered by SWITCH_BRANCH_RE and the
@@ -58,6 +58,12 @@ namespace GameServer
 			{ 1703, new[] { 50, 120, 200 } }, { 1704, new[] { 80, 160, 260 } },
 			{ 1710, new[] { 100, 200, 300 } }, { 1711, new[] { 100, 200, 300 } }, { 1724, new[] { 100, 200, 300 } }, { 1725, new[] { 100, 200, 300 } },
 			{ 1750, new[] { 100, 200, 300, 400 } },
+		};
+		/// <summary>The item a level of a skill costs besides money, and how many from each level (SDT_SKILL_LEARN
+		/// upgrade_tool_id, upgradetool_num): Wolf Blood takes wolf pelts.</summary>
+		static readonly Dictionary<int, KeyValuePair<int, int[]>> LearnItem = new Dictionary<int, KeyValuePair<int, int[]>>
+		{
+			{ 1750, new KeyValuePair<int, int[]>(18004, new[] { 1, 2, 3, 4 }) },
 		};
 		/// <summary>The bloodline skills of both professions' class configs (data_base.txt: two stages of a main skill and two runes).</summary>
 		static readonly int[] BloodSkills = { 1750, 1751, 1752, 1753, 1754, 1755 };
@@ -327,6 +333,13 @@ namespace GameServer
 			{
 				link.Log("skill " + id + " refused: it costs " + price + ", the role has " + r.Money);
 				Presence.Error(link, GS_ERROR.ERR_NOT_ENOUGH_MONEY);
+				return;
+			}
+			KeyValuePair<int, int[]> item;
+			if (level > 0 && LearnItem.TryGetValue(id, out item) && !Economy.Take(link, item.Key, item.Value[level - 1]))
+			{
+				link.Log("skill " + id + " refused: it takes " + item.Value[level - 1] + " of item " + item.Key);
+				Presence.Error(link, GS_ERROR.ERR_NOT_ENOUGH_MATERIAL);
 				return;
 			}
 			lock (World.Lock)
