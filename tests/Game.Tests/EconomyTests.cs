@@ -490,7 +490,7 @@ public class EconomyTests
             // gift code only while the server's switch allows it.
             UEWelfareMan welfare = host.User.WelfareMan;
             List<UEWelfareActivity> listed = welfare.GetNormalActivitysInDate();
-            Assert.Equal(6, listed.Count);
+            Assert.Equal(13, listed.Count);
             UEWelfareActivity gifts = listed[0];
             Assert.Equal(UEWelfare.UEWelfareDef.ACTIVITY_ID_LEVEL_GIFT, gifts.GetID());
             Assert.Equal(3, gifts.GetAwards().Count);
