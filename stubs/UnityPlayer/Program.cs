@@ -92,8 +92,9 @@ static class Program
     /// <summary>
     /// The user's input, one command a line, run in order between frames: wait N (frames), waitfor TEXT
     /// (frames until a line printed since the last waitfor contains TEXT), click PATH (a tap, as NGUI's
-    /// UICamera gives it), press PATH and release PATH (a touch held on it, then lifted), type PATH TEXT (a UIInput's value; type PATH alone empties it), key NAME (a
-    /// KeyCode down for one frame, up the next), show (each open dialog and the texts of its active labels),
+    /// UICamera gives it), press PATH and release PATH (a touch held on it, then lifted), type PATH TEXT (a
+    /// UIInput's value; type PATH alone empties it), key NAME (a KeyCode down for one frame, up the next), show
+    /// (each open dialog and the texts of its active labels),
     /// lowmemory (the host's low-memory message to the root, UERoot.OnReceiveLowMemoryWarning).
     /// PATH is an object's path from its dialog root, the first part being the dialog's name
     /// (DlgUpdate/MessageBox/ButtonOKCenter).
