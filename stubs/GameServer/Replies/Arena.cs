@@ -7,7 +7,14 @@
 // (PVPLADDER_CHALLENGE_AWARD): the two swap ranks, a best rank brings diamonds, and both fights are
 // logged (GetPvpladderRecord). Leaving the ring (PVPLADDER_LEAVE), or 10 s after the fight, takes
 // the role back to the field. The 3v3 arena's record (GetArenaInfo) shows whether the role holds a
-// ticket, which it buys with gold or diamonds at the arena config's price (PAY_ARENA_TICKET).
+// ticket, which it buys with gold or diamonds at the arena config's price (PAY_ARENA_TICKET), and its
+// wins and matches today and this week. The 3v3 queue (Team.cs) matches the role and the field's two
+// players against three of the ladder's fighters; once the role accepts, it is moved into the 3v3
+// instance (4301), the match opens 2 s later (ARENA_BATTLE_START, a 5 s count-down), the first kill is
+// told 2 s into the fight (ARENA_KILL_INFO), and 10 s in the stand-in ends it (ARENA_BATTLE_RESULT): the
+// side whose levels add up to more wins (the role's side at a tie), each fighter's damage its level's. A
+// win brings the gold the arena config gives for the day's wins; the instance closes when the config's
+// count-down on finish is out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,8 +34,18 @@ namespace GameServer
 		public uint FightValue;
 	}
 
+	/// <summary>A fighter of a 3v3 match: its side (faction 1 or 2).</summary>
+	sealed class ArenaFighter
+	{
+		public long Id;
+		public string Name;
+		public byte Prof, Gender, Level, Faction;
+	}
+
 	sealed partial class Role
 	{
+		/// <summary>The 3v3 arena's record: wins and matches today and this week.</summary>
+		public int ArenaDayWin, ArenaDayTotal, ArenaWeekWin, ArenaWeekTotal;
 		/// <summary>The ladder as this role sees it, best first; the role is in it.</summary>
 		public List<LadderFighter> Ladder;
 		public int LadderBest;
@@ -51,7 +68,7 @@ namespace GameServer
 		/// <summary>The diamonds a new best rank brings, a rank climbed.</summary>
 		const int BestRankCash = 10;
 
-		static readonly LadderFighter[] Images = {
+		internal static readonly LadderFighter[] Images = {
 			new LadderFighter { Id = (1L << 52) + 19001, Name = "Garrick", Prof = 1, Gender = 0, Level = 12, FightValue = 900 },
 			new LadderFighter { Id = (1L << 52) + 19002, Name = "Ysolde", Prof = 3, Gender = 1, Level = 10, FightValue = 700 },
 			new LadderFighter { Id = (1L << 52) + 19003, Name = "Brannoc", Prof = 1, Gender = 0, Level = 8, FightValue = 500 },
@@ -223,7 +240,8 @@ namespace GameServer
 		static void GetArenaInfo(Link link, GetArenaInfo p)
 		{
 			lock (World.Lock)
-				link.Send(new GetArenaInfo_Re { roleid = link.Role.Id, arena_status = link.Role.ArenaTicket });
+				link.Send(new GetArenaInfo_Re { roleid = link.Role.Id, arena_status = link.Role.ArenaTicket, arena_day_win = link.Role.ArenaDayWin,
+					arena_day_total = link.Role.ArenaDayTotal, arena_week_win = link.Role.ArenaWeekWin, arena_week_total = link.Role.ArenaWeekTotal });
 		}
 
 		[Command(UEGSCmdC2S.PAY_ARENA_TICKET)]
@@ -257,6 +275,129 @@ namespace GameServer
 			Items.SendMoney(link);
 			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(r.Cash));
 			GetArenaInfo(link, null);
+		}
+	
+		/// <summary>The 3v3 arena's instance, as UEArenaMan names it.</summary>
+		public const uint Arena3v3Template = UEArenaMan.ARENA3V3_INSTANCEID;
+		const int StartDelay = 2, CountDown = 5, FirstKill = 2, MatchTime3v3 = 10;
+
+		/// <summary>The 3v3 match's sides: the role and the field's players (faction 1), three of the ladder's fighters (2).</summary>
+		public static List<ArenaFighter> Sides(Role r)
+		{
+			List<ArenaFighter> sides = new List<ArenaFighter> { new ArenaFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level, Faction = 1 } };
+			foreach (Resident p in Presence.Players)
+				sides.Add(new ArenaFighter { Id = p.Id, Name = p.Name, Prof = p.Prof, Gender = p.Gender, Level = p.Level, Faction = 1 });
+			foreach (LadderFighter f in Images.Skip(1))
+				sides.Add(new ArenaFighter { Id = f.Id, Name = f.Name, Prof = f.Prof, Gender = f.Gender, Level = f.Level, Faction = 2 });
+			return sides;
+		}
+
+		static OctetsStreamLE Fighter(OctetsStreamLE os, long id, string name, byte faction, byte level, byte prof, byte gender)
+		{
+			byte[] bytes = System.Text.Encoding.Unicode.GetBytes(name ?? "");
+			return os.marshal(id).marshal((uint)bytes.Length).marshal(bytes).marshal(faction).marshal(level).marshal(prof).marshal(gender).marshal(World.ClusterId);
+		}
+
+		/// <summary>All have accepted the 3v3 match (Team.cs): the role is moved into the arena's instance.</summary>
+		public static void Enter3v3(Link link)
+		{
+			Role r = link.Role;
+			DYNAMIC_INSTANCE_CONFIG config = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(Arena3v3Template);
+			lock (World.Lock)
+			{
+				if (config == null || r.Instance != 0)
+					return;
+				r.Instance = Arena3v3Template;
+				r.InstanceEntered = World.Now;
+			}
+			link.SendCommand(Replies.Command(UEGSCmdS2C.INSTANCE_CREATE_RESULT).marshal((int)USRC_CODE.SRC_SUCCESS).marshal(Arena3v3Template).marshal(r.Id));
+			link.Log("3v3: entered the arena");
+			Dungeons.MoveTo(link, config.id_instance, ArenaWorld, Arena3v3Template, config.last_seconds + CountDown);
+			After(StartDelay, () => Start3v3(link));
+		}
+
+		static void Start3v3(Link link)
+		{
+			List<ArenaFighter> sides;
+			lock (World.Lock)
+			{
+				if (link.Role.Instance != Arena3v3Template)
+					return;
+				sides = Sides(link.Role);
+			}
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.ARENA_BATTLE_START).marshal(CountDown).marshal((sbyte)sides.Count);
+			foreach (ArenaFighter f in sides)
+				Fighter(os, f.Id, f.Name, f.Faction, f.Level, f.Prof, f.Gender);
+			link.SendCommand(os);
+			link.Log("3v3: the match starts in " + CountDown + " s");
+			After(CountDown + FirstKill, () => Kill3v3(link));
+			After(CountDown + MatchTime3v3, () => Result3v3(link));
+		}
+
+		/// <summary>The side of more levels wins (the role's at a tie).</summary>
+		static byte Winner(List<ArenaFighter> sides)
+		{
+			return (byte)(sides.Where(f => f.Faction == 1).Sum(f => f.Level) >= sides.Where(f => f.Faction == 2).Sum(f => f.Level) ? 1 : 2);
+		}
+
+		/// <summary>The first kill: the winning side's strongest slays the other side's weakest.</summary>
+		static void Kill3v3(Link link)
+		{
+			ArenaFighter killer, victim;
+			lock (World.Lock)
+			{
+				if (link.Role.Instance != Arena3v3Template)
+					return;
+				List<ArenaFighter> sides = Sides(link.Role);
+				byte winner = Winner(sides);
+				killer = sides.Where(f => f.Faction == winner).OrderByDescending(f => f.Level).First();
+				victim = sides.Where(f => f.Faction != winner).OrderBy(f => f.Level).First();
+			}
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.ARENA_KILL_INFO);
+			byte[] name = System.Text.Encoding.Unicode.GetBytes(victim.Name);
+			os.marshal(victim.Id).marshal((int)victim.Faction).marshal((uint)name.Length).marshal(name).marshal(victim.Level).marshal(victim.Prof).marshal(victim.Gender).marshal(World.ClusterId);
+			name = System.Text.Encoding.Unicode.GetBytes(killer.Name);
+			os.marshal(killer.Id).marshal((int)killer.Faction).marshal((uint)name.Length).marshal(name).marshal(killer.Level).marshal(killer.Prof).marshal(killer.Gender).marshal(World.ClusterId);
+			link.SendCommand(os);
+			link.Log("3v3: " + killer.Name + " slew " + victim.Name);
+		}
+
+		/// <summary>The match is over: the record counts it, a win brings the arena config's gold for the day's wins.</summary>
+		static void Result3v3(Link link)
+		{
+			Role r = link.Role;
+			List<ArenaFighter> sides;
+			byte winner;
+			int gold = 0;
+			lock (World.Lock)
+			{
+				if (r.Instance != Arena3v3Template)
+					return;
+				sides = Sides(r);
+				winner = Winner(sides);
+				r.ArenaDayTotal++;
+				r.ArenaWeekTotal++;
+				if (winner == 1)
+				{
+					r.ArenaDayWin++;
+					r.ArenaWeekWin++;
+					ARENA_CONFIG config = AppData.Get<ARENA_CONFIG>(5470);
+					ARENA_CONFIG.Award_Item award = config.moneyAwards[Math.Min(r.ArenaDayWin, config.moneyAwards.Length - 1)].awards[0];
+					if (award.id == -2)
+						gold = award.mount;
+					r.Money += gold;
+				}
+			}
+			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.ARENA_BATTLE_RESULT).marshal((sbyte)winner).marshal((sbyte)sides.Count);
+			foreach (ArenaFighter f in sides)
+				Fighter(os, f.Id, f.Name, f.Faction, f.Level, f.Prof, f.Gender).marshal((byte)(f.Faction == winner ? 1 : 0)).marshal((long)f.Level * 1000);
+			link.SendCommand(os);
+			link.Log("3v3: " + (winner == 1 ? "won, " + gold + " gold" : "lost"));
+			if (gold > 0)
+				Items.SendMoney(link);
+			GetArenaInfo(link, null);
+			DYNAMIC_INSTANCE_CONFIG instance = AppData.Get<DYNAMIC_INSTANCE_CONFIG>(Arena3v3Template);
+			After((int)instance.count_down_on_finish, () => Dungeons.Close(link, Arena3v3Template));
 		}
 	}
 }

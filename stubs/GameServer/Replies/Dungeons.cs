@@ -68,7 +68,7 @@ namespace GameServer
 		/// The role is moved into the map at its start, and told what world it is: a dungeon (its
 		/// template and count-down) or the field.
 		/// </summary>
-		static void MoveTo(Link link, int map, byte worldType, uint template, int countDown)
+		internal static void MoveTo(Link link, int map, byte worldType, uint template, int countDown)
 		{
 			Role r = link.Role;
 			link.SendCommand(Replies.Command(UEGSCmdS2C.NOTIFY_HOSTPOS).marshal(r.X).marshal(r.Y).marshal(r.Z)
@@ -188,7 +188,7 @@ namespace GameServer
 		}
 
 		/// <summary>The team run's instance closes: the client ends the dungeon (INSTANCE_LEAVE_TIME_NOTIFY: no time left, won) and the role is moved back to the field.</summary>
-		static void Close(Link link, uint tid)
+		internal static void Close(Link link, uint tid)
 		{
 			lock (World.Lock)
 			{

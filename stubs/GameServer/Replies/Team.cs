@@ -6,7 +6,9 @@
 // and, 3 s later, matched with the residents (PlatformTeamInvite); accepting the match
 // (PlatformTeamInvite_Re) is answered with who has accepted (PlatformTeamInviteStatusNotify) and, for
 // a team dungeon, the queue is left (PlatformCancel_Re) and the run begins (Dungeons.Enter); leaving a
-// queue (PlatformCancel) is answered with PlatformCancel_Re.
+// queue (PlatformCancel) is answered with PlatformCancel_Re. The 3v3 arena's queue is matched as a team
+// dungeon's is, with the two sides of its match (Arena.cs), and accepting it begins the match; the
+// battlefield's and the chaos war's queues ask no answer: 3 s after joining, the role is in (Battlefield.cs).
 using System;
 using System.Collections.Generic;
 using LANRAREL;
@@ -99,10 +101,13 @@ namespace GameServer
 				r.Queues[p.tid] = p.platform_type;
 			link.Send(new PlatformRegister_Re { roleid = r.Id, team_id = p.team_id, tid = p.tid, pool_id = Pool, random_register = p.random_register, platform_type = p.platform_type });
 			link.Log("queue " + p.tid + " joined");
-			Arena.After(MatchTime, () => Matched(link, p.tid));
+			if (p.platform_type == (int)UETeamPlatformBaseMan.PlatformType.BATTLE_INSTANCE || p.platform_type == (int)UETeamPlatformBaseMan.PlatformType.CHAORS_WAR_INSTANCE)
+				Arena.After(MatchTime, () => Battlefield.Matched(link, p.tid, p.platform_type));
+			else
+				Arena.After(MatchTime, () => Matched(link, p.tid));
 		}
 
-		static PlatformMemberInfo Entry(long id, string name, byte prof, byte level)
+		internal static PlatformMemberInfo Entry(long id, string name, byte prof, byte level)
 		{
 			return new PlatformMemberInfo { accountid = new Octets(), roleid = id, name = Octets.wrap(name, "UNICODE"), prof = prof, level = level };
 		}
@@ -118,9 +123,8 @@ namespace GameServer
 				if (!r.Queues.TryGetValue(tid, out type))
 					return;
 				match = new PlatformTeamInvite { tid = tid, platform_type = type, pool_id = Pool, wait_team_id = r.Id, timeout = MatchTimeout };
-				match.member_list.Add(Entry(r.Id, r.Name, r.Prof, r.Level));
-				foreach (Resident p in Presence.Players)
-					match.member_list.Add(Entry(p.Id, p.Name, p.Prof, p.Level));
+				foreach (PlatformMemberInfo m in MatchedWith(r, type))
+					match.member_list.Add(m);
 			}
 			link.Log("queue " + tid + " matched");
 			link.Send(match);
@@ -140,9 +144,9 @@ namespace GameServer
 			}
 			// the residents have accepted already, and now the role
 			PlatformTeamInviteStatusNotify status = new PlatformTeamInviteStatusNotify { tid = p.tid, platform_type = p.platform_type, pool_id = p.pool_id };
-			status.accept_list.Add(Entry(r.Id, r.Name, r.Prof, r.Level));
-			foreach (Resident o in Presence.Players)
-				status.accept_list.Add(Entry(o.Id, o.Name, o.Prof, o.Level));
+			lock (World.Lock)
+				foreach (PlatformMemberInfo m in MatchedWith(r, p.platform_type))
+					status.accept_list.Add(m);
 			link.Log("queue " + p.tid + " match accepted");
 			link.Send(status);
 			// all have accepted: a team dungeon's run begins, its queue entry dropped (PlatformCancel_Re:
@@ -153,6 +157,27 @@ namespace GameServer
 				link.Send(new PlatformCancel_Re { tid = p.tid, platform_type = p.platform_type });
 				Dungeons.Enter(link, (uint)p.tid, AppData.Get<DYNAMIC_INSTANCE_CONFIG>((uint)p.tid));
 			}
+			else if (p.platform_type == (int)UETeamPlatformBaseMan.PlatformType.ARENA_INSTANCE)
+			{
+				link.Send(new PlatformCancel_Re { tid = p.tid, platform_type = p.platform_type });
+				Arena.Enter3v3(link);
+			}
+		}
+
+		/// <summary>Who a queue's match holds: a team dungeon's, the role and the field's players; the 3v3 arena's, its two sides.</summary>
+		static List<PlatformMemberInfo> MatchedWith(Role r, int type)
+		{
+			List<PlatformMemberInfo> list = new List<PlatformMemberInfo>();
+			if (type == (int)UETeamPlatformBaseMan.PlatformType.ARENA_INSTANCE)
+			{
+				foreach (ArenaFighter f in Arena.Sides(r))
+					list.Add(Entry(f.Id, f.Name, f.Prof, f.Level));
+				return list;
+			}
+			list.Add(Entry(r.Id, r.Name, r.Prof, r.Level));
+			foreach (Resident p in Presence.Players)
+				list.Add(Entry(p.Id, p.Name, p.Prof, p.Level));
+			return list;
 		}
 
 		[Protocol(LANRAREL.PlatformCancel.PROTOCOL_TYPE)]
