@@ -21,8 +21,8 @@ public class UEBattleMan : UETeamPlatformBaseMan
 
     public enum BATTLE_FACTION : int
     {
-        ATTACK = 0,
-        DEFENCE = 1,
+        ATTACK = 1,
+        DEFENCE = 2,
     };
 
     // 战场我的阵营

@@ -30,7 +30,7 @@ namespace GameServer
 	{
 		const byte DungeonWorld = 2;
 		const byte Attacker = (byte)BATTLE_INFO_FACTION.BATTLE_INFO_ATTACKER, Defender = (byte)BATTLE_INFO_FACTION.BATTLE_INFO_DEFENCER;
-		const int StartDelay = 2, CountDown = 5, FightTime = 10, BriefTime = 5, KillTime = 2, ScorePerLevel = 10;
+		const int StartDelay = 2, CountDown = 5, FightTime = 10, BriefTime = 3, KillTime = 2, ScorePerLevel = 10;
 
 		/// <summary>The queue has found the match: the role goes into the battlefield's or the chaos war's instance.</summary>
 		public static void Matched(Link link, int tid, int type)
@@ -101,7 +101,7 @@ namespace GameServer
 				Name(os.marshal(f.Id), f.Name).marshal(f.Faction).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId);
 			link.SendCommand(os);
 			link.Log("battlefield: starts in " + CountDown + " s");
-			for (int t = 0; t < FightTime; t += BriefTime)
+			for (int t = BriefTime; t < FightTime; t += BriefTime)
 				Arena.After(CountDown + t, () => Brief(link, tid));
 			Arena.After(CountDown + FightTime, () => BattleEnd(link, tid));
 		}
