@@ -364,6 +364,157 @@ public class SocialTests
         }
     }
 
+    /// <summary>A fighter of an arena command: id, its name (UTF-16, by its byte count), side, level, profession, gender, server.</summary>
+    private static OctetsStreamLE Fighter(OctetsStreamLE os, long id, string name, byte faction)
+    {
+        byte[] bytes = Encoding.Unicode.GetBytes(name);
+        return os.marshal(id).marshal((uint)bytes.Length).marshal(bytes).marshal(faction).marshal((byte)10).marshal((byte)1).marshal((byte)0).marshal(101);
+    }
+
+    /// <summary>A fighter of BATTLE_RESULT: as above, then its rank, score, mines, kills, npc kills, deaths, damage, exp and award items.</summary>
+    private static OctetsStreamLE BattleFighter(OctetsStreamLE os, long id, string name, byte faction, int score, byte kills)
+    {
+        return Fighter(os, id, name, faction).marshal((byte)1).marshal(score).marshal((byte)0).marshal(kills).marshal((byte)0).marshal((byte)0)
+            .marshal(score * 100L).marshal(score * 2L).marshal(score / 20);
+    }
+
+    [Fact]
+    public void ArenaMatchResultShowsTheHostsSideLostWithItsFightersByDamage()
+    {
+        using (World w = new World())
+        {
+            HostScope.Register<DlgArena3V3Result>();
+            long host = UEGlobal.GetHostPlayerID();
+            // ARENA_BATTLE_RESULT: side 2 won; the host's side (1) holds the host and Rowan.
+            OctetsStreamLE result = new OctetsStreamLE();
+            result.marshal((ushort)156).marshal((sbyte)2).marshal((sbyte)4);
+            Fighter(result, host, "demo1", 1).marshal((byte)0).marshal(1000L);
+            Fighter(result, 17001, "Rowan", 1).marshal((byte)0).marshal(3000L);
+            Fighter(result, 19003, "Brannoc", 2).marshal((byte)1).marshal(8000L);
+            Fighter(result, 19004, "Mira", 2).marshal((byte)1).marshal(2000L);
+            Assert.Equal(0, World.HandleGS(result));
+            DlgArena3V3Result dlg = UEGlobal.GetUIMan().GetDialog<DlgArena3V3Result>();
+            Assert.NotNull(dlg);
+            try
+            {
+                Assert.False(dlg.WinRoot.activeSelf);
+                Assert.True(dlg.LostRoot.activeSelf);
+                Assert.True(dlg.EnemyWinFlag.activeSelf);
+                // each side by its damage, with its share of the side's
+                DlgArena3V3ResultCell first = dlg.MemberView.GetCell(0).GetComponent<DlgArena3V3ResultCell>();
+                Assert.Equal("Rowan", first.NameLabel.text);
+                Assert.Equal("75%", first.PrecentLabel.text);
+                Assert.Equal("Brannoc", dlg.EnemyView.GetCell(0).GetComponent<DlgArena3V3ResultCell>().NameLabel.text);
+            }
+            finally
+            {
+                dlg.Close();
+            }
+        }
+    }
+
+    [Fact]
+    public void BattlefieldWonOpensTheResultWithTheHostsSideByScore()
+    {
+        using (World w = new World())
+        {
+            HostScope.Register<DlgBattleResult>();
+            long host = UEGlobal.GetHostPlayerID();
+            // BATTLE_RESULT: the attackers (1) won; the result lists the host's side only, by score.
+            OctetsStreamLE result = new OctetsStreamLE();
+            result.marshal((ushort)176).marshal((sbyte)BATTLE_INFO_FACTION.BATTLE_INFO_ATTACKER).marshal((byte)3);
+            BattleFighter(result, 17001, "Rowan", 1, 50, 1);
+            BattleFighter(result, host, "demo1", 1, 80, 1);
+            BattleFighter(result, 19003, "Brannoc", 2, 90, 2);
+            Assert.Equal(0, World.HandleGS(result));
+            DlgBattleResult dlg = UEGlobal.GetUIMan().GetDialog<DlgBattleResult>();
+            Assert.NotNull(dlg);
+            try
+            {
+                Assert.True(dlg.WinRoot.activeSelf);
+                Assert.False(dlg.LoseRoot.activeSelf);
+                DlgBattleResultCell first = dlg.MemberView.GetCell(0).GetComponent<DlgBattleResultCell>();
+                Assert.Equal("demo1", first.PlayerNameLabel.text);
+                Assert.Equal("80", first.PointNumLabel.text);
+                Assert.Equal("4", first.ReputationLabel.text);
+                Assert.Equal("Rowan", dlg.MemberView.GetCell(1).GetComponent<DlgBattleResultCell>().PlayerNameLabel.text);
+                Assert.Null(UEGlobal.GetUIMan().GetDialog<DlgBattleRank>());
+            }
+            finally
+            {
+                dlg.Close();
+            }
+        }
+    }
+
+    [Fact]
+    public void BattlefieldDrawRefreshesTheRankingOfTheSideTheRecordOpened()
+    {
+        using (World w = new World())
+        {
+            HostScope.Register<DlgBattleRank>();
+            HostScope.Register<DlgBattleResult>();
+            long host = UEGlobal.GetHostPlayerID();
+            // the HUD's battle record opens the ranking of the attack side (DlgBattleRecord's attack button)
+            DlgBattleRank rank = UEGlobal.GetUIMan().OpenDialog<DlgBattleRank>();
+            rank.SetFaction(UEBattleMan.BATTLE_FACTION.ATTACK);
+            try
+            {
+                // BATTLE_RESULT of no winner (a draw): the ranking, not the result, with the attack side by score
+                OctetsStreamLE result = new OctetsStreamLE();
+                result.marshal((ushort)176).marshal((sbyte)BATTLE_RESULT_WIN_FACTION.BATTLE_RESULT_SAME).marshal((byte)3);
+                BattleFighter(result, 17001, "Rowan", 1, 70, 2);
+                BattleFighter(result, host, "demo1", 1, 50, 1);
+                BattleFighter(result, 19003, "Brannoc", 2, 120, 3);
+                Assert.Equal(0, World.HandleGS(result));
+                Assert.Null(UEGlobal.GetUIMan().GetDialog<DlgBattleResult>());
+                Assert.True(rank.Root.activeSelf);
+                Assert.Equal(UEGlobal.GetString("BATTLE_MY_FACTION"), rank.NameLabel.text);
+                Assert.Equal("2", rank.RankLabel.text);
+                Assert.Equal("50", rank.ScoreLabel.text);
+                Assert.Equal("Rowan", rank.ScrollView.GetCell(0).GetComponent<DlgBattleRankCell>().NameLabel.text);
+                Assert.Equal("demo1", rank.ScrollView.GetCell(1).GetComponent<DlgBattleRankCell>().NameLabel.text);
+            }
+            finally
+            {
+                rank.Close();
+            }
+        }
+    }
+
+    [Fact]
+    public void ChaosWarResultOpensAfterItsDelayWithTheRankAndItems()
+    {
+        using (World w = new World())
+        {
+            HostScope.Register<DlgChaosBattleResult>();
+            // CHAOS_WAR_RESULT: the host out at rank 2, 3 crystals (7 left today) and 2 of a second item
+            OctetsStreamLE result = new OctetsStreamLE();
+            result.marshal((ushort)181).marshal(UEGlobal.GetHostPlayerID()).marshal((sbyte)2).marshal(19402).marshal(3).marshal(7).marshal(21002).marshal(2);
+            Assert.Equal(0, World.HandleGS(result));
+            UEChaorsWarMan chaos = w.host.ChaorsWarMan;
+            Assert.Equal(7, chaos.todayGetItemRemain);
+            Assert.Null(UEGlobal.GetUIMan().GetDialog<DlgChaosBattleResult>());
+            // the result opens once the manager's delay (3 s) is out
+            chaos.Tick(3100);
+            DlgChaosBattleResult dlg = UEGlobal.GetUIMan().GetDialog<DlgChaosBattleResult>();
+            Assert.NotNull(dlg);
+            try
+            {
+                Assert.Equal(string.Format(UEGlobal.GetString("CHAOS_WAR_RESULT_LOSE"), 2), dlg.RankLabel.text);
+                Assert.False(dlg.WinRoot.activeSelf);
+                Assert.True(dlg.LoseRoot.activeSelf);
+                Assert.Equal("3", dlg.itemMainNum.text);
+                Assert.Equal("2", dlg.itemSeconaryNum.text);
+                Assert.Equal("7", dlg.itemMainRemaining.text);
+            }
+            finally
+            {
+                dlg.Close();
+            }
+        }
+    }
+
     private static LeagueBasicInfo League(long id, string name, int members)
     {
         LeagueBasicInfo l = new LeagueBasicInfo();
