@@ -586,6 +586,8 @@ public class SocialTests
                 UIManager.Register<DlgLeagueDinner>(UIStage.UIStageType.Game);
             }
             UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+            // The war's scores open the war's dialog by name too, now that its view ships.
+            HostScope.Register<DlgLeagueWar>();
             // The shipped league activity config: the banquet runs all day (here at noon), the war on
             // no day of the week (but the purgatory war's day, which no server has told here).
             Assert.True(activities.IsInActivityTime(UELeagueActivityMan.LeagueActivityType.Dinner, 12 * 3600));
