@@ -60,6 +60,13 @@ namespace GameServer
 			return new OctetsStreamLE().marshal((ushort)id);
 		}
 
+		/// <summary>A name in a game-server command: its UTF-16 bytes, after their count.</summary>
+		public static OctetsStreamLE Name(OctetsStreamLE os, string name)
+		{
+			byte[] bytes = System.Text.Encoding.Unicode.GetBytes(name ?? "");
+			return os.marshal((uint)bytes.Length).marshal(bytes);
+		}
+
 		/// <summary>
 		/// A protocol carried inside a game-server command (MAIL_OP, LEAGUE_OP, AUCTION_OP: the inner
 		/// protocol's type, its length and its marshalled body), answered as if it had come alone.

@@ -68,7 +68,7 @@ namespace GameServer
 		/// <summary>The diamonds a new best rank brings, a rank climbed.</summary>
 		const int BestRankCash = 10;
 
-		internal static readonly LadderFighter[] Images = {
+		static readonly LadderFighter[] Images = {
 			new LadderFighter { Id = (1L << 52) + 19001, Name = "Garrick", Prof = 1, Gender = 0, Level = 12, FightValue = 900 },
 			new LadderFighter { Id = (1L << 52) + 19002, Name = "Ysolde", Prof = 3, Gender = 1, Level = 10, FightValue = 700 },
 			new LadderFighter { Id = (1L << 52) + 19003, Name = "Brannoc", Prof = 1, Gender = 0, Level = 8, FightValue = 500 },
@@ -301,21 +301,30 @@ namespace GameServer
 		public const uint Arena3v3Template = UEArenaMan.ARENA3V3_INSTANCEID;
 		const int StartDelay = 2, CountDown = 5, FirstKill = 2, MatchTime3v3 = 10;
 
-		/// <summary>The 3v3 match's sides: the role and the field's players (faction 0), three of the ladder's fighters (1).</summary>
-		public static List<ArenaFighter> Sides(Role r)
+		/// <summary>
+		/// The fighters of a match with no fighters of its own: the role and the field's players on one side, the
+		/// ladder's fighters but the first few (skipped) on the other (the battlefield's, the chaos war's and the 3v3's).
+		/// </summary>
+		internal static List<ArenaFighter> Fighters(Role r, int skipped, byte side, byte otherSide)
 		{
-			List<ArenaFighter> sides = new List<ArenaFighter> { new ArenaFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level, Faction = 0 } };
+			List<ArenaFighter> sides = new List<ArenaFighter> { new ArenaFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level, Faction = side } };
 			foreach (Resident p in Presence.Players)
-				sides.Add(new ArenaFighter { Id = p.Id, Name = p.Name, Prof = p.Prof, Gender = p.Gender, Level = p.Level, Faction = 0 });
-			foreach (LadderFighter f in Images.Skip(1))
-				sides.Add(new ArenaFighter { Id = f.Id, Name = f.Name, Prof = f.Prof, Gender = f.Gender, Level = f.Level, Faction = 1 });
+				sides.Add(new ArenaFighter { Id = p.Id, Name = p.Name, Prof = p.Prof, Gender = p.Gender, Level = p.Level, Faction = side });
+			foreach (LadderFighter f in Images.Skip(skipped))
+				sides.Add(new ArenaFighter { Id = f.Id, Name = f.Name, Prof = f.Prof, Gender = f.Gender, Level = f.Level, Faction = otherSide });
 			return sides;
 		}
 
-		static OctetsStreamLE Fighter(OctetsStreamLE os, long id, string name, byte faction, byte level, byte prof, byte gender)
+		/// <summary>The 3v3 match's sides: the role and the field's players (faction 0), three of the ladder's fighters (1).</summary>
+		public static List<ArenaFighter> Sides(Role r)
 		{
-			byte[] bytes = System.Text.Encoding.Unicode.GetBytes(name ?? "");
-			return os.marshal(id).marshal((uint)bytes.Length).marshal(bytes).marshal(faction).marshal(level).marshal(prof).marshal(gender).marshal(World.ClusterId);
+			return Fighters(r, 1, 0, 1);
+		}
+
+		/// <summary>A fighter in a match's command: its id, name, side, level, profession, gender and server.</summary>
+		internal static OctetsStreamLE Fighter(OctetsStreamLE os, ArenaFighter f)
+		{
+			return Replies.Name(os.marshal(f.Id), f.Name).marshal(f.Faction).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId);
 		}
 
 		/// <summary>All have accepted the 3v3 match (Team.cs): the role is moved into the arena's instance.</summary>
@@ -347,7 +356,7 @@ namespace GameServer
 			}
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.ARENA_BATTLE_START).marshal(CountDown).marshal((sbyte)sides.Count);
 			foreach (ArenaFighter f in sides)
-				Fighter(os, f.Id, f.Name, f.Faction, f.Level, f.Prof, f.Gender);
+				Fighter(os, f);
 			link.SendCommand(os);
 			link.Log("3v3: the match starts in " + CountDown + " s");
 			After(CountDown + FirstKill, () => Kill3v3(link));
@@ -374,10 +383,8 @@ namespace GameServer
 				victim = sides.Where(f => f.Faction != winner).OrderBy(f => f.Level).First();
 			}
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.ARENA_KILL_INFO);
-			byte[] name = System.Text.Encoding.Unicode.GetBytes(victim.Name);
-			os.marshal(victim.Id).marshal((int)victim.Faction).marshal((uint)name.Length).marshal(name).marshal(victim.Level).marshal(victim.Prof).marshal(victim.Gender).marshal(World.ClusterId);
-			name = System.Text.Encoding.Unicode.GetBytes(killer.Name);
-			os.marshal(killer.Id).marshal((int)killer.Faction).marshal((uint)name.Length).marshal(name).marshal(killer.Level).marshal(killer.Prof).marshal(killer.Gender).marshal(World.ClusterId);
+			foreach (ArenaFighter f in new[] { victim, killer })
+				Replies.Name(os.marshal(f.Id).marshal((int)f.Faction), f.Name).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId);
 			link.SendCommand(os);
 			link.Log("3v3: " + killer.Name + " slew " + victim.Name);
 		}
@@ -410,7 +417,7 @@ namespace GameServer
 			}
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.ARENA_BATTLE_RESULT).marshal((sbyte)winner).marshal((sbyte)sides.Count);
 			foreach (ArenaFighter f in sides)
-				Fighter(os, f.Id, f.Name, f.Faction, f.Level, f.Prof, f.Gender).marshal((byte)(f.Faction == winner ? 1 : 0)).marshal((long)f.Level * 1000);
+				Fighter(os, f).marshal((byte)(f.Faction == winner ? 1 : 0)).marshal((long)f.Level * 1000);
 			link.SendCommand(os);
 			link.Log("3v3: " + (winner == 0 ? "won, " + gold + " gold" : "lost"));
 			if (gold > 0)

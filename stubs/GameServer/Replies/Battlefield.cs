@@ -63,21 +63,10 @@ namespace GameServer
 				Arena.After(StartDelay, () => BattleStart(link, (uint)tid));
 		}
 
-		static OctetsStreamLE Name(OctetsStreamLE os, string name)
-		{
-			byte[] bytes = System.Text.Encoding.Unicode.GetBytes(name ?? "");
-			return os.marshal((uint)bytes.Length).marshal(bytes);
-		}
-
 		/// <summary>The battlefield's sides: the role and the field's players attack, two of the ladder's fighters defend.</summary>
 		static List<ArenaFighter> Sides(Role r)
 		{
-			List<ArenaFighter> sides = new List<ArenaFighter> { new ArenaFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level, Faction = Attacker } };
-			foreach (Resident p in Presence.Players)
-				sides.Add(new ArenaFighter { Id = p.Id, Name = p.Name, Prof = p.Prof, Gender = p.Gender, Level = p.Level, Faction = Attacker });
-			foreach (LadderFighter f in Arena.Images.Skip(2))
-				sides.Add(new ArenaFighter { Id = f.Id, Name = f.Name, Prof = f.Prof, Gender = f.Gender, Level = f.Level, Faction = Defender });
-			return sides;
+			return Arena.Fighters(r, 2, Attacker, Defender);
 		}
 
 		static int Score(ArenaFighter f, int elapsed)
@@ -98,7 +87,7 @@ namespace GameServer
 			}
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.BATTLE_START).marshal(CountDown).marshal((sbyte)sides.Count);
 			foreach (ArenaFighter f in sides)
-				Name(os.marshal(f.Id), f.Name).marshal(f.Faction).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId);
+				Arena.Fighter(os, f);
 			link.SendCommand(os);
 			link.Log("battlefield: starts in " + CountDown + " s");
 			for (int t = BriefTime; t < FightTime; t += BriefTime)
@@ -163,7 +152,7 @@ namespace GameServer
 					items = tier < 0 ? 0 : (int)(config.award_infos[tier].award_item_num * (won ? config.win_item_coef : config.lose_item_coef));
 					awards[f.Id] = new KeyValuePair<long, int>(exp, items);
 				}
-				Name(os.marshal(f.Id), f.Name).marshal(f.Faction).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId)
+				Arena.Fighter(os, f)
 					.marshal((byte)rank).marshal(score).marshal((byte)0).marshal((byte)(score / 50)).marshal((byte)0).marshal((byte)0)
 					.marshal((long)score * 100).marshal(exp).marshal(items);
 			}
@@ -201,12 +190,7 @@ namespace GameServer
 		/// <summary>The chaos war's fighters, each for itself: the role, the field's players, three of the ladder's fighters.</summary>
 		static List<ArenaFighter> ChaosFighters(Role r)
 		{
-			List<ArenaFighter> all = new List<ArenaFighter> { new ArenaFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level } };
-			foreach (Resident p in Presence.Players)
-				all.Add(new ArenaFighter { Id = p.Id, Name = p.Name, Prof = p.Prof, Gender = p.Gender, Level = p.Level });
-			foreach (LadderFighter f in Arena.Images.Skip(1))
-				all.Add(new ArenaFighter { Id = f.Id, Name = f.Name, Prof = f.Prof, Gender = f.Gender, Level = f.Level });
-			return all;
+			return Arena.Fighters(r, 1, 0, 0);
 		}
 
 		/// <summary>The order they fall in: the weakest first, the role after others of its level.</summary>
@@ -227,7 +211,7 @@ namespace GameServer
 			}
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.CHAOS_WAR_START).marshal(CountDown).marshal((sbyte)all.Count);
 			foreach (ArenaFighter f in all)
-				Name(os.marshal(f.Id), f.Name).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId);
+				Replies.Name(os.marshal(f.Id), f.Name).marshal(f.Level).marshal(f.Prof).marshal(f.Gender).marshal(World.ClusterId);
 			link.SendCommand(os);
 			link.Log("chaos war: starts in " + CountDown + " s");
 			Arena.After(CountDown + KillTime, () => ChaosKill(link, tid, 0));
@@ -254,8 +238,8 @@ namespace GameServer
 				return;
 			}
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.CHAOS_WAR_INFO);
-			Name(os.marshal(victim.Id), victim.Name).marshal(victim.Level).marshal(victim.Prof).marshal(victim.Gender).marshal(World.ClusterId).marshal((sbyte)left);
-			Name(os.marshal(killer.Id), killer.Name).marshal(killer.Level).marshal(killer.Prof).marshal(killer.Gender).marshal(World.ClusterId);
+			Replies.Name(os.marshal(victim.Id), victim.Name).marshal(victim.Level).marshal(victim.Prof).marshal(victim.Gender).marshal(World.ClusterId).marshal((sbyte)left);
+			Replies.Name(os.marshal(killer.Id), killer.Name).marshal(killer.Level).marshal(killer.Prof).marshal(killer.Gender).marshal(World.ClusterId);
 			link.SendCommand(os);
 			link.Log("chaos war: " + killer.Name + " slew " + victim.Name + ", rank " + left);
 			if (victim.Id == r.Id)

@@ -154,8 +154,7 @@ namespace GameServer
 				return;
 			lock (World.Lock)
 				link.Role.Flowers++;
-			byte[] name = System.Text.Encoding.Unicode.GetBytes(to.Name);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.RECEIVE_FLOWERS).marshal(to.Id).marshal((uint)name.Length).marshal(name).marshal(1).marshal(link.Role.Flowers));
+			link.SendCommand(Replies.Name(Replies.Command(UEGSCmdS2C.RECEIVE_FLOWERS).marshal(to.Id), to.Name).marshal(1).marshal(link.Role.Flowers));
 		}
 
 		[Protocol(LANRAREL.DelFriend.PROTOCOL_TYPE)]

@@ -140,9 +140,10 @@ namespace GameServer
 
 		public static LeagueState Of(Role r)
 		{
-			return r.LeagueId != 0 ? all.Find(l => l.Id == r.LeagueId) : null;
+			return r.LeagueId != 0 ? Find(r.LeagueId) : null;
 		}
 
+		/// <summary>The league of that id, or null.</summary>
 		public static LeagueState Find(long id)
 		{
 			return all.Find(l => l.Id == id);

@@ -94,8 +94,7 @@ namespace GameServer
 		static int PurgatoryRemain()
 		{
 			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
-			WEEKDAY_TIME t = c.freewar_start_time;
-			DateTime start = opened.Date.AddDays(c.purgatory_war_start_weekday - 1 + 7 * warsFought).AddSeconds(t.hour * 3600 + t.minute * 60 + t.second);
+			DateTime start = opened.Date.AddDays(c.purgatory_war_start_weekday - 1 + 7 * warsFought).AddSeconds(UETimeUtil.GetWeekdayTotalSeconds(c.freewar_start_time));
 			return (int)(start - DateTime.Now).TotalSeconds;
 		}
 
@@ -103,9 +102,8 @@ namespace GameServer
 		static bool WarOn()
 		{
 			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
-			WEEKDAY_TIME e = c.freewar_end_time;
 			int remain = PurgatoryRemain();
-			return remain <= 0 && -remain < e.hour * 3600 + e.minute * 60 + e.second - UETimeUtil.GetWeekdayTotalSeconds(c.freewar_start_time);
+			return remain <= 0 && -remain < UETimeUtil.GetWeekdayTotalSeconds(c.freewar_end_time) - UETimeUtil.GetWeekdayTotalSeconds(c.freewar_start_time);
 		}
 
 		/// <summary>
@@ -132,8 +130,11 @@ namespace GameServer
 		{
 			List<LeagueState> list = new List<LeagueState>();
 			foreach (KeyValuePair<long, uint> t in warTargets)
-				if (t.Value == map && Leagues.Find(t.Key) != null)
-					list.Add(Leagues.Find(t.Key));
+			{
+				LeagueState l = t.Value == map ? Leagues.Find(t.Key) : null;
+				if (l != null)
+					list.Add(l);
+			}
 			LeagueState holder = Leagues.Find(20001);
 			if (holder != null && !list.Contains(holder))
 				list.Add(holder);
@@ -212,10 +213,7 @@ namespace GameServer
 				members.Sort((a, b) => b.Level.CompareTo(a.Level));
 				os.marshal((uint)members.Count);
 				foreach (Role m in members)
-				{
-					byte[] name = System.Text.Encoding.Unicode.GetBytes(m.Name);
-					os.marshal(m.Id).marshal((uint)name.Length).marshal(name).marshal(m.Prof).marshal(m.Gender).marshal(0u).marshal((uint)(m.Level * 10));
-				}
+					Replies.Name(os.marshal(m.Id), m.Name).marshal(m.Prof).marshal(m.Gender).marshal(0u).marshal((uint)(m.Level * 10));
 			}
 			link.SendCommand(os);
 		}

@@ -192,7 +192,7 @@ namespace GameServer
 					bool upgrade = from >= 0;
 					int type = upgrade ? config.weddings[index].upgrade_type : config.weddings[index].cost_type;
 					int cost = upgrade ? config.weddings[index].upgrade_num : config.weddings[index].cost_num;
-					if (!Pay(host, type, cost))
+					if (!Pay(link, type, cost))
 						refused = "the role cannot pay " + cost;
 					else
 						c.wedding_index = index;
@@ -204,26 +204,20 @@ namespace GameServer
 				return;
 			}
 			link.Log("the couple has its wedding " + index);
-			Items.SendMoney(link);
-			link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
 			Sync(link, SelectWedding);
 		}
 
 		/// <summary>Takes the cost in gold, bound diamonds (then diamonds) or diamonds; false when the role has too little.</summary>
-		static bool Pay(Role r, int type, int cost)
+		static bool Pay(Link link, int type, int cost)
 		{
 			if (type == Gold)
-			{
-				if (r.Money < cost)
-					return false;
-				r.Money -= cost;
-				return true;
-			}
-			int bind = type == BindDiamond ? System.Math.Min(r.BindCash, cost) : 0;
-			if (r.Cash < cost - bind)
+				return Economy.PayMoney(link, cost);
+			if (type == BindDiamond)
+				return Economy.PayCash(link, cost);
+			if (link.Role.Cash < cost)
 				return false;
-			r.BindCash -= bind;
-			r.Cash -= cost - bind;
+			link.Role.Cash -= cost;
+			Economy.SendCash(link);
 			return true;
 		}
 
@@ -251,7 +245,7 @@ namespace GameServer
 					refused = "no wedding bought";
 				else if ((husband ? c.husband_first : c.wife_first) == 0 != first)
 					refused = first ? "sent already" : "never sent";
-				else if (!first && !Pay(host, Diamond, config.weddings[index].invitation_cost))
+				else if (!first && !Pay(link, Diamond, config.weddings[index].invitation_cost))
 					refused = "the role cannot pay " + config.weddings[index].invitation_cost;
 				else
 				{
@@ -274,8 +268,6 @@ namespace GameServer
 				return;
 			}
 			link.Log("the invitations go to " + guests + " friends, for " + invitation.time);
-			if (!first)
-				link.SendCommand(Replies.Command(UEGSCmdS2C.HOST_CASH).marshal(link.Role.Cash));
 			Sync(link, Mail);
 		}
 	}

@@ -31,6 +31,7 @@ namespace GameServer
 			return 100 * r.Level + Items.EquipPower(r);
 		}
 
+		/// <summary>The role's fight power's parts (SELF_FIGHT_VALUE): by level, and its worn equipment's.</summary>
 		public static void SendFightValue(Link link)
 		{
 			Role r = link.Role;

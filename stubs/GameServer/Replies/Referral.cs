@@ -38,9 +38,8 @@ namespace GameServer
 	static class Referral
 	{
 		const int LeaderLevel = 35, FollowersMax = 5, LivingSeconds = 30 * 24 * 3600;
-		const int Money = -2;
-		/// <summary>The invite gift (BatchAward 2195): (item, count) pairs, -2 money.</summary>
-		static readonly int[] gift = { 21001, 5, 21003, 1, Money, 2000 };
+		/// <summary>The invite gift (the BatchAward table's, as the special config's spread_gift_id names it).</summary>
+		const int Gift = 2195;
 
 		static Role Find(Link link, long id)
 		{
@@ -97,10 +96,7 @@ namespace GameServer
 		[Command(UEGSCmdC2S.BIND_SPREAD_CODE)]
 		static void BindSpreadCode(Link link, OctetsStreamLE cmd)
 		{
-			uint size = cmd.unmarshal_uint();
-			byte[] code = new byte[size];
-			for (int i = 0; i < size; i++)
-				code[i] = cmd.unmarshal_byte();
+			byte[] code = cmd.unmarshal_bytes();
 			Role r = link.Role;
 			long id;
 			if (r.SpreadLeader != 0)
@@ -126,16 +122,7 @@ namespace GameServer
 				r.SpreadTime = World.Now;
 				leader.SpreadFollowers.Add(r.Id);
 				link.Log("bound the invite code of " + leader.Name);
-				for (int i = 0; i < gift.Length; i += 2)
-				{
-					if (gift[i] == Money)
-					{
-						r.Money += gift[i + 1];
-						Items.SendMoney(link);
-					}
-					else
-						Economy.Give(link, gift[i], gift[i + 1]);
-				}
+				Welfare.Award(link, Gift);
 			}
 		}
 	}

@@ -74,6 +74,7 @@ namespace GameServer
 			{ 34560, new[] { BindCash, 6 } }, { 34561, new[] { BindCash, 30 } }, { 34562, new[] { BindCash, 98 } },
 			{ 34563, new[] { BindCash, 5 } }, { 34564, new[] { BindCash, 10 } }, { 34565, new[] { BindCash, 20 } },
 			{ 34566, new[] { 21001, 5, Money, 200 } },
+			{ 2195, new[] { 21001, 5, 21003, 1, Money, 2000 } },
 		};
 		static readonly Dictionary<string, int[]> giftCodes = new Dictionary<string, int[]> { { "WELCOME21", new[] { 21003, 1, 21001, 5 } } };
 
@@ -193,7 +194,8 @@ namespace GameServer
 			SendInfo(link);
 		}
 
-		static void Award(Link link, int batch)
+		/// <summary>A batch award into the role's pack, money and bound diamonds (also the referral's invite gift, Referral).</summary>
+		internal static void Award(Link link, int batch)
 		{
 			int[] a = awards[batch];
 			for (int i = 0; i < a.Length; i += 2)
