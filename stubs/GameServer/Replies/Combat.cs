@@ -1,7 +1,9 @@
 // Stand-in for the game's game server: the role in combat. Its stats (OWN_EXT_PROP: the most HP and MP,
-// attack, run speed) and its state (SELF_INFO_0: level, HP, MP) come with its full data, reckoned from
-// its profession and level as the class configs of the app package give them (warrior 120 HP and
-// 12 more a level, mage 90 and 9); so do its skills (HOST_SKILL_DATA, and BRANCH_DATA for the skill
+// attack, armour, damage, defence, run speed) and its state (SELF_INFO_0: level, HP, MP) come with its full data,
+// reckoned from its profession and level: HP, attack, armour, damage and defence as the first level band of the
+// class configs of the app package gives them and a level raises them (warrior 120 HP and 12 more a level, mage
+// 90 and 9; damage 2 more at both ends, defence 1), MP the stand-in's own (40 and 2 more a level, mage 80 and 4);
+// so do its skills (HOST_SKILL_DATA, and BRANCH_DATA for the skill
 // screen): the profession's normal attack and four skills, three not learned yet, and the bloodline skills
 // of its class config, none learned (the bloodline tab's; not in BRANCH_DATA, which is the active skills'). LEARN_SKILL
 // raises a skill by a level for the money the skill's learn record asks (the skills.txt costs),
@@ -88,11 +90,14 @@ namespace GameServer
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_SET_FORCE_ATTACK_RE).marshal(link.Role.PkMask));
 		}
 
-		/// <summary>The role's stats (OWN_EXT_PROP), reckoned from its profession and level; with tips (a level-up)
-		/// the client shows what rose (DlgTipProp).</summary>
+		/// <summary>The role's stats (OWN_EXT_PROP), reckoned from its profession and level (attack, armour, damage and
+		/// defence: its class config's first level band, raised each level as DlgLevelUnlock shows); with tips (a
+		/// level-up) the client shows what rose (DlgTipProp).</summary>
 		static void ExtProp(Link link, bool tips = false)
 		{
 			Role r = link.Role;
+			CHARACTER_CLASS_CONFIG.PROF_LVL_PROP p = AppData.Get<CHARACTER_CLASS_CONFIG>(AppData.Get<SPECIAL_ID_CONFIG>(Qte.SpecialIds).character_class_conf_id[r.Prof]).lvl_prop_data[0];
+			int n = r.Level - p.level_required;
 			if (r.Hp < 0 || r.Hp > r.MaxHp) r.Hp = r.MaxHp;
 			if (r.Mp < 0 || r.Mp > r.MaxMp) r.Mp = r.MaxMp;
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.OWN_EXT_PROP);
@@ -100,8 +105,9 @@ namespace GameServer
 			for (int i = 0; i < 2 + 2 + 2 + 5 + 5 + 1 + 15 + 15; i++)			// regeneration, damage and defence
 				os.marshal(0);													// corrections, luck, masteries, resistances
 			os.marshal(RunSpeed).marshal(RunSpeed).marshal(RunSpeed);			// run, mount, fly
-			os.marshal(10 * r.Level).marshal(5 * r.Level).marshal(8 + 2 * r.Level).marshal(12 + 2 * r.Level);	// attack, armour, damage
-			os.marshal(5 * r.Level).marshal(0).marshal(0);						// defence, spell damage and defence
+			os.marshal((int)(p.hit + n * p.lvlup_hit)).marshal((int)(p.evade + n * p.lvlup_evade));		// attack, armour
+			os.marshal((int)(p.min_att + n * p.lvlup_min_att)).marshal((int)(p.max_att + n * p.lvlup_max_att));	// damage
+			os.marshal((int)(p.defence + n * p.lvlup_defence)).marshal(0).marshal(0);	// defence, spell damage and defence
 			os.marshal(0f).marshal(0).marshal(0f).marshal(0).marshal(0f);		// damage ratio, critical rates
 			os.marshal(0).marshal(0).marshal(0).marshal(0);						// luck, direct damage, exp and heal add-ons
 			link.SendCommand(os);

@@ -17,7 +17,7 @@ namespace GameServer
 		/// <summary>The seconds a break lasts at most (the client's count-down on the boss).</summary>
 		const byte BreakSeconds = 30;
 		/// <summary>The special-id config naming the professions' class configs.</summary>
-		const uint SpecialIds = 57;
+		public const uint SpecialIds = 57;
 
 		public static readonly Resident Boss = new Resident { Id = (1L << 56) | 3461, Tid = 3461, Level = 5, X = 8f, Z = 12f, Hp = 400, MaxHp = 400, Faction = 2 };
 		/// <summary>The boss's break points left.</summary>
