@@ -172,7 +172,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The role gains experience (HOST_EXP, its total in the level); each level it passes raises its
-		/// level (LEVEL_UP), its stats and its HP and MP to the new most.
+		/// level (LEVEL_UP), its fight value, its stats and its HP and MP to the new most.
 		/// </summary>
 		public static void GainExp(Link link, long exp)
 		{
@@ -194,6 +194,7 @@ namespace GameServer
 			{
 				r.Hp = r.MaxHp;
 				r.Mp = r.MaxMp;
+				Profile.SendFightValue(link);
 				link.SendCommand(Replies.Command(UEGSCmdS2C.LEVEL_UP).marshal(r.Id).marshal((ushort)r.Level));
 				ExtProp(link, true);
 			}

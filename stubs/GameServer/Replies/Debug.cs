@@ -2,7 +2,7 @@
 // The console sends a command's own id with its integer arguments ("gs ID ARGS", or a named command
 // such as "money N", id 1987). The stand-in answers the money command (the role's money becomes N)
 // and its own level command, id 1700 ("gs 1700 N": the role goes up to level N, when that is above its level, as a level-up from
-// the server: LEVEL_UP, its stats) and its adventure level command, id 1701 ("gs 1701 N": the role's adventure
+// the server: LEVEL_UP, its fight value, its stats) and its adventure level command, id 1701 ("gs 1701 N": the role's adventure
 // level becomes N, PLAYER_CHANGE_REPUTATION of PLAYER_REPU_ADVENTURE_LEVEL); other ids get no reply.
 using LANRAREL.Common;
 
