@@ -1,5 +1,6 @@
 // Stand-in for the game's game server: the role's profile. The full data brings its fight power
-// (SELF_FIGHT_VALUE: the role and its worn equipment) and its stamina (VITAL_INFO); its combat values
+// (SELF_FIGHT_VALUE: the role and its worn equipment; sent again, with the welfare's tiers, when its level or worn equipment changes)
+// and its stamina (VITAL_INFO); its combat values
 // are the combat job's (Combat.Stats). Stamina is bought (PAY_ADD_VITAL) with a stamina potion or with
 // diamonds, more each time (VITAL_BUY_CONFIG 1465). Renaming (RENAME_ROLE) costs the diamonds of the special ids'
 // record and is answered by the link server's RenameRole_Re.
@@ -31,13 +32,14 @@ namespace GameServer
 			return 100 * r.Level + Items.EquipPower(r);
 		}
 
-		/// <summary>The role's fight power's parts (SELF_FIGHT_VALUE): by level, and its worn equipment's.</summary>
+		/// <summary>The role's fight power's parts (SELF_FIGHT_VALUE): by level, and its worn equipment's; then the welfare's tiers, which count them.</summary>
 		public static void SendFightValue(Link link)
 		{
 			Role r = link.Role;
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SELF_FIGHT_VALUE);
 			os.marshal(100 * r.Level).marshal(Items.EquipPower(r)).marshal(0).marshal(0).marshal(0).marshal(0).marshal(0).marshal(0);
 			link.SendCommand(os);
+			Welfare.SendInfo(link);
 		}
 
 		/// <summary>The role's stamina (UEGSS2CVitalInfo): what it has, bought today, what changed and why.</summary>

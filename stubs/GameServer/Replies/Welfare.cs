@@ -9,7 +9,8 @@
 // for its activities that day (GetChargeAwardInfo, sent as it enters the world). Their state comes from the
 // delivery server, as the client asks for it
 // (GetChargeAwardInfo -> ChargeAwardNotify: the tiers reached, and of those the ones not taken; the fund and
-// the pass only once bought, the notice marking every activity in it as qualified) and again after each change; AcceptActivityAward takes reached tiers not taken yet, their
+// the pass only once bought, the notice marking every activity in it as qualified) and again after each change (also with each
+// fight value: a level gained, equipment worn); AcceptActivityAward takes reached tiers not taken yet, their
 // batch awards (the BatchAward table) going into the pack; PayActivityAward buys the fund or the pass. A gift code
 // (UseGiftCard) is redeemed once a role: its items go into the pack; an unknown code, or one used, is
 // refused.
@@ -174,7 +175,7 @@ namespace GameServer
 		}
 
 		/// <summary>The activities' state, all of them (the client takes the notice as the whole list).</summary>
-		static void SendInfo(Link link)
+		internal static void SendInfo(Link link)
 		{
 			Role r = link.Role;
 			ChargeAwardNotify notify = new ChargeAwardNotify();
