@@ -5,7 +5,8 @@
 // chooses the war's map (SetLeagueActivity): the league enters the war, the host gets the war's state and
 // the leagues' scores (their members' levels and kill points), each league's kill ranking
 // (GET_LEAGUE_KILLER_TOP_LIST), and after WarSeconds the result: the best score wins, each league gets the
-// kill points of its place. Iron, whose chairman is a resident, then calls its boss, up for its
+// kill points of its place, and the host gains the war's experience (Combat.GainExp). Iron, whose chairman
+// is a resident, then calls its boss, up for its
 // boss_war_time; a role joining Iron meanwhile is told (the boss's notice and time). A league's dinner is
 // declared by its chairman (SetLeagueActivity): till then GetLeagueActivity answers it is not ready;
 // once declared, the league gets the declaration (LeagueBroadcast, which tells where it is) and the
@@ -221,14 +222,14 @@ namespace GameServer
 		/// <summary>
 		/// The war ends: the league of the highest score wins (and holds the map); the host leaves the war state and gets
 		/// the result (LEAGUE_FREEWAR_RESULT): the winner, its experience (the war's exp task's, freewar_exp_task_id, none
-		/// here: 100 a level), its score, and the kill points its league won by its place (free_war_award_kp, once its
-		/// score reaches free_war_award_threshold), which its league gains; the next purgatory war is a week later
-		/// (GetLeagueActivityCfg_Re).
+		/// here: 100 a level, which it gains), its score, and the kill points its league won by its place
+		/// (free_war_award_kp, once its score reaches free_war_award_threshold), which its league gains; the next
+		/// purgatory war is a week later (GetLeagueActivityCfg_Re).
 		/// </summary>
 		static void EndWar(Link link, LeagueState l, uint map)
 		{
 			LEAGUE_ACTIVITY_CONFIG c = AppData.Get<LEAGUE_ACTIVITY_CONFIG>(5493);
-			long winner;
+			long winner, exp = link.Role.Level * 100;
 			int score, kp = 0;
 			lock (World.Lock)
 			{
@@ -252,7 +253,8 @@ namespace GameServer
 						CallBoss(link, f, c);
 			}
 			link.SendCommand(Replies.Command(UEGSCmdS2C.PLAYER_LEAVE_SPEC_STATE).marshal(link.Role.Id).marshal((byte)UENetDef.SPEC_STATE.LEAGUE_WAR));
-			link.SendCommand(Replies.Command(UEGSCmdS2C.LEAGUE_FREEWAR_RESULT).marshal(winner).marshal((long)(link.Role.Level * 100)).marshal((uint)score).marshal((uint)kp));
+			link.SendCommand(Replies.Command(UEGSCmdS2C.LEAGUE_FREEWAR_RESULT).marshal(winner).marshal(exp).marshal((uint)score).marshal((uint)kp));
+			Combat.GainExp(link, exp);
 			link.Send(new LeagueReputationNotify { leagueid = l.Id, category = 0, reputation = l.Reputation() });
 			link.Send(new GetLeagueActivityCfg_Re { roleid = link.Role.Id, remain_time = PurgatoryRemain() });
 		}
