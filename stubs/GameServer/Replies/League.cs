@@ -7,7 +7,9 @@
 // each such event goes into the league's record. The chairman may change the castes' rights. Leaving (WithdrawLeague) hands the chairmanship to
 // the next member, or ends a league left empty. The chairman renames the league (LeagueRename, paid in
 // diamonds; a name a league has is refused). A member donates once (the league tasks of DlgLeagueDonation):
-// money or diamonds into the league's funds, and contribution for the member.
+// money or diamonds into the league's funds, and contribution for the member. The chairman dismisses the
+// league (DismissLeague: it is marked as dismissing) or calls that off (UndoDismissLeague); another member
+// is refused, and so is a dismissal already begun or a call-off of none.
 using System.Collections.Generic;
 using System.Linq;
 using LANRAREL;
@@ -38,6 +40,8 @@ namespace GameServer
 		public readonly List<LeagueMessageInfo> Record = new List<LeagueMessageInfo>();
 		/// <summary>The castes' rights as the chairman set them (LeagueModifyRights); null for the defaults.</summary>
 		public RpcDataVector<LeagueRightsInfo> Rights;
+		/// <summary>Whether the chairman is dismissing the league (DismissLeague, till UndoDismissLeague).</summary>
+		public bool Dismissing;
 
 		public LeagueBasicInfo Basic()
 		{
@@ -59,6 +63,7 @@ namespace GameServer
 			i.announce = Octets.wrap(Announce, "UNICODE");
 			i.level = Level;
 			i.chairman_id = Chairman;
+			i.status = Dismissing ? (uint)UELeague.STATUS_LEAGUE.STATUS_LEAGUE_DELETING : 0u;
 			i.reputation = Reputation();
 			i.full_members_num = Members.FindAll(m => m.Caste != (byte)LEAGUE_CASTES.CASTE_RESERVE).Count;
 			i.reserve_members_num = Members.Count - i.full_members_num;
@@ -455,6 +460,35 @@ namespace GameServer
 				host.Caste = 0;
 			}
 			link.Send(new WithdrawLeague_Re { roleid = link.Role.Id });
+		}
+
+		/// <summary>
+		/// The chairman marks the league as dismissing, or clears the mark: refused (ERR_LEAGUE_NO_RIGHT) to a role
+		/// that is not its chairman, and to a league already dismissing, or not dismissing.
+		/// </summary>
+		static uint Dismiss(Link link, bool dismissing)
+		{
+			lock (World.Lock)
+			{
+				LeagueState l = Of(link.Role);
+				if (l == null || link.Role.Caste != (byte)LEAGUE_CASTES.CASTE_CHAIRMAN || l.Dismissing == dismissing)
+					return (uint)NET_ERROR.ERR_LEAGUE_NO_RIGHT;
+				l.Dismissing = dismissing;
+				link.Log("league " + l.Name + (dismissing ? " is being dismissed" : ": its dismissal is called off"));
+			}
+			return 0;
+		}
+
+		[Protocol(LANRAREL.DismissLeague.PROTOCOL_TYPE)]
+		static void DismissLeague(Link link, DismissLeague p)
+		{
+			link.Send(new DismissLeague_Re { roleid = link.Role.Id, retcode = Dismiss(link, true) });
+		}
+
+		[Protocol(LANRAREL.UndoDismissLeague.PROTOCOL_TYPE)]
+		static void UndoDismissLeague(Link link, UndoDismissLeague p)
+		{
+			link.Send(new UndoDismissLeague_Re { roleid = link.Role.Id, retcode = Dismiss(link, false) });
 		}
 	}
 }
