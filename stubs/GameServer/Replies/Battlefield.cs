@@ -71,7 +71,7 @@ namespace GameServer
 
 		static int Score(ArenaFighter f, int elapsed)
 		{
-			return f.Level * ScorePerLevel * Math.Min(elapsed, FightTime) / FightTime;
+			return f.Level * ScorePerLevel * Math.Max(0, Math.Min(elapsed, FightTime)) / FightTime;
 		}
 
 		static void BattleStart(Link link, uint tid)
