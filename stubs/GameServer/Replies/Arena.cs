@@ -75,7 +75,7 @@ namespace GameServer
 			new LadderFighter { Id = (1L << 52) + 19004, Name = "Mira", Prof = 3, Gender = 1, Level = 6, FightValue = 300 },
 		};
 
-		/// <summary>The role's ladder, made the first time it is asked for: the images, then the role.</summary>
+		/// <summary>The role's ladder, made the first time it is asked for: the images, then the role, whose level and fight power are its own as they are now.</summary>
 		static List<LadderFighter> Ladder(Role r)
 		{
 			if (r.Ladder == null)
@@ -84,6 +84,9 @@ namespace GameServer
 				r.Ladder.Add(new LadderFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level });
 				r.LadderBest = r.Ladder.Count;
 			}
+			LadderFighter self = r.Ladder.Find(f => f.Id == r.Id);
+			self.Level = r.Level;
+			self.FightValue = (uint)Profile.FightPower(r);
 			return r.Ladder;
 		}
 
