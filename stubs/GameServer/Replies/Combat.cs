@@ -206,7 +206,8 @@ namespace GameServer
 
 		/// <summary>
 		/// A cast on the selected NPC: the role performs the skill (OBJECT_PERFORM_SKILL), the target is
-		/// struck (OBJECT_BE_ATTACKED), the skill ends (STOP_SKILL) and the target's HP falls (NPC_INFO_0); an NPC with no HP left dies (NPC_DIED)
+		/// struck (OBJECT_BE_ATTACKED) for the skill's damage, or for the damage the cast carries (a QTE stage's, Qte.cs),
+		/// the skill ends (STOP_SKILL) and the target's HP falls (NPC_INFO_0); an NPC with no HP left dies (NPC_DIED)
 		/// and gives the role its money (PICKUP_MONEY) and experience. A wolf still standing (not a broken boss, Qte.cs) bites back; the role with no HP left
 		/// dies (HOST_DIED), with the revive dialog's data (HOST_RESURRECT_INFO).
 		/// </summary>
@@ -215,6 +216,10 @@ namespace GameServer
 		{
 			int skill = cmd.unmarshal_ushort();
 			long target = cmd.unmarshal_long();
+			// the caster's position and direction
+			for (int i = 0; i < 6; i++)
+				cmd.unmarshal_float();
+			byte qteLevel = cmd.unmarshal_byte();
 			Role r = link.Role;
 			Resident npc = Presence.Find(target);
 			if (r.Hp <= 0 || r.Skills == null || !r.Skills.ContainsKey(skill) || npc == null || npc.Tid == 0 || npc.Hp <= 0)
@@ -228,7 +233,7 @@ namespace GameServer
 				return;
 			}
 			byte level = r.Skills[skill];
-			int damage = Damage(r, skill);
+			int damage = qteLevel > 0 ? qteLevel : Damage(r, skill);
 			OctetsStreamLE perform = Replies.Command(UEGSCmdS2C.OBJECT_PERFORM_SKILL).marshal(r.Id).marshal((ushort)skill).marshal(level)
 				.marshal((byte)0).marshal((ushort)500).marshal((byte)0).marshal((byte)0).marshal(target);
 			for (int i = 0; i < 8; i++)

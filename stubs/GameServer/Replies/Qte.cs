@@ -3,7 +3,8 @@
 // client's world with the map. Each strike on it takes its damage from the boss's break points (the
 // config's bp; BOSS_BREAK_NOTIFY keeps the client's bar); when they run out the boss is broken and the
 // striker enters the QTE (PLAYER_QTE_NOTIFY with the boss): the client then casts its class config's
-// qte_enter_skill_id, and at the end of each stage that stage's trigger_skill_id; the cast of the last
+// qte_enter_skill_id, and at the end of each stage that stage's trigger_skill_id, which strikes for the
+// damage the cast carries (the stage's ratings times its valuePerLevel, Combat.cs); the cast of the last
 // stage's (qte_stage_num) ends the QTE and the break (both notifies with the leave flag), the break points
 // whole again. A broken boss strikes no one back.
 using LANRAREL.Common;
