@@ -69,7 +69,7 @@ public class UECheckVersion
 		MandatoryUpdate = false;
 		if (mLoadVersionThread != null && mLoadVersionThread.ThreadState == ThreadState.Running)
 		{
-			mLoadVersionThread.Abort();
+			mLoadVersionThread.Join();
 			mLoadVersionThread = null;
 		}
 		if (mDownloader != null)

@@ -323,7 +323,7 @@ namespace Update
 
 			if (mWebClientThread != null && mWebClientThread.ThreadState == ThreadState.Running)
 			{
-				mWebClientThread.Abort();
+				mWebClientThread.Join();
 			}
 
 			mWebClientThread = new Thread(WebClientLoadingProc);
