@@ -223,8 +223,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The invitations (a WeddingInvitation inside the command, with the wedding's time): the sender's side is
-		/// marked as sent at that time; a later sending costs the wedding's invitation_cost in diamonds. Answered
-		/// with the couple (reason 13); the guests are the sender's friends.
+		/// marked as sent at that time; a later sending costs the wedding's invitation_cost in diamonds, bound ones
+		/// first. Answered with the couple (reason 13); the guests are the sender's friends.
 		/// </summary>
 		[Command(UEGSCmdC2S.SEND_INVITATION)]
 		static void SendInvitation(Link link, OctetsStreamLE cmd)
@@ -245,7 +245,7 @@ namespace GameServer
 					refused = "no wedding bought";
 				else if ((husband ? c.husband_first : c.wife_first) == 0 != first)
 					refused = first ? "sent already" : "never sent";
-				else if (!first && !Pay(link, Diamond, config.weddings[index].invitation_cost))
+				else if (!first && !Economy.PayCash(link, config.weddings[index].invitation_cost))
 					refused = "the role cannot pay " + config.weddings[index].invitation_cost;
 				else
 				{
