@@ -334,7 +334,11 @@ public class LoginWorldTests
             announce.accountid = new Octets("acc-0001");
             announce.cluster_id = 11;
             w.session.AddNewProtocol(announce);
-            RoleList ask = Assert.IsType<RoleList>(w.Next());
+            // once the keys are exchanged the link pings (and keeps alive) at each second's turn (WatchDog), which may come first
+            Protocol next = w.Next();
+            while (next is PingCounter || next is KeepAlive)
+                next = w.Next();
+            RoleList ask = Assert.IsType<RoleList>(next);
             Assert.Equal("acc-0001", ask.accountid.ToString());
             Assert.Equal(-1, ask.handle);
             Assert.Equal("acc-0001", w.session.AccountID);
