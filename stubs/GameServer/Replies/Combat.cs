@@ -43,6 +43,15 @@ namespace GameServer
 		{
 			get { return Prof == 3 ? 80 + 4 * (Level - 1) : 40 + 2 * (Level - 1); }
 		}
+
+		/// <summary>The special-id config naming the professions' class configs.</summary>
+		const uint SpecialIds = 57;
+
+		/// <summary>Its profession's class config (its level bands, its QTE).</summary>
+		public CHARACTER_CLASS_CONFIG ClassConfig
+		{
+			get { return AppData.Get<CHARACTER_CLASS_CONFIG>(AppData.Get<SPECIAL_ID_CONFIG>(SpecialIds).character_class_conf_id[Prof]); }
+		}
 	}
 
 	static class Combat
@@ -96,7 +105,7 @@ namespace GameServer
 		static void ExtProp(Link link, bool tips = false)
 		{
 			Role r = link.Role;
-			CHARACTER_CLASS_CONFIG.PROF_LVL_PROP p = AppData.Get<CHARACTER_CLASS_CONFIG>(AppData.Get<SPECIAL_ID_CONFIG>(Qte.SpecialIds).character_class_conf_id[r.Prof]).lvl_prop_data[0];
+			CHARACTER_CLASS_CONFIG.PROF_LVL_PROP p = r.ClassConfig.lvl_prop_data[0];
 			int n = r.Level - p.level_required;
 			if (r.Hp < 0 || r.Hp > r.MaxHp) r.Hp = r.MaxHp;
 			if (r.Mp < 0 || r.Mp > r.MaxMp) r.Mp = r.MaxMp;

@@ -17,8 +17,6 @@ namespace GameServer
 		const int BossMap = 1701;
 		/// <summary>The seconds a break lasts at most (the client's count-down on the boss).</summary>
 		const byte BreakSeconds = 30;
-		/// <summary>The special-id config naming the professions' class configs.</summary>
-		public const uint SpecialIds = 57;
 
 		public static readonly Resident Boss = new Resident { Id = (1L << 56) | 3461, Tid = 3461, Level = 5, X = 8f, Z = 12f, Hp = 400, MaxHp = 400, Faction = 2 };
 		/// <summary>The boss's break points left.</summary>
@@ -56,7 +54,7 @@ namespace GameServer
 			if (npc != Boss)
 				return false;
 			Role r = link.Role;
-			CHARACTER_CLASS_CONFIG c = AppData.Get<CHARACTER_CLASS_CONFIG>(AppData.Get<SPECIAL_ID_CONFIG>(SpecialIds).character_class_conf_id[r.Prof]);
+			CHARACTER_CLASS_CONFIG c = r.ClassConfig;
 			if (breaker != null)
 			{
 				if (breaker == r && c.qte_stage_num > 0 && skill == c.qte_stage[c.qte_stage_num - 1].trigger_skill_id)
