@@ -187,7 +187,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The role gains experience (HOST_EXP, its total in the level); each level it passes raises its
-		/// level (LEVEL_UP), its fight value, its stats and its HP and MP to the new most.
+		/// level (LEVEL_UP), its fight value and the welfare's tiers, its stats and its HP and MP to the new most.
 		/// </summary>
 		public static void GainExp(Link link, long exp)
 		{
@@ -210,6 +210,7 @@ namespace GameServer
 				r.Hp = r.MaxHp;
 				r.Mp = r.MaxMp;
 				Profile.SendFightValue(link);
+				Welfare.SendInfo(link);
 				link.SendCommand(Replies.Command(UEGSCmdS2C.LEVEL_UP).marshal(r.Id).marshal((ushort)r.Level));
 				ExtProp(link, true);
 			}

@@ -177,7 +177,7 @@ namespace GameServer
 			link.SendCommand(Replies.Command(UEGSCmdS2C.SET_COOLDOWN).marshal(MergeCoolDown).marshal(ArrangeTime));
 		}
 
-		/// <summary>Swaps two slots, within a pack or between a pack and the worn equipment (equipping), then resends the fight value.</summary>
+		/// <summary>Swaps two slots, within a pack or between a pack and the worn equipment (equipping), then resends the fight value and the welfare's tiers, which count it.</summary>
 		[Command(UEGSCmdC2S.SWAP_ITEM)]
 		static void SwapItem(Link link, OctetsStreamLE cmd)
 		{
@@ -202,6 +202,7 @@ namespace GameServer
 			}
 			link.SendCommand(Replies.Command(UEGSCmdS2C.SWAP_ITEM).marshal(where1).marshal(where2).marshal(index1).marshal(index2).marshal((byte)0));
 			Profile.SendFightValue(link);
+			Welfare.SendInfo(link);
 		}
 
 		/// <summary>Sorts a pack as the client asks (pairs of source and destination slots), then starts the cool-down.</summary>

@@ -32,14 +32,13 @@ namespace GameServer
 			return 100 * r.Level + Items.EquipPower(r);
 		}
 
-		/// <summary>The role's fight power's parts (SELF_FIGHT_VALUE): by level, and its worn equipment's; then the welfare's tiers, which count them.</summary>
+		/// <summary>The role's fight power's parts (SELF_FIGHT_VALUE): by level, and its worn equipment's.</summary>
 		public static void SendFightValue(Link link)
 		{
 			Role r = link.Role;
 			OctetsStreamLE os = Replies.Command(UEGSCmdS2C.SELF_FIGHT_VALUE);
 			os.marshal(100 * r.Level).marshal(Items.EquipPower(r)).marshal(0).marshal(0).marshal(0).marshal(0).marshal(0).marshal(0);
 			link.SendCommand(os);
-			Welfare.SendInfo(link);
 		}
 
 		/// <summary>The role's stamina (UEGSS2CVitalInfo): what it has, bought today, what changed and why.</summary>

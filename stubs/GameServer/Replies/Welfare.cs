@@ -9,8 +9,8 @@
 // for its activities that day (GetChargeAwardInfo, sent as it enters the world). Their state comes from the
 // delivery server, as the client asks for it
 // (GetChargeAwardInfo -> ChargeAwardNotify: the tiers reached, and of those the ones not taken; the fund and
-// the pass only once bought, the notice marking every activity in it as qualified) and again after each change (also with each
-// fight value: a level gained, equipment worn); AcceptActivityAward takes reached tiers not taken yet, their
+// the pass only once bought, the notice marking every activity in it as qualified) and again after each change (also when a
+// level is gained or equipment worn, which its tiers count); AcceptActivityAward takes reached tiers not taken yet, their
 // batch awards (the BatchAward table) going into the pack; PayActivityAward buys the fund or the pass. A gift code
 // (UseGiftCard) is redeemed once a role: its items go into the pack; an unknown code, or one used, is
 // refused.
