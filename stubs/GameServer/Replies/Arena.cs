@@ -81,7 +81,7 @@ namespace GameServer
 			if (r.Ladder == null)
 			{
 				r.Ladder = Images.Select(f => new LadderFighter { Id = f.Id, Name = f.Name, Prof = f.Prof, Gender = f.Gender, Level = f.Level, FightValue = f.FightValue }).ToList();
-				r.Ladder.Add(new LadderFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender, Level = r.Level });
+				r.Ladder.Add(new LadderFighter { Id = r.Id, Name = r.Name, Prof = r.Prof, Gender = r.Gender });
 				r.LadderBest = r.Ladder.Count;
 			}
 			LadderFighter self = r.Ladder.Find(f => f.Id == r.Id);
