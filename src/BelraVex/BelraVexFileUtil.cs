@@ -516,7 +516,7 @@ namespace BelraVex
                 // A missing file gives string.Empty, the same result as an empty file.
                 return string.Empty;
             }
-            FileStream fs = new FileStream(textFilePath, System.IO.FileMode.Open);
+            FileStream fs = new FileStream(textFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
             string str = sr.ReadToEnd();
             sr.Close();
