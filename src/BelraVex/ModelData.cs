@@ -349,10 +349,14 @@ namespace BelraVex
                 return;
             }
 
-            // With no skeleton no further callback fires, and OnFinishedCallBack is never invoked.
+            // With no skeleton no parts are loaded, and the finished callback fires at once.
             if (mSkeleton != null)
             {
                 mSkeleton.LoadModelPart(OnSkeletonLoaded);
+            }
+            else
+            {
+                SendCallBack();
             }
         }
 
