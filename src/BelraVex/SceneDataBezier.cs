@@ -255,7 +255,7 @@ namespace BelraVex
                 fCos = -1;
 
 
-            float fAngle = Mathf.Acos(fCos);
+            float fAngle = Mathf.Acos(fCos) * Mathf.Rad2Deg;
             fAngle *= u;
             // Parallel or opposite directions make the cross product zero, so the rotation axis is
             // undefined.
@@ -548,6 +548,7 @@ namespace BelraVex
                 this.PassMapVail = bezier.PassMapVail;
                 this.HighAccuracy = bezier.HighAccuracy;
                 this.PathMoveCurve = bezier.PathMoveCurve;
+                this.PathMoveCheckRadius = bezier.PathMoveCheckRadius;
                 this.ParadeCurve = bezier.ParadeCurve;
 
                 mLstPoint.Clear();
@@ -639,7 +640,7 @@ namespace BelraVex
                         // 更新时间
                         // s = v0t + 1/2at^2
                         // v0+at = v1 ==> v0t + 1/2(v1-v0)t = s ==> t = 2(s/(v0+v1))
-                        float fSpeed1 = Mathf.Sqrt(sample0.Speed * sample0.Speed + 2.0f * seg.Acceleration * u);
+                        float fSpeed1 = Mathf.Sqrt(fSpeed * fSpeed + 2.0f * seg.Acceleration * u);
                         // Elapsed time over the piece is 2s/(v0+v1). A zero sum gives infinity.
                         fTimePrev += 2 * u / (fSpeed + fSpeed1);
 
