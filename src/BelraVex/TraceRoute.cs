@@ -157,6 +157,12 @@ namespace BelraVex
 		{
             // The reply is recorded before the continuation check, so the final reply is still
             // added unless ProcessNode finds mIsDone already set.
+            if (e.Reply == null)
+            {
+                ProcessNode(null, IPStatus.Unknown, 0L, e.Cancelled, e.Error);
+                mIsDone = true;
+                return;
+            }
             ProcessNode(e.Reply.Address, e.Reply.Status, e.Reply.RoundtripTime, e.Cancelled, e.Error);
 			if (!mIsDone)
 			{
@@ -197,7 +203,8 @@ namespace BelraVex
                 {
                     PingReply reply = ping.Send(address, MAX_TIMEOUT_TIME);
                     roundTripTime = reply.RoundtripTime;
-                    status = reply.Status;
+                    if (status == IPStatus.Success)
+                        status = reply.Status;
                 }
                 catch (PingException)
                 {
