@@ -386,7 +386,7 @@ namespace BelraVex
 			var oractioni = GetActionInList(param.actName);
             if (null == oractioni)
             {
-                UELogMan.LogMsg("QueueAction no action of name: " + param.actName + " entity:"+Parent.Entity.PathName+ " guid:" + Parent.Entity.GUID, LoggerFile.LF_DEFAULT);
+                UELogMan.LogMsg("QueueAction no action of name: " + param.actName + ((null != Parent && null != Parent.Entity) ? " entity:"+Parent.Entity.PathName+ " guid:" + Parent.Entity.GUID : ""), LoggerFile.LF_DEFAULT);
                 return false;
             }
 

@@ -271,8 +271,7 @@ namespace BelraVex
 			UELogicActionBar oriaction = GetActionInList(param.actName);
 			if (null == oriaction)
 			{
-				// Reads Parent.Entity, so this path needs both parent and entity non-null.
-				UELogMan.LogMsg("QueueAction no action of name: "+ param.actName + " entity:"+Parent.Entity.PathName + " guid:"+Parent.Entity.GUID, LoggerFile.LF_DEFAULT);
+				UELogMan.LogMsg("QueueAction no action of name: "+ param.actName + ((null != Parent && null != Parent.Entity) ? " entity:"+Parent.Entity.PathName + " guid:"+Parent.Entity.GUID : ""), LoggerFile.LF_DEFAULT);
 				return false;
 			}
 			UEACTIONLAYER layer = oriaction.ActionLayer;
