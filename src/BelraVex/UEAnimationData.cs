@@ -79,6 +79,7 @@ namespace BelraVex
         {
             // Releases callbacks or assets from any earlier load before the name list is rebuilt.
             ReleaseData();
+            mLoadNameList.Clear();
             string animname = string.Empty;
             for (int i = 0; i < mClipData.Count; i++)
             {
@@ -117,13 +118,20 @@ namespace BelraVex
 
         internal override void ReleaseData()
         {
-            // While still loading, only pending callbacks are cancelled; assets are released only
-            // once they have loaded.
+            // While still loading, pending callbacks are cancelled and clips that already called
+            // back are released; otherwise assets are released once they have loaded.
             if (State == MODEL_PART_LOAD_STATE.LOADING_COMPONENT)
             {
                 for (int i = 0; i < mLoadNameList.Count; i++)
                 {
-                    BelraVexRoot.ResMgrImp.ReleaseAssetCallback(mLoadNameList[i], OnLoadAnimRes);
+                    if (mCatchForDestroy.Contains(mLoadNameList[i]))
+                    {
+                        BelraVexRoot.ResMgrImp.ReleaseAsset(mLoadNameList[i]);
+                    }
+                    else
+                    {
+                        BelraVexRoot.ResMgrImp.ReleaseAssetCallback(mLoadNameList[i], OnLoadAnimRes);
+                    }
                 }
             }
 
