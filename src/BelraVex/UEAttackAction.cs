@@ -369,7 +369,7 @@ namespace BelraVex
             for (int i = 0; i < ListComponent.Count; ++i)
             {
                 ListComponent[i].AttackAction = this;
-                ListComponent[i].FinishCallback += OnFlyFinished;
+                ListComponent[i].FinishCallback = OnFlyFinished;
             }
         }
 
@@ -526,7 +526,7 @@ namespace BelraVex
                 BeginAction<UEAttackHitComponent>();
                 BeginAction<UEAttackFlyBackComponent>();
             }
-            else if (IsAllAttackActionFinished())
+            if (IsAllAttackActionFinished())
             {
                 PlayState = ATTACK_ACTION_PLAY_STATE.FINISHED;
             }
