@@ -75,7 +75,7 @@ namespace BelraVex
             float time = dwDeltaTime;
             m_vCenter += m_vMoveDir * m_fSpeed * time;
             m_fRadius -=  m_fShrinkRate * time;
-            m_fAngle -= _ang_vel * time;
+            m_fAngle -= _ang_vel * 1000.0f * time;
 
             Vector3 off_dir = m_vAxisX * (Mathf.Cos(m_fAngle) * m_fRadius)
                             + m_vAxisY * (Mathf.Sin(m_fAngle) * m_fRadius);
