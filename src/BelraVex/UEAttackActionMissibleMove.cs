@@ -42,7 +42,7 @@ namespace BelraVex
             m_vMoveDir.y = 0.0f;
             m_vMoveDir.Normalize();
 
-            float fAngle = (90 + 180 * UnityEngine.Random.Range(0, 1)) * Mathf.Deg2Rad;
+            float fAngle = (90 + 180 * UnityEngine.Random.Range(0, 2)) * Mathf.Deg2Rad;
             Quaternion q = ConvertFromAxisAngle(Unit_y, fAngle);
             m_vMoveDir = RotateVec(q, m_vMoveDir);
 
