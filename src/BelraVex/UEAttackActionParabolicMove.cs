@@ -26,10 +26,10 @@ namespace BelraVex{
                 Vector3 vTargetDir = vTarget - vHost;
                 CalcRange(vTargetDir.normalized);
 
-                // The two calls draw separate offsets, so the origin used by TickMove differs from
-                // the start used for aiming.
+                // One offset is drawn, so the origin used by TickMove matches the start used for
+                // aiming.
                 m_vOrgPos = vHost + GetRandOff();
-                m_vPos = vHost + GetRandOff();
+                m_vPos = m_vOrgPos;
             }
             else
             {
