@@ -94,12 +94,16 @@ namespace BelraVex
         private float lighttime;
 
         /// <summary>
-        /// mParam starts at zero. Widths and step length only reach it through the setters,
-        /// CloneData or Load.
+        /// mParam starts from the default chain sizes. Later widths and step length reach it
+        /// through the setters, CloneData or Load.
         /// </summary>
         public UEAttackIronChainComponent() : base(UEAttackActionType.IronChainEffect)
         {
             mParam = new UEChainParam();
+            mParam.StartWidth = _IronStartWidth;
+            mParam.EndWidth = _IronEndWidth;
+            mParam.SetpLength = _IronSetpLength;
+            mParam.MoveTime = _MoveTime;
         }
 
         [UEEditorField(UEEditorFieldTypes.NameOfObject)]
@@ -477,6 +481,10 @@ namespace BelraVex
             if (mEffectName != string.Empty)
             {
                 setRes.Add(mEffectName);
+            }
+            if (!string.IsNullOrEmpty(mLightEffectName))
+            {
+                setRes.Add(mLightEffectName);
             }
         }
 
