@@ -56,8 +56,13 @@ namespace BelraVex
 				}
 			}
 
-			// Only a clip still in PLAYING counts as the last track; one already fading or loading
-			// is left alone.
+			// A last track still loading or waiting for its fade-in is marked FINISHED so Update
+			// drops it. Only a clip in PLAYING is faded out; one already fading is left alone.
+			UEAudioClip pendingClip = GetMusicInMap(mLastSound);
+			if(pendingClip != null && (pendingClip.PlayType == AUDIO_PLAY_TYPE.LOADING_CLIP || pendingClip.PlayType == AUDIO_PLAY_TYPE.BEFORE_FADEIN))
+			{
+				pendingClip.PlayType = AUDIO_PLAY_TYPE.FINISHED;
+			}
 			UEAudioClip lastClip = GetClipInMap(mLastSound);
 			if(lastClip != null)
 			{
