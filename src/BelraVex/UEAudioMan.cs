@@ -18,6 +18,7 @@ namespace BelraVex
         private UEAudio mUISound;
         private UEAudio mActionSound;
         private bool mSurrpress = false;
+        private bool mMuted = false;
         private List<UEAudio> mSoundList = new List<UEAudio>();
 		
 		/// <summary>
@@ -71,12 +72,14 @@ namespace BelraVex
                 float volume = NGUITools.soundVolume;
                 // This overwrites the saved UI volume with the current NGUI value, so a volume set
                 // straight on NGUITools is the one restored.
-                SetSaveScaleVolume(UE_SOUND_TYPE.SOUND_UI,volume);
+                if (!mMuted) SetSaveScaleVolume(UE_SOUND_TYPE.SOUND_UI,volume);
+                mMuted = true;
                 NGUITools.soundVolume = 0.0f;
             }
             else
             {
                 AudioListener.volume = 1.0f;
+                mMuted = false;
                 float volume = GetSaveVolume(UE_SOUND_TYPE.SOUND_UI);
                 NGUITools.soundVolume = volume;
             }
