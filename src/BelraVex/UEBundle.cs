@@ -529,7 +529,10 @@ namespace BelraVex
             {
                 Priority = (UNBUNDLE_PRIORITY)fs.Reader.ReadInt32();
             }
-            StayType = (ASSET_STAY_TYPE)fs.Reader.ReadInt32();
+            if (version > 4)
+            {
+                StayType = (ASSET_STAY_TYPE)fs.Reader.ReadInt32();
+            }
             if (version > 5)
             {
                 BundleState = (BUNDLE_STATE)fs.Reader.ReadInt32();
