@@ -34,8 +34,9 @@ namespace BelraVex
                 }
             }
 
-            // The persistent folder must already exist or File.Copy throws. Returns true whenever
+            // The persistent folder is created if missing. Returns true whenever
             // no exception escapes.
+            Directory.CreateDirectory(BelraVexRoot.PersistentDataPath);
             DeepCopyFolderFiles(rootPath, BelraVexRoot.PersistentDataPath, "*.unity3d");
             DeepCopyFolderFiles(rootPath, BelraVexRoot.PersistentDataPath, "*.bundle");
             DeepCopyFolderFiles(rootPath, BelraVexRoot.PersistentDataPath, "*.bytes");
