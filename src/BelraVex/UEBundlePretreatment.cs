@@ -111,6 +111,12 @@ namespace BelraVex
                     UELogMan.LogMsg("pretreatment BeginloadDepBundle: " + Time.realtimeSinceStartup + " count: " + mDicDepBundle.Count, LoggerFile.LF_DEFAULT);
                 }
                 State = BUNDLE_PRETREATMENT_STATE.LOADING_BUNDLE;
+                if (IsALLDepBundleLoaded())
+                {
+                    LoadDepdentAssets();
+                    LoadNoDepBundle();
+                    return;
+                }
                 var it= mDicDepBundle.GetEnumerator();
                 // Every dependency load starts at once. Completion is checked in each callback,
                 // because they can finish in any order.
@@ -123,7 +129,7 @@ namespace BelraVex
 
         /// <summary>
         /// A package that is already loaded gets no callback, so a set made only of loaded packages
-        /// never calls the completion callback.
+        /// is finished by the caller.
         /// </summary>
         private bool LoadBundle(UEBundle bundle, System.Action<string, UEDownLoading> callback)
         {
@@ -207,6 +213,11 @@ namespace BelraVex
                 UELogMan.LogMsg("pretreatment BeginLoadNoDepBundle: " + Time.realtimeSinceStartup + " count: " + mDicBundle.Count, LoggerFile.LF_DEFAULT);
             }
             State = BUNDLE_PRETREATMENT_STATE.LOADING_BUNDLE;
+            if (AllBundleLoaded())
+            {
+                LoadAllAssets();
+                return;
+            }
             var it = mDicBundle.GetEnumerator();
             while (it.MoveNext())
             {
