@@ -7,6 +7,9 @@ namespace BelraVex
     {
         public UECDBrushCell()
         {
+            LstCDBrush = new List<CDBrush>();
+            AABB = new AABB();
+            AABB.Clear();
         }
 
         public AABB AABB { get; set; }
@@ -236,6 +239,7 @@ namespace BelraVex
 
                 UECDBrushCell cell = GetCell(key);
 
+                bool found = false;
                 if (cell != null)
                 {
                     for (int j = 0; j < cell.LstCDBrush.Count; ++j)
@@ -244,11 +248,12 @@ namespace BelraVex
                         {
                             cell.LstCDBrush.RemoveAt(j);
                             lstChanges.Add(cell);
+                            found = true;
                             break;
                         }
                     }
                 }
-                else
+                if (!found)
                 {
                     for (int j = 0; j < _LstOutSideCDBrush.Count; ++j)
                     {
@@ -417,23 +422,24 @@ namespace BelraVex
 
                     UECDBrushCell cell = GetCell(key);
 
-                    if (cell == null)
+                    if (cell != null)
                         continue;
 
                     if (_MapCDBrushCell.Count == _NumCellCol * _NumCellRow)
                     {
                         foreach (KeyValuePair<uint, UECDBrushCell> kPair in _MapCDBrushCell)
                         {
-                            if (kPair.Value.Used)
+                            if (!kPair.Value.Used)
                             {
                                 UECDBrushCell newcell = kPair.Value;
-                                if (newcell != null)
+                                if (newcell == null)
                                 {
                                     _MapCDBrushCell.Remove(kPair.Key);
                                     newcell = new UECDBrushCell();
                                     _MapCDBrushCell[ key ] = newcell;
                                     newcell.Used = true;
                                     bchanged = true;
+                                    break;
                                 }
                                 else
                                 {
