@@ -171,9 +171,12 @@ namespace BelraVex
             }
             else
             {
-                // Brushes are rebuilt from the current hulls before the CBD save, so the file
-                // matches the hulls even after hulls were added or removed.
-                Transform();
+                // When hulls are present, brushes are rebuilt from them before the CBD save, so the
+                // file matches the hulls even after hulls were added or removed.
+                if (mLstConvexHullData.Count > 0)
+                {
+                    Transform();
+                }
                 return SaveCBD(fs);
             }
         }
