@@ -94,8 +94,8 @@ namespace BelraVex
             _LeftTopZ = mParent.TerrainRect.yMax;
             _CollideHMap.Clear();
 
-            // A vertex outside the terrain is logged and not added. After that, every later index
-            // is shifted and the count falls short of rows × cols.
+            // A vertex outside the terrain is logged and stored at HEIGHT_MIN, so every later index
+            // keeps its place.
             for (int r = 0; r < GetRowVertNum(); ++r)
             {
                 for (int c = 0; c < GetColVertNum(); ++c)
@@ -112,6 +112,7 @@ namespace BelraVex
                     }
                     else
                     {
+                        _CollideHMap.Add(HEIGHT_MIN);
                         UELogMan.LogMsg("pos: " + pos, LoggerFile.LF_DEFAULT);
                     }
                 }
@@ -120,13 +121,13 @@ namespace BelraVex
         public void SetPosHeight(Vector3 pos)
         {
             Rect rcTerrain = mParent.TerrainRect;
-            // The offset is floored to whole units before dividing by the grid size. With a grid
-            // size of 2 and an offset of 3.7, 3 / 2 gives x = 1.
-            int x = Mathf.FloorToInt(pos.x - rcTerrain.xMin);
-            x = Mathf.FloorToInt(x / mParent.GridSize);
+            // The offset is divided by the grid size before flooring. With a grid
+            // size of 2 and an offset of 3.7, 3.7 / 2 gives x = 1.
+            float fx = pos.x - rcTerrain.xMin;
+            int x = Mathf.FloorToInt(fx / mParent.GridSize);
 
-            int y = Mathf.FloorToInt(rcTerrain.yMax - pos.z);
-            y = Mathf.FloorToInt(y / mParent.GridSize);
+            float fy = rcTerrain.yMax - pos.z;
+            int y = Mathf.FloorToInt(fy / mParent.GridSize);
 
             // The row stride is width / GridSize + 1 vertices, the same as GetColVertNum when the
             // map was built from the same terrain.
@@ -160,9 +161,9 @@ namespace BelraVex
             float fractX = colf - col;
             float fractZ = rowf - row;
 
-            // When col or row lands on the last vertex line, idx2 reaches the next row or beyond.
-            // The count checks below return 0 in that case.
-            if (col < 0 || row < 0 || col >= numCol || row >= numRow)
+            // A cell needs a vertex on its far side, so a col or row on the last vertex line
+            // returns 0.
+            if (col < 0 || row < 0 || col >= numCol - 1 || row >= numRow - 1)
             {
                 normal = Vector3.up;
                 return 0;
@@ -222,10 +223,9 @@ namespace BelraVex
                 return 0;
             }
             Rect rcTerrain = mParent.TerrainRect;
-            // Both the offset and the grid size are truncated to int here. A GridSize under 1
-            // becomes 0 and the division throws.
-            int ix = (int)(x - rcTerrain.xMin) / (int)GridSize;
-            int iz = (int)(rcTerrain.yMax - z) / (int)GridSize;
+            // The offset is divided by the grid size and the result is truncated to int.
+            int ix = (int)((x - rcTerrain.xMin) / GridSize);
+            int iz = (int)((rcTerrain.yMax - z) / GridSize);
             // No height interpolation is done. This returns the nearest lower-left vertex height.
             int idx = iz * GetColVertNum() + ix;
             if (idx >= 0 && idx < _CollideHMap.Count)
