@@ -129,9 +129,12 @@ namespace BelraVex
                 }
             }
 
-            // With no brushes, the tree is not rebuilt and keeps whatever it held before.
+            // With no brushes, the tree is released and not rebuilt.
             if (brushes.Count == 0)
+            {
+                _Tree.Release();
                 return;
+            }
 
 
             _Tree.Build(brushes, 16, 16);
