@@ -145,11 +145,13 @@ namespace BelraVex
             if (loading == null || loading.WWWLoad == null)
             {
                 UELogMan.LogError("load bundle error: www is null! " + name, LoggerFile.LF_DEFAULT);
+                SendLoadBundleErrorCallBack(bundle);
+                mDicLoadingBundle.Remove(name);
                 return;
             }
             bundle.SetAssetBundle(loading.WWWLoad.assetBundle);
-            // Removed from the loading map only after a valid download; on failure the entry stays
-            // in the map.
+            // Removed from the loading map after a valid download; a failed download is removed
+            // above.
             mDicLoadingBundle.Remove(name);
 
             var startTime = Time.realtimeSinceStartup;
@@ -224,6 +226,9 @@ namespace BelraVex
             if (loading == null || loading.WWWLoad == null)
             {
                 UELogMan.LogError("load bundle error: www is null! " + name, LoggerFile.LF_DEFAULT);
+                SendLoadBundleErrorCallBack(bundle);
+                mDicLoadingBundle.Remove(name);
+                mParent.InitBundleCount -= 1;
                 return;
             }
             bundle.SetAssetBundle(loading.WWWLoad.assetBundle);
@@ -256,8 +261,13 @@ namespace BelraVex
 
                 }
             }
+            for (int i = 0; i < bundle.LstCallBack.Count; i++)
+            {
+                LoadAsset(bundle.LstCallBack[i].AssetName, bundle.LstCallBack[i].Callback, mParent.LoadAsync, bundle);
+            }
+            bundle.LstCallBack.Clear();
             bundle.Release(false);
-            // The counter is lowered only on success; an early return above leaves init waiting.
+            // The counter is lowered once for every finished download, whether it succeeded or failed.
             mParent.InitBundleCount -= 1;
         }
         #endregion
