@@ -66,6 +66,7 @@ namespace BelraVex
                     // A level is already loading; marking the bundle ready lets this level be
                     // loaded next.
                     mState = SCENE_LOADING_STATE.SCENE_BUNDLE_CHANGE_LOADED;
+                    return true;
                 }
                 string scenename = assetname.Replace(".unity3d", string.Empty);
                 LoadScene(scenename);
@@ -145,7 +146,7 @@ namespace BelraVex
 
         /// <summary>
         /// A download for a bundle no longer in the loading map is ignored; a failed download is
-        /// only removed from the map.
+        /// removed from the map and its pending switch is dropped.
         /// </summary>
         protected void OnLoadBundle(string name, UEDownLoading loading)
         {
@@ -179,6 +180,15 @@ namespace BelraVex
             else
             {
                 mDicLoadingBundle.Remove(name);
+                mNewScene = string.Empty;
+                if (mState == SCENE_LOADING_STATE.SCENE_BUNDLE_CHANGED_LOADING)
+                {
+                    mState = SCENE_LOADING_STATE.SCENE_LOADING;
+                }
+                else if (mState == SCENE_LOADING_STATE.SCENE_BUNDLE_LOADING)
+                {
+                    mState = SCENE_LOADING_STATE.NONE;
+                }
             }
         }
 
