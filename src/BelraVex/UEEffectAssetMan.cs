@@ -111,19 +111,23 @@ namespace BelraVex
         }
 
         /// <summary>
-        /// Only the first effect depending on the failed bundle is removed, because the dictionary
-        /// cannot change while it is being enumerated.
+        /// Every effect depending on the failed bundle is collected first and removed after the
+        /// loop, because the dictionary cannot change while it is being enumerated.
         /// </summary>
         private void ProcessLoadBundleError(string bundlename)
         {
+            List<string> lstErrorLoadingEffect = new List<string>();
             var it = mDicLoadingEffect.GetEnumerator();
             while (it.MoveNext())
             {
                 if (it.Current.Value.ReleaseBundleRefInError(bundlename))
                 {
-                    mDicLoadingEffect.Remove(it.Current.Key);
-                    break;
+                    lstErrorLoadingEffect.Add(it.Current.Key);
                 }
+            }
+            for (int i = 0; i < lstErrorLoadingEffect.Count; i++)
+            {
+                mDicLoadingEffect.Remove(lstErrorLoadingEffect[i]);
             }
         }
 
