@@ -735,11 +735,15 @@ namespace BelraVex
         }
 
         /// <summary>
-        /// Higher priority values sort first. The comparer never returns 0, so equal priorities
-        /// keep no defined order, and List.Sort may reorder them between sorts.
+        /// Higher priority values sort first. Equal priorities compare as 0 and keep no defined
+        /// order, and List.Sort may reorder them between sorts.
         /// </summary>
         private int SortLoaderByPriority(UEEffectAssetLoadInfo l, UEEffectAssetLoadInfo r)
         {
+            if ((int)r.Priority == (int)l.Priority)
+            {
+                return 0;
+            }
             if ((int)r.Priority <= (int)l.Priority)
             {
                 return -1;

@@ -766,11 +766,11 @@ namespace BelraVex
         }
 
         /// <summary>
-        /// Never returns 0, even for equal priorities, so the comparer is not consistent for sort
-        /// algorithms that check for equality.
+        /// Higher priorities sort first; equal priorities compare as 0.
         /// </summary>
         public static Int32 SortByPriority(UEEntityAction left, UEEntityAction right)
         {
+            if (left.mPriority == right.mPriority) return 0;
             if (left.mPriority > right.mPriority) return -1;
             return 1;
         }
