@@ -378,6 +378,7 @@ namespace BelraVex
             long hashid = -1;
             for (int i = mCachedLst.Count - 1; i >= 0; i--)
             {
+                hashid = mCachedLst[i].GetUseMask();
                 if (false == mCachedLst[i].OnLeaveScene())
                 {
                     // At most MAX_SINGLE_CACHED_COUNT surviving releasable items are kept per
@@ -396,6 +397,11 @@ namespace BelraVex
                         noreleasecount++;
                     }
 
+                }
+                else
+                {
+                    mCachedItemMap.Remove(hashid);
+                    mCachedLst.RemoveAt(i);
                 }
             }
 
