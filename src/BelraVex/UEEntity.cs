@@ -717,12 +717,13 @@ public class UEEntity : UEGameObjectResource
 			return;
 		}
 
-		// The object is briefly activated so its bounds can be measured, then switched off again.
+		// The object is briefly activated so its bounds can be measured, then returned to its previous state.
 		if (!GameObject.activeInHierarchy)
 		{
+			bool wasActive = GameObject.activeSelf;
 			GameObject.SetActive(true);
 			UEGameObjectUtil.GetGameObjectAABB(GameObject, ref mAABB);
-			GameObject.SetActive(false);
+			GameObject.SetActive(wasActive);
 		}
 		else
 		{
