@@ -729,18 +729,19 @@ namespace BelraVex
                 ActionList = new List<UEEntityAction>();
             }
             ActionList.Clear();
-            // The count is trusted as read. Entries whose Load fails are skipped, so the list can
-            // end up shorter than count.
+            // The count is trusted as read. An entry whose Load fails stops the load, since the
+            // entries after it would be read at the wrong place.
             int count = fs.Reader.ReadInt32();
             for (int i = 0; i < count; i++)
             {
                 // The action is built with a default param whose name is null. Load is expected to
                 // fill in the name.
                 UEEntityAction action = new UEEntityAction(new UEActionParam(), mParent);
-                if (action.Load(fs, version))
+                if (!action.Load(fs, version))
                 {
-                    ActionList.Add(action);
+                    return false;
                 }
+                ActionList.Add(action);
             }            
             return true;
         }

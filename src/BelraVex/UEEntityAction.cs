@@ -290,18 +290,19 @@ namespace BelraVex
             for (Int32 i = 0; i < count; i++)
             {
                 UEActionType type = (UEActionType)fs.Reader.ReadInt32();
-                // A component is dropped if its type is unknown or its own Load fails. The count
-                // still assumes every entry was consumed, so a failing Load must still read its
-                // full payload.
+                // An unknown type or a component whose own Load fails stops the load. Its bytes
+                // cannot be skipped, so the entries after it cannot be read at the right place.
                 UEActionComponent comp = UEActionComponent.CreateActionComp(type);
-                if (comp != null)
+                if (comp == null)
                 {
-                    comp.EntityAct = this;
-                    if (comp.Load(fs, version))
-                    {
-                        this.ListComponent.Add(comp);
-                    }
+                    return false;
                 }
+                comp.EntityAct = this;
+                if (!comp.Load(fs, version))
+                {
+                    return false;
+                }
+                this.ListComponent.Add(comp);
             }
 
             return true;

@@ -220,19 +220,17 @@ namespace BelraVex
             }
             //create act list
             int nCount = fs.Reader.ReadInt32();
-            // Unknown types and entries that fail to load are skipped. Because their bytes are not
-            // consumed, the entries after them can read at the wrong place.
+            // Unknown types and entries that fail to load stop the load. Their bytes cannot be
+            // skipped, so the entries after them cannot be read at the right place.
             for (int i = 0; i < nCount; ++i)
             {
                 UEActionType eType = (UEActionType)fs.Reader.ReadInt32();
                 UEActionData pData = UEActionData.CreateActionData(eType);
-                if (pData != null)
+                if (pData == null || !pData.Load(fs, version))
                 {
-                    if (pData.Load(fs, version))
-                    {
-                        LstData.Add(pData);
-                    }
+                    return false;
                 }
+                LstData.Add(pData);
             }
             return true;
         }
