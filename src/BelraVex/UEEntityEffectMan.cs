@@ -134,9 +134,13 @@ namespace BelraVex
             {
                 while (enumerator.MoveNext())
                 {
-                    // Placed effects are not moved into _EffectLst, so after this clear
-                    // RemoveEffect and OnDestroy no longer reach them.
+                    // Placed effects are moved into _EffectLst, so after this clear
+                    // RemoveEffect and OnDestroy still reach them.
                     enumerator.Current.Value.ApplyEffectInfo(base.Entity);
+                    if (!this._EffectLst.ContainsKey(enumerator.Current.Key))
+                    {
+                        this._EffectLst.Add(enumerator.Current.Key, enumerator.Current.Value);
+                    }
                 }
             }
             this.mAddList.Clear();
