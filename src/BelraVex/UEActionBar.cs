@@ -199,8 +199,10 @@ namespace BelraVex
 		{
 			// Passing true destroys the parts but keeps them in the list, so a later Start can
 			// reuse them.
+			UEEntityActionData data = this.mActData;
 			this.DestroyActComponent(true);
 			this.ClearData();
+			this.mActData = data;
 			base.LifeOver = false;
 		}
 
@@ -287,8 +289,8 @@ namespace BelraVex
 		}
 
 		/// <summary>
-		/// Editor only: each call toggles between enabled and disabled and passes the new state to
-		/// the animation pause.
+		/// Editor only: each call toggles between enabled and disabled, and the animation is paused
+		/// while the bar is disabled.
 		/// </summary>
 		public void SetEnable()
 		{
@@ -297,7 +299,7 @@ namespace BelraVex
 				return;
 			}
 			base.Enable = !base.Enable;
-			(this.Entity as UEActorEntity).AnimationComp.PauseAnimation(base.Enable);
+			(this.Entity as UEActorEntity).AnimationComp.PauseAnimation(!base.Enable);
 		}
 
 		internal void ClearData()

@@ -529,7 +529,7 @@ namespace BelraVex
         {
             if (!BelraVexRoot.IsEditor) return;
             Enable = !Enable;
-            (Entity as UEActorEntity).AnimationComp.PauseAnimation(Enable);
+            (Entity as UEActorEntity).AnimationComp.PauseAnimation(!Enable);
         }
 
         /// <summary>

@@ -248,8 +248,10 @@ namespace BelraVex {
         }
 
         internal void Reset() {
+            var data = mActData;
             DestroyActComponent(true);
             ClearData();
+            mActData = data;
             LifeOver = false;
         }
 
@@ -353,7 +355,7 @@ namespace BelraVex {
             // Editor-only pause toggle. The animation is paused together with the bar, and this
             // throws when the entity is not an actor.
             Enable = !Enable;
-            (Entity as UEActorEntity).AnimationComp.PauseAnimation(Enable);
+            (Entity as UEActorEntity).AnimationComp.PauseAnimation(!Enable);
         }
 
         internal void ClearData() {
