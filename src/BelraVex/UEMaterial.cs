@@ -78,12 +78,12 @@ namespace BelraVex
         public bool MaterialSeted { get { return mMatSeted; } }
 
         /// <summary>
-        /// Restores first when already enabled, so the originals recorded in mOldMatDic are never
-        /// overwritten by the effect's own materials.
+        /// Restores first when the effect's materials are still applied, so the originals recorded
+        /// in mOldMatDic are never overwritten by the effect's own materials.
         /// </summary>
         public virtual void Play()
         {
-            if (Enable)
+            if (mMatSeted)
             {
                 RecoverMaterial();
             }
