@@ -114,8 +114,8 @@ namespace BelraVex
             // Reciprocal of the duration: with TotalTime 2, mPercent is 0.5, so power runs from 0
             // to 1 over two seconds. A zero duration gives infinity.
             mPercent = 1.0f / mTotalTime;
-            // Starts the pattern texture load; the texture is attached only if it arrives before
-            // CreateMaterial runs.
+            // Starts the pattern texture load; the texture is attached to the materials whether it
+            // arrives before or after CreateMaterial runs.
             SetShaderNameByType();
             return base.Begin(param);
         }
@@ -154,7 +154,7 @@ namespace BelraVex
         public override void OnDestroy()
         {
             base.OnDestroy();
-            BelraVexRoot.ResMgrImp.ReleaseAsset(DissolveParam.DiffuseTexPath, false);
+            BelraVexRoot.ResMgrImp.ReleaseAsset(DissolveType == DissolveType.Diffuse ? DissolveParam.DiffuseTexPath : DissolveParam.SpecularTexPath, false);
             mDissolveTexture = null;
         }
 
@@ -200,7 +200,7 @@ namespace BelraVex
 
         protected void SetShaderNameByType()
         {
-            string path = DissolveParam.DiffuseTexPath;
+            string path = DissolveType == DissolveType.Diffuse ? DissolveParam.DiffuseTexPath : DissolveParam.SpecularTexPath;
             BelraVexRoot.ResMgr.GetAsset(path, OnLoadTexture, LOADPRIORITY.NORMAL, ASSET_STAY_TYPE.USE_LIFE);
         }
 
@@ -215,6 +215,22 @@ namespace BelraVex
                 UELogMan.LogError("Load Dissolve Texture error!", LoggerFile.LF_DEFAULT);
                 Enable = false;
                 return;
+            }
+            var item = mNewMatDic.GetEnumerator();
+            while (item.MoveNext())
+            {
+                Material[] mats = item.Current.Value;
+                if (mats == null)
+                {
+                    continue;
+                }
+                for (int i = 0; i < mats.Length; ++i)
+                {
+                    if (null != mats[i] && mats[i].HasProperty("_DissolveTex"))
+                    {
+                        mats[i].SetTexture("_DissolveTex", mDissolveTexture);
+                    }
+                }
             }
         }
     }
