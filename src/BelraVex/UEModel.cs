@@ -259,7 +259,6 @@ namespace BelraVex
 
             HasDefaultSkin = false;
             SkinPath = null;
-            mSkeleton = null;
             ModelAnimation = null;
             for (int i = 0; i < mListObjectComponent.Count; i++)
             {
@@ -270,6 +269,7 @@ namespace BelraVex
             mListBJHangPointTransforms.Clear();
             //所有删除动态mesh的操作都关联和引用有关系
             DestroyRenderMesh();
+            mSkeleton = null;
         }
 	
         public string GetModelPath()
@@ -854,6 +854,8 @@ namespace BelraVex
             if (obj == null)
             {
                 UELogMan.LogError("onLoadModData error data is null: " + name,LoggerFile.LF_DEFAULT);
+                LoadingState = MODEL_LOAD_STATE.LOADING_MODEL_DATA_ERROR;
+                SendLoadCallBack();
                 return;
             }
 
@@ -861,8 +863,11 @@ namespace BelraVex
             // description bytes.
             if (obj.GetType() == typeof(UEModel))
             {
+                Reset();
                 if (CloneData(obj as UEModel) == false)
                 {
+                    LoadingState = MODEL_LOAD_STATE.LOADING_MODEL_DATA_ERROR;
+                    SendLoadCallBack();
                     return;
                 }
             }
@@ -879,6 +884,8 @@ namespace BelraVex
 
                 if (LoadDataFromBytes(name, obj as UnityEngine.Object) == false)
                 {
+                    LoadingState = MODEL_LOAD_STATE.LOADING_MODEL_DATA_ERROR;
+                    SendLoadCallBack();
                     return;
                 }
             }
@@ -1136,6 +1143,8 @@ namespace BelraVex
             {
                 return false;
             }
+            comp.ParentHangPoint = hh;
+            comp.ChildHangPoint = cc;
             comp.Name = file;
             return comp.LoadModelPart(OnCompLoaded);
         }
@@ -1204,11 +1213,12 @@ namespace BelraVex
                 UELogMan.LogMsg("Add attacher error, hanger name: " + hanger + " conflict!",LoggerFile.LF_DEFAULT);
                 return false;
             }
-            // This check runs after the new component has been added, so a failure here leaves an
-            // attach component with no file in the list.
+            // This check runs after the new component has been added, so a failure here takes that
+            // attach component back out of the list.
             if (string.Empty == hh || string.Empty == cc)
             {
                 UELogMan.LogMsg("Add attach error of attachname: " + hanger + " hhbind: " + hh + " ccbind: " + cc,LoggerFile.LF_DEFAULT);
+                RemoveAttachByHangerName(hanger);
                 return false;
             }
             if (comp.IsTheSameHanger(hanger, hh, cc, file, comp.FollowType))
