@@ -25,6 +25,9 @@ namespace BelraVex
         // 资源名字
         protected string mName = string.Empty;
 
+        // 当前实例所用资源名字
+        private string mLoadedName = string.Empty;
+
         // 资源ID
         protected int mUserID = -1;
 
@@ -204,6 +207,10 @@ namespace BelraVex
 
             // A different asset replaces the old one, so the old instance is destroyed first; that
             // also resets mResOK and mNeedCombine.
+            if (null != mCompObj)
+            {
+                BelraVexRoot.ResMgrImp.ReleaseAsset(mLoadedName, false);
+            }
             DestoryObject();
             if (null == mCompObj)
             {
@@ -222,6 +229,7 @@ namespace BelraVex
             }
 
             mResOK = true;
+            mLoadedName = name;
 
             // Instantiate adds "(Clone)" to the name; it is stripped so later reloads can compare
             // against the asset name in the same-asset check.
@@ -705,7 +713,7 @@ namespace BelraVex
         {
             get
             {
-                if (innerAnimation != null)
+                if (innerAnimation != null && innerAnimation.gameObject == CompObject)
                     return innerAnimation;
 
                 if (CompObject == null)
