@@ -228,9 +228,10 @@ namespace BelraVex
             // Stale bone entries are dropped before parsing so a failed load cannot mix old and
             // new lists.
             mModelSkinData.Clear();
+            UEBinaryFile reader = null;
             try
             {
-                UEBinaryFile reader = new UEBinaryFile();
+                reader = new UEBinaryFile();
                 if (!reader.OpenRead(bytes))
                 {
                     reader.Close();
@@ -257,11 +258,20 @@ namespace BelraVex
                 Name = mModelSkinData.GetSkinPathName();
 
                 reader.Close();
+                reader = null;
                 Load();
             }
             catch (System.Exception e)
             {
                 UELogMan.LogException(e, LoggerFile.LF_DEFAULT);
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                State = MODEL_PART_LOAD_STATE.LOADING_FAILED;
+                mNeedCombine = false;
+                mResOK = false;
+                SendSkinLoad();
             }
         }
 
