@@ -135,10 +135,10 @@ namespace BelraVex
             base.Update();
             if (Enable && CanPlay)
             {
-                // Example: with TotalTime 2, an mTime of 0.5 gives 0.25, and fade-in sends 1 minus
+                // Example: with TotalTime 2, an mTime of 0.5 gives 0.25, and fade-out sends 1 minus
                 // that, 0.75.
                 float power = mTime * mPercent;
-                if (mIsFadeIn)
+                if (!mIsFadeIn)
                 {
                     power = 1f - power;
                 }
