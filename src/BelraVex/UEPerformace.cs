@@ -60,11 +60,15 @@ namespace BelraVex
 
         /// <summary>
         /// For each name, logs every sample and then one summary line with the mean. For example,
-        /// samples 0.1, 0.2 and 0.3 log "count:3 time: 0.2". DicInfo must already have been created
-        /// by AddLoadTime.
+        /// samples 0.1, 0.2 and 0.3 log "count:3 time: 0.2". Nothing is logged if AddLoadTime
+        /// never created DicInfo.
         /// </summary>
         public void WriteLog()
         {
+            if (null == DicInfo)
+            {
+                return;
+            }
             Dictionary<string, List<ResDebugData>>.Enumerator em = DicInfo.GetEnumerator();
             while (em.MoveNext())
             {
