@@ -42,7 +42,7 @@ namespace BelraVex
             {
                 return false;
             }
-            if (!base.Push(name, res))
+            if (!base.Push(name, res) && null != res)
             {
                 AddEffect(res);
             }
