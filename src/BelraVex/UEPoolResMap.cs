@@ -96,10 +96,9 @@ namespace BelraVex
             var info = GetResInfo(hashcode);
             if (info != null)
             {
-                info.Status = PoolObjStatus.IDLE;
-                // Returning to idle restarts the destroy countdown, so a reused entry gets the
-                // full idle time again.
-                info.DestroyTime = UEPoolResInfo.MAXLEFTTIME;
+                // The entry's own ReleaseRes returns it to idle and restarts the destroy countdown,
+                // so a reused entry gets the full idle time again.
+                info.ReleaseRes();
                 return true;
             }
             return false;
