@@ -296,7 +296,7 @@ namespace BelraVex
             while (it.MoveNext())
             {
                 var bundle = man.GetLoadedBundle(it.Current.Key);
-                if (bundle == null)
+                if (bundle == null || !bundle.IsLoaded)
                 {
                     ret = false;
                 }
