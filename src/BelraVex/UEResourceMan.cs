@@ -224,11 +224,12 @@ namespace BelraVex
                 this.IsResReady = true;
                 return true;
             }
-            // Ready is set before bundle initialization and stays true even if the bundle map
-            // fails to load. That failure is only logged.
+            // Ready is set before bundle initialization and cleared again if the bundle map
+            // fails to load, so a later call can retry.
             this.IsResReady = true;
             if (!this.DLCMan.InitDLCMan())
             {
+                this.IsResReady = false;
                 UELogMan.LogError("init res man error load bundlemap error!", LoggerFile.LF_DEFAULT);
             }
             return this.IsResReady;
