@@ -24,7 +24,7 @@ namespace BelraVex
                 return false;
             }
 
-            if (mCurScene == assetname)
+            if (mCurScene == assetname.Replace(".unity3d", string.Empty))
             {
                 return false;
             }
