@@ -13,8 +13,12 @@ namespace BelraVex
     {
         public REGION_SHAPE RegionShape
         {
-            get;
-            set;
+            get { return mRegionShape; }
+            set
+            {
+                mRegionShape = value;
+                BuildBound();
+            }
         }
 
         public REGION_PKTYPE RegionPKType
@@ -467,9 +471,8 @@ namespace BelraVex
 
             if (this.RegionShape == REGION_SHAPE.SHAPE_CIRCLE)
             {
-                // This is a 3D distance, not a distance in xz. For a 2D region, a point above or
-                // below Position by more than Radius falls outside.
-                return (Position - pos).magnitude <= Radius;
+                // This is a distance in xz. Height is limited only by the box check above.
+                return new Vector2(Position.x - pos.x, Position.z - pos.z).magnitude <= Radius;
             }
             else if (this.RegionShape == REGION_SHAPE.SHAPE_RECT)
             {
@@ -571,6 +574,7 @@ namespace BelraVex
 
         public delegate bool RegionEventReqCheck(UEScnDataRegion region);
 
+        private REGION_SHAPE mRegionShape; // 区域形状
         private Vector3 mPosition; // 区域位置
         private float mRadius; // 区域圆半径(x)
         private float mLength; // 区域长(x)

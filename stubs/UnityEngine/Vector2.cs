@@ -37,7 +37,7 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
-		float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		float sqrMagnitude { get { return x * x + y * y; } }
 
 		public void Normalize()
