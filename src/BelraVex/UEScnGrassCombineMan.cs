@@ -146,6 +146,10 @@ namespace BelraVex
                 }
 
                 var m = grass.GetGrassMaterial();
+                if (null == m)
+                {
+                    continue;
+                }
                 if (mTempAffectedGrassDic.ContainsKey(m))
                 {
                     mTempAffectedGrassDic[m].Add(grass);
