@@ -125,15 +125,14 @@ namespace BelraVex
 
             Key = fs.Reader.ReadInt32();
             ControllerID = fs.Reader.ReadInt32();
-            // Load reads a length-prefixed string and single-byte booleans, while Save writes 128
-            // bytes and 32-bit ints for these fields, so the two do not read back each other's
-            // output.
-            Name = fs.Reader.ReadString();
+            // The name is a fixed 128-byte field and the flags are 32-bit ints stored inverted,
+            // matching what Save writes.
+            Name = System.Text.Encoding.UTF8.GetString(fs.Reader.ReadBytes(128)).TrimEnd('\0');
             Actived = fs.Reader.ReadInt32();
             WaitTime = fs.Reader.ReadInt32();
             StopTime = fs.Reader.ReadInt32();
-            ActiveTimeInvalid = fs.Reader.ReadBoolean();
-            StopTimeInvalid = fs.Reader.ReadBoolean();
+            ActiveTimeInvalid = fs.Reader.ReadInt32() == 0;
+            StopTimeInvalid = fs.Reader.ReadInt32() == 0;
             ActiveTime.Load(fs, version);
             CStopTime.Load(fs, version);
 
@@ -152,7 +151,13 @@ namespace BelraVex
 
             fs.Writer.Write(Key);
             fs.Writer.Write(ControllerID);
-            fs.Writer.Write(new Byte[128]);
+            byte[] nameBytes = new Byte[128];
+            if (!String.IsNullOrEmpty(Name))
+            {
+                byte[] encoded = System.Text.Encoding.UTF8.GetBytes(Name);
+                Array.Copy(encoded, nameBytes, Math.Min(encoded.Length, nameBytes.Length));
+            }
+            fs.Writer.Write(nameBytes);
             fs.Writer.Write(Actived);
             fs.Writer.Write(WaitTime);
             fs.Writer.Write(StopTime);
