@@ -124,11 +124,10 @@ namespace BelraVex
             }
 
             this.ExportID = fs.Reader.ReadInt32(); //导出ID
-            // Reads a string field and then a separate counted ID list. The ID list is parsed, and
-            // its result is thrown away.
-            this.AttachAreaID = EditSLBinary.LoadString( fs );
+            // Reads the counted ID list and keeps it with the count first, as SaveStringIDs expects.
+            string attachIDs = LoadStringIDs(fs, version);
 
-            LoadStringIDs(fs, version);
+            this.AttachAreaID = string.IsNullOrEmpty(attachIDs) ? "0" : attachIDs.Split(',').Length + "," + attachIDs;
             return true;
         }
 
@@ -138,8 +137,7 @@ namespace BelraVex
             {
                 return false;
             }
-            // Save writes no separate string before the ID list, so the stream does not line up
-            // with what Load reads at that point.
+            // Save writes the ID list directly after ExportID, in the order Load reads it.
             fs.Writer.Write(AreaID);
             fs.Writer.Write((int)this.AreaType);  // 区域摆放属性
             fs.Writer.Write((int)this.NumGen);  // 创建数量
@@ -183,7 +181,7 @@ namespace BelraVex
         /// <summary>
         /// Expects the first item in the string to be the count, followed by the IDs. Example:
         /// "2,7,9" writes 2, 7, 9. A count below 1, or fewer IDs than the count, writes a lone
-        /// count and returns false. Extra IDs past the count are still written.
+        /// count and returns false. Extra IDs past the count are not written.
         /// </summary>
         public static bool SaveStringIDs( UEBinaryFile fs, string ids )
         {
@@ -217,19 +215,24 @@ namespace BelraVex
                 fs.Writer.Write( 0 );
                 return false;
             }
+            int[] attachIDs = new int[ attachNum ];
             try
             {
-                fs.Writer.Write( attachNum );
-                for ( int i = 1; i < arrItem.Length; ++i )
+                for ( int i = 1; i <= attachNum; ++i )
                 {
-                    int attachID = Convert.ToInt32( arrItem[ i ] );
-                    fs.Writer.Write( attachID );
+                    attachIDs[ i - 1 ] = Convert.ToInt32( arrItem[ i ] );
                 }
             }
             catch ( Exception e )
             {
                 UELogMan.LogException( e, LoggerFile.LF_DEFAULT );
+                fs.Writer.Write( 0 );
                 return false;
+            }
+            fs.Writer.Write( attachNum );
+            for ( int i = 0; i < attachNum; ++i )
+            {
+                fs.Writer.Write( attachIDs[ i ] );
             }
             return true;
         }
