@@ -272,7 +272,7 @@ namespace BelraVex
         public Vector3 PosToLook { get; set; }
 
         /// <summary>
-        /// ObjTidToLook is not copied here, so a clone keeps its own value.
+        /// ObjTidToLook is copied along with the other look-at fields.
         /// </summary>
         public override void CloneData(UEScnRegionEvent data)
         {
@@ -282,6 +282,7 @@ namespace BelraVex
             if (null != clookat)
             {
                 DynBuildToLook = clookat.DynBuildToLook;
+                ObjTidToLook = clookat.ObjTidToLook;
                 PosToLook = clookat.PosToLook;
                 LookAtSecond = clookat.LookAtSecond;
             }
