@@ -127,7 +127,7 @@ namespace BelraVex
 
         public void OnLeaveScene()
         {
-            if (!PathName.EndsWith(".mod"))
+            if (PathName != null && !PathName.EndsWith(".mod"))
             {
                 // Pending callbacks are removed so a late load cannot report to an item that has
                 // already left.
