@@ -11,6 +11,9 @@ namespace BelraVex
 		private uint m_uPeriodTime = 460u;
 		private Vector3 m_vOneSide = new Vector3(0f, 0f, 2f);
 		private Vector3 m_vWeakValue = new Vector3(0f, 0f, 0.2f);
+		private uint m_uBeginPeriodTime = 460u;
+		private Vector3 m_vBeginOneSide = new Vector3(0f, 0f, 2f);
+		private Vector3 m_vBeginWeakValue = new Vector3(0f, 0f, 0.2f);
 		private const float EPSINON = 0.000001F;
 		private Vector3 m_vAcceleration = new Vector3(0.7f, 0.7f, 0.7f);
 		private Vector3 m_vIniPoint = new Vector3();
@@ -70,6 +73,9 @@ namespace BelraVex
 			m_uPeriodTime = periodtime;
 			m_vOneSide = oneside;
 			m_vWeakValue = weakvalue;
+			m_uBeginPeriodTime = periodtime;
+			m_vBeginOneSide = oneside;
+			m_vBeginWeakValue = weakvalue;
 
 			if (Enable)
 			{
@@ -136,8 +142,12 @@ namespace BelraVex
 			{
                 if (Loop)
                 {
-                    // Looping restarts with the already decayed swing and period, not the values
+                    // Looping restarts from the rest position with the swing, period and decay
                     // passed to BeginShake.
+                    OnDisabled();
+                    m_uPeriodTime = m_uBeginPeriodTime;
+                    m_vOneSide = m_vBeginOneSide;
+                    m_vWeakValue = m_vBeginWeakValue;
                     OnEnabled();
                     return;
                 }
@@ -236,7 +246,7 @@ namespace BelraVex
 				{
 					// Starts the next cycle from the current elapsed time; because fRate is not
 					// floored, any overshoot past the cycle boundary is dropped.
-					m_uIniCycleTime = fRate * m_uPeriodTime;
+					m_uIniCycleTime = fNow;
 					// The decay step itself shrinks by 30% each cycle, so later cycles fade more
 					// slowly.
 					m_vWeakValue *= 0.7f;
