@@ -130,6 +130,11 @@ namespace BelraVex
             catch (Exception e)
             {
                 UELogMan.LogException(e);
+                if (State == MODEL_PART_LOAD_STATE.LOADING_DATA)
+                {
+                    State = MODEL_PART_LOAD_STATE.LOADING_DATA_FAILED;
+                    SendOnLoaded();
+                }
             }
         }
 
