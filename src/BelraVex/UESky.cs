@@ -394,7 +394,7 @@ namespace BelraVex
             if (_isResumingSky && _loadTexRes[0] != null && _loadTexRes[1] != null && _loadTexRes[2] != null)
             {
                 float realTimedet = BelraVexRoot.RealTime.RealTime - _changeStartTime;
-                if (realTimedet <= _changeTime)
+                if (realTimedet < _changeTime)
                 {
                     float changePer = realTimedet / _changeTime;
                     // Runs from _blendStart down to 0. For example, starting at 0.8 and a quarter
