@@ -123,6 +123,7 @@ namespace BelraVex
                 // so these values reach the AudioSource on its next update.
                 param.Level3D = Is3DLevel ? 1 : 0;
                 param.Volume = Volume;
+                param.Pitch = Pitch;
             }
             return true;
         }
