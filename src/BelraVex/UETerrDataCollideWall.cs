@@ -298,12 +298,12 @@ namespace BelraVex
 			}
 			if (null == _lstPoints)
 			{
-				_lstPoints = list;
+				LstPoints = list;
 				return true;
 			}
 			if (list.Count != _lstPoints.Count)
 			{
-				_lstPoints = list;
+				LstPoints = list;
 				return true;
 			}
 			// Despite its name, this flag is true when a difference has been found.
@@ -318,7 +318,7 @@ namespace BelraVex
 			}
 			if (isSamePointLst)
 			{
-				_lstPoints = list;
+				LstPoints = list;
 				return true;
 			}
 			return false;
