@@ -634,24 +634,23 @@ namespace BelraVex
 
             //把选区的四个顶点加入列表
             Vector3 posdot = new Vector3(rc.xMin, 0, rc.yMax);
-            // posdot.y is compared against the z bounds, but it is always 0 here, so this
-            // effectively checks only x.
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            // posdot.z is compared against the z bounds of the terrain rect.
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 vposlist.Add(posdot);
             }
             posdot = new Vector3(rc.xMin, 0, rc.yMin);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 vposlist.Add(posdot);
             }
             posdot = new Vector3(rc.xMax, 0, rc.yMax);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 vposlist.Add(posdot);
             }
             posdot = new Vector3(rc.xMax, 0, rc.yMin);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 vposlist.Add(posdot);
             }   
@@ -753,7 +752,7 @@ namespace BelraVex
             for (int i = 0; i < vposlist.Count; i++)
             {
                 Vector3 vertpos = vposlist[i];
-                if (vertpos.x > mRcTerrain.xMax || vertpos.x < mRcTerrain.xMin || vertpos.y > mRcTerrain.yMax || vertpos.y < mRcTerrain.yMin)
+                if (vertpos.x > mRcTerrain.xMax || vertpos.x < mRcTerrain.xMin || vertpos.z > mRcTerrain.yMax || vertpos.z < mRcTerrain.yMin)
                 {
                     continue;
                 }
@@ -770,8 +769,8 @@ namespace BelraVex
             }
 
             // Assumes the sorted vertices form a full colmax × rowmax lattice. If fewer points
-            // survive, such as at the terrain edge, the indices can run past vlist, and that is
-            // only logged.
+            // survive, such as at the terrain edge, the indices can run past vlist; that is
+            // logged and no triangles are returned.
             int[] triarray = new int[(colmaxindex - 1) * (rowmaxindex - 1) * 6];
             uint index = 0;
             for (int row = 0; row < rowmaxindex-1; row++)
@@ -789,10 +788,11 @@ namespace BelraVex
                     triarray[index + 5] = next;
                     index += 6;
 
-                    if (selfrole >= vlist.Count || self >= vlist.Count || next >= vlist.Count)
+                    if (selfrole >= vlist.Count || self >= vlist.Count || next + 1 >= vlist.Count)
                     {
                         UELogMan.LogError("role: " + selfrole + " self " + self + " next: " + next + " index: " + index, LoggerFile.LF_DEFAULT);
                         UELogMan.LogError("get triangle error: " + colmaxindex + " * " + rowmaxindex + "verts: " + vlist.Count, LoggerFile.LF_DEFAULT);
+                        return false;
                     }
                 }
             }
@@ -838,7 +838,7 @@ namespace BelraVex
             Vector3 normal = Vector3.zero;
 
             Vector3 posdot = new Vector3(rc.xMin, 0, rc.yMax);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 posdot.y = GetPosHeight(posdot, out normal);
                 lstpoint.Add(posdot);
@@ -870,7 +870,7 @@ namespace BelraVex
             }
 
             posdot = new Vector3(rc.xMax, 0, rc.yMax);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 posdot.y = GetPosHeight(posdot, out normal);
                 lstpoint.Add(posdot);
@@ -898,7 +898,7 @@ namespace BelraVex
             }
 
             posdot = new Vector3(rc.xMax, 0, rc.yMin);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 posdot.y = GetPosHeight(posdot, out normal);
                 lstpoint.Add(posdot);
@@ -926,7 +926,7 @@ namespace BelraVex
             }
 
             posdot = new Vector3(rc.xMin, 0, rc.yMin);
-            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.y <= mRcTerrain.yMax && posdot.y >= mRcTerrain.yMin)
+            if (posdot.x <= mRcTerrain.xMax && posdot.x >= mRcTerrain.xMin && posdot.z <= mRcTerrain.yMax && posdot.z >= mRcTerrain.yMin)
             {
                 posdot.y = GetPosHeight(posdot, out normal);
                 lstpoint.Add(posdot);
@@ -1298,7 +1298,7 @@ namespace BelraVex
             }
 
             // 计算射线到达主方向终点的长度
-            if( vDir.y == 0.0f ) 
+            if( vDir.x == 0.0f && vDir.z == 0.0f ) 
             {
                 _Block2DDA.iMajor = 0;
 
