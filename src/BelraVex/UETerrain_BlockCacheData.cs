@@ -487,9 +487,9 @@ namespace BelraVex
 			{
 				tendstartz = mGridSize;
 			}
-			// With no vertical movement, both d and i are zero. The walk then never takes a
+			// With no horizontal movement, both d and i are zero. The walk then never takes a
 			// minor-axis step through accumulation and only stops when the step counts run out.
-			if (Delta.y == 0.0f)
+			if (Delta.x == 0.0f && Delta.z == 0.0f)
 			{
 				_Grid2DDA.iMajor = 0;
 				_Grid2DDA.d = 0.0f;
