@@ -83,6 +83,8 @@ namespace BelraVex
 				}
 			}
 
+			CreateSoundObj();
+
 			clip = PlayMusicImpl(musicname);
 			if (clip == null)
 			{
