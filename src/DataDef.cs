@@ -209,7 +209,7 @@ public class DataDef
 	public const Int32 SUBOBJMOVEPERFORMTYPE_LINE		 = 0;	// 直线
 	public const Int32 SUBOBJMOVEPERFORMTYPE_CIRCLE		 = 1;	// 环绕
 	// 子物体移动方式数量
-	public const Int32 SUBOBJMOVETYPE_COUNT				= 2;
+	public const Int32 SUBOBJMOVETYPE_COUNT				= 3;
 
 	
 	// 表现移动预设参数最大数量
