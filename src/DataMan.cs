@@ -29,8 +29,8 @@ public class DataMan
     /// </summary>
     private List<Dictionary<uint, DataWrapper>> mLstID2WapDict = new List<Dictionary<uint, DataWrapper>>();
     /// <summary>
-    /// There is one enumerator per space for GetNextData. Each is created in the constructor while
-    /// its dictionary is still empty.
+    /// There is one enumerator per space for GetNextData. Each is created in the constructor and
+    /// taken again after records are loaded into its space.
     /// </summary>
     private List<Dictionary<uint, DataWrapper>.Enumerator> mLstID2WapDictEnum = new List<Dictionary<uint, DataWrapper>.Enumerator>();
     private Dictionary<DATA_TYPE, ID_SPACE> mDictDT2Space = new Dictionary<DATA_TYPE, ID_SPACE>();
@@ -245,6 +245,7 @@ public class DataMan
                     dw.decompressed = true;
                 }
             }
+            mLstID2WapDictEnum[(int)ids] = dwd.GetEnumerator();
         }
         catch( System.Exception e )
         {
@@ -265,24 +266,28 @@ public class DataMan
         // values, so callers only receive the record itself.
         id = 0;
         dt = DATA_TYPE.DT_INVALID;
-        // The enumerator was taken while the dictionary was empty. Once records have been added,
-        // the standard Dictionary enumerator throws on MoveNext because the collection changed
-        // after it was created.
-        if( !mLstID2WapDictEnum[(int)space].MoveNext() )
+        // The enumerator is a struct, so it is copied out, advanced and stored back.
+        Dictionary<uint, DataWrapper>.Enumerator en = mLstID2WapDictEnum[(int)space];
+        bool hasNext = en.MoveNext();
+        mLstID2WapDictEnum[(int)space] = en;
+        if( !hasNext )
         {
             return null;
         }
 
-        DataWrapper dw = mLstID2WapDictEnum[(int)space].Current.Value;
+        DataWrapper dw = en.Current.Value;
         if( dw == null || dw.data == null )
         {
             return null;
         }
 
-        if(!dw.decompressed)
+        lock (_decompLock)
         {
-            dw.data = DecompressData( dw.data, dw.type );
-            dw.decompressed = true;
+            if(!dw.decompressed)
+            {
+                dw.data = DecompressData( dw.data, dw.type );
+                dw.decompressed = true;
+            }
         }
 
         return dw.data;
@@ -309,12 +314,15 @@ public class DataMan
             return null;
         }
 
-        if(!dw.decompressed)
+        lock (_decompLock)
         {
-            // The unpacked object replaces the compressed one, so later calls skip zlib. A failed
-            // unpack stores null permanently.
-            dw.data = DecompressData( dw.data, dw.type );
-            dw.decompressed = true;
+            if(!dw.decompressed)
+            {
+                // The unpacked object replaces the compressed one, so later calls skip zlib. A failed
+                // unpack stores null permanently.
+                dw.data = DecompressData( dw.data, dw.type );
+                dw.decompressed = true;
+            }
         }
 
         dt = dw.type;
