@@ -40,7 +40,7 @@ public class DelayPlayEffect : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		counter = 0;        
+		counter = -Mathf.Epsilon;        
 		
 		if(effects != null)
 		{
