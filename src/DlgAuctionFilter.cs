@@ -158,8 +158,8 @@ public class DlgAuctionFilter : DlgPanel
             // does not trigger page changes.
             _pageSlider.onChange.Clear();
             // Maps the page to 0..1; e.g. page 2 of 5 pages gives 2/4 = 0.5. The divisor is
-            // TotalPage - 1, so a single page divides by zero.
-            _pageSlider.value = (float)mAuctionMan.CurPage / (mAuctionMan.TotalPage -1);
+            // TotalPage - 1, so a single page is shown at 0.
+            _pageSlider.value = mAuctionMan.TotalPage > 1 ? (float)mAuctionMan.CurPage / (mAuctionMan.TotalPage -1) : 0f;
             _pageSlider.onDragFinished = SliderValueChange;
         }
     }
