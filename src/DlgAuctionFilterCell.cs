@@ -70,7 +70,7 @@ public class DlgAuctionFilterCell : MonoBehaviour
         CheckTime();
     }
 
-    protected void update()
+    protected void Update()
     {
         if (mCounter != null)
 	    {
