@@ -13,9 +13,19 @@ public class DlgBuffCell : DlgGridCell
     public UILabel CountLabel;
 
     private BuffInfo mBuffInfo;
+    private Color mBgColor = Color.white;
 
     private TweenAlpha _Alpha;
     private TweenScale _Scale;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (null != Bg)
+        {
+            mBgColor = Bg.color;
+        }
+    }
 
     public override void OnInit()
     {
@@ -78,9 +88,12 @@ public class DlgBuffCell : DlgGridCell
 
             if (mBuffInfo.BuffType == BuffInfo.BUFF_TYPE.DEBUFF)
             {
-                // Colour is only set for debuffs, so a reused cell keeps red after switching to a
-                // buff.
+                // Debuffs are tinted red; other buffs restore the original background colour.
                 Bg.color = Color.red;
+            }
+            else
+            {
+                Bg.color = mBgColor;
             }
         }
     }
