@@ -15,6 +15,16 @@ public class DlgBuffScrollCell : DlgScrollCell
 
 
     private TweenAlpha _Alpha;
+    private Color _BgColor = Color.white;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (null != Bg)
+        {
+            _BgColor = Bg.color;
+        }
+    }
 
     public override void OnInit()
     {
@@ -77,8 +87,12 @@ public class DlgBuffScrollCell : DlgScrollCell
 
             if (BuffInfo.BuffType == BuffInfo.BUFF_TYPE.DEBUFF)
             {
-                // Never reset to another colour, so red persists after reuse.
+                // Debuffs are tinted red; other buffs get the initial colour back.
                 Bg.color = Color.red;
+            }
+            else
+            {
+                Bg.color = _BgColor;
             }
 
         }
