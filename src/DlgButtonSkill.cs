@@ -290,14 +290,13 @@ public class DlgButtonSkill : DlgButton
 		}
 		if (this.SkillIcon != null)
 		{
-			// The atlas is taken from the sprite name already set, before the new icon name is
-			// applied; both are assigned only on change.
-			UIAtlas atlasBySpriteName = UIAtlasMan.Instance.GetAtlasBySpriteName(this.SkillIcon.spriteName);
+			// The atlas is taken from the new icon name; both are assigned only on change.
+			string iconName = skill.GetIconName();
+			UIAtlas atlasBySpriteName = UIAtlasMan.Instance.GetAtlasBySpriteName(iconName);
 			if (this.SkillIcon.atlas != atlasBySpriteName)
 			{
 				this.SkillIcon.atlas = atlasBySpriteName;
 			}
-			string iconName = skill.GetIconName();
 			if (!this.SkillIcon.spriteName.Equals(iconName))
 			{
 				this.SkillIcon.spriteName = iconName;
