@@ -33,5 +33,16 @@ public class DlgButtonSkillServant : DlgButtonSkill
 				this.NoticeInactivedObj.SetActive(false);
 			}
 		}
+		else
+		{
+			if (this.NoticeLockedObj != null)
+			{
+				this.NoticeLockedObj.SetActive(false);
+			}
+			if (this.NoticeInactivedObj != null)
+			{
+				this.NoticeInactivedObj.SetActive(false);
+			}
+		}
 	}
 }
