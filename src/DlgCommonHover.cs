@@ -176,7 +176,7 @@ public class DlgCommonHover : DlgPanel
         {
             // Screen y grows upward. Each branch checks whether the hint fits before choosing a
             // side, and falls back to the screen top when neither side fits.
-            if ((screenBasePos.y - halfHeight + hintScreenHeight) > 0)
+            if ((screenBasePos.y - halfHeight + hintScreenHeight) < Screen.height)
             {
                 // 从下侧放置
                 if (this.AlineWithBaseY)
@@ -224,7 +224,7 @@ public class DlgCommonHover : DlgPanel
                 }
                 Mathf.Clamp(screenHintPos.y, 0f, float.MaxValue);
             }
-            else if ((screenBasePos.y - halfHeight + hintScreenHeight) > 0)
+            else if ((screenBasePos.y - halfHeight + hintScreenHeight) < Screen.height)
             {
                 // 从下侧放置
                 if (this.AlineWithBaseY)
