@@ -326,6 +326,7 @@ public class DlgDynGridViewBase : DlgGridViewBase
 		if ( mCellList == null ) 	return null;
 
 		DlgGridCell cell = CreateChild ( index );	
+		if ( cell == null )		return null;
 		if ( mCreateCellCallback != null )
 		{
 			mCreateCellCallback( cell, index );
@@ -370,6 +371,13 @@ public class DlgDynGridViewBase : DlgGridViewBase
 				DestroyCell( cell );
 			}
 			mCellList.RemoveAt( index );
+			for ( int i = index; i < mCellList.Count; i++ )
+			{
+				if ( mCellList[i] != null )
+				{
+					mCellList[i].Index = i;
+				}
+			}
 			mCellCount = mCellList.Count;
 			Reposition ();
 
@@ -394,6 +402,13 @@ public class DlgDynGridViewBase : DlgGridViewBase
 			{
 				DestroyCell ( cell );
 				mCellList.Remove ( mCellList[i] );
+				for ( int j = i; j < mCellList.Count; j++ )
+				{
+					if ( mCellList[j] != null )
+					{
+						mCellList[j].Index = j;
+					}
+				}
 				mCellCount = mCellList.Count;
 				Reposition();
 
@@ -470,8 +485,8 @@ public class DlgDynGridViewBase : DlgGridViewBase
 			if ( _uiGridBase == null )
 			{
 				UELogMan.LogError( "_uiGrid == null", LoggerFile.LF_DEFAULT  );
+				return false;
 			}
-			return false;
 		}
 
 		return true;
