@@ -21,6 +21,7 @@ public class DlgElementPowerShow : DlgChild
     private int _level = 0;
     private bool    _isInitOver = false;
     private GameObject[] powerBtnEffects = null;
+    private GameObject _powerBtnEffect = null;
     private bool    _isBtnEffectShow = false;
 
     private string  _spriteName = null;
@@ -185,9 +186,14 @@ public class DlgElementPowerShow : DlgChild
         if (!initCallBack && _isBtnEffectShow == isBtnEffectShow) return;
 
         _isBtnEffectShow = isBtnEffectShow;
-        if(isBtnEffectShow && _buffLevelMaxEffect != null)
+        if(_powerBtnEffect != null)
+        {
+            _powerBtnEffect.SetActive(isBtnEffectShow);
+        }
+        else if(isBtnEffectShow && _buffLevelMaxEffect != null)
         {
             GameObject powerBtnEffect = UEMonoTools.Instantiate(_buffLevelMaxEffect) as GameObject;
+            _powerBtnEffect = powerBtnEffect;
             powerBtnEffect.transform.position = powerLevelMaxTrans.position;
             powerBtnEffect.transform.localScale = Vector3.one;
             powerBtnEffect.transform.localRotation = Quaternion.identity;
@@ -214,6 +220,12 @@ public class DlgElementPowerShow : DlgChild
     /// </summary>
     protected override void OnDestroy()
     {
+        if (_powerBtnEffect != null)
+        {
+            UnityEngine.Object.Destroy(_powerBtnEffect);
+            _powerBtnEffect = null;
+            _isBtnEffectShow = false;
+        }
         if(!_isBuffLevelMaxEffectCallBack || !_isBtnEffectCallBack)
         {
             string tmpPath = null, tmpBuffLevelMaxRes = null, tmpBtnRes = null ;
