@@ -88,8 +88,8 @@ public class DlgEquip : DlgPanel
             {
                 DlgInventoryItem ivtrItem = (DlgInventoryItem)cell.GetComponent<DlgInventoryItem>();
                 // The cell array is sized from the item list in UpdateShow; the list fetched here
-                // is indexed without its own bound check.
-                if (index < mItemCells.LongLength)
+                // is bound-checked too, as it may be shorter if the bag has changed since.
+                if (index < mItemCells.LongLength && index < itemList.Count)
                 {
                     if (ivtrItem != null)
                     {
@@ -118,7 +118,7 @@ public class DlgEquip : DlgPanel
                         mItemCells[index].reFreshFlag();
                         // If the bag has changed since the cells were built, the panel is rebuilt
                         // instead of showing the hover.
-                        if (itemList[index].Value == mItemCells[index].IvtrItem)
+                        if (index < itemList.Count && itemList[index].Value == mItemCells[index].IvtrItem)
                         {
                             UIUtility.ShowIvtrItemHover(mItemCells[index].IvtrItem, DlgEquipHover.From.EquipPack, EQUIPMENT_SLOT.INVALID, itemList[index].Key);
                         }
