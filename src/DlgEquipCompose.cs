@@ -716,9 +716,13 @@ public class DlgEquipCompose : DlgPanel
             int typeIndex=-1;
             for (int i = 0; i < mEquipTypeList.Count; i++)
             {
-                // GetProfessionEquip can return null, as RefreshEquip checks, but it is used here
-                // without a check.
+                // GetProfessionEquip can return null, as RefreshEquip checks; such tiers are
+                // skipped.
                 List<EQUIPMENT_ESSENCE> tempEssenceList = UEEqiupForgeMan.GetInstance().GetProfessionEquip(mEquipTypeList[i]);
+                if (tempEssenceList == null)
+                {
+                    continue;
+                }
                 for (int j = 0; j < tempEssenceList.Count; j++)
                 {
                     // The numeric argument is matched against equipment ids; the first tier
