@@ -509,8 +509,9 @@ public class DlgEquipDecompose : DlgPanel
         }
 
         // Clears the totals after the labels are written, so the next selection starts from zero.
-        // mNeedMoney is not reset here.
+        // mNeedMoney is reset here as well.
         mMaterialDic.Clear();
+        mNeedMoney = 0;
     }
 
     protected override void OnDestroy()
