@@ -155,6 +155,7 @@ public class DlgEquipHoverMsg : DlgChild
                 {
                     if (_addons[i] != null)
                     {
+                        _addons[i].gameObject.SetActive(true);
                         if (addons != null && addons.Count > 0 && i < addons.Count)
                         {
                             _addons[i].text = addons[i];
