@@ -132,8 +132,8 @@ class DlgExpCompensation : DlgPanel
             }
 			
             // Only the paid options get a cost icon; the free option has no currency to show.
-            ShowUIIcon(TwoItemIcon, specialConfig.compensate_exp_info[1].compensate_exp_item_num);
-            ShowUIIcon(ThreeItemIcon, specialConfig.compensate_exp_info[2].compensate_exp_item_num);
+            ShowUIIcon(TwoItemIcon, specialConfig.compensate_exp_info[1].compensate_exp_item);
+            ShowUIIcon(ThreeItemIcon, specialConfig.compensate_exp_info[2].compensate_exp_item);
         }
     }
     //type: 0-经验 1-金币 2-蓝钻 3-钻石
