@@ -318,7 +318,7 @@ public class DlgFlash : DlgPanel
         {
             return;
         }
-        if (index < _data.Count)
+        if (index >= 0 && index < _data.Count)
         {
             // Clears every label, mark and button first, so each branch below only has to turn on
             // what applies.
