@@ -71,10 +71,10 @@ internal class DlgGameSettingDetail : DlgPanel
         //3DTouch switch
         if (Set3DtouchBtn == null)
         {
-            // Transform.Find returns null when the path is missing, and GetComponent would then
-            // throw. The path must match the prefab hierarchy exactly.
+            // Transform.Find returns null when the path is missing; the switch is then left
+            // out. The path must match the prefab hierarchy exactly.
             Transform sw3DTouchBtn = transform.Find("AnchorCenter/setting/Interaction/3DtouchSwitch/SelectChange/Button");
-            Set3DtouchBtn = sw3DTouchBtn.GetComponent<DlgButton>();
+            Set3DtouchBtn = sw3DTouchBtn != null ? sw3DTouchBtn.GetComponent<DlgButton>() : null;
             if (Set3DtouchBtn != null)
             {
                 Set3DtouchBtn.SetOnClickCallback(Set3DtouchBtnOnclick);
