@@ -32,7 +32,7 @@ public class DlgGeneralItemBuy : DlgItemCountSetBase
 
     public override void InitData(uint id, int maxValue = -1)
     {
-        base.InitData(id);
+        base.InitData(id, maxValue);
         mPriceConf = UEGlobal.GetItemPriceConf();
         if (mPriceConf != null)
             mPrice = mPriceConf.GetPrice((int)id);
