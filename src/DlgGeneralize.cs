@@ -65,8 +65,8 @@ public class DlgGeneralize : DlgPanel
     RpcDataVector<SpreadMember> VipNotOkFollowers_Offline = new RpcDataVector<SpreadMember>();
 
     /// <summary>
-    /// Orders followers by ascending timeout. It never returns 0, so equal timeouts keep no stable
-    /// order and Compare(a, a) reports -1.
+    /// Orders followers by ascending timeout. Equal timeouts compare as 0 and keep no stable
+    /// order.
     /// </summary>
     public class InfoComparer : IComparer
     {
@@ -78,8 +78,10 @@ public class DlgGeneralize : DlgPanel
         {
             if (((SpreadMember)i).timeout > ((SpreadMember)j).timeout)
                 return 1;
-            else
+            else if (((SpreadMember)i).timeout < ((SpreadMember)j).timeout)
                 return -1;
+            else
+                return 0;
         }
     }//InfoComparer
 
