@@ -32,7 +32,7 @@ public class DlgGeneralizeMain : DlgPanel
         // hidden and Cell2 is hidden only for an expired leader.
         if (LevelLimit >= 35)
         {
-            if (SpreadInfo.mInfo == null || (SpreadInfo != null && SpreadInfo.mInfo != null && SpreadInfo.mInfo.leader == null))
+            if (SpreadInfo == null || SpreadInfo.mInfo == null || SpreadInfo.mInfo.leader == null)
             {
                 if (TipLabel != null)
                 {
