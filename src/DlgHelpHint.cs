@@ -712,8 +712,8 @@ public class DlgHelpHint : DlgPanel
 
                     npc.PlayAction(UENPCDef.NPC_ACTION.ACT_STAND, false, false, 0, 1.0f);
 
-                    // Only the right flag is cleared, so with the left flag set the NPC is
-                    // attached again every frame.
+                    // Both flags are cleared so the NPC is attached only once.
+                    waitLeftCallBack = false;
                     waitRightCallBack = false;
 
                 }
