@@ -249,7 +249,7 @@ public class DlgInstanceTime : DlgChild
                                  _fastTween[1].ResetTween(false);
                              }
                          }
-                         else
+                         else if (IsGradeCounting)
                          {
                              // The warning fires once, inside the window [GradeLimit -
                              // _warningTime, GradeLimit). For example, with a limit of 300 and a
