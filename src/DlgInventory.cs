@@ -285,10 +285,11 @@ public class DlgInventory : DlgPanel
      */
     private void OnUseBtnClick()
     {
-        UEIvtrItem item = UEGlobal.GetPackItem(CurPackType, CurSelectIndex);
+        int slotIndex = CurSelectIndex < 0 ? CurSelectIndex : CurSelectIndex + CurPage * PAGE_ITEM_NUM;
+        UEIvtrItem item = UEGlobal.GetPackItem(CurPackType, slotIndex);
         if (item != null)
         {
-            item.Use(CurPackType, CurSelectIndex);
+            item.Use(CurPackType, slotIndex);
         }
     }
 
