@@ -93,6 +93,7 @@ public class DlgInviteMessage : DlgPanel
 		{
 			// Set before the async load so repeated calls start only one flight.
 			effectFly = true;
+			beginTime = UETimeUtil.GetMilliSecond();
 			UEGlobal.AddUIEffect(EffectPath, EffectNode.transform, EffectLoadback, null);
 		}
 	}
@@ -100,9 +101,9 @@ public class DlgInviteMessage : DlgPanel
 	private void EffectLoadback(UIEffect effect)
 	{
 		DlgMessageCenter dialog = UEGlobal.GetUIMan().OpenDialog<DlgMessageCenter>(false);
+		beginTime = UETimeUtil.GetMilliSecond();
 		if (dialog != null)
 		{
-			beginTime = UETimeUtil.GetMilliSecond();
 			Vector3 position = EffectNode.transform.position;
 			Vector3 nextBallPos = dialog.GetNextBallPos();
 			Vector3 vector = nextBallPos - position;
