@@ -292,7 +292,7 @@ public class DlgJoystick : DlgPanel {
         }
     }
     void On_TouchUp(Gesture gesture) {
-        if (!IsEnable()) {
+        if (!IsEnable() && gesture.fingerIndex != mJoystickFingerIndex) {
             return;
         }
         if (gesture.fingerIndex == mJoystickFingerIndex) {
