@@ -432,7 +432,7 @@ public class DlgLeagueApplyListCell : DlgScrollCell
             // apply_time is treated as a UTC timestamp. Only the largest nonzero unit is shown:
             // for example, 1 day 5 hours displays as days and 3 hours 20 minutes displays as
             // hours.
-            TimeSpan ts = DateTime.Now.Subtract(UETimeUtil.MakeTime((int)mApplyInfo.apply_time, DateTimeKind.Utc));
+            TimeSpan ts = DateTime.UtcNow.Subtract(UETimeUtil.MakeTime((int)mApplyInfo.apply_time, DateTimeKind.Utc));
             // A zero apply_time shows the offline text instead of an elapsed time.
             if (mApplyInfo.apply_time == 0)
             {
