@@ -32,6 +32,10 @@ public class DlgLeagueActivity : DlgChild
             }
 
             // If the activity manager is absent, mActivity keeps its previous value.
+            if (mActivity == null)
+            {
+                return;
+            }
             mChildTasks = mActivity.GetRelateChildTasks();
             ActivityView.Init(mChildTasks.Count, OnCreateCell, OnSelectCell);
             ActivityView.UpdateView();
