@@ -112,7 +112,7 @@ public class DlgLeagueMember : DlgPanel
       }
     }
 
-    // Runs even when detail is not loaded yet, and UpdateBtn reads GetDetail without a null check.
+    // Runs even when detail is not loaded yet; UpdateBtn returns early in that case.
     UpdateBtn();
   }
 
@@ -213,7 +213,11 @@ public class DlgLeagueMember : DlgPanel
     if (league == null)
       return;
 
-    LEAGUE_CASTES caste = league.GetDetail().GetCaste(UEGlobal.GetHostPlayerID());
+    UELeagueDetail detail = league.GetDetail();
+    if (detail == null)
+      return;
+
+    LEAGUE_CASTES caste = detail.GetCaste(UEGlobal.GetHostPlayerID());
 
     uint status = league.GetLeagueStatus();
 
