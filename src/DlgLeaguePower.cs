@@ -104,12 +104,13 @@ public class DlgLeaguePower : DlgPanel
       }
 
       // Rows 0 and 15 are always shown read-only.
+      bool canEdit = mCanEdit;
       if (index == 0 || index == 15)
       {
-        mCanEdit = false;
+        canEdit = false;
       }
 
-      cell.Init(mRights[index], mCanEdit);
+      cell.Init(mRights[index], canEdit);
     }
   }
 
@@ -166,8 +167,10 @@ public class DlgLeaguePower : DlgPanel
   {
     mRights.Clear();
 
-    // Resets to defaults and sends them immediately, without changing the grid currently shown.
+    // Resets to defaults, shows them in the grid and sends them immediately.
     mRights = GetDefaultSetting();
+    ScrollView.Init(mRights.Count, OnCreateScrollCell);
+    ScrollView.UpdateView();
 
     RpcDataVector<LeagueRightsInfo> lri = new RpcDataVector<LeagueRightsInfo>();
     for (int k = 1; k < (int)LEAGUE_CASTES.CASTE_MAX; k++)
@@ -191,7 +194,7 @@ public class DlgLeaguePower : DlgPanel
     for (int i = 0; i < 17; i++)
     {
       List<int> llr = new List<int>();
-      for (int j = (int)LEAGUE_CASTES.CASTE_CHAIRMAN; j < (int)LEAGUE_CASTES.CASTE_MAX; j++)
+      for (int j = (int)LEAGUE_CASTES.CASTE_MEMBER; j < (int)LEAGUE_CASTES.CASTE_MAX; j++)
       {
         // A caste gets a right by default when it lies between column 2 (low) and column 1 (high)
         // of that row, inclusive.
