@@ -21,7 +21,7 @@ public class DlgLeagueSacrifice : DlgPanel
 
     public override void OnInit()
     {
-        base.Init();
+        base.OnInit();
 
         if (UEGlobal.GetRedPointMan() != null)
         {
