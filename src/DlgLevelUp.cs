@@ -13,16 +13,17 @@ public class DlgLevelUp : DlgPanel, UETipTweenMan.ITipTween
 
     public float _waitTime;
     private bool mFinish;
+    private float mWaitLeft;
 
     protected override void Tick()
     {
         base.Tick();
         if (mFinish)
         {
-            // _waitTime is public and is only counted down after the tween ends, so it sets the
-            // delay before closing.
-            _waitTime -= Time.deltaTime;
-            if (_waitTime < 0)
+            // _waitTime is public and sets the delay before closing; the countdown only starts
+            // after the tween ends.
+            mWaitLeft -= Time.deltaTime;
+            if (mWaitLeft < 0)
             {
                 FinishTween();
             }
@@ -40,6 +41,7 @@ public class DlgLevelUp : DlgPanel, UETipTweenMan.ITipTween
 
     void OpenFinish()
     {
+        mWaitLeft = _waitTime;
         mFinish = true;
     }
 
@@ -58,6 +60,7 @@ public class DlgLevelUp : DlgPanel, UETipTweenMan.ITipTween
     protected override void OnEnable()
     {
         base.OnEnable();
+        mFinish = false;
 
         // OpenFinish is named as a string, so renaming that method breaks the callback.
         UEUITools.PlayTween(this, FirstPlayTweenID, true, "OpenFinish");
