@@ -167,8 +167,8 @@ public class DlgLocalize : MonoBehaviour
         {
             for (int i = 0; i < BitmapLabels.Length; ++i)
             {
-                // Labels with no language settings keep their bitmap font untouched.
-                if (BitmapLabels[i] != null && BitmapLabels[i].label != null && BitmapLabels[i].UseLanguageSetting())
+                // Labels with no language settings still get the global setting; overrides are optional.
+                if (BitmapLabels[i] != null && BitmapLabels[i].label != null)
                 {
                     LabelSetting setting = lm.GetGlobalSetting(BitmapLabels[i].fontType);
                     // The font is switched only when the global setting is enabled; otherwise the
