@@ -44,6 +44,10 @@ public class DlgLotteryResult : Dlg3DPanel
         OpenBtn.SetOnClickCallback(OpenOnClick);
 
         mCurShowTime = 0;
+        mCurInterval = 0;
+        mCurOpenIndex = 0;
+        mTriggerAutoOpen = false;
+        mIsShowAllResult = false;
 
         if (UEGlobal.GetLottery() == null)
         {
