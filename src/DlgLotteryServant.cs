@@ -404,7 +404,7 @@ public class DlgLotteryServant : DlgPanel
             ModelTweenScale.to = new Vector3(10, 10, 10);
             ModelTweenScale.from = new Vector3(mServant.BaseConf.model_scale, mServant.BaseConf.model_scale, mServant.BaseConf.model_scale);
             // The real close and the model release wait for the shrink tween through TweenClose.
-            ModelTweenScale.AddOnFinished(this.TweenClose);
+            EventDelegate.Add(ModelTweenScale.onFinished, this.TweenClose, true);
             ModelTweenScale.ResetToBeginning();
             ModelTweenScale.PlayForward();
         }

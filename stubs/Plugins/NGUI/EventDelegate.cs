@@ -26,6 +26,15 @@ public class EventDelegate
 		mMethodName = methodName;
 	}
 
+	// Adds a delegate of the callback to the list; oneShot removes it from the list after its first run.
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+	{
+		EventDelegate del = new EventDelegate(callback);
+		del.oneShot = oneShot;
+		list.Add(del);
+		return del;
+	}
+
 	public bool Execute()
 	{
 		if (mCallback != null)
