@@ -180,9 +180,14 @@ public class DlgMailEdit : DlgPanel
         mPackType = ivrtType;
         mSlot = slot;
         // For stacks the count is picked in DlgItemCountSet, which must call SetItemCount back;
-        // until then mCount keeps its old value.
+        // until then mCount is 0 and no attachment is shown.
         if(item.Count>1)
         {
+            mCount = 0;
+            if(ItemBtn!=null)
+            {
+                ItemBtn.Show(false);
+            }
             DlgItemCountSet dlg = UEGlobal.GetUIMan().OpenDialog<DlgItemCountSet>(false);
             if(dlg!=null)
             {
