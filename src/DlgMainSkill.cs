@@ -306,7 +306,7 @@ public class DlgMainSkill : DlgChild
 
         DlgButtonSkill skillBtn = _btns[skillBtnId];
         // Releasing a locked button shows the notice with false; the press handler uses true.
-        if (skillBtn.IsLock == true)
+        if (hostPlayer.ChangedEntity == null && skillBtn.IsLock == true)
         {
             skillBtn.ShowNotice(false);
             return;
