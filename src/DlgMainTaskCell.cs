@@ -302,8 +302,9 @@ public class DlgMainTaskCell : DlgGridCell
                 if (taskTemp.IsBounty())
                 {
                     Color textColor = _textColorD;
-                    // activeTask is read without a null check here. Qualities not listed, such as
-                    // D, keep _textColorD.
+                    // With no active record, or for qualities not listed, such as D, the title
+                    // keeps _textColorD.
+                    if (activeTask != null)
                     switch ((UETaskDef.TaskQuality)activeTask.quality)
                     {
                         case UETaskDef.TaskQuality.C: textColor = _textColorC; break;
