@@ -269,7 +269,7 @@ public class DlgMapChild : DlgChild
 		if( saveArea != null && UEGlobal.GetChaorsWarMan() != null
 		   && UEGlobal.GetChaorsWarMan().mUIChaosWar != null)
 		{
-			if((UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.CHAOS_WAR
+			if((UEGlobal.GetDungeon() != null && UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.CHAOS_WAR
 			    && UEGlobal.GetChaorsWarMan().showSaveArenaMap)
 			   || UEGlobal.GetChaorsWarMan().CmdMapShowSaveArean)
 			{
