@@ -93,6 +93,7 @@ public class DlgMarryEngaged : DlgPanel
         mIsSender = isSender;
         mPlayerId = playerId;
         mRpc = hRpc;
+        mHaveSend = false;
         mSuccess = false; 
         mShowProgress = (isSender == false) ? true : false;
         mTickTime = 0.0f;
