@@ -791,8 +791,12 @@ public class DlgMount : DlgPanel
                     if (servantCell != null)
                     {
                         UEHostServant.ServantItem servantItem = UEGlobal.GetHostServant() != null ? UEGlobal.GetHostServant().GetServantItem(ServantData[i].id) : null;
-                        // A servant the player does not own leaves its count label untouched and
-                        // does not clear enogh.
+                        // A servant the player does not own leaves its count label untouched but
+                        // clears enogh.
+                        if (servantItem == null)
+                        {
+                            enogh = false;
+                        }
                         if (servantItem != null)
                         {
                             servantCell.SetLevel((int)ServantData[i].level);
