@@ -121,19 +121,21 @@ public class DlgMountViewPort : Dlg3DViewPort {
         for (int i = 0; i < mountList.Count; i++) {
             MOUNT_CONFIG config = UEDataUtil.GetMountConfig(mountList[i].tid);
             if (config == null) {
-                return;
+                continue;
             }
 
             string path = UEGlobal.GetDataMan().GetPathByID(config.file_model);
 
             if (string.IsNullOrEmpty(path)) {
-                return;
+                continue;
             }
 
             if (path.Equals(param.Path)) {
                 int id = (int)mountList[i].tid;
-                // This assumes the matched id is already in the dictionary; a mount in the list
-                // that was never requested would throw here.
+                // A mount in the list that was never requested is skipped, and the search goes on.
+                if (!MountEntityDict.ContainsKey(id)) {
+                    continue;
+                }
                 MountEntityDict[id].entity.Parent = mTransform;
                 // Model scale is 130 times the configured scale, e.g. scale 0.5 gives 65 on each
                 // axis.
