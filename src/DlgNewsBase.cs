@@ -208,7 +208,7 @@ public class DlgNewsBase : DlgPanel
         {
             return;
         }
-        linkoperate.LinkOperate(mWhatsNew.button1, string.Empty);
+        linkoperate.LinkOperate(mWhatsNew.button2, string.Empty);
     }
 
     private void OnClickButton3()
@@ -222,7 +222,7 @@ public class DlgNewsBase : DlgPanel
         {
             return;
         }
-        linkoperate.LinkOperate(mWhatsNew.button1, string.Empty);
+        linkoperate.LinkOperate(mWhatsNew.button3, string.Empty);
     }
 
     private void OnClickButton4()
@@ -236,7 +236,7 @@ public class DlgNewsBase : DlgPanel
         {
             return;
         }
-        linkoperate.LinkOperate(mWhatsNew.button1, string.Empty);
+        linkoperate.LinkOperate(mWhatsNew.button4, string.Empty);
     }
 
     private void OnClickButton5()
@@ -250,7 +250,7 @@ public class DlgNewsBase : DlgPanel
         {
             return;
         }
-        linkoperate.LinkOperate(mWhatsNew.button1, string.Empty);
+        linkoperate.LinkOperate(mWhatsNew.button5, string.Empty);
     }
 
     #endregion
