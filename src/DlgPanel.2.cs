@@ -1038,7 +1038,10 @@ public class DlgPanel : DlgChild
         {
             for (int i = 0; i < mDlgs.Count; i++)
             {
-                mDlgs[i].Close();
+                if (mDlgs[i] != null && mDlgs[i] != this)
+                {
+                    mDlgs[i].Close();
+                }
             }
         }
         OnClose();
