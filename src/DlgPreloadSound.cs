@@ -41,7 +41,7 @@ public class DlgPreloadSound : MonoBehaviour
 	/// <summary>
 	/// Releases what Start requested, using the same prefixed paths.
 	/// </summary>
-	void OnDestory() {
+	void OnDestroy() {
 		if(mSoundPaths != null) {
 			for(int i = 0; i < mSoundPaths.Count; i++) {
 				if(!string.IsNullOrEmpty(mSoundPaths[i])) {
