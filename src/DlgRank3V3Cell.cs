@@ -10,6 +10,8 @@ public class DlgRank3V3Cell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+            return;
 
         if(WinLabel != null)
         {
