@@ -8,6 +8,10 @@ public class DlgRankAchievementCell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+        {
+            return;
+        }
         if (_lv != null)
         {
             // Replaces the value the base placed in _lv with show1.

@@ -27,6 +27,8 @@ public class DlgRankFlowerCell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+            return;
 
         //是否是本周榜
 

@@ -9,6 +9,8 @@ public class DlgRankLeagueCell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+            return;
         if (_fightPower != null)
         {
             _fightPower.text = data.value.ToString();

@@ -8,6 +8,8 @@ public class DlgRankOccupationLevelCell : DlgRankCell
 	public override void Init (TopItem data, int rank)
 	{
 		base.Init (data,rank);
+		if (data == null)
+			return;
 		if(_fightPower!=null)
 		{
             // Shows show1; the base has already put value in _lv.

@@ -9,6 +9,8 @@ public class DlgRankPlayerArenaCell : DlgRankCell
 	public override void Init (TopItem data, int rank)
 	{
 		base.Init (data,rank);
+		if (data == null)
+			return;
 
 		PvpLadderBrief brief = new PvpLadderBrief ();
         // Level and fight value come from extdata, decoded as a PvpLadderBrief; with empty extdata

@@ -15,6 +15,8 @@ public class DlgRankPlayerFightPointCell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+            return;
         if (this._fightPower != null)
         {
             this._fightPower.text = data.value.ToString();

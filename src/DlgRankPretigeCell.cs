@@ -15,6 +15,8 @@ public class DlgRankPretigeCell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+            return;
         if (this._value != null)
         {
             this._value.text = data.value.ToString();

@@ -17,6 +17,8 @@ internal class DlgRankServentFightPointCell : DlgRankCell
     public override void Init(TopItem data, int rank)
     {
         base.Init(data, rank);
+        if (data == null)
+            return;
         if (this._fightPower != null)
         {
             this._fightPower.text = data.value.ToString();
