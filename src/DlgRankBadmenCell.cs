@@ -10,9 +10,9 @@ public class DlgRankBadmenCell : DlgRankCell
         base.Init(data, rank);
         if (_value != null)
         {
-            _value.text = data.value.ToString();
+            _value.text = data != null ? data.value.ToString() : "";
         }
-        if (_lv != null)
+        if (_lv != null && data != null)
         {		
             // Replaces the value the base placed in _lv with show1.
             _lv.text = data.show1.ToString();
