@@ -71,7 +71,7 @@ public class DlgRevive : DlgPanel
         int remaindTime = 0;
         // Cast to int first so an overrun counter gives a negative value and the remaining time
         // stays 0.
-        if ((int)(mCounter.period - mCounter.counter) > 0)
+        if (mCounter != null && (int)(mCounter.period - mCounter.counter) > 0)
         {
             remaindTime = (int)((mCounter.period - mCounter.counter) / 1000);
         }
@@ -116,6 +116,10 @@ public class DlgRevive : DlgPanel
         if (mDelay == 0)
         {
             FreeBtn.SetEnable(true, true);
+        }
+        else
+        {
+            FreeBtn.SetEnable(false, true);
         }
 
         // Shows absolute HP and percentage, e.g. MaxHP 5000 with recover 0.3 gives "1500(30%)".
