@@ -169,11 +169,8 @@ public class DlgRoot : MonoBehaviour
             Camera3DTop.transform.localPosition = CAMERA_3D_LOCAL_POS;
         }
 
-		// The array is indexed by flag value minus one, so only the single-bit flags 1 and 2 land
-		// on an index: UI_2D (1) gets Camera3D at index 0, and UI_3D (2) gets Camera2D at index 1.
-		// UI_3D_Viewport (4), UI_2D_Top (8) and UI_3D_Top (16) give 3, 7 and 15. That returns
-		// Camera3DTop for the viewport flag and null for both top flags. Reordering the array
-		// changes which camera every EnableCamera call toggles.
+		// GetCameraByLayer maps each single-bit flag to its camera's index in this array.
+		// Reordering the array changes which camera every EnableCamera call toggles.
 		mUICameras		= new Camera[5];
 		mUICameras[0]	= Camera3D;
 		mUICameras[1]	= Camera2D;
@@ -203,9 +200,17 @@ public class DlgRoot : MonoBehaviour
 
 	public Camera	GetCameraByLayer( DlgCamLayer layer )
 	{
-		// Example: DlgCamLayer.UI_3D (2) gives index 1. NONE (0) gives -1, which is rejected and
+		// Example: DlgCamLayer.UI_3D gives index 0. NONE (0) gives -1, which is rejected and
 		// returns null.
-		int index		= ((int) layer) - 1;
+		int index		= -1;
+		switch( layer )
+		{
+			case DlgCamLayer.UI_3D:				index = 0; break;
+			case DlgCamLayer.UI_2D:				index = 1; break;
+			case DlgCamLayer.UI_3D_Viewport:	index = 2; break;
+			case DlgCamLayer.UI_3D_Top:			index = 3; break;
+			case DlgCamLayer.UI_2D_Top:			index = 4; break;
+		}
 		if( mUICameras != null && index >= 0 && index < mUICameras.Length )
 		{
 			return mUICameras[index];
