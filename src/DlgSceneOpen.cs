@@ -49,6 +49,8 @@ class DlgSceneOpen : DlgPanel
 
 		if (_OpenPlayTween != null)
 		{
+			if (_OpenPlayTween.onFinished != null)
+				EventDelegate.Add(_OpenPlayTween.onFinished, OnFinish);
 			_OpenPlayTween.Play(true);
 		}
 	}
@@ -57,8 +59,7 @@ class DlgSceneOpen : DlgPanel
 	{
 		if (_OpenPlayTween != null && _OpenPlayTween.onFinished!=null)
 		{
-			// Clears the finish list so a later Replay does not fire OnFinish again through this
-			// delegate.
+			// Clears the finish list; Replay adds the callback back before playing again.
 			_OpenPlayTween.onFinished.Clear();
 		}
 

@@ -26,6 +26,12 @@ public class EventDelegate
 		mMethodName = methodName;
 	}
 
+	// Adds a delegate of the callback to the list.
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	{
+		return Add(list, callback, false);
+	}
+
 	// Adds a delegate of the callback to the list; oneShot removes it from the list after its first run.
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
