@@ -145,7 +145,7 @@ public class DlgScrollView : DlgGridView {
     /// </summary>
     public virtual void ScrollToCell(int index, bool withAnim = false)
     {
-        if (GetMaxPerRow() >= mCellCount)
+        if (GetMaxPerRow() >= mCellPerRow)
         {
             return;
         }
