@@ -264,6 +264,7 @@ public class DlgServantInfo : DlgPanel
         if (NextLevelCheckBox != null)
         {
             // Rebuilds the detail rows so they match the checkbox state after the card changes.
+            mServantSkills = UEGlobal.GetHostServant() != null ? UEGlobal.GetHostServant().GetServantSkillList(Item.GetID()) : null;
             ShowComplex(NextLevelCheckBox.IsChecked());
         }
 
@@ -419,7 +420,7 @@ public class DlgServantInfo : DlgPanel
                 int skillFightPower = 0;
                 // The fight power column adds each skill's power at that column's star count to
                 // the stat-based power.
-                for (int j = 0; j < mServantSkills.Count; j++)
+                for (int j = 0; mServantSkills != null && j < mServantSkills.Count; j++)
                 {
                     skillFightPower += mServantSkills[j].GetFightPower(starNum);
                 }
