@@ -52,6 +52,8 @@ public class DlgServantShape : DlgPanel
 	{
 		DlgServantShapeCell scrollCell = cell as DlgServantShapeCell;
 		var demoNpcPanel = GetDialog<DlgDemoNPC>();
+		if (scrollCell.ShapeConf == null)
+			return;
 		// scrollCell is dereferenced without a null check, so every cell in this view must be a
 		// DlgServantShapeCell.
 		if (demoNpcPanel != null && UEGlobal.CanLoadUIModel(UEConfig.UIModelID.NPC_SERVANT_SHAPE))
