@@ -38,6 +38,10 @@ using UnityEngine;
                 return;
             }
             SkillData = data;
+            if (_skillIcon != null)
+            {
+                _skillIcon.gameObject.SetActive(true);
+            }
         
 
             if (SkillData.IsRune() == false)
