@@ -366,7 +366,7 @@ public class DlgSkillPassive : DlgPanel
         // Fills the slots again from the live cell list before UpdateShow, which indexes every
         // slot.
         List<DlgGridCell> lst = _gridViewSkill.GetCellList();
-        for (int i = 0; i < lst.Count; ++i)
+        for (int i = 0; mSkillCells != null && i < lst.Count; ++i)
         {
             mSkillCells[i] = lst[i] as DlgPassiveSkillCell;
         }
