@@ -156,11 +156,12 @@ public class DlgSkillPreview : Dlg3DViewPort
             {
                 if (skillIndex + 1 >= playData.Count)
                 {
-                    // While the pause runs, the last process is played again on every ticking
-                    // frame because PlayAction is still called below.
+                    // While the pause runs, Tick returns before PlayAction below, so the last
+                    // process is not played again.
                     if (!cnt.IsFull())
                     {
                         cnt.IncCounter((uint)(Time.deltaTime * 1000f));
+                        return;
                     }
                     else
                     {
