@@ -488,6 +488,9 @@ public class DlgStrengthPoint : DlgPanel
             return;
         VIP_CONFIG vipConf = UEDataUtil.GetVipConfig();
         if (vipConf == null) return;
+        if (mInfo == null)
+            mInfo = UEGlobal.GetVipInfo();
+        if (mInfo == null) return;
         // Time.deltaTime is in seconds, so 0.016 becomes 16 ms; the counter is in milliseconds and
         // UpUIForTick runs about every 500 ms, not at the 10000 period set in OnInit.
         int delta = (int)(Time.deltaTime * 1000);
