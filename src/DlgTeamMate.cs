@@ -140,9 +140,10 @@ class DlgTeamMate : DlgPanel
 
     void OperateClickObserve()
     {
-        // Assumes a cell is selected. With selectIndex -1, the cell lookup and cell.playerId
-        // depend on what GetCell returns.
+        // With no cell selected (selectIndex -1) GetCell gives null and nothing is done.
         DlgTeamMateCell cell = _gridView.GetCell(selectIndex) as DlgTeamMateCell;
+        if (cell == null)
+            return;
         LANRAREL.Rpcdata.TeamMember member = teamData.GetMemberById(cell.playerId);
         if (member != null)
         {
@@ -158,6 +159,8 @@ class DlgTeamMate : DlgPanel
     void OperateClickDeliver()
     {
         DlgTeamMateCell cell = _gridView.GetCell(selectIndex) as DlgTeamMateCell;
+        if (cell == null)
+            return;
         // Leadership can't be handed to an offline member. Any other status is sent to the server.
         if (cell.MemberStatus == UETeamMan.MEMBERSTATE.OFF_LINE)
         {
@@ -172,6 +175,8 @@ class DlgTeamMate : DlgPanel
         if (teamData.TeamType == UETeam.Team_Type.Team_type_Freedom)
         {
             DlgTeamMateCell cell = _gridView.GetCell(selectIndex) as DlgTeamMateCell;
+            if (cell == null)
+                return;
             UEC2SDlv.TeamKickOut(cell.playerId);
         }
         else
@@ -388,6 +393,9 @@ class DlgTeamMate : DlgPanel
             return;
 
         if (isTweenIng)
+            return;
+
+        if (isShowOperate && selectIndex < 0)
             return;
 
         // Every branch below starts a tween. Its finished callback clears the flag, so it must not
