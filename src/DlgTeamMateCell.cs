@@ -384,11 +384,13 @@ class DlgTeamMateCell : DlgGridCell
             else
             {
                 TargetRoot.SetActive(false);
+                mTargetId = -1;
             }
         }
         else if (TargetRoot != null)
         {
             TargetRoot.SetActive(false);
+            mTargetId = -1;
         }        
     }
 
