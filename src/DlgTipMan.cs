@@ -248,13 +248,12 @@ public class DlgTipMan : DlgPanel
         }
         
         string msg = null;
-        // A count greater than 1 only gives a message when item.Count is also greater than 1.
-        // Otherwise msg stays null, and ShowTip logs the error and drops it.
+        // A count greater than 1 uses the multiple-item message.
         if (count == 1)
         {
             msg = string.Format(UEGlobal.GetString("NOTYFY_ITEM_ONE"), name, count);
         }
-        else if (item.Count > 1)
+        else
         {
             msg = string.Format(UEGlobal.GetString("NOTYFY_ITEM_MUL"), name, count);
         }
