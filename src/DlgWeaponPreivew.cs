@@ -152,6 +152,12 @@ public class DlgWeaponPreivew : Dlg3DViewPort
             _weapon2 = null;
         }
 
+        if (!string.IsNullOrEmpty(_weaponResName))
+        {
+            BelraVexRoot.ResMgr.ReleaseAssetCallback(_weaponResName, GetWeaponObjCallBack);
+            _weaponResName = string.Empty;
+        }
+
         EQUIPMENT_ESSENCE weapon = UEDataUtil.GetEquipEssence(_weaponTid);
 
         if (weapon != null)
