@@ -39,8 +39,11 @@ public class DlgWelfareSevenDays : DlgWelfareSingleOper
             InitActivity(UEGlobal.GetWelfareMan().GetActivityByID(6));
         }
         // Replaces the default of 7 with the activity's real award count, so paging wraps at the
-        // configured length; this dereferences mActivity without a null check.
-        mBatchAwardCount = mActivity.GetAwardCount();
+        // configured length; the default stays when no activity is set.
+        if (mActivity != null)
+        {
+            mBatchAwardCount = mActivity.GetAwardCount();
+        }
     }
 
     void PreBtnOnClick()
