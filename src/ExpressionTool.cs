@@ -129,10 +129,17 @@ public class ExpressionTool
         try
         {
             ThreadStatus status = mLua.L_DoString("expResult = " + strExpression);
+            if (status != ThreadStatus.LUA_OK)
+            {
+                BelraVex.UELogMan.LogError("cannot parse exp : " + exp + " " + mLua.ToString(-1));
+                mLua.Pop(1);
+                return result;
+            }
         }
         catch (Exception exception)
         {
             BelraVex.UELogMan.LogError("cannot parse exp : " + exp);
+            return result;
         }
 
         // 表达式结果是字符串
@@ -143,6 +150,7 @@ public class ExpressionTool
             {
                 mLua.GetGlobal("expResult");
                 result.str = mLua.ToString(-1);
+                mLua.Pop(1);
             }
             catch (Exception exception)
             {
@@ -158,6 +166,7 @@ public class ExpressionTool
             {
                 mLua.GetGlobal("expResult");
                 result.num = mLua.ToNumber(-1);
+                mLua.Pop(1);
             }
             catch (Exception exception)
             {

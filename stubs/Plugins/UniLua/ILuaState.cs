@@ -17,5 +17,8 @@ namespace UniLua
 
 		/// <summary>The number (or numeric string) at the index, else 0.</summary>
 		double ToNumber(int index);
+
+		/// <summary>Removes n values from the top of the stack.</summary>
+		void Pop(int n);
 	}
 }

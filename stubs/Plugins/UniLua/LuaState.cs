@@ -57,6 +57,11 @@ namespace UniLua
 			return n ?? 0.0;
 		}
 
+		public void Pop(int n)
+		{
+			mStack.RemoveRange(mStack.Count - n, n);
+		}
+
 		private DynValue At(int index)
 		{
 			int i = index > 0 ? index - 1 : mStack.Count + index;
