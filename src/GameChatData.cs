@@ -42,13 +42,15 @@ public class ChatMsg
 	}
 
 	/// <summary>
-	/// Copy keeps content but marks it new. Sender ID, name, self flag and friend data are not
-	/// copied and stay at their defaults.
+	/// Copy keeps content, sender ID, name and self flag but marks it new.
 	/// </summary>
 	public ChatMsg(ChatMsg orig)
 	{
 		this.time = orig.time;
 		this.channel = orig.channel;
+		this.playerID = orig.playerID;
+		this.playerName = orig.playerName;
+		this.isFromSelf = orig.isFromSelf;
 		this.msg = orig.msg;
 		this.item = orig.item;
 		this.msgIndex = orig.msgIndex;
