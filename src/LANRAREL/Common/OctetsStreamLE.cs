@@ -31,7 +31,7 @@ namespace LANRAREL.Common
 		public Object Clone ()
 		{
 			OctetsStreamLE os;
-			os = wrap (this);
+			os = new OctetsStreamLE (this);
 			os.pos = pos;
 			os.tranpos = pos;
 			return os;
@@ -273,7 +273,7 @@ namespace LANRAREL.Common
 		public Octets unmarshal_Octets ()
 		{
 			int sz = (int)unmarshal_uint();
-			if (pos + sz > size())
+			if (sz < 0 || sz > size() - pos)
 				throw new MarshalException ();
 			Octets o = new Octets (this, pos, sz);
 			pos += sz;
@@ -283,7 +283,7 @@ namespace LANRAREL.Common
 		public byte[] unmarshal_bytes ()
 		{
 			int sz = (int)unmarshal_uint();
-			if (pos + sz > size())
+			if (sz < 0 || sz > size() - pos)
 				throw new MarshalException ();
 			byte[] o = new byte[sz];
 			Array.Copy (array(), pos, o, 0, sz);
@@ -306,7 +306,7 @@ namespace LANRAREL.Common
 		public OctetsStreamLE unmarshal (Octets os)
 		{
 			int sz = (int)unmarshal_uint();
-			if (pos + sz > size())
+			if (sz < 0 || sz > size() - pos)
 				throw new MarshalException ();
 			os.replace (this, pos, sz);
 			pos += sz;
@@ -377,7 +377,7 @@ namespace LANRAREL.Common
 			try
 			{
 				int sz = (int)unmarshal_uint();
-				if (pos + sz > size())
+				if (sz < 0 || sz > size() - pos)
 					throw new MarshalException ();
 				int p = pos;
 				pos += sz;
