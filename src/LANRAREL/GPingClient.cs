@@ -75,7 +75,7 @@ namespace LANRAREL
         }
 
         /// <summary>
-        /// Sets this client's HostName and Port but starts the protocol client on the GLinkClient
+        /// Sets this client's HostName and Port and starts the protocol client on this
         /// instance; PollIO is initialised only when that call returns non-null. Any exception is
         /// logged and reported as false.
         /// </summary>
@@ -85,7 +85,7 @@ namespace LANRAREL
             {
                 HostName = host;
                 Port = port;
-                if (Protocol.Client(GLinkClient.GetInstance()) != null)
+                if (Protocol.Client(this) != null)
                 {
                     LANRAREL.IO.PollIO.Init();
                 }
