@@ -22,8 +22,8 @@ public class MonoLog : MonoBehaviour
     }
 
     /// <summary>
-    /// Empty handlers log nothing, yet Unity still calls them. OnRenderImage left empty may leave
-    /// the camera output blank, and Update or OnGUI add per-frame cost.
+    /// Empty handlers log nothing, yet Unity still calls them. OnRenderImage copies the image on
+    /// unchanged, and Update or OnGUI add per-frame cost.
     /// </summary>
     void Update()
     {
@@ -199,6 +199,7 @@ public class MonoLog : MonoBehaviour
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
+        Graphics.Blit(source, destination);
     }
 
     void OnRenderObject()
