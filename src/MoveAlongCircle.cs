@@ -21,9 +21,9 @@ public class MoveAlongCircle : MoveAlongBase
     protected override void ApplyDelta(float delta)
     {
         delta *= 360f;
-        Quaternion deltaQuat = Quaternion.Euler(-mTarget.forward * GetSpeed() * delta);
+        Quaternion deltaQuat = Quaternion.Euler(-Vector3.forward * GetSpeed() * delta);
   
         SetRotation(GetRotation() * deltaQuat);
-        SetPosition(Center + mTarget.up * R);
+        SetPosition(Center + GetRotation() * Vector3.up * R);
     }
 }
