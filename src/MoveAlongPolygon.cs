@@ -40,6 +40,7 @@ public class MoveAlongPolygon : MoveAlongBase
     {
         base.Reset();
 
+        mIndex = 0;
         if (Vertexes != null && Vertexes.Length > 0)
         {
             SetPosition(Vertexes[0]);
