@@ -38,6 +38,10 @@ public class OperateAddEffect : OperateBase
                 effectPath = effectPath.Replace("/", "&");
                 UEGlobal.AddUIEffect(effectPath, target, new DelegateAddEffect(OnEffectAdded), null);
             }
+            else
+            {
+                End();
+            }
         }
     }
 
