@@ -15,8 +15,13 @@ public abstract class OperateBase
         param1 = replaceParam;
         nextOperateList.Clear();
         OperateBase operate = null;
-        foreach (XmlElement child in element)
+        foreach (XmlNode node in element)
         {
+            XmlElement child = node as XmlElement;
+            if (child == null)
+            {
+                continue;
+            }
             operate = UELinkOperateMan.CreateOperate(child, replaceParam);
             if (operate != null)
             {
