@@ -140,8 +140,7 @@ public class UEElsePlayerFSM : UEObjFSM
 		{
 			UEObjState obj = null;
 			// States are cached per id and reset on reuse, so entering a state twice gives the
-			// same object with cleared fields. An id with no case adds a null entry that is
-			// returned again later.
+			// same object with cleared fields. An id with no case is not cached and gives null.
 			cachedStateDic.TryGetValue(state, out obj);
 			if (obj == null)
 			{
@@ -166,7 +165,10 @@ public class UEElsePlayerFSM : UEObjFSM
 						obj = new UEElsePlayerStateWeddingParade(this);
 						break;
 				}
-				cachedStateDic.Add(state, obj);
+				if (obj != null)
+				{
+					cachedStateDic.Add(state, obj);
+				}
 			}
 			else
 			{

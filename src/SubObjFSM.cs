@@ -73,9 +73,11 @@ public class UESubObjFSM : UEObjFSM
                     break;
             }
 
-            // The state goes into the cache even when it is null, so a later request for the same
-            // unhandled id finds the key and gets null back instead of failing on a duplicate Add.
-            cachedStateDic.Add(state,stateNew);
+            // An unhandled id is not cached, so a later request for it gets null back again.
+            if (null != stateNew)
+            {
+                cachedStateDic.Add(state,stateNew);
+            }
         }
 
         return stateNew;

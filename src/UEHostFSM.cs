@@ -302,8 +302,8 @@ public class UEHostFSM: UEObjFSM
     }
 
     /// <summary>
-    /// States are cached per id and reset on reuse instead of being rebuilt. An unlisted id caches
-    /// a null entry, so later requests for it also yield null.
+    /// States are cached per id and reset on reuse instead of being rebuilt. An unlisted id is not
+    /// cached, so later requests for it also yield null.
     /// </summary>
     protected override UEObjState CreateState(STATE_ID state)
     {
@@ -345,7 +345,10 @@ public class UEHostFSM: UEObjFSM
                 default:
                     break;
             }
-            cachedStateDic.Add(state, newState);
+            if (newState != null)
+            {
+                cachedStateDic.Add(state, newState);
+            }
         }
 
         return newState;

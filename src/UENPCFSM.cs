@@ -101,7 +101,7 @@ public class UENPCFSM : UEObjFSM
 
 	/// <summary>
 	/// Returns the cached state for this id after ResetState, or builds and caches a new one. An id
-	/// with no case here caches and returns null.
+	/// with no case here is not cached and returns null.
 	/// </summary>
 	protected override UEObjState CreateState(STATE_ID state)
 	{
@@ -141,8 +141,10 @@ public class UENPCFSM : UEObjFSM
 					break;
 				}
 			}
-			// Only reached when nothing was cached, so Add never sees a duplicate key.
-			cachedStateDic.Add(state, state2);
+			if (state2 != null)
+			{
+				cachedStateDic.Add(state, state2);
+			}
 		}
 		return state2;
 	}
