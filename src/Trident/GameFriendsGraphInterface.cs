@@ -115,18 +115,27 @@ namespace Trident
             Error error = errorPtr != IntPtr.Zero ? new Error(new Error(errorPtr, false)) : null;
             // Ids stay within int range, since they were created from an int.
             int contextInt = context.ToInt32();
-            if (_pendingCallbacks.ContainsKey(contextInt))
+            Delegate pending;
+            bool found;
+            lock (_callbacksLock)
+            {
+                found = _pendingCallbacks.TryGetValue(contextInt, out pending);
+            }
+            if (found)
             {
                 try
                 {
-                    GetUserProfilesCallbackDelegate callback = (GetUserProfilesCallbackDelegate)_pendingCallbacks[contextInt];
+                    GetUserProfilesCallbackDelegate callback = (GetUserProfilesCallbackDelegate)pending;
                     callback(isSuccess, isCache, userProfileList, error);
                 }
                 catch (Exception e)
                 {
                     UnityEngine.Debug.Log(e.Message);
                 }
-                _pendingCallbacks.Remove(contextInt);
+                lock (_callbacksLock)
+                {
+                    _pendingCallbacks.Remove(contextInt);
+                }
             }
         }
         
@@ -200,18 +209,27 @@ namespace Trident
             GraphProfileResponse graphProfileResponse = graphProfileResponsePtr != IntPtr.Zero ? new GraphProfileResponse(graphProfileResponsePtr, false) : null;
             Error error = errorPtr != IntPtr.Zero ? new Error(new Error(errorPtr, false)) : null;
             int contextInt = context.ToInt32();
-            if (_pendingCallbacks.ContainsKey(contextInt))
+            Delegate pending;
+            bool found;
+            lock (_callbacksLock)
+            {
+                found = _pendingCallbacks.TryGetValue(contextInt, out pending);
+            }
+            if (found)
             {
                 try
                 {
-                    GetPagingUserProfilesCallbackDelegate callback = (GetPagingUserProfilesCallbackDelegate)_pendingCallbacks[contextInt];
+                    GetPagingUserProfilesCallbackDelegate callback = (GetPagingUserProfilesCallbackDelegate)pending;
                     callback(isSuccess, isCache, graphProfileResponse, error);
                 }
                 catch (Exception e)
                 {
                     UnityEngine.Debug.Log(e.Message);
                 }
-                _pendingCallbacks.Remove(contextInt);
+                lock (_callbacksLock)
+                {
+                    _pendingCallbacks.Remove(contextInt);
+                }
             }
         }
         
@@ -274,18 +292,27 @@ namespace Trident
             GraphKeyResponse graphKeyResponse = graphKeyResponsePtr != IntPtr.Zero ? new GraphKeyResponse(graphKeyResponsePtr, false) : null;
             Error error = errorPtr != IntPtr.Zero ? new Error(new Error(errorPtr, false)) : null;
             int contextInt = context.ToInt32();
-            if (_pendingCallbacks.ContainsKey(contextInt))
+            Delegate pending;
+            bool found;
+            lock (_callbacksLock)
+            {
+                found = _pendingCallbacks.TryGetValue(contextInt, out pending);
+            }
+            if (found)
             {
                 try
                 {
-                    GetPagingUserKeysCallbackDelegate callback = (GetPagingUserKeysCallbackDelegate)_pendingCallbacks[contextInt];
+                    GetPagingUserKeysCallbackDelegate callback = (GetPagingUserKeysCallbackDelegate)pending;
                     callback(isSuccess, isCache, graphKeyResponse, error);
                 }
                 catch (Exception e)
                 {
                     UnityEngine.Debug.Log(e.Message);
                 }
-                _pendingCallbacks.Remove(contextInt);
+                lock (_callbacksLock)
+                {
+                    _pendingCallbacks.Remove(contextInt);
+                }
             }
         }
         #endregion
