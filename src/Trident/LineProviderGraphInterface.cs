@@ -184,17 +184,22 @@ public static AuthProvider ProviderId() {
     // An id that is unknown here, because it was already delivered or never registered, is
     // ignored. Repeated native replies with one id therefore reach the caller's delegate at most
     // once.
-    if (_pendingCallbacks.ContainsKey(contextId)) {
+    Delegate pending;
+    bool found;
+    lock (_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextId, out pending);
+      // Removal precedes the call, so the entry is dropped whether the delegate returned or threw.
+      if (found) _pendingCallbacks.Remove(contextId);
+    }
+    if (found) {
       try {
         // Only sendMessage adds entries to this table, so every entry it made is a
         // SendMessageCallbackDelegate.
-        SendMessageCallbackDelegate callback = (SendMessageCallbackDelegate)_pendingCallbacks[contextId];
+        SendMessageCallbackDelegate callback = (SendMessageCallbackDelegate)pending;
         callback(isSuccess, error);
       } catch (Exception ex) {
         UnityEngine.Debug.Log(ex.Message);
       }
-      // Removal follows the call, so the entry is dropped whether the delegate returned or threw.
-      _pendingCallbacks.Remove(contextId);
     }
   }
 
