@@ -93,18 +93,25 @@ public class ProfileGraphInterface : IDisposable {
     int _callbackContext = context.ToInt32();
     // A context with no registered callback is ignored, so a repeated reply for the same key does
     // nothing.
-    if (ProfileGraphInterface._pendingCallbacks.ContainsKey(_callbackContext)) {
+    Delegate _pending = null;
+    bool _found;
+    lock (_callbacksLock) {
+      _found = ProfileGraphInterface._pendingCallbacks.TryGetValue(_callbackContext, out _pending);
+      // The entry is removed even when the callback throws, so each request fires at most once.
+      if (_found) {
+        ProfileGraphInterface._pendingCallbacks.Remove(_callbackContext);
+      }
+    }
+    if (_found) {
       // Exceptions from the game's callback are logged here rather than left to unwind back into
       // the native caller.
       try {
-        GetUserProfileCallbackDelegate _realCallback = (GetUserProfileCallbackDelegate) ProfileGraphInterface._pendingCallbacks[_callbackContext];
+        GetUserProfileCallbackDelegate _realCallback = (GetUserProfileCallbackDelegate) _pending;
         _realCallback(isSuccess, isCache, userProfile, error);
       }
       catch (Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      // The entry is removed even when the callback threw, so each request fires at most once.
-      ProfileGraphInterface._pendingCallbacks.Remove(_callbackContext);
     }
   }
 }
