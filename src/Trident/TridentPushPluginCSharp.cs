@@ -190,15 +190,19 @@ public class PushService : Service {
     Error outputError = (errorPtr != IntPtr.Zero) ? new Error(new Error(errorPtr, false)) : null;
     int contextId = context.ToInt32();
     // An unknown id does nothing, so a second reply for the same request is ignored.
-    if (_pendingCallbacks.ContainsKey(contextId)) {
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      // The entry is removed before the callback runs, so each id fires at most once.
+      found = _pendingCallbacks.TryGetValue(contextId, out pending) && _pendingCallbacks.Remove(contextId);
+    }
+    if (found) {
 	    try {
-            RegisterDeviceTokenCallbackDelegate callback = (RegisterDeviceTokenCallbackDelegate)_pendingCallbacks[contextId];
+            RegisterDeviceTokenCallbackDelegate callback = (RegisterDeviceTokenCallbackDelegate)pending;
 	        callback(isSuccess, outputError);
 	    } catch (Exception ex) {
 	        Debug.Log(ex.Message);
 	    }
-	    // This runs whether or not the callback threw, so each id fires at most once.
-	    _pendingCallbacks.Remove(contextId);
     }
   }
 
@@ -234,14 +238,18 @@ public class PushService : Service {
   private static void WrapperSetPushStatusCallback(bool isSuccess, IntPtr errorPtr, IntPtr context) {
     Error outputError = (errorPtr != IntPtr.Zero) ? new Error(new Error(errorPtr, false)) : null;
     int contextId = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextId)) {
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextId, out pending) && _pendingCallbacks.Remove(contextId);
+    }
+    if (found) {
 	    try {
-            SetPushStatusCallbackDelegate callback = (SetPushStatusCallbackDelegate)_pendingCallbacks[contextId];
+            SetPushStatusCallbackDelegate callback = (SetPushStatusCallbackDelegate)pending;
 	        callback(isSuccess, outputError);
 	    } catch (Exception ex) {
 	        Debug.Log(ex.Message);
 	    }
-	    _pendingCallbacks.Remove(contextId);
     }
   }
 
@@ -264,16 +272,20 @@ public class PushService : Service {
   private static void WrapperGetPushStatusCallback(bool isSuccess, int pushStatusVal, IntPtr errorPtr, IntPtr context) {
     Error outputError = (errorPtr != IntPtr.Zero) ? new Error(new Error(errorPtr, false)) : null;
     int contextId = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextId)) {
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextId, out pending) && _pendingCallbacks.Remove(contextId);
+    }
+    if (found) {
 	    try {
-            GetPushStatusCallbackDelegate callback = (GetPushStatusCallbackDelegate)_pendingCallbacks[contextId];
+            GetPushStatusCallbackDelegate callback = (GetPushStatusCallbackDelegate)pending;
 	        // The int is cast without checking, so a value with no PushStatus member passes
 	        // through unchanged.
 	        callback(isSuccess, (PushStatus)pushStatusVal, outputError);
 	    } catch (Exception ex) {
 	        Debug.Log(ex.Message);
 	    }
-	    _pendingCallbacks.Remove(contextId);
     }
   }
 
