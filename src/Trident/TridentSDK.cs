@@ -101,9 +101,14 @@ namespace Trident
 
       int id = context.ToInt32();
       // Ids with no entry are ignored, so a context the wrapper doesn't know invokes nothing.
-      if (_pendingCallbacks.ContainsKey(id)) {
+      Delegate pendingDelegate;
+      bool isPending;
+      lock (_callbacksLock) {
+        isPending = _pendingCallbacks.TryGetValue(id, out pendingDelegate);
+      }
+      if (isPending) {
         try {
-          var callbackDelegate = (InitializationCallbackDelegate)_pendingCallbacks[id];
+          var callbackDelegate = (InitializationCallbackDelegate)pendingDelegate;
           callbackDelegate(isSuccess, payload, error);
         }
         catch (Exception exn) {
@@ -112,7 +117,9 @@ namespace Trident
 
         // The entry is removed after the delegate runs, even when it throws, so each id fires at
         // most once.
-        _pendingCallbacks.Remove(id);
+        lock (_callbacksLock) {
+          _pendingCallbacks.Remove(id);
+        }
       }
     }
 
@@ -149,16 +156,23 @@ namespace Trident
       int id = context.ToInt32();
       // Ids with no entry are ignored. Otherwise the delegate runs once, its exceptions are
       // logged, and the entry is removed.
-      if (_pendingCallbacks.ContainsKey(id)) {
+      Delegate pendingDelegate;
+      bool isPending;
+      lock (_callbacksLock) {
+        isPending = _pendingCallbacks.TryGetValue(id, out pendingDelegate);
+      }
+      if (isPending) {
         try {
-          var callbackDelegate = (SetOnlineModeCallbackDelegate)_pendingCallbacks[id];
+          var callbackDelegate = (SetOnlineModeCallbackDelegate)pendingDelegate;
           callbackDelegate(isSuccess, payload, error);
         }
         catch (Exception exn) {
           UnityEngine.Debug.Log(exn.Message);
         }
 
-        _pendingCallbacks.Remove(id);
+        lock (_callbacksLock) {
+          _pendingCallbacks.Remove(id);
+        }
       }
     }
 
