@@ -101,16 +101,21 @@ public class LCNoticeService : Service {
     // Recovers the int token that getNotice packed into the context pointer.
     int contextToken = context.ToInt32();
     // An unknown token, including a second callback for a token already handled, is ignored.
-    if (_pendingCallbacks.ContainsKey(contextToken)) {
+    // The token is removed before the handler runs, so each token fires at most once.
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
+      _pendingCallbacks.Remove(contextToken);
+    }
+    if (found) {
       try {
-        GetNoticeCallbackDelegate handler = (GetNoticeCallbackDelegate)_pendingCallbacks[contextToken];
+        GetNoticeCallbackDelegate handler = (GetNoticeCallbackDelegate)pending;
         handler(isSuccess, payload, error);
       }
       catch (System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      // Removal runs after the handler even if it threw, so each token fires at most once.
-      _pendingCallbacks.Remove(contextToken);
     }
   }
 
@@ -132,15 +137,20 @@ public class LCNoticeService : Service {
     NotificationBannerInfoList bannerInfoList = bannerListPtr != IntPtr.Zero ? new NotificationBannerInfoList(new NotificationBannerInfoList(bannerListPtr, false)) : null;
     Error error = errorPtr != IntPtr.Zero ? new Error(new Error(errorPtr, false)) : null;
     int contextToken = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextToken)) {
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
+      _pendingCallbacks.Remove(contextToken);
+    }
+    if (found) {
       try {
-        GetBannersCallbackDelegate handler = (GetBannersCallbackDelegate)_pendingCallbacks[contextToken];
+        GetBannersCallbackDelegate handler = (GetBannersCallbackDelegate)pending;
         handler(isSuccess, bannerInfoList, error);
       }
       catch (System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(contextToken);
     }
   }
 
@@ -251,9 +261,15 @@ public class LitmusService : Service {
   [AOT.MonoPInvokeCallback(typeof(WrapperLitmusCallbackDelegate))]
   private static void WrapperLitmusCallback(int result, IntPtr context) {
     int contextToken = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextToken)) {
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
+      _pendingCallbacks.Remove(contextToken);
+    }
+    if (found) {
       try {
-        LitmusCallbackDelegate handler = (LitmusCallbackDelegate)_pendingCallbacks[contextToken];
+        LitmusCallbackDelegate handler = (LitmusCallbackDelegate)pending;
         // An int outside the enum's range is cast unchanged and reaches the handler as an
         // undefined enum value.
         handler((LitmusService.LitmusDetectionResult)result);
@@ -261,7 +277,6 @@ public class LitmusService : Service {
       catch (System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(contextToken);
     }
   }
 
@@ -699,15 +714,20 @@ public class NetworkManager : IDisposable {
     // a second construction. A zero pointer gives the handler null.
     NetworkResponse response = responsePtr != IntPtr.Zero ? new NetworkResponse(responsePtr, false) : null;
     int contextToken = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(contextToken)) {
+    Delegate pending;
+    bool found;
+    lock(_callbacksLock) {
+      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
+      _pendingCallbacks.Remove(contextToken);
+    }
+    if (found) {
       try {
-        NetworkResponseCallbackDelegate handler = (NetworkResponseCallbackDelegate)_pendingCallbacks[contextToken];
+        NetworkResponseCallbackDelegate handler = (NetworkResponseCallbackDelegate)pending;
         handler(response);
       }
       catch (System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(contextToken);
     }
   }
 
