@@ -416,6 +416,7 @@ public class UEActionNames
         mDictNPC2PlayerAct[UENPCDef.NPC_ACTION.ACT_PM_FLY_LOOP] = UEPlayerDef.PLAYER_ACTION.ACT_PM_FLY_LOOP;
         mDictNPC2PlayerAct[UENPCDef.NPC_ACTION.ACT_PM_FLY_ACCELERATE] = UEPlayerDef.PLAYER_ACTION.ACT_PM_FLY_ACCELERATE;
         mDictNPC2PlayerAct[UENPCDef.NPC_ACTION.ACT_PM_FLY_GLIDE] = UEPlayerDef.PLAYER_ACTION.ACT_PM_FLY_GLIDE;
+        mDictNPC2PlayerAct[UENPCDef.NPC_ACTION.ACT_PM_FLY_END] = UEPlayerDef.PLAYER_ACTION.ACT_PM_FLY_END;
 
         mDictPlayerBindActMap.Clear();
         //player bindact mapping
