@@ -110,10 +110,10 @@ public class UEAuctionMan
     {
         int ret = 0;
         // Unlock cost grows by 20 per slot from 160, and the arithmetic series is summed. For
-        // example, HostBarlock 16 and selectID 17 give first 180, last 180 and count 2, so 360.
+        // example, HostBarlock 16 and selectID 17 give first 180, last 200 and count 2, so 380.
         int firstlockcash = 160 + (HostBarlock - INIT_BAR_LOCK + 1) * 20;
-        int needlockcash = 160 + (selectID - INIT_BAR_LOCK) * 20;
-        // If selectID is below HostBarlock - 1 the count is <= 0 and the cost is 0.
+        int needlockcash = 160 + (selectID - INIT_BAR_LOCK + 1) * 20;
+        // If selectID is below HostBarlock the count is <= 0 and the cost is 0.
         int extendcount = selectID - HostBarlock + 1;
         if (extendcount > 0)
         {
