@@ -323,7 +323,7 @@ public class UEBezierWalker
 		}
 		else
 		{
-			// Once stopped, this reports the whole of the end segment that was reached.
+			// Once stopped, this reports the end of the path that was reached.
 			if (mForwardStop)
 			{
 				ratio = 1;
@@ -331,7 +331,7 @@ public class UEBezierWalker
 			}
 			else
 			{
-				ratio = 1;
+				ratio = 0;
 				targetidx = 0;
 			}
 		}
