@@ -736,6 +736,9 @@ public class UEDataUtil
         // the same order.
         if (msFlowerInfos == null)
         {
+            if (GetSpecialIDConfig() == null)
+                return new List<FlowerInfo>();
+
             msFlowerInfos = new List<FlowerInfo>();
             for (int i = 0; i < GetSpecialIDConfig().send_flowers.Length; ++i)
             {
