@@ -386,6 +386,19 @@ public class UEDialogMan
         if (talk != null && talk.curDialog != null && talk.curDialog.dialogTem != null && talk.curDialog.dialogTem.id_talk == dialogTID)
         {
             DisableDialog(talk.curDialog);
+            if (talk.curDialog.dialogTem.type == TALK_PROC.TalkType.FULL_SCREEN)
+            {
+                if (fsDialogUI != null)
+                {
+                    fsDialogUI.Hide();
+                }
+
+                BelraVex.UECamera ecamer = BelraVex.BelraVexRoot.UECamera;
+                if (ecamer != null)
+                {
+                    ecamer.ResetCamLayers();
+                }
+            }
             if (talk.curDialog != null)
             {
                 UEHostUser host = UEGlobal.GetHostUser();
