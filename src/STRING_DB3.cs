@@ -715,8 +715,7 @@ public class UEFollowing : UEObject
 		private Vector3 MoveStep(Vector3 dir, float speed, float time, bool tracegnd = true)
 		{
 			Vector3 moveDir = dir;
-			// A negative speed moves in the reverse direction at the positive speed. The collision
-			// call is still given the original direction.
+			// A negative speed moves in the reverse direction at the positive speed.
 			if (speed < 0)
 			{
 				moveDir = -dir;
@@ -724,7 +723,7 @@ public class UEFollowing : UEObject
 			}
 			
 			mMoveCD.Pos = GetPos();
-			mMoveCD.Dir = dir;
+			mMoveCD.Dir = moveDir;
 			mMoveCD.Velocity = speed;
 			mMoveCD.TimeSec = time;
 			mMoveCD.TraceGnd = tracegnd;

@@ -394,7 +394,7 @@ public class UEElsePlayer : UEPlayer
         }
 
         mMoveCD.Pos = GetPos();
-        mMoveCD.Dir = dir;
+        mMoveCD.Dir = newDir;
         mMoveCD.Velocity = speed;
         mMoveCD.TimeSec = time;
         // The no-trace-ground move flag turns off ground tracing, so the collision step keeps the

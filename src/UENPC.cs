@@ -527,8 +527,7 @@ public class UENPC : UEObject {
     #endregion
 
     /// <summary>
-    /// A negative speed reverses the direction to get a positive speed. mMoveCD still receives the
-    /// original dir, so movedir is not used by the ground move.
+    /// A negative speed reverses the direction to get a positive speed.
     /// </summary>
     public Vector3 MoveStep(Vector3 dir, float speed, float time, bool tracegnd= true) {
         Vector3 movedir = dir;
@@ -537,7 +536,7 @@ public class UENPC : UEObject {
             speed = -speed;
         }
         mMoveCD.Pos = GetPos();
-        mMoveCD.Dir = dir;
+        mMoveCD.Dir = movedir;
         mMoveCD.Velocity = speed;
         mMoveCD.TimeSec = time;
         mMoveCD.TraceGnd = tracegnd;

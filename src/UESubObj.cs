@@ -887,7 +887,7 @@ public class UESubObj : UEObject
         }
 
         mMoveCD.Pos = GetPos();
-        mMoveCD.Dir = dir;
+        mMoveCD.Dir = dirMove;
         mMoveCD.Velocity = speed;
         mMoveCD.TimeSec = time;
         mMoveCD.TraceGnd = true;
