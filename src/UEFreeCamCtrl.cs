@@ -36,7 +36,7 @@ public class UEFreeCamCtrl : UECameraCtrl
         {
             // Starting yaw and pitch are taken from the live camera so the first rotate continues
             // from the current view.
-            mPitch = camera.Camera.transform.eulerAngles.x;
+            mPitch = Mathf.DeltaAngle(0f, camera.Camera.transform.eulerAngles.x);
             mYaw = camera.Camera.transform.eulerAngles.y;
             Quaternion quat = Quaternion.Euler(mPitch, mYaw, 0);
             SetDir(quat * Vector3.forward);

@@ -53,5 +53,13 @@ namespace UnityEngine
 			if (a != b) return Clamp01((value - a) / (b - a));
 			return 0f;
 		}
+		// The shortest turn from current to target, in degrees (-180 to 180).
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (target - current) % 360f;
+			if (delta < 0f) delta += 360f;
+			if (delta > 180f) delta -= 360f;
+			return delta;
+		}
 	}
 }
