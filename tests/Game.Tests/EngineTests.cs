@@ -144,4 +144,16 @@ public class EngineTests
             }
         }
     }
+
+    [Fact]
+    public void CircleRegionOnFlatMapTakesAPointOnHigherGround()
+    {
+        // A 2D circle region (both heights 0) of radius 2 around (10, 0, 10): a player 0.5 from
+        // its centre on ground 5 high stands in it, one 3 from it does not.
+        var region = new UEScnDataRegion();
+        region.Position = new Vector3(10, 0, 10);
+        region.Radius = 2;
+        Assert.True(region.IsPointIn(new Vector3(10.5f, 5, 10)));
+        Assert.False(region.IsPointIn(new Vector3(13, 5, 10)));
+    }
 }
