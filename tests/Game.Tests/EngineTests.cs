@@ -156,4 +156,44 @@ public class EngineTests
         Assert.True(region.IsPointIn(new Vector3(10.5f, 5, 10)));
         Assert.False(region.IsPointIn(new Vector3(13, 5, 10)));
     }
+
+    // A terrain of 8 x 8 one-unit cells in blocks of 4 (2 x 2 blocks, centred on the origin), flat at
+    // height 0 but for one raised vertex at (-2, 2) in the north-west block, loaded as the scene loads
+    // its height map.
+    private static UETerrain BumpedTerrain()
+    {
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        w.Write(1u);
+        w.Write(8);
+        w.Write(8);
+        w.Write(4f);
+        w.Write(1f);
+        w.Write(9 * 9);
+        for (int row = 0; row <= 8; row++)
+            for (int col = 0; col <= 8; col++)
+                w.Write(col == 2 && row == 2 ? 10f : 0f);
+        var fs = new UEBinaryFile(Encoding.Unicode);
+        Assert.True(fs.OpenRead(ms.ToArray()));
+        var terrain = new UETerrain();
+        Assert.True(terrain.Load(fs));
+        fs.Close();
+        return terrain;
+    }
+
+    [Fact]
+    public void LevelDiagonalRayHitsTheTerrainItCrosses()
+    {
+        UETerrain terrain = BumpedTerrain();
+        // At height 1 from the south-west block to the north-east one, through the north-west block
+        // and past the raised vertex (its cells are 5 high where the ray crosses them).
+        var trace = new UERayTrace();
+        Assert.True(terrain.RayTraceTerrain(new Vector3(-3.8f, 1f, -0.3f), new Vector3(4f, 0f, 4f), 1.0f, ref trace));
+        Assert.InRange(trace.traceRt.hitPos.x, -3f, -1f);
+        Assert.InRange(trace.traceRt.hitPos.z, 0f, 3f);
+
+        // The same ray a little higher than the bump passes over it.
+        var over = new UERayTrace();
+        Assert.False(terrain.RayTraceTerrain(new Vector3(-3.8f, 11f, -0.3f), new Vector3(4f, 0f, 4f), 1.0f, ref over));
+    }
 }
