@@ -166,6 +166,36 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AuctionSearchOfOnePageSetsThePageSliderToItsStart()
+    {
+        using (new HostScope())
+        {
+            HostScope.Register<DlgAuctionFilter>();
+            DlgAuctionFilter filter = UEGlobal.GetUIMan().OpenDialog<DlgAuctionFilter>(false);
+            try
+            {
+                // One listing (a potion): the result's first and only page.
+                AuctionListWithFilters_Re page = new AuctionListWithFilters_Re();
+                page.begin = 0;
+                page.total = 1;
+                AuctionDetail listing = new AuctionDetail();
+                listing.info.auction_id = 78;
+                listing.info.price = 5;
+                listing.item.id = 21001;
+                listing.item.total_count = 1;
+                page.auction_details.Add(listing);
+                Receive(page);
+                Assert.Equal("1/1", filter.PageLabel.text);
+                Assert.Equal(0f, filter._pageSlider.value);
+            }
+            finally
+            {
+                filter.Close();
+            }
+        }
+    }
+
+    [Fact]
     public void LuckyDrawDataSetsFreeDrawsAndCooldownsAndResultKeepsTheWonItems()
     {
         UELottery lottery = new UELottery();
