@@ -572,6 +572,59 @@ public class SocialTests
     }
 
     [Fact]
+    public void MembersTabOpenedBeforeTheLeaguesDetailCameIsFilledWhenTheMembersArrive()
+    {
+        using (World w = new World())
+        {
+            w.Connect();
+            // Entering the world, the host's league is found in the league list (UEHostPlayer.Init);
+            // its detail is asked for but has not come yet.
+            GetLeagueBasicInfoList_Re page = new GetLeagueBasicInfoList_Re();
+            page.page_num = 1;
+            page.page_total = 1;
+            page.leagues.Add(League(501, "Iron", 2));
+            Assert.Equal(0, w.Handle(page));
+            UEHostPlayer player = new UEHostPlayer(null);
+            player.CID = ARIA;
+            w.game.GameRun.HostPlayer = player;
+            player.SetLeague(w.host.LeagueMan.GetLeague(501));
+            Assert.Null(UEGlobal.GetHostLeague().GetDetail());
+
+            // The league window's members tab: its first tab, the members, opens and asks for page 0.
+            HostScope.Register<DlgLeagueMemberMain>();
+            HostScope.Register<DlgLeagueMember>();
+            DlgLeagueMemberMain main = UIManager.Instance.OpenDialog<DlgLeagueMemberMain>(false);
+            try
+            {
+                DlgLeagueMember members = UEGlobal.GetUIMan().GetDialog<DlgLeagueMember>();
+                Assert.NotNull(members);
+
+                // The detail comes (LeagueGet_Re, the host's own entry first: a plain member), then
+                // the page of members: the host may leave, not resign.
+                LeagueInfo info = new LeagueInfo();
+                info.league_id = 501;
+                info.league_name = Octets.wrap("Iron", "UNICODE");
+                info.chairman_id = BRAN;
+                info.reputation = new Octets(new OctetsStream().marshal(0).marshal(0));
+                info.members.Add(new LeagueMemberInfo { roleid = ARIA, name = Octets.wrap("Aria", "UNICODE"), caste = (byte)LEAGUE_CASTES.CASTE_MEMBER });
+                info.members.Add(new LeagueMemberInfo { roleid = BRAN, name = Octets.wrap("Bran", "UNICODE"), caste = (byte)LEAGUE_CASTES.CASTE_CHAIRMAN });
+                Assert.Equal(0, w.Handle(new LeagueGet_Re { roleid = ARIA, league_info = info }));
+                GetLeagueMemberInfo_Re list = new GetLeagueMemberInfo_Re { roleid = ARIA, page = 0, page_total = 1 };
+                list.members.Add(info.members[0]);
+                list.members.Add(info.members[1]);
+                Assert.Equal(0, w.Handle(list));
+                Assert.Equal("1/1", members.PageLabel.text);
+                Assert.True(members.QuitBtn.IsShow());
+                Assert.False(members.ResignBtn.IsShow());
+            }
+            finally
+            {
+                main.Close();
+            }
+        }
+    }
+
+    [Fact]
     public void LeagueActivityInfoAndExpFromTheGameServerBuildTheCurrentActivity()
     {
         using (World w = new World())
