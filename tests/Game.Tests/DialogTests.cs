@@ -100,6 +100,41 @@ public class DialogTests
     }
 
     [Fact]
+    public void ShownDialogLeavesThe2DCameraOnAndSwitchesEachOtherCameraByItsLayer()
+    {
+        // A message box (a 2D dialog) opened from its view as in the test above; its show runs
+        // DlgRoot.SetShowCamera, which switches each UI camera by whether an open dialog uses its layer.
+        HostScope.LoadResources();
+        if (DlgPanelMapping.GetTypeByName("DlgMsgBox") == null)
+        {
+            UIStage.InitUIStage();
+            UIManager.Register<DlgMsgBox>(UIStage.UIStageType.Special);
+            UIManager.Register<DlgMsgBoxManager>(UIStage.UIStageType.Special);
+        }
+        UIManager.Instance.ChangeStage(UIStage.UIStageType.None);
+        try
+        {
+            UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK, "Camera check", "Camera", null);
+            for (int i = 0; i < 5; i++)
+                UEMsgBoxMan.Instance.Tick(0f);
+            DlgMsgBox box = System.Array.Find(Object.FindObjectsOfType<DlgMsgBox>(), b => b._text.text == "Camera check");
+            Assert.NotNull(box);
+
+            DlgRoot root = DlgRoot.Instance;
+            Assert.True(root.Camera2D.gameObject.activeSelf);
+            Assert.Equal(UIManager.Instance.ContainsLayerBut(DlgCamLayer.UI_3D), root.Camera3D.gameObject.activeSelf);
+            Assert.Equal(UIManager.Instance.ContainsLayerBut(DlgCamLayer.UI_3D_Viewport), root.Camera3DViewport.gameObject.activeSelf);
+            Assert.Equal(UIManager.Instance.ContainsLayerBut(DlgCamLayer.UI_2D_Top), root.Camera2DTop.gameObject.activeSelf);
+            Assert.Equal(UIManager.Instance.ContainsLayerBut(DlgCamLayer.UI_3D_Top), root.Camera3DTop.gameObject.activeSelf);
+            box.Close();
+        }
+        finally
+        {
+            BelraVex.BelraVexRoot.Reset();
+        }
+    }
+
+    [Fact]
     public void OpenDialogRefusesDialogOfAnotherStage()
     {
         // The stage table alone, as UIConfig.Register fills it for these two dialogs.
