@@ -331,6 +331,45 @@ public class EconomyTests
     }
 
     [Fact]
+    public void ServantInfoBrowsedOnTheStarsPageCountsTheShownServantsSkillsInItsFightPower()
+    {
+        using (HostScope host = new HostScope())
+        {
+            HostScope.Register<DlgServantInfo>();
+            // The full data: the fox (one star, level 1, Fox Bite at 12 points) and the grey fox (one
+            // star, level 1, no skill points).
+            Dispatch(Cmd(211).marshal((short)2)
+                .marshal(1911u).marshal((byte)1).marshal((byte)1).marshal(0L)
+                .marshal(321).marshal(20).marshal(8).marshal(200)
+                .marshal((short)2).marshal((ushort)1901).marshal(12).marshal((ushort)1902).marshal(6)
+                .marshal(1912u).marshal((byte)1).marshal((byte)1).marshal(0L)
+                .marshal(300).marshal(20).marshal(8).marshal(200)
+                .marshal((short)0)
+                .marshal((short)0).marshal((byte)2).marshal((byte)0));
+            UEHostServant servant = host.User.HostServant;
+
+            // The collection's cell opens the fox's details; the stars page is chosen, then Next.
+            DlgServantInfo info = UEGlobal.GetUIMan().OpenDialog<DlgServantInfo>();
+            try
+            {
+                info.UpdateView(servant.GetServantItem(1911), true, null);
+                info.RightTabView.GetCell(1).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                // Fight power at one star: the stats' 281 and Fox Bite's 40.
+                Assert.Equal("[FFC300]321", info.ComplexScrollView.GetCell(0).GetCellComponent<UILabel>(1).text);
+
+                // The grey fox's row counts its own stats (496) and no skill, not the fox's 40.
+                info.NextBtn.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                Assert.Equal(1912u, info.Item.BaseConf.id);
+                Assert.Equal("[FFC300]496", info.ComplexScrollView.GetCell(0).GetCellComponent<UILabel>(1).text);
+            }
+            finally
+            {
+                info.Close();
+            }
+        }
+    }
+
+    [Fact]
     public void SkinDataKeepsPermanentAndRunningSkinsTimedOnesRunOutAndAnUnlockOpensAShippedSkin()
     {
         UEHostUserSkin skin = new UEHostUserSkin();
