@@ -196,6 +196,24 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AuctionUnlockQuoteSumsEachLockedSlotUpToTheTappedCell()
+    {
+        using (HostScope host = new HostScope())
+        {
+            UEAuctionMan auction = host.User.AuctionMan;
+            // The stall's sixteen slots, none bought yet.
+            UnlockAuctionBar_Re bars = new UnlockAuctionBar_Re();
+            bars.auction_bar_unlocked = 0;
+            Receive(bars);
+            // DlgAuctionSelfCell quotes by its cell's index from 0 (slots below HostBarlock are
+            // open): the first locked slot alone costs 180, it and the next 180 + 200.
+            Assert.Equal(180, auction.GetUnlockCash(16));
+            Assert.Equal(380, auction.GetUnlockCash(17));
+            Assert.Equal(0, auction.GetUnlockCash(15));
+        }
+    }
+
+    [Fact]
     public void LuckyDrawDataSetsFreeDrawsAndCooldownsAndResultKeepsTheWonItems()
     {
         UELottery lottery = new UELottery();
