@@ -371,13 +371,7 @@ public class DlgDynGridViewBase : DlgGridViewBase
 				DestroyCell( cell );
 			}
 			mCellList.RemoveAt( index );
-			for ( int i = index; i < mCellList.Count; i++ )
-			{
-				if ( mCellList[i] != null )
-				{
-					mCellList[i].Index = i;
-				}
-			}
+			ReindexCellsFrom( index );
 			mCellCount = mCellList.Count;
 			Reposition ();
 
@@ -402,13 +396,7 @@ public class DlgDynGridViewBase : DlgGridViewBase
 			{
 				DestroyCell ( cell );
 				mCellList.Remove ( mCellList[i] );
-				for ( int j = i; j < mCellList.Count; j++ )
-				{
-					if ( mCellList[j] != null )
-					{
-						mCellList[j].Index = j;
-					}
-				}
+				ReindexCellsFrom( i );
 				mCellCount = mCellList.Count;
 				Reposition();
 
@@ -419,6 +407,18 @@ public class DlgDynGridViewBase : DlgGridViewBase
 			}
 		}
    	}
+
+	// The cells from start on move up one place after a removal; each takes its new index.
+	private void ReindexCellsFrom( int start )
+	{
+		for ( int i = start; i < mCellList.Count; i++ )
+		{
+			if ( mCellList[i] != null )
+			{
+				mCellList[i].Index = i;
+			}
+		}
+	}
    	
 	public virtual void Reposition( )
 	{
