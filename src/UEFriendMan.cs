@@ -517,12 +517,10 @@ public class UEFriendMan
     {
         bool match = true;
         int count = accounts.Count;
-        // A count mismatch sets match to false but the loop still runs. The loop indexes
-        // mKakaoInfos with the reply's count, so a longer reply can index past the end of
-        // mKakaoInfos.
+        // A count mismatch rejects the reply before the loop indexes mKakaoInfos.
         if (count != mKakaoInfos.Count)
         {
-            match = false;
+            return false;
         }
         for (int i = 0; i < count; i++)
         {
@@ -531,7 +529,7 @@ public class UEFriendMan
             {
                 continue;
             }
-            if (account.accountid.ToString() != mKakaoInfos[i].GetServerAccountID())
+            if (mKakaoInfos[i] == null || account.accountid.ToString() != mKakaoInfos[i].GetServerAccountID())
             {
                 match = false;
                 break;
@@ -549,6 +547,11 @@ public class UEFriendMan
         if (accounts == null)
         {
             BelraVex.UELogMan.LogError("FillKaKaoRoleListData : accounts is null .", LoggerFile.LF_DEFAULT);
+            return false;
+        }
+        if (CheckAccountsDataMatch(accounts) == false)
+        {
+            BelraVex.UELogMan.LogError("FillKaKaoRoleListData : accounts do not match mKakaoInfos .", LoggerFile.LF_DEFAULT);
             return false;
         }
         int accountsCount = accounts.Count;
