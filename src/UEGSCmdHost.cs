@@ -201,7 +201,7 @@ public class UEGSCmdHost
 		}
 
 		//null == host.ExtProp时会在Player::SetExtentProp中创建host.ExtProp
-		if (!host.ExtProp.IsInited)
+		if (host.ExtProp == null || !host.ExtProp.IsInited)
 		{
 			return;
 		}
@@ -1542,9 +1542,11 @@ public class UEGSCmdHost
 				// message are kept. A change is flagged only for new keys or for values that
 				// differ.
 				Dictionary<int, int>.Enumerator it = cmd.data.GetEnumerator();
+				int lastValue = 0;
 				while (it.MoveNext())
 				{
 					KeyValuePair<int, int> pair = it.Current;
+					lastValue = pair.Value;
 					if (world.sceneVarInfo.ContainsKey(pair.Key))
 					{
 						if (world.sceneVarInfo[pair.Key] != pair.Value)
@@ -1574,7 +1576,7 @@ public class UEGSCmdHost
 					if (UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.CHAOS_WAR
 						&& UEGlobal.GetChaorsWarMan() != null)
 					{
-						UEGlobal.GetChaorsWarMan().SetSaveArean(it.Current.Value);
+						UEGlobal.GetChaorsWarMan().SetSaveArean(lastValue);
 					}
 				}
 			}
