@@ -214,6 +214,7 @@ public class UEGSCmdInfo {
 					// On entering combat, the out-of-combat timer is reset and the prepare timer
 					// paused before EnterPrepareFighting runs.
 					hostPlayer.CntOutOfFighting.Reset(false);
+					hostPlayer.CntOutOfFighting.pause = true;
 					hostPlayer.CntPrepareFighting.pause = true;
 					hostPlayer.EnterPrepareFighting();
 				}
