@@ -26,9 +26,9 @@ public class UEGSCmdMisc
                     if (dungeon != null)
                         dungeon.OnEnterDungeon(status.param1, (uint)status.param2, (uint)status.param3, (uint)status.param4);
 
-                    // Dungeon is dereferenced here even when the null check above skipped the
-                    // call.
-                    if (dungeon.GetDungeonType() != UEDungeon.DUNGEON_TYPE.NEWBIE &&
+                    // The type checks below run only when a dungeon object is available.
+                    if (dungeon != null &&
+                        dungeon.GetDungeonType() != UEDungeon.DUNGEON_TYPE.NEWBIE &&
                         dungeon.GetDungeonType() != UEDungeon.DUNGEON_TYPE.LEAGUE &&
                         dungeon.GetDungeonType() != UEDungeon.DUNGEON_TYPE.PVP &&
                         UEGlobal.GetHostPackSet() != null)
