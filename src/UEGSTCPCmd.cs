@@ -128,7 +128,7 @@ public class UENPCSevTransmit : UENPCSev
     public UENPCSevTransmit() : base(UENetDef.NPCSevType.TRANSMIT) { }
 
     /// <summary>
-    /// Writes idTemp and then idLine. This override does not call the base Marshal.
+    /// Writes sevType, idTemp and then idLine. This override does not call the base Marshal.
     /// </summary>
     public override OctetsStreamLE Marshal(OctetsStreamLE os)
     {
@@ -137,6 +137,7 @@ public class UENPCSevTransmit : UENPCSev
             return null;
         }
 
+        os.marshal(sevType);
         os.marshal(idTemp);
         os.marshal(idLine);
 
