@@ -336,7 +336,7 @@ public class UEGameCamCtrl : UECameraCtrl
 		}
 		else
 		{
-			this.mViewPos += a * num4;
+			this.mViewPos += a.normalized * num4;
 		}
 	}
 
@@ -839,11 +839,11 @@ public class UEGameCamCtrl : UECameraCtrl
 			{
 				this._lockParam.pos = UEGlobal.INVALID_POS;
 			}
+			// Saving here stores the 15°/7 defaults if a lock was already running.
+			this.SaveRecoverData();
 			this._lockParam.cnt.pause = false;
 			this._lockParam.cnt.period = timeInMilliSec;
 			this._lockParam.cnt.Reset(false);
-			// Saving here stores the 15°/7 defaults if a lock was already running.
-			this.SaveRecoverData();
 		}
 	}
 
