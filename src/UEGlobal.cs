@@ -2000,7 +2000,7 @@ public partial class UEGlobal
 	{
 		if (CanLoadEffect(name))
 		{
-			UEGlobal.GetUIMan().AddEffect(name, parent, callback, null);
+			UEGlobal.GetUIMan().AddEffect(name, parent, callback, param);
 			return true;
 		}
 		else
