@@ -100,6 +100,11 @@ public class UEHeadDlgHp : UEHeadDlgBase
             return;
         }
 
+        if (AlwaysShow)
+        {
+            mWaitToHide = false;
+        }
+
         if (mWaitToHide)
         {
             // Hiding here sets the object inactive directly, without UpdatePos, so the other
