@@ -144,7 +144,7 @@ public class UEHelpHintMan
 
         // A negative ReqLvlMin or ReqLvlMax disables that bound; ReqProf 0 or less accepts any
         // profession.
-        if (((info.ReqProf > 0) && (info.ReqProf != host.Profession))
+        if (((info.ReqProf > 0) && (host == null || info.ReqProf != host.Profession))
             || ((info.ReqLvlMin >= 0) && (info.ReqLvlMin > level))
             || ((info.ReqLvlMax >= 0) && (info.ReqLvlMax < level)))
         {
@@ -163,6 +163,11 @@ public class UEHelpHintMan
         if (mCurHelpHint != null)
         {
             EndCurHelpHint(false);
+            // A chained NextHelp is now active and takes precedence over this trigger.
+            if (mCurHelpHint != null)
+            {
+                return;
+            }
         }
 
         // The count is bumped before the hint shows, so a hint that later fails to align still
@@ -175,7 +180,10 @@ public class UEHelpHintMan
         //设置技能栏展开
         if (mCurHelpHint.SkillUnFold)
         {
-            host.EnterPrepareFighting();
+            if (host != null)
+            {
+                host.EnterPrepareFighting();
+            }
 
             DlgMainSkill skillDlg = UEGlobal.GetUIMan().GetDialog<DlgMainSkill>();
             if (skillDlg != null)
@@ -255,7 +263,7 @@ public class UEHelpHintMan
                 {
                     CloseTrans = GetObjByObjPath(mCurHelpHint.TrigCloseImg);
                 }
-                else
+                else if (mCurHelpHint.TrigItemId <= -1)
                 {
                     CloseTrans = AlignImg;
                 }
