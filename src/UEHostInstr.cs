@@ -378,9 +378,8 @@ public class UEHostInstr
                             case DATA_TYPE.DT_NPC_CONFIG:
                                 {
                                     UENPCMan npcMan = UEGlobal.GetNPCMan();
-                                    // The NPC branch still requires targetMonParam to be present,
-                                    // although it searches by the config id.
-                                    if (npcMan != null && subTarget.targetMonParam != null)
+                                    // The NPC branch searches by the config id.
+                                    if (npcMan != null)
                                     {
                                         List<uint> naves = new List<uint>();
                                         naves.Add(subTarget.navConfigTID);
