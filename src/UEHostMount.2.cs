@@ -401,7 +401,7 @@ public class UEHostMount
 		{
 			return UEHostMount.MountCheckResult.MCR_MOUNT_LEVEL_TOP;
 		}
-		MOUNT_STAGE_CONFIG mountStageConfigByLevel = this.GetMountStageConfigByLevel(this.GetCurMountInfo().MountID, this.GetCurMountInfo().MountLevel);
+		MOUNT_STAGE_CONFIG mountStageConfigByLevel = this.GetMountStageConfigByLevel(unlockMountInfo.MountID, unlockMountInfo.MountLevel);
 		if (mountStageConfigByLevel == null)
 		{
 			return UEHostMount.MountCheckResult.MCR_UNKNOWN;
@@ -503,7 +503,7 @@ public class UEHostMount
 			MOUNT_STAGE_CONFIG mountStageConfigByLevel = this.GetMountStageConfigByLevel(id, i);
 			// Stages 1 to 20 are scanned for the first one that opens slot index; 0 means no stage
 			// opens it. Index 8 or above always yields 0.
-			if (index < 8 && mountStageConfigByLevel.attrs[index].is_open_attr > 0u)
+			if (index < 8 && mountStageConfigByLevel != null && mountStageConfigByLevel.attrs[index].is_open_attr > 0u)
 			{
 				result = i;
 				break;
