@@ -179,14 +179,14 @@ public class UEHostMove
         // 允许倒退空降
         if (speedH < 0)
         {
-            dir = -dirH;
+            dir = -dir;
             speedH = -speedH;
         }
 
         // 移动计算结果缓存
         HostMoveCD moveCD = mHostPlayer.MoveCD;
         moveCD.Center = mHostPlayer.PlayerAABB.Center;
-        moveCD.VelDirH = dirH;
+        moveCD.VelDirH = dir;
         moveCD.Speed = speedH;
         moveCD.TimeSec = (float)time * 0.001f;
         // Adds speedV to the existing ClipVel instead of replacing it, so vertical velocity
