@@ -126,6 +126,10 @@ public class UEHostNoticeArrowMan {
         {
             _teamMemberArrow[i].Hide();
         }
+        for (int i = 0; i < _enemyBossArrow.Count; i++)
+        {
+            _enemyBossArrow[i].Hide();
+        }
 
         tempEnemyList.Clear();
         tempEnemyBossList.Clear();
@@ -265,6 +269,7 @@ public class UEHostNoticeArrowMan {
         {
             if (mHostPlayer.Team.memberList.Count > 0)
             {
+                int arrowIdx = 0;
                 for (int i = 0; i < mHostPlayer.Team.memberList.Count; i++)
                 {
                     // The host's own entry is skipped unless it is the current selection.
@@ -278,9 +283,9 @@ public class UEHostNoticeArrowMan {
                     {
                         if (!uem.IsInViewFrustum())
                         {
-                            // Arrows are indexed by member position, so an arrow slot lines up
-                            // with that member's slot in memberList.
-                            if (i >= _teamMemberArrow.Count)
+                            // Arrows are filled in order for off-screen members only, so the
+                            // used slots stay packed from the front of the list.
+                            if (arrowIdx >= _teamMemberArrow.Count)
                             {
                                 NoticeArrow arrow = new NoticeArrow();
                                 arrow._obj = uem;
@@ -288,8 +293,9 @@ public class UEHostNoticeArrowMan {
                             }
                             else
                             {
-                                _teamMemberArrow[i]._obj = uem;
+                                _teamMemberArrow[arrowIdx]._obj = uem;
                             }
+                            arrowIdx++;
                         }
                     }
                 }
@@ -421,8 +427,8 @@ public class UEHostNoticeArrowMan {
             // mirrored; flipping them makes the arrow point the right way.
             if (targetPos.z < 0)
             {
-                targetPos.x *= -1;
-                targetPos.y *= -1;
+                targetPos.x = Screen.width - targetPos.x;
+                targetPos.y = Screen.height - targetPos.y;
             }
             targetPos.z = 0;
             
