@@ -378,6 +378,7 @@ public class UEHostPackSet
                             tgtCnt += srcCnt;
                             packCountRecorder[srcSlot] = 0;
                             packCountRecorder[tgtSlot] = tgtCnt;
+                            if (tgtCnt >= pileLimit) break;
                         }
                     }
                 }
