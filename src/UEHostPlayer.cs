@@ -354,9 +354,9 @@ public class UEHostPlayer : UEPlayer
     {
         // 角斗场的特殊处理
         if (UEPlayerUtil.IsHostInInstance() && UEGlobal.GetDungeon() != null
-            && UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.ARENA3V3
+            && (UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.ARENA3V3
             || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.PVP
-            || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.CHAOS_WAR)
+            || UEGlobal.GetDungeon().GetDungeonType() == UEDungeon.DUNGEON_TYPE.CHAOS_WAR))
         {
             return;
         }
