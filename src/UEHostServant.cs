@@ -150,6 +150,8 @@ public class UEHostServant
         if (IsShapeActived(tid))//已经激活,不能解锁
             return false;
         SERVANT_SHAPE_CONFIG.SERVANT_REQ[] arrReq = GetRequireServants(tid);
+        if (arrReq == null)
+            return false;
         for (int i = 0; i < arrReq.Length; i++)
         {
             ServantItem item = GetServantItem(arrReq[i].req_unlock_servant_id);
@@ -167,6 +169,8 @@ public class UEHostServant
     public bool IsShapeRequireServant(uint shapeID, uint servantID)
     {
         SERVANT_SHAPE_CONFIG.SERVANT_REQ[] arrReq = GetRequireServants(shapeID);
+        if (arrReq == null)
+            return false;
         for (int i = 0; i < arrReq.Length; i++)
         {
             if (arrReq[i].req_unlock_servant_id == servantID)
@@ -177,7 +181,7 @@ public class UEHostServant
 
     /// <summary>
     /// Results are cached per shape id, and only requirements with a nonzero servant id are kept.
-    /// An unknown shape returns null and is not cached, so callers that read .Length throw on it.
+    /// An unknown shape returns null and is not cached.
     /// </summary>
     public SERVANT_SHAPE_CONFIG.SERVANT_REQ[] GetRequireServants(uint tid)
     {
@@ -205,11 +209,12 @@ public class UEHostServant
     /// <param name="tid"></param>
     public void AddServantItem(uint tid)
     {
-        // Duplicate ids are ignored. If CreateServantItem returns null, that null is added to both
-        // collections.
+        // Duplicate ids are ignored. If CreateServantItem returns null, nothing is added.
         if (GetServantItem(tid) != null)
             return;
         ServantItem item = ServantItem.CreateServantItem(tid);
+        if (item == null)
+            return;
         mLstServantItem.Add(item);
         mDictServantItem.Add(tid, item);
     }
@@ -684,7 +689,8 @@ public class UEHostServant
     }
     /// <summary>
     /// Builds a new lineup. It puts tids first, then the servants already summoned in unlocked
-    /// slots that are not in tids, and stops adding once 5 ids are listed. Everything is recalled,
+    /// slots that are not in tids, and stops adding once the unlocked slot count (at most 5) is
+    /// reached. Everything is recalled,
     /// then the lineup is summoned into locations 0..n-1.
     /// </summary>
     public void SummonAllServant(uint[] tids)
@@ -694,9 +700,9 @@ public class UEHostServant
         List<uint> newTids = new List<uint>(tids);
         for (int i = 0; i < ArrSummonedServant.Length; i++)
         {
-            // This checks the count before the current slot is added, so tids with 5 or more
-            // entries adds nothing. More than 5 ids can still reach locations above 4.
-            if (newTids.Count >= 5)
+            // This checks the count before the current slot is added, so tids that already fill
+            // the unlocked slots adds nothing.
+            if (newTids.Count >= Mathf.Min(SummonLocationNum, 5))
                 break;
 
             if (i >= SummonLocationNum || ArrSummonedServant[i] == null)
@@ -718,7 +724,7 @@ public class UEHostServant
         RequestRecallAllServant();
         List<UEGSC2SSummonServant.SUMMON_INFO> arrInfos = new List<UEGSC2SSummonServant.SUMMON_INFO>();
         {
-            for (int i = 0; i < newTids.Count; i++)
+            for (int i = 0; i < newTids.Count && i < Mathf.Min(SummonLocationNum, 5); i++)
             {
                 UEGSC2SSummonServant.SUMMON_INFO summonInfo = new UEGSC2SSummonServant.SUMMON_INFO();
                 summonInfo.tid = newTids[i];
@@ -1021,8 +1027,8 @@ public class UEHostServant
         }
         /// <summary>
         /// An inactive servant's power is estimated from its configured base stats at level 1 and
-        /// its initial star. It assumes GetServantSkillList returns non-null, and it can return
-        /// null when the servant has no skills.
+        /// its initial star. When GetServantSkillList returns null, for example when the servant
+        /// has no skills, no skill power is counted.
         /// </summary>
         public int GetShowFightPower()
         {
@@ -1032,7 +1038,7 @@ public class UEHostServant
             // item if that global roster holds it.
             List<SERVANT_SKILL> skills = UEGlobal.GetHostServant().GetServantSkillList(GetID());
             int skillsource = 0;
-            for (int i = 0; i < skills.Count; i++)
+            for (int i = 0; skills != null && i < skills.Count; i++)
             {
                 skillsource += skills[i].GetFightPower();
             }
