@@ -120,8 +120,10 @@ public class UEHostSkillHandler
 		{
 			idTarget = hostPlayer.BreakBossID;
 		}
-
-		idTarget = hostPlayer.GetSelTarget();
+		else
+		{
+			idTarget = hostPlayer.GetSelTarget();
+		}
 		if (idTarget <= 0)
 		{
 			idTarget = hostPlayer.GetUCSelTarget();
