@@ -342,11 +342,12 @@ public class UEHostWing
             info.id = cmd.wingID;
             info.state = WING_STATE.WING_STATE_OK;
             info.attrValue = new int[10];
+            WING_UPGRADE_CONFIG upConfig = GetUpgradeConfigByID((int)cmd.wingID);
+            if (upConfig == null) return;
             for (int i = 0; i < 10; ++i)
             {
-                // On success the raw sub_level values are stored with no scaling by
-                // incr_attr_each_up, unlike every other path.
-                info.attrValue[i] = cmd.sub_level[i];
+                // On success the attributes are scaled by the increment, the same as elsewhere.
+                info.attrValue[i] = cmd.sub_level[i] * upConfig.attr_item[i].incr_attr_each_up;
             }
             info.bless = cmd.bless;
             int canWingNumBefore = GetCanWingNum();
