@@ -418,7 +418,16 @@ public class UEImageEffect : MonoBehaviour
     /// <param name="stayTime">停留时间</param>
     public void SetGlobalDark(bool isTrue, float destDarkFactor = 0.7f, float stayTime = 1.0f)
     {
+        if (!isTrue && isGlobalDark)
+        {
+            RenderSettings.fogColor = _globalDarkParam.lastFogColor;
+            Shader.SetGlobalFloat("_globalDarkFactor", 0);
+        }
         isGlobalDark = isTrue;
+        if (isTrue)
+        {
+            enabled = true;
+        }
         _globalDarkParam.destDarkFactor = destDarkFactor;
         _globalDarkParam.stayTime = stayTime;
         _globalDarkParam.isIncrease = true;
@@ -993,6 +1002,9 @@ public class UEImageEffect : MonoBehaviour
             }
         }
 
+        // A single pass writes straight to destination.
+        RenderTexture target = IsOnlyOneEffect() ? destination : middleTex;
+
         //渐变到黑屏后再出现
         if (isBlackFade && IsBlackFadeSupported())
         {
@@ -1000,7 +1012,7 @@ public class UEImageEffect : MonoBehaviour
             
 			if (result)
             {
-				Graphics.Blit(source,middleTex, blackFadeMaterial);
+				Graphics.Blit(source,target, blackFadeMaterial);
             }
             else
             {
@@ -1015,7 +1027,7 @@ public class UEImageEffect : MonoBehaviour
         {
             if (result)
             {
-                Graphics.Blit(source,middleTex, badHurtMaterial);
+                Graphics.Blit(source,target, badHurtMaterial);
             }
             else
             {
@@ -1031,7 +1043,7 @@ public class UEImageEffect : MonoBehaviour
             qteMaterial.SetTextureOffset("_ControlTex", _qteParam.offsetArray[_qteParam.aniIndex]);
             if (result)
             {
-                Graphics.Blit(source,middleTex, qteMaterial);
+                Graphics.Blit(source,target, qteMaterial);
             }
             else
             {
@@ -1046,7 +1058,7 @@ public class UEImageEffect : MonoBehaviour
             deadMaterial.SetFloat("_GrayFactor", _deadParam.destGrayFactor);
             if (result)
             {
-                Graphics.Blit(source,middleTex, deadMaterial);
+                Graphics.Blit(source,target, deadMaterial);
             }
             else
             {
