@@ -294,7 +294,7 @@ public class UEInventory
     public void SortItem(List<SortIvtrItem> swapItems)
     {
         UEIvtrItem[] items = new UEIvtrItem[mItems.Length];
-        // Tracks the dstIndex of the last pair in the list, not the largest one. The check for
+        // Tracks the largest dstIndex in the list. The check for
         // items already placed only scans up to that slot.
         int lastDestSlot = -1;
 
@@ -302,7 +302,7 @@ public class UEInventory
         {
             SortIvtrItem item = swapItems[i];
             items[item.dstIndex] = mItems[item.srcIndex];
-            lastDestSlot = item.dstIndex;
+            lastDestSlot = Math.Max(lastDestSlot, item.dstIndex);
         }
 
         //copy remain old items
@@ -503,10 +503,12 @@ public class UEInventory
                     for (int i = 0; i < count; ++i)
                     {
                         int pos = reader.ReadInt32();
-                        // A negative pos skips only the slot index. The item fields that follow
-                        // are not consumed, so the next record is read from that point.
+                        // A negative pos skips the record. Its item fields and info blob are still
+                        // consumed, so the next record stays aligned.
                         if (pos < 0)
                         {
+                            reader.ReadBytes(16);
+                            reader.ReadBytes((int)reader.ReadInt16());
                             continue;
                         }
 
@@ -572,7 +574,7 @@ public class UEInventory
             return false;
         }
 
-        int realAmount = amount;
+        int realAmount = Math.Min(amount, itemSrc.Count);
         if (itemDest == null)
         {
             // An empty destination gets a clone of the source with only the moved count.
@@ -584,6 +586,7 @@ public class UEInventory
         {
             //merge item and consume
             int delta = itemDest.MergeItem(itemSrc.Tid, itemSrc.ExpireDate, itemSrc.IsBind(), realAmount);
+            realAmount = delta;
         }
 
         RemoveItem(src, realAmount);
