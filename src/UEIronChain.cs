@@ -15,6 +15,7 @@ public class UEIronChain : MonoBehaviour
     private float _PerTime = 0;
     private int nPointNum = 0;
     public bool _Enable = false;
+    private Material _InstMat = null;
 
     Color c1 = Color.white;
     Color c2 = Color.white;
@@ -95,14 +96,32 @@ public class UEIronChain : MonoBehaviour
             Material mt = mLineRender.sharedMaterial;
             if (null != mt)
             {
+                mt = mLineRender.material;
+                if (_InstMat != mt)
+                {
+                    if (_InstMat)
+                    {
+                        Destroy(_InstMat);
+                    }
+                    _InstMat = mt;
+                }
                 Vector2 scale = mt.GetTextureScale("_MainTex");
-                // Writing only on change avoids touching the material each frame, since
-                // sharedMaterial is shared by every renderer using it.
+                // Writing only on change avoids touching the material each frame; each
+                // renderer holds its own material instance.
                 if (scale.x != nPointNum || scale.y != 1)
                 {
                     mt.SetTextureScale("_MainTex", new Vector2(nPointNum, 1));
                 }
             }
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (_InstMat)
+        {
+            Destroy(_InstMat);
+            _InstMat = null;
         }
     }
 
