@@ -244,10 +244,9 @@ public class UEIvtrEquipDynaData
                         case ESSENCE_ID.EQUIP:
                             {
                                 equip_essence equipData = new equip_essence();
-                                // The second header byte (ver) is passed where ReadData expects a
-                                // byte length, so the number of bytes consumed comes from that
-                                // byte and not from data_len.
-                                equipData.ReadData(binReader, ver);
+                                // The fourth header byte (data_len) gives the number of bytes
+                                // ReadData consumes.
+                                equipData.ReadData(binReader, data_len);
 
                                 this.enhance_level = equipData.enhance_level;
                                 this.prop_ratio = equipData.prop_ratio;
@@ -260,25 +259,28 @@ public class UEIvtrEquipDynaData
 
                             }
                             break;
-                        // Records of these kinds get no case body, so their payload bytes are not
-                        // read, and any record after them is read from the wrong offset.
+                        // Records of these kinds are not parsed; their payload bytes are skipped so
+                        // any record after them is read from the right offset.
                         case ESSENCE_ID.NAME:
                             {
+                                binReader.ReadBytes(data_len);
                             }
                             break;
                         case ESSENCE_ID.MERGE:
                             {
+                                binReader.ReadBytes(data_len);
                             }
                             break;
                         case ESSENCE_ID.PROCESS:
                             {
+                                binReader.ReadBytes(data_len);
                             }
                             break;
                         case ESSENCE_ID.INLAY:
                             {
                                 inlay_essence inlayData = new inlay_essence();
 
-                                inlayData.ReadData(binReader, ver);
+                                inlayData.ReadData(binReader, data_len);
 
                                 this.inlay_num = inlayData.num;
                                 // Replaces the array, so its length is whatever the inlay record
@@ -289,6 +291,15 @@ public class UEIvtrEquipDynaData
                             break;
                         case ESSENCE_ID.MAGIC_WEAPON:
                             {
+                                byte[] mwBuff = binReader.ReadBytes(data_len);
+                                using (System.IO.MemoryStream mwStream = new MemoryStream(mwBuff))
+                                {
+                                    using (System.IO.BinaryReader mwReader = new BinaryReader(mwStream))
+                                    {
+                                        this.magic_weapon_level = mwReader.ReadInt32();
+                                        this.magic_weapon_exp = mwReader.ReadInt32();
+                                    }
+                                }
                             }
                             break;
                     }
