@@ -221,10 +221,10 @@ public class UEIvtrEquip : UEIvtrItem
             return;
         }
         DATA_TYPE tmpType;
-        RandomConfig = (EQUIPMENT_PROPERTY_RANDOM_CONFIG)dataMan.GetData(
+        RandomConfig = dataMan.GetData(
             (uint)DBEssence.prop_ran_id,
             ID_SPACE.ID_SPACE_CONFIG,
-            out tmpType);
+            out tmpType) as EQUIPMENT_PROPERTY_RANDOM_CONFIG;
         // A config id that resolves to another data type is treated as no random config, and base
         // values are then used unchanged.
         if (tmpType != DATA_TYPE.DT_EQUIPMENT_PROPERTY_RANDOM_CONFIG)
