@@ -169,10 +169,9 @@ public class UELeague
 
             if (UEGlobal.GetLeagueMan() != null)
             {
-                // A detailed record can only come from the host-player league request, so a league
-                // already loaded in detail is refreshed through that call rather than through the
-                // brief-info request.
-                if (IsHostPlayersLeague() || IsDetialed())
+                // The host-player league request only returns the host player's own league, so
+                // any other league is refreshed through the request by its own ID.
+                if (IsHostPlayersLeague())
                 {
                     UEGlobal.GetLeagueMan().RequestHostPlayerLeague();
                 }
