@@ -26,7 +26,7 @@ public class UELocalNotifyConf : UEXmlConfigBase
         {
             // Only the first FixDateNotify group is read, and entries whose date fails to parse
             // are silently skipped.
-            foreach (XmlElement element in list[0])
+            foreach (XmlElement element in System.Linq.Enumerable.OfType<XmlElement>(list[0]))
             {
                 string strContent = UEXmlTools.GetStr(element, "content");
                 string strDate = UEXmlTools.GetStr(element, "date");
@@ -45,7 +45,7 @@ public class UELocalNotifyConf : UEXmlConfigBase
         list = root.GetElementsByTagName("DayRepeatNotify");
         if ((list != null) && (list.Count > 0))
         {
-            foreach (XmlElement element in list[0])
+            foreach (XmlElement element in System.Linq.Enumerable.OfType<XmlElement>(list[0]))
             {
                 DayRepeatNotify notify = new DayRepeatNotify();
                 notify.Content = UEXmlTools.GetStr(element, "content");
@@ -75,7 +75,7 @@ public class UELocalNotifyConf : UEXmlConfigBase
         list = root.GetElementsByTagName("FirstLoginNotify");
         if ((list != null) && (list.Count > 0))
         {
-            foreach (XmlElement element in list[0])
+            foreach (XmlElement element in System.Linq.Enumerable.OfType<XmlElement>(list[0]))
             {
                 FirstLoginNotify notify = new FirstLoginNotify();
                 notify.Content = UEXmlTools.GetStr(element, "content");
