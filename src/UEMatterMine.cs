@@ -187,9 +187,9 @@ public class UEMatterMine : UEMatter
             {
                 bool hasfaction = false;
                 UEHostPlayer host = UEGlobal.GetHostPlayer();
-                // The host player is used without a null check here; any faction mask overlapping
+                // A missing host player has no faction; any faction mask overlapping
                 // the camp mask passes.
-                for (int i = 0; i < MineConf.faction_conf.Length; ++i)
+                for (int i = 0; host != null && i < MineConf.faction_conf.Length; ++i)
                 {
                     if ((host.CampMask & MineConf.faction_conf[i].faction_mask) > 0)
                     {
