@@ -496,11 +496,11 @@ public class UENPCMan : UEManager
 
     public bool HaveEnemyNPCAround(float radius)
     {
-        var iter = mDictUnknownNPC.GetEnumerator();
+        var iter = mDictNPC.GetEnumerator();
         while (iter.MoveNext())
         {
-            // The unknown dictionary's values are used as NIDs for the lookup.
-            UENPC npc = GetNPC(iter.Current.Value);
+            // The live NPCs are checked directly.
+            UENPC npc = iter.Current.Value;
             if (null != npc && false == npc.IsDead() && npc.DistToHost <= radius)
                 return true;
         }
