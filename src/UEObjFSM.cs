@@ -16,10 +16,11 @@ public class UEObjFSM
 	protected Dictionary<STATE_ID, UEObjState> cachedStateDic = new Dictionary<STATE_ID, UEObjState>();
 
 	/// <summary>
-	/// The passed object is not stored, so hostObj stays null unless something else sets it.
+	/// The passed object is stored as hostObj.
 	/// </summary>
 	public UEObjFSM(UEObject obj)
 	{
+		hostObj = obj;
 		Param = new EventParam();
 	}
 
