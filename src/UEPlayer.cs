@@ -1083,7 +1083,7 @@ public class UEPlayer : UEObject
 		// effect-level change has set isLoadingEffect, no material animation is running, every
 		// required hand hanger has reported loaded, and the attachers exist. Until then the flag
 		// stays set, so the check runs again on the next tick.
-		if (isLoadingEffect && null != PlayerEntity&& !PlayerEntity.MaterialMan.IsInMaterialActive()&& IsWeaponLoaded()&& GetWeaponAttacher(out lh, out rh))
+		if (isLoadingEffect && null != PlayerEntity&& !PlayerEntity.MaterialMan.IsInMaterialActive()&& IsWeaponLoaded()&& IsWeaponEnhanceTexResReady()&& GetWeaponAttacher(out lh, out rh))
 		{
 
 			UEWeaponEnhanceConf.WeaponEnhanceSetting setting = UEGlobal.GetWeaponEnhanceSetting(Profession, CurShownEffectLvl);
@@ -1249,9 +1249,9 @@ public class UEPlayer : UEObject
 
 		if (null != WingEntity)
 		{
-			// The wing is shown only while in its fade-in phase. This keeps it hidden during the
+			// The wing is hidden while in its fade-out phase. This keeps it hidden during the
 			// hidden part of the blink cycle.
-			WingEntity.Visible = show && WingFadeIn;
+			WingEntity.Visible = show && !WingFadeOut;
 		}
 	}
 
@@ -3371,10 +3371,12 @@ public class UEPlayer : UEObject
                     if (mTeamMemberFlag != null)
                     {
                         nameDlg.DeleteHeadSp(mTeamMemberFlag);
+                        mTeamMemberFlag = null;
                     }
                     if (mTeamLeaderFlag != null)
                     {
                         nameDlg.DeleteHeadSp(mTeamLeaderFlag);
+                        mTeamLeaderFlag = null;
                     }
                 }
                 else if (Team.GetLeaderId() == CID)
@@ -3382,6 +3384,7 @@ public class UEPlayer : UEObject
                     if (mTeamMemberFlag != null)
                     {
                         nameDlg.DeleteHeadSp(mTeamMemberFlag);
+                        mTeamMemberFlag = null;
                     }
                     if (mTeamLeaderFlag == null)
                     {
@@ -3397,6 +3400,7 @@ public class UEPlayer : UEObject
                     if (mTeamLeaderFlag != null)
                     {
                         nameDlg.DeleteHeadSp(mTeamLeaderFlag);
+                        mTeamLeaderFlag = null;
                     }
                 }
 
