@@ -73,7 +73,7 @@ public class UEPlayerMan : UEManager
         }
 
         for(int i = 0; i < mLstRemove.Count; i++)
-            ElsePlayerLeave(mLstRemove[i], false, false);
+            ElsePlayerLeave(mLstRemove[i], false, true);
 
         mLstRemove.Clear();
     }
