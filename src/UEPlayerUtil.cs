@@ -358,7 +358,7 @@ public class UEPlayerUtil {
                 effect = null;
             }
 
-            if (!string.IsNullOrEmpty(settings.bindEffectName))
+            if (LV != 0 && !string.IsNullOrEmpty(settings.bindEffectName))
             {
                 effect = new BelraVex.UEEffect();
                 effect.Parent = effectParent;
