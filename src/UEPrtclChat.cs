@@ -99,7 +99,7 @@ public class UEPrtclChat
 
     private static bool HandleSpecialChatSrc(LANRAREL.Common.Octets msgOct, byte channel, long src_roleid, byte emotion, LANRAREL.Common.Octets data)
     {
-        if ((src_roleid < 0) || (src_roleid >= 12))
+        if ((src_roleid <= 0) || (src_roleid >= 12))
             return false;
 
         CHAT_SRC_TYPE type = (CHAT_SRC_TYPE)src_roleid;
