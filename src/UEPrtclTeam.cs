@@ -46,7 +46,7 @@ public class UEPrtclTeam
 		{
 			// 申请成功，提示自己加入队伍
 			UEGlobal.AddChatMessage(
-				string.Format( UEGlobal.GetString("TEAM_JOIN_TEAM") ),
+				string.Format( UEGlobal.GetString("TEAM_JOIN_TEAM"), UEGlobal.GetPlayerName(p.dest_role_id) ),
 				ChatChannel.TEAM,
 				-1, null );
 		}
@@ -328,11 +328,11 @@ public class UEPrtclTeam
 		TeamLineNotify p = (TeamLineNotify)protocol;	
 		if (UEGlobal.GetTeamMan() == null) return 0;
 		
-		// team is not checked for null before GetMemberById.
+		// team may be null when it is not held locally; then no member notice is shown.
 		UETeam team = UEGlobal.GetTeamMan().GetTeam(p.team_id, false);
 
 		// 队员离线或者上线，提示
-		LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.roleid);
+		LANRAREL.Rpcdata.TeamMember member = team != null ? team.GetMemberById(p.roleid) : null;
 		if (member!=null)
 		{
 			string memberName = member.name.getString("UNICODE");
