@@ -99,6 +99,7 @@ public class UEQuickActionBase
             {
                 FinishAction(true);
                 mCurCounter.Reset(false);
+                return;
             }
         }
 
