@@ -73,7 +73,7 @@ public class UEServant
 		
 		if ( time == 0 )
 		{
-			mServantEntity.Rotation.SetLookRotation( dir, up );
+			mServantEntity.Rotation = Quaternion.LookRotation( dir, up );
 		}else {
 			mCntRotate.period = time;
 			mCntRotate.Reset (false);
