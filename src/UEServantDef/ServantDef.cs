@@ -12,7 +12,7 @@ namespace UEServantDef
         SORT_BY_ATTACK,           //物攻排序
         SORT_BY_DEFENCE,          //防御排序
         SORT_BY_HP,               //生命排序
-        SORT_COUNT = 5,
+        SORT_COUNT,
     }
 
     //灵宠经验石类型
