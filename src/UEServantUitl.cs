@@ -140,7 +140,7 @@ public class UEServantUitl
         {
             if (item1 == null || item1.BaseConf == null)
             {
-                return -1;
+                return (item2 == null || item2.BaseConf == null) ? 0 : -1;
             }
             else if (item2 == null || item2.BaseConf == null)
             {
@@ -194,7 +194,7 @@ public class UEServantUitl
         {
             if (item1 == null || item1.BaseConf == null)
             {
-                return -1;
+                return (item2 == null || item2.BaseConf == null) ? 0 : -1;
             }
             else if (item2 == null || item2.BaseConf == null)
             {
