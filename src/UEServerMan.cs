@@ -498,9 +498,9 @@ public class UEServerMan
 
 	public bool GetServerInfoIndex(UEServerInfo info, ref int zoneidx, ref int serveridx)
 	{
-		for (int i = 0; i < this.mLstServerInfo.Count; i++)
+		for (int i = 0; i < this.mLstInShow.Count; i++)
 		{
-			if (this.mLstServerInfo[i].GetServerInfoIndexInShow(info, ref serveridx))
+			if (this.mLstInShow[i].GetServerInfoIndexInShow(info, ref serveridx))
 			{
 				zoneidx = i;
 				return true;
@@ -957,9 +957,9 @@ public class UEServerMan
 	/// <summary>
 	/// Tab-separated columns: 0 is ignored; then name, cluster id, original cluster id, zone id,
 	/// zone name, [inter-service flag], hidden flag, state, new flag, recommend flag, address,
-	/// ports. The inter-service column exists only when there are more than 11 columns, and it
-	/// shifts the columns after it. Example: 11 columns use indices 1 to 10, while 12 columns use 1
-	/// to 11.
+	/// ports. The inter-service column exists only when there are more than 12 columns, and it
+	/// shifts the columns after it. Example: 12 columns use indices 1 to 11, while 13 columns use 1
+	/// to 12.
 	/// </summary>
 	private bool CreateServerList(string data)
 	{
@@ -1000,7 +1000,7 @@ public class UEServerMan
 			}
 			string zonename = array[index++];
 			bool isInterService = false;
-			if (array.Length > 11 && !bool.TryParse(array[index++], out isInterService))
+			if (array.Length > 12 && !bool.TryParse(array[index++], out isInterService))
 			{
 				UELogMan.LogError("load serverlist error isinterservice is not bool in " + data, LoggerFile.LF_DEFAULT);
 				result = false;
