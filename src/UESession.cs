@@ -269,17 +269,20 @@ public class UESession
         }
         else
         {
-            if (mQueDelayProtocol.Count > 0)
+            lock (mQueueLocker)
             {
-                // The count is taken before the loop, so each delayed message is tried only once
-                // per call. Otherwise a message that is requeued would keep the loop running
-                // forever.
-                int Count = mQueDelayProtocol.Count;
-                for (int i = 0; i < Count; i++)
+                if (mQueDelayProtocol.Count > 0)
                 {
-                    ProtocolData temp = mQueDelayProtocol.Dequeue() as ProtocolData;
-                    if (mPrtclHander.Process(temp.protocal) == 2)
-                        mQueDelayProtocol.Enqueue(temp);
+                    // The count is taken before the loop, so each delayed message is tried only once
+                    // per call. Otherwise a message that is requeued would keep the loop running
+                    // forever.
+                    int Count = mQueDelayProtocol.Count;
+                    for (int i = 0; i < Count; i++)
+                    {
+                        ProtocolData temp = mQueDelayProtocol.Dequeue() as ProtocolData;
+                        if (mPrtclHander.Process(temp.protocal) == 2)
+                            mQueDelayProtocol.Enqueue(temp);
+                    }
                 }
             }
             // The lock is held while handlers run, so AddNewProtocol on the network thread waits
@@ -301,18 +304,18 @@ public class UESession
     }
 
     /// <summary>
-    /// The delay queue is used only from the main thread. The new queue is shared with the network
-    /// thread, so it needs the lock.
+    /// Both queues can be cleared from the network thread while the main thread drains them, so
+    /// both are cleared under the lock.
     /// </summary>
     private void CleanUnHandledProtocols()
     {
-        // delay queue
-        if (mQueDelayProtocol.Count > 0)
-            mQueDelayProtocol.Clear();
-
-        // new queue
         lock (mQueueLocker)
         {
+            // delay queue
+            if (mQueDelayProtocol.Count > 0)
+                mQueDelayProtocol.Clear();
+
+            // new queue
             if (mQueNewProtocol.Count > 0)
                 mQueNewProtocol.Clear();
         }
@@ -342,7 +345,7 @@ public class UESession
     private void TickRequestPlayerBriefInfo()
     {
         // remove old
-        int CurrentTime = UEGlobal.GetGame().GetServGMTTime();
+        int CurrentTime = UEGlobal.GetGame() != null ? UEGlobal.GetGame().GetServGMTTime() : 0;
         if (UEGlobal.GetGame() != null && mPlayerBriefInfoLastGetTimeDic.Count > 0)
         {
             List<long> removeids = new List<long>();
