@@ -1215,16 +1215,16 @@ public class UESkill
 
         PERFORM_CLASS perfType = (PERFORM_CLASS)proc.type;
         // The incoming info type only seeds the ref value. IsShowEnchantBar overwrites it only for
-        // pray and charge performs, and that write updates the local copy, not info.type.
+        // pray and charge performs; the local copy is written back to info.type below.
         ENCHANTBAR_TYPE type = (info != null) ? info.type : ENCHANTBAR_TYPE.NONE;
         bool bShow = IsShowEnchantBar(perfType, ref type);
         if (bShow && info != null)
         {
             //获取吟唱时间和蓄气时间
+            info.type = type;
             info.performTime = (ulong)GetPerformTime(performIndex);
-            // This tests info.type, which IsShowEnchantBar does not update, rather than the local
-            // type variable.
-            info.extraTime = (ulong)((info.type == ENCHANTBAR_TYPE.CHARGE) ? GetMaxChargeTime(performIndex) : 0);
+            // This tests the local type variable, which IsShowEnchantBar updates.
+            info.extraTime = (ulong)((type == ENCHANTBAR_TYPE.CHARGE) ? GetMaxChargeTime(performIndex) : 0);
         }
         return bShow;
     }
