@@ -305,6 +305,7 @@ public class UESkillVisual
 				moveParam.speedVStart = moveParam.gravityUp * moveParam.upTime;
 				moveParam.gravityDown = moveParam.maxHeight * 2 / (downTime * downTime);
 				moveParam.floatTime = secTime - downTime;
+				moveParam.downTime = moveParam.floatTime + downTime;
 			}
 
 			PlayMoveParam(moveParam);
