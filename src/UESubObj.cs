@@ -607,8 +607,11 @@ public class UESubObj : UEObject
 
                 float radius = ObjInfo.circleInitRadius
                     + _moveParam.circle.radiusChgSpeed * lifeTime;
-                Mathf.Clamp(radius, _moveParam.circle.minRadius,
-                    _moveParam.circle.maxRadius);
+                if (_moveParam.circle.radiusChgSpeed != 0.0f)
+                {
+                    radius = Mathf.Clamp(radius, _moveParam.circle.minRadius,
+                        _moveParam.circle.maxRadius);
+                }
 
                 ObjInfo.circleMoveAngle = ObjInfo.circleCurAngleSpeed * lifeTime;
 
@@ -1062,6 +1065,7 @@ public class UESubObj : UEObject
                     mBuffInfo[j].endTime == curBuff.buffEndTime)
                 {
                     exsit = true;
+                    buffInfo.playedAttID = mBuffInfo[j].playedAttID;
                     break;
                 }
             }
