@@ -111,10 +111,11 @@ public class UESubObjMan : UEManager
             return null;
         }
 
-        // An object that is not visible after Init is returned as null without being released, so
+        // An object that is not visible after Init is released and returned as null, so
         // SubObjEnter reports failure.
         if (!sub.Visible)
         {
+            sub.Release();
             return null;
         }
 
