@@ -1701,13 +1701,13 @@ public class UETaskDef
                                             bIn = premOpenTime[j].start.BeforePerDay(curTime) || premOpenTime[j].end.AfterPerDay(curTime); 
                                             if (bIn)
                                             {
-                                                if(curTime.Hour >= 0)
+                                                if(premOpenTime[j].end.AfterPerDay(curTime))
                                                 {
                                                     leftTime = (premOpenTime[j].end.hour - curTime.Hour) * 3600 + (premOpenTime[j].end.min - curTime.Minute)*60;
                                                 }
                                                 else
                                                 {
-                                                    leftTime = (23 - premOpenTime[j].start.hour) * 3600 + (60 - premOpenTime[j].start.min)*60 + premOpenTime[j].end.hour * 3600 + premOpenTime[j].end.min * 60;
+                                                    leftTime = (23 - curTime.Hour) * 3600 + (60 - curTime.Minute)*60 + premOpenTime[j].end.hour * 3600 + premOpenTime[j].end.min * 60;
                                                 }
                                             }
                                           
