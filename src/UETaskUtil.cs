@@ -43,7 +43,7 @@ public class UETaskUtil
         
         UEHostTask taskMan = UEGlobal.GetHostTaskMan();
         UETaskMan taskManTemp = UEGlobal.GetTaskMan();
-        if(taskMan == null && taskManTemp == null)
+        if(taskMan == null || taskManTemp == null)
         {
             return false;
         }
