@@ -86,6 +86,7 @@ public class UETeamPlatformBaseMan
     {
         mCellQueue.Clear();
         RegisterInfoList.Clear();
+        MatchOkInfo = null;
     }
     public virtual void DoRegister(int instanceId,int randomRegiste = 0)
     {
