@@ -74,9 +74,9 @@ public class UETimeUtil {
         }
         else if (DateTimeKind.Local == kind)
         {
-            // Local epoch. Adding the stamp to it gives local wall time, which the day, week and
-            // month boundaries below depend on.
-            dt1970 = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));            
+            // The instant itself is converted, so the offset in force at that instant gives the local
+            // wall time, which the day, week and month boundaries below depend on.
+            return new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddTicks(time * (long)TimeSpan.TicksPerSecond).ToLocalTime();
         }
         else
         {
