@@ -240,13 +240,16 @@ public class UETipTweenMan
             && mTipTweens.Peek() == tipTween)
         {
             mTipTweens.Dequeue();
-            if (mTipTweens.Count > 0)
+            while (mTipTweens.Count > 0)
             {
-                // Only one follower is tried. If it fails it is dequeued, and the next tip waits
-                // until another AddTween finds the queue empty.
+                // Followers are tried in turn. One that fails is dequeued and the next is tried.
                 if (mTipTweens.Peek().DoPlayTween() == false)
                 {
                     mTipTweens.Dequeue();
+                }
+                else
+                {
+                    break;
                 }
             }
         }
