@@ -270,7 +270,7 @@ public class UETitleMan
                         titleInfo[j].needTick = false;
                     }
                     //获得称号的持续时间
-                    if (pt.timeout > 1 && titleInfo[j].duratioon > 0)
+                    if (pt.timeout > 1 && getConfigDuration(titleInfo[j].id) > 0)
                     {
                         titleInfo[j].CanUse = true;
                         titleInfo[j].isRed = !pt.viewed;
@@ -324,9 +324,9 @@ public class UETitleMan
                     //永久持续或者不需要显示持续时间
                     titleInfo[i].needTick = false;
                 }
-                // Same timeout rules as getList. The config duration must still be the positive
-                // one for this to apply.
-                if (cmd.timeout > 1 && titleInfo[i].duratioon > 0)
+                // Same timeout rules as getList. The config duration must be positive for this
+                // to apply.
+                if (cmd.timeout > 1 && getConfigDuration(titleInfo[i].id) > 0)
                 {
                     int now = UEGlobal.GetGame().GetServGMTTime();
                     int timeDiff = (int)(cmd.timeout - now);
@@ -374,9 +374,16 @@ public class UETitleMan
     {
         titleInfo.Sort(sortTitle);
     }
+    private double getConfigDuration(int id)
+    {
+        DATA_TYPE unused;
+        TITLE_PROP_CONFIG config = UEGlobal.GetDataMan().GetData(
+            (uint)id, ID_SPACE.ID_SPACE_CONFIG, out unused) as TITLE_PROP_CONFIG;
+        return config != null ? config.duration : 0;
+    }
     /// <summary>
     /// Order: usable before unusable, unusable by id, then worn, then highest power, then red
-    /// point, then id. Equal ids among unusable titles compare as 1, which is not symmetric.
+    /// point, then id. Equal ids compare as 0.
     /// </summary>
     private int sortTitle(UETitleInfo a, UETitleInfo b)
     {
@@ -391,7 +398,7 @@ public class UETitleMan
         }
         if (!a.CanUse && !b.CanUse)
         {
-            return a.id < b.id ? -1 : 1;
+            return a.id.CompareTo(b.id);
         }
         //使用中
         if (a.isUsing && !b.isUsing)
@@ -428,6 +435,6 @@ public class UETitleMan
         {
             return 1;
         }
-        return a.id < b.id ? -1 : 1;
+        return a.id.CompareTo(b.id);
     }
 }
