@@ -44,7 +44,7 @@ public class UEWeddingCarMan : UEManager
 
         // The car takes elapsed time in milliseconds, so it can resume mid-route. For example, 12
         // seconds elapsed gives 12000.
-        int timeTotalMs = timeTotal*1000;
+        int timeTotalMs = Math.Max(timeTotal, 0)*1000;
 
         // Matched on both bride and groom, so a repeated Parade call for the same couple reuses
         // one car instead of adding a second.
