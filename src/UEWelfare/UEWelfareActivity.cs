@@ -702,9 +702,10 @@ public class UEWelfareActivity
         {
             for(int i=0; i<awardIndexArray.Length; ++i)
             {
-                if(i >= 0 && i < batchAwards.Count && batchAwards[i] != null)
+                int idx = awardIndexArray[i];
+                if(this.mAwards != null && idx >= 0 && idx < this.mAwards.Length && this.mAwards[idx] != null && this.mAwards[idx].CanShow())
                 {
-                    awardCount += batchAwards[i].GetAwardCountByType(AwardType.Item);
+                    awardCount += this.mAwards[idx].GetAwardCountByType(AwardType.Item);
                 }
             }
         }
