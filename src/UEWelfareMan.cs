@@ -323,6 +323,7 @@ public class UEWelfareMan
     public UEWelfareActivity GetCurPushActivity()
     {
         UEWelfareActivity activityRes = null;
+        mAllPushActivitys.Clear();
         if (mUIDataWelfares != null)
         {
             // While the last pushed activity still meets its condition, only activities with
@@ -332,6 +333,7 @@ public class UEWelfareMan
             if (null != mLastPushActivity && mLastPushActivity.MeetPushCondition())
             {
                 nMinPriority = mLastPushActivity.GetPushPriority();
+                mAllPushActivitys.Add(mLastPushActivity);
             }
             int nMaxPriority = -1;
             for (int i = 0; i < mUIDataWelfares.Count; i++)
@@ -344,9 +346,9 @@ public class UEWelfareMan
                 {
                     if (tmpAct.GetPushPriority() > nMaxPriority)
                     {
-                        // mAllPushActivitys is a field and is only cleared when a higher priority
-                        // is found, so candidates from an earlier call can still be in it if none
-                        // qualifies this time.
+                        // mAllPushActivitys is cleared at the start of each call, keeping only a
+                        // still-qualifying last pushed activity, and again whenever a higher
+                        // priority is found.
                         mAllPushActivitys.Clear();
                         mAllPushActivitys.Add(tmpAct);
                         nMaxPriority = tmpAct.GetPushPriority();
