@@ -425,7 +425,7 @@ public class UEWorld
             for (int i = 0; i < this.mCurInRegions.Count; i++)
             {
                 //第一次普通进入（0->1）的的检查都要清空
-                if (this.mNewInRegions.Find(rg => rg.ID == this.mCurInRegions[i].ID) == null)
+                if (this.mNewInRegions.Find(rg => rg != null && this.mCurInRegions[i] != null && rg.ID == this.mCurInRegions[i].ID) == null)
                 {
                     leave.Add(this.mCurInRegions[i]);
                     bNewRegion = true;
@@ -435,7 +435,7 @@ public class UEWorld
             for (int i = 0; i < this.mNewInRegions.Count; i++)
             {               
                 //第一次普通进入（0->1）
-                if (this.mCurInRegions.Find(rg => rg.ID == this.mNewInRegions[i].ID) == null)
+                if (this.mCurInRegions.Find(rg => rg != null && this.mNewInRegions[i] != null && rg.ID == this.mNewInRegions[i].ID) == null)
                 {
                     enter.Add(this.mNewInRegions[i]);
                     bNewRegion = true;
@@ -987,6 +987,7 @@ public class UEWorld
         if (camGame != null)
         {
             camGame.LockFaceToPos((uint)(timesec * 1000), UEGlobal.INVALID_POS, ueObj);
+            return true;
         }
         else
         {
@@ -1151,7 +1152,7 @@ public class UEWorld
         {
             for (int i = 0; i < this.mCurInRegions.Count; i++)
             {
-                if (this.mCurInRegions[i].ID == regionID)
+                if (this.mCurInRegions[i] != null && this.mCurInRegions[i].ID == regionID)
                     return true;
             }
         }
@@ -1172,7 +1173,7 @@ public class UEWorld
         {
             for (int i = 0; i < this.mCurInRegions.Count; i++)
             {
-                if (this.mCurInRegions[i].RegionPKType == BelraVex.REGION_PKTYPE.TRADE_UNIONS)
+                if (this.mCurInRegions[i] != null && this.mCurInRegions[i].RegionPKType == BelraVex.REGION_PKTYPE.TRADE_UNIONS)
                     return true;
             }
         }
