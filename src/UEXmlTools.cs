@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 using BelraVex;
 using UnityEngine;
@@ -105,9 +106,8 @@ public class UEXmlTools
             return 0;
         }
         float returnValue = 0;
-        // float.TryParse uses the current culture, so a decimal separator other than '.' can
-        // change how "1.5" reads.
-        float.TryParse(val, out returnValue);
+        // float.TryParse uses the invariant culture, so '.' is always the decimal separator.
+        float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue);
         return returnValue;
     }
     /// <summary>
@@ -157,7 +157,7 @@ public class UEXmlTools
         for (int i = 0; i < strArray.Length; i++)
         {
             float floatValue = 0.0f;
-            float.TryParse(strArray[i], out floatValue);
+            float.TryParse(strArray[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatValue);
             rtnArray[i] = floatValue;
         }
         return rtnArray;
@@ -196,9 +196,9 @@ public class UEXmlTools
             if (strArray.Length == 2 || strArray.Length == 3)
             {
                 // A part that fails to parse stays 0 while the others still apply.
-                if (!float.TryParse(strArray[0].Trim(), out x) && showErrorLog) UELogMan.LogError("Xml error : x Parse error " + strArray[0]);
-                if (!float.TryParse(strArray[1].Trim(), out y) && showErrorLog) UELogMan.LogError("Xml error : y Parse error " + strArray[1]);
-                if (strArray.Length == 3 && !float.TryParse(strArray[2].Trim(), out z) && showErrorLog) UELogMan.LogError("Xml error : z Parse error " + strArray[2]);
+                if (!float.TryParse(strArray[0].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x) && showErrorLog) UELogMan.LogError("Xml error : x Parse error " + strArray[0]);
+                if (!float.TryParse(strArray[1].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y) && showErrorLog) UELogMan.LogError("Xml error : y Parse error " + strArray[1]);
+                if (strArray.Length == 3 && !float.TryParse(strArray[2].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out z) && showErrorLog) UELogMan.LogError("Xml error : z Parse error " + strArray[2]);
                 return new Vector3(x, y, z);
             }
         }
@@ -225,7 +225,7 @@ public class UEXmlTools
         string val = string.Empty;
         for (int i = 0; i < valList.Count; i++)
         {
-            val += valList[i].ToString();
+            val += System.Convert.ToString(valList[i], CultureInfo.InvariantCulture);
             if (i < valList.Count - 1) val += ",";
         }
         AddElement(writer, key, val);
@@ -245,7 +245,7 @@ public class UEXmlTools
         string val = string.Empty;
         for (int i = 0; i < valList.Count; i++)
         {
-            val += valList[i].ToString();
+            val += System.Convert.ToString(valList[i], CultureInfo.InvariantCulture);
             if (i < valList.Count - 1) val += ",";
         }
         AddTagElement(writer, key, val);
@@ -290,7 +290,7 @@ public class UEXmlTools
         var val = tag.InnerText;
         if (string.IsNullOrEmpty(val)) return 0;
         float returnValue = 0;
-        float.TryParse(val, out returnValue);
+        float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue);
         return returnValue;
     }
 
@@ -333,7 +333,7 @@ public class UEXmlTools
         for (int i = 0; i < strArray.Length; i++)
         {
             float floatValue = 0;
-            float.TryParse(strArray[i], out floatValue);
+            float.TryParse(strArray[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatValue);
             rtnArray[i] = floatValue;
         }
         return rtnArray;
