@@ -152,9 +152,9 @@ public class UIChangeBase : MonoBehaviour
     /// <param name="isSendCallback">是否发送回调</param>
     public void StopToEnd(bool isSendCallback)
     { 
-        // Always uses t = 1 whatever the direction, so with Reverse this lands on the start value
-        // rather than the end the animation would reach.
-        ChangeTarget(1);
+        // Uses the t the last Update frame would show for the current direction, so the target
+        // lands on the end the animation would reach.
+        ChangeTarget(changeDirection == ChangeDirection.Forward ? 1 : 0);
         isChanging = false;
 
         if (isSendCallback)
