@@ -19,6 +19,7 @@ public class UIDataUtil
     /// </summary>
     private static List<UIDataSpecialDialog> msLstDontDestoryOnLoad = null;
     private static List<string> msDlgsSaveOnLoad = null;
+    private static int msDlgsSaveOnLoadLevel = 0;
     private static List<string> msDlgsSaveOnCommonBtnClose = null;
     private static List<UIDataSkin> msLstSkin = null;
     private static List<UIDataMount> msLstMount = null;
@@ -96,15 +97,16 @@ public class UIDataUtil
     }
 
     /// <summary>
-    /// The result is computed only on the first call; the playerLevel passed then decides the
-    /// content, and later calls with other levels get that same cached list.
+    /// The result is computed on the first call and again whenever playerLevel differs from the
+    /// level last used; calls with the same level get the cached list.
     /// </summary>
     public static List<string> GetDlgsSavedOnLoad(int playerLevel)
     {
-        if (msDlgsSaveOnLoad == null)
+        if (msDlgsSaveOnLoad == null || msDlgsSaveOnLoadLevel != playerLevel)
         {
             // The list is created before the table is read, so if the table is missing the cache
-            // becomes an empty list rather than staying null and is not rebuilt later.
+            // becomes an empty list rather than staying null and is not rebuilt until the level changes.
+            msDlgsSaveOnLoadLevel = playerLevel;
             msDlgsSaveOnLoad = new List<string>();
             List<UIDataSpecialDialog> lstDialog = GetLstSpecialDialog();
             if (lstDialog != null)
