@@ -109,7 +109,7 @@ public class UIDataWhatsNew : UIDataBase
 
         if (EndDateTime == DateTime.MinValue)
         {
-            EndDateTime = DateTime.MinValue;
+            EndDateTime = DateTime.MaxValue;
         }
 
 
