@@ -29,17 +29,31 @@ public class UIExcelSheet
     {
         XmlNodeList cells = eachRow.SelectNodes("ns:Cell", nsMgr);
         // Cells without data stay null in the array, which later counts as empty content.
-        string[] texts = new string[cells.Count];
+        List<string> texts = new List<string>();
+        string ns = nsMgr.LookupNamespace("ns");
         for (int i = 0; i < cells.Count; i++)
         {
             XmlNode cell = cells[i];
+            XmlElement cellElement = cell as XmlElement;
+            int column;
+            if (cellElement != null && int.TryParse(cellElement.GetAttribute("Index", ns), out column))
+            {
+                while (texts.Count < column - 1)
+                {
+                    texts.Add(null);
+                }
+            }
             XmlNode data = cell.SelectSingleNode("ns:Data", nsMgr);
             if (data != null && !string.IsNullOrEmpty(data.InnerText))
             {
-                texts[i] = data.InnerText.Trim();
+                texts.Add(data.InnerText.Trim());
+            }
+            else
+            {
+                texts.Add(null);
             }
         }
-        return texts;
+        return texts.ToArray();
     }
 
     private bool ExistContent(string[] innerTexts)
