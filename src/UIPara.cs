@@ -220,8 +220,8 @@ public class UIPara : MonoBehaviour
         CurTouchTargets.Clear();
         if (clickControl != null)
         {
-            // Assumes SpritesLst has at least 50 entries; a shorter list throws.
-            for (int i = 0; i < 50; i++)
+            // Checks every entry in SpritesLst.
+            for (int i = 0; i < SpritesLst.Count; i++)
             {
                 UISprite touchControl = SpritesLst[i].GetComponentInChildren<UISprite>();
                 if (touchControl != null && SpritesLst[i].activeSelf == true)
