@@ -48,13 +48,13 @@ class UIRandomname
         LoadNames(neuterNames, filePath);
        
         // Each rule's weight is its count of possible names, e.g. 10 male and 5 neuter give 10, 5,
-        // 50, 50, 40, 40; rules 4 and 5 mirror the pairs RandomName builds with distinct indices.
+        // 50, 50, 90, 20; rules 4 and 5 mirror the pairs RandomName builds with distinct indices.
         int[] discreateValueMale = new int[NAME_GEN_METHOD_NUM]{maleNames.Count, neuterNames.Count, maleNames.Count*neuterNames.Count
-            , maleNames.Count * neuterNames.Count, maleNames.Count * (neuterNames.Count-1), maleNames.Count*(neuterNames.Count-1)};
-        // With those counts the cumulative table becomes 10/195, 15/195 and so on up to 1.
+            , maleNames.Count * neuterNames.Count, maleNames.Count * (maleNames.Count-1), neuterNames.Count*(neuterNames.Count-1)};
+        // With those counts the cumulative table becomes 10/225, 15/225 and so on up to 1.
         DistributeProbFunction(randomMaleNameWeight, discreateValueMale, NAME_GEN_METHOD_NUM);
         int[] discreateValueFemale = new int[NAME_GEN_METHOD_NUM] { femaleNames.Count, neuterNames.Count, femaleNames.Count*neuterNames.Count
-            , femaleNames.Count*neuterNames.Count, femaleNames.Count * (neuterNames.Count - 1), femaleNames.Count*(neuterNames.Count - 1) };
+            , femaleNames.Count*neuterNames.Count, femaleNames.Count * (femaleNames.Count - 1), neuterNames.Count*(neuterNames.Count - 1) };
         DistributeProbFunction(randomFemaleNameWeight, discreateValueFemale, NAME_GEN_METHOD_NUM);
 
         // Loading happens only once per run; later language changes are not reloaded.
