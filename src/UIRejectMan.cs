@@ -366,7 +366,7 @@ public class UIRejectMan {
                     if (result == null)
                         continue;
 
-                    if (result.isPanel && result.panelName == panel.ObjName) {
+                    if (!result.isPanel && result.panelName == panel.ObjName) {
                         DlgChild tmpDlg = GetShowDlg(exceptDlgNames[j]);
                         if (tmpDlg == null)
                             continue;
