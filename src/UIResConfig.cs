@@ -174,6 +174,11 @@ public class UIResConfig : MonoBehaviour
                 }
                 popList.atlas = null;
             }
+            if (null != richLabel)
+            {
+                BelraVex.BelraVexRoot.ResMgr.ReleaseAsset(GetAtlasPathByLanguage(), false);
+                richLabel.atlas = null;
+            }
         }
 
         /// <summary>
