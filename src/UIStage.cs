@@ -68,8 +68,8 @@ public class UIStage {
         if (mDialogs != null) {
             for (int i = 0; i < mDialogs.Count; ++i ) {
                 String name = mDialogs[i];
-                // Closes only when uiStage is null; when a stage is given, nothing is closed.
-                if (UIManager.Instance.GetDialog(name) != null && uiStage == null) {
+                // Closes every loaded dialog when uiStage is null, otherwise those not in uiStage.
+                if (UIManager.Instance.GetDialog(name) != null && (uiStage == null || !uiStage.Contains(name))) {
                     UIManager.Instance.CloseDialog(name, true);
                 }
             }
@@ -94,9 +94,9 @@ public class UIStage {
         if (mDialogs != null) {
             for (int i = 0; i < mDialogs.Count; ++i) {
                 String name = mDialogs[i];
-				// Opens the dialogs GetDialog returns null for, or all of them when uiStage is
-				// null.
-				if(UIManager.Instance.GetDialog(name) == null || uiStage == null) {
+				// Opens all of them when uiStage is null, otherwise the dialogs GetDialog returns
+				// null for that are not in uiStage.
+				if((UIManager.Instance.GetDialog(name) == null || uiStage == null) && (uiStage == null || !uiStage.Contains(name))) {
 					UIManager.Instance.OpenDialog(name, false);
 				}				
             }
