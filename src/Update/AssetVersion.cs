@@ -354,6 +354,7 @@ namespace Update
             catch (System.Exception exp)
             {
                 BelraVex.UELogMan.LogException(exp);
+                return false;
             }
             return true;
         }
