@@ -127,9 +127,12 @@ namespace Update
 				//md5校验
 				if (!string.IsNullOrEmpty(md5))
 				{
-					// The stream is hashed before being returned, so its position may already be
-					// at the end.
+					// The stream is hashed before being returned, so it is rewound afterwards.
 					md5str = BelraVex.UESysUtil.GetMD5Str(s);
+					if (s.CanSeek)
+					{
+						s.Position = 0;
+					}
                     if (md5 != md5str)
                     {
                         Thread.Sleep(NEXT_TRY_SLEEP_CNT);
