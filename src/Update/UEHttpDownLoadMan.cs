@@ -85,6 +85,19 @@ namespace Update
 
 		public void Reset()
 		{
+			if (mWebClientThread != null && mWebClientThread.IsAlive)
+			{
+				if (mParam != null)
+				{
+					lock (mStateLocker)
+					{
+						mParam.LoadState = DOWN_LOAD_STATE.NONE;
+					}
+				}
+				mWebClient.Cancel();
+				mWebClientThread.Join();
+			}
+
 			if (mParam != null)
 			{
 				mParam.Release();
@@ -94,7 +107,10 @@ namespace Update
 
 		public void SetSpeedLimit(int uploadmax, int downloadmax)
 		{
-			if (mWebClient != null)
+			if (mWebClient == null)
+			{
+				mWebClient = new WebClient();
+			}
 			{
 				mWebClient.MaxDownloadSpeed = downloadmax * 1024;
 				mWebClient.MaxUploadSpeed = uploadmax * 1024;
@@ -321,7 +337,7 @@ namespace Update
 				mWebClient = new WebClient();
 			}
 
-			if (mWebClientThread != null && mWebClientThread.ThreadState == ThreadState.Running)
+			if (mWebClientThread != null && mWebClientThread.IsAlive)
 			{
 				mWebClientThread.Join();
 			}
@@ -349,7 +365,7 @@ namespace Update
 			bool loadsuccessful = false;
 			int trycount = 0;
 			string md5 = null;
-			while (mParam.MaxTry < 0 || trycount < mParam.MaxTry)
+			while (mParam.LoadState == DOWN_LOAD_STATE.LOADING && (mParam.MaxTry < 0 || trycount < mParam.MaxTry))
 			{
 				++trycount;
 				if (loadsuccessful)
