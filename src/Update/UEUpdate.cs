@@ -1167,6 +1167,10 @@ namespace Update
                 this.mShowTime = Time.realtimeSinceStartup;
                 this.mDlgInfoParam.ShowText = GetShowText();
             }
+            if (UpdateDialog == null)
+            {
+                return;
+            }
             float num = Time.realtimeSinceStartup - this.mShowTime;
             if (this.mDlgInfoParam.Session == UpdateSession.Updating)
             {
