@@ -162,10 +162,10 @@ namespace Update
             //客户端没有任何版本，下载所有文件
             if (LocalVersion.Version == 0)
             {
-                // With no local version, the download list becomes the server manifest's own list
-                // object, so changes to either show in both. DownloadSize then takes the
+                // With no local version, the download list takes every item of the server
+                // manifest's list. DownloadSize then takes the
                 // manifest's TotalSize, not a sum of item sizes.
-                mLstDownload = ServerVersion.LstAssetItem;
+                mLstDownload.AddRange(ServerVersion.LstAssetItem);
                 DownloadSize = ServerVersion.TotalSize;
 
                 return true;
