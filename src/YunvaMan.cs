@@ -33,6 +33,7 @@ public class YunvaMan
     bool isInitOver = false;
     bool isLoginSuccess = false;
     bool isLogining = false;
+    bool isLoginRetried = false;
 
     YvNet netState;
     List<VoiceItem> playQueue = new List<VoiceItem>();
@@ -151,6 +152,7 @@ public class YunvaMan
         if (response.result == 0)
         {
             isLoginSuccess = true;
+            isLoginRetried = false;
             UELogMan.LogWarning("CP login success,tt = " + this.tt);
             netState = YvNet.YvNetConnect;
             // 监听网络变化
@@ -160,7 +162,15 @@ public class YunvaMan
         {
             UELogMan.LogWarning("cp login failed " + response.msg + " tt = " + this.tt);
             // 登录失败
-            CPLogin(this.tt);   // 重试登录
+            if (!isLoginRetried)
+            {
+                isLoginRetried = true;
+                CPLogin(this.tt);   // 重试登录
+            }
+            else
+            {
+                isLoginRetried = false;
+            }
         }
     }
 
