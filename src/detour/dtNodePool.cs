@@ -25,8 +25,8 @@ public class dtNodePool
 		m_next = new ushort[m_maxNodes];
 		for(int i = 0; i < m_maxNodes; ++i)
 			m_next[i] = 0xffff;
-		m_first = new ushort[m_maxNodes];
-		for(int i = 0; i < m_maxNodes; ++i)
+		m_first = new ushort[m_hashSize];
+		for(int i = 0; i < m_hashSize; ++i)
 			m_first[i] = 0xffff;
 	}
 	
