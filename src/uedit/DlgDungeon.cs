@@ -131,15 +131,19 @@
         }
 
         /// <summary>
-        /// Selects the matching tab as a side effect; the looked-up cell is not returned, so
-        /// callers always get null.
+        /// Selects the matching tab as a side effect; returns the dungeon cell found there, or
+        /// null.
         /// </summary>
         public override DlgCellBase GetCellByID(uint instanceID)
         {
             int cellIndex = this.GetCellIndex(instanceID);
             if ((cellIndex >= 0) && (this._scrollView != null))
             {
-                this._scrollView.GetCell(cellIndex);
+                DlgGridCell cell = this._scrollView.GetCell(cellIndex);
+                if (cell != null)
+                {
+                    return cell.GetComponent<DlgDungeonCell>();
+                }
             }
             return null;
         }
