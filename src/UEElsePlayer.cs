@@ -907,6 +907,7 @@ public class UEElsePlayer : UEPlayer
                 if (mLstBuffInfo[j].id == buffInfo.buff && mLstBuffInfo[j].endTime == buffInfo.buffEndTime)
                 {
                     bSame = true;
+                    temp.playedAttID = mLstBuffInfo[j].playedAttID;
                     break;
                 }
             }

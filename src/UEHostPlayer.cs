@@ -3017,6 +3017,7 @@ public class UEHostPlayer : UEPlayer
                 if (mLstBuffInfo[j].id == TempBuff.buff && mLstBuffInfo[j].endTime == TempBuff.buffEndTime)
                 {
                     bFind = true;
+                    Info.playedAttID = mLstBuffInfo[j].playedAttID;
                     break;
                 }
             }

@@ -1262,6 +1262,7 @@ public class UENPC : UEObject {
                 }
                 if (mBuffInfo[jx].id == buffTmp.buff && mBuffInfo[jx].endTime == buffTmp.buffEndTime) {
                     buffed = true;
+                    buff.playedAttID = mBuffInfo[jx].playedAttID;
                     break;
                 }
             }
