@@ -268,6 +268,19 @@ public class SocialTests
     }
 
     [Fact]
+    public void AcceptedTeamApplicationIsHandledWithoutAFormatError()
+    {
+        using (World w = new World())
+        {
+            // The host's application to Bran's team succeeded: its join line is formatted without an error.
+            TeamApply_Re re = new TeamApply_Re();
+            re.applyer_id = UEGlobal.GetHostPlayerID();
+            re.dest_role_id = BRAN;
+            Assert.Equal(0, w.Handle(re));
+        }
+    }
+
+    [Fact]
     public void TeamListAndTheTeamDungeonsMatchReachTheTeamManagers()
     {
         using (World w = new World())
