@@ -328,6 +328,11 @@ public class SocialTests
             // The line change into its instance's world (192) drops the queue entry.
             w.Handle(new PlayerChangeLine_Re { line_id = 1, world_tid = 192 });
             Assert.False(dungeons.IsRegisteDungeon(1902, UETeamPlatformBaseMan.ClientPlatformType.TEAM_INSTANCE));
+
+            // Queued again after the run: the new match is the one shown.
+            w.Handle(reg);
+            w.Handle(match);
+            Assert.Same(dungeons.RegisterInfoList[0], dungeons.MatchOkInfo);
         }
     }
 
