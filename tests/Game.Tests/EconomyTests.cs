@@ -609,6 +609,30 @@ public class EconomyTests
     }
 
     [Fact]
+    public void WelfarePushStaysWhileItsConditionHoldsAndEndsOnceTheFirstChargeAwardIsTaken()
+    {
+        using (HostScope host = new HostScope())
+        {
+            // The first charge is pushed while its award is not taken, and stays on later checks.
+            UEWelfareMan welfare = host.User.WelfareMan;
+            UEWelfareActivity first = welfare.GetCurPushActivity();
+            Assert.NotNull(first);
+            Assert.Equal(13, first.GetID());
+            Assert.Same(first, welfare.GetCurPushActivity());
+
+            // The delivery server's notice: tier 0 taken, so nothing is pushed any more.
+            ChargeAwardNotify notice = new ChargeAwardNotify();
+            ChargeAwardInfo info = new ChargeAwardInfo();
+            info.tid = first.GetID();
+            info.award_idx = 0;
+            info.award_mask = 0;
+            notice.award.Add(info);
+            Receive(notice);
+            Assert.Null(welfare.GetCurPushActivity());
+        }
+    }
+
+    [Fact]
     public void MessageCenterKeepsOneBallPerTypeAndExpiresOldInvites()
     {
         UEMessageCenterMan center = new UEMessageCenterMan();
