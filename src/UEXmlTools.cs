@@ -91,6 +91,13 @@ public class UEXmlTools
         }
         return stringValue.Equals("true");
     }
+    /// <summary>
+    /// float.TryParse with the invariant culture, so '.' is always the decimal separator.
+    /// </summary>
+    private static bool TryParseFloat(string val, out float value)
+    {
+        return float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
+    }
     public static float GetFloat(XmlElement element, string key, bool showErrorLog = true)
     {
         var attribute = element.GetAttributeNode(key);
@@ -106,8 +113,7 @@ public class UEXmlTools
             return 0;
         }
         float returnValue = 0;
-        // float.TryParse uses the invariant culture, so '.' is always the decimal separator.
-        float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue);
+        TryParseFloat(val, out returnValue);
         return returnValue;
     }
     /// <summary>
@@ -157,7 +163,7 @@ public class UEXmlTools
         for (int i = 0; i < strArray.Length; i++)
         {
             float floatValue = 0.0f;
-            float.TryParse(strArray[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatValue);
+            TryParseFloat(strArray[i], out floatValue);
             rtnArray[i] = floatValue;
         }
         return rtnArray;
@@ -196,9 +202,9 @@ public class UEXmlTools
             if (strArray.Length == 2 || strArray.Length == 3)
             {
                 // A part that fails to parse stays 0 while the others still apply.
-                if (!float.TryParse(strArray[0].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x) && showErrorLog) UELogMan.LogError("Xml error : x Parse error " + strArray[0]);
-                if (!float.TryParse(strArray[1].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y) && showErrorLog) UELogMan.LogError("Xml error : y Parse error " + strArray[1]);
-                if (strArray.Length == 3 && !float.TryParse(strArray[2].Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out z) && showErrorLog) UELogMan.LogError("Xml error : z Parse error " + strArray[2]);
+                if (!TryParseFloat(strArray[0].Trim(), out x) && showErrorLog) UELogMan.LogError("Xml error : x Parse error " + strArray[0]);
+                if (!TryParseFloat(strArray[1].Trim(), out y) && showErrorLog) UELogMan.LogError("Xml error : y Parse error " + strArray[1]);
+                if (strArray.Length == 3 && !TryParseFloat(strArray[2].Trim(), out z) && showErrorLog) UELogMan.LogError("Xml error : z Parse error " + strArray[2]);
                 return new Vector3(x, y, z);
             }
         }
@@ -290,7 +296,7 @@ public class UEXmlTools
         var val = tag.InnerText;
         if (string.IsNullOrEmpty(val)) return 0;
         float returnValue = 0;
-        float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue);
+        TryParseFloat(val, out returnValue);
         return returnValue;
     }
 
@@ -333,7 +339,7 @@ public class UEXmlTools
         for (int i = 0; i < strArray.Length; i++)
         {
             float floatValue = 0;
-            float.TryParse(strArray[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatValue);
+            TryParseFloat(strArray[i], out floatValue);
             rtnArray[i] = floatValue;
         }
         return rtnArray;
