@@ -698,11 +698,12 @@ public class UEHostServant
         if (tids == null || tids.Length == 0)
             return;
         List<uint> newTids = new List<uint>(tids);
+        int slots = Mathf.Min(SummonLocationNum, 5);
         for (int i = 0; i < ArrSummonedServant.Length; i++)
         {
             // This checks the count before the current slot is added, so tids that already fill
             // the unlocked slots adds nothing.
-            if (newTids.Count >= Mathf.Min(SummonLocationNum, 5))
+            if (newTids.Count >= slots)
                 break;
 
             if (i >= SummonLocationNum || ArrSummonedServant[i] == null)
@@ -724,7 +725,7 @@ public class UEHostServant
         RequestRecallAllServant();
         List<UEGSC2SSummonServant.SUMMON_INFO> arrInfos = new List<UEGSC2SSummonServant.SUMMON_INFO>();
         {
-            for (int i = 0; i < newTids.Count && i < Mathf.Min(SummonLocationNum, 5); i++)
+            for (int i = 0; i < newTids.Count && i < slots; i++)
             {
                 UEGSC2SSummonServant.SUMMON_INFO summonInfo = new UEGSC2SSummonServant.SUMMON_INFO();
                 summonInfo.tid = newTids[i];
