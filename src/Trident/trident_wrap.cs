@@ -105,8 +105,7 @@ public class LCNoticeService : Service {
     Delegate pending;
     bool found;
     lock(_callbacksLock) {
-      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
-      _pendingCallbacks.Remove(contextToken);
+      found = _pendingCallbacks.Remove(contextToken, out pending);
     }
     if (found) {
       try {
@@ -140,8 +139,7 @@ public class LCNoticeService : Service {
     Delegate pending;
     bool found;
     lock(_callbacksLock) {
-      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
-      _pendingCallbacks.Remove(contextToken);
+      found = _pendingCallbacks.Remove(contextToken, out pending);
     }
     if (found) {
       try {
@@ -264,8 +262,7 @@ public class LitmusService : Service {
     Delegate pending;
     bool found;
     lock(_callbacksLock) {
-      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
-      _pendingCallbacks.Remove(contextToken);
+      found = _pendingCallbacks.Remove(contextToken, out pending);
     }
     if (found) {
       try {
@@ -717,8 +714,7 @@ public class NetworkManager : IDisposable {
     Delegate pending;
     bool found;
     lock(_callbacksLock) {
-      found = _pendingCallbacks.TryGetValue(contextToken, out pending);
-      _pendingCallbacks.Remove(contextToken);
+      found = _pendingCallbacks.Remove(contextToken, out pending);
     }
     if (found) {
       try {
