@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
-using OpensslLibrary.Crypto;
-using OpensslLibrary.X509;
+using OpenSSL.Crypto;
+using OpenSSL.X509;
 
 namespace GNETSKILL
 {
@@ -161,7 +161,7 @@ namespace HttpProc
 	public delegate void UploadCallback(UploadArgs e);
 }
 
-namespace OpensslLibrary.Core
+namespace OpenSSL.Core
 {
 	/// <summary>
 	/// Time and Thread are separate bits, so All (3) equals Time | Thread; a new option needs the
@@ -186,7 +186,7 @@ namespace OpensslLibrary.Core
 	public delegate string PasswordHandler(bool verify, object userdata);
 }
 
-namespace OpensslLibrary.Crypto
+namespace OpenSSL.Crypto
 {
 	/// <summary>
 	/// Field order and types mirror a native cipher structure; the IntPtr fields change size with
@@ -291,7 +291,7 @@ namespace OpensslLibrary.Crypto
 	}
 }
 
-namespace OpensslLibrary.SSL
+namespace OpenSSL.SSL
 {
 	public enum AuthenticationMethod
 	{
@@ -409,7 +409,7 @@ namespace OpensslLibrary.SSL
 	}
 }
 
-namespace OpensslLibrary.X509
+namespace OpenSSL.X509
 {
 	public interface ISequenceNumber
 	{

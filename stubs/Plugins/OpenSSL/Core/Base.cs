@@ -1,8 +1,8 @@
 // Stand-in for the OpenSSL wrapper's Base: a managed handle on a native object, which
-// BaseReferenceType (src/OpensslLibrary/Core) derives from.
+// BaseReferenceType (src/OpenSSL/Core) derives from.
 using System;
 
-namespace OpensslLibrary.Core
+namespace OpenSSL.Core
 {
 	public abstract class Base
 	{

@@ -2,7 +2,7 @@
 // calls change nothing, and CRYPTO_add_lock answers 0.
 using System;
 
-namespace OpensslLibrary.Core
+namespace OpenSSL.Core
 {
 	internal static class Native
 	{

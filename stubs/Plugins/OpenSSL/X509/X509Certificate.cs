@@ -1,6 +1,6 @@
 // Stand-in for the OpenSSL wrapper's X509Certificate: the certificate type that
 // ClientCertCallbackHandler (src/GNETSKILL) names. Nothing makes one here.
-namespace OpensslLibrary.X509
+namespace OpenSSL.X509
 {
 	public class X509Certificate
 	{

@@ -1,6 +1,6 @@
 // Stand-in for the OpenSSL wrapper's Ssl: the connection type that ClientCertCallbackHandler
 // (src/GNETSKILL) names. Nothing makes one here.
-namespace OpensslLibrary.SSL
+namespace OpenSSL.SSL
 {
 	public class Ssl
 	{

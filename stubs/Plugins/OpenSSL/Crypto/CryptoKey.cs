@@ -1,6 +1,6 @@
 // Stand-in for the OpenSSL wrapper's CryptoKey: the key type that ClientCertCallbackHandler
 // (src/GNETSKILL) names. Nothing makes one here.
-namespace OpensslLibrary.Crypto
+namespace OpenSSL.Crypto
 {
 	public class CryptoKey
 	{

@@ -1,4 +1,4 @@
-namespace OpensslLibrary.Core
+namespace OpenSSL.Core
 {
     /// <summary>
     /// Only stores the flag; nothing in this type acts on it.

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
-namespace OpensslLibrary.Core
+namespace OpenSSL.Core
 {
     /// <summary>
     /// Wraps a native object whose struct has a "references" count. The field's address is found

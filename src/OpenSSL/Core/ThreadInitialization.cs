@@ -1,4 +1,4 @@
-namespace OpensslLibrary.Core
+namespace OpenSSL.Core
 {
     /// <summary>
     /// Class for handling Thread initializations.  Client apps should
@@ -23,12 +23,12 @@ namespace OpensslLibrary.Core
         /// </summary>
         public static void InitializeThreads()
         {
-            OpensslLibrary.Core.Native.InitializeThreads();
+            OpenSSL.Core.Native.InitializeThreads();
         }
 
         public static void UninitializeThreads()
         {
-            OpensslLibrary.Core.Native.UninitializeThreads();
+            OpenSSL.Core.Native.UninitializeThreads();
         }
 
         #endregion
