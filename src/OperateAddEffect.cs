@@ -11,9 +11,9 @@ public class OperateAddEffect : OperateBase
     /// <summary>
     /// dlgName, path and effect are read as required attributes.
     /// </summary>
-    public override void Init(XmlElement element, string param1)
+    public override void Init(XmlElement element, string replaceParam)
     {
-        base.Init(element, param1);
+        base.Init(element, replaceParam);
         dlgName = UEXmlTools.GetStr(element, "dlgName", true);
         path = UEXmlTools.GetStr(element, "path", true);
         effectPath = UEXmlTools.GetStr(element, "effect", true);

@@ -7,12 +7,12 @@ using System.Xml;
 public abstract class OperateBase
 {
     public bool isFinish;
-    protected string param1 = string.Empty;
+    protected string replaceParam = string.Empty;
     public List<OperateBase> nextOperateList = new List<OperateBase>();
 
     public virtual void Init(XmlElement element, string replaceParam)
     {
-        param1 = replaceParam;
+        this.replaceParam = replaceParam;
         nextOperateList.Clear();
         OperateBase operate = null;
         foreach (XmlNode node in element)

@@ -7,9 +7,9 @@ public class OperateDlgPanel : OperateBase
     private DlgPanel panel;
     private string callParam = string.Empty;
 
-    public override void Init(XmlElement element, string param1)
+    public override void Init(XmlElement element, string replaceParam)
     {
-        base.Init(element, param1);
+        base.Init(element, replaceParam);
         if (element.HasAttribute("dlgName"))
         {
             dlgName = UEXmlTools.GetStr(element, "dlgName", true);
@@ -32,11 +32,11 @@ public class OperateDlgPanel : OperateBase
             if (!string.IsNullOrEmpty(callParam))
             {
                 string call = callParam;
-                if (!string.IsNullOrEmpty(param1))
+                if (!string.IsNullOrEmpty(replaceParam))
                 {
                     // "{0}" in the param attribute is replaced with the link's replaceParam when
                     // one was given.
-                    call = callParam.Replace("{0}", param1);
+                    call = callParam.Replace("{0}", replaceParam);
                 }
                 panel.OperateCall(call);
             }

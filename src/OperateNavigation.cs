@@ -6,9 +6,9 @@ public class OperateNavigation : OperateBase
     private int mInstanceID;
     private Vector3 mDestPos;
 
-    public override void Init(XmlElement element, string param1)
+    public override void Init(XmlElement element, string replaceParam)
     {
-        base.Init(element, param1);
+        base.Init(element, replaceParam);
         mInstanceID = UEXmlTools.GetInt(element, "instanceID", true);
         mDestPos = UEXmlTools.GetVector3(element, "destPos", true);
     }
