@@ -190,26 +190,26 @@ public class DlgLeaguePower : DlgPanel
 
   public List<List<int>> GetDefaultSetting()
   {
-    List<List<int>> lllr = new List<List<int>>();
+    List<List<int>> rights = new List<List<int>>();
     for (int i = 0; i < 17; i++)
     {
-      List<int> llr = new List<int>();
+      List<int> casteFlags = new List<int>();
       for (int j = (int)LEAGUE_CASTES.CASTE_MEMBER; j < (int)LEAGUE_CASTES.CASTE_MAX; j++)
       {
         // A caste gets a right by default when it lies between column 2 (low) and column 1 (high)
         // of that row, inclusive.
         if (j <= UELeagueDef.LEAGUE_RIGTH_DICT[i, 1] && j >= UELeagueDef.LEAGUE_RIGTH_DICT[i, 2])
         {
-          llr.Add(1);
+          casteFlags.Add(1);
         }
         else
         {
-          llr.Add(0);
+          casteFlags.Add(0);
         }
       }
-      lllr.Add(llr);
+      rights.Add(casteFlags);
     }
-    return lllr;
+    return rights;
   }
 
   protected override void OnDestroy()

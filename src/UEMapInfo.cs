@@ -129,8 +129,8 @@ public class UEMapInfo
     {
         Vector3 projectorPos = GetScreenClickPos();
         Camera cam = DlgRoot.Instance.Camera2D;
-        Vector3 dsds = cam.ScreenToWorldPoint(projectorPos);
-        Vector3 posTran = trans.InverseTransformPoint(dsds);
+        Vector3 worldPos = cam.ScreenToWorldPoint(projectorPos);
+        Vector3 posTran = trans.InverseTransformPoint(worldPos);
         return posTran;
     }
 
