@@ -22,31 +22,31 @@
         /// </summary>
         public void CheckRegisterFlag()
         {
-            int num;
+            int tabIndex;
             List<DlgGridCell> cellList = this._scrollViewTab.GetCellList();
-            bool flag = false;
+            bool registered = false;
             DlgGridCell cell = null;
             Transform cellComponent = null;
-            for (num = 0; num < cellList.Count; num++)
+            for (tabIndex = 0; tabIndex < cellList.Count; tabIndex++)
             {
-                cell = cellList[num];
+                cell = cellList[tabIndex];
                 // Tabs without the marker component are left untouched.
                 cellComponent = cell.GetCellComponent<Transform>(0);
                 if (cellComponent == null)
                 {
                     continue;
                 }
-                flag = false;
-                for (int i = 0; i < this.mLstsDungeon[num].Count; i++)
+                registered = false;
+                for (int i = 0; i < this.mLstsDungeon[tabIndex].Count; i++)
                 {
-                    UIDataDungeon data = this.mLstsDungeon[num][i];
+                    UIDataDungeon data = this.mLstsDungeon[tabIndex][i];
                     if (((data != null) && (UEGlobal.GetTeamDungeonMan() != null)) && UEGlobal.GetTeamDungeonMan().IsRegisteDungeon(data.mp_id, UETeamPlatformBaseMan.ClientPlatformType.TEAM_INSTANCE))
                     {
-                        flag = true;
+                        registered = true;
                         break;
                     }
                 }
-                if (flag)
+                if (registered)
                 {
                     cellComponent.gameObject.SetActive(true);
                 }
@@ -154,24 +154,24 @@
         /// </summary>
         private int GetDefaultIndex()
         {
-            int num = 0;
+            int defaultIndex = 0;
             if ((this._scrollViewTab != null) && (this.mLstsDungeon != null))
             {
                 List<UIDataDungeon> list = this.mLstsDungeon[this._scrollViewTab.CurSelectlIndex];
                 // If every dungeon is unlocked the start value is the count, stepped back once
                 // below.
-                num = list.Count;
+                defaultIndex = list.Count;
                 for (int i = 0; i < list.Count; i++)
                 {
                     if (list[i].level_req > UEGlobal.GetHostPlayerLevel())
                     {
                         if (i > 0)
                         {
-                            num = i - 1;
+                            defaultIndex = i - 1;
                         }
                         else
                         {
-                            num = 0;
+                            defaultIndex = 0;
                         }
                         break;
                     }
@@ -179,11 +179,11 @@
             }
             // Steps back one more, e.g. with five dungeons and the fourth locked, i = 3 gives 2,
             // then 1; at zero it stays 0.
-            if (num > 0)
+            if (defaultIndex > 0)
             {
-                num--;
+                defaultIndex--;
             }
-            return num;
+            return defaultIndex;
         }
 
         private void HelpBtnHandler()
@@ -256,7 +256,7 @@
 
         public override void OnShow()
         {
-            int num;
+            int i;
             base.OnShow();
             // Team registration may have changed while hidden, so tab markers and cells are
             // refreshed on each show.
@@ -264,9 +264,9 @@
             List<DlgGridCell> cellList = this._scrollView.GetCellList();
             if (cellList != null)
             {
-                for (num = 0; num < cellList.Count; num++)
+                for (i = 0; i < cellList.Count; i++)
                 {
-                    DlgDungeonCell cell = cellList[num] as DlgDungeonCell;
+                    DlgDungeonCell cell = cellList[i] as DlgDungeonCell;
                     if (cell != null)
                     {
                         cell.RefreshTeamRegisterInfo();
@@ -304,22 +304,22 @@
             string[] strArray = str.Split(new char[] { '#' });
             if ((strArray.Length > 0) && !string.IsNullOrEmpty(strArray[0]))
             {
-                int num;
-                if (int.TryParse(strArray[0], out num) && (this._scrollViewTab != null))
+                int tabIndex;
+                if (int.TryParse(strArray[0], out tabIndex) && (this._scrollViewTab != null))
                 {
-                    this._scrollViewTab.SelectCell(num, true);
+                    this._scrollViewTab.SelectCell(tabIndex, true);
                 }
-                uint result = 0;
+                uint instanceID = 0;
                 // Zero or an unparsable id skips dungeon selection.
-                if (((strArray.Length > 1) && !string.IsNullOrEmpty(strArray[1])) && (uint.TryParse(strArray[1], out result) && (result > 0)))
+                if (((strArray.Length > 1) && !string.IsNullOrEmpty(strArray[1])) && (uint.TryParse(strArray[1], out instanceID) && (instanceID > 0)))
                 {
-                    this.SelectDungeonCell(result);
+                    this.SelectDungeonCell(instanceID);
                 }
                 if ((strArray.Length > 2) && !string.IsNullOrEmpty(strArray[2]))
                 {
-                    int num3 = 0;
+                    int operateFlag = 0;
                     // Only the value 1 shows the marker, on whatever cell ends up selected.
-                    if (int.TryParse(strArray[2], out num3) && (num3 == 1))
+                    if (int.TryParse(strArray[2], out operateFlag) && (operateFlag == 1))
                     {
                         DlgDungeonCell selectedCell = this._scrollView.GetSelectedCell() as DlgDungeonCell;
                         if (selectedCell != null)
