@@ -75,12 +75,12 @@
                     {
                         case UETaskUIMan.DailyTaskHelpType.OPEN_UI:
                         {
-                            int num = -1;
+                            int linkId = -1;
                             // help_content must parse as an int link id here; anything else is
                             // silently ignored.
-                            if (int.TryParse(param.data.help_content, out num) && (UEGlobal.GetLinkOperateMan() != null))
+                            if (int.TryParse(param.data.help_content, out linkId) && (UEGlobal.GetLinkOperateMan() != null))
                             {
-                                UEGlobal.GetLinkOperateMan().LinkOperate(num, string.Empty);
+                                UEGlobal.GetLinkOperateMan().LinkOperate(linkId, string.Empty);
                             }
                             break;
                         }
@@ -95,17 +95,17 @@
                                 break;
                             }
                             float[] numArray = new float[strArray.Length];
-                            bool flag = true;
+                            bool allParsed = true;
                             // Every field is parsed even after a failure; one bad field is enough
                             // to skip navigation.
                             for (int i = 0; i < numArray.Length; i++)
                             {
                                 if (!float.TryParse(strArray[i], out numArray[i]))
                                 {
-                                    flag = false;
+                                    allParsed = false;
                                 }
                             }
-                            if (!flag)
+                            if (!allParsed)
                             {
                                 break;
                             }
