@@ -1,7 +1,7 @@
 // Stand-in for HttpProc's WebClient (the patcher's HTTP downloader): downloads with HttpClient, blocking
 // the calling thread, and reports the progress through the caller's DownloadCallBack.
 //
-// DownloadCallBack and DownloadArgs belong to the game assembly (src/GNETSKILL/Assembly-CSharp_public.cs),
+// DownloadCallBack and DownloadArgs belong to the game assembly (src/HttpProc/TransferArgs.cs),
 // which this assembly cannot see. So the callback is taken as a plain Delegate, and each report is built
 // as a value of the callback's own parameter type, whose fields (state, error, totalBytes, receivedBytes,
 // ReceiveProgress, curReceivedBytes, receiveSpeed) are set by name.

@@ -1,5 +1,5 @@
 // Stand-in for the OpenSSL wrapper's X509Certificate: the certificate type that
-// ClientCertCallbackHandler (src/GNETSKILL) names. Nothing makes one here.
+// ClientCertCallbackHandler (src/OpensslLibrary/SSL/SslTypes.cs) names. Nothing makes one here.
 namespace OpensslLibrary.X509
 {
 	public class X509Certificate

@@ -1,0 +1,7 @@
+namespace OpensslLibrary.X509
+{
+	public interface ISequenceNumber
+	{
+		int Next();
+	}
+}
