@@ -1,4 +1,4 @@
-// The Trident SDK's enums, GameInfo and callback delegates, moved out of GNETSKILL/Assembly-CSharp_public.cs
+// The Trident SDK's enums, GameInfo and callback delegates, in a file of their own
 // so that they build with the rest of the SDK in stubs/Plugins.
 using System;
 using System.Runtime.InteropServices;
