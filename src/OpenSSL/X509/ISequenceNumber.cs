@@ -1,0 +1,7 @@
+namespace OpenSSL.X509
+{
+	public interface ISequenceNumber
+	{
+		int Next();
+	}
+}
