@@ -205,18 +205,18 @@ public class UEGameCamCtrl : UECameraCtrl
 	/// </summary>
 	private void UpdateCameraOrientation(uint deltime)
 	{
-		float num = (float)deltime * 0.001f;
+		float deltaSeconds = (float)deltime * 0.001f;
 		if ((this.mAutoOrientMask & 1u) != 0u)
 		{
-			float num2 = this.ClipDegreeDiff(this.mPitchDes - this.mPitch);
-			float num3 = this.GetCamPitchSpeed(num2) * num;
-			if (num2 > num3)
+			float pitchDiff = this.ClipDegreeDiff(this.mPitchDes - this.mPitch);
+			float pitchStep = this.GetCamPitchSpeed(pitchDiff) * deltaSeconds;
+			if (pitchDiff > pitchStep)
 			{
-				this.mPitch += num3;
+				this.mPitch += pitchStep;
 			}
-			else if (num2 < -num3)
+			else if (pitchDiff < -pitchStep)
 			{
-				this.mPitch -= num3;
+				this.mPitch -= pitchStep;
 			}
 			else
 			{
@@ -225,15 +225,15 @@ public class UEGameCamCtrl : UECameraCtrl
 		}
 		if ((this.mAutoOrientMask & 2u) != 0u)
 		{
-			float num4 = this.ClipDegreeDiff(this.mYawDes - this.mYaw);
-			float num5 = this.GetCamYawSpeed(num4) * num;
-			if (num4 > num5)
+			float yawDiff = this.ClipDegreeDiff(this.mYawDes - this.mYaw);
+			float yawStep = this.GetCamYawSpeed(yawDiff) * deltaSeconds;
+			if (yawDiff > yawStep)
 			{
-				this.mYaw += num5;
+				this.mYaw += yawStep;
 			}
-			else if (num4 < -num5)
+			else if (yawDiff < -yawStep)
 			{
-				this.mYaw -= num5;
+				this.mYaw -= yawStep;
 			}
 			else
 			{
@@ -253,8 +253,8 @@ public class UEGameCamCtrl : UECameraCtrl
 				this.mIsQuickRecover = false;
 			}
 		}
-		Quaternion quaternion = Quaternion.Euler(this.mPitch, this.mYaw, 0f);
-		this.SetDir(quaternion * Vector3.forward);
+		Quaternion rotation = Quaternion.Euler(this.mPitch, this.mYaw, 0f);
+		this.SetDir(rotation * Vector3.forward);
 	}
 
 	/// <summary>
@@ -263,8 +263,8 @@ public class UEGameCamCtrl : UECameraCtrl
 	/// </summary>
 	private void UpdateCameraOffset(uint deltime)
 	{
-		float num = (float)deltime * 0.001f;
-		float num2 = this.GetCamOffsetSpeed() * num;
+		float deltaSeconds = (float)deltime * 0.001f;
+		float distanceStep = this.GetCamOffsetSpeed() * deltaSeconds;
 		UEHostPlayer hostPlayer = UEGlobal.GetHostPlayer();
 		if (hostPlayer != null)
 		{
@@ -278,33 +278,33 @@ public class UEGameCamCtrl : UECameraCtrl
 				}
 			}
 		}
-		float num3 = 1f;
+		float freeFraction = 1f;
 		Vector3 eyePos = this.Pos;
 		if (this.mDistanceDes > this.mDistanceCur)
 		{
-			if (this.mDistanceCur + num2 >= this.mDistanceDes)
+			if (this.mDistanceCur + distanceStep >= this.mDistanceDes)
 			{
 				this.mDistanceCur = this.mDistanceDes;
 			}
 			else
 			{
-				this.mDistanceCur += num2;
+				this.mDistanceCur += distanceStep;
 			}
 		}
-		else if (this.mDistanceCur - num2 <= this.mDistanceDes)
+		else if (this.mDistanceCur - distanceStep <= this.mDistanceDes)
 		{
 			this.mDistanceCur = this.mDistanceDes;
 		}
 		else
 		{
-			this.mDistanceCur -= num2;
+			this.mDistanceCur -= distanceStep;
 		}
-		bool flag = UECollision.CameraTrace(this.mViewPos, -this.mDistanceDes * this.Dir, ref eyePos, ref num3);
-		if (flag)
+		bool isBlocked = UECollision.CameraTrace(this.mViewPos, -this.mDistanceDes * this.Dir, ref eyePos, ref freeFraction);
+		if (isBlocked)
 		{
 			// The trace returns the fraction of the desired distance that is free. For example,
 			// 0.5 of 8 gives a current distance of 4.
-			this.mDistanceCur = this.mDistanceDes * num3;
+			this.mDistanceCur = this.mDistanceDes * freeFraction;
 		}
 		eyePos = this.mViewPos - this.mDistanceCur * this.Dir;
 		this.SetPos(eyePos);
@@ -322,36 +322,36 @@ public class UEGameCamCtrl : UECameraCtrl
 		{
 			return;
 		}
-		float num = (float)deltime * 0.001f;
-		float num2 = Mathf.Max(5f, hostPlayer.GetMoveSpeed() * 1.5f);
-		float num3 = 5f;
+		float deltaSeconds = (float)deltime * 0.001f;
+		float followSpeed = Mathf.Max(5f, hostPlayer.GetMoveSpeed() * 1.5f);
+		float maxFollowDistance = 5f;
 		Vector3 pos = hostPlayer.GetPos();
 		pos.y += 1.8f;
-		Vector3 a = pos - this.mViewPos;
-		float magnitude = a.magnitude;
-		float num4 = num * num2;
-		if (magnitude > num3 || magnitude < num4)
+		Vector3 toPlayer = pos - this.mViewPos;
+		float distance = toPlayer.magnitude;
+		float followStep = deltaSeconds * followSpeed;
+		if (distance > maxFollowDistance || distance < followStep)
 		{
 			this.mViewPos = pos;
 		}
 		else
 		{
-			this.mViewPos += a.normalized * num4;
+			this.mViewPos += toPlayer.normalized * followStep;
 		}
 	}
 
 	private void UpdateAutoOrientFlag()
 	{
-		bool flag = false;
+		bool needAutoOrient = false;
 		UEHostPlayer hostPlayer = UEGlobal.GetHostPlayer();
 		if (hostPlayer != null)
 		{
 			if (hostPlayer.IsMoving() || (hostPlayer.FSM != null && hostPlayer.FSM.SkillVisual.IsControlCamFace()) || this.mIsQuickRecover || this.mIsAutoSetCamForFight || this.mIsRecover || this.IsLockFaceToPos() || UEGlobal.GetGame().Config.GameSet.isGameCam2DMode)
 			{
-				flag = true;
+				needAutoOrient = true;
 			}
 		}
-		if (flag)
+		if (needAutoOrient)
 		{
 			if (!this.mIsManualTruning || this.IsLockFaceToPos())
 			{
@@ -380,24 +380,24 @@ public class UEGameCamCtrl : UECameraCtrl
 		{
 			return;
 		}
-		bool flag = false;
+		bool hasCamBuff = false;
 		List<BuffInfo> lstBuffInfo = hostPlayer.LstBuffInfo;
-		SkillExpTypes.SKILL_BUFF sKILL_BUFF = null;
+		SkillExpTypes.SKILL_BUFF buff = null;
 		if (lstBuffInfo != null && lstBuffInfo.Count > 0)
 		{
 			for (int i = 0; i < lstBuffInfo.Count; i++)
 			{
-				sKILL_BUFF = UEBuff.GetBuffById(lstBuffInfo[i].id);
-				if (sKILL_BUFF != null && sKILL_BUFF.doModifyCam)
+				buff = UEBuff.GetBuffById(lstBuffInfo[i].id);
+				if (buff != null && buff.doModifyCam)
 				{
-					flag = true;
+					hasCamBuff = true;
 					break;
 				}
 			}
 		}
-		if (flag != this.mIsLimitedByHostBuff)
+		if (hasCamBuff != this.mIsLimitedByHostBuff)
 		{
-			if (flag)
+			if (hasCamBuff)
 			{
 				this.SaveRecoverData();
 			}
@@ -406,17 +406,17 @@ public class UEGameCamCtrl : UECameraCtrl
 				this.Recover();
 			}
 		}
-		this.mIsLimitedByHostBuff = flag;
+		this.mIsLimitedByHostBuff = hasCamBuff;
 		if (this.mIsLimitedByHostBuff)
 		{
 			this.mIsQuickRecover = false;
 			this.mIsRecover = false;
-			// sKILL_BUFF still holds the last buff looked at. After the loop broke it is the
+			// buff still holds the last one looked at. After the loop broke it is the
 			// camera buff.
-			if (sKILL_BUFF != null)
+			if (buff != null)
 			{
-				this.mDistanceDes = sKILL_BUFF.camDistance;
-				this.mPitchDes = Mathf.Clamp(this.mPitchDes, sKILL_BUFF.camPitchMin, sKILL_BUFF.camPitchMax);
+				this.mDistanceDes = buff.camDistance;
+				this.mPitchDes = Mathf.Clamp(this.mPitchDes, buff.camPitchMin, buff.camPitchMax);
 			}
 		}
 		if (UEGlobal.GetGame().Config.GameSet.isGameCam2DMode || !UEGlobal.GetConfig().GameSet.modifyCamWhenCastSkill)
@@ -442,19 +442,19 @@ public class UEGameCamCtrl : UECameraCtrl
 		// is higher, and yaw is taken from forward (+Z) and is negative toward -X.
 		if (this.IsLockFaceToPos())
 		{
-			Vector3 a = UEGlobal.INVALID_POS;
-			if (this._lockParam.GetLookPos(ref a))
+			Vector3 lookPos = UEGlobal.INVALID_POS;
+			if (this._lockParam.GetLookPos(ref lookPos))
 			{
-				Vector3 lhs = a - hostPlayer.GetPos();
-				Vector3 a2 = lhs;
-				a2.y = 0f;
-				this.mPitchDes = Vector3.Angle(a2, lhs);
-				if (lhs.y > 0f)
+				Vector3 toLook = lookPos - hostPlayer.GetPos();
+				Vector3 toLookFlat = toLook;
+				toLookFlat.y = 0f;
+				this.mPitchDes = Vector3.Angle(toLookFlat, toLook);
+				if (toLook.y > 0f)
 				{
 					this.mPitchDes = -this.mPitchDes;
 				}
-				this.mYawDes = Vector3.Angle(Vector3.forward, a2);
-				if (a2.x < 0f)
+				this.mYawDes = Vector3.Angle(Vector3.forward, toLookFlat);
+				if (toLookFlat.x < 0f)
 				{
 					this.mYawDes = -this.mYawDes;
 				}
@@ -471,10 +471,10 @@ public class UEGameCamCtrl : UECameraCtrl
 		}
 		else if (UEGlobal.GetConfig().GameSet.modifyCamWhenCastSkill)
 		{
-			UEObject obj = UEGlobal.GetObject(hostPlayer.GetSelTarget(), 0u, false);
+			UEObject target = UEGlobal.GetObject(hostPlayer.GetSelTarget(), 0u, false);
 			// Fight framing ends once there is no selected target or the target has come into
 			// view.
-			if (obj == null || (this.mIsAutoSetCamForFight && obj != null && obj.IsCanBeSeenByTheMainCam(0f, 0f)))
+			if (target == null || (this.mIsAutoSetCamForFight && target != null && target.IsCanBeSeenByTheMainCam(0f, 0f)))
 			{
 				this.mIsAutoSetCamForFight = false;
 			}
@@ -486,27 +486,27 @@ public class UEGameCamCtrl : UECameraCtrl
 			{
 				this.mPitchDes = this.GetMovePitchDest(ref this.mDistanceCur);
 			}
-			Vector3 a3 = hostPlayer.GetDir();
+			Vector3 faceDir = hostPlayer.GetDir();
 			if (hostPlayer.IsMoving())
 			{
 				if (hostPlayer.LockingFace)
 				{
 					return;
 				}
-				a3 = hostPlayer.GetPos() - hostPlayer.MoveCtrl.LastPos;
-				if (a3 == Vector3.zero)
+				faceDir = hostPlayer.GetPos() - hostPlayer.MoveCtrl.LastPos;
+				if (faceDir == Vector3.zero)
 				{
-					a3 = hostPlayer.GetDir();
+					faceDir = hostPlayer.GetDir();
 				}
 			}
 			else
 			{
-				a3 = hostPlayer.GetDir();
+				faceDir = hostPlayer.GetDir();
 			}
 			// Vector3.Angle is unsigned (0..180), so the sign of x picks the side, giving yaw in
 			// -180..180.
-			this.mYawDes = Vector3.Angle(Vector3.forward, a3);
-			if (a3.x < 0f)
+			this.mYawDes = Vector3.Angle(Vector3.forward, faceDir);
+			if (faceDir.x < 0f)
 			{
 				this.mYawDes = -this.mYawDes;
 			}
@@ -562,14 +562,14 @@ public class UEGameCamCtrl : UECameraCtrl
 		fYawDiff = this.ClipDegreeDiff(fYawDiff);
 		// Speed peaks at 60°/s for a 90° gap and drops to 0 at 0° and at 180°. Example: a 45° gap
 		// gives 30°/s.
-		float d = 1f - Mathf.Abs(Mathf.Abs(fYawDiff) - 90f) / 90f;
-		float num = 0f + 60f * d;
+		float speedRate = 1f - Mathf.Abs(Mathf.Abs(fYawDiff) - 90f) / 90f;
+		float speed = 0f + 60f * speedRate;
 		UEHostPlayer hostPlayer = UEGlobal.GetHostPlayer();
 		if (hostPlayer != null && hostPlayer.FSM != null && hostPlayer.FSM.SkillVisual.IsControlCamFace())
 		{
-			num *= 10f;
+			speed *= 10f;
 		}
-		return num;
+		return speed;
 	}
 
 	/// <summary>
@@ -615,10 +615,10 @@ public class UEGameCamCtrl : UECameraCtrl
 			return 90f * Mathf.Abs(this.mPitchDes - this.mPitch) / 180f * 0.5f;
 		}
 		fPitchDiff = this.ClipDegreeDiff(fPitchDiff);
-		float num = Mathf.Abs(fPitchDiff) / 180f;
+		float diffRate = Mathf.Abs(fPitchDiff) / 180f;
 		// Example: a 90° gap gives 20 + 70*0.5 = 55°/s.
-		float num2 = 20f + 70f * num;
-		return num2;
+		float speed = 20f + 70f * diffRate;
+		return speed;
 	}
 
 	/// <summary>
@@ -628,8 +628,8 @@ public class UEGameCamCtrl : UECameraCtrl
 	private float GetMovePitchDest(ref float distance)
 	{
 		distance = Mathf.Clamp(distance, 2.5f, this.GetRealMaxDistance());
-		float num = (distance - 2.5f) / (this.GetRealMaxDistance() - 2.5f);
-		float result = Mathf.Clamp(this.mPitch, 0f, Mathf.Max(15f, 45f * num));
+		float distanceRate = (distance - 2.5f) / (this.GetRealMaxDistance() - 2.5f);
+		float result = Mathf.Clamp(this.mPitch, 0f, Mathf.Max(15f, 45f * distanceRate));
 		return result;
 	}
 
@@ -647,19 +647,19 @@ public class UEGameCamCtrl : UECameraCtrl
 
 	public float GetRealMaxDistance()
 	{
-		float num = 1f;
+		float scale = 1f;
 		UEHostPlayer hostPlayer = UEGlobal.GetHostPlayer();
 		if (hostPlayer != null)
 		{
-			num = hostPlayer.GetObjScale();
+			scale = hostPlayer.GetObjScale();
 			if (hostPlayer.FSM.GetCurStateAs_PathMove() != null)
 			{
-				num *= 1.5f;
+				scale *= 1.5f;
 			}
 		}
 		// 2.5 plus 9.5 × the player's scale, and 1.5× more while path-moving. Example: scale 1
 		// gives 12, the same as _maxDistance.
-		return 2.5f + num * 9.5f;
+		return 2.5f + scale * 9.5f;
 	}
 
 	public float GetDestYaw()
@@ -705,8 +705,8 @@ public class UEGameCamCtrl : UECameraCtrl
 			return;
 		}
 		// A non-zero param3 marks the end of a drag, which gives orientation back to auto.
-		bool flag = msg.param3 != 0;
-		if (flag)
+		bool isDragEnd = msg.param3 != 0;
+		if (isDragEnd)
 		{
 			this.mIsManualTruning = false;
 			return;
@@ -717,23 +717,23 @@ public class UEGameCamCtrl : UECameraCtrl
 		// Dragging disables all auto easing so the drag is not pulled back.
 		this.mAutoOrientMask = 0u;
 		this.mIsManualTruning = true;
-		float num = (float)msg.param1;
-		float num2 = (float)msg.param2;
-		this.mYaw += num * this.GetDegreePixcelRatioWidth();
+		float dragX = (float)msg.param1;
+		float dragY = (float)msg.param2;
+		this.mYaw += dragX * this.GetDegreePixcelRatioWidth();
 		this.mYaw = this.ClipYawDegree(this.mYaw);
 		this.mYawDes = this.mYaw;
 		if (this.mIsLimitedByHostBuff)
 		{
-			this.mPitch -= num2 * this.GetDegreePixcelRatioHeight();
+			this.mPitch -= dragY * this.GetDegreePixcelRatioHeight();
 			List<BuffInfo> lstBuffInfo = hostPlayer.LstBuffInfo;
 			if (lstBuffInfo != null)
 			{
 				for (int i = 0; i < lstBuffInfo.Count; i++)
 				{
-					SkillExpTypes.SKILL_BUFF sKILL_BUFF = UEBuff.GetBuffById(lstBuffInfo[i].id);
-					if (sKILL_BUFF != null && sKILL_BUFF.doModifyCam)
+					SkillExpTypes.SKILL_BUFF buff = UEBuff.GetBuffById(lstBuffInfo[i].id);
+					if (buff != null && buff.doModifyCam)
 					{
-						this.mPitch = Mathf.Clamp(this.mPitch, sKILL_BUFF.camPitchMin, sKILL_BUFF.camPitchMax);
+						this.mPitch = Mathf.Clamp(this.mPitch, buff.camPitchMin, buff.camPitchMax);
 						break;
 					}
 				}
@@ -742,7 +742,7 @@ public class UEGameCamCtrl : UECameraCtrl
 		}
 		else if (!UEGlobal.GetGame().Config.GameSet.isGameCam2DMode)
 		{
-			this.mPitch -= num2 * this.GetDegreePixcelRatioHeight();
+			this.mPitch -= dragY * this.GetDegreePixcelRatioHeight();
 			this.mPitch = this.ClipPitchDegree(ref this.mPitch);
 			this.mPitchDes = this.mPitch;
 		}
@@ -801,9 +801,9 @@ public class UEGameCamCtrl : UECameraCtrl
 		// Follow-dest sets no yaw in these modes, so yaw is taken from the player's facing.
 		if (UEGlobal.GetGame().Config.GameSet.isGameCam2DMode || !UEGlobal.GetConfig().GameSet.modifyCamWhenCastSkill)
 		{
-			Vector3 a = hostPlayer.GetDir();
-			this.mYawDes = Vector3.Angle(Vector3.forward, a);
-			if (a.x < 0f)
+			Vector3 faceDir = hostPlayer.GetDir();
+			this.mYawDes = Vector3.Angle(Vector3.forward, faceDir);
+			if (faceDir.x < 0f)
 			{
 				this.mYawDes = -this.mYawDes;
 			}
@@ -866,20 +866,20 @@ public class UEGameCamCtrl : UECameraCtrl
 		{
 			return;
 		}
-		UEObject obj = UEGlobal.GetObject(hostPlayer.GetSelTarget(), 0u, false);
-		if (obj == null || obj.IsCanBeSeenByTheMainCam(0f, 0f))
+		UEObject target = UEGlobal.GetObject(hostPlayer.GetSelTarget(), 0u, false);
+		if (target == null || target.IsCanBeSeenByTheMainCam(0f, 0f))
 		{
 			return;
 		}
-		Vector3 a = UEGlobal.INVALID_POS;
-		hostPlayer.Get3DDirToTarget(ref a);
-		if (a == UEGlobal.INVALID_POS)
+		Vector3 dirToTarget = UEGlobal.INVALID_POS;
+		hostPlayer.Get3DDirToTarget(ref dirToTarget);
+		if (dirToTarget == UEGlobal.INVALID_POS)
 		{
 			return;
 		}
-		a.y = 0f;
-		this.mYawDes = Vector3.Angle(Vector3.forward, a);
-		if (a.x < 0f)
+		dirToTarget.y = 0f;
+		this.mYawDes = Vector3.Angle(Vector3.forward, dirToTarget);
+		if (dirToTarget.x < 0f)
 		{
 			this.mYawDes = -this.mYawDes;
 		}
