@@ -617,8 +617,7 @@ public class UEGameCamCtrl : UECameraCtrl
 		fPitchDiff = this.ClipDegreeDiff(fPitchDiff);
 		float diffRate = Mathf.Abs(fPitchDiff) / 180f;
 		// Example: a 90° gap gives 20 + 70*0.5 = 55°/s.
-		float speed = 20f + 70f * diffRate;
-		return speed;
+		return 20f + 70f * diffRate;
 	}
 
 	/// <summary>
@@ -629,8 +628,7 @@ public class UEGameCamCtrl : UECameraCtrl
 	{
 		distance = Mathf.Clamp(distance, 2.5f, this.GetRealMaxDistance());
 		float distanceRate = (distance - 2.5f) / (this.GetRealMaxDistance() - 2.5f);
-		float result = Mathf.Clamp(this.mPitch, 0f, Mathf.Max(15f, 45f * distanceRate));
-		return result;
+		return Mathf.Clamp(this.mPitch, 0f, Mathf.Max(15f, 45f * distanceRate));
 	}
 
 	private float ClipPitchDegree(ref float pitch)
