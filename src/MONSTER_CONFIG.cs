@@ -456,18 +456,18 @@ public class MONSTER_CONFIG : DATA_CONFIG
 		this.time_refresh_default = br.ReadUInt32();
 		this.dead_body_exist_time = br.ReadInt32();
 		this.after_death = br.ReadUInt32();
-		for (int j = 0; j < this.death_change_scene_param.Length; j++)
+		for (int i = 0; i < this.death_change_scene_param.Length; i++)
 		{
-			this.death_change_scene_param[j].id = br.ReadInt32();
-			this.death_change_scene_param[j].delta = br.ReadInt32();
+			this.death_change_scene_param[i].id = br.ReadInt32();
+			this.death_change_scene_param[i].delta = br.ReadInt32();
 		}
-		for (int k = 0; k < this.death_summon_monster.Length; k++)
+		for (int i = 0; i < this.death_summon_monster.Length; i++)
 		{
-			this.death_summon_monster[k] = br.ReadInt32();
+			this.death_summon_monster[i] = br.ReadInt32();
 		}
-		for (int l = 0; l < this.death_summon_mine.Length; l++)
+		for (int i = 0; i < this.death_summon_mine.Length; i++)
 		{
-			this.death_summon_mine[l] = br.ReadInt32();
+			this.death_summon_mine[i] = br.ReadInt32();
 		}
 		this.money_drop_prob = br.ReadSingle();
 		this.common_money_config.min = br.ReadInt32();
@@ -499,18 +499,18 @@ public class MONSTER_CONFIG : DATA_CONFIG
 		this.anti_crit_rate = br.ReadSingle();
 		this.extra_crit_damage = br.ReadInt32();
 		this.extra_crit_defance = br.ReadInt32();
-		for (int m = 0; m < this.prop_master.Length; m++)
+		for (int i = 0; i < this.prop_master.Length; i++)
 		{
-			this.prop_master[m] = br.ReadSingle();
+			this.prop_master[i] = br.ReadSingle();
 		}
-		for (int n = 0; n < this.prop_resist.Length; n++)
+		for (int i = 0; i < this.prop_resist.Length; i++)
 		{
-			this.prop_resist[n] = br.ReadSingle();
+			this.prop_resist[i] = br.ReadSingle();
 		}
 		this.id_normal_attack = br.ReadUInt32();
-		for (int num = 0; num < this.diverse_pray_time.Length; num++)
+		for (int i = 0; i < this.diverse_pray_time.Length; i++)
 		{
-			this.diverse_pray_time[num] = br.ReadInt32();
+			this.diverse_pray_time[i] = br.ReadInt32();
 		}
 		this.walk_around_prob = br.ReadSingle();
 		this.stand_by_prob = br.ReadSingle();
@@ -526,32 +526,32 @@ public class MONSTER_CONFIG : DATA_CONFIG
 		this.mp_gen = br.ReadInt32();
 		this.bp_gen = br.ReadInt32();
 		this.role_in_war = br.ReadUInt32();
-		for (int num2 = 0; num2 < this.reputation.Length; num2++)
+		for (int i = 0; i < this.reputation.Length; i++)
 		{
-			this.reputation[num2].id = br.ReadInt32();
-			this.reputation[num2].value = br.ReadSingle();
-			this.reputation[num2].assign_type = br.ReadInt32();
+			this.reputation[i].id = br.ReadInt32();
+			this.reputation[i].value = br.ReadSingle();
+			this.reputation[i].assign_type = br.ReadInt32();
 		}
 		this.is_player_specific_drop = br.ReadUInt32();
-		for (int num3 = 0; num3 < this.id_drop_table.Length; num3++)
+		for (int i = 0; i < this.id_drop_table.Length; i++)
 		{
-			this.id_drop_table[num3] = br.ReadInt32();
+			this.id_drop_table[i] = br.ReadInt32();
 		}
-		for (int num4 = 0; num4 < this.hero_instance_id_drop_table.Length; num4++)
+		for (int i = 0; i < this.hero_instance_id_drop_table.Length; i++)
 		{
-			this.hero_instance_id_drop_table[num4] = br.ReadInt32();
+			this.hero_instance_id_drop_table[i] = br.ReadInt32();
 		}
-		for (int num5 = 0; num5 < this.hell_instance_id_drop_table.Length; num5++)
+		for (int i = 0; i < this.hell_instance_id_drop_table.Length; i++)
 		{
-			this.hell_instance_id_drop_table[num5] = br.ReadInt32();
+			this.hell_instance_id_drop_table[i] = br.ReadInt32();
 		}
-		for (int num6 = 0; num6 < this.inferno_instance_id_drop_table.Length; num6++)
+		for (int i = 0; i < this.inferno_instance_id_drop_table.Length; i++)
 		{
-			this.inferno_instance_id_drop_table[num6] = br.ReadInt32();
+			this.inferno_instance_id_drop_table[i] = br.ReadInt32();
 		}
-		for (int num7 = 0; num7 < this.drop_by_level_config_id.Length; num7++)
+		for (int i = 0; i < this.drop_by_level_config_id.Length; i++)
 		{
-			this.drop_by_level_config_id[num7] = br.ReadInt32();
+			this.drop_by_level_config_id[i] = br.ReadInt32();
 		}
 		this.passive_skill = br.ReadUInt32();
 		this.passive_skill_lvl = br.ReadUInt32();
@@ -560,9 +560,9 @@ public class MONSTER_CONFIG : DATA_CONFIG
 		this.id_damage_award = br.ReadInt32();
 		this.attack_player = br.ReadUInt32();
 		this.attack_list = br.ReadUInt32();
-		for (int num8 = 0; num8 < this.attack_targets.Length; num8++)
+		for (int i = 0; i < this.attack_targets.Length; i++)
 		{
-			this.attack_targets[num8] = br.ReadUInt32();
+			this.attack_targets[i] = br.ReadUInt32();
 		}
 		this.disappear_time = br.ReadUInt32();
 		this.auto_select_priority = br.ReadInt32();
@@ -573,19 +573,19 @@ public class MONSTER_CONFIG : DATA_CONFIG
 		this.born_protect_time = br.ReadUInt32();
 		// Struct array elements are written in place, which works because the array holds the
 		// structs themselves.
-		for (int num9 = 0; num9 < this.enchance.Length; num9++)
+		for (int i = 0; i < this.enchance.Length; i++)
 		{
-			this.enchance[num9].hero_instance_sensitive = br.ReadInt32();
-			this.enchance[num9].enhance_damage = br.ReadInt32();
-			this.enchance[num9].enhance_defense = br.ReadInt32();
-			this.enchance[num9].enhance_hp = br.ReadInt32();
-			this.enchance[num9].enhance_bp = br.ReadInt32();
-			this.enchance[num9].enhance_bp_gen_speed = br.ReadInt32();
-			this.enchance[num9].enhance_level = br.ReadInt32();
-			this.enchance[num9].enhance_money_min = br.ReadInt32();
-			this.enchance[num9].enhance_money_max = br.ReadInt32();
-			this.enchance[num9].enhance_exp = br.ReadInt32();
-			this.enchance[num9].enhance_hp_layer_num = br.ReadInt32();
+			this.enchance[i].hero_instance_sensitive = br.ReadInt32();
+			this.enchance[i].enhance_damage = br.ReadInt32();
+			this.enchance[i].enhance_defense = br.ReadInt32();
+			this.enchance[i].enhance_hp = br.ReadInt32();
+			this.enchance[i].enhance_bp = br.ReadInt32();
+			this.enchance[i].enhance_bp_gen_speed = br.ReadInt32();
+			this.enchance[i].enhance_level = br.ReadInt32();
+			this.enchance[i].enhance_money_min = br.ReadInt32();
+			this.enchance[i].enhance_money_max = br.ReadInt32();
+			this.enchance[i].enhance_exp = br.ReadInt32();
+			this.enchance[i].enhance_hp_layer_num = br.ReadInt32();
 		}
 	}
 }
