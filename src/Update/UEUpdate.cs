@@ -150,17 +150,17 @@ namespace Update
 			{
 				if (UELanguage.Get().GetCurLanguage() == LANGUAGE.def)
 				{
-					UEHttpDownLoadMan uEHttpDownLoadMan = new UEHttpDownLoadMan(BelraVexRoot.PersistentDataPath + "/");
-					UEDownLoadParam uEDownLoadParam = new UEDownLoadParam();
-					string text = BelraVexRoot.PersistentDataPath + "/" + LanguageFileName;
+					UEHttpDownLoadMan languageDownLoadMan = new UEHttpDownLoadMan(BelraVexRoot.PersistentDataPath + "/");
+					UEDownLoadParam languageDownLoadParam = new UEDownLoadParam();
+					string languageFilePath = BelraVexRoot.PersistentDataPath + "/" + LanguageFileName;
 					// The old list is deleted first so that a failed download cannot leave a stale
 					// list that loads.
-					File.Delete(text);
-					uEDownLoadParam.URL = GetVersionServerUrl() + "/" + GetLanguageFileName();
-					uEDownLoadParam.FilePathName = text;
-					uEDownLoadParam.MaxTry = 3;
-					uEHttpDownLoadMan.DownLoadSynchronous(uEDownLoadParam);
-					if (UELanguage.Get().LoadSupportLanguageList(text) && UELanguage.Get().GetSupportLanguages() != null && UELanguage.Get().GetSupportLanguages().Count > 0)
+					File.Delete(languageFilePath);
+					languageDownLoadParam.URL = GetVersionServerUrl() + "/" + GetLanguageFileName();
+					languageDownLoadParam.FilePathName = languageFilePath;
+					languageDownLoadParam.MaxTry = 3;
+					languageDownLoadMan.DownLoadSynchronous(languageDownLoadParam);
+					if (UELanguage.Get().LoadSupportLanguageList(languageFilePath) && UELanguage.Get().GetSupportLanguages() != null && UELanguage.Get().GetSupportLanguages().Count > 0)
 					{
 						if (UELanguage.Get().GetSupportLanguages().Count > 1)
 						{
@@ -264,13 +264,13 @@ namespace Update
 				{
 					return;
 				}
-                bool flag = true;
+                bool checkVersion = true;
                 if (UESkipGrabCtrl.Get().SkipGrabFileFromServer && !mFileMan.IsSmallClient)
                 {
-                    flag = false;
+                    checkVersion = false;
                     mDlgInfoParam.Session = UpdateSession.Login;
                 }
-                if (flag)
+                if (checkVersion)
                 {
                     SetUpdateState(UPDATE_STATE.STATE_CHECK_VERSION);
                 }
@@ -446,15 +446,15 @@ namespace Update
 			mUpdateParam.LoadingState = UPDATE_LOADING_STATE.LOADING;
 			mDlgInfoParam.CenterNotice = GetText("LINK_SERVER");
             string url = mVersionServerPath + VersionName;
-			UEDownLoadParam uEDownLoadParam = new UEDownLoadParam();
-            uEDownLoadParam.URL = url;
-			uEDownLoadParam.FilePathName = TMP_FILE;
-			uEDownLoadParam.ResultCallBack = this.OnLoadVersion;
+			UEDownLoadParam downLoadParam = new UEDownLoadParam();
+            downLoadParam.URL = url;
+			downLoadParam.FilePathName = TMP_FILE;
+			downLoadParam.ResultCallBack = this.OnLoadVersion;
 			// MaxTry of -1 is passed for the version list, while bundles use 5. MD5 is null
 			// because the list is checked by signature afterwards instead.
-			uEDownLoadParam.MaxTry = -1;
-			uEDownLoadParam.MD5 = null;
-			if (!mFileDownLoadMan.DownLoadAsynchronous(uEDownLoadParam))
+			downLoadParam.MaxTry = -1;
+			downLoadParam.MD5 = null;
+			if (!mFileDownLoadMan.DownLoadAsynchronous(downLoadParam))
 			{
 				mUpdateParam.LoadingState = UPDATE_LOADING_STATE.ERROR;
 			}
@@ -481,8 +481,8 @@ namespace Update
 			}
 			// Only the remaining bytes are offered for confirmation. For example, a
 			// 50,000,000-byte diff with 20,000,000 bytes already done asks about 30,000,000 bytes.
-			int num = mCheckVersionMan.DownloadSize - mCompletedFileSize;
-			string sizeString = DlgUpdate.GetSizeString(num);
+			int remainingSize = mCheckVersionMan.DownloadSize - mCompletedFileSize;
+			string sizeString = DlgUpdate.GetSizeString(remainingSize);
 			string message = string.Format(GetText("UPDATE_MESSAGE"), sizeString);
 			SetMessageBoxInfo("UPDATE_TITLE", message, UPDATE_MESSAGE_TYPE.UPDATE_HINT, DlgUpdateMsgBox.MB_STYLE.YES_NO, "UPDATE_EMOTION", OnClickNoneWifiUpdate);
 		}
@@ -497,7 +497,7 @@ namespace Update
 			mBundleServerPath = GetBundleUpdatePath();
 			mUpdateError = UPDATE_ERR.ERR_OK;
 			mDlgInfoParam.TotalSize = mCheckVersionMan.DownloadSize;
-			string text = null;
+			string deletePath = null;
 			// Deletions run before any download. A path that resolves outside the update directory
 			// is logged and skipped. IO failures are logged and do not stop the loop.
 			for (int i = 0; i < mCheckVersionMan.LstDelete.Count; i++)
@@ -505,17 +505,17 @@ namespace Update
 				AssetItem assetItem = mCheckVersionMan.LstDelete[i];
 				try
 				{
-					text = GetUpdateFilePath(assetItem.AssetPath);
-					if (text == null)
+					deletePath = GetUpdateFilePath(assetItem.AssetPath);
+					if (deletePath == null)
 					{
 						UELogMan.LogError("delete file error: " + assetItem.AssetPath, LoggerFile.LF_DEFAULT);
 						continue;
 					}
-					File.Delete(text);
+					File.Delete(deletePath);
 				}
 				catch (Exception)
 				{
-					UELogMan.LogError("delete file error: " + text, LoggerFile.LF_DEFAULT);
+					UELogMan.LogError("delete file error: " + deletePath, LoggerFile.LF_DEFAULT);
 				}
 			}
 			// The progress is reloaded here because CalcDownLoadedSize cleared it after summing.
@@ -601,10 +601,10 @@ namespace Update
 			}
 			this.mUpdateError = UPDATE_ERR.ERR_OK;
 			mCheckVersionMan.Reset();
-			bool flag = CheckVersionAccordingToServerVersion();
+			bool needUpdate = CheckVersionAccordingToServerVersion();
 			// A false result with no error means the client is already current, so the flow jumps
 			// to login. Any error code shows the error box instead.
-			if (!flag)
+			if (!needUpdate)
 			{
 				bool updated = false;
 				if (mUpdateError == UPDATE_ERR.ERR_OK)
@@ -725,14 +725,14 @@ namespace Update
 				mUpdateParam.LoadingState = UPDATE_LOADING_STATE.ERROR;
 				return;
 			}
-			UEDownLoadParam uEDownLoadParam = new UEDownLoadParam();
-			uEDownLoadParam.URL = mUpdateParam.DownLoadUrl;
-			uEDownLoadParam.FilePathName = mUpdateParam.DownLoadFullPath;
-			uEDownLoadParam.ResultCallBack = callback;
-			uEDownLoadParam.MaxTry = 5;
-			uEDownLoadParam.MD5 = mUpdateParam.DownLoadItem.MD5;
-			uEDownLoadParam.DownLoadCallBack = DownloadCallback;
-			mFileDownLoadMan.DownLoadAsynchronous(uEDownLoadParam);
+			UEDownLoadParam downLoadParam = new UEDownLoadParam();
+			downLoadParam.URL = mUpdateParam.DownLoadUrl;
+			downLoadParam.FilePathName = mUpdateParam.DownLoadFullPath;
+			downLoadParam.ResultCallBack = callback;
+			downLoadParam.MaxTry = 5;
+			downLoadParam.MD5 = mUpdateParam.DownLoadItem.MD5;
+			downLoadParam.DownLoadCallBack = DownloadCallback;
+			mFileDownLoadMan.DownLoadAsynchronous(downLoadParam);
 		}
 
 		/// <summary>
@@ -951,10 +951,10 @@ namespace Update
 			mDlgInfoParam.MStyle = boxtype;
 			mDlgInfoParam.MessageType = type;
 			mDlgInfoParam.MessageTest = message;
-			string text = GetText(emotion);
-			if (text != null)
+			string emotionText = GetText(emotion);
+			if (emotionText != null)
 			{
-                mDlgInfoParam.Info1 = text.Split(new string[]
+                mDlgInfoParam.Info1 = emotionText.Split(new string[]
 				{
 					";"
                 }, StringSplitOptions.RemoveEmptyEntries);
@@ -1026,65 +1026,65 @@ namespace Update
 
 		private static string GetVersionServerUrl()
 		{
-			string text = VERSION_SERVER_URL;
-			string text2 = VERSION_SERVER_PORT;
+			string url = VERSION_SERVER_URL;
+			string port = VERSION_SERVER_PORT;
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.VersionServerPort))
 			{
-				text2 = UEPlatform.Platform.VersionServerPort;
+				port = UEPlatform.Platform.VersionServerPort;
 			}
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.VersionServerUrl))
 			{
-				text = UEPlatform.Platform.VersionServerUrl;
+				url = UEPlatform.Platform.VersionServerUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(text, text2);
+			string result = HTTP_STR + AssembleURLAndPort(url, port);
 			return result;
 		}
 
 		private static string GetServerListUrl()
 		{
-			string text = VERSION_SERVER_URL;
-			string text2 = VERSION_SERVER_PORT;
+			string url = VERSION_SERVER_URL;
+			string port = VERSION_SERVER_PORT;
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.ServerListPort))
 			{
-			    text2 = UEPlatform.Platform.ServerListPort;
+			    port = UEPlatform.Platform.ServerListPort;
 			}
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.ServerListUrl))
 			{
-			    text = UEPlatform.Platform.ServerListUrl;
+			    url = UEPlatform.Platform.ServerListUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(text, text2);
+			string result = HTTP_STR + AssembleURLAndPort(url, port);
 			return result;
 		}
 
 		private static string GetBundleServerUrl()
 		{
-			string text = BUNDLE_SERVER_URL;
-			string text2 = BUNDLE_SERVER_PORT;
+			string url = BUNDLE_SERVER_URL;
+			string port = BUNDLE_SERVER_PORT;
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.UpdateServerPort))
 			{
-				text2 = UEPlatform.Platform.UpdateServerPort;
+				port = UEPlatform.Platform.UpdateServerPort;
 			}
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.UpdateServerUrl))
 			{
-				text = UEPlatform.Platform.UpdateServerUrl;
+				url = UEPlatform.Platform.UpdateServerUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(text, text2);
+			string result = HTTP_STR + AssembleURLAndPort(url, port);
 			return result;
 		}
 
 		private static string GetSecondBundleServerUrl()
 		{
-			string text = SECOND_BUNDLE_SERVER_URL;
-			string text2 = SECOND_BUNDLE_SERVER_PORT;
+			string url = SECOND_BUNDLE_SERVER_URL;
+			string port = SECOND_BUNDLE_SERVER_PORT;
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.SecondUpdateServerPort))
 			{
-				text2 = UEPlatform.Platform.SecondUpdateServerPort;
+				port = UEPlatform.Platform.SecondUpdateServerPort;
 			}
 			if (!string.IsNullOrEmpty(UEPlatform.Platform.SecondUpdateServerUrl))
 			{
-				text = UEPlatform.Platform.SecondUpdateServerUrl;
+				url = UEPlatform.Platform.SecondUpdateServerUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(text, text2);
+			string result = HTTP_STR + AssembleURLAndPort(url, port);
 			return result;
 		}
 
@@ -1095,23 +1095,23 @@ namespace Update
 		/// </summary>
 		private static string AssembleURLAndPort(string url, string port)
 		{
-			int num = url.IndexOf("/");
-			if (num == -1)
+			int slashIndex = url.IndexOf("/");
+			if (slashIndex == -1)
 			{
 				return url + ":" + port;
 			}
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string path = string.Empty;
+			string host = string.Empty;
 			try
 			{
-				text = url.Substring(num);
-				text2 = url.Remove(num);
+				path = url.Substring(slashIndex);
+				host = url.Remove(slashIndex);
 			}
 			catch (Exception ex)
 			{
 				UELogMan.LogException(ex, LoggerFile.LF_DEFAULT);
 			}
-			return text2 + ":" + port + text;
+			return host + ":" + port + path;
 		}
 
         private static string GetHttpsUrl(string defineurl, string defineport)
@@ -1171,15 +1171,15 @@ namespace Update
             {
                 return;
             }
-            float num = Time.realtimeSinceStartup - this.mShowTime;
+            float elapsed = Time.realtimeSinceStartup - this.mShowTime;
             if (this.mDlgInfoParam.Session == UpdateSession.Updating)
             {
-                if ((num < UpdateDialog.MinUpdateChangeTime) || null == this.mDlgInfoParam)
+                if ((elapsed < UpdateDialog.MinUpdateChangeTime) || null == this.mDlgInfoParam)
                 {
                     return;
                 }
             }
-            else if ((num < UpdateDialog.MinChangeTime) || null == this.mDlgInfoParam)
+            else if ((elapsed < UpdateDialog.MinChangeTime) || null == this.mDlgInfoParam)
             {
                 return;
             }
