@@ -348,8 +348,7 @@ namespace Update
 		/// </summary>
 		public void SetUpdateState(UPDATE_STATE state)
 		{
-			UPDATE_STATE uPDATE_STATE = mUpdateState;
-			if (uPDATE_STATE == state)
+			if (mUpdateState == state)
 			{
 				return;
 			}
@@ -1036,8 +1035,7 @@ namespace Update
 			{
 				url = UEPlatform.Platform.VersionServerUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(url, port);
-			return result;
+			return HTTP_STR + AssembleURLAndPort(url, port);
 		}
 
 		private static string GetServerListUrl()
@@ -1052,8 +1050,7 @@ namespace Update
 			{
 			    url = UEPlatform.Platform.ServerListUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(url, port);
-			return result;
+			return HTTP_STR + AssembleURLAndPort(url, port);
 		}
 
 		private static string GetBundleServerUrl()
@@ -1068,8 +1065,7 @@ namespace Update
 			{
 				url = UEPlatform.Platform.UpdateServerUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(url, port);
-			return result;
+			return HTTP_STR + AssembleURLAndPort(url, port);
 		}
 
 		private static string GetSecondBundleServerUrl()
@@ -1084,8 +1080,7 @@ namespace Update
 			{
 				url = UEPlatform.Platform.SecondUpdateServerUrl;
 			}
-			string result = HTTP_STR + AssembleURLAndPort(url, port);
-			return result;
+			return HTTP_STR + AssembleURLAndPort(url, port);
 		}
 
 		/// <summary>
