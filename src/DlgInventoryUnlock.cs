@@ -63,11 +63,11 @@ public class DlgInventoryUnlock : DlgItemCountSetBase
 			return;
 		}
 		// Held expand items, each worth one cost unit.
-		int num = hostPack.GetItemTotalNum((uint)specialIDConfig.expand_pack_cost_item) * 1;
+		int itemValue = hostPack.GetItemTotalNum((uint)specialIDConfig.expand_pack_cost_item) * 1;
 		int totalCost = GetTotalCost(ItemCount);
 		// Shortfall to cover with cash; zero or less means items alone pay.
-		long num2 = totalCost - num;
-		if (num2 <= 0)
+		long cashNeeded = totalCost - itemValue;
+		if (cashNeeded <= 0)
 		{
 			UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("PACK_EXTEND_BUY_ITEM"), totalCost / 1), string.Empty, CallbackBuy, ItemCount, CurPackType);
 			return;
@@ -77,20 +77,20 @@ public class DlgInventoryUnlock : DlgItemCountSetBase
 		{
 			return;
 		}
-		if (num > 0)
+		if (itemValue > 0)
 		{
 			long newCash = 0L;
-			if (hostTreasure.CheckCash(num2, ref newCash, true, true))
+			if (hostTreasure.CheckCash(cashNeeded, ref newCash, true, true))
 			{
-				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("PACK_EXTEND_BUY_ITEM_CASH"), num / 1, num2), string.Empty, CallbackBuy, ItemCount, CurPackType);
+				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("PACK_EXTEND_BUY_ITEM_CASH"), itemValue / 1, cashNeeded), string.Empty, CallbackBuy, ItemCount, CurPackType);
 			}
 		}
 		else
 		{
-			long newCash2 = 0L;
-			if (hostTreasure.CheckCash(num2, ref newCash2, true, true))
+			long newCash = 0L;
+			if (hostTreasure.CheckCash(cashNeeded, ref newCash, true, true))
 			{
-				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("PACK_EXTEND_BUY_CASH"), num2), string.Empty, CallbackBuy, ItemCount, CurPackType);
+				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("PACK_EXTEND_BUY_CASH"), cashNeeded), string.Empty, CallbackBuy, ItemCount, CurPackType);
 			}
 		}
 	}
@@ -111,29 +111,29 @@ public class DlgInventoryUnlock : DlgItemCountSetBase
 		{
 			return;
 		}
-		IVTR_TYPE iVTR_TYPE = (IVTR_TYPE)(int)extendPackType;
-		UEInventory hostPack2 = UEGlobal.GetHostPack(iVTR_TYPE);
-		if (hostPack2 == null)
+		IVTR_TYPE packType = (IVTR_TYPE)(int)extendPackType;
+		UEInventory targetPack = UEGlobal.GetHostPack(packType);
+		if (targetPack == null)
 		{
 			return;
 		}
-		int size = hostPack2.GetSize();
-		int num = hostPack.GetItemTotalNum((uint)specialIDConfig.expand_pack_cost_item) * 1;
+		int size = targetPack.GetSize();
+		int itemValue = hostPack.GetItemTotalNum((uint)specialIDConfig.expand_pack_cost_item) * 1;
 		int totalCost = GetTotalCost(ItemCount);
-		long num2 = totalCost - num;
-		if (num2 <= 0)
+		long cashNeeded = totalCost - itemValue;
+		if (cashNeeded <= 0)
 		{
 			// Requests the new absolute size, e.g. size 60 plus 2 extra asks for 62.
-			UEC2SCmd.CmdSetInventorySize(iVTR_TYPE, size + (int)extendcount);
+			UEC2SCmd.CmdSetInventorySize(packType, size + (int)extendcount);
 			return;
 		}
 		UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
 		if (hostTreasure != null)
 		{
 			long newCash = 0L;
-			if (hostTreasure.CheckCash(num2, ref newCash, true, true))
+			if (hostTreasure.CheckCash(cashNeeded, ref newCash, true, true))
 			{
-				UEC2SCmd.CmdSetInventorySize(iVTR_TYPE, size + (int)extendcount);
+				UEC2SCmd.CmdSetInventorySize(packType, size + (int)extendcount);
 			}
 		}
 	}
@@ -149,8 +149,8 @@ public class DlgInventoryUnlock : DlgItemCountSetBase
 		if (mCntFreshInfo != null)
 		{
 			// Converts frame time to milliseconds so the counter advances in real time.
-			int num = (int)(Time.deltaTime * 1000f);
-			mCntFreshInfo.IncCounter((uint)num);
+			int deltaMs = (int)(Time.deltaTime * 1000f);
+			mCntFreshInfo.IncCounter((uint)deltaMs);
 			if (mCntFreshInfo.counter > 500)
 			{
 				UpdateUI();
@@ -159,30 +159,30 @@ public class DlgInventoryUnlock : DlgItemCountSetBase
 		}
 	}
 
-	public void setBuyCount(int num)
+	public void setBuyCount(int count)
 	{
-		if (num > 0)
+		if (count > 0)
 		{
-			ItemCount = num;
+			ItemCount = count;
 		}
 	}
 
 	/// <summary>
-	/// Sums per-slot prices for the next num slots after the current size, relative to 48 base
-	/// slots.
+	/// Sums per-slot prices for the next slotCount slots after the current size, relative to 48
+	/// base slots.
 	/// </summary>
-	public int GetTotalCost(int num)
+	public int GetTotalCost(int slotCount)
 	{
 		UEInventory hostPack = UEGlobal.GetHostPack(CurPackType);
-		int num2 = ((hostPack != null) ? hostPack.GetSize() : 0);
-		int num3 = 0;
-		for (int i = 0; i < num; i++)
+		int packSize = ((hostPack != null) ? hostPack.GetSize() : 0);
+		int totalCost = 0;
+		for (int i = 0; i < slotCount; i++)
 		{
 			// With size 50 the first new slot has index 3, costing 3; the next costs 4.
-			int expidx = num2 + 1 - 48 + i;
-			num3 += GetUnlockCostByExpandIndex(expidx);
+			int expidx = packSize + 1 - 48 + i;
+			totalCost += GetUnlockCostByExpandIndex(expidx);
 		}
-		return num3;
+		return totalCost;
 	}
 
 	/// <summary>
@@ -213,20 +213,20 @@ public class DlgInventoryUnlock : DlgItemCountSetBase
 		base.UpdateUI();
 		if (_PackName != null)
 		{
-			string text = string.Empty;
+			string packName = string.Empty;
 			switch (CurPackType)
 			{
 			case IVTR_TYPE.IVTR_EQUIP_PACK:
-				text = UEGlobal.GetString("PACK_TAB1");
+				packName = UEGlobal.GetString("PACK_TAB1");
 				break;
 			case IVTR_TYPE.IVTR_MINION_PACK:
-				text = UEGlobal.GetString("PACK_TAB2");
+				packName = UEGlobal.GetString("PACK_TAB2");
 				break;
 			case IVTR_TYPE.IVTR_NORMAL_PACK:
-				text = UEGlobal.GetString("PACK_TAB3");
+				packName = UEGlobal.GetString("PACK_TAB3");
 				break;
 			}
-			_PackName.text = text + UEGlobal.GetString("PACK_EXTEND_NAME");
+			_PackName.text = packName + UEGlobal.GetString("PACK_EXTEND_NAME");
 		}
 		UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
 		if (hostTreasure == null)
