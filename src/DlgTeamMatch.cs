@@ -102,28 +102,28 @@ public class DlgTeamMatch : DlgPanel
 			return;
 		}
 		RpcDataVector<PlatformMemberInfo> acceptlist = UEGlobal.GetTeamDungeonMan().MatchOkInfo.Acceptlist;
-		int num = 0;
+		int acceptCount = 0;
 		if (acceptlist != null)
 		{
-			num = acceptlist.Count;
+			acceptCount = acceptlist.Count;
 		}
 		// Slots past the number of accepted members are hidden. A slot that has just become
 		// visible replays its tweens from the start, while slots that are already shown keep their
 		// state.
 		for (int i = 0; i < this._readyList.Count; i++)
 		{
-			if (i >= num)
+			if (i >= acceptCount)
 			{
 				this._readyList[i].SetActive(false);
 			}
 			else if (!this._readyList[i].activeSelf)
 			{
 				this._readyList[i].SetActive(true);
-				UITweener[] componentsInChildren = this._readyList[i].GetComponentsInChildren<UITweener>();
-				for (int j = 0; j < componentsInChildren.Length; j++)
+				UITweener[] tweens = this._readyList[i].GetComponentsInChildren<UITweener>();
+				for (int j = 0; j < tweens.Length; j++)
 				{
-					componentsInChildren[j].ResetToBeginning();
-					componentsInChildren[j].PlayForward();
+					tweens[j].ResetToBeginning();
+					tweens[j].PlayForward();
 				}
 			}
 		}
@@ -173,19 +173,19 @@ public class DlgTeamMatch : DlgPanel
 			return;
 		}
 		// Seconds since the match began. When this passes TimeOut, the dialog closes.
-		float num = (float)(UETimeUtil.GetMilliSecond() - UEGlobal.GetTeamDungeonMan().MatchOkInfo.MatchBeginTime) / 1000f;
-		if (num > UEGlobal.GetTeamDungeonMan().MatchOkInfo.TimeOut)
+		float elapsedSeconds = (float)(UETimeUtil.GetMilliSecond() - UEGlobal.GetTeamDungeonMan().MatchOkInfo.MatchBeginTime) / 1000f;
+		if (elapsedSeconds > UEGlobal.GetTeamDungeonMan().MatchOkInfo.TimeOut)
 		{
 			this.Close();
 			return;
 		}
 		// Whole seconds left, truncated and never below zero.
-		int num2 = (int)(UEGlobal.GetTeamDungeonMan().MatchOkInfo.TimeOut - num);
-		if (num2 < 0)
+		int secondsLeft = (int)(UEGlobal.GetTeamDungeonMan().MatchOkInfo.TimeOut - elapsedSeconds);
+		if (secondsLeft < 0)
 		{
-			num2 = 0;
+			secondsLeft = 0;
 		}
-		this._label.text = num2.ToString();
+		this._label.text = secondsLeft.ToString();
 		// An automatic accept needs the instance to allow it, the player's autoMatchOk setting,
 		// and a full counter. The counter grows by frame time only while the first two conditions
 		// hold.
@@ -223,10 +223,10 @@ public class DlgTeamMatch : DlgPanel
 	{
 		if (UEGlobal.GetTeamDungeonMan() != null && UEGlobal.GetTeamDungeonMan().MatchOkInfo != null)
 		{
-			int num = UEGlobal.GetTeamDungeonMan().MatchOkInfo.instanceId;
-			long num2 = UEGlobal.GetTeamDungeonMan().MatchOkInfo.TeamId;
-			int num3 = UEGlobal.GetTeamDungeonMan().MatchOkInfo.PoolId;
-			UEGlobal.GetTeamDungeonMan().DoMatchEnter(false, num, num2, num3);
+			int instanceId = UEGlobal.GetTeamDungeonMan().MatchOkInfo.instanceId;
+			long teamId = UEGlobal.GetTeamDungeonMan().MatchOkInfo.TeamId;
+			int poolId = UEGlobal.GetTeamDungeonMan().MatchOkInfo.PoolId;
+			UEGlobal.GetTeamDungeonMan().DoMatchEnter(false, instanceId, teamId, poolId);
 		}
 		this.Close();
 	}
@@ -239,10 +239,10 @@ public class DlgTeamMatch : DlgPanel
 	{
 		if (UEGlobal.GetTeamDungeonMan() != null && UEGlobal.GetTeamDungeonMan().MatchOkInfo != null)
 		{
-			int num = UEGlobal.GetTeamDungeonMan().MatchOkInfo.instanceId;
-			long num2 = UEGlobal.GetTeamDungeonMan().MatchOkInfo.TeamId;
-			int num3 = UEGlobal.GetTeamDungeonMan().MatchOkInfo.PoolId;
-			UEGlobal.GetTeamDungeonMan().DoMatchEnter(true, num, num2, num3);
+			int instanceId = UEGlobal.GetTeamDungeonMan().MatchOkInfo.instanceId;
+			long teamId = UEGlobal.GetTeamDungeonMan().MatchOkInfo.TeamId;
+			int poolId = UEGlobal.GetTeamDungeonMan().MatchOkInfo.PoolId;
+			UEGlobal.GetTeamDungeonMan().DoMatchEnter(true, instanceId, teamId, poolId);
 		}
 	}
 }
