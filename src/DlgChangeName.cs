@@ -87,21 +87,21 @@ public class DlgChangeName : DlgPanel
 		SPECIAL_ID_CONFIG specialIDConfig = UEDataUtil.GetSpecialIDConfig();
 		if (specialIDConfig != null)
 		{
-			int num;
-			bool flag = this.CheckItemEnough(out num);
+			int cardCount;
+			bool hasCard = this.CheckItemEnough(out cardCount);
 			if (this.card != null)
 			{
-				this.card.SetActive(flag);
+				this.card.SetActive(hasCard);
 			}
 			if (this.gold != null)
 			{
-				this.gold.SetActive(!flag);
+				this.gold.SetActive(!hasCard);
 			}
 			if (this.cardNum != null)
 			{
-				this.cardNum.color = ((!flag) ? Color.red : Color.white);
+				this.cardNum.color = ((!hasCard) ? Color.red : Color.white);
 				// Shown as needed/owned, e.g. "1/3" with three cards held.
-				this.cardNum.text = 1.ToString() + "/" + num;
+				this.cardNum.text = 1.ToString() + "/" + cardCount;
 			}
 			UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
 			if (hostTreasure != null)
@@ -112,9 +112,9 @@ public class DlgChangeName : DlgPanel
 				}
 				if (this.goldNum != null)
 				{
-					long num2 = 0L;
+					long newCash = 0L;
 					// Red marks cash below rename_role_cash; the text reads cost/current balance.
-					this.goldNum.color = ((!hostTreasure.CheckCash((long)specialIDConfig.rename_role_cash, ref num2, false, false)) ? Color.red : Color.white);
+					this.goldNum.color = ((!hostTreasure.CheckCash((long)specialIDConfig.rename_role_cash, ref newCash, false, false)) ? Color.red : Color.white);
 					this.goldNum.text = specialIDConfig.rename_role_cash.ToString() + "/" + hostTreasure.GetCashStr();
 				}
 			}
@@ -148,20 +148,20 @@ public class DlgChangeName : DlgPanel
 		if (this._newName != null)
 		{
 			// Newlines are stripped before the length checks, so pasted line breaks do not count.
-			string a = UEUITools.RemoveNewLine(this._newName.value);
-			if (string.IsNullOrEmpty(a))
+			string name = UEUITools.RemoveNewLine(this._newName.value);
+			if (string.IsNullOrEmpty(name))
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("EMPTY_NAME"), DlgTipMan.MessageType.ERROR, false);
 			}
-			else if (a.Length <= 1)
+			else if (name.Length <= 1)
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("TOLITTLE_NAME"), DlgTipMan.MessageType.ERROR, false);
 			}
-			else if (a.Length > UEDistrictConf.GetMaxNameLen())
+			else if (name.Length > UEDistrictConf.GetMaxNameLen())
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("TOLONG_NAME"), DlgTipMan.MessageType.ERROR, false);
 			}
-			else if (UEGlobal.CheckNameBadWords(a))
+			else if (UEGlobal.CheckNameBadWords(name))
 			{
 				this.RenameCostJuagement();
 			}
@@ -181,8 +181,8 @@ public class DlgChangeName : DlgPanel
 		SPECIAL_ID_CONFIG specialIDConfig = UEDataUtil.GetSpecialIDConfig();
 		if (specialIDConfig != null)
 		{
-			int num;
-			if (this.CheckItemEnough(out num))
+			int cardCount;
+			if (this.CheckItemEnough(out cardCount))
 			{
 				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("RENAME_UES_ITEM"), 1), string.Empty, new DlgMsgBox.DelegateMsgBox(this.BuyCallback), name, null, null, false, false, false);
 			}
@@ -191,11 +191,11 @@ public class DlgChangeName : DlgPanel
 				UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
 				if (hostTreasure != null)
 				{
-					long num2 = (long)specialIDConfig.rename_role_cash;
-					long num3 = 0L;
-					if (hostTreasure.CheckCash(num2, ref num3, false, true))
+					long renameCash = (long)specialIDConfig.rename_role_cash;
+					long newCash = 0L;
+					if (hostTreasure.CheckCash(renameCash, ref newCash, false, true))
 					{
-						UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("RENAME_UES_BINDCASH"), num2), string.Empty, new DlgMsgBox.DelegateMsgBox(this.BuyCallback), name, null, null, false, false, false);
+						UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, string.Format(UEGlobal.GetString("RENAME_UES_BINDCASH"), renameCash), string.Empty, new DlgMsgBox.DelegateMsgBox(this.BuyCallback), name, null, null, false, false, false);
 					}
 					else
 					{
@@ -232,8 +232,8 @@ public class DlgChangeName : DlgPanel
 				SPECIAL_ID_CONFIG specialIDConfig = UEDataUtil.GetSpecialIDConfig();
 				if (specialIDConfig != null)
 				{
-					int num;
-					if (this.CheckItemEnough(out num))
+					int cardCount;
+					if (this.CheckItemEnough(out cardCount))
 					{
 						// Both payment paths send the same request, so the payment method is not
 						// part of the message.
@@ -244,8 +244,8 @@ public class DlgChangeName : DlgPanel
 						UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
 						if (hostTreasure != null)
 						{
-							long num2 = 0L;
-							if (hostTreasure.CheckCash((long)specialIDConfig.rename_role_cash, ref num2, false, true))
+							long newCash = 0L;
+							if (hostTreasure.CheckCash((long)specialIDConfig.rename_role_cash, ref newCash, false, true))
 							{
 								UEC2SCmd.UEGSC2SRename(newName.ToString(), false);
 							}
