@@ -14,14 +14,14 @@ public class SkillApi
     /// <summary>
     /// 使用角色buff中的等级参数
     /// </summary>
-    /// <param name="arg1">buff的ID.</param>
+    /// <param name="strIdBuff">buff的ID.</param>
     /// <param name="arg2">参数2 默认不使用.</param>
     /// <param name="arg3">参数3 默认不使用 随便传 .</param>
     /// <returns></returns>
-    public static float GetPlayerBuffLevel(string arg1, string arg2, string arg3)
+    public static float GetPlayerBuffLevel(string strIdBuff, string arg2, string arg3)
     {
         uint nIdBuff;
-        if (uint.TryParse(arg1, out nIdBuff))
+        if (uint.TryParse(strIdBuff, out nIdBuff))
         {
             //角色buff索引
             if (UEGlobal.GetHostPlayer() != null)
@@ -40,7 +40,7 @@ public class SkillApi
         }
         else
         {
-            BelraVex.UELogMan.LogError("parse id error : " + arg1);
+            BelraVex.UELogMan.LogError("parse id error : " + strIdBuff);
         }
        
         return 0;
