@@ -102,18 +102,18 @@ public class UEHostMount
 		}
 		else
 		{
-			DlgMount dialog2 = UEGlobal.GetUIMan().GetDialog<DlgMount>();
-			if (dialog2 != null && dialog2.IsShow())
+			DlgMount dialog = UEGlobal.GetUIMan().GetDialog<DlgMount>();
+			if (dialog != null && dialog.IsShow())
 			{
-				if (dialog2.mNowPage == 3 && dialog2.mCurSelMountID > 0)
+				if (dialog.mNowPage == 3 && dialog.mCurSelMountID > 0)
 				{
-					UEHostMount.MountInfo.UnLockMount unlockMountInfo = this.GetUnlockMountInfo(dialog2.mCurSelMountID);
-					dialog2.BreakSet(unlockMountInfo);
+					UEHostMount.MountInfo.UnLockMount unlockMountInfo = this.GetUnlockMountInfo(dialog.mCurSelMountID);
+					dialog.BreakSet(unlockMountInfo);
 				}
 				else
 				{
-					int firstCanDo = dialog2.GetFirstCanDo();
-					dialog2.UIInit(dialog2.cellData[firstCanDo].mountID);
+					int firstCanDo = dialog.GetFirstCanDo();
+					dialog.UIInit(dialog.cellData[firstCanDo].mountID);
 				}
 			}
 		}
@@ -180,9 +180,9 @@ public class UEHostMount
 					break;
 				}
 			}
-			int canMountNum2 = this.GetCanMountNum();
+			int canMountNumAfter = this.GetCanMountNum();
 			// The first mount to become rideable is made the active mount automatically.
-			if (canMountNum == 0 && canMountNum2 == 1)
+			if (canMountNum == 0 && canMountNumAfter == 1)
 			{
 				UEHostMount hostMount = UEGlobal.GetHostMount();
 				if (hostMount != null)
@@ -525,32 +525,32 @@ public class UEHostMount
 		{
 			return null;
 		}
-		MOUNT_STAGE_CONFIG.MountAttrData[] array = mountStageConfigByLevel.attrs;
+		MOUNT_STAGE_CONFIG.MountAttrData[] baseAttrs = mountStageConfigByLevel.attrs;
 		// Walks stages above the current one up to 20. A slot is reported at the first stage whose
 		// open flag differs from the last stage that opened something new, so each newly opened
 		// slot is listed with the stage it opens at.
 		for (int i = unlockMountInfo.MountLevel + 1; i < 21; i++)
 		{
-			MOUNT_STAGE_CONFIG mountStageConfigByLevel2 = this.GetMountStageConfigByLevel(id, i);
-			if (mountStageConfigByLevel2 != null)
+			MOUNT_STAGE_CONFIG laterStageConfig = this.GetMountStageConfigByLevel(id, i);
+			if (laterStageConfig != null)
 			{
-				bool flag = false;
+				bool openedSlot = false;
 				for (int j = 0; j < 8; j++)
 				{
-					if (mountStageConfigByLevel2.attrs[j].is_open_attr != array[j].is_open_attr && mountStageConfigByLevel2.attrs[j].is_open_attr > 0u)
+					if (laterStageConfig.attrs[j].is_open_attr != baseAttrs[j].is_open_attr && laterStageConfig.attrs[j].is_open_attr > 0u)
 					{
 						Mount_UnActiveInfo item = new Mount_UnActiveInfo();
 						item.index = j;
 						item.activeStage = i;
 						list.Add(item);
-						flag = true;
+						openedSlot = true;
 					}
 				}
-				if (flag)
+				if (openedSlot)
 				{
 					// The comparison base moves forward only when this stage opened something, so
 					// stages that change nothing do not hide later openings.
-					array = mountStageConfigByLevel2.attrs;
+					baseAttrs = laterStageConfig.attrs;
 				}
 			}
 		}
@@ -578,35 +578,35 @@ public class UEHostMount
 		List<UEHostMount.MountInfo.UnLockMount> unlockMountLst = this.GetUnlockMountLst();
 		for (int i = 0; i < unlockMountLst.Count; i++)
 		{
-			MountCell item = new MountCell
+			MountCell unlockedCell = new MountCell
 			{
 				level = unlockMountLst[i].MountLevel,
 				islock = false,
 				mountID = unlockMountLst[i].MountID,
 				isMaxStage = ((this.GetMountMaxStage(unlockMountLst[i].MountID) == unlockMountLst[i].MountLevel && this.IsMountStarFull(unlockMountLst[i])) ? true : false)
 			};
-			list.Add(item);
+			list.Add(unlockedCell);
 		}
 		for (int i = 0; i < allMountIDs.Count; i++)
 		{
-			bool flag = true;
+			bool isLocked = true;
 			for (int j = 0; j < unlockMountLst.Count; j++)
 			{
 				if (unlockMountLst[j].MountID == allMountIDs[i])
 				{
-					flag = false;
+					isLocked = false;
 				}
 			}
-			if (flag)
+			if (isLocked)
 			{
-				MountCell item2 = new MountCell
+				MountCell lockedCell = new MountCell
 				{
 					level = 0,
 					islock = true,
 					mountID = allMountIDs[i],
 					isMaxStage = false
 				};
-				list.Add(item2);
+				list.Add(lockedCell);
 			}
 		}
 		return list;
@@ -647,13 +647,13 @@ public class UEHostMount
 		}
 		else if (cmd.result == 0)
 		{
-			UEHostMount.MountInfo.UnLockMount unLockMount2 = new UEHostMount.MountInfo.UnLockMount();
-			unLockMount2.MountID = (int)cmd.mountID;
-			unLockMount2.MountLevel = unlockMountInfo.MountLevel;
-			unLockMount2.MountStarLevels = new byte[8];
+			UEHostMount.MountInfo.UnLockMount unLockMount = new UEHostMount.MountInfo.UnLockMount();
+			unLockMount.MountID = (int)cmd.mountID;
+			unLockMount.MountLevel = unlockMountInfo.MountLevel;
+			unLockMount.MountStarLevels = new byte[8];
 			for (int i = 0; i < 8; i++)
 			{
-				unLockMount2.MountStarLevels[i] = cmd.mountStar[i];
+				unLockMount.MountStarLevels[i] = cmd.mountStar[i];
 			}
 			// Index of the first star slot that differs from the stored record, used to place the
 			// upgrade effect; stays 0 when nothing changed.
@@ -664,37 +664,37 @@ public class UEHostMount
 				{
 					for (int k = 0; k < 8; k++)
 					{
-						if (this.mInfo.lstUnlockMount[j].MountStarLevels[k] != unLockMount2.MountStarLevels[k])
+						if (this.mInfo.lstUnlockMount[j].MountStarLevels[k] != unLockMount.MountStarLevels[k])
 						{
 							changedIndex = k;
 							break;
 						}
 					}
-					this.mInfo.lstUnlockMount[j] = unLockMount2;
+					this.mInfo.lstUnlockMount[j] = unLockMount;
 					break;
 				}
 			}
-			DlgMount dialog2 = UEGlobal.GetUIMan().GetDialog<DlgMount>();
-			if (dialog2 != null)
+			DlgMount dialog = UEGlobal.GetUIMan().GetDialog<DlgMount>();
+			if (dialog != null)
 			{
-				if (dialog2.mCurSelMountID != unLockMount2.MountID)
+				if (dialog.mCurSelMountID != unLockMount.MountID)
 				{
 					return;
 				}
 				// Once every open slot is full the dialog moves to the advance view.
-				if (this.IsMountStarFull(unLockMount2))
+				if (this.IsMountStarFull(unLockMount))
 				{
-					dialog2.FireEffect = false;
-					dialog2.UITweenPlay(unLockMount2.MountID, 0);
-					dialog2.BreakSet(unLockMount2);
+					dialog.FireEffect = false;
+					dialog.UITweenPlay(unLockMount.MountID, 0);
+					dialog.BreakSet(unLockMount);
 				}
 				else
 				{
-					dialog2.UpgradeSet(unLockMount2);
+					dialog.UpgradeSet(unLockMount);
 				}
-				dialog2.ShowMsgTip(4);
-				dialog2.RefreshGold();
-				dialog2.FireUpgradeEffect(changedIndex);
+				dialog.ShowMsgTip(4);
+				dialog.RefreshGold();
+				dialog.FireUpgradeEffect(changedIndex);
 			}
 		}
 	}
@@ -732,15 +732,15 @@ public class UEHostMount
 		}
 		else if (cmd.result == 0)
 		{
-			UEHostMount.MountInfo.UnLockMount unLockMount2 = new UEHostMount.MountInfo.UnLockMount();
-			unLockMount2.MountID = (int)cmd.mountID;
-			unLockMount2.MountLevel = (int)cmd.level;
-			unLockMount2.MountStarLevels = new byte[8];
+			UEHostMount.MountInfo.UnLockMount unLockMount = new UEHostMount.MountInfo.UnLockMount();
+			unLockMount.MountID = (int)cmd.mountID;
+			unLockMount.MountLevel = (int)cmd.level;
+			unLockMount.MountStarLevels = new byte[8];
 			for (int i = 0; i < 8; i++)
 			{
-				unLockMount2.MountStarLevels[i] = cmd.mountStar[i];
+				unLockMount.MountStarLevels[i] = cmd.mountStar[i];
 			}
-			unLockMount2.Bless = (int)cmd.bless;
+			unLockMount.Bless = (int)cmd.bless;
 			// Rideable count is compared before and after storing the new stage to detect the
 			// first mount that becomes rideable.
 			int canMountNum = this.GetCanMountNum();
@@ -748,11 +748,11 @@ public class UEHostMount
 			{
 				if (this.mInfo.lstUnlockMount[i].MountID == (int)cmd.mountID)
 				{
-					this.mInfo.lstUnlockMount[i] = unLockMount2;
+					this.mInfo.lstUnlockMount[i] = unLockMount;
 					break;
 				}
 			}
-			int canMountNum2 = this.GetCanMountNum();
+			int canMountNumAfter = this.GetCanMountNum();
 			int timeActiveNum = this.GetTimeActiveNum();
 			UEHostMount hostMount = UEGlobal.GetHostMount();
 			if (hostMount == null)
@@ -761,7 +761,7 @@ public class UEHostMount
 			}
 			// The first rideable mount is also summoned, but only when no timed activation is
 			// running.
-			if (canMountNum == 0 && canMountNum2 == 1 && timeActiveNum == 0)
+			if (canMountNum == 0 && canMountNumAfter == 1 && timeActiveNum == 0)
 			{
 				UEHostPlayer hostPlayer = UEGlobal.GetHostPlayer();
 				if (hostPlayer != null)
@@ -779,7 +779,7 @@ public class UEHostMount
 			mountCell.mountID = (int)cmd.mountID;
 			mountCell.islock = false;
 			mountCell.level = (int)cmd.level;
-			mountCell.isMaxStage = ((this.GetMountMaxStage((int)cmd.mountID) == (int)cmd.level && this.IsMountStarFull(unLockMount2)) ? true : false);
+			mountCell.isMaxStage = ((this.GetMountMaxStage((int)cmd.mountID) == (int)cmd.level && this.IsMountStarFull(unLockMount)) ? true : false);
 			mountCell.isActive = false;
 			List<UIDataMount> lstMount = UIDataUtil.GetLstMount();
 			for (int i = 0; i < lstMount.Count; i++)
@@ -801,7 +801,7 @@ public class UEHostMount
 						break;
 					}
 				}
-				dialog.UpgradeSet(unLockMount2);
+				dialog.UpgradeSet(unLockMount);
 				dialog.StopLoopEffect();
 			}
 		}
@@ -987,23 +987,23 @@ public class UEHostMount
 			{
 				return false;
 			}
-			bool flag = false;
+			bool firstTaskDone = false;
 			// An unset first task leaves this false, so the second task alone never unlocks the
 			// mount.
 			if (unlock_req_mount_task_id > 0u)
 			{
-				flag = hostTaskMan.IsTaskComplete(unlock_req_mount_task_id, (int)unlock_req_mount_task_finish_times);
+				firstTaskDone = hostTaskMan.IsTaskComplete(unlock_req_mount_task_id, (int)unlock_req_mount_task_finish_times);
 			}
-			bool flag2 = false;
+			bool secondTaskDone = false;
 			if (unlock_req_mount_task_id2 > 0u)
 			{
-				flag2 = hostTaskMan.IsTaskComplete(unlock_req_mount_task_id2, (int)unlock_req_mount_task_finish_times2);
+				secondTaskDone = hostTaskMan.IsTaskComplete(unlock_req_mount_task_id2, (int)unlock_req_mount_task_finish_times2);
 			}
 			else
 			{
-				flag2 = true;
+				secondTaskDone = true;
 			}
-			return flag && flag2;
+			return firstTaskDone && secondTaskDone;
 		}
 		else if (mountConfig.unlock_req_item[0].unlock_req_item_tid > 0u || mountConfig.unlock_req_item[1].unlock_req_item_tid > 0u)
 		{
@@ -1184,24 +1184,24 @@ public class UEHostMount
 
 	private int SortByIndex(UEHostMount.MountInfo.UnLockMount info1, UEHostMount.MountInfo.UnLockMount info2)
 	{
-		int num = -1;
-		int num2 = -1;
+		int index1 = -1;
+		int index2 = -1;
 		List<UIDataMount> lstMount = UIDataUtil.GetLstMount();
 		for (int i = 0; i < lstMount.Count; i++)
 		{
 			if ((long)info1.MountID == (long)((ulong)lstMount[i].tid))
 			{
-				num = i;
+				index1 = i;
 			}
 			if ((long)info2.MountID == (long)((ulong)lstMount[i].tid))
 			{
-				num2 = i;
+				index2 = i;
 			}
 		}
 		// Orders mounts by their position in the UI mount list; a mount missing from that list
 		// gets -1 and sorts first. Never returns 0, so two entries with the same position compare
 		// as 1 both ways.
-		return (num >= num2) ? 1 : -1;
+		return (index1 >= index2) ? 1 : -1;
 	}
 
 	public bool CanMountBeUpgraded(int id)
