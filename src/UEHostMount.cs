@@ -72,19 +72,19 @@ public class UEHostMount
 				unLockMount.MountStarLevels[j] = cmd.attrs[i].mountStar[j];
 			}
 			unLockMount.Bless = cmd.attrs[i].bless;
-			bool flag = false;
+			bool replaced = false;
 			// Entries are matched by mount id, so a repeated id replaces the stored record instead
 			// of adding a second one.
 			for (int j = 0; j < this.mInfo.lstUnlockMount.Count; j++)
 			{
 				if (this.mInfo.lstUnlockMount[j].MountID == unLockMount.MountID)
 				{
-					flag = true;
+					replaced = true;
 					this.mInfo.lstUnlockMount[j] = unLockMount;
 					break;
 				}
 			}
-			if (!flag)
+			if (!replaced)
 			{
 				this.mInfo.lstUnlockMount.Add(unLockMount);
 			}
@@ -135,18 +135,18 @@ public class UEHostMount
 			unLockMount.MountStarLevels[i] = cmd.mountStar[i];
 		}
 		unLockMount.Bless = cmd.bless;
-		bool flag = false;
+		bool known = false;
 		for (int i = 0; i < this.mInfo.lstUnlockMount.Count; i++)
 		{
 			if (this.mInfo.lstUnlockMount[i].MountID == (int)cmd.tid)
 			{
-				flag = true;
+				known = true;
 				break;
 			}
 		}
 		// An already known mount is left as it was; its new stage and stars from this message are
 		// not stored.
-		if (!flag)
+		if (!known)
 		{
 			this.mInfo.lstUnlockMount.Add(unLockMount);
 		}
@@ -205,17 +205,17 @@ public class UEHostMount
 			UEHostMount.MountInfo.TimeInfo timeInfo = new UEHostMount.MountInfo.TimeInfo();
 			timeInfo.MountID = cmd.info[i].mountID;
 			timeInfo.TimeStamp = (uint)cmd.info[i].timeStamp;
-			bool flag = false;
+			bool replaced = false;
 			for (int j = 0; j < this.mInfo.lstTimeInfo.Count; j++)
 			{
 				if (this.mInfo.lstTimeInfo[j].MountID == timeInfo.MountID)
 				{
 					this.mInfo.lstTimeInfo[j] = timeInfo;
-					flag = true;
+					replaced = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!replaced)
 			{
 				this.mInfo.lstTimeInfo.Add(timeInfo);
 			}
@@ -289,18 +289,18 @@ public class UEHostMount
 		{
 			return 0;
 		}
-		uint num = (uint)mountConfig.stage_mount_ids.Length;
+		uint stageIdCount = (uint)mountConfig.stage_mount_ids.Length;
 		// The first zero entry ends the stage list, so the count of stages before it is the max
 		// stage. Example: ids {11, 12, 13, 0, ...} give 3; with no zero the full array length is
 		// returned.
-		for (int i = 0; i < (int)num; i++)
+		for (int i = 0; i < (int)stageIdCount; i++)
 		{
 			if (mountConfig.stage_mount_ids[i] == 0u)
 			{
 				return i;
 			}
 		}
-		return (int)num;
+		return (int)stageIdCount;
 	}
 
 	public int GetUnlockMountCount()
@@ -809,7 +809,7 @@ public class UEHostMount
 
 	public int GetBattleNum(int id)
 	{
-		int num = 0;
+		int battleNum = 0;
 		MOUNT_CONFIG mountConfig = UEDataUtil.GetMountConfig((uint)id);
 		if (mountConfig == null)
 		{
@@ -830,9 +830,9 @@ public class UEHostMount
 			// Each of the 8 attribute slots adds its base power plus star level times per-star
 			// gain. Example: star 3, gain 50, base 200 gives 350 for that slot; the mount's power
 			// is the sum over all 8.
-			num += (int)unlockMountInfo.MountStarLevels[i] * mountStageConfigByLevel.attrs[i].incr_power_each_up + mountStageConfigByLevel.attrs[i].fight_power_base;
+			battleNum += (int)unlockMountInfo.MountStarLevels[i] * mountStageConfigByLevel.attrs[i].incr_power_each_up + mountStageConfigByLevel.attrs[i].fight_power_base;
 		}
-		return num;
+		return battleNum;
 	}
 
 	public int GetMountStageMax(int id)
@@ -857,7 +857,7 @@ public class UEHostMount
 
 	public int GetCanMountNum()
 	{
-		int num = 0;
+		int canMountNum = 0;
 		for (int i = 0; i < this.mInfo.lstUnlockMount.Count; i++)
 		{
 			// One mount without a config makes the whole count 0, not just skips that mount.
@@ -869,24 +869,24 @@ public class UEHostMount
 			// A mount counts as rideable once its stage reaches the config's unlock stage.
 			if ((long)((ulong)mountConfig.unlock_stage) <= (long)this.mInfo.lstUnlockMount[i].MountLevel)
 			{
-				num++;
+				canMountNum++;
 			}
 		}
-		return num;
+		return canMountNum;
 	}
 
 	public int GetTimeActiveNum()
 	{
-		int num = 0;
+		int timeActiveNum = 0;
 		for (int i = 0; i < this.mInfo.lstTimeInfo.Count; i++)
 		{
 			// Only entries with a non-zero time stamp are active; ended entries stay in the list.
 			if (this.mInfo.lstTimeInfo[i].TimeStamp > 0u)
 			{
-				num++;
+				timeActiveNum++;
 			}
 		}
-		return num;
+		return timeActiveNum;
 	}
 
 	public void OnMsgMountInfo(UEGSS2CMountInfo cmd)
@@ -969,8 +969,8 @@ public class UEHostMount
 		if (mountConfig.unlock_req_mount_num > 0u)
 		{
 			int canMountNum = this.GetCanMountNum();
-			uint num = mountConfig.unlock_req_mount_num;
-			if ((long)canMountNum < (long)((ulong)num))
+			uint unlock_req_mount_num = mountConfig.unlock_req_mount_num;
+			if ((long)canMountNum < (long)((ulong)unlock_req_mount_num))
 			{
 				return false;
 			}
@@ -1149,8 +1149,8 @@ public class UEHostMount
 		{
 			return false;
 		}
-		bool flag = this.BeInTimeLimitActiveList(mountID);
-		if (flag)
+		bool inTimeLimitActiveList = this.BeInTimeLimitActiveList(mountID);
+		if (inTimeLimitActiveList)
 		{
 			return false;
 		}
@@ -1226,10 +1226,10 @@ public class UEHostMount
 		if (!this.IsMountStarFull(unlockMountInfo))
 		{
 			UEHostPackSet hostPackSet = UEGlobal.GetHostPackSet();
-			int num = hostPackSet.GetItemNum((uint)mountStageConfigByLevel.up_star_need_item_id, true);
+			int itemNum = hostPackSet.GetItemNum((uint)mountStageConfigByLevel.up_star_need_item_id, true);
 			int up_star_need_item_num = mountStageConfigByLevel.up_star_need_item_num;
 			UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
-			if (hostTreasure != null && num >= up_star_need_item_num && hostTreasure.Money >= (long)((ulong)mountStageConfigByLevel.up_star_need_money))
+			if (hostTreasure != null && itemNum >= up_star_need_item_num && hostTreasure.Money >= (long)((ulong)mountStageConfigByLevel.up_star_need_money))
 			{
 				return true;
 			}
