@@ -926,10 +926,9 @@ public class UEHostMount
 		if (mount == 1)
 		{
 			MRC_TYPE checkResult = hostPlayer.CheckMountCondition();
-			UEHostPlayer hostPlayer2 = UEGlobal.GetHostPlayer();
 			// The hug notice is only shown; the ride request below still depends on the mount
 			// check alone.
-			if ((hostPlayer2 != null && hostPlayer2.BindMode == UEPlayerDef.BIND_MODE.BIND_HUG) || hostPlayer2.BindMode == UEPlayerDef.BIND_MODE.BIND_HUGGED)
+			if ((hostPlayer != null && hostPlayer.BindMode == UEPlayerDef.BIND_MODE.BIND_HUG) || hostPlayer.BindMode == UEPlayerDef.BIND_MODE.BIND_HUGGED)
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("MOUNT_BIND_HUG"), DlgTipMan.MessageType.ERROR, false);
 			}
