@@ -59,18 +59,18 @@ public class UEServantUitl
 		if(data!=null)
 		{
 			name = data.name;
-			var str1 = "0";
+			var descExpr = "0";
 			if (data.descNum != null)
 			{
-				str1 = data.descNum.Replace("level", level.ToString());
+				descExpr = data.descNum.Replace("level", level.ToString());
 			}
-			var str2 = "0";
+			var compDescExpr = "0";
 			if (data.compDescNum != null)
 			{
-				str2 = data.compDescNum.Replace("level", level.ToString());
+				compDescExpr = data.compDescNum.Replace("level", level.ToString());
 			}
-			ExpressionTool.ExprResult result = ExpressionTool.Compute(str1);
-			ExpressionTool.ExprResult resultComp = ExpressionTool.Compute(str2);
+			ExpressionTool.ExprResult result = ExpressionTool.Compute(descExpr);
+			ExpressionTool.ExprResult resultComp = ExpressionTool.Compute(compDescExpr);
 			try
 			{
 				// "0.##" drops trailing zeros, so 6 shows as "6" and 2.5 shows as "2.5".
@@ -102,8 +102,8 @@ public class UEServantUitl
 	/// </summary>
 	public static int GetServantItemProp(int initValue,float rate,int level,int star)
 	{
-		float num = rate * (float)(level-1) * GetStarCoefficient(star);
-		return initValue + BelraVex.UEMathUtil.Floor(num); 
+		float growth = rate * (float)(level-1) * GetStarCoefficient(star);
+		return initValue + BelraVex.UEMathUtil.Floor(growth); 
 	}
 
 	/// <summary>
