@@ -241,11 +241,11 @@ namespace BelraVex
 			List<Vector3> lstPoint = new List<Vector3>();
 			for (int i = 0; i < count; i++)
 			{
-				Vector3 vector3 = new Vector3();
-				vector3.x = fs.Reader.ReadSingle();
-				vector3.y = fs.Reader.ReadSingle();
-				vector3.z = fs.Reader.ReadSingle();
-				lstPoint.Add(vector3);
+				Vector3 point = new Vector3();
+				point.x = fs.Reader.ReadSingle();
+				point.y = fs.Reader.ReadSingle();
+				point.z = fs.Reader.ReadSingle();
+				lstPoint.Add(point);
 			}
 			LstPoints = lstPoint;
 			return true;
@@ -306,17 +306,16 @@ namespace BelraVex
 				LstPoints = list;
 				return true;
 			}
-			// Despite its name, this flag is true when a difference has been found.
-			bool isSamePointLst = false;
+			bool isPointLstChanged = false;
 			for (int i = 0; i < _lstPoints.Count; i++)
 			{
 				if (!_lstPoints[i].Equals(list[i]))
 				{
-					isSamePointLst = true;
+					isPointLstChanged = true;
 					break;
 				}
 			}
-			if (isSamePointLst)
+			if (isPointLstChanged)
 			{
 				LstPoints = list;
 				return true;
