@@ -62,32 +62,32 @@ public class DlgRanksMain : DlgPanel
     /// </summary>
     public int GetIndex(int fromIndex, int index)
     {
-        int num = 0;
+        int slot = 0;
         if (fromIndex == 0 && index <= 2)
         {
-            num = 0;
+            slot = 0;
         }
         else if (fromIndex == 0 && index == 3)
         {
-            num = 9;
+            slot = 9;
         }
         else if (fromIndex == 0 && index == 4)
         {
-            num = 10;
+            slot = 10;
         }
         else if (fromIndex == 0 && index == 5)
         {
-            num = 11;
+            slot = 11;
         }
         else if (fromIndex == 1 && index == 0)
         {
-            num = 1;
+            slot = 1;
         }
         else if (fromIndex == 1 && index != 0)
         {
-            num = 12;
+            slot = 12;
         }
-        return num;
+        return slot;
     }
 
     /// <summary>
@@ -114,18 +114,18 @@ public class DlgRanksMain : DlgPanel
     {
         if (item != null)
         {
-            DlgRanksMainCell component = item.GetComponent<DlgRanksMainCell>();
-            if (component != null)
+            DlgRanksMainCell rankCell = item.GetComponent<DlgRanksMainCell>();
+            if (rankCell != null)
             {
                 // Roots without sub-categories get a null list, which later disables folding for
                 // that cell.
                 if (this.mXmlSub.ContainsKey(index))
                 {
-                    component.Init(index, this.mXmlRoot[index], this.mXmlSub[index]);
+                    rankCell.Init(index, this.mXmlRoot[index], this.mXmlSub[index]);
                 }
                 else
                 {
-                    component.Init(index, this.mXmlRoot[index], null);
+                    rankCell.Init(index, this.mXmlRoot[index], null);
                 }
             }
         }
@@ -135,7 +135,7 @@ public class DlgRanksMain : DlgPanel
     {
         base.OnPostInit();
         this.mXmlDataList = UIDataUtil.GetLstRank();
-        int num = 0;
+        int rootCount = 0;
         // An entry may be both a root (type 1) and a child (fromIndex >= 0); it is added to each
         // list it qualifies for.
         for (int i = 0; i < this.mXmlDataList.Count; i++)
@@ -143,26 +143,26 @@ public class DlgRanksMain : DlgPanel
             if (this.mXmlDataList[i].type == 1)
             {
                 this.mXmlRoot.Add(this.mXmlDataList[i]);
-                num++;
+                rootCount++;
             }
-            int num1 = this.mXmlDataList[i].fromIndex;
-            if (num1 >= 0)
+            int fromIndex = this.mXmlDataList[i].fromIndex;
+            if (fromIndex >= 0)
             {
-                List<UIDataRank> uIDataRanks = null;
-                if (this.mXmlSub.TryGetValue(num1, out uIDataRanks))
+                List<UIDataRank> subRanks = null;
+                if (this.mXmlSub.TryGetValue(fromIndex, out subRanks))
                 {
-                    uIDataRanks.Add(this.mXmlDataList[i]);
+                    subRanks.Add(this.mXmlDataList[i]);
                 }
                 else
                 {
-                    this.mXmlSub[num1] = new List<UIDataRank>();
-                    this.mXmlSub[num1].Add(this.mXmlDataList[i]);
+                    this.mXmlSub[fromIndex] = new List<UIDataRank>();
+                    this.mXmlSub[fromIndex].Add(this.mXmlDataList[i]);
                 }
             }
         }
         // Only root entries become cells; the root count must match mXmlRoot, which
         // OnCreateScrollCell indexes.
-        this._rankScrollView.Init(num, new DlgGridViewBase.DelegateCellEvent(this.OnCreateScrollCell), new DlgGridViewBase.DelegateCellEvent(this.OnSelectScrollCell));
+        this._rankScrollView.Init(rootCount, new DlgGridViewBase.DelegateCellEvent(this.OnCreateScrollCell), new DlgGridViewBase.DelegateCellEvent(this.OnSelectScrollCell));
         this._rankScrollView.UpdateView(0);
     }
 
@@ -174,10 +174,10 @@ public class DlgRanksMain : DlgPanel
             return;
         }
         this.mPreSelectedIndx = index;
-        DlgRanksMainCell componentInChildren = item.GetComponentInChildren<DlgRanksMainCell>();
-        if (componentInChildren != null)
+        DlgRanksMainCell rankCell = item.GetComponentInChildren<DlgRanksMainCell>();
+        if (rankCell != null)
         {
-            componentInChildren.CreateCell(index);
+            rankCell.CreateCell(index);
         }
         // The cell index is cast to RankType, so root order in the data list must match the enum
         // order.
@@ -201,21 +201,21 @@ public class DlgRanksMain : DlgPanel
                     // Looks up an existing board first and opens a new one only when none exists;
                     // either way Init sets the board's id.
                     this._subUIDict[index] = UEGlobal.GetUIMan().GetDialog<DlgRankPlayerArena>();
-                    DlgRankPlayerArena subUIDict = this._subUIDict[index] as DlgRankPlayerArena;
-                    if (subUIDict == null)
+                    DlgRankPlayerArena board = this._subUIDict[index] as DlgRankPlayerArena;
+                    if (board == null)
                     {
                         this._subUIDict[index] = UEGlobal.GetUIMan().OpenDialog<DlgRankPlayerArena>(false);
-                        DlgRankPlayerArena dlgRankPlayerArena = this._subUIDict[index] as DlgRankPlayerArena;
-                        if (dlgRankPlayerArena != null)
+                        DlgRankPlayerArena newBoard = this._subUIDict[index] as DlgRankPlayerArena;
+                        if (newBoard != null)
                         {
-                            dlgRankPlayerArena.Init(8001);
+                            newBoard.Init(8001);
                         }
                         break;
                     }
                     else
                     {
-                        subUIDict.Show();
-                        subUIDict.Init(8001);
+                        board.Show();
+                        board.Init(8001);
                         break;
                     }
                 }
@@ -225,21 +225,21 @@ public class DlgRanksMain : DlgPanel
                     // the number passed to HideAllSubUI is the slot kept visible.
                     this.HideAllSubUI(4);
                     this._subUIDict[index] = UEGlobal.GetUIMan().GetDialog<DlgRankLeague>();
-                    DlgRankLeague dlgRankLeague = this._subUIDict[index] as DlgRankLeague;
-                    if (dlgRankLeague == null)
+                    DlgRankLeague board = this._subUIDict[index] as DlgRankLeague;
+                    if (board == null)
                     {
                         this._subUIDict[index] = UEGlobal.GetUIMan().OpenDialog<DlgRankLeague>(false);
-                        DlgRankLeague subUIDict1 = this._subUIDict[index] as DlgRankLeague;
-                        if (subUIDict1 != null)
+                        DlgRankLeague newBoard = this._subUIDict[index] as DlgRankLeague;
+                        if (newBoard != null)
                         {
-                            subUIDict1.Init(101);
+                            newBoard.Init(101);
                         }
                         break;
                     }
                     else
                     {
-                        dlgRankLeague.Show();
-                        dlgRankLeague.Init(101);
+                        board.Show();
+                        board.Init(101);
                         break;
                     }
                 }
@@ -247,21 +247,21 @@ public class DlgRanksMain : DlgPanel
                 {
                     this.HideAllSubUI(3);
                     this._subUIDict[index] = UEGlobal.GetUIMan().GetDialog<DlgRank3V3>();
-                    DlgRank3V3 dlgRank3V3 = this._subUIDict[index] as DlgRank3V3;
-                    if (dlgRank3V3 == null)
+                    DlgRank3V3 board = this._subUIDict[index] as DlgRank3V3;
+                    if (board == null)
                     {
                         this._subUIDict[index] = UEGlobal.GetUIMan().OpenDialog<DlgRank3V3>(false);
-                        DlgRank3V3 subUIDict2 = this._subUIDict[index] as DlgRank3V3;
-                        if (subUIDict2 != null)
+                        DlgRank3V3 newBoard = this._subUIDict[index] as DlgRank3V3;
+                        if (newBoard != null)
                         {
-                            subUIDict2.Init(101);
+                            newBoard.Init(101);
                         }
                         break;
                     }
                     else
                     {
-                        dlgRank3V3.Show();
-                        dlgRank3V3.Init(101);
+                        board.Show();
+                        board.Init(101);
                         break;
                     }
                 }
@@ -269,21 +269,21 @@ public class DlgRanksMain : DlgPanel
                 {
                     this.HideAllSubUI(5);
                     this._subUIDict[index] = UEGlobal.GetUIMan().GetDialog<DlgRankBadmen>();
-                    DlgRankBadmen subUIDict3 = this._subUIDict[index] as DlgRankBadmen;
-                    if (subUIDict3 == null)
+                    DlgRankBadmen board = this._subUIDict[index] as DlgRankBadmen;
+                    if (board == null)
                     {
                         this._subUIDict[index] = UEGlobal.GetUIMan().OpenDialog<DlgRankBadmen>(false);
-                        DlgRankBadmen dlgRankBadmen = this._subUIDict[index] as DlgRankBadmen;
-                        if (dlgRankBadmen != null)
+                        DlgRankBadmen newBoard = this._subUIDict[index] as DlgRankBadmen;
+                        if (newBoard != null)
                         {
-                            dlgRankBadmen.Init(12);
+                            newBoard.Init(12);
                         }
                         break;
                     }
                     else
                     {
-                        subUIDict3.Show();
-                        subUIDict3.Init(12);
+                        board.Show();
+                        board.Init(12);
                         break;
                     }
                 }
@@ -297,21 +297,21 @@ public class DlgRanksMain : DlgPanel
                 {
                     this.HideAllSubUI(7);
                     this._subUIDict[index] = UEGlobal.GetUIMan().GetDialog<DlgRankAchievement>();
-                    DlgRankAchievement subUIDict4 = this._subUIDict[index] as DlgRankAchievement;
-                    if (subUIDict4 == null)
+                    DlgRankAchievement board = this._subUIDict[index] as DlgRankAchievement;
+                    if (board == null)
                     {
                         this._subUIDict[index] = UEGlobal.GetUIMan().OpenDialog<DlgRankAchievement>(false);
-                        DlgRankAchievement dlgRankAchievement = this._subUIDict[index] as DlgRankAchievement;
-                        if (dlgRankAchievement != null)
+                        DlgRankAchievement newBoard = this._subUIDict[index] as DlgRankAchievement;
+                        if (newBoard != null)
                         {
-                            dlgRankAchievement.Init(14);
+                            newBoard.Init(14);
                         }
                         break;
                     }
                     else
                     {
-                        subUIDict4.Show();
-                        subUIDict4.Init(14);
+                        board.Show();
+                        board.Init(14);
                         break;
                     }
                 }
@@ -319,21 +319,21 @@ public class DlgRanksMain : DlgPanel
                 {
                     this.HideAllSubUI(8);
                     this._subUIDict[index] = UEGlobal.GetUIMan().GetDialog<DlgRankPretige>();
-                    DlgRankPretige subUIDict5 = this._subUIDict[index] as DlgRankPretige;
-                    if (subUIDict5 == null)
+                    DlgRankPretige board = this._subUIDict[index] as DlgRankPretige;
+                    if (board == null)
                     {
                         this._subUIDict[index] = UEGlobal.GetUIMan().OpenDialog<DlgRankPretige>(false);
-                        DlgRankPretige dlgRankPretige = this._subUIDict[index] as DlgRankPretige;
-                        if (dlgRankPretige != null)
+                        DlgRankPretige newBoard = this._subUIDict[index] as DlgRankPretige;
+                        if (newBoard != null)
                         {
-                            dlgRankPretige.Init(15);
+                            newBoard.Init(15);
                         }
                         break;
                     }
                     else
                     {
-                        subUIDict5.Show();
-                        subUIDict5.Init(15);
+                        board.Show();
+                        board.Init(15);
                         break;
                     }
                 }
