@@ -116,10 +116,10 @@ public class UELeagueActivityMan
 		}
 		else if (type == LeagueActivityType.Dinner)
 		{
-			UELeague hostLeague2 = UEGlobal.GetHostLeague();
-			if (hostLeague2 != null)
+			UELeague hostLeague = UEGlobal.GetHostLeague();
+			if (hostLeague != null)
 			{
-				UEGrowthyMan.SendGrowthyGuildEvent(GROWTHY_GUILD_TAG.MEMORIAL_SERVICE, hostLeague2.GetId(), hostLeague2.GetLevel());
+				UEGrowthyMan.SendGrowthyGuildEvent(GROWTHY_GUILD_TAG.MEMORIAL_SERVICE, hostLeague.GetId(), hostLeague.GetLevel());
 			}
 		}
 	}
@@ -160,10 +160,10 @@ public class UELeagueActivityMan
 		if (mCurLeagueActivity != null && mCurLeagueActivity.GetActivityType() == activityType)
 		{
 			// The analytics stage is the league name, or empty when the player has no league.
-			string text = (UEGlobal.GetHostLeague() != null) ? UEGlobal.GetHostLeague().GetName() : string.Empty;
+			string leagueName = (UEGlobal.GetHostLeague() != null) ? UEGlobal.GetHostLeague().GetName() : string.Empty;
 			UEPlayEndParam uEPlayEndParam = default(UEPlayEndParam);
 			uEPlayEndParam.ULV = UEGlobal.GetHostPlayerLevel().ToString();
-			uEPlayEndParam.PlayedStage = text;
+			uEPlayEndParam.PlayedStage = leagueName;
 			uEPlayEndParam.LTG = GROWTHY_PLAYEND_TAG.PLAYEND.ToString();
 			UEPlayEndParam param = uEPlayEndParam;
 			if (mCurLeagueActivity.GetActivityType() == LeagueActivityType.War)
@@ -335,15 +335,15 @@ public class UELeagueActivityMan
 
 	private void CheckActivityStopPush()
 	{
-		DlgLeagueDinnerPush dialog = UEGlobal.GetUIMan().GetDialog<DlgLeagueDinnerPush>();
-		if (dialog != null && dialog.IsShow() && !IsInActivityTime(LeagueActivityType.Dinner))
+		DlgLeagueDinnerPush dinnerPush = UEGlobal.GetUIMan().GetDialog<DlgLeagueDinnerPush>();
+		if (dinnerPush != null && dinnerPush.IsShow() && !IsInActivityTime(LeagueActivityType.Dinner))
 		{
-			dialog.Close();
+			dinnerPush.Close();
 		}
-		DlgLeagueWarPush dialog2 = UEGlobal.GetUIMan().GetDialog<DlgLeagueWarPush>();
-		if (dialog2 != null && dialog2.IsShow() && !IsInActivityTime(LeagueActivityType.War))
+		DlgLeagueWarPush warPush = UEGlobal.GetUIMan().GetDialog<DlgLeagueWarPush>();
+		if (warPush != null && warPush.IsShow() && !IsInActivityTime(LeagueActivityType.War))
 		{
-			dialog2.Close();
+			warPush.Close();
 		}
 	}
 
@@ -374,10 +374,10 @@ public class UELeagueActivityMan
 		if (IsInRightWeek(LeagueActivityType.War))
 		{
 			float todayPassSeconds = UETimeUtil.GetTodayPassSeconds(false);
-			float weekdayTotalSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetEndTime(LeagueActivityType.War));
+			float endSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetEndTime(LeagueActivityType.War));
 			// The end window is [end, end + 120). Example: with the end at 72000 s, it is true
 			// from 72000 to 71999 + 120 = 72119 s of the day.
-			return todayPassSeconds >= weekdayTotalSeconds && todayPassSeconds < weekdayTotalSeconds + 120f;
+			return todayPassSeconds >= endSeconds && todayPassSeconds < endSeconds + 120f;
 		}
 		return false;
 	}
@@ -395,8 +395,8 @@ public class UELeagueActivityMan
 	{
 		if (UEGlobal.GetLeagueActivityMan() != null)
 		{
-			float num = bossWarTime + UETimeUtil.GetTodayPassSeconds(false);
-			if (UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.War) || UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.Dinner) || UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.War, num) || UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.Dinner, num))
+			float bossEndSeconds = bossWarTime + UETimeUtil.GetTodayPassSeconds(false);
+			if (UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.War) || UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.Dinner) || UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.War, bossEndSeconds) || UEGlobal.GetLeagueActivityMan().IsInActivityTime(LeagueActivityType.Dinner, bossEndSeconds))
 			{
 				return false;
 			}
@@ -411,9 +411,9 @@ public class UELeagueActivityMan
 	{
 		if (IsInRightWeek(type))
 		{
-			float weekdayTotalSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetEndTime(type));
-			float weekdayTotalSeconds2 = UETimeUtil.GetWeekdayTotalSeconds(GetStartTime(type));
-			return passSeconds > weekdayTotalSeconds2 && passSeconds < weekdayTotalSeconds;
+			float endSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetEndTime(type));
+			float startSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetStartTime(type));
+			return passSeconds > startSeconds && passSeconds < endSeconds;
 		}
 		return false;
 	}
@@ -594,8 +594,8 @@ public class UELeagueActivityMan
 	/// </summary>
 	public bool IsPurgatoryDay()
 	{
-		float weekdayTotalSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetStartTime(LeagueActivityType.War));
-		return GetLeagueWarLeftSeconds(true) < weekdayTotalSeconds;
+		float startSeconds = UETimeUtil.GetWeekdayTotalSeconds(GetStartTime(LeagueActivityType.War));
+		return GetLeagueWarLeftSeconds(true) < startSeconds;
 	}
 
 	public int GetLeagueWarLeftSeconds(bool isPurgatoryWar)
@@ -611,26 +611,26 @@ public class UELeagueActivityMan
 		}
 		else
 		{
-			int num = UETimeUtil.GetServWeekDay(false);
-			int num2 = 0;
+			int servWeekDay = UETimeUtil.GetServWeekDay(false);
+			int daysAhead = 0;
 			// Counts the days until the next configured war weekday. If today is one and its war
 			// has ended, it waits a full 7 days.
 			for (int i = 0; i < 7; i++)
 			{
-				if (!IsNormalLeagueWarWeekday((num + i) % 7))
+				if (!IsNormalLeagueWarWeekday((servWeekDay + i) % 7))
 				{
-					num2++;
+					daysAhead++;
 					continue;
 				}
 				break;
 			}
-			if (num2 == 0 && UETimeUtil.GetTodayPassSeconds(false) > UETimeUtil.GetWeekdayTotalSeconds(GetEndTime(LeagueActivityType.War)))
+			if (daysAhead == 0 && UETimeUtil.GetTodayPassSeconds(false) > UETimeUtil.GetWeekdayTotalSeconds(GetEndTime(LeagueActivityType.War)))
 			{
-				num2 = 7;
+				daysAhead = 7;
 			}
 			// Example: 2 days ahead, start at 72000 s, now 36000 s gives 2*86400 + 72000 - 36000 =
 			// 208800 s (assuming a 86400 s day).
-			return num2 * UETimeUtil.GetOneDayTotalSeconds() + UETimeUtil.GetWeekdayTotalSeconds(GetStartTime(LeagueActivityType.War)) - UETimeUtil.GetTodayPassSeconds(false);
+			return daysAhead * UETimeUtil.GetOneDayTotalSeconds() + UETimeUtil.GetWeekdayTotalSeconds(GetStartTime(LeagueActivityType.War)) - UETimeUtil.GetTodayPassSeconds(false);
 		}
 		return int.MaxValue;
 	}
