@@ -161,11 +161,10 @@ public class UELeagueActivityMan
 		{
 			// The analytics stage is the league name, or empty when the player has no league.
 			string leagueName = (UEGlobal.GetHostLeague() != null) ? UEGlobal.GetHostLeague().GetName() : string.Empty;
-			UEPlayEndParam uEPlayEndParam = default(UEPlayEndParam);
-			uEPlayEndParam.ULV = UEGlobal.GetHostPlayerLevel().ToString();
-			uEPlayEndParam.PlayedStage = leagueName;
-			uEPlayEndParam.LTG = GROWTHY_PLAYEND_TAG.PLAYEND.ToString();
-			UEPlayEndParam param = uEPlayEndParam;
+			UEPlayEndParam param = default(UEPlayEndParam);
+			param.ULV = UEGlobal.GetHostPlayerLevel().ToString();
+			param.PlayedStage = leagueName;
+			param.LTG = GROWTHY_PLAYEND_TAG.PLAYEND.ToString();
 			if (mCurLeagueActivity.GetActivityType() == LeagueActivityType.War)
 			{
 				param.Mod = GROWTHY_PLAYEND_GMOD.PVP_GUILD_VS_GUILD;
