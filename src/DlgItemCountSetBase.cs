@@ -207,30 +207,30 @@ public class DlgItemCountSetBase : DlgPanel
 
 	protected virtual void InputValueChange()
 	{
-		int num = 1;
+		int count = 1;
 		// Unparsable input resets to the minimum; numbers are clamped into the range.
-		bool flag = !int.TryParse(this._inputCount.Validate(this._inputCount.value), out num);
+		bool flag = !int.TryParse(this._inputCount.Validate(this._inputCount.value), out count);
 		if (flag)
 		{
 			this.ItemCount = this._minValue;
 		}
 		else
 		{
-			bool flag2 = num > this._maxValue;
+			bool flag2 = count > this._maxValue;
 			if (flag2)
 			{
 				this.ItemCount = this._maxValue;
 			}
 			else
 			{
-				bool flag3 = num < this._minValue;
+				bool flag3 = count < this._minValue;
 				if (flag3)
 				{
 					this.ItemCount = this._minValue;
 				}
 				else
 				{
-					this.ItemCount = num;
+					this.ItemCount = count;
 				}
 			}
 		}
