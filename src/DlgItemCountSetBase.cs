@@ -114,9 +114,8 @@ public class DlgItemCountSetBase : DlgPanel
 
 	public virtual void InitData(uint id, int maxValue = -1)
 	{
-		uint tid = id;
 		// Builds a temporary item from the tid so the picker can show its icon.
-		UEIvtrItem item = UEIvtrItem.CreateItem(tid, 0, 1, null);
+		UEIvtrItem item = UEIvtrItem.CreateItem(id, 0, 1, null);
 		this.InitData(item, maxValue);
 	}
 
@@ -194,8 +193,7 @@ public class DlgItemCountSetBase : DlgPanel
 	private void UpdateSlider()
 	{
 		// While the pointer is over the thumb the slider is left alone so dragging is not fought.
-		bool flag = UICamera.hoveredObject == null || UICamera.hoveredObject != this._countSlider.thumb.gameObject;
-		if (flag)
+		if (UICamera.hoveredObject == null || UICamera.hoveredObject != this._countSlider.thumb.gameObject)
 		{
 			// The handler is removed while setting the value so it does not recurse into
 			// SliderValueChange.
@@ -209,22 +207,19 @@ public class DlgItemCountSetBase : DlgPanel
 	{
 		int count = 1;
 		// Unparsable input resets to the minimum; numbers are clamped into the range.
-		bool flag = !int.TryParse(this._inputCount.Validate(this._inputCount.value), out count);
-		if (flag)
+		if (!int.TryParse(this._inputCount.Validate(this._inputCount.value), out count))
 		{
 			this.ItemCount = this._minValue;
 		}
 		else
 		{
-			bool flag2 = count > this._maxValue;
-			if (flag2)
+			if (count > this._maxValue)
 			{
 				this.ItemCount = this._maxValue;
 			}
 			else
 			{
-				bool flag3 = count < this._minValue;
-				if (flag3)
+				if (count < this._minValue)
 				{
 					this.ItemCount = this._minValue;
 				}
