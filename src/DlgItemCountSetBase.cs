@@ -163,7 +163,7 @@ public class DlgItemCountSetBase : DlgPanel
 		if (this.mItem != null && this._ivtrItem != null)
 		{
 			// The icon label shows the item's own count, not the selected amount.
-			this.mCurCount = (int)this.mItem.Count;
+			this.mCurCount = this.mItem.Count;
 			if (this._ivtrItem._countLabel != null)
 			{
 				this._ivtrItem._countLabel.gameObject.SetActive(true);
