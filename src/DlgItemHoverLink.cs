@@ -97,16 +97,16 @@ public class DlgItemHoverLink : DlgChild
                     }
                 }
             }
-            bool flag = false;
-            bool flag2 = false;
+            bool hasProps = false;
+            bool hasSkills = false;
             if (this.mEquipPreviewData != null)
             {
                 // A button is shown only when its list is non-null and non-empty; if both are
                 // empty the whole preview block is hidden.
-                flag = (this.mEquipPreviewData.GetProps() != null && this.mEquipPreviewData.GetProps().Count > 0);
-                flag2 = (this.mEquipPreviewData.GetSkills() != null && this.mEquipPreviewData.GetSkills().Count > 0);
+                hasProps = (this.mEquipPreviewData.GetProps() != null && this.mEquipPreviewData.GetProps().Count > 0);
+                hasSkills = (this.mEquipPreviewData.GetSkills() != null && this.mEquipPreviewData.GetSkills().Count > 0);
             }
-            if (flag || flag2)
+            if (hasProps || hasSkills)
             {
                 if (this.PreviewObj != null)
                 {
@@ -114,11 +114,11 @@ public class DlgItemHoverLink : DlgChild
                 }
                 if (this.PropPreviewBtn != null)
                 {
-                    this.PropPreviewBtn.Show(flag);
+                    this.PropPreviewBtn.Show(hasProps);
                 }
                 if (this.SkillPreviewBtn != null)
                 {
-                    this.SkillPreviewBtn.Show(flag2);
+                    this.SkillPreviewBtn.Show(hasSkills);
                 }
             }
             else
