@@ -241,17 +241,17 @@ public class DlgSystemMail : DlgPanel
 				{
 					this.SendMarkObjs[i].SetActive(false);
 				}
-				int num = senderType;
+				int markIndex = senderType;
 				if (isMarry)
 				{
 					// Marriage invitations always use mark slot 4 whatever the sender type.
-					num = 4;
+					markIndex = 4;
 				}
 				// The active mark is re-enabled on every pass, so a later slot's deactivation
 				// never leaves it off.
-				if (num >= 0 && num < this.SendMarkObjs.Length && this.SendMarkObjs[num] != null)
+				if (markIndex >= 0 && markIndex < this.SendMarkObjs.Length && this.SendMarkObjs[markIndex] != null)
 				{
-					this.SendMarkObjs[num].SetActive(true);
+					this.SendMarkObjs[markIndex].SetActive(true);
 				}
 			}
 		}
@@ -263,14 +263,14 @@ public class DlgSystemMail : DlgPanel
 				{
 					this.TitleMarkObjs[j].SetActive(false);
 				}
-				int num2 = senderType;
+				int markIndex = senderType;
 				if (isMarry)
 				{
-					num2 = 4;
+					markIndex = 4;
 				}
-				if (num2 >= 0 && num2 < this.TitleMarkObjs.Length && this.TitleMarkObjs[num2] != null)
+				if (markIndex >= 0 && markIndex < this.TitleMarkObjs.Length && this.TitleMarkObjs[markIndex] != null)
 				{
-					this.TitleMarkObjs[num2].SetActive(true);
+					this.TitleMarkObjs[markIndex].SetActive(true);
 				}
 			}
 		}
@@ -332,14 +332,14 @@ public class DlgSystemMail : DlgPanel
 		{
 			// Reputation packs a type id in the high 32 bits and the amount in the low 16 bits;
 			// ids other than 58, 60, 61 and 62 get no icon.
-			int num = (int)(resNum >> 32);
-			if (num != 58)
+			int reputationType = (int)(resNum >> 32);
+			if (reputationType != 58)
 			{
-				if (num != 60)
+				if (reputationType != 60)
 				{
-					if (num != 61)
+					if (reputationType != 61)
 					{
-						if (num == 62)
+						if (reputationType == 62)
 						{
 							spriteName = UIShareRes.icon_reputation;
 						}
@@ -359,24 +359,24 @@ public class DlgSystemMail : DlgPanel
 				spriteName = UIShareRes.icon_reputation;
 			}
 		}
-		UILabel cellComponent = cell.GetCellComponent<UILabel>(1);
-		UISprite cellComponent2 = cell.GetCellComponent<UISprite>(0);
-		if (cellComponent != null)
+		UILabel countLabel = cell.GetCellComponent<UILabel>(1);
+		UISprite iconSprite = cell.GetCellComponent<UISprite>(0);
+		if (countLabel != null)
 		{
 			if (key == DlgSystemMail.ResType.Reputation)
 			{
 				// Only the low 16 bits are shown, so a value of 58 shifted left by 32 plus 300
 				// displays 300.
-				cellComponent.text = (resNum & 65535L).ToString();
+				countLabel.text = (resNum & 65535L).ToString();
 			}
 			else
 			{
-				cellComponent.text = resNum.ToString();
+				countLabel.text = resNum.ToString();
 			}
 		}
-		if (cellComponent2 != null)
+		if (iconSprite != null)
 		{
-			cellComponent2.spriteName = spriteName;
+			iconSprite.spriteName = spriteName;
 		}
 	}
 
