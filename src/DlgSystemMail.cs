@@ -281,7 +281,7 @@ public class DlgSystemMail : DlgPanel
 		// Cells are built in the order of attach_objs, matching the count given to
 		// ItemGridView.Init.
 		RoleItem roleItem = mMailInfo.detail.attach_objs[index] as RoleItem;
-		UEIvtrItem item = UEIvtrItem.CreateItem((uint)roleItem.id, (uint)roleItem.expire_date, (int)roleItem.total_count, roleItem.data.buffer);
+		UEIvtrItem item = UEIvtrItem.CreateItem((uint)roleItem.id, (uint)roleItem.expire_date, roleItem.total_count, roleItem.data.buffer);
 		if (roleItem != null && item != null)
 		{
 			// Bit 16 of proctype marks the item as bound.
@@ -300,7 +300,7 @@ public class DlgSystemMail : DlgPanel
 	private void OnSelectItemCell(DlgGridCell cell, int index)
 	{
 		RoleItem roleInfo = mMailInfo.detail.attach_objs[index] as RoleItem;
-		UEIvtrItem item = UEIvtrItem.CreateItem((uint)roleInfo.id, (uint)roleInfo.expire_date, (int)roleInfo.total_count, roleInfo.data.buffer);
+		UEIvtrItem item = UEIvtrItem.CreateItem((uint)roleInfo.id, (uint)roleInfo.expire_date, roleInfo.total_count, roleInfo.data.buffer);
 		UIUtility.ShowIvtrItemHover(item, DlgEquipHover.From.Other, EQUIPMENT_SLOT.INVALID, -1);
 	}
 
