@@ -58,8 +58,8 @@ public class UEGSCmdInfo {
 		}
 		// Both lists collect ids across the whole batch so that each kind of data needs one
 		// request. For example, 10 players lacking equipment cost one equipment request, not 10.
-		System.Collections.Generic.List<long> list = new System.Collections.Generic.List<long>();
-		System.Collections.Generic.List<long> list2 = new System.Collections.Generic.List<long>();
+		System.Collections.Generic.List<long> equipIds = new System.Collections.Generic.List<long>();
+		System.Collections.Generic.List<long> baseInfoIds = new System.Collections.Generic.List<long>();
 		for (int i = 0; i < uEGSS2CPlayerInfoList.count; i++)
 		{
 			// The host is skipped here as well, so it never lands in either request list.
@@ -71,11 +71,11 @@ public class UEGSCmdInfo {
 					uEElsePlayer.CampMask = uEGSS2CPlayerInfoList.infoList[i].faction;
 					if (!uEElsePlayer.BaseInfoReady)
 					{
-						list2.Add(uEGSS2CPlayerInfoList.infoList[i].cid);
+						baseInfoIds.Add(uEGSS2CPlayerInfoList.infoList[i].cid);
 					}
 					if (!uEElsePlayer.EquipInfoReady)
 					{
-						list.Add(uEGSS2CPlayerInfoList.infoList[i].cid);
+						equipIds.Add(uEGSS2CPlayerInfoList.infoList[i].cid);
 					}
 					if (0 < uEGSS2CPlayerInfoList.infoList[i].infoState.show_title)
 					{
@@ -96,15 +96,15 @@ public class UEGSCmdInfo {
 		}
 		// Requests go out only when a list is non-empty, so a batch where every player is already
 		// complete sends nothing.
-		if (list2.Count > 0)
+		if (baseInfoIds.Count > 0)
 		{
 			LANRAREL.Common.LongVector longVector = new LANRAREL.Common.LongVector();
-			longVector.AddRange(list2);
+			longVector.AddRange(baseInfoIds);
 			UEC2SDlv.GetPlayerBaseInfo(longVector);
 		}
-		if (list.Count > 0)
+		if (equipIds.Count > 0)
 		{
-			UEC2SCmd.CmdGetElsePlayerEquip(list);
+			UEC2SCmd.CmdGetElsePlayerEquip(equipIds);
 		}
 		return 0;
 	}
