@@ -91,20 +91,20 @@ class DlgExpProgress : DlgPanel
                 {
                     mProgressValue = ExpProgress.value;
                     // Truncated to one decimal place: 0.12345 becomes 12.3%.
-                    float mPercent = ((int)(mProgressValue * 1000) / 10f);
-                    string str = mPercent.ToString("0.0") + "%";
+                    float percent = ((int)(mProgressValue * 1000) / 10f);
+                    string percentText = percent.ToString("0.0") + "%";
                     // Text is assigned only when it changes, so the label is not rebuilt
                     // needlessly.
-                    if (!Explabel_Main.text.Equals(str))
+                    if (!Explabel_Main.text.Equals(percentText))
                     {
-                        Explabel_Main.text = str;
+                        Explabel_Main.text = percentText;
                     }
                 }
             }
             else if (Explabel_Other != null && Explabel_Other.active)
             {
                 // Truncated to two decimal places: 0.12345 becomes 12.34%.
-                float mPercent0 = ((int)(ExpProgress.value * 10000) / 100f);
+                float percent = ((int)(ExpProgress.value * 10000) / 100f);
                 // The builder is reused and cleared each tick to avoid allocating a new string
                 // builder.
                 builder.Length = 0;
@@ -113,12 +113,12 @@ class DlgExpProgress : DlgPanel
                 builder.Append("/");
                 builder.Append(maxExp.ToString());
                 builder.Append("(");
-                builder.Append(mPercent0.ToString("0.00"));
+                builder.Append(percent.ToString("0.00"));
                 builder.Append("%)");
-                string str0 = builder.ToString();
-                if (!Explabel_Other.text.Equals(str0))
+                string expText = builder.ToString();
+                if (!Explabel_Other.text.Equals(expText))
                 {
-                    Explabel_Other.text = str0;
+                    Explabel_Other.text = expText;
                 }
             }
         }
