@@ -181,12 +181,12 @@ public class DlgMainTaskCell : DlgGridCell
                         UETaskDef.UETask thisTemp = taskMan.GetTaskTempByID(_taskID);
                         if (aniTemp != null && thisTemp != null)
                         {
-                            string str1 = taskMan.GetTaskNameStringByID(aniTemp.taskName, aniTemp.taskId);
-                            string str2 = taskMan.GetTaskNameStringByID(thisTemp.taskName, thisTemp.taskId);
+                            string aniTaskName = taskMan.GetTaskNameStringByID(aniTemp.taskName, aniTemp.taskId);
+                            string thisTaskName = taskMan.GetTaskNameStringByID(thisTemp.taskName, thisTemp.taskId);
                             // Tasks with identical display names are treated as the same task. The
                             // content is swapped without the arrival tween, and the finish
                             // callback runs at once so isPlayingAni is cleared.
-                            if (str1.Equals(str2))
+                            if (aniTaskName.Equals(thisTaskName))
                             {
                                 isSameTemp = true;
                             }
