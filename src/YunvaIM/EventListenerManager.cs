@@ -42,7 +42,7 @@ namespace YunvaIM
             }
 		}
 		
-		static public void Invoke(ProtocolEnum protocolEnum, System.Object arg1)	{
+		static public void Invoke(ProtocolEnum protocolEnum, System.Object payload)	{
 
             try {
                 Delegate data;
@@ -53,7 +53,7 @@ namespace YunvaIM
                     {
                         // Handlers run in the order they were added; an exception in one skips the
                         // rest of the chain and is logged below.
-                        d(arg1);
+                        d(payload);
                     }
                 }
             }
