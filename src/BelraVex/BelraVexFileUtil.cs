@@ -407,10 +407,10 @@ namespace BelraVex
             byte[] tmpBytes = encoding.GetBytes(data);
             if (tmpBytes == null)
             {
-                return System.BitConverter.GetBytes((int)0);
+                return System.BitConverter.GetBytes(0);
             }
 
-            byte[] lenBytes = System.BitConverter.GetBytes((int)tmpBytes.Length);
+            byte[] lenBytes = System.BitConverter.GetBytes(tmpBytes.Length);
             byte[] bytes = new byte[lenBytes.Length + tmpBytes.Length];
             System.Array.Copy(lenBytes, bytes, lenBytes.Length);
             System.Array.Copy(tmpBytes, 0, bytes, lenBytes.Length, tmpBytes.Length);

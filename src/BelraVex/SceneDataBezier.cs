@@ -85,10 +85,10 @@ namespace BelraVex
             // The first interior point is taken at u = 1/n, and each loop pass evaluates the point
             // one step ahead. As a result, the curve is sampled from 1/n up to (n-1)/n before the
             // tail is appended.
-            Vector3 posPrev = Bezier(1.0f / (float)nSamples);
+            Vector3 posPrev = Bezier(1.0f / nSamples);
             for (int i = 1; i < nSamples - 1; ++i)
             {
-                float fDelta = (float)(i + 1) / (float)nSamples;
+                float fDelta = (float)(i + 1) / nSamples;
                 Vector3 pos = Bezier(fDelta);
 
                 // 共线

@@ -224,8 +224,8 @@ namespace BelraVex
 			{
 				if (this.mParam.playTime > 0 && !UEMathUtil.FloatEqual(this.mActionLifeCycleTime, 0f))
 				{
-					this.mPercent = (float)this.mParam.playTime / this.mActionLifeCycleTime * 0.001f;
-					this.mActionLifeCycleTime = (float)this.mParam.playTime * 0.001f;
+					this.mPercent = this.mParam.playTime / this.mActionLifeCycleTime * 0.001f;
+					this.mActionLifeCycleTime = this.mParam.playTime * 0.001f;
 				}
 			}
 			else

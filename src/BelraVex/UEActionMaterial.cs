@@ -131,7 +131,7 @@ namespace BelraVex
 			else if (this.mMatType == UEMaterialType.HighLight)
 			{
 				// TotalTime is in milliseconds. Example: 1500 gives a 1.5 s highlight.
-				actor.Highlight((float)this.TotalTime / 1000f);
+				actor.Highlight(this.TotalTime / 1000f);
 			}
 			else if (this.mMatType == UEMaterialType.Invincible)
 			{

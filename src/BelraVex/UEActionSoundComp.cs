@@ -117,7 +117,7 @@ namespace BelraVex {
                 return false;
             }
             SoundPath = EditSLBinary.LoadString(fs);
-            if (version == (uint)11)
+            if (version == 11)
             {
                 Volume = UEMathUtil.ConvertToFloat(fs.Reader.ReadInt32());
                 Pitch = UEMathUtil.ConvertToFloat(fs.Reader.ReadInt32());

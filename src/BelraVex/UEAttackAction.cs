@@ -155,7 +155,7 @@ namespace BelraVex
 
         public UEAttackActionComponent GetComponent(int nIndex)
         {
-            return ListComponent[nIndex] as UEAttackActionComponent;
+            return ListComponent[nIndex];
         }
 
         public T[] GetComponent<T>() where T : UEAttackActionComponent
@@ -562,12 +562,12 @@ namespace BelraVex
 
         public UEEntity GetEmitterEntity()
         {
-            return (UEEntity)BelraVexRoot.Scene.GetEntityByID(Param.CastEntityID);
+            return BelraVexRoot.Scene.GetEntityByID(Param.CastEntityID);
         }
 
         public UEEntity GetTargetEntity()
         {
-            return (UEEntity)BelraVexRoot.Scene.GetEntityByID(Param.TargetEntityID);
+            return BelraVexRoot.Scene.GetEntityByID(Param.TargetEntityID);
         }
     }
 }

@@ -496,7 +496,7 @@ namespace BelraVex
         {
             // Packs the low 16 bits of x and z into one key. For example, x = -1 and z = 2 give
             // 0x0002FFFF.
-            return (uint)(((uint)(x) & 0xffff) | (((uint)(z) & 0xffff) << 16));
+            return ((uint)(x) & 0xffff) | (((uint)(z) & 0xffff) << 16);
         }
 
         protected void GetCellPos(Vector3 center, out short x, out short z)

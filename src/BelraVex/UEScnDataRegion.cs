@@ -192,10 +192,10 @@ namespace BelraVex
             //        MinHeight
             //               V    
             //  <-->Width<--<->
-            mLength = (float)scale.x;
+            mLength = scale.x;
             // Length and Width are written to the fields, so the box is rebuilt only in the 3D
             // branch. A 2D region has no box to rebuild.
-            mWidth = (float)scale.z;
+            mWidth = scale.z;
 
             if (!this.Is2DRegion())
             {

@@ -102,14 +102,14 @@ namespace BelraVex
             fs.Writer.Write(this.NumRes);                  // 资源数量
             EditSLBinary.SaveVector3(fs, this.Pos);                                // 中心点
             EditSLBinary.SaveVector3(fs, this.Dir);                                 // 方向
-            fs.Writer.Write((float)this.Exts.x);       // 扩展长
-            fs.Writer.Write((float)this.Exts.z);       // 扩展宽
+            fs.Writer.Write(this.Exts.x);       // 扩展长
+            fs.Writer.Write(this.Exts.z);       // 扩展宽
             fs.Writer.Write( Convert.ToInt32(this.InitGen));          // 初始生成
-            fs.Writer.Write((int)this.AutoRevive);     // 自动复活
+            fs.Writer.Write(this.AutoRevive);     // 自动复活
             fs.Writer.Write( Convert.ToInt32(this.ValidOnce));        // 只生成一次
-            fs.Writer.Write((int)this.CtrlKey);        // 控制索引
-            fs.Writer.Write((int)this.MaxNum);         // 最大同时个数
-            fs.Writer.Write((int)this.ExportID);       // 导出ID            
+            fs.Writer.Write(this.CtrlKey);        // 控制索引
+            fs.Writer.Write(this.MaxNum);         // 最大同时个数
+            fs.Writer.Write(this.ExportID);       // 导出ID            
             // Always written in the version-3 form. Load has to be given version 3 or higher for
             // files saved here.
             UEScnNpcArea.SaveStringIDs(fs, this.AttachAreaID);

@@ -140,20 +140,20 @@ namespace BelraVex
             // Save writes the ID list directly after ExportID, in the order Load reads it.
             fs.Writer.Write(AreaID);
             fs.Writer.Write((int)this.AreaType);  // 区域摆放属性
-            fs.Writer.Write((int)this.NumGen);  // 创建数量
+            fs.Writer.Write(this.NumGen);  // 创建数量
             EditSLBinary.SaveVector3(fs, this.Pos);      // 摆放点坐标
             EditSLBinary.SaveVector3(fs, this.Dir);      // 用于设置模型方向
             EditSLBinary.SaveVector3(fs, this.Exts);     // 用于创建区域
-            fs.Writer.Write((int)this.GroupType);           // 群组类型,用于AI脚本
-            fs.Writer.Write((int)this.AutoRevive);          // 自动复活
-            fs.Writer.Write((int)this.CtrlKey);             // 控制变量
-            fs.Writer.Write((int)this.LifeTime);            // 生成时间(0 永久)
-            fs.Writer.Write((int)this.MaxNum);              // 最大同时个数
-            fs.Writer.Write((int)this.BufRegion);
-            fs.Writer.Write((int)this.StandAction);
-            fs.Writer.Write((int)this.Patrol);
+            fs.Writer.Write(this.GroupType);           // 群组类型,用于AI脚本
+            fs.Writer.Write(this.AutoRevive);          // 自动复活
+            fs.Writer.Write(this.CtrlKey);             // 控制变量
+            fs.Writer.Write(this.LifeTime);            // 生成时间(0 永久)
+            fs.Writer.Write(this.MaxNum);              // 最大同时个数
+            fs.Writer.Write(this.BufRegion);
+            fs.Writer.Write(this.StandAction);
+            fs.Writer.Write(this.Patrol);
             fs.Writer.Write( Convert.ToInt32(this.IsExclusive));
-            fs.Writer.Write((int)this.ExportID);            // 导出ID
+            fs.Writer.Write(this.ExportID);            // 导出ID
             SaveStringIDs(fs, this.AttachAreaID);
             return true;
         }

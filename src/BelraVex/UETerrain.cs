@@ -517,7 +517,7 @@ namespace BelraVex
                     index = Mathf.FloorToInt( posx + posy  * ( (mRcTerrain.width / mGridSize) + 1) );
                     if( index >= 0 && index < _CollideMap.HeightMap.Count )
                     {
-                        data.SetPoint(count++, new Vector3(ofx, _CollideMap.HeightMap[(int)index], ofz));
+                        data.SetPoint(count++, new Vector3(ofx, _CollideMap.HeightMap[index], ofz));
                     }
 
                 }
@@ -544,7 +544,7 @@ namespace BelraVex
                     index = Mathf.FloorToInt(posx + posy * ((mRcTerrain.width / mGridSize) + 1));
                     if (index >= 0 && index < _CollideMap.HeightMap.Count)
                     {
-                        data.SetPoint(count++, new Vector3(ofx, _CollideMap.HeightMap[(int)index], ofz));
+                        data.SetPoint(count++, new Vector3(ofx, _CollideMap.HeightMap[index], ofz));
                     }
                 }
             }
