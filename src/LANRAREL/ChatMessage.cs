@@ -30,10 +30,10 @@ public class ChatMessage : Protocol
 	{
 		return new ChatMessage()
 		{
-			channel = (byte)channel,
-			emotion = (byte)emotion,
-			src_vip = (byte)src_vip,
-			src_roleid = (long)src_roleid,
+			channel = channel,
+			emotion = emotion,
+			src_vip = src_vip,
+			src_roleid = src_roleid,
 			msg = (LANRAREL.Common.Octets)msg.Clone(),
 			data = (LANRAREL.Common.Octets)data.Clone()
 		};

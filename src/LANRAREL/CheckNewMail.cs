@@ -21,8 +21,8 @@ public class CheckNewMail : Protocol
 	{
 		return new CheckNewMail()
 		{
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid
+			roleid = roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 

@@ -21,7 +21,7 @@ public class ClientLogReport : Protocol
 	{
 		return new ClientLogReport()
 		{
-			roleid = (long)roleid,
+			roleid = roleid,
 			data = (LANRAREL.Common.Octets)data.Clone()
 		};
 	}

@@ -40,7 +40,7 @@ public class CommonResponse : Protocol
 	{
 		return new CommonResponse()
 		{
-			channel_id = (int)channel_id,
+			channel_id = channel_id,
 			uid = (LANRAREL.Common.Octets)uid.Clone(),
 			token = (LANRAREL.Common.Octets)token.Clone(),
 			device = (LANRAREL.Common.Octets)device.Clone(),

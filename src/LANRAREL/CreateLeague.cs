@@ -25,9 +25,9 @@ public class CreateLeague : Protocol
 	{
 		return new CreateLeague()
 		{
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid,
-			cost_type = (byte)cost_type,
+			roleid = roleid,
+			uclient_sid = uclient_sid,
+			cost_type = cost_type,
 			league_name = (LANRAREL.Common.Octets)league_name.Clone()
 		};
 	}
@@ -86,9 +86,9 @@ public class CreateLeague_Re : Protocol
 	{
 		return new CreateLeague_Re()
 		{
-			retcode = (uint)retcode,
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid,
+			retcode = retcode,
+			roleid = roleid,
+			uclient_sid = uclient_sid,
 			league_info = (LANRAREL.Rpcdata.LeagueInfo)league_info.Clone()
 		};
 	}

@@ -24,7 +24,7 @@ public class CreateRole : Protocol
 		return new CreateRole()
 		{
 			accountid = (LANRAREL.Common.Octets)accountid.Clone(),
-			uclient_sid = (uint)uclient_sid,
+			uclient_sid = uclient_sid,
 			roleinfo = (LANRAREL.Rpcdata.CreateRoleInfo)roleinfo.Clone()
 		};
 	}
@@ -84,9 +84,9 @@ public class CreateRole_Re : Protocol
 	{
 		return new CreateRole_Re()
 		{
-			result = (int)result,
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid,
+			result = result,
+			roleid = roleid,
+			uclient_sid = uclient_sid,
 			roleinfo = (LANRAREL.Rpcdata.NetRoleInfo)roleinfo.Clone()
 		};
 	}

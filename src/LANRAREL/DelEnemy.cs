@@ -23,9 +23,9 @@ public class DelEnemy : Protocol
 	{
 		return new DelEnemy()
 		{
-			src_roleid = (long)src_roleid,
-			dst_roleid = (long)dst_roleid,
-			uclient_sid = (uint)uclient_sid
+			src_roleid = src_roleid,
+			dst_roleid = dst_roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -77,8 +77,8 @@ public class DelEnemy_Re : Protocol
 	{
 		return new DelEnemy_Re()
 		{
-			retcode = (int)retcode,
-			uclient_sid = (uint)uclient_sid
+			retcode = retcode,
+			uclient_sid = uclient_sid
 		};
 	}
 

@@ -23,9 +23,9 @@ public class DelFriend : Protocol
 	{
 		return new DelFriend()
 		{
-			src_roleid = (long)src_roleid,
-			dst_roleid = (long)dst_roleid,
-			uclient_sid = (uint)uclient_sid
+			src_roleid = src_roleid,
+			dst_roleid = dst_roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -81,10 +81,10 @@ public class DelFriend_Re : Protocol
 	{
 		return new DelFriend_Re()
 		{
-			retcode = (int)retcode,
-			src_roleid = (long)src_roleid,
-			dst_roleid = (long)dst_roleid,
-			uclient_sid = (uint)uclient_sid
+			retcode = retcode,
+			src_roleid = src_roleid,
+			dst_roleid = dst_roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 

@@ -23,9 +23,9 @@ public class DelFromBlackList : Protocol
 	{
 		return new DelFromBlackList()
 		{
-			src_roleid = (long)src_roleid,
-			dst_roleid = (long)dst_roleid,
-			uclient_sid = (uint)uclient_sid
+			src_roleid = src_roleid,
+			dst_roleid = dst_roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -76,8 +76,8 @@ public class DelFromBlackList_Re : Protocol
 	{
 		return new DelFromBlackList_Re()
 		{
-			retcode = (int)retcode,
-			uclient_sid = (uint)uclient_sid
+			retcode = retcode,
+			uclient_sid = uclient_sid
 		};
 	}
 

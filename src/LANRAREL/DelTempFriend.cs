@@ -23,9 +23,9 @@ public class DelTempFriend : Protocol
 	{
 		return new DelTempFriend()
 		{
-			src_roleid = (long)src_roleid,
-			dst_roleid = (long)dst_roleid,
-			uclient_sid = (uint)uclient_sid
+			src_roleid = src_roleid,
+			dst_roleid = dst_roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -80,10 +80,10 @@ public class DelTempFriend_Re : Protocol
 	{
 		return new DelTempFriend_Re()
 		{
-			retcode = (int)retcode,
-			src_roleid = (long)src_roleid,
-			dst_roleid = (long)dst_roleid,
-			uclient_sid = (uint)uclient_sid
+			retcode = retcode,
+			src_roleid = src_roleid,
+			dst_roleid = dst_roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 

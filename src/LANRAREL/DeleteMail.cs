@@ -23,9 +23,9 @@ public class DeleteMail : Protocol
 	{
 		return new DeleteMail()
 		{
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid,
-			mail_id = (ushort)mail_id
+			roleid = roleid,
+			uclient_sid = uclient_sid,
+			mail_id = mail_id
 		};
 	}
 
@@ -80,10 +80,10 @@ public class DeleteMail_Re : Protocol
 	{
 		return new DeleteMail_Re()
 		{
-			retcode = (int)retcode,
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid,
-			mail_id = (ushort)mail_id
+			retcode = retcode,
+			roleid = roleid,
+			uclient_sid = uclient_sid,
+			mail_id = mail_id
 		};
 	}
 

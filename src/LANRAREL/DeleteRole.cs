@@ -21,8 +21,8 @@ public class DeleteRole : Protocol
 	{
 		return new DeleteRole()
 		{
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid
+			roleid = roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -73,9 +73,9 @@ public class DeleteRole_Re : Protocol
 	{
 		return new DeleteRole_Re()
 		{
-			result = (int)result,
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid
+			result = result,
+			roleid = roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 

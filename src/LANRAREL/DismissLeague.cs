@@ -21,8 +21,8 @@ public class DismissLeague : Protocol
 	{
 		return new DismissLeague()
 		{
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid
+			roleid = roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -73,9 +73,9 @@ public class DismissLeague_Re : Protocol
 	{
 		return new DismissLeague_Re()
 		{
-			retcode = (uint)retcode,
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid
+			retcode = retcode,
+			roleid = roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 

@@ -23,9 +23,9 @@ public class Divorce : Protocol
 	{
 		return new Divorce()
 		{
-			roleid = (long)roleid,
-			flag = (int)flag,
-			uclient_sid = (uint)uclient_sid
+			roleid = roleid,
+			flag = flag,
+			uclient_sid = uclient_sid
 		};
 	}
 
@@ -79,9 +79,9 @@ public class Divorce_Re : Protocol
 	{
 		return new Divorce_Re()
 		{
-			retcode = (int)retcode,
-			roleid = (long)roleid,
-			uclient_sid = (uint)uclient_sid
+			retcode = retcode,
+			roleid = roleid,
+			uclient_sid = uclient_sid
 		};
 	}
 

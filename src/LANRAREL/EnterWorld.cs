@@ -23,9 +23,9 @@ public class EnterWorld : Protocol
 	{
 		return new EnterWorld()
 		{
-			roleid = (long)roleid,
-			gate_id = (int)gate_id,
-			uclient_sid = (uint)uclient_sid
+			roleid = roleid,
+			gate_id = gate_id,
+			uclient_sid = uclient_sid
 		};
 	}
 

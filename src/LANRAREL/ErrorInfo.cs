@@ -21,7 +21,7 @@ public class ErrorInfo : Protocol
 	{
 		return new ErrorInfo()
 		{
-			errcode = (int)errcode,
+			errcode = errcode,
 			info = (LANRAREL.Common.Octets)info.Clone()
 		};
 	}

@@ -31,13 +31,13 @@ public class FriendStatus : Protocol
 	{
 		return new FriendStatus()
 		{
-			status = (int)status,
-			uclient_sid = (uint)uclient_sid,
-			roleid = (long)roleid,
+			status = status,
+			uclient_sid = uclient_sid,
+			roleid = roleid,
 			name = (LANRAREL.Common.Octets)name.Clone(),
-			level = (byte)level,
-			prof = (byte)prof,
-			gender = (byte)gender
+			level = level,
+			prof = prof,
+			gender = gender
 		};
 	}
 

@@ -19,7 +19,7 @@ public class FunctionSwitchNotify : Protocol
 	{
 		return new FunctionSwitchNotify()
 		{
-			func_mask = (long)func_mask
+			func_mask = func_mask
 		};
 	}
 

@@ -21,7 +21,7 @@ public class GetAccountInviteInfo : Protocol
 	{
 		return new GetAccountInviteInfo()
 		{
-			roleid = (long)roleid,
+			roleid = roleid,
 			accountid = (LANRAREL.Common.Octets)accountid.Clone()
 		};
 	}

@@ -44,7 +44,7 @@ namespace LANRAREL
 		{
 			os.marshal(result);
 			os.marshal(roleid);
-			os.marshal((LANRAREL.Common.Octets)game_config);
+			os.marshal(game_config);
 			os.marshal(uclient_sid);
 
 			return os;
@@ -58,7 +58,7 @@ namespace LANRAREL
 		{
 			os.unmarshal(ref result);
 			os.unmarshal(ref roleid);
-			os.unmarshal((LANRAREL.Common.Octets)game_config);
+			os.unmarshal(game_config);
 			os.unmarshal(ref uclient_sid);
 
 			return os;

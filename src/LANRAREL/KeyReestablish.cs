@@ -11,7 +11,7 @@ namespace LANRAREL
 		public const int PROTOCOL_TYPE = 756;
 		public Octets accountid = null;
 		public long roleid = 0L;
-		public byte flag = (byte)0;
+		public byte flag = 0;
 		public int platform_type = 0;
 		public int src_cluster_id = 0;
 		public Octets random = null;

@@ -13,7 +13,7 @@ namespace LANRAREL
 		public long roleid = 0L;
 		public uint uclient_sid = 0U;
 		public long apply_player_id = 0L;
-		public byte bAgree = (byte)0;
+		public byte bAgree = 0;
 
         /// <summary>
         /// The base type number must stay equal to PROTOCOL_TYPE, 915, the reply to 914.

@@ -13,7 +13,7 @@ namespace LANRAREL
 		public long roleid = 0L;
 		public uint uclient_sid = 0U;
 		public long target_player_id = 0L;
-		public byte caste = (byte)0;
+		public byte caste = 0;
 
         /// <summary>
         /// The base type number must stay equal to PROTOCOL_TYPE, 923, the reply to 922.

@@ -11,7 +11,7 @@ namespace LANRAREL
 		public const int PROTOCOL_TYPE = 926;
 		public long roleid = 0L;
 		public uint uclient_sid = 0U;
-		public byte caste = (byte)0;
+		public byte caste = 0;
 		public Octets caste_name = null;
 
         /// <summary>

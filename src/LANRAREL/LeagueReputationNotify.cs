@@ -13,7 +13,7 @@ namespace LANRAREL
 		/// <summary>
 		/// category is signed, so a single byte holds -128 to 127.
 		/// </summary>
-		public sbyte category = (sbyte)0;
+		public sbyte category = 0;
 		public Octets reputation = null;
 
         /// <summary>

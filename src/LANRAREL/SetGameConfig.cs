@@ -29,14 +29,14 @@ namespace LANRAREL
 			os.marshal(roleid);
 			// The blob sits between two fixed fields, so its written length decides where
 			// uclient_sid is read from.
-			os.marshal((Octets)game_config);
+			os.marshal(game_config);
 			os.marshal(uclient_sid);
 			return os;
 		}
 
 		public override OctetsStream unmarshal(OctetsStream os) {
 			os.unmarshal(ref roleid);
-			os.unmarshal((Octets)game_config);
+			os.unmarshal(game_config);
 			os.unmarshal(ref uclient_sid);
 			return os;
 		}

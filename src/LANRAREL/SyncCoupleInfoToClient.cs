@@ -33,7 +33,7 @@ namespace LANRAREL
 			os.marshal(roleid);
 			// The nested member writes its own fields in place, so its layout shifts the position
 			// of uclient_sid and handle.
-			os.marshal((Marshal)member);
+			os.marshal(member);
 			os.marshal(uclient_sid);
 			os.marshal(handle);
 			return os;
@@ -41,7 +41,7 @@ namespace LANRAREL
 
 		public override OctetsStream unmarshal(OctetsStream os) {
 			os.unmarshal(ref roleid);
-			os.unmarshal((Marshal)member);
+			os.unmarshal(member);
 			os.unmarshal(ref uclient_sid);
 			os.unmarshal(ref handle);
 			return os;

@@ -30,14 +30,14 @@ namespace LANRAREL
 			os.marshal(team_id);
 			// The nested member sits before uclient_sid, so a change to the member's layout moves
 			// where uclient_sid is read.
-			os.marshal((Marshal)member);
+			os.marshal(member);
 			os.marshal(uclient_sid);
 			return os;
 		}
 
 		public override OctetsStream unmarshal(OctetsStream os) {
 			os.unmarshal(ref team_id);
-			os.unmarshal((Marshal)member);
+			os.unmarshal(member);
 			os.unmarshal(ref uclient_sid);
 			return os;
 		}

@@ -38,7 +38,7 @@ namespace LANRAREL
 			os.marshal(team_type);
 			// The variable-length member list comes before uclient_sid, so the list's encoding
 			// decides where that last field is read.
-			os.marshal((Marshal)members);
+			os.marshal(members);
 			os.marshal(uclient_sid);
 			return os;
 		}
@@ -47,7 +47,7 @@ namespace LANRAREL
 			os.unmarshal(ref team_id);
 			os.unmarshal(ref leader_id);
 			os.unmarshal(ref team_type);
-			os.unmarshal((Marshal)members);
+			os.unmarshal(members);
 			os.unmarshal(ref uclient_sid);
 			return os;
 		}

@@ -30,14 +30,14 @@ namespace LANRAREL
 			os.marshal(team_id);
 			// The list has a variable length and uclient_sid follows it, so both sides must encode
 			// the list the same way.
-			os.marshal((Marshal)infos);
+			os.marshal(infos);
 			os.marshal(uclient_sid);
 			return os;
 		}
 
 		public override OctetsStream unmarshal(OctetsStream os) {
 			os.unmarshal(ref team_id);
-			os.unmarshal((Marshal)infos);
+			os.unmarshal(infos);
 			os.unmarshal(ref uclient_sid);
 			return os;
 		}

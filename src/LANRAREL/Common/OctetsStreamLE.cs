@@ -225,7 +225,7 @@ namespace LANRAREL.Common
 			byte b1 = getByte (pos++);
 			byte b2 = getByte (pos++);
 			byte b3 = getByte (pos++);
-			return (int) ((b3 & 0xff) << 24 | (b2 & 0xff) << 16 | (b1 & 0xff) << 8 | (b0 & 0xff));
+			return (b3 & 0xff) << 24 | (b2 & 0xff) << 16 | (b1 & 0xff) << 8 | (b0 & 0xff);
 		}
 
 		public uint unmarshal_uint ()

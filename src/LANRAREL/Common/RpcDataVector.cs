@@ -34,7 +34,7 @@ namespace LANRAREL.Common
 			os.compact_uint32((uint)array.Length);
 			for(int i = 0; i < array.Length; i++)
 			{
-				os.marshal((Marshal)(T)array[i]);
+				os.marshal((T)array[i]);
 			}
 			return os;
 		}
@@ -45,7 +45,7 @@ namespace LANRAREL.Common
 			for(uint i = 0; i < len; i++)
 			{
 				T t = new T();
-				os.unmarshal((Marshal)t);
+				os.unmarshal(t);
 				Add(t);
 			}
 			return os;

@@ -26,7 +26,7 @@ namespace LANRAREL.IO
             {
                 // Reads at most the free space left in the input buffer, so the insert below
                 // cannot exceed its capacity.
-                int capSize = (int)session.ibuffer.capacity() - (int)session.ibuffer.size();
+                int capSize = session.ibuffer.capacity() - session.ibuffer.size();
 
                 int sz = channel.Receive(Buffer, capSize, SocketFlags.None);
                 // A zero-byte read means the peer closed the connection, so it falls through to
@@ -61,7 +61,7 @@ namespace LANRAREL.IO
             {
                 // Sends all pending output; only the bytes the socket accepted are erased from the
                 // front, and the rest wait for the next call.
-                int sz = channel.Send(session.obuffer.array(), (int)session.obuffer.size(), SocketFlags.None);
+                int sz = channel.Send(session.obuffer.array(), session.obuffer.size(), SocketFlags.None);
                 if (sz > 0)
                 {
                     session.obuffer.erase(0, sz);

@@ -48,7 +48,7 @@ namespace OpensslLibrary.Core
         private IntPtr GetReferencesOffset()
         {
             // Pointer plus field offset; for example, ptr 0x1000 with offset 16 gives 0x1010.
-            return new IntPtr((long)ptr + (long)baseOffset);
+            return new IntPtr((long)ptr + baseOffset);
         }
     }
     public abstract class BaseCopyableRef<T> : BaseReferenceType where T : BaseCopyableRef<T>

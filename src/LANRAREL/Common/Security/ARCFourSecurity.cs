@@ -34,8 +34,8 @@ namespace LANRAREL.Common.Security
 				swapIndex += this.perm[j];
 				swapIndex += o.getByte(j % len);
 				byte tmp = this.perm[j];
-				this.perm[j] = this.perm[(int)swapIndex];
-				this.perm[(int)swapIndex] = tmp;
+				this.perm[j] = this.perm[swapIndex];
+				this.perm[swapIndex] = tmp;
 			}
 			this.index2 = (this.index1 = 0);
 		}
@@ -46,12 +46,12 @@ namespace LANRAREL.Common.Security
 			for (int i = 0; i < len; i++)
 			{
 				this.index1 += 1;
-				this.index2 += this.perm[(int)this.index1];
-				byte tmp = this.perm[(int)this.index1];
-				this.perm[(int)this.index1] = this.perm[(int)this.index2];
-				this.perm[(int)this.index2] = tmp;
-				byte k = (byte)((int)this.perm[(int)this.index1] + (int)this.perm[(int)this.index2]);
-				o.setByte(i, (byte)(o.getByte(i) ^ this.perm[(int)k]));
+				this.index2 += this.perm[this.index1];
+				byte tmp = this.perm[this.index1];
+				this.perm[this.index1] = this.perm[this.index2];
+				this.perm[this.index2] = tmp;
+				byte k = (byte)(this.perm[this.index1] + this.perm[this.index2]);
+				o.setByte(i, (byte)(o.getByte(i) ^ this.perm[k]));
 			}
 			return o;
 		}

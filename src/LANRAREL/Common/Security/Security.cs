@@ -54,13 +54,13 @@ namespace LANRAREL.Common.Security
 			}
 			for( i=0; i<bytes; ++i ) 
 			{
-				k_ipad.setByte(i, (byte)((int)k_ipad.getByte(i) ^ 0x36));
-				k_opad.setByte(i, (byte)((int)k_opad.getByte(i) ^ 0x5C));
+				k_ipad.setByte(i, (byte)(k_ipad.getByte(i) ^ 0x36));
+				k_opad.setByte(i, (byte)(k_opad.getByte(i) ^ 0x5C));
 			}
 			for( ; i<64; ++i ) 
 			{
-				k_ipad.setByte(i, (byte)0x36);
-				k_opad.setByte(i, (byte)0x5C);
+				k_ipad.setByte(i, 0x36);
+				k_opad.setByte(i, 0x5C);
 			}
 			k_ipad.resize(64);
 			k_opad.resize(64);
