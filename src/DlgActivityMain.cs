@@ -67,11 +67,11 @@ public class DlgActivityMain : DlgPanel
 
         if (index == (int)ActivityTab.ACTIVITY_NORMAL)
         {
-            mChildDlgs[(int)index] = UEGlobal.GetUIMan().OpenDialog<DlgActivity>(false);
+            mChildDlgs[index] = UEGlobal.GetUIMan().OpenDialog<DlgActivity>(false);
         }
         else if (index == (int)ActivityTab.ACTIVITY_FESTAVAL)
         {
-            mChildDlgs[(int)index] = UEGlobal.GetUIMan().OpenDialog<DlgActivityFestaval>(false);
+            mChildDlgs[index] = UEGlobal.GetUIMan().OpenDialog<DlgActivityFestaval>(false);
         }
     }
 

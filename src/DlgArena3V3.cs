@@ -480,7 +480,7 @@ public class DlgArena3V3 : DlgPanel
                 if (hostTrea != null && hostTrea.CheckCash(price, ref bind, true, true))
                 {
                     UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, string.Format(UEGlobal.GetString("ARENA_RESETRECORD_PRICE"), price),
-                        UEGlobal.GetString("AREAN_RESETRECORD_TITLE"), ResetConfirm, bind, (Int64)price - bind);
+                        UEGlobal.GetString("AREAN_RESETRECORD_TITLE"), ResetConfirm, bind, price - bind);
                 }
             }
         }

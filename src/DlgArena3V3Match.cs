@@ -144,7 +144,7 @@ public class DlgArena3V3Match : DlgPanel
         {
             // Seconds left = TimeOut minus seconds since MatchBeginTime, clamped at 0. For
             // example, TimeOut 30 with 12500 ms elapsed shows 17.
-            float delt = (float)(UETimeUtil.GetMilliSecond() - UEGlobal.GetArenaMan().MatchOkInfo.MatchBeginTime) / 1000.0f;
+            float delt = (UETimeUtil.GetMilliSecond() - UEGlobal.GetArenaMan().MatchOkInfo.MatchBeginTime) / 1000.0f;
             int time = (int)(UEGlobal.GetArenaMan().MatchOkInfo.TimeOut - delt);
             if (time < 0)
             {

@@ -57,7 +57,7 @@ public class DlgArena3V3ResultCell : MonoBehaviour
                 // The low 16 bits of roleId are used as the cluster id for the server-name lookup.
                 // If no server matches, the label keeps its previous text.
                 int servNum = (int)(info.roleId & 0xffff);
-                servInfo = servMan.GetServerInfoByOriginalClusterID((int)servNum, false);
+                servInfo = servMan.GetServerInfoByOriginalClusterID(servNum, false);
             }
             if (servInfo != null)
                 ServerNameLabel.text = servInfo.ServerName;
@@ -80,7 +80,7 @@ public class DlgArena3V3ResultCell : MonoBehaviour
         }
         else
         {
-            percent = (float)info.damage / (float)totalDamage;
+            percent = (float)info.damage / totalDamage;
         }
         if (null != PrecentLabel)
         {

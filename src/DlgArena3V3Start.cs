@@ -96,7 +96,7 @@ public class DlgArena3V3Start : DlgPanel
                 if (servMan != null)
                 {
                     int servNum = (int)(Info[i].roleId & 0xffff);
-                    servInfo = servMan.GetServerInfoByOriginalClusterID((int)servNum, false);
+                    servInfo = servMan.GetServerInfoByOriginalClusterID(servNum, false);
                 }
 
                 // If the server cannot be resolved, the label is left as it was, not hidden.

@@ -92,7 +92,7 @@ public class DlgArenaAwardInfo : DlgPanel
     {
         if (null == _pvpConf)
             return;
-        DlgArenaAwardCell cell = item.GetComponent<DlgArenaAwardCell>() as DlgArenaAwardCell;
+        DlgArenaAwardCell cell = item.GetComponent<DlgArenaAwardCell>();
         if (null != cell)
         {
             int minRank = 1;

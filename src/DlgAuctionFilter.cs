@@ -203,7 +203,7 @@ public class DlgAuctionFilter : DlgPanel
 
         // Restarts the auto-refresh timer on each result, so a manual search also postpones the
         // next automatic one.
-        PreRefreshTime = (float)UETimeUtil.GetMilliSecond();
+        PreRefreshTime = UETimeUtil.GetMilliSecond();
 
         mCurAuctionInfos = auctionIds;
         if (NoAuctionFlag != null)
@@ -338,7 +338,7 @@ public class DlgAuctionFilter : DlgPanel
         float tmPass = UETimeUtil.GetMilliSecond() - PreRefreshTime;
         if (tmPass > RefreshSpan)
         {
-            PreRefreshTime = (float)UETimeUtil.GetMilliSecond();
+            PreRefreshTime = UETimeUtil.GetMilliSecond();
             UEAuctionMan auctionMan = UEGlobal.GetAuctionMan();
             if (auctionMan!=null)
 	        {

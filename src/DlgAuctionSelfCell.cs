@@ -262,7 +262,7 @@ public class DlgAuctionSelfCell : MonoBehaviour
             // count is how many slots are unlocked at once to reach this one; with HostBarlock 3,
             // slot index 5 gives 3.
             int count = CellIndex + 1 - UEGlobal.GetAuctionMan().HostBarlock;
-            int cash = (int)auctionMan.GetUnlockCash(CellIndex);
+            int cash = auctionMan.GetUnlockCash(CellIndex);
 
             // The count travels as a byte, so only values from 1 to 254 bring up the dialog; a
             // slot already unlocked gives zero or less and does nothing.

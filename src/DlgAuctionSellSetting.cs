@@ -438,13 +438,13 @@ public class DlgAuctionSellSetting : DlgPanel
                 }
                 else
                 {
-                    tmpPrecent = (float)(mPrice - mPriceLowLimit);
+                    tmpPrecent = mPrice - mPriceLowLimit;
                 }
 
                 // A zero-width range would divide by zero, so the slider is left untouched.
                 if (mPriceSection != 0)
                 {
-                    PriceSlider.SetValueNotCallBack(tmpPrecent / (float)mPriceSection);
+                    PriceSlider.SetValueNotCallBack(tmpPrecent / mPriceSection);
                 }
             }
         }

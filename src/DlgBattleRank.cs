@@ -63,7 +63,7 @@ public class DlgBattleRank : DlgPanel
         mInfos.Clear();
         for (int i = 0; i < result.info.Length; i++)
         {
-            if ((int)mFaction == (int)result.info[i].battle_faction)
+            if ((int)mFaction == result.info[i].battle_faction)
             {
                 if (result.info[i].roleId == UEGlobal.GetHostPlayerID())
                 {

@@ -88,12 +88,12 @@ public class DlgBattleRecord : DlgChild
         if (AttackLabel != null )
             AttackLabel.text = Attacker + "/" + WinScore;
         if ( AttackProgress != null)
-            AttackProgress.value = (float)Attacker / (float)WinScore;
+            AttackProgress.value = (float)Attacker / WinScore;
 
         if (DefenceLabel != null)
             DefenceLabel.text = Defencer + "/" + WinScore;
         if (DefenceProgress != null)
-            DefenceProgress.value = (float)Defencer / (float)WinScore;
+            DefenceProgress.value = (float)Defencer / WinScore;
 
         if (AttackKillLable != null)
             AttackKillLable.text = auc.AttackerKillPlayerNum.ToString();

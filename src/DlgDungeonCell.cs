@@ -808,7 +808,7 @@ public class DlgDungeonCell : DlgFoldingScrollCell
             return;
         }
 
-        COPY_WIPEOUT_CONFIG copy_wipout = UEDataUtil.GetDungeonWipeoutConfig((uint)config_sp.copy_wipeout_id);
+        COPY_WIPEOUT_CONFIG copy_wipout = UEDataUtil.GetDungeonWipeoutConfig(config_sp.copy_wipeout_id);
 
         if (null == copy_wipout)
         {
@@ -846,26 +846,26 @@ public class DlgDungeonCell : DlgFoldingScrollCell
 
         // 检查该副本是否还有剩余次数
         UEDungeon.DungeonCounter counter = dungeon.GetDailyCounter(_data.sp_id);
-        if (counter.dailyCounter >= (int)counter.dailyMaxCounter)
+        if (counter.dailyCounter >= counter.dailyMaxCounter)
         {
             ResetDungeon();
             return;
         }
 
         //背包空间不足，提醒
-        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom((int)copy_wipout.require_normal_slot_num, 0, 0, false))
+        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom(copy_wipout.require_normal_slot_num, 0, 0, false))
         {
             UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, UEGlobal.GetString("WIPEOUT_FAILED_NORMAL"), UEGlobal.GetString("WIPEOUT_FAILED"), CallbackWipeoutFailNormal);
             return;
         }
 
-        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom(0, 0, (int)copy_wipout.require_servant_slot_num, false))
+        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom(0, 0, copy_wipout.require_servant_slot_num, false))
         {
             UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, UEGlobal.GetString("WIPEOUT_FAILED_SERVANT"), UEGlobal.GetString("WIPEOUT_FAILED"), CallbackWipeoutFailServant);
             return;
         }
 
-        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom(0, (int)copy_wipout.require_equip_slot_num, 0, false))
+        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom(0, copy_wipout.require_equip_slot_num, 0, false))
         {
             UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.YES_NO, UEGlobal.GetString("WIPEOUT_FAILED_EQUIP"), UEGlobal.GetString("WIPEOUT_FAILED"), CallbackWipeoutFailEquip);
             return;
@@ -873,12 +873,12 @@ public class DlgDungeonCell : DlgFoldingScrollCell
 
         // The separate checks above each test one slot type, which lets each shortage open its own
         // screen. This call tests all three together.
-        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom((int)copy_wipout.require_normal_slot_num, (int)copy_wipout.require_equip_slot_num, (int)copy_wipout.require_servant_slot_num, true))
+        if (null == UEGlobal.GetHostPackSet() || !UEGlobal.GetHostPackSet().CheckPackRoom(copy_wipout.require_normal_slot_num, copy_wipout.require_equip_slot_num, copy_wipout.require_servant_slot_num, true))
         {
             return;
         }
 
-        UEC2SCmd.CmdWipeOut((uint)config_sp.copy_wipeout_id, 1);
+        UEC2SCmd.CmdWipeOut(config_sp.copy_wipeout_id, 1);
     }
 
     /// <summary>
@@ -888,7 +888,7 @@ public class DlgDungeonCell : DlgFoldingScrollCell
     /// </summary>
     public void ResultOfWipeout(UEGSS2CInstanceWipeoutRe cmd)
     {
-        if (cmd.wipeout_tid != (uint)config_sp.copy_wipeout_id && cmd.wipeout_tid != (uint)config_mp.copy_wipeout_id)
+        if (cmd.wipeout_tid != config_sp.copy_wipeout_id && cmd.wipeout_tid != config_mp.copy_wipeout_id)
         {
             return;
         }
@@ -910,7 +910,7 @@ public class DlgDungeonCell : DlgFoldingScrollCell
             {
                 var result = new WipeOutResult();
                 result.Item = ivtrem;
-                result.Num = (int)cmd.result.items[i].count;
+                result.Num = cmd.result.items[i].count;
                 CellData.Add(result);
             }
         }
@@ -1182,7 +1182,7 @@ public class DlgDungeonCell : DlgFoldingScrollCell
         if (du == null || null == config_sp)
             return;
 
-        COPY_WIPEOUT_CONFIG copy_wipout = UEDataUtil.GetDungeonWipeoutConfig((uint)config_sp.copy_wipeout_id);
+        COPY_WIPEOUT_CONFIG copy_wipout = UEDataUtil.GetDungeonWipeoutConfig(config_sp.copy_wipeout_id);
         if (null == copy_wipout)
         {
             return;

@@ -110,7 +110,7 @@ public class DlgDungeonRandomCell : DlgGridCell
         DlgAwardCell awardCell = cell as DlgAwardCell;
         if (awardCell != null)
         {
-            awardCell.InitAward(AwardType.Item, (long)mAwardList[index].num, mAwardList[index].tid);
+            awardCell.InitAward(AwardType.Item, mAwardList[index].num, mAwardList[index].tid);
         }
     }
 

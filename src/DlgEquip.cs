@@ -86,7 +86,7 @@ public class DlgEquip : DlgPanel
             List<KeyValuePair<int, UEIvtrItem>> itemList = ivtr.GetAllItemAndIndex();
             if (cell != null && itemList != null)
             {
-                DlgInventoryItem ivtrItem = (DlgInventoryItem)cell.GetComponent<DlgInventoryItem>();
+                DlgInventoryItem ivtrItem = cell.GetComponent<DlgInventoryItem>();
                 // The cell array is sized from the item list in UpdateShow; the list fetched here
                 // is bound-checked too, as it may be shorter if the bag has changed since.
                 if (index < mItemCells.LongLength && index < itemList.Count)

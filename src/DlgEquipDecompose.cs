@@ -372,15 +372,15 @@ public class DlgEquipDecompose : DlgPanel
         {
             return true;
         }
-        if (checkCondition[1] && CheckQuality(equip, (int)DataDef.QUALITY_GREEN))
+        if (checkCondition[1] && CheckQuality(equip, DataDef.QUALITY_GREEN))
         {
             return true;
         }
-        if (checkCondition[2] && CheckQuality(equip, (int)DataDef.QUALITY_BLUE))
+        if (checkCondition[2] && CheckQuality(equip, DataDef.QUALITY_BLUE))
         {
             return true;
         }
-        if (checkCondition[3] && CheckQuality(equip, (int)DataDef.QUALITY_PURPLE))
+        if (checkCondition[3] && CheckQuality(equip, DataDef.QUALITY_PURPLE))
         {
             return true;
         }

@@ -304,7 +304,7 @@ public class DlgEquipReinforce : DlgPanel
         tag = currDigree == 0 ? MAX_STAR_NUM - 1 : (currDigree - 1);
 		// Once the tier reaches 8 (level 80 or above), every star shows the last sprite without
 		// blinking, and the method returns 0.
-		if ((int)currStar >= StarSp.Length)
+		if (currStar >= StarSp.Length)
 		{
 			for (int i = 0; i < MAX_STAR_NUM; ++i)
 			{

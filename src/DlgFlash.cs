@@ -359,7 +359,7 @@ public class DlgFlash : DlgPanel
 
                 if (_equipSlider != null)
                 {
-                    _equipSlider.value = (float)curReinforceLv / (float)EquipLVRequired;
+                    _equipSlider.value = (float)curReinforceLv / EquipLVRequired;
                 }
 
                 GemLvRequired = config.effect_require_gem_lvl[_data[index].lv - 1];
@@ -388,7 +388,7 @@ public class DlgFlash : DlgPanel
                         }
                         if (_gemSlider != null)
                         {
-                            _gemSlider.value = (float)curGemLv / (float)GemLvRequired;
+                            _gemSlider.value = (float)curGemLv / GemLvRequired;
                         }
                     }
                     else

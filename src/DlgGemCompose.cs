@@ -392,7 +392,7 @@ public class DlgGemCompose : DlgPanel
 				}
 
 				//需要合成宝石的次数，下次递归的时候使用
-				composeTime = (int)(totalNum + needNum) / data.essence.compose_need_essence;
+				composeTime = (totalNum + needNum) / data.essence.compose_need_essence;
 
 				// Each missing gem costs that gem's listed price in premium currency.
 				needCash = needCash + needNum * GetReplaceCash((int)data.essence.id);

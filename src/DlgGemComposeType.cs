@@ -116,7 +116,7 @@ public class DlgGemComposeType : MonoBehaviour {
 			}
 			else
 			{
-				label.text = (string)string.Format(UEGlobal.GetString("GEM_COMPOSE_NAME"),mShowInfo[index].composeInfo.name,composeLevel);
+				label.text = string.Format(UEGlobal.GetString("GEM_COMPOSE_NAME"),mShowInfo[index].composeInfo.name,composeLevel);
 			}
 		}
 	}

@@ -412,7 +412,7 @@ public class DlgGemInlay : DlgPanel
                         string popTitle = UEGlobal.GetString("GEM_TITLE");  
                         //弹出宝石镶嵌确认 非绑定
                         UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, popMsg, popTitle, InlayPopUpBack,
-                            mCurSelectEquipIndex, mGemList[index].Slot, (int)mCurSlotIndex, false);
+                            mCurSelectEquipIndex, mGemList[index].Slot, mCurSlotIndex, false);
                     }
                     else
                     {

@@ -31,8 +31,8 @@ public class DlgHealthyGameNotice : DlgPanel
 
 		if(texture != null && this.isFullScreen)
 		{
-			float width_scale = (float) UnityEngine.Screen.width / (float) texture.width;
-			float height_scale = (float) UnityEngine.Screen.height / (float) texture.height;
+			float width_scale = (float) UnityEngine.Screen.width / texture.width;
+			float height_scale = (float) UnityEngine.Screen.height / texture.height;
 
 			//那么对于不同的设备上，最终图片的宽高都会按等比缩放至fit整个屏幕。
 			//因为如果不等比缩放，就会出现图片被拉扯变形。

@@ -294,7 +294,7 @@ public class DlgHostInfo : DlgPanel
             return;
         }
 
-        DlgFightPointTip dlg = (DlgFightPointTip)UEGlobal.GetUIMan().OpenDialog<DlgFightPointTip>(false);
+        DlgFightPointTip dlg = UEGlobal.GetUIMan().OpenDialog<DlgFightPointTip>(false);
     }
 
     void VipBtnClick()
@@ -304,7 +304,7 @@ public class DlgHostInfo : DlgPanel
             UEGlobal.ShowNotify(UEGlobal.GetString("ARENA_FORBID"), DlgTipMan.MessageType.ERROR);
             return;
         }
-        DlgChargeMain newdlg = (DlgChargeMain)UEGlobal.GetUIMan().OpenDialog<DlgChargeMain>(false);
+        DlgChargeMain newdlg = UEGlobal.GetUIMan().OpenDialog<DlgChargeMain>(false);
         if(newdlg != null)
             newdlg.ClickTab(DlgChargeMain.ChargeTab.VIP);
     }
@@ -384,7 +384,7 @@ public class DlgHostInfo : DlgPanel
         // selected if the open actually left the dialog visible.
         UEGlobal.GetUIMan().CloseDialog<DlgHostMain>();
         UEGlobal.GetUIMan().CloseDialog<DlgHostInfo>();
-        DlgAdventureMain dlg = (DlgAdventureMain)UEGlobal.GetUIMan().OpenDialog<DlgAdventureMain>(false);
+        DlgAdventureMain dlg = UEGlobal.GetUIMan().OpenDialog<DlgAdventureMain>(false);
         if(dlg != null && dlg.IsShow())
             dlg.OpenSubPanel(DlgAdventureMain.TabType.ADVENTURE);
     }

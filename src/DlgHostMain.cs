@@ -87,8 +87,8 @@ public class DlgHostMain : DlgPanel
     {
         base.Close();
         // Close assumes OnPostInit has already filled childs; a null array would throw here.
-        DlgPanel dlgHostInfo = childs[0] as DlgPanel;
-        DlgPanel dlgGameSetting = childs[1] as DlgPanel;
+        DlgPanel dlgHostInfo = childs[0];
+        DlgPanel dlgGameSetting = childs[1];
         if (dlgHostInfo!=null)
         {
             dlgHostInfo.Close();
@@ -101,7 +101,7 @@ public class DlgHostMain : DlgPanel
 
     public void OnTakePhotoClicked()
     {
-        DlgSharePictures dlgphoto = (DlgSharePictures)UEGlobal.GetUIMan().OpenDialog<DlgSharePictures>(false);
+        DlgSharePictures dlgphoto = UEGlobal.GetUIMan().OpenDialog<DlgSharePictures>(false);
     }
 
     protected override void OnDestroy()

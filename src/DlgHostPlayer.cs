@@ -169,7 +169,7 @@ public class DlgHostPlayer : DlgChild
             return;
         }
 
-        DlgChargeMain newdlg = (DlgChargeMain)UEGlobal.GetUIMan().OpenDialog<DlgChargeMain>(false);
+        DlgChargeMain newdlg = UEGlobal.GetUIMan().OpenDialog<DlgChargeMain>(false);
         if (newdlg != null)
             newdlg.ClickTab(DlgChargeMain.ChargeTab.VIP);
     }

@@ -66,7 +66,7 @@ internal class DlgInstanceDPSRankCell : DlgScrollCell
 			{
 				// Share of all damage to one decimal place: for example, 250 of 1000 gives
 				// "(25.0%)".
-				TeamDPSPercentLabel.text = "(" + ((float)info.damage * 100f / (float)allDamage).ToString("0.0") + "%)";
+				TeamDPSPercentLabel.text = "(" + (info.damage * 100f / allDamage).ToString("0.0") + "%)";
 			}
 		}
 		string groupName = UEGlobal.GetPlayerName(info.roleid, false);
@@ -87,7 +87,7 @@ internal class DlgInstanceDPSRankCell : DlgScrollCell
 		}
 		if (harmProgress != null)
 		{
-			harmProgress.value = (float)info.damage / (float)num;
+			harmProgress.value = (float)info.damage / num;
 		}
 	}
 }

@@ -98,18 +98,18 @@ public class DlgInstanceResult : Dlg3DPanel
 		{
 			return;
 		}
-		DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig((uint)cmd.inst_id);
+		DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig(cmd.inst_id);
 		if (dungeonConfig != null)
 		{
 			if (this.FastTimeLabel != null)
 			{
-				this.FastTimeLabel.text = string.Format(UEGlobal.GetString("DUNGEON_FAST_TIME"), UIUtility.TimeToString((int)dungeonConfig.eva_time_limit));
+				this.FastTimeLabel.text = string.Format(UEGlobal.GetString("DUNGEON_FAST_TIME"), UIUtility.TimeToString(dungeonConfig.eva_time_limit));
 			}
 			if (this.FastStar != null)
 			{
 				// The speed star needs a pass grade and a time at or under the limit; both sides
 				// are widened to long before they are compared.
-				if ((long)cmd.used_time <= (long)((ulong)dungeonConfig.eva_time_limit) && cmd.grade > 0)
+				if (cmd.used_time <= (long)((ulong)dungeonConfig.eva_time_limit) && cmd.grade > 0)
 				{
 					this.FastStar.SetActive(true);
 				}
@@ -141,7 +141,7 @@ public class DlgInstanceResult : Dlg3DPanel
 		this._rewardExp.text = cmd.exp.ToString();
 		if (this._useTime != null)
 		{
-			this._useTime.text = string.Format(UEGlobal.GetString("DUNGEON_VICTORY_TIME"), UIUtility.TimeToString((int)cmd.used_time));
+			this._useTime.text = string.Format(UEGlobal.GetString("DUNGEON_VICTORY_TIME"), UIUtility.TimeToString(cmd.used_time));
 		}
 		if (this.VictoryStar != null)
 		{

@@ -125,7 +125,7 @@ public class DlgInviteMessage : DlgPanel
 		}
 		if (effectFly)
 		{
-			float num = (float)UETimeUtil.GetMilliSecond() - beginTime;
+			float num = UETimeUtil.GetMilliSecond() - beginTime;
 			// After FlyTime seconds the effect is released, the first pending invite goes to the
 			// ball and the dialog closes.
 			if (num >= FlyTime * 1000f)

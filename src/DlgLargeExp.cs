@@ -111,7 +111,7 @@ public class DlgLargeExp : DlgChild ,UETipTweenMan.ITipTween
         if (mLevelUpExp != null && mDataType == DATA_TYPE.DT_PLAYER_LEVELEXP_CONFIG)
         {
             // level indexes player_levels directly; a level past the table's end throws.
-            CurLevelNeedExp = (long)mLevelUpExp.player_levels[level].need_exp;
+            CurLevelNeedExp = mLevelUpExp.player_levels[level].need_exp;
         }
     }
 

@@ -159,7 +159,7 @@ public class DlgLeagueActivityBase : DlgPanel
         if (TimeProgress != null)
         {
             // Fraction of time left: 300 of 1200 seconds gives 0.25.
-            TimeProgress.value = (float)mLeagueActivity.GetLeftSecond() / (float)mLeagueActivity.GetTotalSeconds();
+            TimeProgress.value = (float)mLeagueActivity.GetLeftSecond() / mLeagueActivity.GetTotalSeconds();
         }
     }
 

@@ -21,7 +21,7 @@ public class DlgLeagueActivityCell : DlgActivityInfoCell
 
     private void HelpBtnOnClick()
     {
-        DlgLeagueActivityHelp dlg = UEGlobal.GetUIMan().OpenDialog<DlgLeagueActivityHelp>(false) as DlgLeagueActivityHelp;
+        DlgLeagueActivityHelp dlg = UEGlobal.GetUIMan().OpenDialog<DlgLeagueActivityHelp>(false);
         if(dlg!=null)
         {
             // The help page index equals the cell index, so help objects must be ordered the same

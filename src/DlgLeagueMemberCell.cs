@@ -83,7 +83,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
       {
         // Offline time is shown in its largest whole unit: 1 day 5 hours reads as days only. Under
         // one second leaves the previous text in place.
-        TimeSpan lastTime = UETimeUtil.GetServDateTime().Subtract(UETimeUtil.MakeTime((Int32)member.offline_time));
+        TimeSpan lastTime = UETimeUtil.GetServDateTime().Subtract(UETimeUtil.MakeTime(member.offline_time));
 
         if (lastTime.Days > 0)
         {
@@ -260,7 +260,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     UEObserveMan.Get().Name = (Member.name.getString("UNICODE"));
     UEObserveMan.Get().ObservePlayerId = (Member.roleid);
 
-    UEC2SCmd.CmdPlayerEquipDetail((long)Member.roleid);
+    UEC2SCmd.CmdPlayerEquipDetail(Member.roleid);
   }
 
   public void FriendBtnOnClick()
@@ -357,7 +357,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     }
 
     //权限过低时，禁用下移、上移
-    if ((LEAGUE_CASTES)castes <= (LEAGUE_CASTES)Member.caste)
+    if (castes <= (LEAGUE_CASTES)Member.caste)
     {
         ImproveBtn.SetEnable(false);
         DeclineBtn.SetEnable(false);

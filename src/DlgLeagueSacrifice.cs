@@ -48,7 +48,7 @@ public class DlgLeagueSacrifice : DlgPanel
         UEC2SCmd.GetSacrificeData();
         mCount = new UECounter();
         // One-second tick, which drives the countdown label in RefreshTime.
-        mCount.period = (uint)UICommon.MSEC_PER_SEC;
+        mCount.period = UICommon.MSEC_PER_SEC;
 
         SPECIAL_ID_CONFIG config = UEDataUtil.GetSpecialIDConfig();
         if(config != null)

@@ -145,7 +145,7 @@ public class DlgMain : DlgPanel
         }
         if (UEGlobal.GetHostPackSet() != null)
         {
-            DlgInventory dlg = UEGlobal.GetUIMan().OpenDialog<DlgInventory>() as DlgInventory;
+            DlgInventory dlg = UEGlobal.GetUIMan().OpenDialog<DlgInventory>();
 
             if (dlg != null)
             {
@@ -240,7 +240,7 @@ public class DlgMain : DlgPanel
             return;
         }
 
-        DlgChatMain d = UEGlobal.GetUIMan().OpenDialog<DlgChatMain>(false) as DlgChatMain;
+        DlgChatMain d = UEGlobal.GetUIMan().OpenDialog<DlgChatMain>(false);
         if (d != null)
             d.SelectFriendTab(true);
     }
@@ -256,7 +256,7 @@ public class DlgMain : DlgPanel
             return;
         }
 
-        DlgChatMain d = UEGlobal.GetUIMan().OpenDialog<DlgChatMain>() as DlgChatMain;
+        DlgChatMain d = UEGlobal.GetUIMan().OpenDialog<DlgChatMain>();
         if (d != null)
             d.ShowMailList();
     }
@@ -851,7 +851,7 @@ public class DlgMain : DlgPanel
                 // Fraction of the cooldown still left; with period 1000 and counter 250 this gives
                 // (1000 - 250) / 1000 = 0.75. Values of 1 or more are skipped so the cover stays
                 // at the full 1 set by the click.
-                float amount = (float)(mMountCounter.period - mMountCounter.counter) / (float)mMountCounter.period;
+                float amount = (float)(mMountCounter.period - mMountCounter.counter) / mMountCounter.period;
                 if (MountBtnCover.fillAmount != amount && amount < 1)
                 {
                     MountBtnCover.fillAmount = amount;

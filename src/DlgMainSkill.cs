@@ -62,25 +62,25 @@ public class DlgMainSkill : DlgChild
 		base.OnInit();        
 
         // The servant button gets press and release but no long press.
-        _btns[(int)SkillBtnID.Big].SetOnPressDownCallback(OnPressBigBtn);
-        _btns[(int)SkillBtnID.Noraml1].SetOnPressDownCallback(OnPressBtn1);
-        _btns[(int)SkillBtnID.Noraml2].SetOnPressDownCallback(OnPressBtn2);
-        _btns[(int)SkillBtnID.Noraml3].SetOnPressDownCallback(OnPressBtn3);
-        _btns[(int)SkillBtnID.Noraml4].SetOnPressDownCallback(OnPressBtn4);
-        _btns[(int)SkillBtnID.Servant].SetOnPressDownCallback(OnPressBtnServant);
+        _btns[SkillBtnID.Big].SetOnPressDownCallback(OnPressBigBtn);
+        _btns[SkillBtnID.Noraml1].SetOnPressDownCallback(OnPressBtn1);
+        _btns[SkillBtnID.Noraml2].SetOnPressDownCallback(OnPressBtn2);
+        _btns[SkillBtnID.Noraml3].SetOnPressDownCallback(OnPressBtn3);
+        _btns[SkillBtnID.Noraml4].SetOnPressDownCallback(OnPressBtn4);
+        _btns[SkillBtnID.Servant].SetOnPressDownCallback(OnPressBtnServant);
 
-        _btns[(int)SkillBtnID.Big].SetOnPressUpCallback(OnReleaseBigBtn);
-        _btns[(int)SkillBtnID.Noraml1].SetOnPressUpCallback(OnReleaseBtn1);
-        _btns[(int)SkillBtnID.Noraml2].SetOnPressUpCallback(OnReleaseBtn2);
-        _btns[(int)SkillBtnID.Noraml3].SetOnPressUpCallback(OnReleaseBtn3);
-        _btns[(int)SkillBtnID.Noraml4].SetOnPressUpCallback(OnReleaseBtn4);
-        _btns[(int)SkillBtnID.Servant].SetOnPressUpCallback(OnReleaseBtnServant);
+        _btns[SkillBtnID.Big].SetOnPressUpCallback(OnReleaseBigBtn);
+        _btns[SkillBtnID.Noraml1].SetOnPressUpCallback(OnReleaseBtn1);
+        _btns[SkillBtnID.Noraml2].SetOnPressUpCallback(OnReleaseBtn2);
+        _btns[SkillBtnID.Noraml3].SetOnPressUpCallback(OnReleaseBtn3);
+        _btns[SkillBtnID.Noraml4].SetOnPressUpCallback(OnReleaseBtn4);
+        _btns[SkillBtnID.Servant].SetOnPressUpCallback(OnReleaseBtnServant);
 
-        _btns[(int)SkillBtnID.Big].SetOnLongPressCallback(OnLongPressBigBtn);
-        _btns[(int)SkillBtnID.Noraml1].SetOnLongPressCallback(OnLongPressBtn1);
-        _btns[(int)SkillBtnID.Noraml2].SetOnLongPressCallback(OnLongPressBtn2);
-        _btns[(int)SkillBtnID.Noraml3].SetOnLongPressCallback(OnLongPressBtn3);
-        _btns[(int)SkillBtnID.Noraml4].SetOnLongPressCallback(OnLongPressBtn4);
+        _btns[SkillBtnID.Big].SetOnLongPressCallback(OnLongPressBigBtn);
+        _btns[SkillBtnID.Noraml1].SetOnLongPressCallback(OnLongPressBtn1);
+        _btns[SkillBtnID.Noraml2].SetOnLongPressCallback(OnLongPressBtn2);
+        _btns[SkillBtnID.Noraml3].SetOnLongPressCallback(OnLongPressBtn3);
+        _btns[SkillBtnID.Noraml4].SetOnLongPressCallback(OnLongPressBtn4);
 
         mBtnType = SkillBtnType.NORMAL;
         mLastClickTime = 0;
@@ -88,7 +88,7 @@ public class DlgMainSkill : DlgChild
         mLongPressBtnId = -1;
 
         //记录展开时的按钮位置用来确定是折叠的方向
-        Vector3 unfoldSkillBtnPos = _btns[(int)SkillBtnID.Big].transform.localPosition;
+        Vector3 unfoldSkillBtnPos = _btns[SkillBtnID.Big].transform.localPosition;
         for (int i = 0; i < _btns.Length; i++)
         {
             if (_btns[i] != null)
@@ -134,7 +134,7 @@ public class DlgMainSkill : DlgChild
                 MountBtn.Show(false);
             }
             UEUITools.ResetTween(this, UNFOLD_TWEEN_ID);
-            for (int i = 0; i < (int)SkillBtnID.Count; ++i)
+            for (int i = 0; i < SkillBtnID.Count; ++i)
             {
                 if (_btns[i] != null)
                 {
@@ -145,7 +145,7 @@ public class DlgMainSkill : DlgChild
         else
         {
             UEUITools.ResetTween(this, FOLD_TWEEN_ID);
-            for (int i = 0; i < (int)SkillBtnID.Count; ++i)
+            for (int i = 0; i < SkillBtnID.Count; ++i)
             {
                 if (_btns[i] != null)
                 {
@@ -454,7 +454,7 @@ public class DlgMainSkill : DlgChild
         // Skill effects show only when fully unfolded in fighting and the shortcut holds a
         // non-default skill.
         bool effectShow = IsPlaying() == false && hostPlayer.PrepareFighting == true;
-        for (int i = 0; i < (int)SkillBtnID.Count; i++)
+        for (int i = 0; i < SkillBtnID.Count; i++)
         {
             if (_btns == null || i >= _btns.Length)
             {
@@ -467,13 +467,13 @@ public class DlgMainSkill : DlgChild
                 continue;
             }
 
-            if (i >= (int)SkillBtnID.Big && i < (int)SkillBtnID.Count)
+            if (i >= SkillBtnID.Big && i < SkillBtnID.Count)
             {
                 UEShortcutSkill sc = null;
                 DlgButtonSkill.IconState iconState = DlgButtonSkill.IconState.NONE;
                 // The servant slot always uses the servant shortcut, whether the host is
                 // transformed or not.
-                if (i == (int)SkillBtnID.Servant)
+                if (i == SkillBtnID.Servant)
                 {
                     sc = UEShortcutMan.Get().GetServantShortCut();
                     iconState = DlgButtonSkill.IconState.SHOW_ALL;
@@ -507,25 +507,25 @@ public class DlgMainSkill : DlgChild
     {
         // Button 1 stands for the whole bar's fold and tween state; without it the bar counts as
         // folded and idle.
-        if (SkillBtnID.Noraml1 < _btns.Length && _btns[(int)SkillBtnID.Noraml1] != null)
+        if (SkillBtnID.Noraml1 < _btns.Length && _btns[SkillBtnID.Noraml1] != null)
         {
-            return _btns[(int)SkillBtnID.Noraml1].IsUnfold();
+            return _btns[SkillBtnID.Noraml1].IsUnfold();
         }
         return false;
     }
 
     private bool IsPlaying()
     {
-        if (SkillBtnID.Noraml1 < _btns.Length && _btns[(int)SkillBtnID.Noraml1] != null)
+        if (SkillBtnID.Noraml1 < _btns.Length && _btns[SkillBtnID.Noraml1] != null)
         {
-            return _btns[(int)SkillBtnID.Noraml1].IsPlaying();
+            return _btns[SkillBtnID.Noraml1].IsPlaying();
         }
         return false;
     }
 
     private void MakeSureBtnsAlpha(bool isUnfold)
     {
-        for (int i = 0; i < (int)SkillBtnID.Count; ++i)
+        for (int i = 0; i < SkillBtnID.Count; ++i)
         {
             if (_btns == null || i >= _btns.Length)
             {

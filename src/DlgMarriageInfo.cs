@@ -272,7 +272,7 @@ public class DlgMarriageInfo : DlgPanel
         // still shows "repu/0".
         if (MarryProgressSp != null && curEndSection != 0)
         {
-            MarryProgressSp.fillAmount = (float)curMarryRepu / (float)curEndSection;
+            MarryProgressSp.fillAmount = (float)curMarryRepu / curEndSection;
         }
 
         // Only MARRIED and INDIVORCE change the buttons; in any other state they keep whatever was

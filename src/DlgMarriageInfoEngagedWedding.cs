@@ -583,7 +583,7 @@ public class DlgMarriageInfoEngagedWedding : DlgPanel
             // type 2 tries bound cash first.
             if (costType == 1)
             {
-                if (!treasureObj.CheckMoney((long)cost))
+                if (!treasureObj.CheckMoney(cost))
                 {
                     return;
                 }
@@ -592,7 +592,7 @@ public class DlgMarriageInfoEngagedWedding : DlgPanel
             {
                 bool useBindFirst = costType == 2;
                 long bindNum = 0;
-                if (!treasureObj.CheckCash((long)cost, ref bindNum, useBindFirst, true))
+                if (!treasureObj.CheckCash(cost, ref bindNum, useBindFirst, true))
                 {
                     return;
                 }

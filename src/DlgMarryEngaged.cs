@@ -80,7 +80,7 @@ public class DlgMarryEngaged : DlgPanel
         // seconds.
         if (mShowProgress)
         {
-            mTickTime = (float)(UEGlobal.GetGame().GetServGMTTime() - mBeginTime);
+            mTickTime = UEGlobal.GetGame().GetServGMTTime() - mBeginTime;
         }
     }
 

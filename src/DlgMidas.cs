@@ -781,7 +781,7 @@ public class DlgMidas : DlgPanel
         // neither amount is positive, the entry keeps all-zero fields.
         if (useBindCash > 0 && useCash > 0)
         {
-            data.diamondNum = (int)(useBindCash + useCash);
+            data.diamondNum = useBindCash + useCash;
             data.goldNum = midas.midas_get_money[times - 1];
             // The crit multiple is the gold received divided by one unboosted reward. With a table
             // value of 1000, goldNum 200 and getMoney 2400, that gives 2400 / 1200 = 2.
@@ -792,7 +792,7 @@ public class DlgMidas : DlgPanel
         }
         else if (useCash > 0)
         {
-            data.diamondNum = (int)useCash;
+            data.diamondNum = useCash;
             data.goldNum = midas.midas_get_money[times - 1];
             data.critNum = (int)(getMoney / (midas.midas_get_money[times - 1] + goldNum));
             data.bind = false;
@@ -801,7 +801,7 @@ public class DlgMidas : DlgPanel
         }
         else if (useBindCash > 0)
         {
-            data.diamondNum = (int)useBindCash;
+            data.diamondNum = useBindCash;
             data.goldNum = midas.midas_get_money[times - 1];
             data.critNum = (int)(getMoney / (midas.midas_get_money[times - 1] + goldNum));
             data.bind = true;

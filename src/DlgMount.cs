@@ -538,7 +538,7 @@ public class DlgMount : DlgPanel
 				{
 					return;
 				}
-                MountUnlockNum1.text = string.Format("{0}/{1}", (int)taskMan.GetTaskCompleteCount(firstTask), (int)firstCount);
+                MountUnlockNum1.text = string.Format("{0}/{1}", taskMan.GetTaskCompleteCount(firstTask), (int)firstCount);
                 if (taskMan.GetTaskCompleteCount(firstTask) >= firstCount)
                 {
                     firstEnough = true;
@@ -561,7 +561,7 @@ public class DlgMount : DlgPanel
 				{
 					return;
 				}
-                MountUnlockNum2.text = string.Format("{0}/{1}", (int)taskMan.GetTaskCompleteCount(secondTask), (int)secondCount);
+                MountUnlockNum2.text = string.Format("{0}/{1}", taskMan.GetTaskCompleteCount(secondTask), (int)secondCount);
                 if (taskMan.GetTaskCompleteCount(secondTask) >= secondCount)
                 {
                     secondEnough = true;
@@ -2436,7 +2436,7 @@ public class DlgMount : DlgPanel
         // Places the end anchor at the current fill on the bar. Fill runs 0..1 and the bar pivot
         // is its centre, so subtracting 0.5 maps the fill to a horizontal offset. Example: fill
         // 0.3 on a 400-wide foreground gives (0.3 - 0.5) * 400 = -80 from the bar's x.
-        mBreakEffectNodeEnd.transform.localPosition = new Vector3(((float)mLastBless - 0.5f) * ProgressBar.foregroundWidget.width + ProgressBar.transform.localPosition.x, ProgressBar.transform.localPosition.y, 0);
+        mBreakEffectNodeEnd.transform.localPosition = new Vector3((mLastBless - 0.5f) * ProgressBar.foregroundWidget.width + ProgressBar.transform.localPosition.x, ProgressBar.transform.localPosition.y, 0);
 
         Vector3 beginPos = mBreakEffectNodeBegin.transform.position;
         Vector3 endPos = mBreakEffectNodeEnd.transform.position;
@@ -2622,7 +2622,7 @@ public class DlgMount : DlgPanel
         UEHostMount.MountInfo.UnLockMount data = mMount.GetUnlockMountInfo(mCurSelMountID);
         if (data != null)
         {
-            int itemID = (int)mMount.GetMountStageConfigByLevel(data.MountID, data.MountLevel).up_star_need_item_id;
+            int itemID = mMount.GetMountStageConfigByLevel(data.MountID, data.MountLevel).up_star_need_item_id;
             UIUtility.ShowIvtrItemHover((uint)itemID, DlgEquipHover.From.Other);
         }
     }

@@ -114,7 +114,7 @@ public class DlgSelectRole : DlgPanel
 				_enterGame.Hide();
 			}
 
-			game.SelRoleInfo = (NetRoleInfo)mCharInfoMap[_gridView.CurSelectlIndex];
+			game.SelRoleInfo = mCharInfoMap[_gridView.CurSelectlIndex];
 			if( UEGlobal.IsUseChannelSDK() )
 			{
 				SDKMan.GetInstance().LoginRoleInfo(RoleInfoSendType.LOGIN,  game.SelRoleInfo.id, UEDataUtil.UnmarshalString(game.SelRoleInfo.name ), game.SelRoleInfo.level, game.SelRoleInfo.league_id);

@@ -126,7 +126,7 @@ public class DlgSkinCell : DlgScrollCell
             UEInventory inv = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK);
             if (inv != null)
             {
-                int haveCount = (int)inv.GetItemTotalNum(BaseConf.unlock_item_id);
+                int haveCount = inv.GetItemTotalNum(BaseConf.unlock_item_id);
                 // Item-based skins can unlock when the pack holds enough items for any duration;
                 // tiers with a count of 0 are treated as unavailable and skipped.
                 if (haveCount >= BaseConf.unlock_item_num_forever)

@@ -1187,7 +1187,7 @@ public class DlgStrengthPoint : DlgPanel
                     {
                         para.SpritesLst = mSpritesLst;
                         para.MoneyEachTime = (int)((long)data.NumGet / curSpriteNum);
-                        para.MoneyGet = (int)data.NumGet / curSpriteNum;
+                        para.MoneyGet = data.NumGet / curSpriteNum;
                         para.SwitchSecondDrop = false;
                         para.TipType = 1;
                         para.MoneyBase = vitalBase;

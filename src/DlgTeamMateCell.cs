@@ -205,7 +205,7 @@ class DlgTeamMateCell : DlgGridCell
     public void RefreshMemberInfo(LANRAREL.Rpcdata.TeamMemberInfo memberInfo)
     {
         // Divides by max_hp. A max_hp of 0 yields NaN or infinity for the slider.
-        _hpBar.value = (float)memberInfo.hp / (float)memberInfo.max_hp;
+        _hpBar.value = (float)memberInfo.hp / memberInfo.max_hp;
     }
 
     /// <summary>

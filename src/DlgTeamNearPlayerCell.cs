@@ -63,7 +63,7 @@ public class DlgTeamNearPlayerCell : DlgScrollCell
             GenderLabel.text = UEPlayerUtil.GetGenderName(member.Gender);
         }
 
-        switch ((DlgTeamNearPlayer.Recommend_Type)member.RecommendType)
+        switch (member.RecommendType)
         {
             case DlgTeamNearPlayer.Recommend_Type.near_player:
                 if (InviteBtn != null)

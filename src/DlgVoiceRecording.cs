@@ -23,6 +23,6 @@ public class DlgVoiceRecording : DlgPanel
         _cnt.IncCounter((uint)(Time.deltaTime * 1000));
 
 		if (_voiceSlider != null)
-			_voiceSlider.value = (float)_cnt.counter / (float)_cnt.period;
+			_voiceSlider.value = (float)_cnt.counter / _cnt.period;
     }
 }

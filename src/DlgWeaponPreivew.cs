@@ -163,7 +163,7 @@ public class DlgWeaponPreivew : Dlg3DViewPort
         if (weapon != null)
         {
             // Gender 0 selects the male model; every other value selects the female model.
-            uint modelID = (uint)((gender == 0) ? weapon.file_model_male : weapon.file_model_female);
+            uint modelID = (gender == 0) ? weapon.file_model_male : weapon.file_model_female;
 
             string res = UEGlobal.GetDataMan().GetPathByID(modelID);
 

@@ -369,7 +369,7 @@ public class DlgWing : DlgPanel {
                 }
                 else
                 {
-                    float number = (float)(dataConfig.attr_item[i].attr_base + dataConfig.attr_item[i].attr_max_num) / 20.0f;
+                    float number = (dataConfig.attr_item[i].attr_base + dataConfig.attr_item[i].attr_max_num) / 20.0f;
                     AttrValueLocked[showCount].text = string.Format("{0}%", number.ToString("0.##"));
                 }
                 // count++  
@@ -570,15 +570,15 @@ public class DlgWing : DlgPanel {
                 }
                 else
                 {
-                    float number1 = (float)dataConfig.attr_item[i].attr_base / 20.0f;
-                    float number2 = (float)info.attrValue[i] / 20.0f;
+                    float number1 = dataConfig.attr_item[i].attr_base / 20.0f;
+                    float number2 = info.attrValue[i] / 20.0f;
                     AttrBaseUpgrade[countAttr].text = string.Format("{0}%", number1.ToString("0.##"));
                     // attrValue
                     AttrValueUpgrade[countAttr].text = string.Format("+{0}%", number2.ToString("0.##"));
                 }
 
                 // attrbar
-                AttrProgressBarUpgrade[countAttr].value = (float)info.attrValue[i] / (float)dataConfig.attr_item[i].attr_max_num;
+                AttrProgressBarUpgrade[countAttr].value = (float)info.attrValue[i] / dataConfig.attr_item[i].attr_max_num;
                 // count ++
                 countAttr++;
             }
@@ -641,7 +641,7 @@ public class DlgWing : DlgPanel {
         for (int i = 0; i < cellData.Count; i++)
         {
             UInt32 timeStamp = mWing.GetActiveTimeStamp((UInt32)cellData[i].wingID);
-            if (cellData[i].wingID == (long)UEGlobal.GetHostPlayer().WingID
+            if (cellData[i].wingID == UEGlobal.GetHostPlayer().WingID
                 && (mWing.CanCurWingBeCalled(cellData[i].wingID) || timeStamp > 0))
             {
                 cellData[i].isActive = true;
@@ -692,7 +692,7 @@ public class DlgWing : DlgPanel {
                 }
                 else
                 {
-                    float number = (float)(dataConfig.attr_item[i].attr_max_num + dataConfig.attr_item[i].attr_base) / 20.0f;
+                    float number = (dataConfig.attr_item[i].attr_max_num + dataConfig.attr_item[i].attr_base) / 20.0f;
                     AttrValueOK[count].text = string.Format("{0}%", number.ToString("0.##"));
                 }
                 // count ++
@@ -716,13 +716,13 @@ public class DlgWing : DlgPanel {
         {
             // bFirstWing forces the worn-wing display even when the shown wing is not the worn
             // one.
-            if (info.id == (long)UEGlobal.GetHostPlayer().WingID || bFirstWing)
+            if (info.id == UEGlobal.GetHostPlayer().WingID || bFirstWing)
             {
                 SwitchShapeBtn.SetEnable(false);
                 SwitchLabel.text = UEGlobal.GetString("WING_SWITCH_ACTIVE");
                 for (int i = 0; i < cellData.Count; i++)
                 {
-                    if (cellData[i].wingID == (long)UEGlobal.GetHostPlayer().WingID)
+                    if (cellData[i].wingID == UEGlobal.GetHostPlayer().WingID)
                     {
                         cellData[i].isActive = true;
                     }
@@ -739,7 +739,7 @@ public class DlgWing : DlgPanel {
         for (int i = 0; i < cellData.Count; i++)
         {
             UInt32 timeStamp = mWing.GetActiveTimeStamp((UInt32)cellData[i].wingID);
-            if (cellData[i].wingID == (long)UEGlobal.GetHostPlayer().WingID
+            if (cellData[i].wingID == UEGlobal.GetHostPlayer().WingID
                 && (mWing.CanCurWingBeCalled(cellData[i].wingID) || timeStamp > 0))
             {
                 cellData[i].isActive = true;
@@ -812,9 +812,9 @@ public class DlgWing : DlgPanel {
         if (BlessBar != null && !FireEffect)
         {
             // Bless is a 0..100 value; 40 fills the bar to 0.4.
-            BlessBar.value = (float)info.bless / 100.0f;
+            BlessBar.value = info.bless / 100.0f;
         }
-        mLastBless = (float)info.bless / 100.0f;
+        mLastBless = info.bless / 100.0f;
 
         if(SwitchShapeBtn != null)
         {
@@ -823,7 +823,7 @@ public class DlgWing : DlgPanel {
 
         // item
         int hostHave = UEGlobal.GetHostPackSet() != null ? UEGlobal.GetHostPackSet().GetItemNum(dataConfig.active_need_item_id, true) : 0;
-        int theNeed = (int)dataConfig.active_need_item_num;
+        int theNeed = dataConfig.active_need_item_num;
 
         DATA_TYPE dtype;
         MINION_MATERIAL_ESSENCE data = UEGlobal.GetDataMan().GetData(dataConfig.active_need_item_id, ID_SPACE.ID_SPACE_ESSENCE, out dtype) 
@@ -906,7 +906,7 @@ public class DlgWing : DlgPanel {
             // name
             for (int i = 0; i < mWingXml.Count; i++)
             {
-                if (cellData[index].wingID == (long)mWingXml[i].tid)
+                if (cellData[index].wingID == mWingXml[i].tid)
                 {
                     cellData[index].name = mWingXml[i].name;
                     break;
@@ -917,7 +917,7 @@ public class DlgWing : DlgPanel {
             for (int i = 0; i < cellData.Count; i++)
             {
                 UInt32 timeStamp = mWing.GetActiveTimeStamp((UInt32)cellData[i].wingID);
-                if (cellData[i].wingID == (long)UEGlobal.GetHostPlayer().WingID
+                if (cellData[i].wingID == UEGlobal.GetHostPlayer().WingID
                     && (mWing.CanCurWingBeCalled(cellData[i].wingID) || timeStamp > 0))
                 {
                     cellData[i].isActive = true;
@@ -946,7 +946,7 @@ public class DlgWing : DlgPanel {
             // check cellData
             for (int i = 0; i < cellData.Count; i++)
             {
-                if (cellData[i].wingID == (long)UEGlobal.GetHostPlayer().WingID)
+                if (cellData[i].wingID == UEGlobal.GetHostPlayer().WingID)
                 {
                     cellData[i].isActive = true;
                 }
@@ -1000,7 +1000,7 @@ public class DlgWing : DlgPanel {
             UpdateTimeStamp(id);
             for (int i = 0; i < cellData.Count; i++)
             {
-                if (cellData[i].wingID == (long)id)
+                if (cellData[i].wingID == id)
                 {
                     cellData[i].isTimeActive = true;
                     break;
@@ -1015,7 +1015,7 @@ public class DlgWing : DlgPanel {
             UpdateTimeStamp(id);
             for (int i = 0; i < cellData.Count; i++)
             {
-                if (cellData[i].wingID == (long)id)
+                if (cellData[i].wingID == id)
                 {
                     cellData[i].isTimeActive = false;
                     break;
@@ -1067,12 +1067,12 @@ public class DlgWing : DlgPanel {
         UITweenPlay(mCurSelWingID, preSelectID);
 
         // check switch btn
-        if (SwitchShapeBtn.gameObject.activeSelf && cellData[index].wingID != (long)UEGlobal.GetHostPlayer().WingID)
+        if (SwitchShapeBtn.gameObject.activeSelf && cellData[index].wingID != UEGlobal.GetHostPlayer().WingID)
         {
             SwitchShapeBtn.SetEnable(true);
             SwitchLabel.text = UEGlobal.GetString("WING_SWITCH_NOTACTIVE");
         }
-        else if (SwitchShapeBtn.gameObject.activeSelf && cellData[index].wingID == (long)UEGlobal.GetHostPlayer().WingID)
+        else if (SwitchShapeBtn.gameObject.activeSelf && cellData[index].wingID == UEGlobal.GetHostPlayer().WingID)
         {
             SwitchShapeBtn.SetEnable(false);
             SwitchLabel.text = UEGlobal.GetString("WING_SWITCH_ACTIVE");
@@ -1080,7 +1080,7 @@ public class DlgWing : DlgPanel {
             for (int i = 0; i < cellData.Count; i++)
             {
                 UInt32 timeStamp = mWing.GetActiveTimeStamp((UInt32)cellData[i].wingID);
-                if (cellData[i].wingID == (long)UEGlobal.GetHostPlayer().WingID
+                if (cellData[i].wingID == UEGlobal.GetHostPlayer().WingID
                     && (mWing.CanCurWingBeCalled(cellData[i].wingID) || timeStamp > 0))
                 {
                     cellData[i].isActive = true;
@@ -1215,10 +1215,10 @@ public class DlgWing : DlgPanel {
 
         // Second target sits at the new bless ratio, the far end the effect moves to after the
         // first leg reaches the old fill edge.
-        mBreakEffectNodeEndSecond.transform.localPosition = new Vector3(((float)bless / 100.0f - 0.5f) * BlessBar.foregroundWidget.width + BlessBar.transform.localPosition.x, BlessBar.transform.localPosition.y, 0);
+        mBreakEffectNodeEndSecond.transform.localPosition = new Vector3((bless / 100.0f - 0.5f) * BlessBar.foregroundWidget.width + BlessBar.transform.localPosition.x, BlessBar.transform.localPosition.y, 0);
         // Rate the bar fills per second so it covers the gap in 0.2s, the window Tick uses; from
         // 0.30 to 0.50 the rate is (0.50 - 0.30) / 0.2 = 1.0 per second.
-        mBlessDelta = ((float)bless / 100.0f - mLastBless) / 0.2f;
+        mBlessDelta = (bless / 100.0f - mLastBless) / 0.2f;
     }
 
     public void UITweenPlay(int nowID, int preID = 0)
@@ -1382,7 +1382,7 @@ public class DlgWing : DlgPanel {
                             LimitTimeActiveBtn.SetEnable(true);
                             LimitTimeObj.gameObject.SetActive(true);
                             LimitActiveTitleLabel.gameObject.SetActive(true);
-                            LimitActiveTitleLabel.text = string.Format(UEGlobal.GetString("WING_TIMELIMITTITLE"), (UInt32)limitTime0);
+                            LimitActiveTitleLabel.text = string.Format(UEGlobal.GetString("WING_TIMELIMITTITLE"), limitTime0);
                             break;
                         }
                     }
@@ -1449,7 +1449,7 @@ public class DlgWing : DlgPanel {
         {
             for (int i = 0; i < cellData.Count; i++)
             {
-                if(cellData[i].wingID == (long)id)
+                if(cellData[i].wingID == id)
                 {
                     ScrollView.SelectCell(i, true);
                 }
