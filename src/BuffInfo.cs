@@ -92,7 +92,7 @@ public class BuffInfo
         {
             return 0;
         }
-        return (float)buffCounter.counter / (float)buffCounter.period;
+        return (float)buffCounter.counter / buffCounter.period;
     }
 
     public string GetIconFile()

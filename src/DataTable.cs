@@ -496,19 +496,19 @@ public class CHARGE_RATIO_CONFIG : DATA_CONFIG
 			// These values are stored as 32-bit integers and widened to float, not read with
 			// ReadSingle. A stored 35 becomes 35f. Switching to ReadSingle would reinterpret the
 			// same four bytes as a different number.
-			this.greenProb[i] = (float)br.ReadInt32();
+			this.greenProb[i] = br.ReadInt32();
 		}
 		for (int j = 0; j < this.blueProb.Length; j++)
 		{
-			this.blueProb[j] = (float)br.ReadInt32();
+			this.blueProb[j] = br.ReadInt32();
 		}
 		for (int k = 0; k < this.purpleProb.Length; k++)
 		{
-			this.purpleProb[k] = (float)br.ReadInt32();
+			this.purpleProb[k] = br.ReadInt32();
 		}
 		for (int l = 0; l < this.orangeProb.Length; l++)
 		{
-			this.orangeProb[l] = (float)br.ReadInt32();
+			this.orangeProb[l] = br.ReadInt32();
 		}
 	}
 }

@@ -352,7 +352,7 @@ public class ShadowManager
     public void Tick()
     {
         // Picks up config changes every frame; each change fully rebuilds the shadow objects.
-        if (_shadowEnable && (int)UEGlobal.GetConfig().SysSet.ShadowLevel != (int)shadowLvl)
+        if (_shadowEnable && UEGlobal.GetConfig().SysSet.ShadowLevel != (int)shadowLvl)
         {
             SetShadowLv((ShadowLv)UEGlobal.GetConfig().SysSet.ShadowLevel);
         }

@@ -59,7 +59,7 @@ public class UEC2SCmd
         char[] msg = rawcmd.ToCharArray();
         for (int i = 0; i < msg.Length; i++ )
         {
-            cmd.actualData.marshal((ushort)msg[i]);
+            cmd.actualData.marshal(msg[i]);
         }
         SendGSCmd(cmd);
     }

@@ -426,7 +426,7 @@ public class UEC2SDlv
         if (pack >= 0)
         {
             ChatEquipItemC2S item = new ChatEquipItemC2S();
-            item.cmd_id = (byte)0;
+            item.cmd_id = 0;
             item.where = (byte)pack;
             item.index = (short)slot;
 
@@ -460,7 +460,7 @@ public class UEC2SDlv
         if (pack >= 0)
         {
             ChatEquipItemC2S item = new ChatEquipItemC2S();
-            item.cmd_id = (byte)0;
+            item.cmd_id = 0;
             item.where = (byte)pack;
             item.index = (short)slot;
 

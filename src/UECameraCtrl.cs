@@ -99,7 +99,7 @@ public class UECameraCtrl
             if (!mCntRotate.IsFull())
             {
                 // Linear blend over period ms: with period 100 and counter 40 the factor is 0.4.
-                float factor = (float)mCntRotate.counter / (float)mCntRotate.period;
+                float factor = (float)mCntRotate.counter / mCntRotate.period;
                 mQuaternion = Quaternion.Lerp(mQuatStart, mQuatEnd, factor);
             }
             else
@@ -114,7 +114,7 @@ public class UECameraCtrl
         {
             if (!mCntTrans.IsFull())
             {
-                float factor = (float)mCntTrans.counter / (float)mCntTrans.period;
+                float factor = (float)mCntTrans.counter / mCntTrans.period;
                 Pos = Vector3.Lerp(mPosStart, mPosEnd, factor);
             }
             else

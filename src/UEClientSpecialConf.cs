@@ -188,7 +188,7 @@ public class UEClientSpecialConf : UEXmlConfigBase
     /// </summary>
     protected override void ParseData(XmlDocument document)
     {
-        XmlElement pRootElement = (XmlElement)document["Root"];
+        XmlElement pRootElement = document["Root"];
 
         XmlNodeList nodeList = pRootElement.GetElementsByTagName("ConstNumList");
         if (nodeList != null && nodeList.Count > 0)

@@ -449,7 +449,7 @@ public class UEConfig {
 	}
 	
 	public void DefaultGameSetting(ref GameSetting gs) {
-		gs.PVPMask = (sbyte)UENetDef.PVP_ATTACK_MODEL.PVPMODEL_JUSTICE;
+		gs.PVPMask = UENetDef.PVP_ATTACK_MODEL.PVPMODEL_JUSTICE;
 		gs.isGameCam2DMode = false;
 		gs.traceTask = 0;
 		gs.traceBranchTask = 0;

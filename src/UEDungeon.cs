@@ -199,7 +199,7 @@ public class UEDungeon
         
         // Run time grows only while the host is inside an instance that has a countdown; deltaTime
         // is converted from milliseconds to seconds.
-        if (UEPlayerUtil.IsHostInInstance() && CountDownTime > 0) this.UsedTime += (float)deltaTime * 0.001f;
+        if (UEPlayerUtil.IsHostInInstance() && CountDownTime > 0) this.UsedTime += deltaTime * 0.001f;
     }//end of Tick
 
     public void Clear()
@@ -269,7 +269,7 @@ public class UEDungeon
     {
         if (!needCounter) return;
         this.CurTemplID = tempID;
-        DYNAMIC_INSTANCE_CONFIG di = UEDataUtil.GetDungeonConfig((uint)this.CurTemplID);
+        DYNAMIC_INSTANCE_CONFIG di = UEDataUtil.GetDungeonConfig(this.CurTemplID);
         if (di != null)
         {
             this.mStayCounter.period = di.count_down_on_finish * 1000;
@@ -347,15 +347,15 @@ public class UEDungeon
             {
                 if (difficulty == 1 || difficulty == 2)//普通 or 困难
                 {
-                    resetTime = (int)config.level_conf[vipLevel].max_dungeon_buy_times;
+                    resetTime = config.level_conf[vipLevel].max_dungeon_buy_times;
                 }
                 else if (difficulty == 3)//噩梦
                 {
-                    resetTime = (int)config.level_conf[vipLevel].hell_instance_reset_time;
+                    resetTime = config.level_conf[vipLevel].hell_instance_reset_time;
                 }
                 else if (difficulty == 4)//地狱
                 {
-                    resetTime = (int)config.level_conf[vipLevel].inferno_instance_reset_time;
+                    resetTime = config.level_conf[vipLevel].inferno_instance_reset_time;
                 }
             }
         }
@@ -389,14 +389,14 @@ public class UEDungeon
         for (int i = 0; i < data.count2; i++)
         {
             int resetMax = -1;
-            if (!this.mMapDifficultyResetTimes.TryGetValue((int)data.ResetTimes[i].difficulty, out resetMax))
+            if (!this.mMapDifficultyResetTimes.TryGetValue(data.ResetTimes[i].difficulty, out resetMax))
             {
                 //创建新的
-                this.mMapDifficultyResetTimes.Add((int)data.ResetTimes[i].difficulty, (int)data.ResetTimes[i].reset_times);
+                this.mMapDifficultyResetTimes.Add(data.ResetTimes[i].difficulty, data.ResetTimes[i].reset_times);
             }
             else
             {
-                this.mMapDifficultyResetTimes[(int)data.ResetTimes[i].difficulty] = (int)data.ResetTimes[i].reset_times;
+                this.mMapDifficultyResetTimes[data.ResetTimes[i].difficulty] = data.ResetTimes[i].reset_times;
             }
         }
 
@@ -456,11 +456,11 @@ public class UEDungeon
             if (!this.mMapInstanceIDStarNum.TryGetValue(data.grades[i].instance_tid, out resetMax))
             {
                 //创建新的
-                this.mMapInstanceIDStarNum.Add(data.grades[i].instance_tid, (int)data.grades[i].grade);
+                this.mMapInstanceIDStarNum.Add(data.grades[i].instance_tid, data.grades[i].grade);
             }
             else
             {
-                this.mMapInstanceIDStarNum[data.grades[i].instance_tid] = (int)data.grades[i].grade;
+                this.mMapInstanceIDStarNum[data.grades[i].instance_tid] = data.grades[i].grade;
             }
         }
     }
@@ -630,7 +630,7 @@ public class UEDungeon
         }
 
         //1 模式为不允许重生
-        if ((int)hostPlayer.BindMode != 0)
+        if (hostPlayer.BindMode != 0)
         {
             if (showNotify)
             {
@@ -775,7 +775,7 @@ public class UEDungeon
                         UEGlobal.GetDungeon().GetDifficultyStr((DUNGEON_GRADE)configPrem.difficulty) : string.Empty;
                     notifyStr = string.Format(UEGlobal.GetString("TEAM_PRE_INSTANCE_STAR_LESS"), difficultyStr, configPrem.name);
                 }
-                int iEarnedStarNum = this.GetStarByInstanceID((int)config.premise_dungeon[i].premise_dungeon_id);
+                int iEarnedStarNum = this.GetStarByInstanceID(config.premise_dungeon[i].premise_dungeon_id);
                 if (iEarnedStarNum < config.premise_dungeon[i].premise_dungeon_score)
                 {
                     isReachedResult = false;

@@ -151,7 +151,7 @@ public class UEElsePlayer : UEPlayer
         // mount 0 and so on). This also resets leftovers when Init runs again on a reused object.
         if (DoHaveState((ulong)LANRAREL.StateTypes.STATE_CHANGE_SHAPE))
         {
-            ChangeShape((uint)info.infoState.idChanged);
+            ChangeShape(info.infoState.idChanged);
         }
         else
         {
@@ -162,7 +162,7 @@ public class UEElsePlayer : UEPlayer
         // the entity model is loaded, because it cannot follow a path before then.
         if (DoHaveState((ulong)LANRAREL.StateTypes2.STATES2_PATHMOVE))
         {
-            mNextPathMoveTID = (uint)info.infoState.tidPathMove;
+            mNextPathMoveTID = info.infoState.tidPathMove;
             mNextPathMoveIdx = info.infoState.pathMoveSeg;
             PathMoveStartSeg = true;
         }
@@ -174,7 +174,7 @@ public class UEElsePlayer : UEPlayer
         //servant
         if (DoHaveState((ulong)StateTypes2.STATES2_SERVANT))
         {
-            SetServant((uint)info.infoState.servantId);
+            SetServant(info.infoState.servantId);
         }
         else
         {
@@ -184,7 +184,7 @@ public class UEElsePlayer : UEPlayer
         //team following
         if (DoHaveState((ulong)StateTypes.STATE_TEAM_FOLLOW))
         {
-            SetFollowing((uint)info.infoState.followingId);
+            SetFollowing(info.infoState.followingId);
         }
         else
         {
@@ -307,7 +307,7 @@ public class UEElsePlayer : UEPlayer
                 if ((maskdel & (1 << i)) > 0)
                 {
                     mNewEquips[i] = 0;
-                    mNewEquipMask |= ((uint)1U << (i & 0x1F));
+                    mNewEquipMask |= (1U << (i & 0x1F));
                 }
             }
         }
@@ -322,7 +322,7 @@ public class UEElsePlayer : UEPlayer
                 if ((maskadd & (1 << i)) > 0)
                 {
                     mNewEquips[i] = data[idx++];
-                    mNewEquipMask |= ((uint)1U << (i & 0x1F));
+                    mNewEquipMask |= (1U << (i & 0x1F));
                 }
             }
         }
@@ -494,26 +494,26 @@ public class UEElsePlayer : UEPlayer
                 cmd.stage == 0)
             {
                 UEHeadDlgSkill hds = HeadDlgMan.Get3DTextInstance(UEHeadDlgMan.HeadDlgType.Skill) as UEHeadDlgSkill;
-                hds.Init(true, (float)essence.pray_time / 1000f, 0f);
+                hds.Init(true, essence.pray_time / 1000f, 0f);
                 HeadDlgMan.SetShow(UEHeadDlgMan.HeadDlgType.Skill, true);
 
                 DlgTarget curtarget = UEGlobal.GetCurTargetUI();
                 if (curtarget != null && curtarget.IsShow())
                 {
-                    curtarget.ShowSkillProgress(true, (float)essence.pray_time / 1000f, 0f, UEGlobal.GetDataMan().GetSkillTextByID(essence.display_name));
+                    curtarget.ShowSkillProgress(true, essence.pray_time / 1000f, 0f, UEGlobal.GetDataMan().GetSkillTextByID(essence.display_name));
                 }
             }
             else if (stepSkill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_REDUCE &&
                      cmd.stage == 0)
             {
                 UEHeadDlgSkill hds = HeadDlgMan.Get3DTextInstance(UEHeadDlgMan.HeadDlgType.Skill) as UEHeadDlgSkill;
-                hds.Init(false, (float)essence.pray_time / 1000f, 0f);
+                hds.Init(false, essence.pray_time / 1000f, 0f);
                 HeadDlgMan.SetShow(UEHeadDlgMan.HeadDlgType.Skill, true);
 
                 DlgTarget curtarget = UEGlobal.GetCurTargetUI();
                 if (curtarget != null && curtarget.IsShow())
                 {
-                    curtarget.ShowSkillProgress(false, (float)essence.pray_time / 1000f, 0f, UEGlobal.GetDataMan().GetSkillTextByID(essence.display_name));
+                    curtarget.ShowSkillProgress(false, essence.pray_time / 1000f, 0f, UEGlobal.GetDataMan().GetSkillTextByID(essence.display_name));
                 }
             }
         }
@@ -856,7 +856,7 @@ public class UEElsePlayer : UEPlayer
 
         BaseInfoReady = true;
 
-        ((Component)ObjTransform).gameObject.name = "ELSEPLAYER_" + Name + "_" + CID;
+        (ObjTransform).gameObject.name = "ELSEPLAYER_" + Name + "_" + CID;
 
         if (UEGlobal.GetPlayerInfoCache() != null)
         {

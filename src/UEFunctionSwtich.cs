@@ -39,7 +39,7 @@ public class UEFunctionSwtich
         // ulong mask.
         if (func <= FUNC_TYPE.FUNC_INVALID || func >= FUNC_TYPE.FUN_NUM)
             return false;
-        const ulong one = (ulong)1;
+        const ulong one = 1;
         // For example FUNC_TIME_CHECK (8) tests bit 0x100 of the mask.
         return (((one << (int)func) & FuncMask) != 0);
     }

@@ -45,12 +45,12 @@ public class UEGSCmdActivityAward
             {
                 // Items that CreateItem cannot build are skipped, so the remaining rewards are
                 // still announced.
-                UEIvtrItem item = UEIvtrItem.CreateItem(result.objs[i].tid, 0, (int)result.objs[i].count);
+                UEIvtrItem item = UEIvtrItem.CreateItem(result.objs[i].tid, 0, result.objs[i].count);
                 if (item == null)
                 {
                     continue;
                 }
-                UEGlobal.NotifyGetItem(item, (int)result.objs[i].count);
+                UEGlobal.NotifyGetItem(item, result.objs[i].count);
             }
         }
         return 0;

@@ -52,7 +52,7 @@ public class UEGSCmdHandler {
   public int ProcessCmd(UEGSCmd gsCmd) {
     GSCmdHandler cmdHandler = null;
     // The command id is cast to int to match the map's key type.
-    _cmdHandlerMap.TryGetValue((int)gsCmd.idCmd, out cmdHandler);
+    _cmdHandlerMap.TryGetValue(gsCmd.idCmd, out cmdHandler);
     if (cmdHandler != null) {
       return cmdHandler(gsCmd);
     }

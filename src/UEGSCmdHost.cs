@@ -23,7 +23,7 @@ public class UEGSCmdHost
 			
 			// Only reason 0 reports a map-enter play-end event. The instance ID is used as the
 			// stage.
-			if (cmd.reason.Equals((byte)0))
+			if (cmd.reason.Equals(0))
 			{
 				UEPlayEndParam gsInfo = new UEPlayEndParam();
 				gsInfo.ULV = UEGlobal.GetHostPlayerLevel().ToString();

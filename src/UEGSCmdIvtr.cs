@@ -167,13 +167,13 @@ public class UEGSCmdIvtr
                 UEIvtrEquip newEquip = null, oldEquip = null;
                 if (locat1 == IVTR_TYPE.IVTR_EQUIPMENT)
                 {
-                    newEquip = packSet.GetItem(locat1, (int)pSwapItem.index1) as UEIvtrEquip;
-                    oldEquip = packSet.GetItem(locat2, (int)pSwapItem.index2) as UEIvtrEquip;
+                    newEquip = packSet.GetItem(locat1, pSwapItem.index1) as UEIvtrEquip;
+                    oldEquip = packSet.GetItem(locat2, pSwapItem.index2) as UEIvtrEquip;
                 }
                 else if (locat2 == IVTR_TYPE.IVTR_EQUIPMENT)
                 {
-                    newEquip = packSet.GetItem(locat2, (int)pSwapItem.index2) as UEIvtrEquip;
-                    oldEquip = packSet.GetItem(locat1, (int)pSwapItem.index1) as UEIvtrEquip;
+                    newEquip = packSet.GetItem(locat2, pSwapItem.index2) as UEIvtrEquip;
+                    oldEquip = packSet.GetItem(locat1, pSwapItem.index1) as UEIvtrEquip;
                 }
                 // The wear notice appears only when an item was replaced, not when an empty slot
                 // was filled, and only when the new item's level is above 0.
@@ -284,7 +284,7 @@ public class UEGSCmdIvtr
         // at once; an empty req still calls SortItem.
         for (int i = 0; i < pSortItem.req.Length; i++)
         {
-            SortIvtrItem item = new SortIvtrItem((int)pSortItem.req[i].srcIndex, (int)pSortItem.req[i].dstIndex);
+            SortIvtrItem item = new SortIvtrItem(pSortItem.req[i].srcIndex, pSortItem.req[i].dstIndex);
             items.Add(item);
         }
         pPack.SortItem(items);
@@ -318,7 +318,7 @@ public class UEGSCmdIvtr
         // A tid of -1 means the slot no longer holds a valid item, so the slot is cleared.
         if (pItemInfo.tid == -1)
         {	// has non-valid items
-            pPack.RemoveItem((int)pItemInfo.index);
+            pPack.RemoveItem(pItemInfo.index);
             return PacketProcessFactory.ERROR_SUCCESS;
         }
 
@@ -557,7 +557,7 @@ public class UEGSCmdIvtr
         UEInventory pack = UEGlobal.GetHostPack((IVTR_TYPE)pDropItem.where);
         if (pack != null)
         {
-            pack.RemoveItem((int)pDropItem.index, (int)pDropItem.count);
+            pack.RemoveItem(pDropItem.index, pDropItem.count);
             // 2: SYS_EVENT_TYPE.BUY_ITEM 购买发送
             // 4: SYS_EVENT_TYPE.GIVE_ITEM 玩家赠送
             if (pDropItem.drop_type == 4)

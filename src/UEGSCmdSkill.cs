@@ -17,19 +17,19 @@ public class UEGSCmdSkill
 		// The host is checked first because a host ID could also pass IsPlayerID.
 		if(id == UEGlobal.GetHostPlayerID())
 		{
-			UEHostPlayer host = UEGlobal.GetHostPlayer() as UEHostPlayer;
+			UEHostPlayer host = UEGlobal.GetHostPlayer();
 			if(host != null)
                 host.skillHandeler.OnCmd_ObjectPerformSkill(cmd);
 		}
 		else if(UENetDef.IsPlayerID(id))
 		{
-			UEElsePlayer elsePlayer = UEGlobal.GetElsePlayer(id) as UEElsePlayer;
+			UEElsePlayer elsePlayer = UEGlobal.GetElsePlayer(id);
 			if(elsePlayer != null)
 				elsePlayer.OnCmd_ObjectPerformSkill(cmd);
 		}
 		else if(UENetDef.IsNPCID(id))
 		{
-			UENPC npc = UEGlobal.GetNPC(id) as UENPC;
+			UENPC npc = UEGlobal.GetNPC(id);
 			if(npc != null)
 				npc.OnCmd_ObjectPerformSkill(cmd);
 		}
@@ -43,18 +43,18 @@ public class UEGSCmdSkill
 		// Unlike the other branches, this one does not check the host for null.
 		if(id == UEGlobal.GetHostPlayerID())
 		{
-			UEHostPlayer host = UEGlobal.GetHostPlayer() as UEHostPlayer;
+			UEHostPlayer host = UEGlobal.GetHostPlayer();
             host.skillHandeler.OnCmd_InterruptSkill(cmd);
 		}
 		else if(UENetDef.IsPlayerID(id))
 		{
-			UEElsePlayer elsePlayer = UEGlobal.GetElsePlayer(id) as UEElsePlayer;
+			UEElsePlayer elsePlayer = UEGlobal.GetElsePlayer(id);
 			if(elsePlayer != null)
 				elsePlayer.OnCmd_InterruptSkill(cmd);
 		}
 		else if(UENetDef.IsNPCID(id))
 		{
-			UENPC npc = UEGlobal.GetNPC(id) as UENPC;
+			UENPC npc = UEGlobal.GetNPC(id);
 			if(npc != null)
 				npc.OnCmd_InterruptSkill(cmd);
 		}
@@ -67,19 +67,19 @@ public class UEGSCmdSkill
         long id = cmd.who;
         if (id == UEGlobal.GetHostPlayerID())
         {
-            UEHostPlayer host = UEGlobal.GetHostPlayer() as UEHostPlayer;
+            UEHostPlayer host = UEGlobal.GetHostPlayer();
             if (host != null)
                 host.OnCmdSkillMoveNotify(cmd);
         }
         else if (UENetDef.IsPlayerID(id))
         {
-            UEElsePlayer elsePlayer = UEGlobal.GetElsePlayer(id) as UEElsePlayer;
+            UEElsePlayer elsePlayer = UEGlobal.GetElsePlayer(id);
             if (elsePlayer != null)
                 elsePlayer.OnCmdSkillMoveNotify(cmd);
         }
         else if (UENetDef.IsNPCID(id))
         {
-            UENPC npc = UEGlobal.GetNPC(id) as UENPC;
+            UENPC npc = UEGlobal.GetNPC(id);
             if (npc != null)
                 npc.OnCmdSkillMoveNotify(cmd);
         }
@@ -95,7 +95,7 @@ public class UEGSCmdSkill
 		ERROR_CAST_SKILL reason = (ERROR_CAST_SKILL)cmd.reason;
         BelraVex.UELogMan.LogError("Cast Skill Error: " + cmd.reason + " : " + reason, BelraVex.LoggerFile.LF_DEFAULT);
 
-		UEHostPlayer host = UEGlobal.GetHostPlayer() as UEHostPlayer;
+		UEHostPlayer host = UEGlobal.GetHostPlayer();
 		if(host != null)
 		{
 			// The posted message goes out only while the robot is running; message 204 and its

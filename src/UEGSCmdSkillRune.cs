@@ -47,7 +47,7 @@ public class UEGSCmdSkillRune
             dlg.UpdateShow();
         }
         //通知服务器创建一份新的默认技能快捷方式
-        UEShortcutMan.Get().CreateNormalSkillShortcut((int)cmd.skill_type + 1);
+        UEShortcutMan.Get().CreateNormalSkillShortcut(cmd.skill_type + 1);
         return 0;
     }
 

@@ -14,7 +14,7 @@ public class UEGSCmdTeam
 	static public int On_GSCmd_Player_In_Team( UEGSCmd gsCmd )
 	{
         UEGSS2CPlayerInTeam cmd = gsCmd as UEGSS2CPlayerInTeam;
-		UEElsePlayer player = UEGlobal.GetElsePlayer(cmd.id) as UEElsePlayer;
+		UEElsePlayer player = UEGlobal.GetElsePlayer(cmd.id);
 		if(player != null && player.TeamState != (UEElsePlayer.ELSEPLAYER_TEAMSTATE)cmd.state)
 		{
             //开机血条上的队伍标识有更新

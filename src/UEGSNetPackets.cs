@@ -76,7 +76,7 @@ public class UEGSS2CReceiveExp : UEGSCmd
 		base.UnMarshal(os);
 		exp = os.unmarshal_int();
 		// Reason travels as one byte and is widened to int, so only values 0 to 255 can arrive.
-		reason = (int)os.unmarshal_byte();
+		reason = os.unmarshal_byte();
 		param = os.unmarshal_int();
 
 		// Only the kill-monster reason carries a position, and it is sent as x then z. Any other
@@ -504,7 +504,7 @@ public class UEGSS2CHostSkillData : UEGSCmd
 		size = os.unmarshal_short();
 		// size is a signed short. A negative value makes the array allocation throw before
 		// anything else is read.
-		skillData = new SkillData[(int)size];
+		skillData = new SkillData[size];
 		for (int i=0;i<size;i++)
 		{
 			skillData[i].idSkill = os.unmarshal_short();
@@ -626,13 +626,13 @@ public class UEGSS2CCoolDownData : UEGSCmd
 		
 		// A negative count throws at allocation. Each entry is built before its fields are filled,
 		// because item is a class.
-		itemList = new item[(int)count];
+		itemList = new item[count];
 		
 		for(int i=0;i<count;i++)
 		{
 			itemList[i] = new item();
 			// The cast is a no-op, since the reader already returns short.
-			itemList[i].idx = (short)os.unmarshal_short();
+			itemList[i].idx = os.unmarshal_short();
 			itemList[i].cdTime = os.unmarshal_int();
 			itemList[i].maxCDTime = os.unmarshal_int();
 		}

@@ -21,7 +21,7 @@ public class UEGSS2CBatchLearnSkillRe : UEGSCmd
 	{
 		base.UnMarshal(os);
 		count = os.unmarshal_sbyte();
-		learn_pair = new UEGSS2CBatchLearnSkillRe.LearnPair[(int)count];
+		learn_pair = new UEGSS2CBatchLearnSkillRe.LearnPair[count];
 		for(int count=0; count < learn_pair.Length; ++count)
 		{
 			learn_pair[count] = new UEGSS2CBatchLearnSkillRe.LearnPair();

@@ -23,7 +23,7 @@ public class UEGSS2CBranchData : UEGSCmd
 		base.UnMarshal(os);
 		branch = os.unmarshal_byte();
 		skill_count = os.unmarshal_ushort();
-		skill_pairs = new UEGSS2CBranchData.SkillPair[(int)skill_count];
+		skill_pairs = new UEGSS2CBranchData.SkillPair[skill_count];
 		for(int count=0; count < skill_pairs.Length; ++count)
 		{
 			skill_pairs[count] = new UEGSS2CBranchData.SkillPair();

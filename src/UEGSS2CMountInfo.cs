@@ -35,7 +35,7 @@ public class UEGSS2CMountInfo : UEGSCmd
 		if( readnext == 1 )
 		{
 			num = os.unmarshal_short();
-			attrs = new UEGSS2CMountInfo.MountInfo[(int)num];
+			attrs = new UEGSS2CMountInfo.MountInfo[num];
 			for(int count=0; count < attrs.Length; ++count)
 			{
 				attrs[count] = new UEGSS2CMountInfo.MountInfo();

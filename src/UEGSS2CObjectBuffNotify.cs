@@ -22,7 +22,7 @@ public class UEGSS2CObjectBuffNotify : UEGSCmd
 		base.UnMarshal(os);
 		id = os.unmarshal_long();
 		count = os.unmarshal_short();
-		buffList = new UEGSS2CObjectBuffNotify.Buff_T[(int)count];
+		buffList = new UEGSS2CObjectBuffNotify.Buff_T[count];
 		// Each buff entry is ushort id, ushort level, two int times, then the sender's long id.
 		for(int count=0; count < buffList.Length; ++count)
 		{

@@ -29,7 +29,7 @@ public class UEGSS2CPlayerInstanceTimesData : UEGSCmd
 		count2 = os.unmarshal_ushort();
 		if( count1 > 0 )
 		{
-			InstTimes = new UEGSS2CPlayerInstanceTimesData.InstTime[(int)count1];
+			InstTimes = new UEGSS2CPlayerInstanceTimesData.InstTime[count1];
 			for(int count=0; count < InstTimes.Length; ++count)
 			{
 				InstTimes[count] = new UEGSS2CPlayerInstanceTimesData.InstTime();
@@ -41,7 +41,7 @@ public class UEGSS2CPlayerInstanceTimesData : UEGSCmd
 		// count.
 		if( count2 > 0 )
 		{
-			ResetTimes = new UEGSS2CPlayerInstanceTimesData.ResetTime[(int)count2];
+			ResetTimes = new UEGSS2CPlayerInstanceTimesData.ResetTime[count2];
 			for(int count=0; count < ResetTimes.Length; ++count)
 			{
 				ResetTimes[count] = new UEGSS2CPlayerInstanceTimesData.ResetTime();

@@ -39,7 +39,7 @@ public class InfoServant
 		// With a zero or negative skill_num, skill_point stays null.
 		if( skill_num > 0 )
 		{
-			skill_point = new InfoServant.SKILL[(int)skill_num];
+			skill_point = new InfoServant.SKILL[skill_num];
 			for(int count=0; count < skill_num; ++count)
 			{
 				skill_point[count].skill = os.unmarshal_ushort();
@@ -76,7 +76,7 @@ public class UEGSS2CServantData : UEGSCmd
 		servant_count = os.unmarshal_short();
 		if( servant_count > 0 )
 		{
-			servant = new InfoServant[(int)servant_count];
+			servant = new InfoServant[servant_count];
 			for(int count=0; count < servant_count; ++count)
 			{
 				servant[count] = new InfoServant();
@@ -86,7 +86,7 @@ public class UEGSS2CServantData : UEGSCmd
 		shape_count = os.unmarshal_short();
 		if( shape_count > 0 )
 		{
-			active_shape = new uint[(int)shape_count];
+			active_shape = new uint[shape_count];
 			for(int count=0; count < shape_count; ++count)
 			{
 				active_shape[count] = os.unmarshal_uint();
@@ -98,7 +98,7 @@ public class UEGSS2CServantData : UEGSCmd
 		// Each summon entry is a uint template id then a signed byte location.
 		if( summon_count > 0 )
 		{
-			summon_info = new SummonServant[(int)summon_count];
+			summon_info = new SummonServant[summon_count];
 			for(int count=0; count < summon_count; ++count)
 			{
 				summon_info[count] = new SummonServant();

@@ -24,7 +24,7 @@ public class UEGSS2CServantSummonRe : UEGSCmd
 		count = os.unmarshal_byte();
 		if( count > 0 )
 		{
-			summon_info = new SummonServant[(int)count];
+			summon_info = new SummonServant[count];
 			for(int i=0; i < count; ++i)
 			{
 				summon_info[i] = new SummonServant();

@@ -504,8 +504,8 @@ public class UEGame
 			UELogin.Get ().Tick (deltime);
 
         UEHeadDlgManPool.GetInstance().Tick(TickTime);
-		UEMsgBoxMan.Instance.Tick ((float)deltime);
-        UETipMan.Instance.Tick((float)deltime);
+		UEMsgBoxMan.Instance.Tick (deltime);
+        UETipMan.Instance.Tick(deltime);
 
 		GameRun.Tick (TickTime);
 		Config.Tick (TickTime);
@@ -722,7 +722,7 @@ public class UEGame
 			return 0;
 		int curlocstap = (int)UETimeUtil.GetMilliSecond ();
 		int deltapstap = (curlocstap - mSyncTimeStamp)/1000;
-		return (int)mSevTimeStamp + deltapstap;
+		return mSevTimeStamp + deltapstap;
 	}
 
     /// <summary>

@@ -34,7 +34,7 @@ public class UEGamePreCacheConfig : UEXmlConfigBase
         // already loaded.
         mCacheMap.Clear();
 
-        XmlElement root = (XmlElement)document["GamePreCacheList"];
+        XmlElement root = document["GamePreCacheList"];
         // Every child element is treated as one instance entry, and each of its own children as
         // one cache item.
         foreach (XmlElement xmlInst in root)

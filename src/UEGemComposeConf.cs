@@ -50,7 +50,7 @@ public class UEGemComposeConf : UEXmlConfigBase
 
     protected override void ParseData(XmlDocument document)
     {
-        XmlElement pRootElement = (XmlElement)document["Root"];
+        XmlElement pRootElement = document["Root"];
         foreach (XmlElement element in pRootElement)
         {
             GemTypeInfo singletypeInfo;

@@ -485,7 +485,7 @@ public class UEHelpHintMan
 
     public void ShowHintCover()
     {
-        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false) as DlgHintCover;
+        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false);
 
         if (dlg == null)
         {
@@ -505,7 +505,7 @@ public class UEHelpHintMan
 
     public void SetHintCover()
     {
-        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false) as DlgHintCover;
+        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false);
         if (dlg == null)
         {
             return;
@@ -815,7 +815,7 @@ public class UEHelpHintMan
     {
         int[] rects = mCurHelpHint.AlignRect;
 
-        DlgHelpHint helphintdialog = UEGlobal.GetUIMan().OpenDialog<DlgHelpHint>(false) as DlgHelpHint;
+        DlgHelpHint helphintdialog = UEGlobal.GetUIMan().OpenDialog<DlgHelpHint>(false);
 
         if (helphintdialog != null)
         {
@@ -869,7 +869,7 @@ public class UEHelpHintMan
 
     private void ShowGuidMove()
     {
-        DlgGuidMoving guidmoving = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false) as DlgGuidMoving;
+        DlgGuidMoving guidmoving = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false);
         if (guidmoving != null)
         {
             guidmoving.HintText = mCurHelpHint.HintText;
@@ -886,7 +886,7 @@ public class UEHelpHintMan
 
     private void ShowGuidATK()
     {
-        DlgGuidMoving guidATK = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false) as DlgGuidMoving;
+        DlgGuidMoving guidATK = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false);
         if (guidATK != null)
         {
             guidATK.HintText = mCurHelpHint.HintText;

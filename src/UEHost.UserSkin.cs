@@ -52,7 +52,7 @@ public class UEHostUserSkin
             if (time == -1)
             {
                 //永久时间是－1
-                     UnlockedSkinId.Add((uint)skinId);
+                     UnlockedSkinId.Add(skinId);
             }
             else
             {
@@ -62,14 +62,14 @@ public class UEHostUserSkin
                 // seconds left, e.g. 1000500 - 1000000 = 500.
                 if ((time - currentData) > 0)
                 {
-                    UnlockedSkinId.Add((uint)skinId);
+                    UnlockedSkinId.Add(skinId);
                     // Add throws if the id is already a key, so this assumes each skin id appears
                     // only once in the data.
-                    UnlockedFashon.Add ((uint)skinId, (time - currentData));
+                    UnlockedFashon.Add (skinId, (time - currentData));
                 }else
                 {
-                    UnlockedFashon.Remove ((uint)skinId);
-                     UnlockedSkinId.Remove((uint)skinId);
+                    UnlockedFashon.Remove (skinId);
+                     UnlockedSkinId.Remove(skinId);
                 }
             }
         }
@@ -109,15 +109,15 @@ public class UEHostUserSkin
             long get;
             if (!UnlockedFashon.TryGetValue (skinId, out get))
             {
-                UnlockedFashon.Add ((uint)skinId, (time - currentData));   
+                UnlockedFashon.Add (skinId, (time - currentData));   
             }else
             {
                 UnlockedFashon[skinId] = time - currentData;
             }
         }else
         {
-            UnlockedFashon.Remove ((uint)skinId);
-            UnlockedSkinId.Remove ((uint)skinId);
+            UnlockedFashon.Remove (skinId);
+            UnlockedSkinId.Remove (skinId);
         }
     }
 
@@ -128,7 +128,7 @@ public class UEHostUserSkin
         {
              long get;
             // A skin with a countdown entry is timed, so it does not count as owned forever.
-            if (UnlockedFashon.TryGetValue ((uint)skinId, out get))
+            if (UnlockedFashon.TryGetValue (skinId, out get))
             {
                 //限时的
                 return false;
@@ -167,7 +167,7 @@ public class UEHostUserSkin
                 {
                     // prof_mask has one bit per profession, e.g. profession 3 tests bit 1 << 3 =
                     // 8; the skin's level must also not be above the player's.
-                    if ( ((1 << (int)host.Profession) & cSkin.prof_mask) != 0 && data.level <= host.Level)
+                    if ( ((1 << host.Profession) & cSkin.prof_mask) != 0 && data.level <= host.Level)
                     {
                         mHostSkins.Add(data);
                     }
@@ -336,7 +336,7 @@ public class UEHostUserSkin
         for (int i = 0; i < list.Count; ++i)
         {
             // Queues one quick action per unlockable skin each time this runs.
-            UEGlobal.GetQuickActionMan().AddNewAction(UEQuickActionMan.ActionType.UNLOCK_SKIN, (object)list[i]);
+            UEGlobal.GetQuickActionMan().AddNewAction(UEQuickActionMan.ActionType.UNLOCK_SKIN, list[i]);
         }
         return list.Count > 0;
     }
@@ -364,7 +364,7 @@ public class UEHostUserSkin
 			 for(int i = 0; i < UnlockedSkinId.Count;i++)
 			 {               
 				long get;
-				if (UnlockedFashon.TryGetValue ((uint)UnlockedSkinId[i], out get))
+				if (UnlockedFashon.TryGetValue (UnlockedSkinId[i], out get))
 				{
 				  
 		            if (get > 0)
@@ -383,10 +383,10 @@ public class UEHostUserSkin
 		            }
 					else 
 					{
-                         UnlockedFashon.Remove ((uint)UnlockedSkinId[i]);
+                         UnlockedFashon.Remove (UnlockedSkinId[i]);
                          // Removing from the list being iterated shifts later items down, so the
                          // item after the removed one is checked on the next tick.
-                         UnlockedSkinId.Remove((uint)UnlockedSkinId[i]);
+                         UnlockedSkinId.Remove(UnlockedSkinId[i]);
 					}
 					
 				}

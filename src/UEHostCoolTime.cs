@@ -254,7 +254,7 @@ public class UEHostCoolTime
             }
             else
             {
-                thisp = ( (float) ct.CurTime ) / ( (float) ct.MaxTime );
+                thisp = ( (float) ct.CurTime ) / ct.MaxTime;
             }
             if ( thisp > percent )
             {

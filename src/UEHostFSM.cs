@@ -633,7 +633,7 @@ public class UEHostFSM: UEObjFSM
                                 AutoMove.aniCnt.pause = false;
                                 if (progress != null)
                                 {
-                                    progress.Show(0.0f, (float)AutoMove.aniCnt.period * 0.001f, true, true);
+                                    progress.Show(0.0f, AutoMove.aniCnt.period * 0.001f, true, true);
                                 }
                             }
 

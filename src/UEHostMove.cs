@@ -93,7 +93,7 @@ public class UEHostMove
             Vector3 offsetVec = mHostPlayer.GetPos() - LastPos;
             // Uses the previous tick's delta, since the position change was produced over that
             // interval; 0.2 m over 20 ms gives 10 m/s.
-            AverageSpeedH = UEMathUtil.MagnitudeH(offsetVec) * 1000 / (float)mLastCnt;
+            AverageSpeedH = UEMathUtil.MagnitudeH(offsetVec) * 1000 / mLastCnt;
             LastPos = mHostPlayer.GetPos();
             mLastCnt = deltime;
 
@@ -188,7 +188,7 @@ public class UEHostMove
         moveCD.Center = mHostPlayer.PlayerAABB.Center;
         moveCD.VelDirH = dir;
         moveCD.Speed = speedH;
-        moveCD.TimeSec = (float)time * 0.001f;
+        moveCD.TimeSec = time * 0.001f;
         // Adds speedV to the existing ClipVel instead of replacing it, so vertical velocity
         // already held in MoveCD is kept.
         moveCD.ClipVel.y += speedV;
@@ -298,7 +298,7 @@ public class UEHostMove
         if (dirty)
         {
             // 保证服务器获得有效数据
-            mMoveTime = (uint)Mathf.Max(5.0f, (float)mMoveTime);
+            mMoveTime = (uint)Mathf.Max(5.0f, mMoveTime);
 
             mMoveStamp.pos = pos;
             mMoveStamp.faceDir = mHostPlayer.GetDir();
@@ -306,7 +306,7 @@ public class UEHostMove
             mMoveStamp.jumpCnt = moveInfo.JumpCnt;
 
             // 0.5m / 500ms = 0.5m / 0.5s
-            mMoveStamp.speed = UEMathUtil.MagnitudeH(LastSevPos - mMoveStamp.pos) / ((float)mMoveTime * 0.001f);
+            mMoveStamp.speed = UEMathUtil.MagnitudeH(LastSevPos - mMoveStamp.pos) / (mMoveTime * 0.001f);
 
             // 跳跃、主跳、落地、停止、是否寻路
             flags = (ushort)(moveInfo.TrigJump ? 1 : 0);
@@ -319,7 +319,7 @@ public class UEHostMove
             // 第一个包显式的指定下启动移动
             if (!stop && !StartMove)
             {
-                flags |= (ushort)(16);
+                flags |= 16;
                 StartMove = true;
             }
 
@@ -328,7 +328,7 @@ public class UEHostMove
             UEC2SCmd.CmdPlayerMove(
               mMoveStamp.pos,
               mMoveStamp.faceDir,
-              (uint)mMoveTime,
+              mMoveTime,
               mMoveStamp.speed,
               flags);
 

@@ -292,7 +292,7 @@ public class UEHostPlayer : UEPlayer
 
         if (DoHaveState(2ul))   //处于变身状态就不需要显示光效
         {
-            ChangeShape((uint)info.infoState.idChanged);
+            ChangeShape(info.infoState.idChanged);
         }
         else
         {
@@ -3407,7 +3407,7 @@ public class UEHostPlayer : UEPlayer
         for(int i = 0; i < bezier.LstPathMoveSamples.Count; i++)
         {
             float fTime = bezier.LstPathMoveSamples[i].Time;
-            float fTimeRun = (float)PathMoveWalker.TimeCnt * 0.001f;
+            float fTimeRun = PathMoveWalker.TimeCnt * 0.001f;
             if (fTimeRun <= fTime + 0.00001f)
             {
                 PathMoveSampleIndex = i;
@@ -3453,7 +3453,7 @@ public class UEHostPlayer : UEPlayer
         if (PathMoveSampleIndex >= 0 && PathMoveSampleIndex < bezier.LstPathMoveSamples.Count)
         {
             float fTime = bezier.LstPathMoveSamples[PathMoveSampleIndex].Time;
-            float fTimeRun = (float)PathMoveWalker.TimeCnt * 0.001f;
+            float fTimeRun = PathMoveWalker.TimeCnt * 0.001f;
             // Advances at most one checkpoint per call, reporting the index just passed once
             // walker time exceeds that sample's time. Several samples passed in one frame are
             // reported over the following frames.
@@ -3606,7 +3606,7 @@ public class UEHostPlayer : UEPlayer
             if(PrepareFighting && !Fighting)
             {
    
-                DlgMain mainDlg = (DlgMain)UEGlobal.GetUIMan().GetDialog<DlgMain>();
+                DlgMain mainDlg = UEGlobal.GetUIMan().GetDialog<DlgMain>();
                 if (mainDlg != null)
                 {
                     if (mainDlg.IsShow())

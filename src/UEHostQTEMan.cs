@@ -225,7 +225,7 @@ public class UEHostQTEMan
 		// On quit, everything still queued is added to the total at once. The speed is then set to
 		// reach the target in _firstStageTime seconds. For example, a gap of 1000 gives 5000 per
 		// second.
-		_damageIncSpeed = Mathf.Max(50,((float)_destTotalDamage - _curTotalDamage) / UEQTEResult._firstStageTime);
+		_damageIncSpeed = Mathf.Max(50,(_destTotalDamage - _curTotalDamage) / UEQTEResult._firstStageTime);
 	}
 
 	public void ResetQTEStage()
@@ -318,7 +318,7 @@ public class UEHostQTEMan
 					{
 						// The scale goes from 1 down to 0 as the counter fills. For example, 300
 						// of 1000 ms gives a scale of 0.7.
-						curQTEBtns[i].uiBtn.SetScale(1f-(float)curQTEBtns[i].cnt.counter / (float)curQTEBtns[i].cnt.period);
+						curQTEBtns[i].uiBtn.SetScale(1f-(float)curQTEBtns[i].cnt.counter / curQTEBtns[i].cnt.period);
 					}
 				}
 				
@@ -798,7 +798,7 @@ public class UEHostQTEMan
 			return QTE_RESULT.UNKNOWN;
 		}
 
-		float percent = (float)btn.cnt.counter/(float)btn.cnt.period;
+		float percent = (float)btn.cnt.counter/btn.cnt.period;
 		if (percent <= RESULT_BAD1)
 		{
 			return QTE_RESULT.BAD;

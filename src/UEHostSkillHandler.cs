@@ -576,7 +576,7 @@ public class UEHostSkillHandler
 		{
 			// 进入战斗准备状态
 			hostPlayer.EnterPrepareFighting();
-			if ((int)UESkill.GetSkillMoveType(skill.GetEssence()) != (int)(GNETSKILL.SKILLMOVE_TYPE.MOVE_NONE) && hostPlayer.FSM.GetCurStateAs_Enchant() == null)
+			if (UESkill.GetSkillMoveType(skill.GetEssence()) != (int)(GNETSKILL.SKILLMOVE_TYPE.MOVE_NONE) && hostPlayer.FSM.GetCurStateAs_Enchant() == null)
 			{
 				hostPlayer.FSM.ChangeCurState(STATE_ID.STATE_ENCHANT, EVENT_ID.EVENT_PERFORM);
 			}
@@ -723,12 +723,12 @@ public class UEHostSkillHandler
 
 		PERFORM_PARAM param = new PERFORM_PARAM();
 		param.skill = skill;
-		param.iSklLvl = (byte)cmd.level;
-		param.nPerform = (byte)cmd.stage;
-		param.nPerfCycleCount = (byte)cmd.cycle_count;
-		param.iPerfTime = (ushort)cmd.perform_time;
-		param.wChargeTime = (ushort)cmd.charge_time;
-		param.wChargeMax = (ushort)cmd.charge_time_max;
+		param.iSklLvl = cmd.level;
+		param.nPerform = cmd.stage;
+		param.nPerfCycleCount = cmd.cycle_count;
+		param.iPerfTime = cmd.perform_time;
+		param.wChargeTime = cmd.charge_time;
+		param.wChargeMax = cmd.charge_time_max;
 		param.target = cmd.target;
 
 		hostPlayer.DoPerformStateTrans(param, param.target, vCastAtPos, vMoveToPos);

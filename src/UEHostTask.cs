@@ -493,7 +493,7 @@ public class UEHostTask
                         // Only the first subTags.size indices are read from tagsIndex.
                         for (int i = 0; i < cmd.notifyNewTask.subTags.size; i++)
                         {
-                            task.subTargetIDList.Add((UInt32)cmd.notifyNewTask.subTags.tagsIndex[i]);
+                            task.subTargetIDList.Add(cmd.notifyNewTask.subTags.tagsIndex[i]);
                         }
 
                         // The same end-time rule as the full list sync: a fixed limit from receive
@@ -1375,7 +1375,7 @@ public class UEHostTask
                     // Gives the ratio for a counted task. Example: 3 of 5 gives 0.6. It is not
                     // capped, so counts above the maximum give more than 1, and a maxFinishCount
                     // of 0 divides by zero.
-                    return (float)entry.finishCount / (float)task.maxFinishCount;
+                    return (float)entry.finishCount / task.maxFinishCount;
                 }
 
                 return 0.0f;
@@ -1736,7 +1736,7 @@ public class UEHostTask
                                             break;
                                         case 1:
                                             {
-                                                if ((int)GetTaskCompleteState(info.taskId) == 0)
+                                                if (GetTaskCompleteState(info.taskId) == 0)
                                                 {
                                                     ++num;
                                                 }

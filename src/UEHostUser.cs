@@ -558,7 +558,7 @@ public class UEHostUser
         {
             // This subsystem takes the elapsed time as a float. The uint is converted without any
             // change of units.
-            LinkOperateMan.Tick((float)delTime);
+            LinkOperateMan.Tick(delTime);
         }
 
         if(TipTweenMan != null)

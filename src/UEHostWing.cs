@@ -168,7 +168,7 @@ public class UEHostWing
                             if (host == null)
                                 return;
 
-                            host.HostWing.RequestWing(1, (int)cmd.Info[0].tid);
+                            host.HostWing.RequestWing(1, cmd.Info[0].tid);
                         }
                     }
                     // If the tid is not found, index stays 0 and the first wing is shown instead.
@@ -190,11 +190,11 @@ public class UEHostWing
                     dlg.UpdateLeftScroll();
 
                 }
-                WingInfo.UnLock data = GetUnlockInfo((int)cmd.Info[0].tid);
+                WingInfo.UnLock data = GetUnlockInfo(cmd.Info[0].tid);
                 if (data != null)
                 {
                     // Reports the wing as owned to analytics, with its current stage.
-                    UEGrowthyMan.SendUserItemInfo(GROWTHY_USERITEM_CLASS.WING, GROWTHY_USERITEM_STATETYPE.OWN, cmd.Info[0].tid.ToString(), GetUnlockInfo((int)cmd.Info[0].tid).stage.ToString());
+                    UEGrowthyMan.SendUserItemInfo(GROWTHY_USERITEM_CLASS.WING, GROWTHY_USERITEM_STATETYPE.OWN, cmd.Info[0].tid.ToString(), GetUnlockInfo(cmd.Info[0].tid).stage.ToString());
                 }
             }
             else if (cmd.num == 0 && cmd.wingID > 0)
@@ -202,7 +202,7 @@ public class UEHostWing
                 DlgWing dlg = UEGlobal.GetUIMan().GetDialog<DlgWing>();
                 if (dlg != null)
                 {
-                    dlg.UpdateSwitchBtn((int)cmd.wingID);
+                    dlg.UpdateSwitchBtn(cmd.wingID);
                 }
             }
             else
@@ -342,7 +342,7 @@ public class UEHostWing
             info.id = cmd.wingID;
             info.state = WING_STATE.WING_STATE_OK;
             info.attrValue = new int[10];
-            WING_UPGRADE_CONFIG upConfig = GetUpgradeConfigByID((int)cmd.wingID);
+            WING_UPGRADE_CONFIG upConfig = GetUpgradeConfigByID(cmd.wingID);
             if (upConfig == null) return;
             for (int i = 0; i < 10; ++i)
             {
@@ -373,7 +373,7 @@ public class UEHostWing
                     if (host == null)
                         return;
 
-                    host.HostWing.RequestWing(1, (int)cmd.wingID);
+                    host.HostWing.RequestWing(1, cmd.wingID);
                     requestWing = true;
                 }
             }
@@ -490,7 +490,7 @@ public class UEHostWing
         for (int i = 0; i < lstUI.Count; ++i)
         {
             WING_CONFIG config = UEDataUtil.GetWingConfig(lstUI[i].tid);
-            if (config != null && player != null && player.Level >= (uint)config.unlock_level)
+            if (config != null && player != null && player.Level >= config.unlock_level)
             {
                 lstID.Add((int)lstUI[i].tid);
             }

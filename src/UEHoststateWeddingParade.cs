@@ -49,7 +49,7 @@ public class UEHoststateWeddingParade : UEHostState
         {
             // Interpolates linearly over time. For example, a time of 1000 reached after 250 puts
             // the player a quarter of the way from start to end.
-            mCurTime += (float)deltime;
+            mCurTime += deltime;
             if (mCurTime < mEndTime)
             {
                 float fTime = mCurTime / mEndTime;

@@ -58,10 +58,10 @@ public class UEInstance : UEXmlConfigBase
 
             // The path and music children are read unguarded, so an instance element lacking
             // either one throws when its InnerText is read.
-            lNode = (XmlNode)element.SelectSingleNode("path");
+            lNode = element.SelectSingleNode("path");
             instanceInfo.Path = lNode.InnerText;
 
-            lNode = (XmlNode)element.SelectSingleNode("music");
+            lNode = element.SelectSingleNode("music");
             instanceInfo.BackMusic = lNode.InnerText;
 
             // Children are matched by tag name and unknown tags are skipped, so their order in the

@@ -508,7 +508,7 @@ public class UEInventory
                         if (pos < 0)
                         {
                             reader.ReadBytes(16);
-                            reader.ReadBytes((int)reader.ReadInt16());
+                            reader.ReadBytes(reader.ReadInt16());
                             continue;
                         }
 
@@ -517,7 +517,7 @@ public class UEInventory
                         uint bindState = reader.ReadUInt32();
                         int itemCount = reader.ReadInt32();
                         Int16 infoLen = reader.ReadInt16();
-                        byte[] info = reader.ReadBytes((int)infoLen);
+                        byte[] info = reader.ReadBytes(infoLen);
 
                         UEIvtrItem item = UEIvtrItem.CreateItem(tid, expireDate, itemCount);
                         if (item != null)

@@ -237,7 +237,7 @@ public class UELeague
         if (league.league_id == m_id)
         {
             m_strName = UEDataUtil.UnmarshalString(league.league_name);
-            m_level = (short)league.level;
+            m_level = league.level;
             // The data state only ever rises, so a brief reply arriving after a detailed one keeps
             // IsDetialed true while still overwriting the name and level.
             if (m_dataState < LeagueDataState.DATA_BRIEF)
@@ -255,8 +255,8 @@ public class UELeague
         {
             m_strName = UEDataUtil.UnmarshalString(league.league_name);
             m_strCharmanName = UEDataUtil.UnmarshalString(league.chairman_name);
-            m_level = (short)league.level;
-            m_development = (int)league.development;
+            m_level = league.level;
+            m_development = league.development;
             MemberCount = league.member_num;
             if (m_dataState < LeagueDataState.DATA_BASIC)
             {
@@ -284,8 +284,8 @@ public class UELeague
                 SetFirstAnnouce(false);
             }
             m_strAnnounce = UEDataUtil.UnmarshalString(league.announce);
-            m_level = (short)league.level;
-            m_development = (int)league.development;
+            m_level = league.level;
+            m_development = league.development;
             // The counters are reset before the loop so the totals reflect only this reply; every
             // listed member counts, and only those with a non-zero status count as online.
             MemberCount = 0;

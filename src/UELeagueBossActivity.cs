@@ -57,7 +57,7 @@ public class UELeagueBossActivity : UELeagueActivityBase
 		{
 			// The server's left_time is in seconds and mAddedBeginTime is in milliseconds, so the
 			// elapsed time is divided by 1000.
-			return (int)((float)mGsCmd.left_time - (float)mAddedBeginTime / 1000f);
+			return (int)(mGsCmd.left_time - mAddedBeginTime / 1000f);
 		}
 		return int.MaxValue;
 	}

@@ -261,7 +261,7 @@ public class UELeagueUtils
                         field = "CHAT_LEAGUE_DINNER_START";
                     }
                     byte announcecaste = os.unmarshal_byte();
-                    byte casteChanged = (byte)os.unmarshal_byte();
+                    byte casteChanged = os.unmarshal_byte();
                     string strActivityCaste = string.Empty;
                     FormatCasteName(out strActivityCaste, casteChanged);
                     UELinkCoordBase item = UELinkCoordBase.CreateLinkItem(UEEditItemType.AnnounceCoord, pos,

@@ -49,11 +49,11 @@ public class UEMailMan
             string senderName = null;
             if (header != null)
             {
-                if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.PLAYER || (int) header.sender_type == (int) MAIL_SENDER_TYPE.GM)
+                if (header.sender_type == (int) MAIL_SENDER_TYPE.PLAYER || header.sender_type == (int) MAIL_SENDER_TYPE.GM)
                 {
                     senderName = UEDataUtil.UnmarshalString(header.sender_name);
                 }
-                else if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.SYS || (int) header.sender_type == (int) MAIL_SENDER_TYPE.AUCTION)
+                else if (header.sender_type == (int) MAIL_SENDER_TYPE.SYS || header.sender_type == (int) MAIL_SENDER_TYPE.AUCTION)
                 {
                     //系统邮件
                     if (IsMarryInvitation())
@@ -90,11 +90,11 @@ public class UEMailMan
             string title = null;
             if (header != null)
             {
-                if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.PLAYER || (int) header.sender_type == (int) MAIL_SENDER_TYPE.GM)
+                if (header.sender_type == (int) MAIL_SENDER_TYPE.PLAYER || header.sender_type == (int) MAIL_SENDER_TYPE.GM)
                 {
                     title = UEDataUtil.UnmarshalString(header.title);
                 }
-                else if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.SYS || (int) header.sender_type == (int) MAIL_SENDER_TYPE.AUCTION)
+                else if (header.sender_type == (int) MAIL_SENDER_TYPE.SYS || header.sender_type == (int) MAIL_SENDER_TYPE.AUCTION)
                 {
                     //系统邮件
                     if (IsMarryInvitation())
@@ -121,13 +121,13 @@ public class UEMailMan
             string context = null;
             if (header != null)
             {
-                if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.PLAYER || (int) header.sender_type == (int) MAIL_SENDER_TYPE.GM)
+                if (header.sender_type == (int) MAIL_SENDER_TYPE.PLAYER || header.sender_type == (int) MAIL_SENDER_TYPE.GM)
                 {
                     // Player and GM mail read the body from detail, so this path needs the detail
                     // to have been fetched.
                     context = UEDataUtil.UnmarshalString(detail.context);
                 }
-                else if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.SYS)
+                else if (header.sender_type == (int) MAIL_SENDER_TYPE.SYS)
                 {
                     if (IsMarryInvitation())
                     {
@@ -191,7 +191,7 @@ public class UEMailMan
                         }
                     }
                 }
-                else if ((int) header.sender_type == (int) MAIL_SENDER_TYPE.AUCTION)
+                else if (header.sender_type == (int) MAIL_SENDER_TYPE.AUCTION)
                 {
                     //拍卖系统
                     DATA_TYPE dataType;
@@ -225,17 +225,17 @@ public class UEMailMan
         public bool IsUnread()
         {
             // Bit test on the header attribute byte; the other flags do not affect it.
-            return (header.attribute & (byte) MAIL_ATTRIBUTE.UNREAD) > 0;
+            return (header.attribute & MAIL_ATTRIBUTE.UNREAD) > 0;
         }
 
         public bool HasAttach()
         {
-            if ((header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_MONEY) > 0
-                || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_CASH) > 0
-                || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_EXP) > 0
-                || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_BIND_CASH) > 0
-                || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_OBJ) > 0
-                || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_REPUTATION) > 0
+            if ((header.attribute & MAIL_ATTRIBUTE.ATTACH_MONEY) > 0
+                || (header.attribute & MAIL_ATTRIBUTE.ATTACH_CASH) > 0
+                || (header.attribute & MAIL_ATTRIBUTE.ATTACH_EXP) > 0
+                || (header.attribute & MAIL_ATTRIBUTE.ATTACH_BIND_CASH) > 0
+                || (header.attribute & MAIL_ATTRIBUTE.ATTACH_OBJ) > 0
+                || (header.attribute & MAIL_ATTRIBUTE.ATTACH_REPUTATION) > 0
                 )
             {
                 return true;
@@ -332,16 +332,16 @@ public class UEMailMan
 
     public static int GetMailLeftTime(MailHeader header)
     {
-        if ((header.attribute & (byte) MAIL_ATTRIBUTE.UNREAD) > 0 || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_MONEY) > 0
-            || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_CASH) > 0
-            || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_EXP) > 0
-            || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_BIND_CASH) > 0
-            || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_OBJ) > 0
-            || (header.attribute & (byte) MAIL_ATTRIBUTE.ATTACH_REPUTATION) > 0)
+        if ((header.attribute & MAIL_ATTRIBUTE.UNREAD) > 0 || (header.attribute & MAIL_ATTRIBUTE.ATTACH_MONEY) > 0
+            || (header.attribute & MAIL_ATTRIBUTE.ATTACH_CASH) > 0
+            || (header.attribute & MAIL_ATTRIBUTE.ATTACH_EXP) > 0
+            || (header.attribute & MAIL_ATTRIBUTE.ATTACH_BIND_CASH) > 0
+            || (header.attribute & MAIL_ATTRIBUTE.ATTACH_OBJ) > 0
+            || (header.attribute & MAIL_ATTRIBUTE.ATTACH_REPUTATION) > 0)
         {
             // Mail that is unread or holds an attachment lasts 30 days (2592000 s) from send_time.
             // Otherwise it lasts 3 days (259200 s) from header.receiver.
-            return (60 * 60 * 24 * 30) - (UEGlobal.GetGame().GetServGMTTime() - (int) header.send_time);
+            return (60 * 60 * 24 * 30) - (UEGlobal.GetGame().GetServGMTTime() - header.send_time);
         }
         else
         {
@@ -544,7 +544,7 @@ public class UEMailMan
     {
         // The counter is decremented only while it is positive, so it never drops below zero
         // before the full recount.
-        if ((mail.header.attribute & (byte) MAIL_ATTRIBUTE.UNREAD) > 0
+        if ((mail.header.attribute & MAIL_ATTRIBUTE.UNREAD) > 0
             && mNewMailNum > 0)
             --mNewMailNum;
         // The read flag is cleared on the client as soon as the detail arrives; the header from

@@ -117,10 +117,10 @@ public class UEMainFrame {
         {
             return;
         }
-        float scale = (float)newScreenHeight / (float)screenHeight;
+        float scale = (float)newScreenHeight / screenHeight;
         // The width is computed from the height ratio so the aspect ratio is kept. For example,
         // 2560 * 1080 / 1440 = 1920.
-        int newScreenWidth = Mathf.RoundToInt((float)Screen.currentResolution.width * (float)newScreenHeight / screenHeight);
+        int newScreenWidth = Mathf.RoundToInt((float)Screen.currentResolution.width * newScreenHeight / screenHeight);
         UnityEngine.Screen.SetResolution(newScreenWidth, newScreenHeight, true);
         // Get() must already return the instance here. Awake calls this after UERoot.Awake has run
         // CreateInstance.
@@ -247,7 +247,7 @@ public class UEMainFrame {
 		
 		// The scale is relative to a 768-pixel reference height. For example, 1080 / 768 =
 		// 1.40625.
-		mScreenScale = ((float)height) / 768f;
+		mScreenScale = (height) / 768f;
 	}
 
 	/// <summary>

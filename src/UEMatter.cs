@@ -359,7 +359,7 @@ public class UEMatter : UEObject
 		if (mDisappearType == DISAPPEAR_TYPE.FADEOUT)
 		{
 			mCntDisappear.period = FadeInTime;
-			mCntTrigFadeOut = (uint)mCntDisappear.period;
+			mCntTrigFadeOut = mCntDisappear.period;
 		}
 
 		// Moves the counter off zero so Tick treats the disappear as started.

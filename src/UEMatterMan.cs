@@ -21,7 +21,7 @@ public class UEMatterMan : UEManager
         : base(world)
     {
         // 管理器ID
-        idManger = (int)UEManager.MAN_TYPE.MAN_MATTER;
+        idManger = UEManager.MAN_TYPE.MAN_MATTER;
 
         // Kept across scene loads, so it lasts until OnLeaveWorld destroys it.
         ManObj = UEMonoTools.NewGameObject("Matters");
@@ -159,7 +159,7 @@ public class UEMatterMan : UEManager
             {
                 // MapIndex must match the position in mLstMapMatter; RemoveMatterFromMap relies on
                 // it.
-                it.MapIndex = (int)mLstMapMatter.Count;
+                it.MapIndex = mLstMapMatter.Count;
                 mLstMapMatter.Add(it);
             }
             else

@@ -62,7 +62,7 @@ public class UEMessageManager
         // returns.
         while (msgQueue.Count != 0)
         {
-            UEMsg msg = (UEMsg)msgQueue.Dequeue();
+            UEMsg msg = msgQueue.Dequeue();
             gameRun.ProcessMessage(msg);
         }
         return true;

@@ -621,10 +621,10 @@ public class UENPC : UEObject {
             mp.moveType = UESkillVisual.MoveType.LINEAR;
         }
         mp.moveCnt.period = (uint)cmd.duration;
-        float moveTime = (float)cmd.duration * 0.001f;
+        float moveTime = cmd.duration * 0.001f;
         // Landing begins 0.2 s before the move ends. A 1000 ms move gives a downTime of 0.8 s; it
         // is clamped at 0 for short moves.
-        mp.downTime = Mathf.Max(0, (float)cmd.duration * 0.001f - 0.2f);    //extra 0.2 for visual preparation 
+        mp.downTime = Mathf.Max(0, cmd.duration * 0.001f - 0.2f);    //extra 0.2 for visual preparation 
         mp.fromPos = GetPos();
         mp.toPos = cmd.pos;
         mp.lastRealPos = mp.fromPos;
@@ -1537,7 +1537,7 @@ public class UENPC : UEObject {
             hasPlayed = true;
         }
         // Once a born action has played, the stand action is queued after it.
-        UENPCDef.NPC_ACTION action = (UENPCDef.NPC_ACTION)(this.Fighting? UENPCDef.NPC_ACTION.ACT_FIGHT_STAND : UENPCDef.NPC_ACTION.ACT_STAND);
+        UENPCDef.NPC_ACTION action = this.Fighting? UENPCDef.NPC_ACTION.ACT_FIGHT_STAND : UENPCDef.NPC_ACTION.ACT_STAND;
         PlayAction(action, hasPlayed);
     }
 

@@ -42,7 +42,7 @@ public class UENPCStateMove : UENPCState
 			return false;
 		}
 
-		float timedelta = 0.001f * (float)deltime;
+		float timedelta = 0.001f * deltime;
 		Vector3 npcpos = mNPC.GetPos();
 		float distXZ = BelraVex.UEMathUtil.MagnitudeH(mDestPos - npcpos);
 
@@ -106,7 +106,7 @@ public class UENPCStateMove : UENPCState
 		// A time count under 5 ms is raised to 5 ms so the speed division stays bounded. Example:
 		// 10 units over 2000 ms gives a speed of 5 units/s.
 		BelraVex.UEMathUtil.ClampFloor(ref cnt, 5u);
-		float timerCnt = (float)cnt * 0.001f;
+		float timerCnt = cnt * 0.001f;
 
 		// 服务器发FORCE_MOVE，代表客户端必须移动到目的地，此时与STOP_MOVE一样使用服务器给出的移动速度
 		bool forceMove = (mNPC.MoveFlags & 16) > 0;

@@ -388,7 +388,7 @@ public class UEObject
             {
                 // The rotation runs over mCntRotate.period ms; a zero period is avoided because
                 // SetDestDir snaps directly when time is 0.
-                float t = (float)mCntRotate.counter / (float)mCntRotate.period;
+                float t = (float)mCntRotate.counter / mCntRotate.period;
                 Quaternion quat = Quaternion.Slerp(mQuatStart, mQuatEnd, t);
                 SetDir(quat * Vector3.forward, quat * Vector3.up);
             }
@@ -404,7 +404,7 @@ public class UEObject
             mCntTranslate.IncCounter(deltime);
             if (!mCntTranslate.IsFull())
             {
-                float t = (float)mCntTranslate.counter / (float)mCntTranslate.period;
+                float t = (float)mCntTranslate.counter / mCntTranslate.period;
                 SetPos(Vector3.Lerp(mTranslateStart, mTranslateEnd, t));
             }
             else
@@ -466,7 +466,7 @@ public class UEObject
             mCntObjScale.IncCounter(deltime);
             if (!mCntObjScale.IsFull())
             {
-                float t = (float)mCntObjScale.counter / (float)mCntObjScale.period;
+                float t = (float)mCntObjScale.counter / mCntObjScale.period;
                 SetObjScale(Mathf.Lerp(mObjScaleStart, mObjScaleEnd, t));
             }
             else

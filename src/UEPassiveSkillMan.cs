@@ -63,7 +63,7 @@ public class UEPassiveSkillMan
     // 表中得到所有默认的被动技能
     private bool InitPassiveSkills(int prof)
     {
-        CHARACTER_CLASS_CONFIG data = UEDataUtil.GetCharacterClassConfig((int)prof);
+        CHARACTER_CLASS_CONFIG data = UEDataUtil.GetCharacterClassConfig(prof);
         if (data != null)
         {
             for (int i = 0; i < mPassiveSkills.Length; i++)

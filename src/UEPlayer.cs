@@ -105,7 +105,7 @@ public class UEPlayer : UEObject
 		PathMoveWalker = new UEBezierWalker();
 
 		mCntPathMoveFlyAct = new UECounter();
-		mCntPathMoveFlyAct.period = (uint)3000;
+		mCntPathMoveFlyAct.period = 3000;
 		mCntPathMoveFlyAct.Reset(false);
 		mLastPathMoveAct = UEPlayerDef.PLAYER_ACTION.ACT_INVALID;
 
@@ -2814,7 +2814,7 @@ public class UEPlayer : UEObject
 
 	public void TickPathMoveFlyPose(uint deltime, Vector3 dir, BelraVex.SPECIAL_MOVE spmove)
 	{
-		float dsec = (float)deltime * 0.001f;
+		float dsec = deltime * 0.001f;
 		Vector3 hm = dir;
 		hm.Normalize();
 

@@ -265,7 +265,7 @@ public class UEPlayerInfoCache
         UEGame game = UEGlobal.GetGame();
 
         // request player name
-        if (mCounter.IncCounter((uint)deltime))
+        if (mCounter.IncCounter(deltime))
         {
             var itor = mId2NameMap.GetEnumerator();
             while (itor.MoveNext())

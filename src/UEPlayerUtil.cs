@@ -58,7 +58,7 @@ public class UEPlayerUtil {
     {
         // Number first, then the localized suffix, e.g. line 3 gives "3" followed by the ROLE_LINE
         // text.
-        string lineDesc = (int)line + UEGlobal.GetString("ROLE_LINE");
+        string lineDesc = line + UEGlobal.GetString("ROLE_LINE");
         return lineDesc;
     }
 

@@ -131,7 +131,7 @@ public class UEPrtclChat
                         break;
 
                     string str = UEDataUtil.UnmarshalString(msgOct);
-                    UEGlobal.AddChatMessage(str,UENetDef.ChatChannel.WORLD,-1,null,0,(int)0,null,-1,0);
+                    UEGlobal.AddChatMessage(str,UENetDef.ChatChannel.WORLD,-1,null,0,0,null,-1,0);
                 }
                 break;
             case CHAT_SRC_TYPE.MSG_LUCKY_DRAW:
@@ -165,7 +165,7 @@ public class UEPrtclChat
                         else if (type1 == UELottery.ResultType.Servant)
                         {
                             DATA_TYPE dt;
-                            DATA_BASE pDataBase = UEGlobal.GetDataMan().GetData((uint)item_id, (ID_SPACE)ID_SPACE.ID_SPACE_CONFIG, out dt);
+                            DATA_BASE pDataBase = UEGlobal.GetDataMan().GetData(item_id, ID_SPACE.ID_SPACE_CONFIG, out dt);
                             if (dt == DATA_TYPE.DT_SERVANT_CONFIG)
                             {
                                 UEHostServant.ServantItem i = UEGlobal.GetHostServant() != null ? UEGlobal.GetHostServant().GetServantItem(item_id) : null;
@@ -194,7 +194,7 @@ public class UEPrtclChat
                         if (buyFromOther)
                         {
                             // 购买者非本人走世界聊天广播
-                            UEGlobal.AddChatMessage(result, UENetDef.ChatChannel.WORLD, -1, null, 0, (int)0, item, -1, 0);
+                            UEGlobal.AddChatMessage(result, UENetDef.ChatChannel.WORLD, -1, null, 0, 0, item, -1, 0);
                         }
                         else
                         {
@@ -248,7 +248,7 @@ public class UEPrtclChat
 
                     UELinkCoordBase linkItem = UELinkCoordBase.CreateLinkItem(UEEditItemType.AnnounceCoord, vecCoord, mapID, playerLevel);
                     string msg = string.Format(UEGlobal.GetString("CHAT_LEAGUE_DEATH_MSG"), castName, playerName, playerLevel, linkItem.GetText());
-                    UEGlobal.AddChatMessage(msg, UENetDef.ChatChannel.LEAGUE, -1, null, 0, (int)0, null, -1, 0);
+                    UEGlobal.AddChatMessage(msg, UENetDef.ChatChannel.LEAGUE, -1, null, 0, 0, null, -1, 0);
                 }
                 break;
             case CHAT_SRC_TYPE.MSG_RECEIVE_FLOWER:
@@ -262,7 +262,7 @@ public class UEPrtclChat
                     int count = dataLE.unmarshal_int();
 
                     string description = string.Format(UEGlobal.GetString("CHAT_SEND_FLOWER_BROADCAST"), param1, param2, count);
-                    UEGlobal.AddChatMessage(description, UENetDef.ChatChannel.WORLD, -1, null, 0, (int)0, null, -1, 0);
+                    UEGlobal.AddChatMessage(description, UENetDef.ChatChannel.WORLD, -1, null, 0, 0, null, -1, 0);
 
                     // 送珍稀花朵 触发特效
                     if (count > UEDataUtil.GetSpecialIDConfig().send_flowers[2])
@@ -325,7 +325,7 @@ public class UEPrtclChat
                     {
                         desc = string.Format(UEGlobal.GetString("CHAT_TEAM_MEMBER_LOOT"), UEGlobal.GetPlayerName(roleid, true), text_id, itemName);
                     }
-                    UEGlobal.AddChatMessage(desc, UENetDef.ChatChannel.TEAM, -1, null, 0, (int)0, item, -1, 0);
+                    UEGlobal.AddChatMessage(desc, UENetDef.ChatChannel.TEAM, -1, null, 0, 0, item, -1, 0);
                 }
                 break;
             case CHAT_SRC_TYPE.MSG_LEAGUE_BOSS_ACTIVITY_START:
@@ -346,14 +346,14 @@ public class UEPrtclChat
                     uint bossTempleteID = dataLE.unmarshal_uint();
                     string monsterName = string.Empty;
                     DATA_TYPE dt;
-                    MONSTER_CONFIG config = UEGlobal.GetDataMan().GetData((uint)bossTempleteID, (ID_SPACE)ID_SPACE.ID_SPACE_CONFIG, out dt) as MONSTER_CONFIG;
+                    MONSTER_CONFIG config = UEGlobal.GetDataMan().GetData(bossTempleteID, ID_SPACE.ID_SPACE_CONFIG, out dt) as MONSTER_CONFIG;
                     if (config != null)  monsterName = config.name;
 
                     string castName = string.Empty;
                     UELeagueUtils.FormatCasteName(out castName, casteType);
                     UELinkCoordBase linkItem = UELinkCoordBase.CreateLinkItem(UEEditItemType.AnnounceCoord, vecCoord, mapID, leadLevel);
                     string msg = string.Format(UEGlobal.GetString("CHAT_LEAGUE_BOSS_START"), leagueName, castName, bossName, linkItem.GetText(), monsterName);
-                    UEGlobal.AddChatMessage(msg, UENetDef.ChatChannel.WORLD, -1, null, 0, (int)0, null, -1, 0);
+                    UEGlobal.AddChatMessage(msg, UENetDef.ChatChannel.WORLD, -1, null, 0, 0, null, -1, 0);
                 }
                 break;
             // 玩家发起帮会祭坛物品的捐献请求
@@ -385,7 +385,7 @@ public class UEPrtclChat
                     if (UEGlobal.GetDataMan() != null)
                     {
                         DATA_TYPE dt;
-                        SACRIFICE_CONFIG sInfo = UEGlobal.GetDataMan().GetData((uint)sacrificeID, (ID_SPACE)ID_SPACE.ID_SPACE_CONFIG, out dt) as SACRIFICE_CONFIG;
+                        SACRIFICE_CONFIG sInfo = UEGlobal.GetDataMan().GetData((uint)sacrificeID, ID_SPACE.ID_SPACE_CONFIG, out dt) as SACRIFICE_CONFIG;
                         if (sInfo != null)
                         {
                             UEIvtrItem castItem = UEIvtrItem.CreateItem((uint)sInfo.info.ItemId, 0, sInfo.info.ItemCount);
@@ -393,7 +393,7 @@ public class UEPrtclChat
                             {
                                 helpInfo.Name = string.Format(UEGlobal.GetString("SACRIFICE_RELEASE_HELP"), roleName, sInfo.info.ItemCount, castItem.Name);
                                 helpInfo.CreateContent();
-                                UEGlobal.AddChatMessage(helpInfo.GetText(), UENetDef.ChatChannel.LEAGUE, -1, null, 0, (int)0, null, -1, 0);
+                                UEGlobal.AddChatMessage(helpInfo.GetText(), UENetDef.ChatChannel.LEAGUE, -1, null, 0, 0, null, -1, 0);
                             }
                         }
                     }
@@ -421,14 +421,14 @@ public class UEPrtclChat
                     // 帮会频道信息
                     UESacrificeMan sacrificeMan = UEGlobal.GetSacrificeMan();
                     DATA_TYPE dt;
-                    SACRIFICE_CONFIG sInfo = UEGlobal.GetDataMan().GetData((uint)sacrificeID, (ID_SPACE)ID_SPACE.ID_SPACE_CONFIG, out dt) as SACRIFICE_CONFIG;
+                    SACRIFICE_CONFIG sInfo = UEGlobal.GetDataMan().GetData((uint)sacrificeID, ID_SPACE.ID_SPACE_CONFIG, out dt) as SACRIFICE_CONFIG;
                     if (sInfo != null)
                     {
                         string itemName = UEDataUtil.GetItemName((uint)sInfo.info.ItemId);
                         int count = sInfo.info.ItemCount;
                         if (!string.IsNullOrEmpty(itemName) && count > 0)
                         {
-                            UEGlobal.AddChatMessage(string.Format(UEGlobal.GetString("SACRIFICE_RE_IN_LEAGUE_CHANNEL"), playerName, helperName, itemName, count), UENetDef.ChatChannel.LEAGUE, -1, null, 0, (int)0, null, -1, 0);
+                            UEGlobal.AddChatMessage(string.Format(UEGlobal.GetString("SACRIFICE_RE_IN_LEAGUE_CHANNEL"), playerName, helperName, itemName, count), UENetDef.ChatChannel.LEAGUE, -1, null, 0, 0, null, -1, 0);
                         }
                     }
                 }
@@ -441,7 +441,7 @@ public class UEPrtclChat
 
                     string str = UEDataUtil.UnmarshalString(msgOct);
                     str = ReplaceKeyAndParams(str);
-                    UEGlobal.AddChatMessage(str, UENetDef.ChatChannel.WORLD, -1, null, 0, (int)0, null, -1, 0);
+                    UEGlobal.AddChatMessage(str, UENetDef.ChatChannel.WORLD, -1, null, 0, 0, null, -1, 0);
                     BelraVex.UELogMan.LogError("Unhandle Special Chat Src, type == " + type, BelraVex.LoggerFile.LF_DEFAULT);
                 }
                 break;
@@ -542,7 +542,7 @@ public class UEPrtclChat
                     obj.PopInfo(safeString);
                 }
             }
-            UEGlobal.AddChatMessage(safeString, channel, -1, null, 0, (int)0, null, -1, 0);
+            UEGlobal.AddChatMessage(safeString, channel, -1, null, 0, 0, null, -1, 0);
         }
     }
 
@@ -722,7 +722,7 @@ public class UEPrtclChat
 
             if (pMsg != null && string.IsNullOrEmpty(pMsg.playerName))
             {
-                pMsg.playerID = (long)prtcl.src_roleid;
+                pMsg.playerID = prtcl.src_roleid;
                 pMsg.playerName = UEDataUtil.UnmarshalString(prtcl.src_name);
             }
 

@@ -343,16 +343,16 @@ public class UEPrtclFriend{
 			return;
 		}
 		
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_GETMAILANDFRIEND_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetMailAndFriend_Re),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_GETMAILANDFRIEND_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetMailAndFriend_Re),UEPrtclDef.LOGIC_THREAD));
         handler.RegisterHandler((int)LANRAREL._WEB_ProtocolType.PROTOCOL_GETACCOUNTINVITEINFO_RE, new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetAccountInviteInfo_Re), UEPrtclDef.LOGIC_THREAD));
         handler.RegisterHandler((int)LANRAREL._WEB_ProtocolType.PROTOCOL_INVITEACCOUNTFRIEND_RE, new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_InviteAccountFriend_Re), UEPrtclDef.LOGIC_THREAD));
-        handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_GETCLUSTERROLELIST_RE, new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetClusterRoleList_Re), UEPrtclDef.LOGIC_THREAD));
-        handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_ADDFRIEND_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_AddFriend_Re),UEPrtclDef.LOGIC_THREAD));
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_FRIENDSTATUS,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_Friend_Status),UEPrtclDef.LOGIC_THREAD));
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_DELFRIEND_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_DelFriend_Re),UEPrtclDef.LOGIC_THREAD));
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_GETBLACKLIST_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetBlackList_Re),UEPrtclDef.LOGIC_THREAD));
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_ADDTOBLACKLIST_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_AddToBlackList_Re),UEPrtclDef.LOGIC_THREAD));
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_DELFROMBLACKLIST_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_DelFromBlackList_Re),UEPrtclDef.LOGIC_THREAD));
-		handler.RegisterHandler((int)LANRAREL.ProtocolType.PROTOCOL_GETTEMPFRIENDS_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetTempFriends_Re),UEPrtclDef.LOGIC_THREAD));
+        handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_GETCLUSTERROLELIST_RE, new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetClusterRoleList_Re), UEPrtclDef.LOGIC_THREAD));
+        handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_ADDFRIEND_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_AddFriend_Re),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_FRIENDSTATUS,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_Friend_Status),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_DELFRIEND_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_DelFriend_Re),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_GETBLACKLIST_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetBlackList_Re),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_ADDTOBLACKLIST_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_AddToBlackList_Re),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_DELFROMBLACKLIST_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_DelFromBlackList_Re),UEPrtclDef.LOGIC_THREAD));
+		handler.RegisterHandler(LANRAREL.ProtocolType.PROTOCOL_GETTEMPFRIENDS_RE,new LANRAREL.HandlerStub(new LANRAREL.PrtclHandler(On_Protocol_GetTempFriends_Re),UEPrtclDef.LOGIC_THREAD));
 	}
 }

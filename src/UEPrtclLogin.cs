@@ -41,7 +41,7 @@ public class UEPrtclLogin
 			// not trip it.
 			session.DoOvertimeCheck(false, 0, 0u);
 			Challenge challenge = (Challenge)protocol;
-			game.SetServerTime((int)challenge.server_time, challenge.timezone_bias, -1, -1);
+			game.SetServerTime(challenge.server_time, challenge.timezone_bias, -1, -1);
 			// The client code version is hard-coded as 7. Only a newer server version is rejected,
 			// so older servers still pass.
 			if (!UEPlatform.Platform.IgnoreVersionCheck && 7 < challenge.version)
@@ -150,7 +150,7 @@ public class UEPrtclLogin
 		}
 		OnlineAnnounce onlineAnnounce = (OnlineAnnounce)protocol;
 		session.AccountID = onlineAnnounce.accountid.ToString();
-		session.NetManager.idZone = (int)onlineAnnounce.cluster_id;
+		session.NetManager.idZone = onlineAnnounce.cluster_id;
 		// The state moves to role selection before either branch below sends its role request.
 		session.NetManager.ChangeState(session.NetManager.session, StateDef.State_SelectRoleClient);
 		UEGame game = UEGlobal.GetGame();
@@ -319,11 +319,11 @@ public class UEPrtclLogin
 		}
 		// The current line is set from the reply before the game starts, so the started game sees
 		// the line it was placed on.
-		UEGlobal.GetServerListMan().CurLineID = (int)selectRole_Re.line_id;
+		UEGlobal.GetServerListMan().CurLineID = selectRole_Re.line_id;
 		UELogMan.LogWarning("Start game 1", LoggerFile.LF_DEFAULT);
 		YunvaMan._instance.CPLogin(String.Concat(session.CharacterID));
 		Vector3 pos = new Vector3(selectRole_Re.x, selectRole_Re.y, selectRole_Re.z);
-		UEMainFrame.Get().StartGame((int)selectRole_Re.world_tid, pos);
+		UEMainFrame.Get().StartGame(selectRole_Re.world_tid, pos);
 		return 0;
 	}
 

@@ -70,7 +70,7 @@ public class UEPrtclMail
 		{
 			// Mail ids are narrowed to ushort, so any id above 65535 wraps. The same cast is used
 			// when deleting and for new-mail config lookups.
-			mailMan.DeleteMail((ushort)getMailAttach_Re.mail_id);
+			mailMan.DeleteMail(getMailAttach_Re.mail_id);
 			// The chat mail dialog is opened, not just fetched, so it is shown even when it was
 			// closed.
 			DlgChatMail dialog = UEGlobal.GetUIMan().OpenDialog<DlgChatMail>(false);
@@ -203,7 +203,7 @@ public class UEPrtclMail
 		DeleteMail_Re deleteMail_Re = (DeleteMail_Re)protocol;
 		if (UEGlobal.GetMailMan() != null)
 		{
-			UEGlobal.GetMailMan().DeleteMail((ushort)deleteMail_Re.mail_id);
+			UEGlobal.GetMailMan().DeleteMail(deleteMail_Re.mail_id);
 			DlgChatMail dialog = UEGlobal.GetUIMan().GetDialog<DlgChatMail>();
 			if (dialog != null)
 			{

@@ -36,7 +36,7 @@ public class UEPrtclMisc
 	private static int	On_Protocol_PlayerBaseInfo_Re(Protocol pProtocol)
 	{
 		GetPlayerBaseInfo_Re re = pProtocol as GetPlayerBaseInfo_Re;
-		LANRAREL.Rpcdata.ElsePlayerBaseInfo info = (LANRAREL.Rpcdata.ElsePlayerBaseInfo)re.player;
+		LANRAREL.Rpcdata.ElsePlayerBaseInfo info = re.player;
 		
 		// 主角
 		if (info.id == UEGlobal.GetHostPlayerID())
@@ -657,7 +657,7 @@ public class UEPrtclMisc
 			DlgTipMan dTM = UEGlobal.GetUIMan().OpenDialog<DlgTipMan>(false);
 			if(null != dTM)
 			{
-				dTM.ShowMoneyTip((int)re.money);
+				dTM.ShowMoneyTip(re.money);
 				// The success tip uses the receiver name and flower count from the reply, not
 				// local input.
 				dTM.ShowFlowerTip(string.Format(UEGlobal.GetString("SEND_FLOWER_SUCCESS"), name, flowers));

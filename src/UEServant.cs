@@ -284,7 +284,7 @@ public class UEServant
 			{
 				// The counter reaches period when full, so t stays within 0 to 1 here. The final
 				// frame snaps exactly to the end rotation.
-				float t = (float)mCntRotate.counter / (float)mCntRotate.period;
+				float t = (float)mCntRotate.counter / mCntRotate.period;
 				mServantEntity.Rotation = Quaternion.Slerp( mQuatStart, mQuatEnd, t );
 			}else {
 				mServantEntity.Rotation = mQuatEnd;
@@ -297,7 +297,7 @@ public class UEServant
 			mCntTranslate.IncCounter( deltime );
 			if( !mCntTranslate.IsFull() )
 			{
-				float t = (float)mCntTranslate.counter / (float)mCntTranslate.period;
+				float t = (float)mCntTranslate.counter / mCntTranslate.period;
 				mServantEntity.Position = Vector3.Lerp( mTranslateStart, mTranslateEnd, t );
 			}else {
 				mServantEntity.Position = mTranslateEnd;
@@ -364,7 +364,7 @@ public class UEServant
 		Vector3 target = GetTargetPos( SERVANT_SHAPE_CONFIG.FOLLOW_TYPE.SURROUND);
 		
 		// 真实的时间差
-		float tdelta = (float)deltime * 1e-3f;
+		float tdelta = deltime * 1e-3f;
 
 		mSurroundInfo.StateCnt += deltime;
 		
@@ -711,7 +711,7 @@ public class UEServant
 				mTrailingInfo.Speed = TrailingInfo.MOVE_SPEED_MIN +
 										( TrailingInfo.MOVE_SPEED_MAX - TrailingInfo.MOVE_SPEED_MIN ) * ( dist - 1 ) / 20;
 				
-				float t = (float)deltime * 0.001f;
+				float t = deltime * 0.001f;
 				Vector3 midpos = GetPos() + distVec * ( t * mTrailingInfo.Speed );
 				// The height is snapped to the ground at each step so the trailing servant follows
 				// the terrain.
@@ -870,7 +870,7 @@ public class UEServant
 				mFloatInfo.Speed = TrailingInfo.MOVE_SPEED_MIN +
 										( TrailingInfo.MOVE_SPEED_MAX - TrailingInfo.MOVE_SPEED_MIN ) * ( dist - 1 ) / 20;
 				
-				float t = (float)deltime * 0.001f;
+				float t = deltime * 0.001f;
 				// No ground trace is done here, so the floating servant keeps the height of its
 				// hover target.
 				Vector3 midpos = GetPos() + distVec * ( t * mFloatInfo.Speed );

@@ -19,7 +19,7 @@ public class UEService
             return false;
         }
 
-        UENPC pNPC = UEGlobal.GetNPC(nidSevNPC, (uint)0);
+        UENPC pNPC = UEGlobal.GetNPC(nidSevNPC, 0);
         if (pNPC != null)
         {
             // The interaction continues only while the NPC is within 5 units of the host.

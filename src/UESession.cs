@@ -689,7 +689,7 @@ public class UESession
         Dictionary<int, Protocol>.Enumerator itor = mDictRPC.GetEnumerator();
         while (itor.MoveNext())
         {
-            if ((object)itor.Current.Value == (object)rpcPrtcl)
+            if (itor.Current.Value == rpcPrtcl)
                 return itor.Current.Key;
         }
 
@@ -717,7 +717,7 @@ public class UESession
         {
             // The state objects are compared by reference, so this matches only that exact shared
             // state instance.
-            return (object)NetManager.session.GetCurState() == (object)StateDef.State_DataExchgClient;
+            return NetManager.session.GetCurState() == StateDef.State_DataExchgClient;
         }
         return false;
     }

@@ -826,7 +826,7 @@ public class UESkill
     public static bool IsAutoAttack(SKILL_USEMODE useWay)
     {
         // Use mode 0 means auto attack.
-        return ((int)useWay == 0/*SKILL_USE_AUTO_ATTACK*/) ? true : false;
+        return (useWay == 0/*SKILL_USE_AUTO_ATTACK*/) ? true : false;
     }
 
     public static bool IsChannelSkill(SKILL_BARSHOW_TYPE time_display_type)
@@ -847,7 +847,7 @@ public class UESkill
     public static bool IsSelectTargetSkill(SKILL_SELECT_TYPE attack_type)
     {
         // Select type 0 or SELECT_TARGET_BEGIN counts as a targeted skill.
-        return ((int)attack_type == 0/*SKILL_TARGET_FRIEND*/ || attack_type == SKILL_SELECT_TYPE.SELECT_TARGET_BEGIN);
+        return (attack_type == 0/*SKILL_TARGET_FRIEND*/ || attack_type == SKILL_SELECT_TYPE.SELECT_TARGET_BEGIN);
     }
 
     public static bool IsSubObjCtrlSkill(SKILL_ESSENCE ess)
@@ -989,12 +989,12 @@ public class UESkill
 
     public static bool InPositiveClass(SKILL_TYPE skillType)
     {
-        return ((int)skillType == (int)SKILL_TYPE.TYPE_ATTACK) || (skillType == SKILL_TYPE.TYPE_BLESS) || (skillType == SKILL_TYPE.TYPE_CURSE);
+        return (skillType == (int)SKILL_TYPE.TYPE_ATTACK) || (skillType == SKILL_TYPE.TYPE_BLESS) || (skillType == SKILL_TYPE.TYPE_CURSE);
     }
 
     public static bool InDamageClass(SKILL_TYPE skillType)
     {
-        return ((int)skillType == (int)SKILL_TYPE.TYPE_ATTACK || skillType == SKILL_TYPE.TYPE_CURSE);
+        return (skillType == (int)SKILL_TYPE.TYPE_ATTACK || skillType == SKILL_TYPE.TYPE_CURSE);
     }
 
     public static bool InBlessClass(SKILL_TYPE skillType)

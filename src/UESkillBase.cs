@@ -41,7 +41,7 @@ public abstract class UESkillBase
             int lvl = this.GetSkillLevel() - 1;
             if ((lvl >= 0) && (lvl < conf.upgradeMoney.Length))
             {
-                return (long) conf.upgradeMoney[lvl];
+                return conf.upgradeMoney[lvl];
             }
         }
         return 0L;

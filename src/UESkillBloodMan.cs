@@ -166,7 +166,7 @@ public class UESkillBloodMan
 
     public void LearnSkillRe(ushort skillId, int level)
     {
-        UESkillBlood pkSkill = this.GetSkillByID((int) skillId);
+        UESkillBlood pkSkill = this.GetSkillByID(skillId);
         if (pkSkill != null)
         {
             pkSkill.SetSkillLevel(level);

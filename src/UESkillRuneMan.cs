@@ -341,7 +341,7 @@ public class UESkillRuneMan
         // slot must be 0..4, and the learn record must be non-null, or the indexing below throws.
         if (mSkillUpgradeDic.TryGetValue(branch, out skillUpgradeList) && UEGlobal.GetHostUser() != null)
         {
-            int curLevel = UEGlobal.GetHostUser().SkillRuneMan.GetSkillLevel(branch, skillUpgradeList[slot].skillId) + (int)levelInc;
+            int curLevel = UEGlobal.GetHostUser().SkillRuneMan.GetSkillLevel(branch, skillUpgradeList[slot].skillId) + levelInc;
             UEHostPlayer player = UEGlobal.GetHostPlayer();
             if (player != null)
             {

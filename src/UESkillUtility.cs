@@ -60,7 +60,7 @@ public class UESkillUtility
         int index = skillLevel - 1;
         if (index >= 0 && index < skillLearn.upgradetool_num.Length)
         {
-            return (int)skillLearn.upgradetool_num[index];
+            return skillLearn.upgradetool_num[index];
         }
         return 0;
     }

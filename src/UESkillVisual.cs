@@ -227,7 +227,7 @@ public class UESkillVisual
 		// The process ends when this counter reaches dwDuration in milliseconds. TickProcessTime
 		// then calls StopSkill.
 		playInfo._processCounter.Reset(false);
-		playInfo._processCounter.period = (uint)param.dwDuration;
+		playInfo._processCounter.period = param.dwDuration;
 
 		string sActionName = param.skill.GetActName(param.nPerform);
 		if (!System.String.IsNullOrEmpty(sActionName))
@@ -279,11 +279,11 @@ public class UESkillVisual
 			MoveParam moveParam = new MoveParam();
             moveParam.moveSrcType = UESkillVisual.MoveSourceType.SKILL;
 			moveParam.moveType = (MoveType)sp.move_style;
-			moveParam.moveCnt.period = (uint)param.dwDuration;
+			moveParam.moveCnt.period = param.dwDuration;
 
 			// dwDuration must be above zero, because speed and the jump terms divide by this
 			// value. For example, 5 units over 500 ms gives speedH = 10 units per second.
-			float secTime = ((float)param.dwDuration * 0.001f);
+			float secTime = (param.dwDuration * 0.001f);
 
 			moveParam.fromPos = creature.GetPos();
 			moveParam.toPos = param.movePos;
@@ -418,7 +418,7 @@ public class UESkillVisual
 				case UESkillVisual.MoveType.LINEAR:
 				case UESkillVisual.MoveType.JUMP:
 
-					float deltaSec = (float)moveInfo.moveCnt.counter * 0.001f;
+					float deltaSec = moveInfo.moveCnt.counter * 0.001f;
 
 					float curHeight = 0;
 					Vector3 curPos = creature.GetPos();

@@ -271,9 +271,9 @@ public class UEStatProfiler : UEProfilerBase
         float MBSize = 1024 * 1024;
         string str_mem = "";
         str_mem = "FPS: " + BelraVex.BelraVexRoot.RealTime.FPS.ToString("f2") + "\n";
-        str_mem += "MEMORY: " + ((float)(mStatInfo.ResidentMemory) / MBSize).ToString("f2") + "MB\n";
+        str_mem += "MEMORY: " + (mStatInfo.ResidentMemory / MBSize).ToString("f2") + "MB\n";
         cntLine = 2;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         // Advance past the two text lines plus one spacer line, so the next block does not overlap
         // this one.
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
@@ -282,7 +282,7 @@ public class UEStatProfiler : UEProfilerBase
         // Shows 0 when there is no host player yet, for example during loading.
         str_mem = "HostSpeed: " + ((UEGlobal.GetHostPlayer() != null) ? UEGlobal.GetHostPlayer().GetMoveSpeed() : 0f) + "\n";
         cntLine = 1;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
 
         global_guistyle.normal.textColor = Color.blue;
@@ -297,7 +297,7 @@ public class UEStatProfiler : UEProfilerBase
         str_mem += "MatterNum: " + mStatInfo.NumMatter + "\n";
         str_mem += "SubObjNum: " + mStatInfo.NumSubObj + "\n";
         cntLine = 10;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
 
         // Label height is one header line plus one line per name. For example, 5 visible matters
@@ -306,14 +306,14 @@ public class UEStatProfiler : UEProfilerBase
         global_guistyle.normal.textColor = Color.red;
         str_mem = "enable Matter:" + mStatInfo.NumEnableMatter + "\n";
         str_mem += mStatInfo.EnableMatterNameStr;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
 
         cntLine = mStatInfo.NumUnableMatter + 1;
         global_guistyle.normal.textColor = Color.gray;
         str_mem = "unable Matter:" + mStatInfo.NumUnableMatter + "\n";
         str_mem += mStatInfo.UnableMatterNameStr;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
         
         // Start a new column: shift X by one column width and return Y to the top. Later profilers
@@ -325,14 +325,14 @@ public class UEStatProfiler : UEProfilerBase
         global_guistyle.normal.textColor = Color.yellow;
         cntLine = mStatInfo.NumEnablePlayer + 1;
         str_mem += mStatInfo.EnablePlayerNameStr;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
 
         str_mem = "unable PlayerNum: " + mStatInfo.NumUnablePlayer + "\n";
         global_guistyle.normal.textColor = Color.gray;
         cntLine = mStatInfo.NumUnablePlayer + 1;
         str_mem += mStatInfo.UnablePlayerNameStr;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
 
         // Third column, for NPCs, laid out the same way as the player column.
@@ -343,14 +343,14 @@ public class UEStatProfiler : UEProfilerBase
         global_guistyle.normal.textColor = Color.blue;
         cntLine = mStatInfo.NumEnableNpc + 1;
         str_mem += mStatInfo.EnableNpcNameStr;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
 
         str_mem = "unable NPCNum: " + mStatInfo.NumUnableNpc + "\n";
         global_guistyle.normal.textColor = Color.gray;
         cntLine = mStatInfo.NumUnableNpc + 1;
         str_mem += mStatInfo.UnableNpcNameStr;
-        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, (float)UEProfiler.GetDispColumWidth(), (float)(UEProfiler.GetDispLineHeight() * cntLine)), str_mem, global_guistyle);
+        GUI.Label(new Rect(UEProfiler.mCurDispPosX, UEProfiler.mCurDispPosY, UEProfiler.GetDispColumWidth(), UEProfiler.GetDispLineHeight() * cntLine), str_mem, global_guistyle);
         UEProfiler.mCurDispPosY += (UEProfiler.GetDispLineHeight() * (cntLine + 1));
     }
 }

@@ -406,7 +406,7 @@ public class UETaskDef
             TASK_FIX_CONFIG config = UEGlobal.GetDataMan().GetData(tempID, ID_SPACE.ID_SPACE_CONFIG, out dataType) as TASK_FIX_CONFIG;
             // lv is unsigned, so lv 0 wraps lv - 1 to 4294967295. The long cast keeps that value,
             // which is out of range, so the result is 0. Level 1 reads task_factor[0].
-            if (config != null && (long)(lv - 1) < config.task_factor.Length)
+            if (config != null && (lv - 1) < config.task_factor.Length)
             {
                 return config.task_factor[lv - 1];
             }
@@ -656,7 +656,7 @@ public class UETaskDef
                         // cap of 40 reads the level-40 coefficient.
                         if (param.expReviseLev > 0)
                         {
-                            level = (uint)Mathf.Min((float)hostLevel, (float)param.expReviseLev);
+                            level = (uint)Mathf.Min(hostLevel, param.expReviseLev);
                         }
                         // The long cast truncates toward zero. 1000 exp with coefficient 1.55
                         // gives 1550, and with 0.3333 it gives 333.
@@ -5119,7 +5119,7 @@ public class UETaskDef
                 UETaskDef.UETask.TaskOperation op = operationList[i];
                 // Only follow-talk and camera-move operations act here; every other type is
                 // skipped.
-                switch ((UETaskDef.ETaskOperation)op.taskOpertaion)
+                switch (op.taskOpertaion)
                 {
                     case UETaskDef.ETaskOperation.enumTOFollowTalk:
                         if (op.followTalkParam != null)
@@ -5237,7 +5237,7 @@ public class UETaskDef
             {
                 // The ratio can exceed 1, for example when repeatable targets add more than the
                 // total: 30 of 20 gives 1.5.
-                result = (float)(GetCurrentScore()) / (float)taskTemp.targetTotalScore;
+                result = (float)(GetCurrentScore()) / taskTemp.targetTotalScore;
             }
 
             return result;
@@ -5397,7 +5397,7 @@ public class UETaskDef
                             {
                                 if (deliverCondition.zoneParam != null)
                                 {
-                                    UETaskDef.UETask.TaskCond.ZoneParam zoneParam = (UETaskDef.UETask.TaskCond.ZoneParam)deliverCondition.zoneParam;
+                                    UETaskDef.UETask.TaskCond.ZoneParam zoneParam = deliverCondition.zoneParam;
 
                                     // The zone's mapID is compared with the world's InstanceID.
                                     // The host's distance from the zone centre is compared with
@@ -5617,7 +5617,7 @@ public class UETaskDef
                 ActiveTask p = taskList[i];
                 // Type 0 is TASK_KEY. The first key task flagged canBeShown, in list order, is
                 // returned.
-                if (p.taskTemp != null &&(int) p.taskTemp.taskType == 0 && p.taskTemp.canBeShown)
+                if (p.taskTemp != null &&p.taskTemp.taskType == 0 && p.taskTemp.canBeShown)
                 {
                     return p;
                 }

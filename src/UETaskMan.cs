@@ -94,7 +94,7 @@ public class UETaskMan
             Int32 treasureTargetCount = reader.ReadInt32();
             Int32 taskIDGroupOrderIDCount = reader.ReadInt32();
 
-            for (Int32 taskIndex = 0; taskIndex < (int)taskCount; ++taskIndex)
+            for (Int32 taskIndex = 0; taskIndex < taskCount; ++taskIndex)
             {
                 UETask item = new UETask();
                 item.ReadData(reader);

@@ -17,7 +17,7 @@ public class UETaskUtil
     /// </summary>
     public static bool IsTaskTargetHelpOperation( UETask.TaskTarget targetTemp )
     {
-        UETask.TaskTarget target = targetTemp as UETask.TaskTarget;
+        UETask.TaskTarget target = targetTemp;
         if(target == null)
             return false;
         
@@ -241,7 +241,7 @@ public class UETaskUtil
             return;
         }
 
-        UETask.TaskTarget target = targetTemp as UETask.TaskTarget;
+        UETask.TaskTarget target = targetTemp;
         if (target == null)
         {
             return;

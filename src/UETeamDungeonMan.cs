@@ -230,7 +230,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
 				{
 					if(UEGlobal.GetTeamMan() == null)
 						return;
-					UETeam team = UEGlobal.GetTeamMan().GetTeam((long)p.team_id);
+					UETeam team = UEGlobal.GetTeamMan().GetTeam(p.team_id);
 					if(team != null)
 					{
 						LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
@@ -270,7 +270,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
 				{
 					if(UEGlobal.GetTeamMan() == null)
 						return;
-					UETeam team = UEGlobal.GetTeamMan().GetTeam((long)p.team_id);
+					UETeam team = UEGlobal.GetTeamMan().GetTeam(p.team_id);
 					if(team != null)
 					{
 						LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
@@ -307,7 +307,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
 				{
 					if(UEGlobal.GetTeamMan() == null)
 						return;
-					UETeam team = UEGlobal.GetTeamMan().GetTeam((long)p.team_id);
+					UETeam team = UEGlobal.GetTeamMan().GetTeam(p.team_id);
 					if(team != null)
 					{
 						LANRAREL.Rpcdata.TeamMember member = team.GetMemberById(p.err_role);
@@ -373,7 +373,7 @@ public class UETeamDungeonMan : UETeamPlatformBaseMan
     /// </summary>
     public void PremiseNotEnough(uint tid,long who)
     {
-        DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig((uint)tid);
+        DYNAMIC_INSTANCE_CONFIG dungeonConfig = UEDataUtil.GetDungeonConfig(tid);
         if(dungeonConfig!=null&&dungeonConfig.premise_item!=null)
         {
             if(dungeonConfig.premise_item.id>0)

@@ -60,7 +60,7 @@ public class UETeamMan
         {
             // A matching request from the same player is already pending, so this one is not shown
             // again and its rpc is dropped without an answer.
-            if (messageCenter.HaveRepeatInvite(desc, (long)argu.applyer_id))
+            if (messageCenter.HaveRepeatInvite(desc, argu.applyer_id))
             {
                 UESession session = UEGlobal.GetSession();
                 if (session != null)
@@ -71,10 +71,10 @@ public class UETeamMan
             else
             {
                 UEMessageCenterMan.InviteInfo info = new UEMessageCenterMan.InviteInfo();
-                info.Roleid = (long)argu.applyer_id;
+                info.Roleid = argu.applyer_id;
                 info.Name = argu.name.getString("UNICODE");
-                info.Level = (int)argu.level;
-                info.Profession = (byte)argu.prof;
+                info.Level = argu.level;
+                info.Profession = argu.prof;
                 info.Desc = desc;
                 info.time = UETimeUtil.GetTime();
                 info.InvType = UEMessageCenterMan.InviteType.TeamApply;
@@ -105,7 +105,7 @@ public class UETeamMan
         UEMessageCenterMan messageCenter = UEGlobal.GetMessageCenter();
         if (messageCenter != null)
         {
-            if (messageCenter.HaveRepeatInvite(desc, (long)argu.inviter_id))
+            if (messageCenter.HaveRepeatInvite(desc, argu.inviter_id))
             {
                 UESession session = UEGlobal.GetSession();
                 if (session != null)
@@ -116,10 +116,10 @@ public class UETeamMan
             else
             {
                 UEMessageCenterMan.InviteInfo info = new UEMessageCenterMan.InviteInfo();
-                info.Roleid = (long)argu.inviter_id;
+                info.Roleid = argu.inviter_id;
                 info.Name = argu.name.getString("UNICODE");
-                info.Level = (int)argu.level;
-                info.Profession = (byte)argu.prof;
+                info.Level = argu.level;
+                info.Profession = argu.prof;
                 info.Desc = desc;
                 info.InvType = UEMessageCenterMan.InviteType.TeamInvite;
                 info.time = UETimeUtil.GetTime();
@@ -174,7 +174,7 @@ public class UETeamMan
         UEMessageCenterMan messageCenter = UEGlobal.GetMessageCenter();
         if (messageCenter != null)
         {
-            if (messageCenter.HaveRepeatInvite(desc, (long)argu.inviter_id))
+            if (messageCenter.HaveRepeatInvite(desc, argu.inviter_id))
             {
                 UESession session = UEGlobal.GetSession();
                 if (session != null)
@@ -185,10 +185,10 @@ public class UETeamMan
             else
             {
                 UEMessageCenterMan.InviteInfo info = new UEMessageCenterMan.InviteInfo();
-                info.Roleid = (long)argu.inviter_id;
+                info.Roleid = argu.inviter_id;
                 info.Name = member.name.getString("Unicode");
-                info.Level = (int)member.level;
-                info.Profession = (byte)member.prof;
+                info.Level = member.level;
+                info.Profession = member.prof;
                 info.Desc = desc;
                 info.InvType = UEMessageCenterMan.InviteType.TeamInviteSuggest;
                 info.time = UETimeUtil.GetTime();

@@ -139,7 +139,7 @@ public class UETeamPlatformBaseMan
         // later checks the accept and wait lists against.
         Info.Memberlist = teamInvite.member_list;
         
-        Info.MatchBeginTime = (uint)UETimeUtil.GetMilliSecond();
+        Info.MatchBeginTime = UETimeUtil.GetMilliSecond();
         Info.TimeOut = teamInvite.timeout;
         Info.TeamId=teamInvite.wait_team_id;
         Info.state = TeamPlatform_STATE.MatchOk;

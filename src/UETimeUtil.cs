@@ -76,7 +76,7 @@ public class UETimeUtil {
         {
             // The instant itself is converted, so the offset in force at that instant gives the local
             // wall time, which the day, week and month boundaries below depend on.
-            return new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddTicks(time * (long)TimeSpan.TicksPerSecond).ToLocalTime();
+            return new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddTicks(time * TimeSpan.TicksPerSecond).ToLocalTime();
         }
         else
         {
@@ -85,7 +85,7 @@ public class UETimeUtil {
         }
 
         //添加时间
-        TimeSpan ts = new TimeSpan(time * (long)TimeSpan.TicksPerSecond);
+        TimeSpan ts = new TimeSpan(time * TimeSpan.TicksPerSecond);
 
         return dt1970 + ts;
     }

@@ -12,7 +12,7 @@ public class UEWeddingCarMan : UEManager
     public UEWeddingCarMan(UEWorld world)
         : base(world)
     {
-        this.idManger = (int)UEManager.MAN_TYPE.MAN_WEDDINGCAR;
+        this.idManger = UEManager.MAN_TYPE.MAN_WEDDINGCAR;
         ManObj = UEMonoTools.NewGameObject("WeddingCars");
         // The root survives scene loads, so cars are cleared in OnLeaveWorld rather than by a
         // scene unload.

@@ -285,7 +285,7 @@ public class UEWelfareMan
                         for (int j = 0; j < infos.Length; j++)
                         {
                             // Match on tid; the first match wins and later duplicates are ignored.
-                            if (null != mActivityLst[i] && null != infos[j] && mActivityLst[i].GetID() == (long)infos[j].tid)
+                            if (null != mActivityLst[i] && null != infos[j] && mActivityLst[i].GetID() == infos[j].tid)
                             {
                                 mActivityLst[i].SetServerData(infos[j]);
                                 break;

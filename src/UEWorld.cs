@@ -967,13 +967,13 @@ public class UEWorld
             lst.Add(tid);
             UENPC npc = GetNPCMan() != null ? GetNPCMan().FindNearestNPC(lst, false, false, false, false) : null;
             if (npc != null)
-                ueObj = (UEObject)npc;
+                ueObj = npc;
         }
         else if (dt == DATA_TYPE.DT_MINE_CONFIG)
         {
             UEMatterMine mine = GetMatterMan() != null ? GetMatterMan().FindNearestMine(tid, false) : null;
             if (mine != null)
-                ueObj = (UEObject)mine;
+                ueObj = mine;
         }
 
         // The object needs an active entity with a model, or the camera has nothing to face.
@@ -1233,7 +1233,7 @@ public class UEWorld
                         System.IO.FileStream file = new System.IO.FileStream(files[i].FullName, System.IO.FileMode.Open);
                         if (file != null)
                         {
-                            string str = BelraVex.UESysUtil.GetMD5Str((System.IO.Stream)file);
+                            string str = BelraVex.UESysUtil.GetMD5Str(file);
                             md5 = md5 + " md5: \n" + str;
                             file.Close();
                             file = null;

@@ -25,7 +25,7 @@ public struct WEEKDAY_TIME
 	/// </summary>
 	public uint GetInt()
 	{
-		return (uint)((uint)this.weekday << 24 | (uint)this.hour << 16 | (uint)this.minute << 8 | (uint)this.second);
+		return (uint)this.weekday << 24 | (uint)this.hour << 16 | (uint)this.minute << 8 | this.second;
 	}
 
 	public void FromInt(uint value)
@@ -58,44 +58,44 @@ public struct WEEKDAY_TIME
 			{
 				num = 7;
 			}
-			if (num < (int)this.weekday)
+			if (num < this.weekday)
 			{
 				return false;
 			}
-			if (num > (int)this.weekday)
+			if (num > this.weekday)
 			{
 				return true;
 			}
 		}
 		if (this.hour >= 0 && this.hour <= 23)
 		{
-			if (date.Hour < (int)this.hour)
+			if (date.Hour < this.hour)
 			{
 				return false;
 			}
-			if (date.Hour > (int)this.hour)
+			if (date.Hour > this.hour)
 			{
 				return true;
 			}
 		}
 		if (this.minute >= 0 && this.minute <= 59)
 		{
-			if (date.Minute < (int)this.minute)
+			if (date.Minute < this.minute)
 			{
 				return false;
 			}
-			if (date.Minute > (int)this.minute)
+			if (date.Minute > this.minute)
 			{
 				return true;
 			}
 		}
 		if (this.second >= 0 && this.second <= 59)
 		{
-			if (date.Second < (int)this.second)
+			if (date.Second < this.second)
 			{
 				return false;
 			}
-			if (date.Second > (int)this.second)
+			if (date.Second > this.second)
 			{
 				return true;
 			}

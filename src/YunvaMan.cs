@@ -97,7 +97,7 @@ public class YunvaMan
         }
         try
         {
-            int result = YunVaImSDK.instance.YunVa_Init(0, (uint)APPID, BelraVexRoot.PersistentDataPath, false, false);
+            int result = YunVaImSDK.instance.YunVa_Init(0, APPID, BelraVexRoot.PersistentDataPath, false, false);
             if (result == 0)
             {
                 isInitOver = true;

@@ -759,7 +759,7 @@ public class UEWelfareActivity
 		if (this.mUIData != null && startTime != System.DateTime.MinValue)
 		{
 			// pre_notice_time is in hours before the start.
-			previewTime = startTime.AddHours((double)(- this.mUIData.pre_notice_time));
+			previewTime = startTime.AddHours(- this.mUIData.pre_notice_time);
 		}
 
 		delayEndTime = startTime.AddHours(this.GetDelayTime());

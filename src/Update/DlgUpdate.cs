@@ -108,7 +108,7 @@ namespace Update
         /// </summary>
         public static string GetSizeString(int numbytes)
         {
-            float fbytes = (float)numbytes;
+            float fbytes = numbytes;
             if (fbytes > MEGABYTE)
             {
                 fbytes /= MEGABYTE;
@@ -132,7 +132,7 @@ namespace Update
         /// </summary>
         private string GetSpeedString(int numbytes)
         {
-            float fbytes = (float)numbytes;
+            float fbytes = numbytes;
             if (fbytes > MEGABYTE)
             {
                 fbytes /= MEGABYTE;
@@ -271,7 +271,7 @@ namespace Update
             }
             if (null != SliderProgress)
             {
-                float fpercent = info.TotalSize == 0 ? 1f : (float)info.CurrentSize / (float)info.TotalSize;
+                float fpercent = info.TotalSize == 0 ? 1f : (float)info.CurrentSize / info.TotalSize;
                 SliderProgress.value = fpercent;
             }
             if (null != LabelBottomNotice)
