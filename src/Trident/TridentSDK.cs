@@ -81,7 +81,7 @@ namespace Trident
         // id. The int counter wraps to negative after int.MaxValue calls, and Add throws if the
         // wrapped id is still pending.
         id = _callbackContextId++;
-        _pendingCallbacks.Add(id, (Delegate)callback);
+        _pendingCallbacks.Add(id, callback);
       }
 
       // The id itself travels as the native context pointer. The static wrapper turns it back into
@@ -137,7 +137,7 @@ namespace Trident
         // This uses the same counter and table as initialize, so ids stay unique across both kinds
         // of request.
         id = _callbackContextId++;
-        _pendingCallbacks.Add(id, (Delegate)callback);
+        _pendingCallbacks.Add(id, callback);
       }
 
       _setOnlineMode(WrapperSetOnlineModeCallback, new IntPtr(id));

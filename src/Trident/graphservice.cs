@@ -72,7 +72,7 @@ public class GraphService : Service {
   /// in order, so T = object yields the profile interface.
   /// </summary>
   public T getGraphInterface<T>() where T : class {
-    T t = null as T;
+    T t = null;
     Type m = typeof(T);
     if (typeof(GraphProvider).IsAssignableFrom(m)) {
       IntPtr cPtr = TridentGraphPluginPINVOKE.GraphService_getCurrentGraphProvider(swigCPtr);
