@@ -972,7 +972,6 @@ public class UEServerMan
 			UELogMan.LogError("add serverlist error CreateServerList error null == serstr || serstr.Length < 10 :" + data, LoggerFile.LF_DEFAULT);
 			return false;
 		}
-		bool result;
 		try
 		{
 			int index = 1;
@@ -981,37 +980,32 @@ public class UEServerMan
 			if (!int.TryParse(array[index++], out serverId))
 			{
 				UELogMan.LogError("load serverlist error serverid is not int in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			int origServerId = 0;
 			if (!int.TryParse(array[index++], out origServerId))
 			{
 				UELogMan.LogError("load serverlist error orig_serverid is not int in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			int zoneId = 0;
 			if (!int.TryParse(array[index++], out zoneId))
 			{
 				UELogMan.LogError("load serverlist error zoneid is not int in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			string zonename = array[index++];
 			bool isInterService = false;
 			if (array.Length > 12 && !bool.TryParse(array[index++], out isInterService))
 			{
 				UELogMan.LogError("load serverlist error isinterservice is not bool in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			bool isHide = false;
 			if (!bool.TryParse(array[index++], out isHide))
 			{
 				UELogMan.LogError("load serverlist error sevhide is not bool in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			// A non-numeric state throws here and is caught below, so the line fails.
 			int state = int.Parse(array[index++]);
@@ -1019,15 +1013,13 @@ public class UEServerMan
 			if (!bool.TryParse(array[index++], out isNew))
 			{
 				UELogMan.LogError("load serverlist error servernew is not bool in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			bool recommand = false;
 			if (!bool.TryParse(array[index++], out recommand))
 			{
 				UELogMan.LogError("load serverlist error recommand is not bool in " + data, LoggerFile.LF_DEFAULT);
-				result = false;
-				return result;
+				return false;
 			}
 			string ip = array[index++];
 			string portsStr = array[index++];
@@ -1055,8 +1047,7 @@ public class UEServerMan
 				ueserverInfo.IsInterService = isInterService;
 				if (!ueserverInfo.SetPorts(portsStr))
 				{
-					result = false;
-					return result;
+					return false;
 				}
 				ueserverInfo.ServerClusterId = serverId;
 				ueserverInfo.OrigClusterId = origServerId;
@@ -1081,8 +1072,7 @@ public class UEServerMan
 		catch (Exception ex)
 		{
 			UELogMan.LogException(ex, LoggerFile.LF_DEFAULT);
-			result = false;
-			return result;
+			return false;
 		}
 		return true;
 	}

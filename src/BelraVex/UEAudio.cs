@@ -121,14 +121,12 @@ namespace BelraVex
 
 		public UEAudioClip PlaySound(string audioname,Vector3 pos)
 		{
-			UEAudioClip clip = null;
 			// An empty name, or a group already destroyed, plays nothing and returns null.
 			if(null == mSoundObject || string.IsNullOrEmpty(audioname))
 			{
 				return null;
 			}
-			clip = PlaySoundImpl(audioname,pos);
-			return clip;
+			return PlaySoundImpl(audioname,pos);
 		}
 
 		public void StopMusic(string audioname)

@@ -41,19 +41,15 @@ namespace BelraVex
 
         public static string GetStreamAssetsPath()
         {
-            string path = string.Empty;
             switch (UnityEngine.Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
-                    path = "file://" + UnityEngine.Application.dataPath + "/Raw";
-                    return path;
+                    return "file://" + UnityEngine.Application.dataPath + "/Raw";
 
                 case RuntimePlatform.Android:
-                    path = "jar:file://" + UnityEngine.Application.dataPath + "!/assets";
-                    return path;
+                    return "jar:file://" + UnityEngine.Application.dataPath + "!/assets";
             }
-            path = "file:///" + UnityEngine.Application.dataPath + "/StreamingAssets";
-            return path;
+            return "file:///" + UnityEngine.Application.dataPath + "/StreamingAssets";
         }
     }
 }
