@@ -138,8 +138,7 @@ public class DlgEquipHoverOperation : DlgChild
             if (packEquip != null)
             {
                 int nearSlot;
-                UEIvtrItem nearItem = packEquip.GetNearItemBySlot(mEquipPackSlot, isNext, out nearSlot);
-                return nearItem;
+                return packEquip.GetNearItemBySlot(mEquipPackSlot, isNext, out nearSlot);
             }
         }
 

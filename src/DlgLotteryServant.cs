@@ -309,14 +309,12 @@ public class DlgLotteryServant : DlgPanel
 
     string GetCurLevelStr()
     {
-        string str = "Lv."+ mServant.GetShowLevel().ToString();
-        return str;
+        return "Lv."+ mServant.GetShowLevel().ToString();
     }
 
     string GetMaxLevelStr()
     {
-        string str = "Lv." + GetMaxLevel().ToString();
-        return str ;
+        return "Lv." + GetMaxLevel().ToString();
     }
 
     /// <summary>
@@ -327,18 +325,15 @@ public class DlgLotteryServant : DlgPanel
         return 100; 
     }
     int GetMaxAttack() {
-        int value = UEServantUitl.GetServantItemProp(mServant.BaseConf.init_attack, mServant.BaseConf.attack_grow, GetMaxLevel(), mServant.BaseConf.init_star);
-        return value;
+        return UEServantUitl.GetServantItemProp(mServant.BaseConf.init_attack, mServant.BaseConf.attack_grow, GetMaxLevel(), mServant.BaseConf.init_star);
     }
 
     int GetMaxDefense() {
-        int value = UEServantUitl.GetServantItemProp(mServant.BaseConf.init_defense, mServant.BaseConf.defense_grow, GetMaxLevel(), mServant.BaseConf.init_star);
-        return value;
+        return UEServantUitl.GetServantItemProp(mServant.BaseConf.init_defense, mServant.BaseConf.defense_grow, GetMaxLevel(), mServant.BaseConf.init_star);
     }
 
     int GetMaxHp() {
-        int value = UEServantUitl.GetServantItemProp(mServant.BaseConf.init_hp, mServant.BaseConf.hp_grow, GetMaxLevel(), mServant.BaseConf.init_star);
-        return value;
+        return UEServantUitl.GetServantItemProp(mServant.BaseConf.init_hp, mServant.BaseConf.hp_grow, GetMaxLevel(), mServant.BaseConf.init_star);
     }
 
     int GetSkillPower() {

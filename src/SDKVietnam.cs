@@ -118,8 +118,7 @@ public class SDKVietnam : SDKMan {
 
     public override string GetChannelID()
     {
-        string channelIDStr = string.Empty;
-        return channelIDStr;
+        return string.Empty;
     }
 
     public override bool IsLoginSucced()

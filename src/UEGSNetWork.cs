@@ -72,8 +72,7 @@ public class UEGSC2SQueryLuckyDrawData : UEGSCmd
 	/*氓get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -118,8 +117,7 @@ public class UEGSC2SGetMidasInfo : UEGSCmd
 	/*氓get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -168,8 +166,7 @@ public class UEGSC2SPlayerMidas : UEGSCmd
 	/*氓get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -581,8 +578,7 @@ public class UEGSC2SResetArenaRecord : UEGSCmd
 	/*氓get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -776,8 +772,7 @@ public class UEGSC2SResetPKValue : UEGSCmd
 	/*铸get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -827,8 +822,7 @@ public class UEGSC2SGETBATTLEINFO : UEGSCmd
 	/*铸get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -902,8 +896,7 @@ public class UEGSC2SGetSacrificeData : UEGSCmd
 	/*get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 
@@ -1091,8 +1084,7 @@ public class UEGSC2SGOTOCouple : UEGSCmd
 	/*t get*/
 	public	override OctetsStreamLE Marshal()
 	{
-		OctetsStreamLE os = base.Marshal();
-		return os;
+		return base.Marshal();
 	}
 }
 #endregion UEGSCmd

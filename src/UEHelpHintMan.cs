@@ -362,8 +362,7 @@ public class UEHelpHintMan
         DlgGridViewBase grid = parent.GetComponent<DlgGridViewBase>();
         if (grid != null)
         {
-            Transform trans = grid.GetCell(index).transform.Find(path[path.Length - 1]);
-            return trans;
+            return grid.GetCell(index).transform.Find(path[path.Length - 1]);
         }
         BelraVex.UELogMan.LogError("HelphintConfig  CellID配置错误");
         return null;

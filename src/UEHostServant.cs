@@ -1290,8 +1290,7 @@ public class UEHostServant
             SERVANT_CONFIG conf = UEGlobal.GetDataMan().GetData(tid, ID_SPACE.ID_SPACE_CONFIG, out tmpDataType) as SERVANT_CONFIG;
             if (conf == null)
                 return null;
-            ServantItem item = new ServantItem(conf);
-            return item;
+            return new ServantItem(conf);
         }
 
         public bool CanShowUpgradeRedPoint()

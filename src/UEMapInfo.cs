@@ -130,8 +130,7 @@ public class UEMapInfo
         Vector3 projectorPos = GetScreenClickPos();
         Camera cam = DlgRoot.Instance.Camera2D;
         Vector3 dsds = cam.ScreenToWorldPoint(projectorPos);
-        Vector3 posTran = trans.InverseTransformPoint(dsds);
-        return posTran;
+        return trans.InverseTransformPoint(dsds);
     }
 
     private Vector3 mCoordinaterLD;

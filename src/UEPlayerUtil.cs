@@ -33,8 +33,7 @@ public class UEPlayerUtil {
             default:
                 break;
         }
-        string ret = string.Format("Model&Player&base&{0}&body&{1}.mod", genderStr, pathBodyName);
-        return ret;
+        return string.Format("Model&Player&base&{0}&body&{1}.mod", genderStr, pathBodyName);
     }
 
     /// <summary>
@@ -58,8 +57,7 @@ public class UEPlayerUtil {
     {
         // Number first, then the localized suffix, e.g. line 3 gives "3" followed by the ROLE_LINE
         // text.
-        string lineDesc = line + UEGlobal.GetString("ROLE_LINE");
-        return lineDesc;
+        return line + UEGlobal.GetString("ROLE_LINE");
     }
 
     public static string GetProfChar(int prof)

@@ -770,8 +770,7 @@ public class UESkill
 
     public static string GetExprByIndex(uint index)
     {
-        string expr = UEGlobal.GetSkillExpMan().GetExpression(index);
-        return expr;
+        return UEGlobal.GetSkillExpMan().GetExpression(index);
     }
 
     public static double GetExprNumValueByIndex(uint index)
@@ -813,8 +812,7 @@ public class UESkill
 
         string sz = GetExprByIndex(proc.exp_target_affect_fs);
         if (sz == null) return 0f;
-        float speed = float.Parse(sz);
-        return speed;
+        return float.Parse(sz);
     }
 
     public static bool IsAutoAttack(SKILL_ESSENCE ess)
@@ -1485,8 +1483,7 @@ public class UESkill
         }
 
         int workmask = int.Parse(sz);
-        bool hasWork = workmask == 0 ? false : true;
-        return hasWork;
+        return workmask == 0 ? false : true;
     }
 
     public static SkillMoveType GetSkillMoveType(SKILL_ESSENCE ess)

@@ -486,8 +486,7 @@ public class UESkillRuneMan
             BranchSkillData skillData;
             if (mSkillDataDic.TryGetValue(branch, out skillData))
             {
-                int pos = skillData.GetActivedRunePos(btnId);
-                return pos;
+                return skillData.GetActivedRunePos(btnId);
             }
         }
         return 0;

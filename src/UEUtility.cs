@@ -343,7 +343,6 @@ public class UEUtility
     public static float GetDPIScale()
     {
         // Screen.dpi can be 0 when the platform cannot report it, which makes the scale 0.
-        float dpi = (float)Screen.dpi / STANDARD_DPI;
-        return dpi;
+        return (float)Screen.dpi / STANDARD_DPI;
     }
 }

@@ -282,8 +282,7 @@ public class UEXmlTools
             UELogMan.LogError("Xml error : cannot find key " + key);
             return null;
         }
-        var val = tag.InnerText;
-        return val;
+        return tag.InnerText;
     }
     public static float TagGetFloat(XmlElement element, string key)
     {

@@ -123,8 +123,7 @@ public class UIAtlasMan
     /// </summary>
     static string GetAtlasPath(string atlasname)
     {
-        string path = string.Format(ALTAS_NAME_PATH, atlasname);
-        return path;
+        return string.Format(ALTAS_NAME_PATH, atlasname);
     }
 
     UIAtlas GetAltas(string altlasPath)

@@ -248,8 +248,7 @@ namespace BelraVex
                 return string.Empty;
             }
 
-            string path = name.Replace(msNameSpliter, msBackSlash);
-            return path;
+            return name.Replace(msNameSpliter, msBackSlash);
         }
 
         /// <summary>

@@ -175,8 +175,7 @@ namespace BelraVex
 
         internal bool OnSceneLevelLoaded()
         {
-            bool loaded = CompressedSceneAssetMan.OnSceneLevelLoaded();
-            return loaded;
+            return CompressedSceneAssetMan.OnSceneLevelLoaded();
         }
 
 

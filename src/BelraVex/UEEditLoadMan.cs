@@ -265,8 +265,7 @@ namespace BelraVex
         private string GetAtlasPath(string atlasname)
         {
             // For example, "Common" becomes "Interface&Atlas&Common&Common".
-            string atName = string.Format(ALTAS_NAME_PATH, atlasname);
-            return atName;
+            return string.Format(ALTAS_NAME_PATH, atlasname);
         }
 
         /// <summary>

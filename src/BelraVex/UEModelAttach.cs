@@ -595,8 +595,7 @@ namespace BelraVex
             if (null == mHHTrans)
                 return Vector3.zero;
             
-			Vector3 vFinalPos = mHHTrans.position;
-            return vFinalPos;
+            return mHHTrans.position;
         }
         
         /// <summary>

@@ -54,8 +54,7 @@ namespace BelraVex
         /// </summary>
         public override UEPoolResInfo CreateInfo(object res)
         {
-            UEPoolResInfo info = new UEPoolEffectRes() { ResObj = res, HashCode = (res as UEEffect).ID, Status = PoolObjStatus.BUSY };
-            return info;
+            return new UEPoolEffectRes() { ResObj = res, HashCode = (res as UEEffect).ID, Status = PoolObjStatus.BUSY };
         }
 
         /// <summary>
@@ -186,8 +185,7 @@ namespace BelraVex
 
         public virtual UEPoolResInfo CreateInfo(object res)
         {
-            UEPoolResInfo info = new UEPoolResInfo() { ResObj = res, HashCode = res.GetHashCode(), Status = PoolObjStatus.BUSY };
-            return info;
+            return new UEPoolResInfo() { ResObj = res, HashCode = res.GetHashCode(), Status = PoolObjStatus.BUSY };
         }
 
         public virtual bool Push(string name, object res)

@@ -14,8 +14,7 @@ namespace LANRAREL.Common
 		{
 			try
 			{
-				OctetsVector vector = (OctetsVector)base.Clone();
-				return vector;
+				return (OctetsVector)base.Clone();
 			}
 			catch (Exception)
 			{
