@@ -129,8 +129,7 @@ public class DlgChargeVIP : DlgPanel
                     {
                         // Float cast keeps the fraction; with integer division the bar would sit
                         // at 0 until the level is reached.
-                        float progress = (float)mVip.CashAdd / nextLevel;
-                        VipProgressBar.value = progress;
+                        VipProgressBar.value = (float)mVip.CashAdd / nextLevel;
                     }
                     else
                     {

@@ -17,8 +17,7 @@ public class DlgCommonHover : DlgPanel
 
     public void SetBaseWorldPos(Vector2 baseWorldPos)
     {
-        Vector3 screenPos = DlgRoot.Instance.Camera2D.WorldToScreenPoint(baseWorldPos);
-        mBaseScreenPos = screenPos;
+        mBaseScreenPos = DlgRoot.Instance.Camera2D.WorldToScreenPoint(baseWorldPos);
     }
 
     public void SetBaseScreenSize(Vector2 baseScreenSize)

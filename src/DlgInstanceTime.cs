@@ -306,8 +306,7 @@ public class DlgInstanceTime : DlgChild
                              UEUITools.PlayTween(gameObject, pvpCntNotifyAniGroupId);
                              PlayedArenaWarning = true;
                          }
-                         string displayArenaLeftCountDown = UIUtility.TimeToString(tsecond);
-                         _arenaleftTime.text = displayArenaLeftCountDown;
+                         _arenaleftTime.text = UIUtility.TimeToString(tsecond);
                          // At zero the countdown is hidden and the state is latched, so Tick stops
                          // for this instance.
                          if (tsecond <= 0)
@@ -326,8 +325,7 @@ public class DlgInstanceTime : DlgChild
         if (mLastToStringGradeSecond != gradeSecond)
         {
             mLastToStringGradeSecond = gradeSecond;
-            string display = UIUtility.TimeToString(gradeSecond);
-            _threeStarTime.text = display;
+            _threeStarTime.text = UIUtility.TimeToString(gradeSecond);
 
             // The fraction of rating time left. For example, a limit of 300 with 60 used gives
             // 0.8. A GradeLimit of 0 would divide by zero; the bars are hidden when both rating
@@ -341,8 +339,7 @@ public class DlgInstanceTime : DlgChild
         if (mLastToStringSecond != second)
         {
             mLastToStringSecond = second;
-            string display = UIUtility.TimeToString(second);
-            _timeLabel.text = display;
+            _timeLabel.text = UIUtility.TimeToString(second);
 
             // Clamps the bar at 0 so it never goes negative once time has run out.
             if (LastLimit - UsedTime <= 0)//为负数时，_clearanceSlider.value也应该更新为正确的值。

@@ -41,8 +41,7 @@ public class DlgItemHoverMsg : DlgChild
             if (this.Desc != null)
             {
                 this.Desc.gameObject.SetActive(true);
-                string text = UIUtility.ParseText(itemData.desc);
-                this.Desc.text = text;
+                this.Desc.text = UIUtility.ParseText(itemData.desc);
             }
             if (this.ExtraDesc != null)
             {

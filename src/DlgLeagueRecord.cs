@@ -55,8 +55,7 @@ public class DlgLeagueRecord : DlgPanel
             UILabel label = cell.GetComponentInChildren<UILabel>();
             if (label != null)
             {
-                string message = UELeagueUtils.FormatLeagueMessage(info, true);
-                label.text = message;
+                label.text = UELeagueUtils.FormatLeagueMessage(info, true);
             }
         }
     }

@@ -387,8 +387,7 @@ public class DlgLotteryResultCell : DlgGridCell
         CurPlayState = PlayState.playEnd;
         // Leaves the card turned 180 degrees around Y so the revealed face stays toward the
         // viewer.
-        Quaternion temp = Quaternion.Euler(new Vector3(0, 180, 0));
-        transform.localRotation = temp;
+        transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
         if(resultType == UELottery.ResultType.Servant)
         {
             ShowServant();

@@ -509,8 +509,7 @@ public class ShadowManager
             float curOrthSize = _shadowCam.orthographicSize * 2f;
             // Caster size as a fraction of the current view width, added on both sides as margin.
             float shadowFactor = maxShadowObjSize / curOrthSize;
-            Vector3 camCenter = UEGlobal.GetHostPlayer() != null ? UEGlobal.GetHostPlayer().GetPos() : UEGlobal.INVALID_POS;
-            _shadowCam.transform.position = camCenter;
+            _shadowCam.transform.position = UEGlobal.GetHostPlayer() != null ? UEGlobal.GetHostPlayer().GetPos() : UEGlobal.INVALID_POS;
             // Viewport spread scales the previous size, e.g. a spread of 0.5 plus margin 0.1 on a
             // size of 30 gives 30 * 0.7 = 21, then clamped to 25.
             float f = Mathf.Max(screenMinMax[1] - screenMinMax[0] + shadowFactor * 2f, screenXZMinMax[1] - screenXZMinMax[0] + shadowFactor * 2f);

@@ -855,8 +855,7 @@ public class UEGSCmdPlayer {
 		UEPlayer player = UEGlobal.GetPlayer(cmd.who, 0, false);
 		if(player != null) {
 			
-			UETitleInfo curTitle = UETitleMan.Get().getTitleInfo(cmd.title);
-			player.mTitleInfo = curTitle;
+			player.mTitleInfo = UETitleMan.Get().getTitleInfo(cmd.title);
 			// Only the host updates the title manager's current title and the title dialog; other
 			// players just get the title info.
 			if(cmd.who == UEGlobal.GetHostPlayerID()) {

@@ -53,8 +53,7 @@ public class UEGrowthyMan
 
         param.ULV = UEGlobal.GetHostPlayerLevel().ToString();
         param.PlayedStage = UEDungeon.DUNGEON_TYPE.ARENA3V3.ToString();
-        GROWTHY_PLAYEND_PWIN win = faction == (byte)gs.win_faction ? GROWTHY_PLAYEND_PWIN.WIN : GROWTHY_PLAYEND_PWIN.LOSE;
-        param.Win = win;
+        param.Win = faction == (byte)gs.win_faction ? GROWTHY_PLAYEND_PWIN.WIN : GROWTHY_PLAYEND_PWIN.LOSE;
         param.LTG = GROWTHY_PLAYEND_TAG.PLAYEND.ToString();
         param.Mod = GROWTHY_PLAYEND_GMOD.EVENT;
         SendGrowthyPlayEndEvent(param);
@@ -76,8 +75,7 @@ public class UEGrowthyMan
         param.GOLD = (int)cmd.first_money;
         param.ULV = UEGlobal.GetHostPlayerLevel().ToString();
         // Negative grades are reported as 0.
-        int scr = cmd.grade > 0 ? cmd.grade : 0;
-        param.SCR = scr;
+        param.SCR = cmd.grade > 0 ? cmd.grade : 0;
         // A config type of 2 is reported as the tutorial; otherwise type 0 is single and any other
         // value is team.
         if (cfg.type == 2)

@@ -585,8 +585,7 @@ public class UEInventory
         else
         {
             //merge item and consume
-            int delta = itemDest.MergeItem(itemSrc.Tid, itemSrc.ExpireDate, itemSrc.IsBind(), realAmount);
-            realAmount = delta;
+            realAmount = itemDest.MergeItem(itemSrc.Tid, itemSrc.ExpireDate, itemSrc.IsBind(), realAmount);
         }
 
         RemoveItem(src, realAmount);

@@ -2476,8 +2476,7 @@ public class UEPlayer : UEObject
 			return;
 		}
 
-		Vector3 sc = GetObjScale() * Vector3.one;
-		PlayerEntity.Scale = sc;
+		PlayerEntity.Scale = GetObjScale() * Vector3.one;
 	}
 	#region 变身
 	public override void ChangeShape(uint tid)

@@ -241,8 +241,7 @@ public class UESubObj : UEObject
             ObjInfo.circleCenter = ObjInfo.linearCurPos;
         }
 
-        Vector3 dir = BelraVex.UEMathUtil.DecompressDirH(info.dir);
-        ObjInfo.dir = dir;
+        ObjInfo.dir = BelraVex.UEMathUtil.DecompressDirH(info.dir);
         SetDir(ObjInfo.dir, Vector3.up);
 
         CalculateDist();
@@ -536,8 +535,7 @@ public class UESubObj : UEObject
                         {
                             Vector3 dir = (target.IsHostPlayer() ? target.GetPos() : target.GetServerPos()) - ObjInfo.linearCurPos;
                             dir.y = 0;
-                            Vector3 curMovePos = ObjInfo.linearCurPos + dir.normalized * moveDist;
-                            ObjInfo.linearCurPos = curMovePos;
+                            ObjInfo.linearCurPos = ObjInfo.linearCurPos + dir.normalized * moveDist;
 
                             float distanceToTarget = BelraVex.UEMathUtil.MagnitudeH(ObjInfo.linearCurPos - target.GetPos());//current distance to target.
                             if (distanceToTarget < target.TouchRadius || moveDist >= distanceToTarget)

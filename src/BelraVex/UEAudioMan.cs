@@ -80,8 +80,7 @@ namespace BelraVex
             {
                 AudioListener.volume = 1.0f;
                 mMuted = false;
-                float volume = GetSaveVolume(UE_SOUND_TYPE.SOUND_UI);
-                NGUITools.soundVolume = volume;
+                NGUITools.soundVolume = GetSaveVolume(UE_SOUND_TYPE.SOUND_UI);
             }
         }
 

@@ -255,8 +255,7 @@ namespace BelraVex
 		{
 			//这里将寻找光照明UV
 			Vector2[] lmpUv = mMeshFilter.sharedMesh.uv2;
-			Vector2[] newUv = mMeshFilter.sharedMesh.uv;
-			lmpUv = newUv;
+			lmpUv = mMeshFilter.sharedMesh.uv;
 			mMeshFilter.sharedMesh.uv2 = lmpUv;
 			mMeshFilter.gameObject.GetComponent<MeshRenderer>().renderer.lightmapIndex = lmpindex;
 			mMeshFilter.gameObject.GetComponent<MeshRenderer>().renderer.lightmapTilingOffset = lmpoffset;

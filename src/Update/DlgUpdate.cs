@@ -266,13 +266,11 @@ namespace Update
             {
                 // A total of zero shows no size text and a full slider; 512 KB of 2 MB shows
                 // "512.0KB / 2.0MB" and 0.25.
-                string percent = info.TotalSize == 0 ? string.Empty : (GetSizeString(info.CurrentSize) + " / " + GetSizeString(info.TotalSize));
-                LabelProgress.text = percent;
+                LabelProgress.text = info.TotalSize == 0 ? string.Empty : (GetSizeString(info.CurrentSize) + " / " + GetSizeString(info.TotalSize));
             }
             if (null != SliderProgress)
             {
-                float fpercent = info.TotalSize == 0 ? 1f : (float)info.CurrentSize / info.TotalSize;
-                SliderProgress.value = fpercent;
+                SliderProgress.value = info.TotalSize == 0 ? 1f : (float)info.CurrentSize / info.TotalSize;
             }
             if (null != LabelBottomNotice)
             {
