@@ -34,7 +34,7 @@ public class UEDebugInput : MonoBehaviour
             {
                 UEGameRun pGame = UEGlobal.GetGameRun();
                 if ( null != pGame )
-                    pGame.PostMessage( 100, 0, 0, 0, 0, 0 );
+                    pGame.PostMessage( UEMsgType.MSG_ONPENCONSOLE, 0, 0, 0, 0, 0 );
             }
             else
             {
@@ -49,7 +49,7 @@ public class UEDebugInput : MonoBehaviour
         {
             UEGameRun pGame = UEGlobal.GetGameRun();
             if ( null != pGame )
-                pGame.PostMessage( 201, 0, 0, 0, 0, 0 );
+                pGame.PostMessage( UEMsgType.MSG_HST_JUMP, 0, 0, 0, 0, 0 );
         }
 
         // F12显示UI
@@ -104,7 +104,7 @@ public class UEDebugInput : MonoBehaviour
             {
                 UEGameRun pGame = UEGlobal.GetGameRun();
                 if ( null != pGame )
-                    pGame.PostMessage( 210, 0, skillIdx, 0, 0, 0 );
+                    pGame.PostMessage( UEMsgType.MSG_CAST_SKILL, 0, skillIdx, 0, 0, 0 );
             }
         }
     }

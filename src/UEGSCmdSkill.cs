@@ -107,7 +107,7 @@ public class UEGSCmdSkill
 				{
 					UEGameRun gameRun = UEGlobal.GetGameRun();
 					if(gameRun != null)
-						gameRun.PostMessage(204, 0, 0, 0, 0, 0);
+						gameRun.PostMessage(UEMsgType.MSG_HST_AUTOSELECT, 0, 0, 0, 0, 0);
 				}
 			}
 

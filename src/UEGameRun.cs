@@ -271,28 +271,28 @@ public class UEGameRun
         // through to the host player.
         switch (msg.id)
         {
-            case 100:
+            case UEMsgType.MSG_ONPENCONSOLE:
                 if (UEPlatform.Platform.UseDebugSet)
                 {
                     UEGlobal.GetUIMan().OpenDialog<DlgConsole>(false);
                 }
                 break;
-            case 101:
+            case UEMsgType.MSG_EXITGAME:
                 bProcessed = true;
                 break;
-            case 102:
+            case UEMsgType.MSG_SERVERTIME:
                 bProcessed = true;
                 break;
-            case 301:// UITouchPad
-            case 302:// UITouchPad
-            case 303:// UITouchPad
+            case UEMsgType.MSG_CAM_ZOOMING:// UITouchPad
+            case UEMsgType.MSG_CAM_QUICKRECOVER:// UITouchPad
+            case UEMsgType.MSG_CAM_PUSH:// UITouchPad
                 if (this.CamCtrlMan != null)
                 {
                     bProcessed = this.CamCtrlMan.ProcessMessage(msg);
                 }
 
                 break;
-            case 300:// Touch- Release
+            case UEMsgType.MSG_CAM_ROTATE:// Touch- Release
                 // During game login, touch release goes to the login screen instead of the camera.
                 if (UEMainFrame.Get().ClientState == UEMainFrame.CLIENT_STATE.GAMELOGIN)
                 {

@@ -278,7 +278,7 @@ public class UEHostPlayer : UEPlayer
                 PlayStandAction(false, false);
             }
         }
-        UEGlobal.GetGameRun().PostMessage(302, 0, 1, 0, 0, 0);
+        UEGlobal.GetGameRun().PostMessage(UEMsgType.MSG_CAM_QUICKRECOVER, 0, 1, 0, 0, 0);
 
         DlgElementPowerShow element_power_dlg = UEGlobal.GetUIMan().GetDialog<DlgElementPowerShow>();
         if (element_power_dlg != null)
@@ -3642,7 +3642,7 @@ public class UEHostPlayer : UEPlayer
                 FSM.OnEvent(EVENT_ID.EVENT_INTERRUPT_SKILL);
             }
 
-            UEGlobal.GetGameRun().PostMessage(302, 0, 1, 0, 0, 0);
+            UEGlobal.GetGameRun().PostMessage(UEMsgType.MSG_CAM_QUICKRECOVER, 0, 1, 0, 0, 0);
             isPlayedEnterWorldEffect = false;
         }
     }

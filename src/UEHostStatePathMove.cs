@@ -259,7 +259,7 @@ public class UEHostStatePathMove : UEHostState
         }
 
         ///以结束漫游的形式结束 发送完成通知
-        UEGlobal.GetGameRun().PostMessage(302, 0, 1, 0, 0, 0);
+        UEGlobal.GetGameRun().PostMessage(UEMsgType.MSG_CAM_QUICKRECOVER, 0, 1, 0, 0, 0);
     }
     #endregion
 }

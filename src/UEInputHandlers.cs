@@ -210,7 +210,7 @@ public class UEInputHandlers
             // nothing.
             if (gesture.touchCount >= 3)
             {
-                gameRun.PostMessage(100);
+                gameRun.PostMessage(UEMsgType.MSG_ONPENCONSOLE);
             }
             else if (gesture.touchCount == 1)
             {
