@@ -132,7 +132,7 @@ public class UEC2SDlv
         { return; }
         session.NetManager.ChangeState(session.NetManager.session, StateDef.State_DataExchgClient);
         _SendDlvProtocol(new EnterWorld { roleid = session.CharacterID });
-        session.DoOvertimeCheck(true, 1, 1000 * 40);
+        session.DoOvertimeCheck(true, UESession.OvertimeCheck.OT_ENTERGAME, 1000 * 40);
     }
 
     static public void LoadGameConfig() {

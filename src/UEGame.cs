@@ -472,7 +472,7 @@ public class UEGame
             UELogin.Get().ClearRoleInfo();
             // Back-to-login goes to login state 3 and relogs with false; other logouts use state 5
             // and true.
-            UELogin.Get().SetLoginState(3);
+            UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
             UEC2SDlv.ReLogin(false);
         }
 		else
@@ -599,7 +599,7 @@ public class UEGame
 
 
 				GameRun.CamCtrlMan.SetCurCamCtrl (UECameraCtrl.CTRL_TYPE.LOGIN, true);
-				UELogin.Get().SetLoginState(3);
+				UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
                 if (UEDistrictConf.CanBindThirdPartyAccount())
                 {
                     DlgLogin dlgLogin = UEGlobal.GetUIMan().GetDialog<DlgLogin>();

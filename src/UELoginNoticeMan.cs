@@ -224,7 +224,7 @@ public class UELoginNoticeMan
     private void SetNoticeState()
     {
         Release();
-        UELogin.Get().SetLoginState(1);
+        UELogin.Get().SetLoginState(UELogin.LoginState.NOTICE);
     }
 
     private string GetLoginNoticeName()

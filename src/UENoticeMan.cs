@@ -128,7 +128,7 @@ public class UENoticeMan
     {
         // Releases the downloader before changing state, because no further download is needed.
         Release();
-        UELogin.Get().SetLoginState(2);
+        UELogin.Get().SetLoginState(UELogin.LoginState.SELSERVER);
     }
 
     private bool ReadNotice()

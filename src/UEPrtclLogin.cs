@@ -269,11 +269,11 @@ public class UEPrtclLogin
 				{
 					// Login state 4 is used when there are no roles and 5 when at least one role
 					// exists. The delete and undo handlers apply the same rule.
-					login.SetLoginState(4);
+					login.SetLoginState(UELogin.LoginState.CREATE);
 				}
 				else
 				{
-					login.SetLoginState(5);
+					login.SetLoginState(UELogin.LoginState.SELECT);
 				}
 			}
 		}
@@ -382,11 +382,11 @@ public class UEPrtclLogin
 			uelogin.DeleteRole(deleteRole_Re.roleid);
 			if (uelogin.GetRoleInfos() == null || uelogin.GetRoleInfos().Count == 0)
 			{
-				uelogin.SetLoginState(4);
+				uelogin.SetLoginState(UELogin.LoginState.CREATE);
 			}
 			else
 			{
-				uelogin.SetLoginState(5);
+				uelogin.SetLoginState(UELogin.LoginState.SELECT);
 			}
 			UEGrowthyMan.SendUserCharInfo(GROWTHY_USERCHAR_STAT.DELETE);
 		}
@@ -409,11 +409,11 @@ public class UEPrtclLogin
 			uelogin.UndoDeleteRole(undoDeleteRole_Re.roleid);
 			if (uelogin.GetRoleInfos() == null || uelogin.GetRoleInfos().Count == 0)
 			{
-				uelogin.SetLoginState(4);
+				uelogin.SetLoginState(UELogin.LoginState.CREATE);
 			}
 			else
 			{
-				uelogin.SetLoginState(5);
+				uelogin.SetLoginState(UELogin.LoginState.SELECT);
 			}
 		}
 		return 0;

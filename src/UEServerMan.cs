@@ -791,7 +791,7 @@ public class UEServerMan
 			this.LoadingType = SERVER_LINK_LOAD_TYPE.FINISHED;
 			if (!this.RefreshDlg)
 			{
-				UELogin.Get().SetLoginState(3);
+				UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
 			}
 			else
 			{
@@ -835,7 +835,7 @@ public class UEServerMan
 			this.LoadingType = SERVER_LINK_LOAD_TYPE.FINISHED;
 			if (!this.RefreshDlg)
 			{
-				UELogin.Get().SetLoginState(3);
+				UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
 			}
 			else
 			{
