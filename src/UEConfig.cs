@@ -284,7 +284,7 @@ public class UEConfig {
 	/// player cap is 5, the NPC cap is 10 and every view radius is 15.
 	/// </summary>
 	void DefaultGeneralSetting(ref SystemSetting ss) {
-		ss.GeneralLevel = 0;
+		ss.GeneralLevel = (int)GENERAL_EFFECT_LEVEL.ACT_LOW;
 		ss.PlayerMaxShowNum = 5;
 		ss.NPCMaxShowNum = UEConfig.MOUNT_STAR_MAX;   
 
@@ -301,7 +301,7 @@ public class UEConfig {
 	/// Used only for a negative level. It widens the caps and radii to 50.
 	/// </summary>
 	void TestGeneralSetting(ref SystemSetting ss) {
-		ss.GeneralLevel = 2;
+		ss.GeneralLevel = (int)GENERAL_EFFECT_LEVEL.ACT_HIGH;
 		ss.PlayerMaxShowNum = UEConfig.NAME_HIDE_DIST_BOSS;
 		ss.NPCMaxShowNum = UEConfig.NAME_HIDE_DIST_BOSS;
 

@@ -725,10 +725,10 @@ public class UENPC : UEObject {
         if (config == null) return BelraVex.EffectLV.LESS;
         if(IsBoss() || IsPlayerShadow()) {
             switch(config.SysSet.GeneralLevel) {
-                case 0:
+                case (int)GENERAL_EFFECT_LEVEL.ACT_LOW:
                 return BelraVex.EffectLV.LESS;
-                case 1:
-                case 2:
+                case (int)GENERAL_EFFECT_LEVEL.ACT_MID:
+                case (int)GENERAL_EFFECT_LEVEL.ACT_HIGH:
                 return BelraVex.EffectLV.NORMAL;
             }
         }
@@ -742,7 +742,7 @@ public class UENPC : UEObject {
         if (config.SysSet.FastMode) return false;
         // On low settings, hit effects show only when this NPC's selected target is the host
         // player.
-        if (UEGlobal.GetHostPlayerID() != this.GetSelTarget() && config.SysSet.GeneralLevel < 2) return false;   //低配只显示硬直
+        if (UEGlobal.GetHostPlayerID() != this.GetSelTarget() && config.SysSet.GeneralLevel < (int)GENERAL_EFFECT_LEVEL.ACT_HIGH) return false;   //低配只显示硬直
         return true;
     }
 

@@ -409,15 +409,15 @@ public class UENPCMan : UEManager
             {
                 switch (config.SysSet.GeneralLevel)
                 {
-                    case 0: // 低
+                    case (int)GENERAL_EFFECT_LEVEL.ACT_LOW: // 低
                         if (spConf.lowLevelPVEDungeonNpcNumFactor > 0)
                             nOrderMax = (int)(nOrderMax * spConf.lowLevelPVEDungeonNpcNumFactor);
                         break;
-                    case 1: // 中
+                    case (int)GENERAL_EFFECT_LEVEL.ACT_MID: // 中
                         if (spConf.middleLevelPVEDungeonNpcNumFactor > 0)
                             nOrderMax = (int)(nOrderMax * spConf.middleLevelPVEDungeonNpcNumFactor);
                         break;
-                    case 2: // 高
+                    case (int)GENERAL_EFFECT_LEVEL.ACT_HIGH: // 高
                         if (spConf.highLevelPVEDungeonNpcNumFactor > 0)
                             nOrderMax = (int)(nOrderMax * spConf.highLevelPVEDungeonNpcNumFactor);
                         break;

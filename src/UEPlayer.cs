@@ -1633,12 +1633,12 @@ public class UEPlayer : UEObject
 		{
 			switch (cfg.SysSet.GeneralLevel)
 			{
-				case 0:
+				case (int)GENERAL_EFFECT_LEVEL.ACT_LOW:
 					{ // con
 						return (int)BelraVex.EffectLV.LESS;
 					}
-				case 1:
-				case 2:
+				case (int)GENERAL_EFFECT_LEVEL.ACT_MID:
+				case (int)GENERAL_EFFECT_LEVEL.ACT_HIGH:
 					{ // fine & high
 						return (int)BelraVex.EffectLV.NORMAL;
 					}
@@ -1672,7 +1672,7 @@ public class UEPlayer : UEObject
 
 		// Other players' hit effects need a general level of at least 2. The host only needs fast
 		// mode to be off.
-		if (!IsHostPlayer() && cfg.SysSet.GeneralLevel < 2)
+		if (!IsHostPlayer() && cfg.SysSet.GeneralLevel < (int)GENERAL_EFFECT_LEVEL.ACT_HIGH)
 		{ // unsupport platform or setting low
 			return false;
 		}
