@@ -136,23 +136,23 @@ public class DlgSkillActive : DlgPanel
         {
             switch(player.Profession)
             {
-                case 1:
+                case DataDef.PROF_WARRIOR:
                     _professionIcon[0].spriteName = "skill_wind_ico";
                     _professionIcon[1].spriteName = "skill_light_ico";
                     break;
-                case 2:
+                case DataDef.PROF_DEMON:
                     _professionIcon[0].spriteName = "skill_dark_ico";
                     _professionIcon[1].spriteName = "skill_fire_ico";
                     break;
-                case 3:
+                case DataDef.PROF_MAGE:
                     _professionIcon[0].spriteName = "skill_fire_ico";
                     _professionIcon[1].spriteName = "skill_ice_ico";
                     break;
-                case 4:
+                case DataDef.PROF_DANCER:
                     _professionIcon[0].spriteName = "skill_light_ico";
                     _professionIcon[1].spriteName = "skill_dark_ico";
                     break;
-                case 5:
+                case DataDef.PROF_ARCHER:
                     _professionIcon[0].spriteName = "skill_fire_ico";
                     _professionIcon[1].spriteName = "skill_ice_ico";
                     break;

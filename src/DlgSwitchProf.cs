@@ -342,23 +342,23 @@ public class DlgSwitchProf : DlgPanel
 			// hold at least two entries.
 			switch (hostPlayer.Profession)
 			{
-			case 1:
+			case DataDef.PROF_WARRIOR:
 				this._professionIcon[0].spriteName = "skill_wind_ico";
 				this._professionIcon[1].spriteName = "skill_light_ico";
 				break;
-			case 2:
+			case DataDef.PROF_DEMON:
 				this._professionIcon[0].spriteName = "skill_dark_ico";
 				this._professionIcon[1].spriteName = "skill_fire_ico";
 				break;
-			case 3:
+			case DataDef.PROF_MAGE:
 				this._professionIcon[0].spriteName = "skill_fire_ico";
 				this._professionIcon[1].spriteName = "skill_ice_ico";
 				break;
-			case 4:
+			case DataDef.PROF_DANCER:
 				this._professionIcon[0].spriteName = "skill_light_ico";
 				this._professionIcon[1].spriteName = "skill_dark_ico";
 				break;
-			case 5:
+			case DataDef.PROF_ARCHER:
 				this._professionIcon[0].spriteName = "skill_fire_ico";
 				this._professionIcon[1].spriteName = "skill_ice_ico";
 				break;

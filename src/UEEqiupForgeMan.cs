@@ -280,23 +280,23 @@ public class UEEqiupForgeMan
         {
             return null;
         }
-        if ( hostPlayer.Profession == 1 )
+        if ( hostPlayer.Profession == DataDef.PROF_WARRIOR )
         {
             return levelEquip.GetWarriorEquips();
         }
-        else if ( hostPlayer.Profession == 2 )
+        else if ( hostPlayer.Profession == DataDef.PROF_DEMON )
         {
             return levelEquip.GetDemonEquips();
         }
-        else if ( hostPlayer.Profession == 3 )
+        else if ( hostPlayer.Profession == DataDef.PROF_MAGE )
         {
             return levelEquip.GetMageEquips();
         }
-        else if ( hostPlayer.Profession == 4 )
+        else if ( hostPlayer.Profession == DataDef.PROF_DANCER )
         {
             return levelEquip.GetDangerEquips();
         }
-        else if ( hostPlayer.Profession == 5 )
+        else if ( hostPlayer.Profession == DataDef.PROF_ARCHER )
         {
             return levelEquip.GetArcherEquips();
         }

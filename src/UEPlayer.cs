@@ -952,7 +952,7 @@ public class UEPlayer : UEObject
 	{
 		// Profession 2 holds a weapon in each hand, so both hangers must report loaded. Every
 		// other profession needs only the right hand.
-		if (!(Profession == 2))
+		if (!(Profession == (int)UEPlayerDef.PlayerProfession.PP_OPTICS))
 		{
 			return RightweaponLoaded;
 		}
@@ -1001,7 +1001,7 @@ public class UEPlayer : UEObject
 
 		// Only profession 2 needs a left-hand attacher. For the rest, left stays null and the
 		// result depends only on the right hand.
-		if (Profession != 2)
+		if (Profession != (int)UEPlayerDef.PlayerProfession.PP_OPTICS)
 		{
 			return (null != right);
 		}
