@@ -15,7 +15,7 @@ public class DlgEquipDemoPlayer : DlgDemoPlayer
         if (loginPlayer != null && UEGlobal.GetDemoPlayerMan() != null)
         {
             // 22 is the fixed demo id used both to look up and to create this preview model.
-            mDemoPlayer = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(22L);
+            mDemoPlayer = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(DemoPlayerID.EQUIP_SHOW_DEMO);
             // A model is created again when none exists or its resources are not fully loaded.
             if (mDemoPlayer == null || !mDemoPlayer.IsResComplete())
             {

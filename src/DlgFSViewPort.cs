@@ -115,7 +115,7 @@ public class DlgFSViewPort : Dlg3DViewPort
                     }
                     if (UEGlobal.GetDemoPlayerMan()!=null)
                     {
-                        UEDemoPlayer dp = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(20L);
+                        UEDemoPlayer dp = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(DemoPlayerID.FULLSCREEN_TALK);
                         if (dp == null || !dp.IsResComplete())
                         {
                             DemoPlayerInfo info = new DemoPlayerInfo();

@@ -560,7 +560,7 @@ public class DlgHelpHint : DlgPanel
                     {
                         // Slot 21 is used both to fetch and to create the host's demo player, so
                         // later calls get the same instance.
-                        UEDemoPlayer demoPlayer = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(21);
+                        UEDemoPlayer demoPlayer = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(DemoPlayerID.NORMAL_TALK);
                         if (demoPlayer == null || !demoPlayer.IsResComplete())
                         {
                             DemoPlayerInfo pInfo = new DemoPlayerInfo();

@@ -229,7 +229,7 @@ public class DlgNormalDialog : DlgPanel
                     {
                         // Demo player slot 21 is fixed for this dialog and is shared through the
                         // demo player manager.
-                        UEDemoPlayer demoPlayer = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(21L);
+                        UEDemoPlayer demoPlayer = UEGlobal.GetDemoPlayerMan().GetDemoPlayer(DemoPlayerID.NORMAL_TALK);
                         if (demoPlayer == null || !demoPlayer.IsResComplete())
                         {
                             DemoPlayerInfo _info = new DemoPlayerInfo();

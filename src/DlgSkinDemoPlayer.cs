@@ -20,7 +20,7 @@ public class DlgSkinDemoPlayer : DlgDemoPlayer
     {
         UEHostPlayer host = UEGlobal.GetHostPlayer();
 
-        UEDemoPlayer dp = UEGlobal.GetDemoPlayerMan() != null ? UEGlobal.GetDemoPlayerMan().GetDemoPlayer(23L) : null;
+        UEDemoPlayer dp = UEGlobal.GetDemoPlayerMan() != null ? UEGlobal.GetDemoPlayerMan().GetDemoPlayer(DemoPlayerID.SKIN_PREVIEW_MALE) : null;
         if (dp != null && dp.PlayerEntity != null)
         {
             dp.PlayerEntity.Visible = false;
@@ -30,7 +30,7 @@ public class DlgSkinDemoPlayer : DlgDemoPlayer
             }
         }
 
-        dp = UEGlobal.GetDemoPlayerMan() != null ? UEGlobal.GetDemoPlayerMan().GetDemoPlayer(24L) : null;
+        dp = UEGlobal.GetDemoPlayerMan() != null ? UEGlobal.GetDemoPlayerMan().GetDemoPlayer(DemoPlayerID.SKIN_PREVIEW_FEMALE) : null;
         if (dp != null && dp.PlayerEntity != null)
         {
             dp.PlayerEntity.Visible = false;
