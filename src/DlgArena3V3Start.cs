@@ -40,7 +40,7 @@ public class DlgArena3V3Start : DlgPanel
             TimeLabel.gameObject.SetActive(false);
         }
         // Tick retries loading this config if it was not available here.
-        mConfig = UEDataUtil.GetDungeonConfig(4301);
+        mConfig = UEDataUtil.GetDungeonConfig(UEArenaMan.ARENA3V3_INSTANCEID);
         isSetPlayerInfo = false;
     }
 
@@ -135,7 +135,7 @@ public class DlgArena3V3Start : DlgPanel
         {
             if (null == mConfig)
             {
-                mConfig = UEDataUtil.GetDungeonConfig(4301);
+                mConfig = UEDataUtil.GetDungeonConfig(UEArenaMan.ARENA3V3_INSTANCEID);
             }
             if (null != mConfig)
             {

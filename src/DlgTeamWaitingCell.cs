@@ -40,7 +40,7 @@ public class DlgTeamWaitingCell : DlgChild
         mDungeonInfo = dungeonInfo;       
         if (dungeonInfo.type == UETeamPlatformBaseMan.ClientPlatformType.ARENA_INSTANCE)
         {
-            config = UEDataUtil.GetDungeonConfig(4301);
+            config = UEDataUtil.GetDungeonConfig(UEArenaMan.ARENA3V3_INSTANCEID);
         }
         else if (dungeonInfo.type == UETeamPlatformBaseMan.ClientPlatformType.Battle_INSTANCE) 
         {

@@ -36,7 +36,7 @@ public class DlgWelfareSevenDays : DlgWelfareSingleOper
         }
         if (UEGlobal.GetWelfareMan() != null)
         {
-            InitActivity(UEGlobal.GetWelfareMan().GetActivityByID(6));
+            InitActivity(UEGlobal.GetWelfareMan().GetActivityByID(UEWelfare.UEWelfareDef.ACTIVITY_ID_SEVEN_DAYS));
         }
         // Replaces the default of 7 with the activity's real award count, so paging wraps at the
         // configured length; the default stays when no activity is set.

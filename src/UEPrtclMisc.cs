@@ -445,7 +445,7 @@ public class UEPrtclMisc
 				if(null != dlg3V3)
 					dlg3V3.HandleRankingData(p);
 			}
-			else if((p.tid == 13)||(p.tid == 6013))	//新鲜花榜
+			else if((p.tid == DataDef.TOP_INTIME_PERSONAL_FLOWER_VALUE)||(p.tid == DataDef.TOP_INTIME_PERSONAL_FLOWER_VALUE_LAST_WEEK))	//新鲜花榜
 			{
 				DlgRankFlower dlgFlower = UEGlobal.GetUIMan().GetDialog<DlgRankFlower>();
 				if ((dlgFlower != null))

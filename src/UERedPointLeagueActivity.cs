@@ -30,7 +30,7 @@ public class UERedPointLeagueActivity : UERedPointBase
             if (UEGlobal.GetActivityMan() != null)
             {
                 // Activity 9 and its task list are used without a null check.
-                UEActivity activity = UEGlobal.GetActivityMan().GetActivity(9);
+                UEActivity activity = UEGlobal.GetActivityMan().GetActivity((int)UEActivityMan.PredefinedActivityType.PAT_LEAGUE);
                 List<uint> tasks = activity.GetRelateChildTasks();
                 // Math.Min limits the scan to two tasks; with one task only that one is checked.
                 int maxShowCount = Math.Min(2, tasks.Count);

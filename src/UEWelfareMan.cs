@@ -154,7 +154,7 @@ public class UEWelfareMan
     }
     public UEWelfareActivity GetSevenDayActivity()
     {
-        return GetActivityByID(6);
+        return GetActivityByID(UEWelfare.UEWelfareDef.ACTIVITY_ID_SEVEN_DAYS);
     }
     // 连续登录即，累计有效时间的活动
     public UEWelfareActivity GetContiLoginActivity()
@@ -426,7 +426,7 @@ public class UEWelfareMan
                 if (null != mActivityLst[i])
                 {
                     //有些活动不存在领取奖励一说（比如7日签到和签到等），因此这些活动不在此函数的计算之内
-                    if (mActivityLst[i].GetID() == 6 || mActivityLst[i].GetCondition() == UEWelfare.WelfareCondition.COND_SIGN_IN || mActivityLst[i].GetCondition() == UEWelfare.WelfareCondition.COND_ACC_SIGN_IN)
+                    if (mActivityLst[i].GetID() == UEWelfare.UEWelfareDef.ACTIVITY_ID_SEVEN_DAYS || mActivityLst[i].GetCondition() == UEWelfare.WelfareCondition.COND_SIGN_IN || mActivityLst[i].GetCondition() == UEWelfare.WelfareCondition.COND_ACC_SIGN_IN)
                     {
                         continue;
                     }
