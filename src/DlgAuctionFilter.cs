@@ -375,7 +375,7 @@ public class DlgAuctionFilter : DlgPanel
             {
                 // A mail counts as auction mail when its sender type is 1; one such mail is enough
                 // to enable the button.
-                if (mailList[i].header != null && mailList[i].header.sender_type == 1)
+                if (mailList[i].header != null && mailList[i].header.sender_type == (int)UEMailMan.MAIL_SENDER_TYPE.AUCTION)
                 {
                     isHave = true;
                     break;

@@ -113,7 +113,7 @@ public class DlgAwardCell : DlgGridCell
         if (FrameSprite != null)
         {
             // Non-item rewards all use the quality 4 frame colour.
-            FrameSprite.color = UEUtility.GetQualityColor32(4);
+            FrameSprite.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);
             FrameSprite.active = true;
         }
     }

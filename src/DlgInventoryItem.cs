@@ -304,7 +304,7 @@ public class DlgInventoryItem : MonoBehaviour
 			{
 				_icon.spriteName = IvtrItem.GetIconName();
 			}
-			if (IvtrItem.Quality == 4)
+			if (IvtrItem.Quality == (int)ID_COLOR.PURPLE)
 			{
 				if (mPurpleEffect == null && EffectRoot != null)
 				{
@@ -316,7 +316,7 @@ public class DlgInventoryItem : MonoBehaviour
 				mPurpleEffect.Destory();
 				mPurpleEffect = null;
 			}
-			if (IvtrItem.Quality == 5)
+			if (IvtrItem.Quality == (int)ID_COLOR.ORANGE)
 			{
 				if (mOrangeEffect == null && EffectRoot != null)
 				{
@@ -335,7 +335,7 @@ public class DlgInventoryItem : MonoBehaviour
 				UEIvtrEquip uEIvtrEquip = IvtrItem as UEIvtrEquip;
 				if (OrangeRoot != null)
 				{
-					if (uEIvtrEquip != null && uEIvtrEquip.Quality == 5 && uEIvtrEquip.ShowSuiteFlag)
+					if (uEIvtrEquip != null && uEIvtrEquip.Quality == (int)ID_COLOR.ORANGE && uEIvtrEquip.ShowSuiteFlag)
 					{
 						OrangeRoot.SetActive(true);
 					}
@@ -346,7 +346,7 @@ public class DlgInventoryItem : MonoBehaviour
 				}
 				if (PurpleRoot != null)
 				{
-					if (uEIvtrEquip != null && uEIvtrEquip.Quality == 4 && uEIvtrEquip.ShowSuiteFlag)
+					if (uEIvtrEquip != null && uEIvtrEquip.Quality == (int)ID_COLOR.PURPLE && uEIvtrEquip.ShowSuiteFlag)
 					{
 						PurpleRoot.SetActive(true);
 					}

@@ -309,7 +309,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     LEAGUE_CASTES castes = detail.GetCaste(UEGlobal.GetHostPlayerID());
 
     // Only the chairman can hand over leadership, and only to a member whose caste is at least 1.
-    if (Member.caste >= 1 && castes == LEAGUE_CASTES.CASTE_CHAIRMAN)
+    if (Member.caste >= (int)LEAGUE_CASTES.CASTE_MEMBER && castes == LEAGUE_CASTES.CASTE_CHAIRMAN)
     {
       TransBtn.SetEnable(true);
     }
@@ -340,7 +340,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
         ImproveBtn.SetEnable(false);
         DeclineBtn.SetEnable(true);
     }
-    else if (Member.caste == 1)
+    else if (Member.caste == (int)LEAGUE_CASTES.CASTE_MEMBER)
     {
         ImproveBtn.SetEnable(true);
         DeclineBtn.SetEnable(true);

@@ -86,7 +86,7 @@ public class DlgLotteryResultCell : DlgGridCell
                     }
                     else if (UEGlobal.GetLottery().GetLastFunType() == UELottery.FUND_TYPE.CASH)
                     {
-                        if (UEGlobal.GetLottery().GetLastDrawType() == 0)
+                        if (UEGlobal.GetLottery().GetLastDrawType() == UELottery.DRAW_TYPE.ONE_TIME)
                         {
                             FrameSp.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);
                             FrameSp1.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);

@@ -95,7 +95,7 @@ public class DlgServantSummon : DlgPanel
 		if (host == null)
 			return UEServantDef.SORT_TYPE.SORT_BY_STAR;
 		// A zero or SORT_NULL type falls back to star sort so the tab index is valid.
-		if (host.CurSortType == 0 || host.CurSortType == UEServantDef.SORT_TYPE.SORT_NULL)
+		if (host.CurSortType == UEServantDef.SORT_TYPE.SORT_BY_DEFAULT || host.CurSortType == UEServantDef.SORT_TYPE.SORT_NULL)
 			return UEServantDef.SORT_TYPE.SORT_BY_STAR;
 		return host.CurSortType;
 	}

@@ -81,7 +81,7 @@ public class DlgSkin : DlgPanel
             dlg.Init(_cell.SkinUIData.tid);
         }
 
-        if (_cell.BaseConf.unlock_type == 1)
+        if (_cell.BaseConf.unlock_type == (uint)UEHostUserSkin.UNLOCK_TYPE.EQUIP_UNLOCK)
         {
             DlgSkinFashion dlgSkin1 = UEGlobal.GetUIMan().GetDialog<DlgSkinFashion>();
             if (dlgSkin1 != null)

@@ -113,7 +113,7 @@ public class DlgSkinCell : DlgScrollCell
             return false;
         }
         // Gear-based skins can unlock only when not yet unlocked and every required gear is held.
-        if (BaseConf.unlock_type == 1)
+        if (BaseConf.unlock_type == (uint)UEHostUserSkin.UNLOCK_TYPE.EQUIP_UNLOCK)
         {
             return !IsUnlock && UEGlobal.GetUserSkin().DoHaveAllItems(SkinUIData.tid, UEHostUserSkin.SKINTYPE.ALL);
         }

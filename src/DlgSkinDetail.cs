@@ -81,7 +81,7 @@ public class DlgSkinDetail : DlgChild
         if (host != null)
         {
             // A gender tab is shown only when its open state for the profession is 2.
-            if (UEPlayerUtil.GetProfGenderOpenState(host.Profession, 0) != 2)
+            if (UEPlayerUtil.GetProfGenderOpenState(host.Profession, 0) != ProfGenderOpenState.OPEN)
             {
                 DlgGridCell cell = _genderTabView.GetCell(0);
                 if (cell != null)
@@ -90,7 +90,7 @@ public class DlgSkinDetail : DlgChild
                 }
             }
 
-            if (UEPlayerUtil.GetProfGenderOpenState(host.Profession, 1) != 2)
+            if (UEPlayerUtil.GetProfGenderOpenState(host.Profession, 1) != ProfGenderOpenState.OPEN)
             {
                 DlgGridCell cell = _genderTabView.GetCell(1);
                 if (cell != null)

@@ -86,7 +86,7 @@ class DlgSkinFashion : DlgChild
             {
                 // A gender tab stays visible only when the profession's open state for that gender
                 // is exactly 2; any other value hides the tab.
-                if (UEPlayerUtil.GetProfGenderOpenState(hostPlayer.Profession,0) != 2)
+                if (UEPlayerUtil.GetProfGenderOpenState(hostPlayer.Profession,0) != ProfGenderOpenState.OPEN)
                 {
                     var cell = _genderTabView.GetCell(0);
                     if (cell != null)
@@ -94,7 +94,7 @@ class DlgSkinFashion : DlgChild
                         cell.Hide();
                     }
                 }
-                if (UEPlayerUtil.GetProfGenderOpenState(hostPlayer.Profession,1)!= 2)
+                if (UEPlayerUtil.GetProfGenderOpenState(hostPlayer.Profession,1)!= ProfGenderOpenState.OPEN)
                 {
                     var cell = _genderTabView.GetCell(1);
                     if (cell != null)

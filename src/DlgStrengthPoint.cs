@@ -1189,7 +1189,7 @@ public class DlgStrengthPoint : DlgPanel
                         para.MoneyEachTime = (int)((long)data.NumGet / curSpriteNum);
                         para.MoneyGet = data.NumGet / curSpriteNum;
                         para.SwitchSecondDrop = false;
-                        para.TipType = 1;
+                        para.TipType = (int)UE_BASE_TYPE.MONEYTYPE.Strength;
                         para.MoneyBase = vitalBase;
                     }
                     break;
