@@ -630,7 +630,7 @@ public class UEDungeon
         }
 
         //1 模式为不允许重生
-        if (hostPlayer.BindMode != 0)
+        if (hostPlayer.BindMode != UEPlayerDef.BIND_MODE.BIND_NONE)
         {
             if (showNotify)
             {

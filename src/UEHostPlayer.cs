@@ -290,7 +290,7 @@ public class UEHostPlayer : UEPlayer
 
         InQTEState = false;
 
-        if (DoHaveState(2ul))   //处于变身状态就不需要显示光效
+        if (DoHaveState((ulong)LANRAREL.StateTypes.STATE_CHANGE_SHAPE))   //处于变身状态就不需要显示光效
         {
             ChangeShape(info.infoState.idChanged);
         }
@@ -1051,7 +1051,7 @@ public class UEHostPlayer : UEPlayer
             }
 
             // Players with this state bit go into the preferred league-war group.
-            if (tempplayer.DoHaveState(1152921504606846976ul))
+            if (tempplayer.DoHaveState((ulong)UEDefDef.OBJECT_STATE.OS_INLEAGUEWAR))
             {
                 leagueWarPlayers.Add(tempplayer);
             }

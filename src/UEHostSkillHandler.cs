@@ -636,14 +636,14 @@ public class UEHostSkillHandler
 		DlgProgressBar.DlgProgressType type = DlgProgressBar.DlgProgressType.Skill;
 
 		UEProgressDescriptorBase desc = DlgProgressBar.GetDescriptorByType(type);
-		if (skill.GetEssence().time_display_type == 1 && cmd.stage == 0)//false:增加 true：不增加
+		if (skill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_CREASE && cmd.stage == 0)//false:增加 true：不增加
 		{
 			if (desc != null)
 			{
 				desc.Show(0, skill.GetEssence().pray_time / 1000.0f, skill.GetSkillName(), true, true);
 			}
 		}
-		else if (skill.GetEssence().time_display_type == 2 && cmd.stage == 0)
+		else if (skill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_REDUCE && cmd.stage == 0)
 		{
 			if (desc != null)
 			{

@@ -871,7 +871,7 @@ public class UENPC : UEObject {
             UEHeadDlgSkill text = null;
             SkillExpTypes.SKILL_ESSENCE skillEssence = skill.GetEssence();
             DlgTarget targetUI = UEGlobal.GetCurTargetUI();
-            if ( skill.GetEssence().time_display_type == 1 && cmd.stage == 0 )
+            if ( skill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_CREASE && cmd.stage == 0 )
             {
                 text = HeadDlgMan.Get3DTextInstance(UEHeadDlgMan.HeadDlgType.Skill) as UEHeadDlgSkill;
                 text.Init(true, skillEssence.pray_time / 1000.0f, 0.0f);
@@ -881,7 +881,7 @@ public class UENPC : UEObject {
                     targetUI.ShowSkillProgress(true, skillEssence.pray_time / 1000.0f, 0.0f, UEGlobal.GetDataMan().GetSkillTextByID(skillEssence.display_name));
                 }
             }
-            else if ( skill.GetEssence().time_display_type == 2 && cmd.stage == 0 )
+            else if ( skill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_REDUCE && cmd.stage == 0 )
             {
                 text = HeadDlgMan.Get3DTextInstance(UEHeadDlgMan.HeadDlgType.Skill) as UEHeadDlgSkill;
                 text.Init(false, skillEssence.pray_time / 1000.0f, 0.0f);

@@ -136,7 +136,7 @@ public class UENPCMonster : UENPC
 		else
 		{
 			// Inside a battle camp, live NPCs keep the SELF colour index.
-			if (hostplayer.BattleCamp == 0)
+			if (hostplayer.BattleCamp == UENetDef.BATTLE_CAMP.NONE)
 			{
 				if (MonDataConf != null && MonDataConf.name_color > 0)
 				{

@@ -274,7 +274,7 @@ public class UESkillVisual
 			}
 		}
 					
-		if (sp.move_type != 0 && param.movePos != UEGlobal.INVALID_POS)
+		if (sp.move_type != (int)GNETSKILL.SKILLMOVE_TYPE.MOVE_NONE && param.movePos != UEGlobal.INVALID_POS)
 		{
 			MoveParam moveParam = new MoveParam();
             moveParam.moveSrcType = UESkillVisual.MoveSourceType.SKILL;

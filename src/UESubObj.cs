@@ -161,7 +161,7 @@ public class UESubObj : UEObject
         //基于ObjInfo继续初始化
         ObjInfo.equalVelPlayTime = 0.0f;
         ObjInfo.linearMoveDist = info.cur_move_distance;
-        if (1 == DataConfig.move_type &&
+        if ((int)COMEBACK_TYPE.TO_OWNER == DataConfig.move_type &&
             ObjInfo.linearMoveDist >= _moveParam.linear.maxLength)
         {
             _moveParam.moveType = 2; //break up
@@ -542,7 +542,7 @@ public class UESubObj : UEObject
                             {//get target.
                                 switch (DataConfig.move_type)
                                 {
-                                    case 2:
+                                    case (int)COMEBACK_TYPE.REFRESH_TARGET:
                                         if (false == _isFirstArrived)
                                         { //往程到达.
                                             if (DataConfig.back_delay > 0.0f)
@@ -554,14 +554,14 @@ public class UESubObj : UEObject
                                             //necessary.
                                             _isFirstArrived = true;
                                         }
-                                        if (1 == DataConfig.disappear_node)
+                                        if ((int)DISAPPEAR_NODE.SDN_ARRIVE_DEST == DataConfig.disappear_node)
                                         {
                                             _isMoving = false;
                                             SetDead(true);
                                         }
                                         break;
-                                    case 1:
-                                        if ((2 == DataConfig.disappear_node) && (2 == _moveParam.moveType))
+                                    case (int)COMEBACK_TYPE.TO_OWNER:
+                                        if (((int)DISAPPEAR_NODE.SDN_ARRIVE_RET_POS == DataConfig.disappear_node) && (2 == _moveParam.moveType))
                                         {//飞回且达到了终点.
                                             _isMoving = false;
                                             SetDead(true);

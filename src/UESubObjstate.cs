@@ -61,7 +61,7 @@ public class UESubObjStateMove : UESubObjState
         Vector3 orgPos = mSubObj.GetPos();
         // Only when stopping onto the host with behavier_when_stop 1 does the target follow the
         // owner's current position, re-aimed on the horizontal plane.
-        if (mStopMove && mSubObj.DataConfig.behavier_when_stop == 1)    //玩家跟随技能，修正目标位置
+        if (mStopMove && mSubObj.DataConfig.behavier_when_stop == (int)UESubObj.COMEBACK_TYPE.TO_OWNER)    //玩家跟随技能，修正目标位置
         {
             UEObject parent = mSubObj.GetOwnerObj();
             if (parent != null)
@@ -95,7 +95,7 @@ public class UESubObjStateMove : UESubObjState
     {
         // The owner position was taken without the Y offset, so it is added here before the final
         // snap.
-        if (mSubObj.DataConfig.behavier_when_stop == 1)
+        if (mSubObj.DataConfig.behavier_when_stop == (int)UESubObj.COMEBACK_TYPE.TO_OWNER)
             mDestPos.y += mSubObj.GetOffsetY();
 
         Vector3 diff = mDestPos - mSubObj.GetPos();

@@ -4428,8 +4428,7 @@ public class UETaskDef
     public enum TaskType
     {
         /// <summary>
-        /// Read from the data as Int32. TASK_KEY is 0, which GetActiveMainTask tests as a raw
-        /// number.
+        /// Read from the data as Int32.
         /// </summary>
         TASK_DELETED = -1,          // deleted
         TASK_KEY = 0,               // 主线任务
@@ -5615,9 +5614,8 @@ public class UETaskDef
             for (Int32 i = 0; i < n; i++)
             {
                 ActiveTask p = taskList[i];
-                // Type 0 is TASK_KEY. The first key task flagged canBeShown, in list order, is
-                // returned.
-                if (p.taskTemp != null &&p.taskTemp.taskType == 0 && p.taskTemp.canBeShown)
+                // The first key task flagged canBeShown, in list order, is returned.
+                if (p.taskTemp != null &&p.taskTemp.taskType == TaskType.TASK_KEY && p.taskTemp.canBeShown)
                 {
                     return p;
                 }
