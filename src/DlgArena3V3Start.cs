@@ -40,7 +40,7 @@ public class DlgArena3V3Start : DlgPanel
             TimeLabel.gameObject.SetActive(false);
         }
         // Tick retries loading this config if it was not available here.
-        mConfig = UEDataUtil.GetDungeonConfig(4301);
+        mConfig = UEDataUtil.GetDungeonConfig(UEArenaMan.ARENA3V3_INSTANCEID);
         isSetPlayerInfo = false;
     }
 
@@ -96,7 +96,7 @@ public class DlgArena3V3Start : DlgPanel
                 if (servMan != null)
                 {
                     int servNum = (int)(Info[i].roleId & 0xffff);
-                    servInfo = servMan.GetServerInfoByOriginalClusterID((int)servNum, false);
+                    servInfo = servMan.GetServerInfoByOriginalClusterID(servNum, false);
                 }
 
                 // If the server cannot be resolved, the label is left as it was, not hidden.
@@ -135,7 +135,7 @@ public class DlgArena3V3Start : DlgPanel
         {
             if (null == mConfig)
             {
-                mConfig = UEDataUtil.GetDungeonConfig(4301);
+                mConfig = UEDataUtil.GetDungeonConfig(UEArenaMan.ARENA3V3_INSTANCEID);
             }
             if (null != mConfig)
             {

@@ -83,7 +83,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
       {
         // Offline time is shown in its largest whole unit: 1 day 5 hours reads as days only. Under
         // one second leaves the previous text in place.
-        TimeSpan lastTime = UETimeUtil.GetServDateTime().Subtract(UETimeUtil.MakeTime((Int32)member.offline_time));
+        TimeSpan lastTime = UETimeUtil.GetServDateTime().Subtract(UETimeUtil.MakeTime(member.offline_time));
 
         if (lastTime.Days > 0)
         {
@@ -260,7 +260,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     UEObserveMan.Get().Name = (Member.name.getString("UNICODE"));
     UEObserveMan.Get().ObservePlayerId = (Member.roleid);
 
-    UEC2SCmd.CmdPlayerEquipDetail((long)Member.roleid);
+    UEC2SCmd.CmdPlayerEquipDetail(Member.roleid);
   }
 
   public void FriendBtnOnClick()
@@ -309,7 +309,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     LEAGUE_CASTES castes = detail.GetCaste(UEGlobal.GetHostPlayerID());
 
     // Only the chairman can hand over leadership, and only to a member whose caste is at least 1.
-    if (Member.caste >= 1 && castes == LEAGUE_CASTES.CASTE_CHAIRMAN)
+    if (Member.caste >= (int)LEAGUE_CASTES.CASTE_MEMBER && castes == LEAGUE_CASTES.CASTE_CHAIRMAN)
     {
       TransBtn.SetEnable(true);
     }
@@ -340,7 +340,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
         ImproveBtn.SetEnable(false);
         DeclineBtn.SetEnable(true);
     }
-    else if (Member.caste == 1)
+    else if (Member.caste == (int)LEAGUE_CASTES.CASTE_MEMBER)
     {
         ImproveBtn.SetEnable(true);
         DeclineBtn.SetEnable(true);
@@ -357,7 +357,7 @@ public class DlgLeagueMemberCell : DlgFoldingScrollCell
     }
 
     //权限过低时，禁用下移、上移
-    if ((LEAGUE_CASTES)castes <= (LEAGUE_CASTES)Member.caste)
+    if (castes <= (LEAGUE_CASTES)Member.caste)
     {
         ImproveBtn.SetEnable(false);
         DeclineBtn.SetEnable(false);

@@ -86,7 +86,7 @@ public class DlgLotteryResultCell : DlgGridCell
                     }
                     else if (UEGlobal.GetLottery().GetLastFunType() == UELottery.FUND_TYPE.CASH)
                     {
-                        if (UEGlobal.GetLottery().GetLastDrawType() == 0)
+                        if (UEGlobal.GetLottery().GetLastDrawType() == UELottery.DRAW_TYPE.ONE_TIME)
                         {
                             FrameSp.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);
                             FrameSp1.color = UEUtility.GetQualityColor32((int)ID_COLOR.PURPLE);
@@ -387,8 +387,7 @@ public class DlgLotteryResultCell : DlgGridCell
         CurPlayState = PlayState.playEnd;
         // Leaves the card turned 180 degrees around Y so the revealed face stays toward the
         // viewer.
-        Quaternion temp = Quaternion.Euler(new Vector3(0, 180, 0));
-        transform.localRotation = temp;
+        transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
         if(resultType == UELottery.ResultType.Servant)
         {
             ShowServant();

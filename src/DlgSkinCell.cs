@@ -113,7 +113,7 @@ public class DlgSkinCell : DlgScrollCell
             return false;
         }
         // Gear-based skins can unlock only when not yet unlocked and every required gear is held.
-        if (BaseConf.unlock_type == 1)
+        if (BaseConf.unlock_type == (uint)UEHostUserSkin.UNLOCK_TYPE.EQUIP_UNLOCK)
         {
             return !IsUnlock && UEGlobal.GetUserSkin().DoHaveAllItems(SkinUIData.tid, UEHostUserSkin.SKINTYPE.ALL);
         }
@@ -126,7 +126,7 @@ public class DlgSkinCell : DlgScrollCell
             UEInventory inv = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK);
             if (inv != null)
             {
-                int haveCount = (int)inv.GetItemTotalNum(BaseConf.unlock_item_id);
+                int haveCount = inv.GetItemTotalNum(BaseConf.unlock_item_id);
                 // Item-based skins can unlock when the pack holds enough items for any duration;
                 // tiers with a count of 0 are treated as unavailable and skipped.
                 if (haveCount >= BaseConf.unlock_item_num_forever)

@@ -132,7 +132,7 @@ public class UEC2SDlv
         { return; }
         session.NetManager.ChangeState(session.NetManager.session, StateDef.State_DataExchgClient);
         _SendDlvProtocol(new EnterWorld { roleid = session.CharacterID });
-        session.DoOvertimeCheck(true, 1, 1000 * 40);
+        session.DoOvertimeCheck(true, UESession.OvertimeCheck.OT_ENTERGAME, 1000 * 40);
     }
 
     static public void LoadGameConfig() {
@@ -426,7 +426,7 @@ public class UEC2SDlv
         if (pack >= 0)
         {
             ChatEquipItemC2S item = new ChatEquipItemC2S();
-            item.cmd_id = (byte)0;
+            item.cmd_id = 0;
             item.where = (byte)pack;
             item.index = (short)slot;
 
@@ -460,7 +460,7 @@ public class UEC2SDlv
         if (pack >= 0)
         {
             ChatEquipItemC2S item = new ChatEquipItemC2S();
-            item.cmd_id = (byte)0;
+            item.cmd_id = 0;
             item.where = (byte)pack;
             item.index = (short)slot;
 

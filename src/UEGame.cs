@@ -472,7 +472,7 @@ public class UEGame
             UELogin.Get().ClearRoleInfo();
             // Back-to-login goes to login state 3 and relogs with false; other logouts use state 5
             // and true.
-            UELogin.Get().SetLoginState(3);
+            UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
             UEC2SDlv.ReLogin(false);
         }
 		else
@@ -504,8 +504,8 @@ public class UEGame
 			UELogin.Get ().Tick (deltime);
 
         UEHeadDlgManPool.GetInstance().Tick(TickTime);
-		UEMsgBoxMan.Instance.Tick ((float)deltime);
-        UETipMan.Instance.Tick((float)deltime);
+		UEMsgBoxMan.Instance.Tick (deltime);
+        UETipMan.Instance.Tick(deltime);
 
 		GameRun.Tick (TickTime);
 		Config.Tick (TickTime);
@@ -599,7 +599,7 @@ public class UEGame
 
 
 				GameRun.CamCtrlMan.SetCurCamCtrl (UECameraCtrl.CTRL_TYPE.LOGIN, true);
-				UELogin.Get().SetLoginState(3);
+				UELogin.Get().SetLoginState(UELogin.LoginState.LOGIN);
                 if (UEDistrictConf.CanBindThirdPartyAccount())
                 {
                     DlgLogin dlgLogin = UEGlobal.GetUIMan().GetDialog<DlgLogin>();
@@ -722,7 +722,7 @@ public class UEGame
 			return 0;
 		int curlocstap = (int)UETimeUtil.GetMilliSecond ();
 		int deltapstap = (curlocstap - mSyncTimeStamp)/1000;
-		return (int)mSevTimeStamp + deltapstap;
+		return mSevTimeStamp + deltapstap;
 	}
 
     /// <summary>

@@ -362,8 +362,7 @@ public class UEHelpHintMan
         DlgGridViewBase grid = parent.GetComponent<DlgGridViewBase>();
         if (grid != null)
         {
-            Transform trans = grid.GetCell(index).transform.Find(path[path.Length - 1]);
-            return trans;
+            return grid.GetCell(index).transform.Find(path[path.Length - 1]);
         }
         BelraVex.UELogMan.LogError("HelphintConfig  CellID配置错误");
         return null;
@@ -485,7 +484,7 @@ public class UEHelpHintMan
 
     public void ShowHintCover()
     {
-        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false) as DlgHintCover;
+        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false);
 
         if (dlg == null)
         {
@@ -505,7 +504,7 @@ public class UEHelpHintMan
 
     public void SetHintCover()
     {
-        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false) as DlgHintCover;
+        DlgHintCover dlg = UEGlobal.GetUIMan().OpenDialog<DlgHintCover>(false);
         if (dlg == null)
         {
             return;
@@ -815,7 +814,7 @@ public class UEHelpHintMan
     {
         int[] rects = mCurHelpHint.AlignRect;
 
-        DlgHelpHint helphintdialog = UEGlobal.GetUIMan().OpenDialog<DlgHelpHint>(false) as DlgHelpHint;
+        DlgHelpHint helphintdialog = UEGlobal.GetUIMan().OpenDialog<DlgHelpHint>(false);
 
         if (helphintdialog != null)
         {
@@ -869,7 +868,7 @@ public class UEHelpHintMan
 
     private void ShowGuidMove()
     {
-        DlgGuidMoving guidmoving = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false) as DlgGuidMoving;
+        DlgGuidMoving guidmoving = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false);
         if (guidmoving != null)
         {
             guidmoving.HintText = mCurHelpHint.HintText;
@@ -886,7 +885,7 @@ public class UEHelpHintMan
 
     private void ShowGuidATK()
     {
-        DlgGuidMoving guidATK = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false) as DlgGuidMoving;
+        DlgGuidMoving guidATK = UEGlobal.GetUIMan().OpenDialog<DlgGuidMoving>(false);
         if (guidATK != null)
         {
             guidATK.HintText = mCurHelpHint.HintText;

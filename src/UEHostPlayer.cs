@@ -278,7 +278,7 @@ public class UEHostPlayer : UEPlayer
                 PlayStandAction(false, false);
             }
         }
-        UEGlobal.GetGameRun().PostMessage(302, 0, 1, 0, 0, 0);
+        UEGlobal.GetGameRun().PostMessage(UEMsgType.MSG_CAM_QUICKRECOVER, 0, 1, 0, 0, 0);
 
         DlgElementPowerShow element_power_dlg = UEGlobal.GetUIMan().GetDialog<DlgElementPowerShow>();
         if (element_power_dlg != null)
@@ -290,9 +290,9 @@ public class UEHostPlayer : UEPlayer
 
         InQTEState = false;
 
-        if (DoHaveState(2ul))   //处于变身状态就不需要显示光效
+        if (DoHaveState((ulong)LANRAREL.StateTypes.STATE_CHANGE_SHAPE))   //处于变身状态就不需要显示光效
         {
-            ChangeShape((uint)info.infoState.idChanged);
+            ChangeShape(info.infoState.idChanged);
         }
         else
         {
@@ -1051,7 +1051,7 @@ public class UEHostPlayer : UEPlayer
             }
 
             // Players with this state bit go into the preferred league-war group.
-            if (tempplayer.DoHaveState(1152921504606846976ul))
+            if (tempplayer.DoHaveState((ulong)UEDefDef.OBJECT_STATE.OS_INLEAGUEWAR))
             {
                 leagueWarPlayers.Add(tempplayer);
             }
@@ -3407,7 +3407,7 @@ public class UEHostPlayer : UEPlayer
         for(int i = 0; i < bezier.LstPathMoveSamples.Count; i++)
         {
             float fTime = bezier.LstPathMoveSamples[i].Time;
-            float fTimeRun = (float)PathMoveWalker.TimeCnt * 0.001f;
+            float fTimeRun = PathMoveWalker.TimeCnt * 0.001f;
             if (fTimeRun <= fTime + 0.00001f)
             {
                 PathMoveSampleIndex = i;
@@ -3453,7 +3453,7 @@ public class UEHostPlayer : UEPlayer
         if (PathMoveSampleIndex >= 0 && PathMoveSampleIndex < bezier.LstPathMoveSamples.Count)
         {
             float fTime = bezier.LstPathMoveSamples[PathMoveSampleIndex].Time;
-            float fTimeRun = (float)PathMoveWalker.TimeCnt * 0.001f;
+            float fTimeRun = PathMoveWalker.TimeCnt * 0.001f;
             // Advances at most one checkpoint per call, reporting the index just passed once
             // walker time exceeds that sample's time. Several samples passed in one frame are
             // reported over the following frames.
@@ -3606,7 +3606,7 @@ public class UEHostPlayer : UEPlayer
             if(PrepareFighting && !Fighting)
             {
    
-                DlgMain mainDlg = (DlgMain)UEGlobal.GetUIMan().GetDialog<DlgMain>();
+                DlgMain mainDlg = UEGlobal.GetUIMan().GetDialog<DlgMain>();
                 if (mainDlg != null)
                 {
                     if (mainDlg.IsShow())
@@ -3642,7 +3642,7 @@ public class UEHostPlayer : UEPlayer
                 FSM.OnEvent(EVENT_ID.EVENT_INTERRUPT_SKILL);
             }
 
-            UEGlobal.GetGameRun().PostMessage(302, 0, 1, 0, 0, 0);
+            UEGlobal.GetGameRun().PostMessage(UEMsgType.MSG_CAM_QUICKRECOVER, 0, 1, 0, 0, 0);
             isPlayedEnterWorldEffect = false;
         }
     }

@@ -130,8 +130,7 @@ public class UEMapInfo
         Vector3 projectorPos = GetScreenClickPos();
         Camera cam = DlgRoot.Instance.Camera2D;
         Vector3 worldPos = cam.ScreenToWorldPoint(projectorPos);
-        Vector3 posTran = trans.InverseTransformPoint(worldPos);
-        return posTran;
+        return trans.InverseTransformPoint(worldPos);
     }
 
     private Vector3 mCoordinaterLD;

@@ -621,10 +621,10 @@ public class UENPC : UEObject {
             mp.moveType = UESkillVisual.MoveType.LINEAR;
         }
         mp.moveCnt.period = (uint)cmd.duration;
-        float moveTime = (float)cmd.duration * 0.001f;
+        float moveTime = cmd.duration * 0.001f;
         // Landing begins 0.2 s before the move ends. A 1000 ms move gives a downTime of 0.8 s; it
         // is clamped at 0 for short moves.
-        mp.downTime = Mathf.Max(0, (float)cmd.duration * 0.001f - 0.2f);    //extra 0.2 for visual preparation 
+        mp.downTime = Mathf.Max(0, cmd.duration * 0.001f - 0.2f);    //extra 0.2 for visual preparation 
         mp.fromPos = GetPos();
         mp.toPos = cmd.pos;
         mp.lastRealPos = mp.fromPos;
@@ -725,10 +725,10 @@ public class UENPC : UEObject {
         if (config == null) return BelraVex.EffectLV.LESS;
         if(IsBoss() || IsPlayerShadow()) {
             switch(config.SysSet.GeneralLevel) {
-                case 0:
+                case (int)GENERAL_EFFECT_LEVEL.ACT_LOW:
                 return BelraVex.EffectLV.LESS;
-                case 1:
-                case 2:
+                case (int)GENERAL_EFFECT_LEVEL.ACT_MID:
+                case (int)GENERAL_EFFECT_LEVEL.ACT_HIGH:
                 return BelraVex.EffectLV.NORMAL;
             }
         }
@@ -742,7 +742,7 @@ public class UENPC : UEObject {
         if (config.SysSet.FastMode) return false;
         // On low settings, hit effects show only when this NPC's selected target is the host
         // player.
-        if (UEGlobal.GetHostPlayerID() != this.GetSelTarget() && config.SysSet.GeneralLevel < 2) return false;   //低配只显示硬直
+        if (UEGlobal.GetHostPlayerID() != this.GetSelTarget() && config.SysSet.GeneralLevel < (int)GENERAL_EFFECT_LEVEL.ACT_HIGH) return false;   //低配只显示硬直
         return true;
     }
 
@@ -871,7 +871,7 @@ public class UENPC : UEObject {
             UEHeadDlgSkill text = null;
             SkillExpTypes.SKILL_ESSENCE skillEssence = skill.GetEssence();
             DlgTarget targetUI = UEGlobal.GetCurTargetUI();
-            if ( skill.GetEssence().time_display_type == 1 && cmd.stage == 0 )
+            if ( skill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_CREASE && cmd.stage == 0 )
             {
                 text = HeadDlgMan.Get3DTextInstance(UEHeadDlgMan.HeadDlgType.Skill) as UEHeadDlgSkill;
                 text.Init(true, skillEssence.pray_time / 1000.0f, 0.0f);
@@ -881,7 +881,7 @@ public class UENPC : UEObject {
                     targetUI.ShowSkillProgress(true, skillEssence.pray_time / 1000.0f, 0.0f, UEGlobal.GetDataMan().GetSkillTextByID(skillEssence.display_name));
                 }
             }
-            else if ( skill.GetEssence().time_display_type == 2 && cmd.stage == 0 )
+            else if ( skill.GetEssence().time_display_type == (int)SkillExpTypes.DISPLAY_TIME_TYPE.DTT_BAR_PRO_REDUCE && cmd.stage == 0 )
             {
                 text = HeadDlgMan.Get3DTextInstance(UEHeadDlgMan.HeadDlgType.Skill) as UEHeadDlgSkill;
                 text.Init(false, skillEssence.pray_time / 1000.0f, 0.0f);
@@ -1537,7 +1537,7 @@ public class UENPC : UEObject {
             hasPlayed = true;
         }
         // Once a born action has played, the stand action is queued after it.
-        UENPCDef.NPC_ACTION action = (UENPCDef.NPC_ACTION)(this.Fighting? UENPCDef.NPC_ACTION.ACT_FIGHT_STAND : UENPCDef.NPC_ACTION.ACT_STAND);
+        UENPCDef.NPC_ACTION action = this.Fighting? UENPCDef.NPC_ACTION.ACT_FIGHT_STAND : UENPCDef.NPC_ACTION.ACT_STAND;
         PlayAction(action, hasPlayed);
     }
 

@@ -105,7 +105,7 @@ public class UEPlayer : UEObject
 		PathMoveWalker = new UEBezierWalker();
 
 		mCntPathMoveFlyAct = new UECounter();
-		mCntPathMoveFlyAct.period = (uint)3000;
+		mCntPathMoveFlyAct.period = 3000;
 		mCntPathMoveFlyAct.Reset(false);
 		mLastPathMoveAct = UEPlayerDef.PLAYER_ACTION.ACT_INVALID;
 
@@ -952,7 +952,7 @@ public class UEPlayer : UEObject
 	{
 		// Profession 2 holds a weapon in each hand, so both hangers must report loaded. Every
 		// other profession needs only the right hand.
-		if (!(Profession == 2))
+		if (!(Profession == (int)UEPlayerDef.PlayerProfession.PP_OPTICS))
 		{
 			return RightweaponLoaded;
 		}
@@ -1001,7 +1001,7 @@ public class UEPlayer : UEObject
 
 		// Only profession 2 needs a left-hand attacher. For the rest, left stays null and the
 		// result depends only on the right hand.
-		if (Profession != 2)
+		if (Profession != (int)UEPlayerDef.PlayerProfession.PP_OPTICS)
 		{
 			return (null != right);
 		}
@@ -1633,12 +1633,12 @@ public class UEPlayer : UEObject
 		{
 			switch (cfg.SysSet.GeneralLevel)
 			{
-				case 0:
+				case (int)GENERAL_EFFECT_LEVEL.ACT_LOW:
 					{ // con
 						return (int)BelraVex.EffectLV.LESS;
 					}
-				case 1:
-				case 2:
+				case (int)GENERAL_EFFECT_LEVEL.ACT_MID:
+				case (int)GENERAL_EFFECT_LEVEL.ACT_HIGH:
 					{ // fine & high
 						return (int)BelraVex.EffectLV.NORMAL;
 					}
@@ -1672,7 +1672,7 @@ public class UEPlayer : UEObject
 
 		// Other players' hit effects need a general level of at least 2. The host only needs fast
 		// mode to be off.
-		if (!IsHostPlayer() && cfg.SysSet.GeneralLevel < 2)
+		if (!IsHostPlayer() && cfg.SysSet.GeneralLevel < (int)GENERAL_EFFECT_LEVEL.ACT_HIGH)
 		{ // unsupport platform or setting low
 			return false;
 		}
@@ -2476,8 +2476,7 @@ public class UEPlayer : UEObject
 			return;
 		}
 
-		Vector3 sc = GetObjScale() * Vector3.one;
-		PlayerEntity.Scale = sc;
+		PlayerEntity.Scale = GetObjScale() * Vector3.one;
 	}
 	#region 变身
 	public override void ChangeShape(uint tid)
@@ -2814,7 +2813,7 @@ public class UEPlayer : UEObject
 
 	public void TickPathMoveFlyPose(uint deltime, Vector3 dir, BelraVex.SPECIAL_MOVE spmove)
 	{
-		float dsec = (float)deltime * 0.001f;
+		float dsec = deltime * 0.001f;
 		Vector3 hm = dir;
 		hm.Normalize();
 

@@ -770,8 +770,7 @@ public class UESkill
 
     public static string GetExprByIndex(uint index)
     {
-        string expr = UEGlobal.GetSkillExpMan().GetExpression(index);
-        return expr;
+        return UEGlobal.GetSkillExpMan().GetExpression(index);
     }
 
     public static double GetExprNumValueByIndex(uint index)
@@ -813,8 +812,7 @@ public class UESkill
 
         string sz = GetExprByIndex(proc.exp_target_affect_fs);
         if (sz == null) return 0f;
-        float speed = float.Parse(sz);
-        return speed;
+        return float.Parse(sz);
     }
 
     public static bool IsAutoAttack(SKILL_ESSENCE ess)
@@ -826,7 +824,7 @@ public class UESkill
     public static bool IsAutoAttack(SKILL_USEMODE useWay)
     {
         // Use mode 0 means auto attack.
-        return ((int)useWay == 0/*SKILL_USE_AUTO_ATTACK*/) ? true : false;
+        return (useWay == 0/*SKILL_USE_AUTO_ATTACK*/) ? true : false;
     }
 
     public static bool IsChannelSkill(SKILL_BARSHOW_TYPE time_display_type)
@@ -847,7 +845,7 @@ public class UESkill
     public static bool IsSelectTargetSkill(SKILL_SELECT_TYPE attack_type)
     {
         // Select type 0 or SELECT_TARGET_BEGIN counts as a targeted skill.
-        return ((int)attack_type == 0/*SKILL_TARGET_FRIEND*/ || attack_type == SKILL_SELECT_TYPE.SELECT_TARGET_BEGIN);
+        return (attack_type == 0/*SKILL_TARGET_FRIEND*/ || attack_type == SKILL_SELECT_TYPE.SELECT_TARGET_BEGIN);
     }
 
     public static bool IsSubObjCtrlSkill(SKILL_ESSENCE ess)
@@ -989,12 +987,12 @@ public class UESkill
 
     public static bool InPositiveClass(SKILL_TYPE skillType)
     {
-        return ((int)skillType == (int)SKILL_TYPE.TYPE_ATTACK) || (skillType == SKILL_TYPE.TYPE_BLESS) || (skillType == SKILL_TYPE.TYPE_CURSE);
+        return (skillType == (int)SKILL_TYPE.TYPE_ATTACK) || (skillType == SKILL_TYPE.TYPE_BLESS) || (skillType == SKILL_TYPE.TYPE_CURSE);
     }
 
     public static bool InDamageClass(SKILL_TYPE skillType)
     {
-        return ((int)skillType == (int)SKILL_TYPE.TYPE_ATTACK || skillType == SKILL_TYPE.TYPE_CURSE);
+        return (skillType == (int)SKILL_TYPE.TYPE_ATTACK || skillType == SKILL_TYPE.TYPE_CURSE);
     }
 
     public static bool InBlessClass(SKILL_TYPE skillType)
@@ -1485,8 +1483,7 @@ public class UESkill
         }
 
         int workmask = int.Parse(sz);
-        bool hasWork = workmask == 0 ? false : true;
-        return hasWork;
+        return workmask == 0 ? false : true;
     }
 
     public static SkillMoveType GetSkillMoveType(SKILL_ESSENCE ess)

@@ -341,7 +341,7 @@ public class UESkillRuneMan
         // slot must be 0..4, and the learn record must be non-null, or the indexing below throws.
         if (mSkillUpgradeDic.TryGetValue(branch, out skillUpgradeList) && UEGlobal.GetHostUser() != null)
         {
-            int curLevel = UEGlobal.GetHostUser().SkillRuneMan.GetSkillLevel(branch, skillUpgradeList[slot].skillId) + (int)levelInc;
+            int curLevel = UEGlobal.GetHostUser().SkillRuneMan.GetSkillLevel(branch, skillUpgradeList[slot].skillId) + levelInc;
             UEHostPlayer player = UEGlobal.GetHostPlayer();
             if (player != null)
             {
@@ -486,8 +486,7 @@ public class UESkillRuneMan
             BranchSkillData skillData;
             if (mSkillDataDic.TryGetValue(branch, out skillData))
             {
-                int pos = skillData.GetActivedRunePos(btnId);
-                return pos;
+                return skillData.GetActivedRunePos(btnId);
             }
         }
         return 0;

@@ -161,7 +161,7 @@ public class UESubObj : UEObject
         //基于ObjInfo继续初始化
         ObjInfo.equalVelPlayTime = 0.0f;
         ObjInfo.linearMoveDist = info.cur_move_distance;
-        if (1 == DataConfig.move_type &&
+        if ((int)COMEBACK_TYPE.TO_OWNER == DataConfig.move_type &&
             ObjInfo.linearMoveDist >= _moveParam.linear.maxLength)
         {
             _moveParam.moveType = 2; //break up
@@ -241,8 +241,7 @@ public class UESubObj : UEObject
             ObjInfo.circleCenter = ObjInfo.linearCurPos;
         }
 
-        Vector3 dir = BelraVex.UEMathUtil.DecompressDirH(info.dir);
-        ObjInfo.dir = dir;
+        ObjInfo.dir = BelraVex.UEMathUtil.DecompressDirH(info.dir);
         SetDir(ObjInfo.dir, Vector3.up);
 
         CalculateDist();
@@ -463,7 +462,7 @@ public class UESubObj : UEObject
             Vector3 curPos = GetPos();
 
             float lifeTime = ObjInfo.livedTime;
-            float realDeltaTimeInSec = ((float)realDeltaTime) * 0.001f;
+            float realDeltaTimeInSec = (realDeltaTime) * 0.001f;
 
             bool moveLinear = false;
             bool moveCircle = false;
@@ -536,15 +535,14 @@ public class UESubObj : UEObject
                         {
                             Vector3 dir = (target.IsHostPlayer() ? target.GetPos() : target.GetServerPos()) - ObjInfo.linearCurPos;
                             dir.y = 0;
-                            Vector3 curMovePos = ObjInfo.linearCurPos + dir.normalized * moveDist;
-                            ObjInfo.linearCurPos = curMovePos;
+                            ObjInfo.linearCurPos = ObjInfo.linearCurPos + dir.normalized * moveDist;
 
                             float distanceToTarget = BelraVex.UEMathUtil.MagnitudeH(ObjInfo.linearCurPos - target.GetPos());//current distance to target.
                             if (distanceToTarget < target.TouchRadius || moveDist >= distanceToTarget)
                             {//get target.
                                 switch (DataConfig.move_type)
                                 {
-                                    case 2:
+                                    case (int)COMEBACK_TYPE.REFRESH_TARGET:
                                         if (false == _isFirstArrived)
                                         { //往程到达.
                                             if (DataConfig.back_delay > 0.0f)
@@ -556,14 +554,14 @@ public class UESubObj : UEObject
                                             //necessary.
                                             _isFirstArrived = true;
                                         }
-                                        if (1 == DataConfig.disappear_node)
+                                        if ((int)DISAPPEAR_NODE.SDN_ARRIVE_DEST == DataConfig.disappear_node)
                                         {
                                             _isMoving = false;
                                             SetDead(true);
                                         }
                                         break;
-                                    case 1:
-                                        if ((2 == DataConfig.disappear_node) && (2 == _moveParam.moveType))
+                                    case (int)COMEBACK_TYPE.TO_OWNER:
+                                        if (((int)DISAPPEAR_NODE.SDN_ARRIVE_RET_POS == DataConfig.disappear_node) && (2 == _moveParam.moveType))
                                         {//飞回且达到了终点.
                                             _isMoving = false;
                                             SetDead(true);
