@@ -856,7 +856,7 @@ public class UEElsePlayer : UEPlayer
 
         BaseInfoReady = true;
 
-        (ObjTransform).gameObject.name = "ELSEPLAYER_" + Name + "_" + CID;
+        ObjTransform.gameObject.name = "ELSEPLAYER_" + Name + "_" + CID;
 
         if (UEGlobal.GetPlayerInfoCache() != null)
         {

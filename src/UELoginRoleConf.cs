@@ -98,7 +98,7 @@ public class UELoginRoleConf : UEXmlConfigBase
                             info.weapon = UEXmlTools.GetUInt(roleElement, "weapon");
                             info.icon = UEXmlTools.GetStr(roleElement, "icon");
 
-                            XmlElement childElement = (roleElement).SelectSingleNode("Camera") as XmlElement;
+                            XmlElement childElement = roleElement.SelectSingleNode("Camera") as XmlElement;
                             // Without a Camera child the camera position and direction stay at
                             // zero vectors.
                             if (childElement != null)
@@ -108,7 +108,7 @@ public class UELoginRoleConf : UEXmlConfigBase
                                 info.camDir = Quaternion.Euler(dir) * Vector3.forward;
                             }
 
-                            XmlElement animElement = (roleElement).SelectSingleNode("Animation") as XmlElement;
+                            XmlElement animElement = roleElement.SelectSingleNode("Animation") as XmlElement;
                             if (animElement != null)
                             {
                                 info.camAnimPath = animElement.InnerText;

@@ -247,7 +247,7 @@ public class UEMainFrame {
 		
 		// The scale is relative to a 768-pixel reference height. For example, 1080 / 768 =
 		// 1.40625.
-		mScreenScale = (height) / 768f;
+		mScreenScale = height / 768f;
 	}
 
 	/// <summary>

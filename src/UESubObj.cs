@@ -462,7 +462,7 @@ public class UESubObj : UEObject
             Vector3 curPos = GetPos();
 
             float lifeTime = ObjInfo.livedTime;
-            float realDeltaTimeInSec = (realDeltaTime) * 0.001f;
+            float realDeltaTimeInSec = realDeltaTime * 0.001f;
 
             bool moveLinear = false;
             bool moveCircle = false;

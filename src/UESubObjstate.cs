@@ -123,7 +123,7 @@ public class UESubObjStateMove : UESubObjState
         // TimeCnt is floored at 5 ms so dist / etime never divides by zero. For example, 2 units
         // in 0 ms becomes 2 / 0.005 = 400.
         BelraVex.UEMathUtil.ClampFloor<uint>(ref timeCnt, 5);   //防止出现0时间用的速度会有问题
-        float etime = (timeCnt) * 0.001f;
+        float etime = timeCnt * 0.001f;
         bool directSpeed = ( mSubObj.MoveFlags & (byte)SUBOBJ_MOVE_FLAG.F_MOVECOMMTIME ) > 0;   //客户端指定速度
         // When the speed is derived rather than given, it is capped softly below. For example,
         // derived 10 and server 6 gives (10 + 6) / 2 = 8.
