@@ -85,8 +85,8 @@ public class DlgLeagueSacrificeCell : MonoBehaviour
         if (null != NumLabel && null != mConfig)
         {
             // With no host pack set the held count reads as zero, giving a label such as "0/5".
-            int num = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.info.ItemId);
-            NumLabel.text = String.Format("{0}/{1}",num, mConfig.info.ItemCount);
+            int haveNum = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.info.ItemId);
+            NumLabel.text = String.Format("{0}/{1}",haveNum, mConfig.info.ItemCount);
         }
     }
 

@@ -30,13 +30,13 @@ public class DlgTaskMain : DlgPanel
 		}
 		// Tab titles come from the keys TASK_TAB1 to TASK_TAB3. The loop bound must match TaskTab
 		// and the size of mChildDlgs.
-		string[] array = new string[3];
+		string[] tabNames = new string[3];
 		for (int i = 0; i < 3; i++)
 		{
-			array[i] = UEGlobal.GetString("TASK_TAB" + (i + 1).ToString());
+			tabNames[i] = UEGlobal.GetString("TASK_TAB" + (i + 1).ToString());
 		}
 		this.mChildDlgs = new DlgPanel[3];
-		this._gridViewTab.Init(array, new DlgGridViewBase.DelegateCellEvent(this.OnSelectTab));
+		this._gridViewTab.Init(tabNames, new DlgGridViewBase.DelegateCellEvent(this.OnSelectTab));
 		// Show the feeder quest tab first.
 		this._gridViewTab.UpdateView(0);
 	}

@@ -536,10 +536,10 @@ public class UEPrtclChat
         {
             if (bBubble)
             {
-                UEObject obj = UEGlobal.GetObj(roleId, 0u);
-                if (obj != null)
+                UEObject speaker = UEGlobal.GetObj(roleId, 0u);
+                if (speaker != null)
                 {
-                    obj.PopInfo(safeString);
+                    speaker.PopInfo(safeString);
                 }
             }
             UEGlobal.AddChatMessage(safeString, channel, -1, null, 0, 0, null, -1, 0);
