@@ -128,8 +128,8 @@ public class DlgChatKakaoFriendInvite : DlgPanel
         {
             mCurPage = page;
 
-            int num = page < mMaxPage ? MaxNumPerPage : mLastPageNum;
-            ChatFriendView.Init(num, OnCreateCell);
+            int cellCount = page < mMaxPage ? MaxNumPerPage : mLastPageNum;
+            ChatFriendView.Init(cellCount, OnCreateCell);
             ChatFriendView.UpdateView();
 
             PageLabel.text = mCurPage + "/" + mMaxPage;

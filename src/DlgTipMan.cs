@@ -385,10 +385,10 @@ public class DlgTipMan : DlgPanel
 
         if (mResPool != null)
         {
-            GameObject obj = mResPool.GetRes();
-            obj.SetActive(true);
+            GameObject cellObj = mResPool.GetRes();
+            cellObj.SetActive(true);
 
-            cell = obj.GetComponent<DlgTipCell>();
+            cell = cellObj.GetComponent<DlgTipCell>();
             cell.Init(msg, msgColor, bgWidth, bgColor, tweenGroupID, ShowObjNames, HideObjNames, StayTime, AlphaChangeTime, iconName);
         }
 

@@ -195,13 +195,13 @@ public class UEC2SCmdCache {
     }
     public void CmdGetInventoryData(int package)
     {
-        bool b = false;
+        bool queued = false;
 
         if(mDictGetIvtrData != null )
         { 
             // Requests are only queued here, never sent. A repeated package number collapses into
             // one entry, and Tick sends them all together once the counter allows.
-            if(!mDictGetIvtrData.TryGetValue(package, out b) )
+            if(!mDictGetIvtrData.TryGetValue(package, out queued) )
                mDictGetIvtrData.Add(package, true);                
         }
     }

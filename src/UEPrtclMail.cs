@@ -151,15 +151,15 @@ public class UEPrtclMail
 		{
 			// Each announced id is looked up as a system mail config. Only a config with non-empty
 			// hint text shows a notice.
-			uint num = (ushort)announceNewMail.mail_ids[i];
+			uint mailId = (ushort)announceNewMail.mail_ids[i];
 			DATA_TYPE dt;
-			SYSTEM_MAIL_CONFIG system_MAIL_CONFIG = UEGlobal.GetDataMan().GetData(num, ID_SPACE.ID_SPACE_CONFIG, out dt) as SYSTEM_MAIL_CONFIG;
-			if (system_MAIL_CONFIG != null && dt == DATA_TYPE.DT_SYSTEM_MAIL_CONFIG)
+			SYSTEM_MAIL_CONFIG mailConfig = UEGlobal.GetDataMan().GetData(mailId, ID_SPACE.ID_SPACE_CONFIG, out dt) as SYSTEM_MAIL_CONFIG;
+			if (mailConfig != null && dt == DATA_TYPE.DT_SYSTEM_MAIL_CONFIG)
 			{
-				string textByID = UEGlobal.GetDataMan().GetTextByID(system_MAIL_CONFIG.hint_text_id);
-				if (!string.IsNullOrEmpty(textByID))
+				string hintText = UEGlobal.GetDataMan().GetTextByID(mailConfig.hint_text_id);
+				if (!string.IsNullOrEmpty(hintText))
 				{
-					UEGlobal.ShowNotify(textByID, DlgTipMan.MessageType.ERROR, false);
+					UEGlobal.ShowNotify(hintText, DlgTipMan.MessageType.ERROR, false);
 				}
 			}
 		}

@@ -607,8 +607,8 @@ namespace BelraVex
             // version stores a float directly.
             if (version == 11)
             {
-                int num = fs.Reader.ReadInt32();
-                this.TriggerTime = UEMathUtil.ConvertToFloat(num);
+                int rawTriggerTime = fs.Reader.ReadInt32();
+                this.TriggerTime = UEMathUtil.ConvertToFloat(rawTriggerTime);
             }
             else
             {

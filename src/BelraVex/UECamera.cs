@@ -86,14 +86,14 @@ namespace BelraVex
                 return;
             }
 
-            GameObject[] list = GameObject.FindGameObjectsWithTag("MainCamera");
-            if (list == null) return;
-            for (int i = 0; i < list.Length; ++i)
+            GameObject[] mainCameras = GameObject.FindGameObjectsWithTag("MainCamera");
+            if (mainCameras == null) return;
+            for (int i = 0; i < mainCameras.Length; ++i)
             {
                 // Every other MainCamera-tagged object is turned off so only this camera renders.
-                if (list[i].GetComponent<UnityEngine.Camera>() != mCamera)
+                if (mainCameras[i].GetComponent<UnityEngine.Camera>() != mCamera)
                 {
-                    list[i].SetActive(false);
+                    mainCameras[i].SetActive(false);
                 }
             }
 
