@@ -60,8 +60,8 @@ public class DlgQuickAction : DlgPanel
         // Guards the fallback index when the enum value is outside the array.
         if(index>=0&&index<ActionObjs.Length)
         {
-            ActionObj obj = ActionObjs[index];
-            if(obj!=null)
+            ActionObj actionObj = ActionObjs[index];
+            if(actionObj!=null)
             {
                 if(TitleLabel!=null)
                 {
@@ -73,10 +73,10 @@ public class DlgQuickAction : DlgPanel
                 {
                     BtnLabel.text = UEGlobal.GetString("QUICK_ACTION_BTN_" + curAction.type);
                 }
-                if (obj.obj != null)
+                if (actionObj.obj != null)
                 {
-                    obj.obj.SetActive(true);
-                    curAction.SetContent(obj.obj);
+                    actionObj.obj.SetActive(true);
+                    curAction.SetContent(actionObj.obj);
                 }
             }
         }

@@ -1217,12 +1217,12 @@ public class UEHostServant
                         idx = BaseConf.init_star - 1;
                     if (conf.star_conf != null && idx >= 0 && idx < conf.star_conf.Length)
                     {
-                        int num = 0;
+                        int stoneCount = 0;
                         for (int i = 0; i <= idx; i++)
                         {
-                            num += conf.star_conf[i].cost_stone_num;
+                            stoneCount += conf.star_conf[i].cost_stone_num;
                         }
-                        return num;
+                        return stoneCount;
                     }
                 }
             }

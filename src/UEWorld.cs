@@ -1233,8 +1233,8 @@ public class UEWorld
                         System.IO.FileStream file = new System.IO.FileStream(files[i].FullName, System.IO.FileMode.Open);
                         if (file != null)
                         {
-                            string str = BelraVex.UESysUtil.GetMD5Str(file);
-                            md5 = md5 + " md5: \n" + str;
+                            string fileMd5 = BelraVex.UESysUtil.GetMD5Str(file);
+                            md5 = md5 + " md5: \n" + fileMd5;
                             file.Close();
                             file = null;
                         }

@@ -285,15 +285,15 @@ namespace BelraVex
             // drops them.
             if (_IronChain == null)
             {
-                GameObject obj = UEGameObjectUtil.NewGameObject("IronObj");
-                _IronChain = obj.AddComponent<UEIronChain>();
+                GameObject ironObj = UEGameObjectUtil.NewGameObject("IronObj");
+                _IronChain = ironObj.AddComponent<UEIronChain>();
                 _IronChain.Begin(mParam);
             }
 
             if (null == _LightChain)
             {
-                GameObject obj = UEGameObjectUtil.NewGameObject("LightObj");
-                _LightChain = obj.AddComponent<UELightningChain>();
+                GameObject lightObj = UEGameObjectUtil.NewGameObject("LightObj");
+                _LightChain = lightObj.AddComponent<UELightningChain>();
                 _LightChain.Begin(mParam);
             }
 
