@@ -192,11 +192,11 @@ public partial class DlgChatInput : DlgChild
 		// rejected with CHAT_ONE_ITEM_ONLY.
 		if (mEditInput.GetAllLinkItemCount() < 1)
         {
-            string text;
+            string itemName;
             string color;
-            UEChatMan.TransformItemColorName(item, out text, out color);
+            UEChatMan.TransformItemColorName(item, out itemName, out color);
             var itemInfo = new UELinkIvtrItem();
-			itemInfo.Name = text;
+			itemInfo.Name = itemName;
 			itemInfo.Color = color;
 			itemInfo.SetItemInfo(ivtrType, slot);
 			itemInfo.CreateContent();

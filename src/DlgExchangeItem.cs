@@ -147,18 +147,18 @@ public class DlgExchangeItem : DlgChild
         {
             // Starts from the full limit, used when no exchange has been recorded for this offer
             // id yet.
-            uint num = mConfig.is_limited;
+            uint leftNum = mConfig.is_limited;
             if (mConfig != null && (UEGlobal.GetCoolTimeMan() != null) && (UEGlobal.GetCoolTimeMan().LongCoolDownMap != null) && UEGlobal.GetCoolTimeMan().LongCoolDownMap.ContainsKey((int)mConfig.id))
             {
                 // Remaining count is the limit minus the exchanges used, clamped at zero, because
                 // both values are unsigned and would wrap otherwise; limit 5 with 2 used shows 3.
                 if (mConfig.is_limited >= UEGlobal.GetCoolTimeMan().LongCoolDownMap[(int)mConfig.id].Exchange_Count)
                 {
-                    num = mConfig.is_limited - UEGlobal.GetCoolTimeMan().LongCoolDownMap[(int)mConfig.id].Exchange_Count;
+                    leftNum = mConfig.is_limited - UEGlobal.GetCoolTimeMan().LongCoolDownMap[(int)mConfig.id].Exchange_Count;
                 }
                 else
                 {
-                    num = 0;
+                    leftNum = 0;
                 }
             }
             if (mConfig != null) 
@@ -167,19 +167,19 @@ public class DlgExchangeItem : DlgChild
                 // monthly; any other value leaves the label text unchanged.
                 if (mConfig.reset_type == 0)
                 {
-                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM_FORVER"), num);
+                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM_FORVER"), leftNum);
                 }
                 else if(mConfig.reset_type == 1)
                 {
-                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM"), num);
+                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM"), leftNum);
                 }
                 else if (mConfig.reset_type == 2)
                 {
-                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM_WEEK"), num);
+                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM_WEEK"), leftNum);
                 }
                 else if (mConfig.reset_type == 3)
                 {
-                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM_MONTH"), num);
+                    ExChangeNumLabel.text = string.Format(UEGlobal.GetString("EXCHANGE_NUM_MONTH"), leftNum);
                 }
             }
         }

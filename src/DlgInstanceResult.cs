@@ -120,10 +120,10 @@ public class DlgInstanceResult : Dlg3DPanel
 			}
 			if (this.InjuryStar != null)
 			{
-				int num = (int)UEGlobal.GetDungeon().DyingTimes;
+				int dyingTimes = (int)UEGlobal.GetDungeon().DyingTimes;
 				// The injury star needs fewer dyings than the configured limit, so equal to the
 				// limit fails.
-				if (num < dungeonConfig.eva_dying_times && cmd.grade > 0)
+				if (dyingTimes < dungeonConfig.eva_dying_times && cmd.grade > 0)
 				{
 					this.InjuryStar.SetActive(true);
 				}
@@ -420,10 +420,10 @@ public class DlgInstanceResult : Dlg3DPanel
 			{
 				// Star effects go on the grid cell's "EffectNode" child, but only for stars the
 				// grade earned.
-				Transform transform = this._starGrid.GetCell(0).transform.Find("EffectNode");
-				if (!string.IsNullOrEmpty(this._effectPath) && transform != null)
+				Transform effectNode = this._starGrid.GetCell(0).transform.Find("EffectNode");
+				if (!string.IsNullOrEmpty(this._effectPath) && effectNode != null)
 				{
-					UEGlobal.AddUIEffect(this._effectPath, transform, null, null);
+					UEGlobal.AddUIEffect(this._effectPath, effectNode, null, null);
 				}
 			}
 			this.mDelayStar1.pause = true;
@@ -433,10 +433,10 @@ public class DlgInstanceResult : Dlg3DPanel
 		{
 			if (1 < this.result.grade)
 			{
-				Transform transform2 = this._starGrid.GetCell(1).transform.Find("EffectNode");
-				if (!string.IsNullOrEmpty(this._effectPath) && transform2 != null)
+				Transform effectNode = this._starGrid.GetCell(1).transform.Find("EffectNode");
+				if (!string.IsNullOrEmpty(this._effectPath) && effectNode != null)
 				{
-					UEGlobal.AddUIEffect(this._effectPath, transform2, null, null);
+					UEGlobal.AddUIEffect(this._effectPath, effectNode, null, null);
 				}
 			}
 			this.mDelayStar2.pause = true;
@@ -446,10 +446,10 @@ public class DlgInstanceResult : Dlg3DPanel
 		{
 			if (2 < this.result.grade)
 			{
-				Transform transform3 = this._starGrid.GetCell(2).transform.Find("EffectNode");
-				if (!string.IsNullOrEmpty(this._effectPath) && transform3 != null)
+				Transform effectNode = this._starGrid.GetCell(2).transform.Find("EffectNode");
+				if (!string.IsNullOrEmpty(this._effectPath) && effectNode != null)
 				{
-					UEGlobal.AddUIEffect(this._effectPath, transform3, null, null);
+					UEGlobal.AddUIEffect(this._effectPath, effectNode, null, null);
 				}
 			}
 			this.mDelayStar3.pause = true;

@@ -644,9 +644,9 @@ namespace BelraVex
 			{
 				return false;
 			}
-			int num = ActionList.Count;
-			fs.Writer.Write(num);
-			for (int i = 0; i < num; ++i)
+			int actionCount = ActionList.Count;
+			fs.Writer.Write(actionCount);
+			for (int i = 0; i < actionCount; ++i)
 			{
 			}
 			
@@ -717,11 +717,11 @@ namespace BelraVex
 			string character = onechar.ToString();
 			// The bytes depend on the process default encoding, so the same name can give
 			// different sort keys on different platforms.
-			byte[] array = System.Text.Encoding.Default.GetBytes(character);
-			if (array.Length > 1)
+			byte[] bytes = System.Text.Encoding.Default.GetBytes(character);
+			if (bytes.Length > 1)
 			{
-				int i = array[0];
-				int j = array[1];
+				int i = bytes[0];
+				int j = bytes[1];
 				int areacode = (i << 8) + j;
 				// The table is searched on the value (first byte << 8) + second byte; a hit
 				// returns 200 + its index (200 to 225), and a multi-byte char outside every range
@@ -745,13 +745,13 @@ namespace BelraVex
 			{
 				// Lowercase ASCII letters fold to uppercase, e.g. 'b' (98) gives 66, the same as
 				// 'B', so case does not affect order.
-				if ((array[0] > 94) && (array[0] < 123))
+				if ((bytes[0] > 94) && (bytes[0] < 123))
 				{
-					return array[0] - 32;
+					return bytes[0] - 32;
 				}
 				else
 				{
-					return array[0];
+					return bytes[0];
 				}
 			}
 		}
