@@ -265,7 +265,7 @@ public class UEHeadDlgManPool
             }
         }
 
-        int num = 0;
+        int shownNpcNum = 0;
         UEObjectUtil.objDistanceComparer.disType = UEObjectUtil.ObjDistanceCompare.DistanceType.DISTANCE_TO_HOST_H;
         // Sorts by horizontal distance to the host, so the NpcNameMaxNum nearest monsters keep
         // their displays.
@@ -292,13 +292,13 @@ public class UEHeadDlgManPool
             }
 
             // The cap counts only monsters that passed the filters; hidden ones do not use a slot.
-            if (num >= UEGlobal.GetConfig().SysSet.NpcNameMaxNum)
+            if (shownNpcNum >= UEGlobal.GetConfig().SysSet.NpcNameMaxNum)
             {
                 npc.ReleaseHeadDlgMan();
                 continue;
             }
 
-            num++;
+            shownNpcNum++;
 
             mNeedShowObjHeadList.Add(mObjHeadRefDic[npc]);
         }

@@ -412,13 +412,13 @@ public class UEHostWing
     }
     public int GetCanWingNum()
     {
-        int num = 0;
+        int okNum = 0;
         for (int i = 0; i < mInfo.lstUnlock.Count; ++i)
         {
             if (mInfo.lstUnlock[i].state == WING_STATE.WING_STATE_OK)
-                ++num;
+                ++okNum;
         }
-        return num;
+        return okNum;
     }
     /// <summary>
     /// Returns true when the wing is unlocked and every open attribute equals its configured
@@ -609,13 +609,13 @@ public class UEHostWing
         if (pCfg == null)
             return 0;
 
-        int num = 0;
+        int openNum = 0;
         for (int i = 0; i < pCfg.attr_item.Length; ++i)
         {
             if (pCfg.attr_item[i].is_open_attr > 0)
-                ++num;
+                ++openNum;
         }
-        return num;
+        return openNum;
     }
     public bool IsFrontOK(uint id)
     {
@@ -632,16 +632,16 @@ public class UEHostWing
     }
     public int GetTimeActiveNum()
     {
-        int num = 0;
+        int activeNum = 0;
 
         for (int i = 0; i < mInfo.lstTimeInfo.Count; ++i)
         {
             if (mInfo.lstTimeInfo[i].timeStamp > 0)
             {
-                ++num;
+                ++activeNum;
             }
         }
-        return num;
+        return activeNum;
     }
     /// <summary>
     /// Merges time-limit records by id. A timestamp of 0 marks the activation as ended.
@@ -841,17 +841,17 @@ public class UEHostWing
             return false;
         if (info.state == WING_STATE.WING_STATE_UPGRADE)
         {
-            int num = UEGlobal.GetHostPackSet() != null ? UEGlobal.GetHostPackSet().GetItemNum((uint)config.up_req_item[info.item_index].up_req_item_tid, true) : 0;
-            if (num < config.up_req_item[info.item_index].up_req_item_num)
+            int haveNum = UEGlobal.GetHostPackSet() != null ? UEGlobal.GetHostPackSet().GetItemNum((uint)config.up_req_item[info.item_index].up_req_item_tid, true) : 0;
+            if (haveNum < config.up_req_item[info.item_index].up_req_item_num)
                 return false;
             return true;
         }
         else if (info.state == WING_STATE.WING_STATE_BREAK)
         {
-            int num = UEGlobal.GetHostPackSet() != null ? UEGlobal.GetHostPackSet().GetItemNum(config.active_need_item_id, true) : 0;
+            int haveNum = UEGlobal.GetHostPackSet() != null ? UEGlobal.GetHostPackSet().GetItemNum(config.active_need_item_id, true) : 0;
             uint needMoneyNum = config.active_need_money;
 
-            if (num >= config.active_need_item_num && UEGlobal.GetHostTreasure() != null && UEGlobal.GetHostTreasure().Money >= needMoneyNum)
+            if (haveNum >= config.active_need_item_num && UEGlobal.GetHostTreasure() != null && UEGlobal.GetHostTreasure().Money >= needMoneyNum)
                 return true;
         }
         return false;
