@@ -641,9 +641,9 @@ public class UEObjectUtil
 		{
 			return;
 		}
-		int num = UEObjectUtil.QuickSortUnit(array, comparer, low, high);
-		UEObjectUtil.DoQuickSort(array, comparer, low, num - 1);
-		UEObjectUtil.DoQuickSort(array, comparer, num + 1, high);
+		int pivotIndex = UEObjectUtil.QuickSortUnit(array, comparer, low, high);
+		UEObjectUtil.DoQuickSort(array, comparer, low, pivotIndex - 1);
+		UEObjectUtil.DoQuickSort(array, comparer, pivotIndex + 1, high);
 	}
 
 	/// <summary>
@@ -652,22 +652,22 @@ public class UEObjectUtil
 	/// </summary>
 	private static int QuickSortUnit(object[] array, CompareBase comparer, int low, int high)
 	{
-		object obj = array[low];
+		object pivot = array[low];
 		while (low < high)
 		{
-			while (comparer.Compare(array[high], obj) != -1 && high > low)
+			while (comparer.Compare(array[high], pivot) != -1 && high > low)
 			{
 				high--;
 			}
 			array[low] = array[high];
-			while (comparer.Compare(array[low], obj) <= 0 && high > low)
+			while (comparer.Compare(array[low], pivot) <= 0 && high > low)
 			{
 				low++;
 			}
 		
 			array[high] = array[low];
 		}
-		array[low] = obj;
+		array[low] = pivot;
 		// low and high are equal when the loop ends, so this is the pivot's final index.
 		return high;
 	}
