@@ -522,34 +522,34 @@ namespace BelraVex
                 int count = fs.Reader.ReadInt32();
                 for ( int i = 0; i < count; ++i )
                 {
-                    UEScnData obj = null;
+                    UEScnData scndata = null;
                     switch ( datType )
                     {
                         case ScnDataType.SDT_BEZIER:
-                            obj = new UEScnDataBezier();
+                            scndata = new UEScnDataBezier();
                             break;
                         case ScnDataType.SDT_REGION:
-                            obj = new UEScnDataRegion();
+                            scndata = new UEScnDataRegion();
                             break;
                         case ScnDataType.SDT_DYNOBJ:
-                            obj = new UEScnDataDynamicObj();
+                            scndata = new UEScnDataDynamicObj();
                             break;
                     }
                     // An unknown data type stops reading at once, before any record is consumed.
-                    if ( null == obj )
+                    if ( null == scndata )
                         return;
-                    obj.Load(fs, version);
+                    scndata.Load(fs, version);
 
-                    if ( SkipSceneData(obj) )
+                    if ( SkipSceneData(scndata) )
                     {
                         continue;
                     }
 
                     // Only records belonging to the current DatSet are kept. The others are still
                     // read, so the stream stays aligned.
-                    if (obj.IsDataSet(DatSet))
+                    if (scndata.IsDataSet(DatSet))
                     {
-                        AddScnData(obj);
+                        AddScnData(scndata);
                     }
                 }
             }
@@ -562,9 +562,9 @@ namespace BelraVex
         // 加载碰撞数据
         private void OnConvexDataLoaded(string path, object res)
         {
-            // flag stays false unless every convex record loads. On failure TLF_CONVEX is never
+            // convexLoaded stays false unless every convex record loads. On failure TLF_CONVEX is never
             // set, and the scene never finishes loading.
-            bool flag = false;
+            bool convexLoaded = false;
 
             UEBinaryFile fs = new UEBinaryFile(System.Text.Encoding.Unicode);
             TextAsset ta = res as TextAsset;
@@ -584,7 +584,7 @@ namespace BelraVex
             {
                 if ( LoadConvexData(fs, TERRAINDATA_TYPE.CONVEX_HULL) )
                 {
-                    flag = true;
+                    convexLoaded = true;
                 }
             }
 
@@ -594,7 +594,7 @@ namespace BelraVex
             // convex data.
             CollisioinMan.ResetCollisionMap();
 
-            if ( flag )
+            if ( convexLoaded )
             {
                 mLoadFlag = mLoadFlag | (int)SceneLoadFlag.TLF_CONVEX;
                 SendCallBack();
@@ -686,7 +686,7 @@ namespace BelraVex
             if ( null == fs || null == fs.Reader )
                 return false;
 
-            bool flag = true;
+            bool allLoaded = true;
             try
             {
                 UInt32 version = fs.Reader.ReadUInt32();
@@ -702,32 +702,32 @@ namespace BelraVex
 
                 for ( int i = 0; i < count; ++i )
                 {
-                    UETerrData obj = UETerrData.CreateTerrData(datType);
-                    if ( obj == null )
+                    UETerrData terrdata = UETerrData.CreateTerrData(datType);
+                    if ( terrdata == null )
                     {
-                        flag = false;
+                        allLoaded = false;
                         break;
                     }
 
-                    if ( obj.GetType() == typeof(UECollide) )
+                    if ( terrdata.GetType() == typeof(UECollide) )
                     {
-                        (obj as UECollide).DataFlag = data_flag;
+                        (terrdata as UECollide).DataFlag = data_flag;
                     }
 
                     // A record is added even when it fails to load. The failure only clears the
                     // result.
-                    flag &= obj.Load(fs, version);
-                    AddTerrData(obj);
+                    allLoaded &= terrdata.Load(fs, version);
+                    AddTerrData(terrdata);
                 }
             }
             catch ( Exception ex )
             {
                 UELogMan.LogException(ex, LoggerFile.LF_DEFAULT);
 
-                flag = false;
+                allLoaded = false;
             }
 
-            return flag;
+            return allLoaded;
         }
 
         //=================================================================
@@ -1052,7 +1052,7 @@ namespace BelraVex
         /// </summary>
         private bool IsDataLoaded()
         {
-            bool flag = true;
+            bool allLoaded = true;
             for ( int i = 0; i < (int)SCENE_LOAD_FLAG.ALL_FLAG; ++i )
             {
                 // not in game
@@ -1063,12 +1063,12 @@ namespace BelraVex
 
                 if ( !TestFlag(mLoadFlag, i) )
                 {
-                    flag = false;
+                    allLoaded = false;
                     break;
                 }
             }
 
-            return flag;
+            return allLoaded;
         }
 
         private string GetFlagLogStr(SceneLoadFlag flag)
@@ -1528,9 +1528,9 @@ namespace BelraVex
             IDetourSender sender,
             Vector3 start, Vector3 end, out List<Vector3> path)
         {
-            int flag = DetourMan.FindStraightPath(sender, start, end, out path);
+            int status = DetourMan.FindStraightPath(sender, start, end, out path);
             // The detour call reports success as 0. Any other code means no path.
-            return flag == 0;
+            return status == 0;
         }
         public static UEEffect AddSceneEffect(EffectParam param)
         {
