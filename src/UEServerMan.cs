@@ -736,7 +736,7 @@ public class UEServerMan
 		{
 			this.mDownloader = new UEHttpDownLoadMan(UEServerMan.SERVERLIST_LOCAL_DIRECTORY);
 		}
-		string text = this.mServerURL + serverListName;
+		string url = this.mServerURL + serverListName;
 		// If a cached copy exists, the download tries up to 20 times; otherwise it is passed -1. A
 		// refresh from the server dialog tries only once.
 		int maxtry = File.Exists(this.mServerPath) ? 20 : -1;
@@ -745,7 +745,7 @@ public class UEServerMan
 			maxtry = 1;
 		}
 		UEDownLoadParam downloadparam = new UEDownLoadParam();
-		downloadparam.URL = text;
+		downloadparam.URL = url;
 		downloadparam.FilePathName = this.mServerPath;
 		downloadparam.MaxTry = maxtry;
 		// A failed download is only reported. Reading goes on from the local path, which may still
@@ -814,18 +814,18 @@ public class UEServerMan
 				dialog2.SetInfo();
 			}
 		}
-		object obj = null;
+		object emotionParts = null;
 		// The ERROR_EMOTION string is split on ';' with empty parts dropped, and the pieces are
 		// passed to the message box as extra data.
 		string emotion = UEGlobal.GetString("ERROR_EMOTION");
 		if (emotion != null)
 		{
-			obj = emotion.Split(new string[]
+			emotionParts = emotion.Split(new string[]
 			{
 				";"
 			}, StringSplitOptions.RemoveEmptyEntries);
 		}
-		UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK, UEGlobal.GetString("ERROR_SERVER_LIST_TEXT"), UEGlobal.GetString("ERROR_SERVER_LIST_TITLE"), new DlgMsgBox.DelegateMsgBox(this.OnClickErrMessage), obj, null, null, false, false, false);
+		UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK, UEGlobal.GetString("ERROR_SERVER_LIST_TEXT"), UEGlobal.GetString("ERROR_SERVER_LIST_TITLE"), new DlgMsgBox.DelegateMsgBox(this.OnClickErrMessage), emotionParts, null, null, false, false, false);
 	}
 
 	private void LoadServerListFromResources()
@@ -860,18 +860,18 @@ public class UEServerMan
 		{
 			return false;
 		}
-		string text = System.Text.Encoding.UTF8.GetString(textAsset.bytes);
-		if (!string.IsNullOrEmpty(text))
+		string listText = System.Text.Encoding.UTF8.GetString(textAsset.bytes);
+		if (!string.IsNullOrEmpty(listText))
 		{
 			// Everything from the signature marker onward is not list data, so it is cut off
 			// before parsing.
-			int signIndex = text.IndexOf("-----BEGIN ELEMENT SIGNATURE-----\n");
+			int signIndex = listText.IndexOf("-----BEGIN ELEMENT SIGNATURE-----\n");
 			if (signIndex != -1)
 			{
-				text = text.Substring(0, signIndex);
+				listText = listText.Substring(0, signIndex);
 			}
 		}
-		return this.LoadFromBytes(System.Text.Encoding.UTF8.GetBytes(text));
+		return this.LoadFromBytes(System.Text.Encoding.UTF8.GetBytes(listText));
 	}
 
 	private bool ReadServerList(bool skipverify = false)
@@ -888,13 +888,13 @@ public class UEServerMan
 			UELogMan.LogError("VerifyFile server list error! " + this.mServerPath, LoggerFile.LF_DEFAULT);
 			return false;
 		}
-		string text = File.ReadAllText(this.mServerPath, System.Text.Encoding.UTF8);
-		int signIndex = text.IndexOf("-----BEGIN ELEMENT SIGNATURE-----\n");
+		string listText = File.ReadAllText(this.mServerPath, System.Text.Encoding.UTF8);
+		int signIndex = listText.IndexOf("-----BEGIN ELEMENT SIGNATURE-----\n");
 		if (signIndex != -1)
 		{
-			text = text.Substring(0, signIndex);
+			listText = listText.Substring(0, signIndex);
 		}
-		return this.LoadFromBytes(System.Text.Encoding.UTF8.GetBytes(text));
+		return this.LoadFromBytes(System.Text.Encoding.UTF8.GetBytes(listText));
 	}
 
 	/// <summary>
@@ -963,11 +963,11 @@ public class UEServerMan
 	/// </summary>
 	private bool CreateServerList(string data)
 	{
-		string[] array = data.Split(new string[]
+		string[] columns = data.Split(new string[]
 		{
 			"\t"
 		}, StringSplitOptions.None);
-		if (array == null || array.Length < 11)
+		if (columns == null || columns.Length < 11)
 		{
 			UELogMan.LogError("add serverlist error CreateServerList error null == serstr || serstr.Length < 10 :" + data, LoggerFile.LF_DEFAULT);
 			return false;
@@ -975,54 +975,54 @@ public class UEServerMan
 		try
 		{
 			int index = 1;
-			string servername = array[index++];
+			string servername = columns[index++];
 			int serverId = 0;
-			if (!int.TryParse(array[index++], out serverId))
+			if (!int.TryParse(columns[index++], out serverId))
 			{
 				UELogMan.LogError("load serverlist error serverid is not int in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
 			int origServerId = 0;
-			if (!int.TryParse(array[index++], out origServerId))
+			if (!int.TryParse(columns[index++], out origServerId))
 			{
 				UELogMan.LogError("load serverlist error orig_serverid is not int in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
 			int zoneId = 0;
-			if (!int.TryParse(array[index++], out zoneId))
+			if (!int.TryParse(columns[index++], out zoneId))
 			{
 				UELogMan.LogError("load serverlist error zoneid is not int in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
-			string zonename = array[index++];
+			string zonename = columns[index++];
 			bool isInterService = false;
-			if (array.Length > 12 && !bool.TryParse(array[index++], out isInterService))
+			if (columns.Length > 12 && !bool.TryParse(columns[index++], out isInterService))
 			{
 				UELogMan.LogError("load serverlist error isinterservice is not bool in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
 			bool isHide = false;
-			if (!bool.TryParse(array[index++], out isHide))
+			if (!bool.TryParse(columns[index++], out isHide))
 			{
 				UELogMan.LogError("load serverlist error sevhide is not bool in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
 			// A non-numeric state throws here and is caught below, so the line fails.
-			int state = int.Parse(array[index++]);
+			int state = int.Parse(columns[index++]);
 			bool isNew = false;
-			if (!bool.TryParse(array[index++], out isNew))
+			if (!bool.TryParse(columns[index++], out isNew))
 			{
 				UELogMan.LogError("load serverlist error servernew is not bool in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
 			bool recommand = false;
-			if (!bool.TryParse(array[index++], out recommand))
+			if (!bool.TryParse(columns[index++], out recommand))
 			{
 				UELogMan.LogError("load serverlist error recommand is not bool in " + data, LoggerFile.LF_DEFAULT);
 				return false;
 			}
-			string ip = array[index++];
-			string portsStr = array[index++];
+			string ip = columns[index++];
+			string portsStr = columns[index++];
 			// A zone takes its name from the first line that mentions its id. Zone id 1 is marked
 			// as the recommend zone, which keeps it shown even when it is empty.
 			UEServerZoneInfo zoneInfoByZoneID = this.GetZoneInfoByZoneID(zoneId);
@@ -1095,8 +1095,8 @@ public class UEServerMan
 
 	private string GetServerListName()
 	{
-		string text = UEUpdate.GameName;
-		text += ".txt";
-		return text;
+		string fileName = UEUpdate.GameName;
+		fileName += ".txt";
+		return fileName;
 	}
 }
