@@ -552,16 +552,16 @@ namespace BelraVex
             }
 
             Clear();
-            int num = fs.Reader.ReadInt32();
-            mUpBoneList = new string[num];
-            for (int i = 0; i < num; i++)
+            int boneCount = fs.Reader.ReadInt32();
+            mUpBoneList = new string[boneCount];
+            for (int i = 0; i < boneCount; i++)
             {
                 mUpBoneList[i] = EditSLBinary.LoadString(fs);
             }
 
-            num = fs.Reader.ReadInt32();
-            mDownBoneList = new string[num];
-            for (int i = 0; i < num; i++)
+            boneCount = fs.Reader.ReadInt32();
+            mDownBoneList = new string[boneCount];
+            for (int i = 0; i < boneCount; i++)
             {
                 mDownBoneList[i] = EditSLBinary.LoadString(fs);
             }
@@ -602,16 +602,16 @@ namespace BelraVex
         internal bool Clone(UEModelMixBoneData data)
         {
             Clear();
-            int num = data.UpBoneList.Length;
-            mUpBoneList = new string[num];
-            for (int i = 0; i < num; ++i)
+            int boneCount = data.UpBoneList.Length;
+            mUpBoneList = new string[boneCount];
+            for (int i = 0; i < boneCount; ++i)
             {
                 mUpBoneList[i] = data.UpBoneList[i];
             }
 
-            num = data.DownBoneList.Length;
-            mDownBoneList = new string[num];
-            for (int i = 0; i < num; ++i)
+            boneCount = data.DownBoneList.Length;
+            mDownBoneList = new string[boneCount];
+            for (int i = 0; i < boneCount; ++i)
             {
                 mDownBoneList[i] = data.DownBoneList[i];
             }
@@ -626,10 +626,10 @@ namespace BelraVex
         /// </summary>
         public void SetUpBoneName(string name)
         {
-            UnityEngine.Object obj = BelraVexRoot.ResMgr.GetObjectInResources(name);
-            if(null != obj)
+            UnityEngine.Object boneRes = BelraVexRoot.ResMgr.GetObjectInResources(name);
+            if(null != boneRes)
             {
-                GameObject gobj = UEGameObjectUtil.Instantiate(obj) as GameObject;
+                GameObject gobj = UEGameObjectUtil.Instantiate(boneRes) as GameObject;
                 if(null != gobj)
                 {
                     nlist.Clear();
@@ -652,10 +652,10 @@ namespace BelraVex
 
         public void SetDownBoneName(string name)
         {
-            UnityEngine.Object obj = BelraVexRoot.ResMgr.GetObjectInResources(name);
-            if (null != obj)
+            UnityEngine.Object boneRes = BelraVexRoot.ResMgr.GetObjectInResources(name);
+            if (null != boneRes)
             {
-                GameObject gobj = UEGameObjectUtil.Instantiate(obj) as GameObject;
+                GameObject gobj = UEGameObjectUtil.Instantiate(boneRes) as GameObject;
                 if (null != gobj)
                 {
                     nlist.Clear();
@@ -845,8 +845,8 @@ namespace BelraVex
                 // them.
                 SkeletonRender.sharedMesh = null;
                 SkeletonRender.bones = null;
-                int num = SkeletonRender.sharedMaterials.Length;
-                for(int i = 0; i < num; ++i)
+                int materialCount = SkeletonRender.sharedMaterials.Length;
+                for(int i = 0; i < materialCount; ++i)
                 {
                     if (null != SkeletonRender.sharedMaterials[i])
                     {
@@ -905,8 +905,8 @@ namespace BelraVex
             {
                 return false;
             }
-            int num = sk.MixBoneData.Count;
-            for (int i = 0; i < num; ++i)
+            int mixBoneCount = sk.MixBoneData.Count;
+            for (int i = 0; i < mixBoneCount; ++i)
             {
                 UEModelMixBoneData data = new UEModelMixBoneData();
                 if (data.Clone(sk.MixBoneData[i]))
@@ -933,8 +933,8 @@ namespace BelraVex
             MixBoneData.Clear();
             // An Int32 count of mix-bone entries comes after the base fields, matching the layout
             // written by Save.
-            int num = fs.Reader.ReadInt32();
-            for (int i = 0; i < num; i++)
+            int mixBoneCount = fs.Reader.ReadInt32();
+            for (int i = 0; i < mixBoneCount; i++)
             {
                 UEModelMixBoneData data = new UEModelMixBoneData();
                 data.Load(fs, version);
@@ -956,9 +956,9 @@ namespace BelraVex
                 return false;
             }
 
-            int num = MixBoneData.Count;
-            fs.Writer.Write(num);
-            for (int i = 0; i < num; i++)
+            int mixBoneCount = MixBoneData.Count;
+            fs.Writer.Write(mixBoneCount);
+            for (int i = 0; i < mixBoneCount; i++)
             {
                 MixBoneData[i].Save(fs);
             }
