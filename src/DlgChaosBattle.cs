@@ -88,22 +88,22 @@ internal class DlgChaosBattle : DlgPanel
 		{
 			this.costItem.SetItem((uint)this.mConfig.premise_item.id);
 		}
-		bool flag = false;
-		int num = (UEGlobal.GetHostPackSet() != null) ? UEGlobal.GetHostPackSet().GetItemNum((uint)this.mConfig.premise_item.id, true) : 0;
+		bool hasEnough = false;
+		int heldNum = (UEGlobal.GetHostPackSet() != null) ? UEGlobal.GetHostPackSet().GetItemNum((uint)this.mConfig.premise_item.id, true) : 0;
 		// Buy is offered only while held items are below the cost; e.g. a cost of 2 with 1 held
 		// shows "2/1" and the buy button.
-		if (this.mConfig.premise_item.cost <= num)
+		if (this.mConfig.premise_item.cost <= heldNum)
 		{
-			flag = true;
+			hasEnough = true;
 		}
 		if (this.CostLabel != null && this.mConfig != null)
 		{
-			this.CostLabel.text = this.mConfig.premise_item.cost + "/" + num;
+			this.CostLabel.text = this.mConfig.premise_item.cost + "/" + heldNum;
 		}
 		if (this.BuyItemBtn != null)
 		{
 			this.BuyItemBtn.SetOnClickCallback(new DlgButton.ButtonDelegate(this.BuyItemClickHandler));
-			this.BuyItemBtn.Show(!flag);
+			this.BuyItemBtn.Show(!hasEnough);
 		}
 		if (this.MapTexture != null)
 		{
@@ -111,16 +111,16 @@ internal class DlgChaosBattle : DlgPanel
 		}
 	}
 
-	private void MapTextureLoaded(string str, object obj)
+	private void MapTextureLoaded(string texturePath, object texture)
 	{
 		// A failed load leaves the current texture untouched.
-		if (obj == null)
+		if (texture == null)
 		{
 			return;
 		}
 		if (this.MapTexture != null)
 		{
-			this.MapTexture.mainTexture = (obj as Texture);
+			this.MapTexture.mainTexture = (texture as Texture);
 		}
 	}
 
@@ -168,19 +168,19 @@ internal class DlgChaosBattle : DlgPanel
 		{
 			return;
 		}
-		bool flag = false;
-		int num = (UEGlobal.GetHostPackSet() != null) ? UEGlobal.GetHostPackSet().GetItemNum((uint)this.mConfig.premise_item.id, true) : 0;
-		if (this.mConfig.premise_item.cost <= num)
+		bool hasEnough = false;
+		int heldNum = (UEGlobal.GetHostPackSet() != null) ? UEGlobal.GetHostPackSet().GetItemNum((uint)this.mConfig.premise_item.id, true) : 0;
+		if (this.mConfig.premise_item.cost <= heldNum)
 		{
-			flag = true;
+			hasEnough = true;
 		}
 		if (this.CostLabel != null && this.mConfig != null)
 		{
-			this.CostLabel.text = this.mConfig.premise_item.cost + "/" + num;
+			this.CostLabel.text = this.mConfig.premise_item.cost + "/" + heldNum;
 		}
 		if (this.BuyItemBtn != null)
 		{
-			this.BuyItemBtn.Show(!flag);
+			this.BuyItemBtn.Show(!hasEnough);
 		}
 	}
 
@@ -189,14 +189,14 @@ internal class DlgChaosBattle : DlgPanel
 		if (UEGlobal.GetChaorsWarMan() != null && UEGlobal.GetChaorsWarMan().CheckCanRegister() && UEGlobal.GetGame() != null)
 		{
 			UELocalInfo localInfo = UEGlobal.GetGame().LocalInfo;
-			PING_STATE pING_STATE = PING_STATE.GOOD;
+			PING_STATE pingState = PING_STATE.GOOD;
 			if (localInfo != null)
 			{
-				float num = 0f;
-				pING_STATE = localInfo.GetPingPercent(ref num);
+				float pingPercent = 0f;
+				pingState = localInfo.GetPingPercent(ref pingPercent);
 			}
 			// Only MIDDLE_LOWER asks for confirmation; other ping states register directly.
-			if (pING_STATE == PING_STATE.MIDDLE_LOWER)
+			if (pingState == PING_STATE.MIDDLE_LOWER)
 			{
 				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, UEGlobal.GetString("ARENA_LOW_NET"), UEGlobal.GetString("CHAOS_WAR"), new DlgMsgBox.DelegateMsgBox(this.RegisterConfirm), null, null, null, false, false, false);
 			}
