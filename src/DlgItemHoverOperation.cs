@@ -126,8 +126,8 @@ public class DlgItemHoverOperation : DlgChild
 				UEInventory hostPack = UEGlobal.GetHostPack(dialog2.CurPackType);
 				if (hostPack != null)
 				{
-					int num;
-					return hostPack.GetNearItemBySlot(this.mPackIndex, isNext, out num, true);
+					int nearSlot;
+					return hostPack.GetNearItemBySlot(this.mPackIndex, isNext, out nearSlot, true);
 				}
 			}
 		}
@@ -199,14 +199,14 @@ public class DlgItemHoverOperation : DlgChild
 	{
 		if (UEGlobal.GetHostPackSet() != null)
 		{
-			IVTR_TYPE iVTR_TYPE;
-			int num;
-			UEGlobal.GetHostPackSet().FindItem(this.mItem.Tid, out iVTR_TYPE, out num);
-			if (UEGlobal.GetHostPack(iVTR_TYPE) != null)
+			IVTR_TYPE packType;
+			int slot;
+			UEGlobal.GetHostPackSet().FindItem(this.mItem.Tid, out packType, out slot);
+			if (UEGlobal.GetHostPack(packType) != null)
 			{
 				// The price shown is unit sell price times the stack size in the current slot,
 				// e.g. 5 × 20 = 100.
-				int itemNumBySlot = UEGlobal.GetHostPack(iVTR_TYPE).GetItemNumBySlot(this.mPackIndex);
+				int itemNumBySlot = UEGlobal.GetHostPack(packType).GetItemNumBySlot(this.mPackIndex);
 				// Tid and slot ride along as info1 and info2 and are unboxed by OnConfirmSell.
 				UEGlobal.PopupMsgBox(DlgMsgBox.MB_STYLE.OK_CANCEL, string.Format(UEGlobal.GetString("ITEM_HOVER_SELL"), this.mItem.SellPrice * itemNumBySlot, this.mItem.Name, itemNumBySlot), string.Empty, new DlgMsgBox.DelegateMsgBox(this.OnConfirmSell), this.mItem.Tid, this.mPackIndex, null, false, false, false);
 			}
@@ -225,18 +225,18 @@ public class DlgItemHoverOperation : DlgChild
 			}
 			else
 			{
-				IVTR_TYPE iVTR_TYPE;
-				int num;
-				UEGlobal.GetHostPackSet().FindItem((uint)info1, out iVTR_TYPE, out num);
-				if (iVTR_TYPE == IVTR_TYPE.IVTR_MINION_PACK)
+				IVTR_TYPE packType;
+				int slot;
+				UEGlobal.GetHostPackSet().FindItem((uint)info1, out packType, out slot);
+				if (packType == IVTR_TYPE.IVTR_MINION_PACK)
 				{
 					UEC2SCmd.CmdItemToMoney(IVTR_TYPE.IVTR_MINION_PACK, (int)info2, (uint)info1, UEGlobal.GetHostPack(IVTR_TYPE.IVTR_MINION_PACK).GetItemNumBySlot((int)info2));
 				}
-				else if (iVTR_TYPE == IVTR_TYPE.IVTR_NORMAL_PACK)
+				else if (packType == IVTR_TYPE.IVTR_NORMAL_PACK)
 				{
 					UEC2SCmd.CmdItemToMoney(IVTR_TYPE.IVTR_NORMAL_PACK, (int)info2, (uint)info1, UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK).GetItemNumBySlot((int)info2));
 				}
-				else if (iVTR_TYPE == IVTR_TYPE.IVTR_EQUIP_PACK)
+				else if (packType == IVTR_TYPE.IVTR_EQUIP_PACK)
 				{
 					UEC2SCmd.CmdItemToMoney(IVTR_TYPE.IVTR_EQUIP_PACK, (int)info2, (uint)info1, UEGlobal.GetHostPack(IVTR_TYPE.IVTR_EQUIP_PACK).GetItemNumBySlot((int)info2));
 				}
