@@ -183,9 +183,9 @@ namespace BelraVex
 
 	        Version = fs.Reader.ReadUInt32();
 
-	        int num = fs.Reader.ReadInt32();
+	        int bundleCount = fs.Reader.ReadInt32();
 
-	        for (int i = 0; i < num; i++)
+	        for (int i = 0; i < bundleCount; i++)
 	        {
 		        UEBundle bundle = new UEBundle(string.Empty);
 		        if (bundle.Load(fs, Version))
@@ -411,9 +411,9 @@ namespace BelraVex
             for (int i = 0; i < count; i++)
             {
                 UEBundle bundle = GetBundleByIndex(i);
-                string str = bundle.BundleName + ":" + bundle.Size + ":" + bundle.MD5;
+                string entry = bundle.BundleName + ":" + bundle.Size + ":" + bundle.MD5;
 
-                fs.Writer.WriteLine(str);
+                fs.Writer.WriteLine(entry);
             }
             return true;
         }
@@ -434,9 +434,9 @@ namespace BelraVex
             for (int i = 0; i < count; i++)
             {
                 UEBundle bundle = GetBundleByIndex(i);
-                string str = bundle.BundleName + ":" + bundle.Size + ":" + bundle.MD5;
+                string entry = bundle.BundleName + ":" + bundle.Size + ":" + bundle.MD5;
 
-                fs.Writer.Write(str);
+                fs.Writer.Write(entry);
             }
 
             return true;
