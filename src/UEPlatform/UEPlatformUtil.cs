@@ -26,9 +26,9 @@ namespace UEPlatform
 		{
 			if (mInstance == null)
 			{
-				GameObject obj = UEMonoTools.NewGameObject("PlatformUtil"); 
-				GameObject.DontDestroyOnLoad(obj);
-				mInstance = obj.AddComponent<UEPlatformUtil>();
+				GameObject utilObject = UEMonoTools.NewGameObject("PlatformUtil"); 
+				GameObject.DontDestroyOnLoad(utilObject);
+				mInstance = utilObject.AddComponent<UEPlatformUtil>();
 			}
 	
 			return mInstance;
@@ -378,8 +378,8 @@ namespace UEPlatform
 				if (!string.IsNullOrEmpty(mac))
 				{
 					// Normalises "AA:BB:CC:DD:EE:FF" to "aabbccddeeff".
-					string str = mac.Replace(":", string.Empty);
-					mac = str.ToLower();               
+					string bareMac = mac.Replace(":", string.Empty);
+					mac = bareMac.ToLower();               
 				}
 				else
 				{
