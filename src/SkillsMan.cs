@@ -125,10 +125,10 @@ public class SkillsMan
 			// stream seeks to start plus len times the count read so far. For example, with len 40
 			// the third record starts 80 bytes in, whatever ReadData consumed.
 			int len  = br.ReadInt32();
-			int num  = br.ReadInt32();
+			int recordCount  = br.ReadInt32();
 			long cur = stream.Position;
 
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < recordCount; i++)
 			{
                 SkillExpTypes.SKILL_DATA_BASE data = CreateSkillData(type);
 				data.ReadData(br);
@@ -150,11 +150,11 @@ public class SkillsMan
 	private void LoadDataMap(SkillExpTypes.SDATA_TYPE type)
 	{
 		Dictionary<uint, int> dic  = mSkillMaps[(int)type];
-		List<SkillExpTypes.SKILL_DATA_BASE> list = mDataSkills[(int)type];
+		List<SkillExpTypes.SKILL_DATA_BASE> dataList = mDataSkills[(int)type];
 
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < dataList.Count; i++)
 		{
-			SkillExpTypes.SKILL_DATA_BASE data = list[i];
+			SkillExpTypes.SKILL_DATA_BASE data = dataList[i];
 
 			// When an id appears twice, the first record keeps the slot and the later one is only
 			// logged.
