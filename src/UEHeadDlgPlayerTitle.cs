@@ -20,13 +20,13 @@ public class UEHeadDlgPlayerTitle : UEHeadDlgBase
         mDlgObj = Title.gameObject;
         if (Title.transform.Find("Label") != null)
         {
-            GameObject obj = Title.transform.Find("Label").gameObject;
-            _TitleLabel = obj.GetComponent<UILabel>();
+            GameObject labelObj = Title.transform.Find("Label").gameObject;
+            _TitleLabel = labelObj.GetComponent<UILabel>();
         }
         if (Title.transform.Find("Sprite") != null)
         {
-            GameObject obj = Title.transform.Find("Sprite").gameObject;
-            _TileSprite = obj.GetComponent<UISprite>();
+            GameObject spriteObj = Title.transform.Find("Sprite").gameObject;
+            _TileSprite = spriteObj.GetComponent<UISprite>();
         }
     }
 
