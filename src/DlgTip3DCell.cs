@@ -78,10 +78,10 @@ public class DlgTip3DCell : DlgChild
                 {
                     continue;
                 }
-                Transform obj = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, showObjNames[i]);
-                if (obj != null)
+                Transform child = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, showObjNames[i]);
+                if (child != null)
                 {
-                    obj.gameObject.SetActive(true);
+                    child.gameObject.SetActive(true);
                 }
             }
         }
@@ -93,10 +93,10 @@ public class DlgTip3DCell : DlgChild
                 {
                     continue;
                 }
-                Transform obj = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, hideObjNames[i]);
-                if (obj != null)
+                Transform child = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, hideObjNames[i]);
+                if (child != null)
                 {
-                    obj.gameObject.SetActive(false);
+                    child.gameObject.SetActive(false);
                 }
             }
         }
