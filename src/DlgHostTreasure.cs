@@ -116,8 +116,8 @@ public class DlgHostTreasure : DlgChild
 		if (this.mCntFreshInfo != null)
 		{
 			// Frame time is converted to whole milliseconds; at 60 fps each frame adds about 16.
-			int num = (int)(Time.deltaTime * 1000f);
-			this.mCntFreshInfo.IncCounter((uint)num);
+			int elapsedMs = (int)(Time.deltaTime * 1000f);
+			this.mCntFreshInfo.IncCounter((uint)elapsedMs);
 			// Labels refresh when the accumulated time passes 500 ms, so about twice a second,
 			// whatever the counter's period.
 			if (this.mCntFreshInfo.counter > 500u)
@@ -170,13 +170,13 @@ public class DlgHostTreasure : DlgChild
 			{
 				// Level N reads max_vital[N-1]; a level outside the table gives a maximum of 0.
 				// For example, level 10 reads index 9.
-				int num = (hostPlayer.Level - 1 < 0 || hostPlayer.Level - 1 >= vitalMaxConfig.max_vital.Length) ? 0 : vitalMaxConfig.max_vital[hostPlayer.Level - 1];
+				int maxVital = (hostPlayer.Level - 1 < 0 || hostPlayer.Level - 1 >= vitalMaxConfig.max_vital.Length) ? 0 : vitalMaxConfig.max_vital[hostPlayer.Level - 1];
 				// Shown as current/max, for example "37/120".
-				this.LabelVital.text = string.Format("{0}/{1}", UEGlobal.GetHostTreasure().CurVital, num);
+				this.LabelVital.text = string.Format("{0}/{1}", UEGlobal.GetHostTreasure().CurVital, maxVital);
 				if (this.FullStrength != null)
 				{
 					// With a maximum of 0, any vital counts as full.
-					if (UEGlobal.GetHostTreasure().CurVital >= num)
+					if (UEGlobal.GetHostTreasure().CurVital >= maxVital)
 					{
 						if (this.isOncePlay)
 						{
