@@ -565,7 +565,7 @@ namespace BelraVex
 						}
 						break;
 					}
-					bool flag = false;
+					bool minorStepped = false;
 					te += _Grid2DDA.i;
 					// When the error term passes a full cell, the minor axis steps as well.
 					// Because the ray crosses a corner region there, the extra cell it passes
@@ -574,14 +574,14 @@ namespace BelraVex
 					{
 						pz += sz;
 						te -= mGridSize;
-						flag = true;
+						minorStepped = true;
 						iy++;
 					}
 					if (ix < _Grid2DDA.aSteps[0])
 					{
 						px += sx;
 						ix++;
-						if (flag)
+						if (minorStepped)
 						{
 							if (_Grid2DDA.c > _Grid2DDA.d)
 							{
@@ -623,20 +623,20 @@ namespace BelraVex
 						}
 						break;
 					}
-					bool flag = false;
+					bool minorStepped = false;
 					te += _Grid2DDA.i;
 					if (te > mGridSize)
 					{
 						px += sx;
 						te -= mGridSize;
-						flag = true;
+						minorStepped = true;
 						ix++;
 					}
 					if (iy < _Grid2DDA.aSteps[1])
 					{
 						pz += sz;
 						iy++;
-						if (flag)
+						if (minorStepped)
 						{
 							if (_Grid2DDA.c > _Grid2DDA.d)
 							{
