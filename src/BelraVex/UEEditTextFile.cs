@@ -29,18 +29,18 @@ namespace BelraVex
             {
                 return default(T);
             }
-            string text = str.Trim();
+            string trimmed = str.Trim();
             try
             {
                 if (typeof(T) == typeof(bool))
                 {
                     bool b;
-                    if (bool.TryParse(text, out b))
+                    if (bool.TryParse(trimmed, out b))
                     {
                         return (T)(object)b;
                     }
                     double d;
-                    if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                    if (double.TryParse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                     {
                         return (T)(object)(d != 0);
                     }
@@ -48,9 +48,9 @@ namespace BelraVex
                 }
                 if (typeof(T).IsEnum)
                 {
-                    return (T)Enum.Parse(typeof(T), text, true);
+                    return (T)Enum.Parse(typeof(T), trimmed, true);
                 }
-                return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                return (T)Convert.ChangeType(trimmed, typeof(T), CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
