@@ -54,24 +54,24 @@ public class VoiceItem
 			this.state = VoiceItem.VoiceState.NORMAL;
 			if (this.owner != null)
 			{
-				UELinkVoice uELinkVoice = UEEditItemBase.CreateItem(UEEditItemType.Voice) as UELinkVoice;
-				if (uELinkVoice != null)
+				UELinkVoice voiceLink = UEEditItemBase.CreateItem(UEEditItemType.Voice) as UELinkVoice;
+				if (voiceLink != null)
 				{
 					UELogMan.LogMsg("yunva upload callback, url = " + this.url, BelraVex.LoggerFile.LF_DEFAULT);
-					uELinkVoice.filePath = this.url;
-					uELinkVoice.duration = this.duration;
-					uELinkVoice.CreateContent();
-					string text = uELinkVoice.GetText();
+					voiceLink.filePath = this.url;
+					voiceLink.duration = this.duration;
+					voiceLink.CreateContent();
+					string linkText = voiceLink.GetText();
 					UEChatMan chatMan = UEGlobal.GetChatMan();
 					if (chatMan != null)
 					{
 						if (chatMan.IsFriendMsg(this.owner.playerID, this.owner))
 						{
-							chatMan.SendPrivateMsg(text, this.owner.playerID, -1, -1);
+							chatMan.SendPrivateMsg(linkText, this.owner.playerID, -1, -1);
 						}
 						else
 						{
-							chatMan.SendMsg(text, this.owner.channel, -1, -1);
+							chatMan.SendMsg(linkText, this.owner.channel, -1, -1);
 						}
 					}
 				}
