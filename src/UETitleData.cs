@@ -140,14 +140,14 @@ public class UETitleMan
     }
     public string setNameLabelColor(string name, string color)
     {
-        string str = name;
+        string coloredName = name;
         if (!string.IsNullOrEmpty(name))
         {
             // Wraps the name in a colour tag with the "[-]" close, e.g. "[ff0000]" + "Hero" +
             // "[-]".
-            str = color + name + "[-]";
+            coloredName = color + name + "[-]";
         }
-        return str;
+        return coloredName;
     }
     public bool isRedShow()
     {
