@@ -18,10 +18,10 @@ public class UEPrtclLeagueActivity
 		// value, so a mismatched message is silently ignored.
 		if (setLeagueActivity_Re != null)
 		{
-			NET_ERROR nETERROR = (NET_ERROR)setLeagueActivity_Re.retcode;
-			if (nETERROR != NET_ERROR.ERR_SUCCESS)
+			NET_ERROR netError = (NET_ERROR)setLeagueActivity_Re.retcode;
+			if (netError != NET_ERROR.ERR_SUCCESS)
 			{
-				UEGlobal.NotifyNetError(nETERROR, false);
+				UEGlobal.NotifyNetError(netError, false);
 				return 0;
 			}
 		}
@@ -36,8 +36,8 @@ public class UEPrtclLeagueActivity
 		if (UEGlobal.GetLeagueActivityMan() != null)
 		{
 			// Any positive open_state counts as open; zero or a negative value counts as closed.
-			bool flag = getLeagueActivity_Re.open_state > 0;
-			UEGlobal.GetLeagueActivityMan().OnGetLeagueActivityRe((UELeagueActivityMan.LeagueActivityType)getLeagueActivity_Re.activity_type, flag, (int)getLeagueActivity_Re.line_id, (int)getLeagueActivity_Re.map_id, new Vector3(getLeagueActivity_Re.pos_x, getLeagueActivity_Re.pos_y, getLeagueActivity_Re.pos_z));
+			bool isOpen = getLeagueActivity_Re.open_state > 0;
+			UEGlobal.GetLeagueActivityMan().OnGetLeagueActivityRe((UELeagueActivityMan.LeagueActivityType)getLeagueActivity_Re.activity_type, isOpen, (int)getLeagueActivity_Re.line_id, (int)getLeagueActivity_Re.map_id, new Vector3(getLeagueActivity_Re.pos_x, getLeagueActivity_Re.pos_y, getLeagueActivity_Re.pos_z));
 		}
 		return 0;
 	}
