@@ -1400,18 +1400,18 @@ public class UEHostTask
 
     public string GetTaskCompleteDes(uint taskID)
     {
-        string str = string.Empty;
+        string progressText = string.Empty;
 
         UETaskMan taskMan = UEGlobal.GetTaskMan();
         if (taskMan == null)
         {
-            return str;
+            return progressText;
         }
 
         UETaskDef.UETask task = taskMan.GetTaskTempByID(taskID);
         if (task == null)
         {
-            return str;
+            return progressText;
         }
 
         if (task.recFinishCount)
@@ -1441,17 +1441,17 @@ public class UEHostTask
         {
             if (GetTaskCompleteState(taskID) == UETaskDef.EFinishState.FS_FINISH_SUCCESS)
             {
-                str = "1/1";
+                progressText = "1/1";
             }
             else
             {
-                str = "0/1";
+                progressText = "0/1";
             }
 
-            return str;
+            return progressText;
         }
 
-        return str;
+        return progressText;
     }
 
     public bool CanGetTaskAward(uint taskID)
@@ -1717,7 +1717,7 @@ public class UEHostTask
                             }
                             else if (cond.taskParam.premTaskNum > 0)
                             {
-                                UInt32 num = 0;
+                                UInt32 metCount = 0;
                                 for (UInt32 j = 0; j < cond.taskParam.premTaskNum; ++j)
                                 {
                                     UETaskDef.UETask.TaskProcessInfo info = cond.taskParam.premTasks[j];
@@ -1730,7 +1730,7 @@ public class UEHostTask
                                             {
                                                 if (IsTaskComplete(info.taskId))
                                                 {
-                                                    ++num;
+                                                    ++metCount;
                                                 }
                                             }
                                             break;
@@ -1738,7 +1738,7 @@ public class UEHostTask
                                             {
                                                 if (GetTaskCompleteState(info.taskId) == 0)
                                                 {
-                                                    ++num;
+                                                    ++metCount;
                                                 }
                                             }
                                             break;
@@ -1746,7 +1746,7 @@ public class UEHostTask
                                             {
                                                 if (GetActiveTaskByID(info.taskId) != null)
                                                 {
-                                                    ++num;
+                                                    ++metCount;
                                                 }
                                             }
                                             break;
@@ -1757,7 +1757,7 @@ public class UEHostTask
 
                                 // With premTaskCond set, every listed task must match. Without it,
                                 // at least one must. An empty list always passes.
-                                if ((cond.taskParam.premTaskCond && num != cond.taskParam.premTaskNum) || (!cond.taskParam.premTaskCond && num == 0))
+                                if ((cond.taskParam.premTaskCond && metCount != cond.taskParam.premTaskNum) || (!cond.taskParam.premTaskCond && metCount == 0))
                                 {
                                     canReceive = false;
                                 }
@@ -1777,18 +1777,18 @@ public class UEHostTask
                             }
                             else if (cond.finishTaskParam.premFinishTaskNum > 0)
                             {
-                                UInt32 num = 0;
+                                UInt32 metCount = 0;
                                 for (UInt32 j = 0; j < cond.finishTaskParam.premFinishTaskNum; ++j)
                                 {
                                     UETaskDef.UETask.FinishTaskCountInfo info = cond.finishTaskParam.premFinishTasks[j];
                                     if (IsTaskComplete(info.taskId, (int)info.count))
                                     {
-                                        ++num;
+                                        ++metCount;
                                     }
                                 }
 
-                                if ((cond.finishTaskParam.premFinishTaskCond && num != cond.finishTaskParam.premFinishTaskNum) || 
-                                    (!cond.finishTaskParam.premFinishTaskCond && num == 0))
+                                if ((cond.finishTaskParam.premFinishTaskCond && metCount != cond.finishTaskParam.premFinishTaskNum) || 
+                                    (!cond.finishTaskParam.premFinishTaskCond && metCount == 0))
                                 {
                                     canReceive = false;
                                 }
@@ -1850,17 +1850,17 @@ public class UEHostTask
                                 UEHostUserSkill userSkill = UEGlobal.GetHostUserSkill();
                                 if (userSkill != null)
                                 {
-                                    Int32 num = 0;
+                                    Int32 metCount = 0;
                                     for (Int32 j = 0; j < cond.skillParam.premSkillNum; ++j)
                                     {
                                         UESkill skill = userSkill.GetSkill((int)cond.skillParam.premSkills[j].skillId);
                                         if (skill != null && skill.GetBaseLevel() >= (int)cond.skillParam.premSkills[j].skillLv)
                                         {
-                                            ++num;
+                                            ++metCount;
                                         }
                                     }
 
-                                    if ((cond.skillParam.premSkillCond && num != cond.skillParam.premSkillNum) || (!cond.skillParam.premSkillCond && num == 0))
+                                    if ((cond.skillParam.premSkillCond && metCount != cond.skillParam.premSkillNum) || (!cond.skillParam.premSkillCond && metCount == 0))
                                     {
                                         canReceive = false;
                                     }
@@ -1881,7 +1881,7 @@ public class UEHostTask
                             }
                             else if (cond.buffParam.premBuffNum > 0)
                             {
-                                UInt32 num = 0;
+                                UInt32 metCount = 0;
                                 for (UInt32 j = 0; j < cond.buffParam.premBuffNum; ++j)
                                 {
                                     UETaskDef.UETask.PremBuffInfo buff = cond.buffParam.premBuffs[j];
@@ -1892,19 +1892,19 @@ public class UEHostTask
                                     {
                                         if (info != null && info.level >= (int)buff.minBuffStack)
                                         {
-                                            ++num;
+                                            ++metCount;
                                         }
                                     }
                                     else
                                     {
                                         if (info == null)
                                         {
-                                            ++num;
+                                            ++metCount;
                                         }
                                     }
                                 }
 
-                                if ((cond.buffParam.premBuffCond && num != cond.buffParam.premBuffNum) || (!cond.buffParam.premBuffCond && num == 0))
+                                if ((cond.buffParam.premBuffCond && metCount != cond.buffParam.premBuffNum) || (!cond.buffParam.premBuffCond && metCount == 0))
                                 {
                                     canReceive = false;
                                 }
@@ -1936,7 +1936,7 @@ public class UEHostTask
                                 UEHostPackSet pack = UEGlobal.GetHostPackSet();
                                 if (pack != null)
                                 {
-                                    UInt32 num = 0;
+                                    UInt32 metCount = 0;
                                     for (UInt32 j = 0; j < cond.itemParam.premItemNum; ++j)
                                     {
                                         UETaskDef.UETask.PremItemInfo item = cond.itemParam.premItems[j];
@@ -1945,11 +1945,11 @@ public class UEHostTask
                                         Int32 itemNum = pack.GetItemNum(item.itemTemplID, true);
                                         if (itemNum >= (int)item.itemNum)
                                         {
-                                            ++num;
+                                            ++metCount;
                                         }
                                     }
 
-                                    if ((cond.itemParam.premItemCond && num != cond.itemParam.premItemNum) || (!cond.itemParam.premItemCond && num == 0))
+                                    if ((cond.itemParam.premItemCond && metCount != cond.itemParam.premItemNum) || (!cond.itemParam.premItemCond && metCount == 0))
                                     {
                                         canReceive = false;
                                     }
