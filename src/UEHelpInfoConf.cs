@@ -220,11 +220,11 @@ public class UEHelpInfoConf : UEXmlConfigBase
         // The root must be HelpHintConf, otherwise mainEle is null and the next call throws.
         XmlElement mainEle = document["HelpHintConf"];
 
-        XmlNodeList list = mainEle.GetElementsByTagName("HelpHintList");
+        XmlNodeList hintListNodes = mainEle.GetElementsByTagName("HelpHintList");
         HelpInfos.Clear();
-        if (list != null && list.Count > 0)
+        if (hintListNodes != null && hintListNodes.Count > 0)
         {
-            XmlNode nodeList = list[0];
+            XmlNode nodeList = hintListNodes[0];
             if (nodeList != null)
             {
                 //逐个Item解析
@@ -322,8 +322,8 @@ public class UEHelpInfoConf : UEXmlConfigBase
                             info.FrameType = HelpInfos[0].FrameType;
                         }
                         // 提示文本处理
-                        string text = string.Format("HELP_HINT_TEXT_{0}", info.HelpId);
-                        info.HintText = UEXmlConfigMan.GetInstance().GetConfigText( text );
+                        string textKey = string.Format("HELP_HINT_TEXT_{0}", info.HelpId);
+                        info.HintText = UEXmlConfigMan.GetInstance().GetConfigText( textKey );
 
                         // alignImg is a child element, not an attribute, so the check uses
                         // SelectSingleNode instead of GetAttributeNode.
