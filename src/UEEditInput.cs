@@ -21,30 +21,30 @@ public class UEEditInput
     /// </summary>
     public int GetItemCount(UEEditItemType type)
     {
-        List<UEEditItemBase> list = null;
-        if (!mItemSet.TryGetValue(type, out list))
+        List<UEEditItemBase> itemList = null;
+        if (!mItemSet.TryGetValue(type, out itemList))
         {
             return 0;
         }
 
-        if (list == null)
+        if (itemList == null)
         {
             return 0;
         }
 
-        if (list.Count <= 0)
+        if (itemList.Count <= 0)
         {
-            return list.Count;
+            return itemList.Count;
         }
 
         // Removal is collected first because removing from the list while iterating it by index
         // would skip entries.
         List<UEEditItemBase> delList = new List<UEEditItemBase>();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < itemList.Count; i++)
         {
-            if (!mInput.value.Contains(list[i].Name))
+            if (!mInput.value.Contains(itemList[i].Name))
             {
-                delList.Add(list[i]);
+                delList.Add(itemList[i]);
             }
         }
 
@@ -52,10 +52,10 @@ public class UEEditInput
         {
             for (int i = 0; i < delList.Count; i++)
             {
-                list.Remove(delList[i]);
+                itemList.Remove(delList[i]);
             }
         }
-        return list.Count;
+        return itemList.Count;
     }
 
     /// <summary>
@@ -73,16 +73,16 @@ public class UEEditInput
     /// </summary>
     public void AddItem(UEEditItemBase item)
     {
-        List<UEEditItemBase> list = null;
-        if (!mItemSet.TryGetValue(item.EditType, out list))
+        List<UEEditItemBase> itemList = null;
+        if (!mItemSet.TryGetValue(item.EditType, out itemList))
         {
-            list = new List<UEEditItemBase>();
-            mItemSet.Add(item.EditType, list);
+            itemList = new List<UEEditItemBase>();
+            mItemSet.Add(item.EditType, itemList);
         }
 
-        if (!list.Contains(item))
+        if (!itemList.Contains(item))
         {
-            list.Add(item);
+            itemList.Add(item);
         }
 
         AppendItemText(item.Name);
@@ -114,16 +114,16 @@ public class UEEditInput
             List<UEEditItemType> typeList = new List<UEEditItemType>(mItemSet.Keys);
             for (int i = 0; i < typeList.Count; ++i)
             {
-                List<UEEditItemBase> list = null;
-                if (mItemSet.TryGetValue(typeList[i], out list))
+                List<UEEditItemBase> itemList = null;
+                if (mItemSet.TryGetValue(typeList[i], out itemList))
                 {
-                    if (list != null && list.Count > 0)
+                    if (itemList != null && itemList.Count > 0)
                     {
-                        for (int j = 0; j < list.Count; ++j)
+                        for (int j = 0; j < itemList.Count; ++j)
                         {
-                            if (list[j] != null)
+                            if (itemList[j] != null)
                             {
-                                linkText = linkText.Replace(list[j].Name, list[j].GetText());
+                                linkText = linkText.Replace(itemList[j].Name, itemList[j].GetText());
                             }
                         }
                     }
@@ -142,8 +142,8 @@ public class UEEditInput
 
         // Symbols are stripped before filtering so user-typed markup cannot survive into the link
         // text built below.
-        string text = NGUIText.StripSymbols(mInput.value);
-        return UEGlobal.FilterBadWords(text);
+        string plainText = NGUIText.StripSymbols(mInput.value);
+        return UEGlobal.FilterBadWords(plainText);
     }
 
     public void SetText(string strText)
