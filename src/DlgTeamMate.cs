@@ -316,7 +316,7 @@ class DlgTeamMate : DlgPanel
         // If it moved or was not found, the panel is hidden.
         if (isShowOperate)
         {
-            bool flag = true;
+            bool hidePanel = true;
             // Scans count - 1 cells, so the last cell is never checked. A selection in the last
             // cell therefore always hides the panel.
             for (int i = 0; i < count - 1; i++)
@@ -328,18 +328,18 @@ class DlgTeamMate : DlgPanel
                     {
                         if (selectIndex != i)
                         {
-                            flag = true;
+                            hidePanel = true;
                         }
                         else
                         {
-                            flag = false;
+                            hidePanel = false;
                         }
                         break;
                     }
                 }
             }
 
-            if(flag)
+            if(hidePanel)
                 HideOperate();
         }
 
