@@ -126,9 +126,9 @@ public class DlgRevive : DlgPanel
         HpLabel1.text = string.Format("{0}({1}%)", (int)(host.MaxHP * conf.resurrect_free_hp_recover), (int)(conf.resurrect_free_hp_recover * 100));
 
         //set diamond
-        int num = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK).GetItemTotalNum(conf.ResurrectList[count - 1].resurrect_item_tid);
+        int heldNum = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK).GetItemTotalNum(conf.ResurrectList[count - 1].resurrect_item_tid);
         // Having enough of the revive item takes priority over paying with currency.
-        if (num >= conf.ResurrectList[count - 1].resurrect_item_num)
+        if (heldNum >= conf.ResurrectList[count - 1].resurrect_item_num)
         {
             string itemName = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK).GetAllItemsByTid(conf.ResurrectList[count - 1].resurrect_item_tid)[0].Name;
             DiamondLabel.text = string.Format("{0}", conf.ResurrectList[count - 1].resurrect_item_num);
