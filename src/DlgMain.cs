@@ -875,10 +875,10 @@ public class DlgMain : DlgPanel
         UEHostUser hostUser = UEGlobal.GetHostUser();
         if (hostUser != null && hostUser.HostMount != null)
         {
-            var num = hostUser.HostMount.GetCanMountNum() + hostUser.HostMount.GetTimeActiveNum();
+            var usableMountNum = hostUser.HostMount.GetCanMountNum() + hostUser.HostMount.GetTimeActiveNum();
             // Shown only when some mount is usable, the player is neither preparing to fight nor
             // fighting, and the instance allows riding.
-            if (num > 0 && !UEGlobal.GetHostPlayer().PrepareFighting && !UEGlobal.GetHostPlayer().Fighting && UEGlobal.GetCurWorld() != null && UEGlobal.GetCurWorld().InstInfo != null && !UEGlobal.GetCurWorld().InstInfo.ForbidRide)
+            if (usableMountNum > 0 && !UEGlobal.GetHostPlayer().PrepareFighting && !UEGlobal.GetHostPlayer().Fighting && UEGlobal.GetCurWorld() != null && UEGlobal.GetCurWorld().InstInfo != null && !UEGlobal.GetCurWorld().InstInfo.ForbidRide)
             {
                 MountBtn.Show(true);
             }
