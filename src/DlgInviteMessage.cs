@@ -106,11 +106,11 @@ public class DlgInviteMessage : DlgPanel
 		{
 			Vector3 position = EffectNode.transform.position;
 			Vector3 nextBallPos = dialog.GetNextBallPos();
-			Vector3 vector = nextBallPos - position;
+			Vector3 offset = nextBallPos - position;
 			// The two control points bend the path horizontally first, then vertically towards the
 			// ball.
-			Vector3 middle = new Vector3(0.5f * vector.x + position.x, position.y, 0f);
-			Vector3 middle2 = new Vector3(nextBallPos.x, position.y + 0.5f * vector.y, 0f);
+			Vector3 middle = new Vector3(0.5f * offset.x + position.x, position.y, 0f);
+			Vector3 middle2 = new Vector3(nextBallPos.x, position.y + 0.5f * offset.y, 0f);
 			UEUITools.MoveOnRandomBezier(EffectNode, position, nextBallPos, middle, middle2, FlyTime, 0f, iTween.EaseType.linear);
 		}
 	}
@@ -125,10 +125,10 @@ public class DlgInviteMessage : DlgPanel
 		}
 		if (effectFly)
 		{
-			float num = UETimeUtil.GetMilliSecond() - beginTime;
+			float elapsedMs = UETimeUtil.GetMilliSecond() - beginTime;
 			// After FlyTime seconds the effect is released, the first pending invite goes to the
 			// ball and the dialog closes.
-			if (num >= FlyTime * 1000f)
+			if (elapsedMs >= FlyTime * 1000f)
 			{
 				effectFly = false;
 				UEGlobal.GetUIMan().ReleaseEffect(EffectPath);
