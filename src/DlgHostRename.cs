@@ -50,15 +50,15 @@ public class DlgHostRename : DlgPanel
 		}
 	}
 
-	private void OnTextureLoaded(string str, object obj)
+	private void OnTextureLoaded(string texturePath, object texture)
 	{
-		if (obj == null)
+		if (texture == null)
 		{
 			return;
 		}
 		if (null != _loginLogo)
 		{
-			_loginLogo.mainTexture = (obj as Texture);
+			_loginLogo.mainTexture = (texture as Texture);
 		}
 	}
 
@@ -83,25 +83,25 @@ public class DlgHostRename : DlgPanel
 		{
 			// Newlines are stripped before any length check, so a name made only of line breaks
 			// counts as empty.
-			string text = UEUITools.RemoveNewLine(_newName.value);
-			if (string.IsNullOrEmpty(text))
+			string newName = UEUITools.RemoveNewLine(_newName.value);
+			if (string.IsNullOrEmpty(newName))
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("EMPTY_NAME"), DlgTipMan.MessageType.ERROR, false);
 			}
-			else if (text.Length <= 1)
+			else if (newName.Length <= 1)
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("TOLITTLE_NAME"), DlgTipMan.MessageType.ERROR, false);
 			}
-			else if (text.Length > UEDistrictConf.GetMaxNameLen())
+			else if (newName.Length > UEDistrictConf.GetMaxNameLen())
 			{
 				UEGlobal.ShowNotify(UEGlobal.GetString("TOLONG_NAME"), DlgTipMan.MessageType.ERROR, false);
 			}
-			else if (UEGlobal.CheckNameBadWords(text))
+			else if (UEGlobal.CheckNameBadWords(newName))
 			{
 				// The name counts as random only if it still equals the last generated name
 				// exactly; any edit makes it false, and with no generated name it is false.
-				bool isRandom = string.Compare(mRandomNameMark, text) == 0;
-				UEC2SCmd.UEGSC2SRename(text, isRandom);
+				bool isRandom = string.Compare(mRandomNameMark, newName) == 0;
+				UEC2SCmd.UEGSC2SRename(newName, isRandom);
 			}
 			else
 			{
