@@ -150,18 +150,18 @@ public class DlgGemCompose : DlgPanel
 				int totalNum = ivtr.GetItemTotalNum(mMaterialEssence.id);
 				// Spreads owned copies over the three cells, e.g. 4 owned gives 2/1, 1/1, 1/1; 2
 				// owned gives 1/1, 1/1, 0/1.
-				int num = totalNum / GEM_MATERIAL_NUM;
+				int cellCount = totalNum / GEM_MATERIAL_NUM;
 				int pos = totalNum % GEM_MATERIAL_NUM;
 				if(pos > i)
 				{
-					num += 1;
+					cellCount += 1;
 				}
 
 				//修改染色
-				if(num >= 1)
+				if(cellCount >= 1)
 				{
 					label.color = Color.green;
-					label.text = num + "/" + 1;
+					label.text = cellCount + "/" + 1;
 				}
 				else
 				{
