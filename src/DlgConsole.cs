@@ -63,13 +63,13 @@ public class DlgConsole : DlgPanel
     public void OnSubmit()
     {
         if (textList != null) {
-            string text = NGUIText.StripSymbols(input.value);
-            if (!string.IsNullOrEmpty(text)) {
+            string command = NGUIText.StripSymbols(input.value);
+            if (!string.IsNullOrEmpty(command)) {
                 // A repeated command moves to the end of the history instead of appearing twice.
-                if (mTexts.Contains(text)) {
-                    mTexts.Remove(text);
+                if (mTexts.Contains(command)) {
+                    mTexts.Remove(command);
                 }
-                mTexts.Add(text);
+                mTexts.Add(command);
                 textList.Clear();
                 for (int i = 0; i < mTexts.Count; i++) {
                     textList.Add(mTexts[i]);
@@ -79,7 +79,7 @@ public class DlgConsole : DlgPanel
                 // The index is set one past the end, so the first Up recalls the newest entry.
                 mCurrentTextIndex = mTexts.Count;
                 SaveData();
-                ApplyCommand(text);
+                ApplyCommand(command);
             }
         }
         input.isSelected = true;
