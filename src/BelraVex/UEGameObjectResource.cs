@@ -100,18 +100,18 @@ namespace BelraVex
         /// </summary>
         protected virtual bool OnLoadRes(string name)
         {
-            GameObject obj = mSetDirectly ? mGameObject : null;
-            if (obj == null && mAsset != null)
+            GameObject instance = mSetDirectly ? mGameObject : null;
+            if (instance == null && mAsset != null)
             {
-                obj = UEGameObjectUtil.Instantiate(mAsset) as GameObject;
+                instance = UEGameObjectUtil.Instantiate(mAsset) as GameObject;
             }
-            if (obj == null)
+            if (instance == null)
             {
                 ResStatus = ResStatus.ERROR;
                 return false;
             }
-            obj.name = obj.name.Replace("(Clone)", string.Empty);
-            mGameObject = obj;
+            instance.name = instance.name.Replace("(Clone)", string.Empty);
+            mGameObject = instance;
             ResStatus = ResStatus.OK;
             return true;
         }
