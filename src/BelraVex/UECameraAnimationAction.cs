@@ -111,8 +111,8 @@ namespace BelraVex
             // camera is known.
             if (mCurCameraAni != null && null != _mainCamTrans)
             {
-                var obj = null == _RelativeObj ? _mainCamTrans.gameObject : _RelativeObj;
-                UEObjectAnimation.StopAnimByPathName(mCurCameraAni, obj);
+                var animTarget = null == _RelativeObj ? _mainCamTrans.gameObject : _RelativeObj;
+                UEObjectAnimation.StopAnimByPathName(mCurCameraAni, animTarget);
                 mCurCameraAni = null;
                 _mainCamTrans.position = _oldpos;
                 _mainCamTrans.rotation = _oldRot;
