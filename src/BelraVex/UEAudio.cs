@@ -314,17 +314,17 @@ namespace BelraVex
 		
 		protected UEAudioClip PlaySoundImpl(string soundname,Vector3 pos)
 		{
-			UnityEngine.GameObject obj = mSoundObject;
+			UnityEngine.GameObject sourceObj = mSoundObject;
 			// A zero position plays on the shared object; any other position gets its own child
 			// object placed in the world.
 			if(pos != Vector3.zero)
 			{
-				obj = UEGameObjectUtil.NewGameObject("sound_" + soundname);
-				obj.transform.parent = mSoundObject.transform;
-				obj.transform.position = pos;
-				UnityEngine.GameObject.DontDestroyOnLoad(obj);
+				sourceObj = UEGameObjectUtil.NewGameObject("sound_" + soundname);
+				sourceObj.transform.parent = mSoundObject.transform;
+				sourceObj.transform.position = pos;
+				UnityEngine.GameObject.DontDestroyOnLoad(sourceObj);
 			}
-			UnityEngine.AudioSource audioSource = obj.AddComponent<UnityEngine.AudioSource>();
+			UnityEngine.AudioSource audioSource = sourceObj.AddComponent<UnityEngine.AudioSource>();
 			SetDefaultAudioSourceProperty(audioSource);
 			UEAudioParam param = new UEAudioParam();
 			param.Reset();
@@ -337,7 +337,7 @@ namespace BelraVex
 			UEAudioClip clip = new UEAudioClip(audioSource,soundname,param);
 			if(pos != Vector3.zero)
 			{
-				clip.AudioSourceObj = obj;
+				clip.AudioSourceObj = sourceObj;
 			}
 			clip.PlayType = AUDIO_PLAY_TYPE.LOADING_CLIP;
 			// Keyed by the clip's own hash, so the same sound name can play several times at once.
