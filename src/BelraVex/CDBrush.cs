@@ -43,13 +43,13 @@ namespace BelraVex
             {
                 Flags = fs.Reader.ReadUInt32();
                 BoundAABB = EditSLBinary.LoadAABB(fs);
-                int num = fs.Reader.ReadInt32();
-                if (num < 0)
+                int sideCount = fs.Reader.ReadInt32();
+                if (sideCount < 0)
                 {
                     return false;
                 }
                 LstSides.Clear();
-                for (int i = 0; i < num; ++i)
+                for (int i = 0; i < sideCount; ++i)
                 {
                     Vector3 normal = EditSLBinary.LoadVector3(fs);
                     float dist = fs.Reader.ReadSingle();
