@@ -586,11 +586,11 @@ public class UEServerMan
 		// choice at index 0. Ids missing from the current list are skipped.
 		for (int i = this.mLstSaveInfo.Count - 1; i >= 0; i--)
 		{
-			UEServerInfo serverInfoByOriginalClusterID2 = this.GetServerInfoByOriginalClusterID(this.mLstSaveInfo[i].OrigClusterID, false);
-			if (serverInfoByOriginalClusterID2 != null)
+			UEServerInfo savedServer = this.GetServerInfoByOriginalClusterID(this.mLstSaveInfo[i].OrigClusterID, false);
+			if (savedServer != null)
 			{
-				serverInfoByOriginalClusterID2.IsResentServer = true;
-				ueserverZoneInfo.AddServerInfo(serverInfoByOriginalClusterID2);
+				savedServer.IsResentServer = true;
+				ueserverZoneInfo.AddServerInfo(savedServer);
 				result = true;
 			}
 		}
@@ -808,10 +808,10 @@ public class UEServerMan
 		if (this.RefreshDlg)
 		{
 			this.LoadServerSelectRecord();
-			DlgServerSelect dialog2 = UEGlobal.GetUIMan().GetDialog<DlgServerSelect>();
-			if (null != dialog2 && dialog2.IsShow())
+			DlgServerSelect serverSelectDlg = UEGlobal.GetUIMan().GetDialog<DlgServerSelect>();
+			if (null != serverSelectDlg && serverSelectDlg.IsShow())
 			{
-				dialog2.SetInfo();
+				serverSelectDlg.SetInfo();
 			}
 		}
 		object emotionParts = null;
