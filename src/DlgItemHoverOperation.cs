@@ -80,19 +80,19 @@ public class DlgItemHoverOperation : DlgChild
 		DlgItemHover dialog = UEGlobal.GetUIMan().GetDialog<DlgItemHover>();
 		if (dialog != null)
 		{
-			DlgInventory dialog2 = UEGlobal.GetUIMan().GetDialog<DlgInventory>();
-			if (dialog2 != null)
+			DlgInventory inventoryDlg = UEGlobal.GetUIMan().GetDialog<DlgInventory>();
+			if (inventoryDlg != null)
 			{
-				UEInventory hostPack = UEGlobal.GetHostPack(dialog2.CurPackType);
+				UEInventory hostPack = UEGlobal.GetHostPack(inventoryDlg.CurPackType);
 				// Stepping starts from the current slot in the pack type the inventory dialog is
 				// showing.
 				if (hostPack != null && this.mPackIndex >= 0)
 				{
-					int mPackIndex;
-					UEIvtrItem nearItemBySlot = hostPack.GetNearItemBySlot(this.mPackIndex, isNext, out mPackIndex, true);
+					int nearSlot;
+					UEIvtrItem nearItemBySlot = hostPack.GetNearItemBySlot(this.mPackIndex, isNext, out nearSlot, true);
 					// The slot is updated even if no item is found, so a later step starts from
 					// the returned slot.
-					this.mPackIndex = mPackIndex;
+					this.mPackIndex = nearSlot;
 					if (nearItemBySlot != null)
 					{
 						// Equipment uses the equipment hover, so this dialog is closed and the
@@ -100,11 +100,11 @@ public class DlgItemHoverOperation : DlgChild
 						if (nearItemBySlot.IsEquipment())
 						{
 							UEGlobal.GetUIMan().CloseDialog<DlgItemHover>();
-							UIUtility.ShowIvtrItemHover(nearItemBySlot, DlgEquipHover.From.EquipPack, EQUIPMENT_SLOT.INVALID, mPackIndex);
+							UIUtility.ShowIvtrItemHover(nearItemBySlot, DlgEquipHover.From.EquipPack, EQUIPMENT_SLOT.INVALID, nearSlot);
 						}
 						else
 						{
-							dialog.UpdateItem(nearItemBySlot, mPackIndex);
+							dialog.UpdateItem(nearItemBySlot, nearSlot);
 						}
 					}
 				}
@@ -120,10 +120,10 @@ public class DlgItemHoverOperation : DlgChild
 		DlgItemHover dialog = UEGlobal.GetUIMan().GetDialog<DlgItemHover>();
 		if (dialog != null)
 		{
-			DlgInventory dialog2 = UEGlobal.GetUIMan().GetDialog<DlgInventory>();
-			if (dialog2 != null)
+			DlgInventory inventoryDlg = UEGlobal.GetUIMan().GetDialog<DlgInventory>();
+			if (inventoryDlg != null)
 			{
-				UEInventory hostPack = UEGlobal.GetHostPack(dialog2.CurPackType);
+				UEInventory hostPack = UEGlobal.GetHostPack(inventoryDlg.CurPackType);
 				if (hostPack != null)
 				{
 					int nearSlot;
