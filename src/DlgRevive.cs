@@ -132,8 +132,8 @@ public class DlgRevive : DlgPanel
         {
             string itemName = UEGlobal.GetHostPack(IVTR_TYPE.IVTR_NORMAL_PACK).GetAllItemsByTid(conf.ResurrectList[count - 1].resurrect_item_tid)[0].Name;
             DiamondLabel.text = string.Format("{0}", conf.ResurrectList[count - 1].resurrect_item_num);
-            DATA_TYPE dataType2;
-            DATA_ESSENCE dataEssence = UEGlobal.GetDataMan().GetData(conf.ResurrectList[count - 1].resurrect_item_tid, ID_SPACE.ID_SPACE_ESSENCE, out dataType2) as DATA_ESSENCE;
+            DATA_TYPE itemDataType;
+            DATA_ESSENCE dataEssence = UEGlobal.GetDataMan().GetData(conf.ResurrectList[count - 1].resurrect_item_tid, ID_SPACE.ID_SPACE_ESSENCE, out itemDataType) as DATA_ESSENCE;
             ItemSprite.spriteName = UIUtility.GetIconName(dataEssence.item_prop.icon_path);
             CanPayUse = true;
             ItemSprite.gameObject.SetActive(true);
