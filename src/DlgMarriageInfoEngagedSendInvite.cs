@@ -135,7 +135,7 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 				ReSendCostLabel.text = wedding.invitation_cost.ToString();
 			}
 		}
-		bool flag = false;
+		bool isFirstSend = false;
 		// Only the host's own side of the couple decides the state. If the host is both wife and
 		// husband, the husband check below runs second and wins.
 		if (mHostMarry.CoupleInfo.wife == UEGlobal.GetHostPlayerID())
@@ -143,21 +143,21 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 			// A first flag of 0 means this side has not sent yet. Otherwise the date wheel is
 			// anchored on the time stored from the earlier send, so the wheels show that send
 			// again.
-			flag = mHostMarry.CoupleInfo.wife_first == 0;
-			if (!flag && mHostMarry.CoupleInfo.wife_time > 0)
+			isFirstSend = mHostMarry.CoupleInfo.wife_first == 0;
+			if (!isFirstSend && mHostMarry.CoupleInfo.wife_time > 0)
 			{
 				mBaseDate = UETimeUtil.MakeTime((int)mHostMarry.CoupleInfo.wife_time);
 			}
 		}
 		if (mHostMarry.CoupleInfo.husband == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.husband_first == 0;
-			if (!flag && mHostMarry.CoupleInfo.husband_time > 0)
+			isFirstSend = mHostMarry.CoupleInfo.husband_first == 0;
+			if (!isFirstSend && mHostMarry.CoupleInfo.husband_time > 0)
 			{
 				mBaseDate = UETimeUtil.MakeTime((int)mHostMarry.CoupleInfo.husband_time);
 			}
 		}
-		if (flag)
+		if (isFirstSend)
 		{
 			if (InputLabel != null)
 			{
@@ -172,21 +172,21 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 		mDayList.Clear();
 		// A first send anchors the wheels on the current server time. A resend with no stored time
 		// keeps whatever mBaseDate already held.
-		if (flag)
+		if (isFirstSend)
 		{
 			mBaseDate = UEGlobal.GetGame().GetServLocalTime();
 		}
-		mIsFirstSend = flag;
-		int num = 0;
+		mIsFirstSend = isFirstSend;
+		int dayIndex = 0;
 		DateTime dateTime;
 		// Builds the list of selectable days, mirroring MAX_SELECT_DAY (20). Index 0 is the base
 		// date itself, and the day wheel index maps back through mBaseDate.AddDays.
-		while (num < 20)
+		while (dayIndex < 20)
 		{
-			dateTime = mBaseDate.AddDays(num);
+			dateTime = mBaseDate.AddDays(dayIndex);
 			string item = string.Format(UEGlobal.GetString("STRING_DATE_MONTH_DAY"), dateTime.Month, dateTime.Day);
 			mDayList.Add(item);
-			num++;
+			dayIndex++;
 		}
 		if (DayScrollView != null)
 		{
@@ -206,7 +206,7 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 			MinuteScrollView.UpdateView(mBaseDate.Minute);
 		}
 		// After a send, the inputs are covered and only the paid resend button shows.
-		ShowSendCover(!flag);
+		ShowSendCover(!isFirstSend);
 	}
 
 	/// <summary>
@@ -215,16 +215,16 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 	/// </summary>
 	public void RefreshFirstState()
 	{
-		bool flag = false;
+		bool isFirstSend = false;
 		if (mHostMarry.CoupleInfo.wife == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.wife_first == 0;
+			isFirstSend = mHostMarry.CoupleInfo.wife_first == 0;
 		}
 		if (mHostMarry.CoupleInfo.husband == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.husband_first == 0;
+			isFirstSend = mHostMarry.CoupleInfo.husband_first == 0;
 		}
-		if (flag != mIsFirstSend)
+		if (isFirstSend != mIsFirstSend)
 		{
 			Refresh();
 		}
@@ -295,18 +295,18 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 		{
 			return;
 		}
-		bool flag = false;
+		bool isFirstSend = false;
 		// The order here is husband before wife, which is the reverse of the order in Refresh. It
 		// only matters when the host matches both.
 		if (mHostMarry.CoupleInfo.husband == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.husband_first == 0;
+			isFirstSend = mHostMarry.CoupleInfo.husband_first == 0;
 		}
 		else if (mHostMarry.CoupleInfo.wife == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.wife_first == 0;
+			isFirstSend = mHostMarry.CoupleInfo.wife_first == 0;
 		}
-		if (!flag)
+		if (!isFirstSend)
 		{
 			if (mHostMarry.CoupleInfo.wedding_index < 0 || mHostMarry.CoupleInfo.wedding_index >= mConfig.weddings.Length)
 			{
@@ -351,17 +351,17 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 			UEGlobal.ShowNotify(UEGlobal.GetString("MARRY_MAIL_ERRO_WEDDING"), DlgTipMan.MessageType.ERROR, false);
 			return;
 		}
-		bool flag = false;
+		bool isFirstSend = false;
 		if (mHostMarry.CoupleInfo.husband == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.husband_first == 0;
+			isFirstSend = mHostMarry.CoupleInfo.husband_first == 0;
 		}
 		else if (mHostMarry.CoupleInfo.wife == UEGlobal.GetHostPlayerID())
 		{
-			flag = mHostMarry.CoupleInfo.wife_first == 0;
+			isFirstSend = mHostMarry.CoupleInfo.wife_first == 0;
 		}
-		// Only a resend is charged. A first send (flag true) skips the cash check.
-		if (!flag)
+		// Only a resend is charged. A first send (isFirstSend true) skips the cash check.
+		if (!isFirstSend)
 		{
 			int invitation_cost = mConfig.weddings[mHostMarry.CoupleInfo.wedding_index].invitation_cost;
 			UEHostTreasure hostTreasure = UEGlobal.GetHostTreasure();
@@ -373,7 +373,7 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 		}
 		// Epoch anchor used to turn the chosen local time into seconds. The subtraction ignores
 		// the Kind of t, so invite_utc is the chosen wall-clock time counted as if it were UTC.
-		DateTime dateTime2 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		// If DayScrollView is missing, t stays at DateTime.MinValue and the hour and minute
 		// adjustments build on year 1.
 		DateTime t = default(DateTime);
@@ -392,19 +392,19 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 		{
 			t = t.AddMinutes(MinuteScrollView.CurSelectlIndex - t.Minute);
 		}
-		string text = string.Empty;
+		string inviteText = string.Empty;
 		if (InputLabel != null)
 		{
-			text = InputLabel.value;
+			inviteText = InputLabel.value;
 		}
 		string buff = string.Format(UEGlobal.GetString("STRING_FORMAT_DATA"), t.Year, t.Month, t.Day, t.Hour, t.Minute);
-		string informationMessage = string.Format(UEGlobal.GetString("MARRY_INVITE"), text, mHostMarry.CoupleInfo.wife_name.getString("UNICODE"), mHostMarry.CoupleInfo.husband_name.getString("UNICODE"), buff);
-		TimeSpan timeSpan = t - dateTime2;
+		string informationMessage = string.Format(UEGlobal.GetString("MARRY_INVITE"), inviteText, mHostMarry.CoupleInfo.wife_name.getString("UNICODE"), mHostMarry.CoupleInfo.husband_name.getString("UNICODE"), buff);
+		TimeSpan timeSpan = t - epoch;
 		long invite_utc = (long)timeSpan.TotalSeconds;
 		// The wedding index travels as text in the service description field as well as in its own
 		// argument.
 		string cur_service_desc = mHostMarry.CoupleInfo.wedding_index.ToString();
-		UEC2SCmd.SendInvitation(flag, mHostMarry.CoupleInfo.wedding_index, invite_utc, cur_service_desc, informationMessage);
+		UEC2SCmd.SendInvitation(isFirstSend, mHostMarry.CoupleInfo.wedding_index, invite_utc, cur_service_desc, informationMessage);
 		// Covers the inputs right away, without waiting for a server reply.
 		ShowSendCover(true);
 	}
