@@ -1099,16 +1099,16 @@ public class UEInventory
 
     public int GetItemTotalNum(uint tid)
     {
-        int num = 0;
+        int total = 0;
         for (int i = 0; i < mItems.Length; ++i)
         {
             UEIvtrItem item = mItems[i];
             if (item != null && item.Tid == tid)
             {
-                num += item.Count;
+                total += item.Count;
             }
         }
-        return num;
+        return total;
     }
 
     public int GetItemNumBySlot(int slot)
@@ -1175,16 +1175,16 @@ public class UEInventory
 
     public int GetItemTotalNumByType(IVTR_ITEMCLASS type)
     {
-        int num = 0;
+        int total = 0;
         for (int i = 0; i < mItems.Length; ++i)
         {
             UEIvtrItem item = mItems[i];
             if (item != null && item.ClassID == type)
             {
-                num += item.Count;
+                total += item.Count;
             }
         }
-        return num;
+        return total;
     }
 
     public int SearchEmpty()
@@ -1203,28 +1203,28 @@ public class UEInventory
     public int GetEmptySlotNum()
     {
         int i;
-        int num = 0;
+        int count = 0;
         for (i = 0; i < mItems.Length; ++i)
         {
             if (mItems[i] == null)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     public int GetNonEmptySlotNum()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < mItems.Length; ++i)
         {
             if (mItems[i] != null)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     public bool IsEmpty()
