@@ -44,26 +44,26 @@ public class UECamAnimPlay
 
     public void PlayAnim(bool restart = false)
     {
-        GameObject obj = GetCamAnimPlayObj();
+        GameObject animPlayObj = GetCamAnimPlayObj();
         if (!string.IsNullOrEmpty(AnimPathName))
         {
-            UEObjectAnimation.PlayAnimByPathName(AnimPathName, obj, restart);
+            UEObjectAnimation.PlayAnimByPathName(AnimPathName, animPlayObj, restart);
         }
     }
 
     public void StopAnim()
     {
-        GameObject obj = GetCamAnimPlayObj();
+        GameObject animPlayObj = GetCamAnimPlayObj();
         if (!string.IsNullOrEmpty(AnimPathName))
         {
-            UEObjectAnimation.StopAnimByPathName(AnimPathName, obj);
+            UEObjectAnimation.StopAnimByPathName(AnimPathName, animPlayObj);
         }
     }
 
     public bool IsAnimPlaying()
     {
-        GameObject obj = GetCamAnimPlayObj();
-        return UEObjectAnimation.IsAnimationPlay(obj, AnimPathName);
+        GameObject animPlayObj = GetCamAnimPlayObj();
+        return UEObjectAnimation.IsAnimationPlay(animPlayObj, AnimPathName);
     }
 
     // 根据动画和当前场景获得相机的位置和方向
