@@ -753,22 +753,22 @@ namespace BelraVex
         {
             T[] comps = GetUEModelComponents<T>();
             fs.Writer.Write(comps.Length);
-            bool b = true;
+            bool allOk = true;
             for (int i = 0; i < comps.Length; i++)
             {
-                b &= comps[i].Save(fs);
+                allOk &= comps[i].Save(fs);
             }
-            return b;
+            return allOk;
         }
         
         private bool LoadComp<T>(UEBinaryFile fs,uint version) where T:UEModelComponent
         {
-            bool b = true;
+            bool allOk = true;
             Type comptype = typeof(T);
             // A count of zero or less creates nothing for this type; the next section is read
             // straight after the count.
-            int num = fs.Reader.ReadInt32();
-            for (int j = 0; j < num; j++)
+            int compCount = fs.Reader.ReadInt32();
+            for (int j = 0; j < compCount; j++)
             {
                 // Components are created by reflection from the generic type, so T must have a
                 // public parameterless constructor in the same assembly, or the entry is skipped
@@ -777,7 +777,7 @@ namespace BelraVex
                 if (comp != null)
                 {
                     comp.Owner = this;
-                    b &= comp.Load(fs,version);
+                    allOk &= comp.Load(fs,version);
                     mListObjectComponent.Add(comp);
                     if (typeof(T) == typeof(UEModelSkeleton))
                     {
@@ -795,7 +795,7 @@ namespace BelraVex
                     }
                 }
             }
-            return b;
+            return allOk;
         }
 
         public bool SaveData(string name)
