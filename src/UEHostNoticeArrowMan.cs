@@ -225,15 +225,15 @@ public class UEHostNoticeArrowMan {
         // At most three empty arrows per list are destroyed each tick, spreading GameObject
         // destruction over several frames.
         int MAXNUM = 3;
-        int num = 0;
+        int deletedCount = 0;
         for (int i = 0; i < _enemyBossArrow.Count; i++)
         {
             if (_enemyBossArrow[i]._obj == null)
             {
                 _enemyBossArrow[i].Destroy();
                 deleteArrowList.Add(_enemyBossArrow[i]);
-                num++;
-                if (num >= MAXNUM)
+                deletedCount++;
+                if (deletedCount >= MAXNUM)
                 {
                     break;
                 }
@@ -244,7 +244,7 @@ public class UEHostNoticeArrowMan {
             _enemyBossArrow.Remove(deleteArrowList[i]);
         }
 
-        num = 0;
+        deletedCount = 0;
         deleteArrowList.Clear();
         for (int i = 0; i < _enemyArrow.Count; i++)
         {
@@ -252,8 +252,8 @@ public class UEHostNoticeArrowMan {
             {
                 _enemyArrow[i].Destroy();
                 deleteArrowList.Add(_enemyArrow[i]);
-                num++;
-                if (num >= MAXNUM)
+                deletedCount++;
+                if (deletedCount >= MAXNUM)
                 {
                     break;
                 }
@@ -308,7 +308,7 @@ public class UEHostNoticeArrowMan {
                 }
             }
         }
-        num = 0;
+        deletedCount = 0;
         deleteArrowList.Clear();
         for (int i = 0; i < _teamMemberArrow.Count; i++)
         {
@@ -316,8 +316,8 @@ public class UEHostNoticeArrowMan {
             {
                 _teamMemberArrow[i].Destroy();
                 deleteArrowList.Add(_teamMemberArrow[i]);
-                num++;
-                if (num >= MAXNUM)
+                deletedCount++;
+                if (deletedCount >= MAXNUM)
                 {
                     break;
                 }
@@ -370,12 +370,12 @@ public class UEHostNoticeArrowMan {
         }
         if (sampleObj == null) return null;
 
-        GameObject obj = UEMonoTools.Instantiate(sampleObj) as GameObject;
-        if (obj == null) return null;
+        GameObject arrowObj = UEMonoTools.Instantiate(sampleObj) as GameObject;
+        if (arrowObj == null) return null;
 
-        obj.transform.parent = _arrowPanel._anchorRoot;
-        obj.transform.localScale = Vector3.one;
-        return obj.GetComponent<DlgNoticeArrowCell>();
+        arrowObj.transform.parent = _arrowPanel._anchorRoot;
+        arrowObj.transform.localScale = Vector3.one;
+        return arrowObj.GetComponent<DlgNoticeArrowCell>();
     }
 
     private void UpdateNoticeArrow(NoticeArrow arrow, ArrowType arrowType)
