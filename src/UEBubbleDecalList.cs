@@ -34,56 +34,56 @@ public class UEBubbleDecal
 
     private void CreateDecal()
     {
-        GameObject obj = null;
+        GameObject prefab = null;
         // The shared root is built once, survives scene loads and carries its own UIRoot so every
         // decal shares one UI space.
         if (DecalRoot == null)
         {
-            obj = LoadDecalPrefab("DecalRoot");
-            if (null == obj)
+            prefab = LoadDecalPrefab("DecalRoot");
+            if (null == prefab)
             {
                 UELogMan.LogError("cannot find ui path : DecalRoot", LoggerFile.LF_DEFAULT);
                 return;
             }
             
-            DecalRoot = UEMonoTools.Instantiate(obj) as GameObject;
+            DecalRoot = UEMonoTools.Instantiate(prefab) as GameObject;
             DecalRoot.layer = 11;
 
             UnityEngine.Object.DontDestroyOnLoad(DecalRoot);
 
             DecalRoot.AddComponent<UIRoot>();
         }
-        // Each DecalType has its own prefab; a type with no match leaves obj null and logs an
+        // Each DecalType has its own prefab; a type with no match leaves prefab null and logs an
         // error.
         if (mDecalType == DecalType.num)
         {
-            obj = LoadDecalPrefab("UEDecal_num");
+            prefab = LoadDecalPrefab("UEDecal_num");
         }
         else if (mDecalType == DecalType.Crit)
         {
-            obj = LoadDecalPrefab("UEDecal_crit");
+            prefab = LoadDecalPrefab("UEDecal_crit");
         }
         else if (mDecalType == DecalType.other)
         {
-            obj = LoadDecalPrefab("UEDecal_other");
+            prefab = LoadDecalPrefab("UEDecal_other");
         }
         else if (mDecalType == DecalType.money)
         {
-            obj = LoadDecalPrefab("UEDecal_money");
+            prefab = LoadDecalPrefab("UEDecal_money");
         }
         else if (mDecalType == DecalType.buff)
         {
-            obj = LoadDecalPrefab("UEDecal_buff");
+            prefab = LoadDecalPrefab("UEDecal_buff");
         }
 
         // On failure mDecal stays null, so a later Play or GetDecal use on this bubble would
         // dereference null.
-        if (null == obj)
+        if (null == prefab)
         {
             UELogMan.LogError("cannot find ui path : decalType =" + mDecalType, LoggerFile.LF_DEFAULT);
             return;
         }
-        GameObject go = UEMonoTools.Instantiate(obj) as GameObject;
+        GameObject go = UEMonoTools.Instantiate(prefab) as GameObject;
         go.transform.localScale = Vector3.one;
         go.transform.parent = DecalRoot.transform;
         go.SetActive(true);
@@ -330,56 +330,56 @@ public class UEBubbleDecalList
             }
         }
 
-        string str = string.Empty;
+        string decalText = string.Empty;
         // Miss, immune and invincible take priority over any number in the content.
         if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_HITMISSED) != 0)
         {
-            str = UEGlobal.GetString("DAMAGE_MISS");
+            decalText = UEGlobal.GetString("DAMAGE_MISS");
         }
         else if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_IMMUNE) != 0)
         {
-            str = UEGlobal.GetString("DAMAGE_IMMUNE");
+            decalText = UEGlobal.GetString("DAMAGE_IMMUNE");
         }
         else if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_INVINCIBLE) != 0)
         {
-            str = UEGlobal.GetString("DAMAGE_INVINCIBLE");
+            decalText = UEGlobal.GetString("DAMAGE_INVINCIBLE");
         }
         else if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_PIERCE) != 0
         || (arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_CRITICAL_STRIKE) != 0)
         {
             if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_CRITICAL_STRIKE) != 0)
             {
-                str = UEGlobal.GetString("DAMAGE_CRITICLE") + " ";
+                decalText = UEGlobal.GetString("DAMAGE_CRITICLE") + " ";
             }
             // With both critical and pierce set, the pierce prefix replaces the critical one.
             if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_PIERCE) != 0)
             {
-                str = UEGlobal.GetString("DAMAGE_PIERCE") + " ";
+                decalText = UEGlobal.GetString("DAMAGE_PIERCE") + " ";
             }
-            str += arg._content;
+            decalText += arg._content;
         }
         else if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_BUFF) != 0)
         {
-            str = arg._content;
+            decalText = arg._content;
         }
         else if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_HEAL) != 0)
         {
-            str = string.Format(UEGlobal.GetString("HEAL_LIFE"), arg._content);
+            decalText = string.Format(UEGlobal.GetString("HEAL_LIFE"), arg._content);
         }
         else
         {
-            str = arg._content;
+            decalText = arg._content;
         }
 
         //播放debuff动作
         if ((arg._type & UEBubbleDecalList.BUBBLE_TYPE.BUBBLE_BUFF) != 0)
         {
-            decal._label.text = str;
+            decal._label.text = decalText;
             decal.debuff = arg.debuff;
         }
         else
         {
-            decal.SetContent(str, arg._col);
+            decal.SetContent(decalText, arg._col);
         }
 
         bubbleDecal.Play();
