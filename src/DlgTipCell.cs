@@ -139,10 +139,10 @@ public class DlgTipCell : DlgChild
             {
                 if (!string.IsNullOrEmpty(showObjNames[i]))
                 {
-                    Transform obj = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, showObjNames[i], true, false);
-                    if (obj != null)
+                    Transform child = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, showObjNames[i], true, false);
+                    if (child != null)
                     {
-                        obj.gameObject.SetActive(true);
+                        child.gameObject.SetActive(true);
                     }
                 }
             }
@@ -154,10 +154,10 @@ public class DlgTipCell : DlgChild
             {
                 if (!string.IsNullOrEmpty(hideObjNames[i]))
                 {
-                    Transform obj = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, hideObjNames[i], true, false);
-                    if (obj != null)
+                    Transform child = UEMonoTools.GetComponentInChildrenByName<Transform>(gameObject, hideObjNames[i], true, false);
+                    if (child != null)
                     {
-                        obj.gameObject.SetActive(false);
+                        child.gameObject.SetActive(false);
                     }
                 }
             }
