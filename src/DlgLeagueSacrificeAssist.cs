@@ -130,8 +130,8 @@ public class DlgLeagueSacrificeAssist : DlgPanel
     {
         if(ItemNumLabel != null && mConfig != null)
         {
-            int num = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.info.ItemId, true);
-            ItemNumLabel.text = num + "/" + mConfig.info.ItemCount;
+            int ownedNum = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.info.ItemId, true);
+            ItemNumLabel.text = ownedNum + "/" + mConfig.info.ItemCount;
         }
     }
 
@@ -164,8 +164,8 @@ public class DlgLeagueSacrificeAssist : DlgPanel
             return;
         }
 
-        int num = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.info.ItemId, true);
-        if (num < mConfig.info.ItemCount)
+        int ownedNum = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.info.ItemId, true);
+        if (ownedNum < mConfig.info.ItemCount)
         {
             UEGlobal.ShowNotify(UEGlobal.GetString("SACRIFICE_ERRO_NOTENOUGH_ITEM"), DlgTipMan.MessageType.ERROR);
             return;
