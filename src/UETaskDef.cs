@@ -330,8 +330,8 @@ public class UETaskDef
             finishWhenSummonMonsterLost = br.ReadByte() == 0 ? false : true;
 
             // Counts are signed; a count of zero or below reads no entries.
-            Int32 num = br.ReadInt32();
-            for (Int32 j = 0; j < num; j++)
+            Int32 count = br.ReadInt32();
+            for (Int32 j = 0; j < count; j++)
             {
                 TaskCond cond = new TaskCond();
                 cond.ReadData(br);
@@ -345,16 +345,16 @@ public class UETaskDef
                 taskDeliverConds.Add(cond);
             }
 
-            num = br.ReadInt32();
-            for (Int32 j = 0; j < num; j++)
+            count = br.ReadInt32();
+            for (Int32 j = 0; j < count; j++)
             {
                 TaskCond cond = new TaskCond();
                 cond.ReadData(br);
                 taskFailConds.Add(cond);
             }
 
-            num = br.ReadInt32();
-            for (Int32 j = 0; j < num; j++)
+            count = br.ReadInt32();
+            for (Int32 j = 0; j < count; j++)
             {
                 TaskOperation tOper = new TaskOperation();
                 tOper.ReadData(br);
@@ -363,24 +363,24 @@ public class UETaskDef
 
             targetTotalScore = br.ReadUInt32();
 
-            num = br.ReadInt32();
-            for (Int32 j = 0; j < num; j++)
+            count = br.ReadInt32();
+            for (Int32 j = 0; j < count; j++)
             {
                 TaskTarget target = new TaskTarget();
                 target.ReadData(br);
                 taskTargets.Add(target);
             }
 
-            num = br.ReadInt32();
-            for (Int32 j = 0; j < num; j++)
+            count = br.ReadInt32();
+            for (Int32 j = 0; j < count; j++)
             {
                 TaskOperation tOper = new TaskOperation();
                 tOper.ReadData(br);
                 taskFinishOps.Add(tOper);
             }
 
-            num = br.ReadInt32();
-            for (Int32 j = 0; j < num; j++)
+            count = br.ReadInt32();
+            for (Int32 j = 0; j < count; j++)
             {
                 TaskOperation tOper = new TaskOperation();
                 tOper.ReadData(br);
@@ -2974,8 +2974,8 @@ public class UETaskDef
                         break;
                 }
 
-                Int32 num = br.ReadInt32();
-                for (Int32 j = 0; j < num; j++)
+                Int32 count = br.ReadInt32();
+                for (Int32 j = 0; j < count; j++)
                 {
                     TaskOperation tOper = new TaskOperation();
                     tOper.ReadData(br);
