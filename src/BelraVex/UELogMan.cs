@@ -141,13 +141,13 @@ public class UELog
 	{
 		if(IsType(LoggerType.LT_EXCEPTION) && null != ex)
 		{
-            string str = "type: " + ex.GetType() + "\nmsg: " + ex.Message + "\nstack:\n" + ex.StackTrace;
+            string exceptionText = "type: " + ex.GetType() + "\nmsg: " + ex.Message + "\nstack:\n" + ex.StackTrace;
 
             if (null != ex.InnerException)
             {
-                str += "\ninner exception:\ntype: " + ex.InnerException.GetType() + "\nmsg: " + ex.InnerException.Message + "\nstack:\n" + ex.InnerException.StackTrace;
+                exceptionText += "\ninner exception:\ntype: " + ex.InnerException.GetType() + "\nmsg: " + ex.InnerException.Message + "\nstack:\n" + ex.InnerException.StackTrace;
             }
-			Console(_LogTypeStr + EXPTIONG + str, LoggerType.LT_EXCEPTION);
+			Console(_LogTypeStr + EXPTIONG + exceptionText, LoggerType.LT_EXCEPTION);
 		}
 	}
 	
@@ -465,7 +465,7 @@ public class UELogMan
 			return null;
 		}
 
-		string str = null;
+		string stackText = null;
 		for(int i = 0;i < sfs.Length; i++)
 		{
 			// Frame 0 is GetStackTrace itself and is skipped.
@@ -502,16 +502,16 @@ public class UELogMan
                         }
                     }
 					
-					str += string.Format("{0}:{1} (at {2}:{3})", m.DeclaringType.FullName, name, filepath, sfs[i].GetFileLineNumber());					
+					stackText += string.Format("{0}:{1} (at {2}:{3})", m.DeclaringType.FullName, name, filepath, sfs[i].GetFileLineNumber());					
 					if (i != sfs.Length - 1)
 					{
-						str += "\n";
+						stackText += "\n";
 					}
 				}
 			}
 		}
 
-		return str;
+		return stackText;
 	}
 }
 }
