@@ -840,13 +840,13 @@ namespace BelraVex
         /// </summary>
         public static int GetSpellByOneChar(char onechar)
         {
-            string str = onechar.ToString();
-            byte[] array = Encoding.Default.GetBytes(str);
+            string charText = onechar.ToString();
+            byte[] bytes = Encoding.Default.GetBytes(charText);
             // With two bytes the value is big-endian. For example, bytes 0xB0 and 0xA1 give 45217.
-            if (array.Length > 1)
+            if (bytes.Length > 1)
             {
-                int l = array[0];
-                int r = array[1];
+                int l = bytes[0];
+                int r = bytes[1];
                 int value = (l << 8) + r;
 
                 int[] tables = new int[]
@@ -874,13 +874,13 @@ namespace BelraVex
             }
             else
             {
-                if (array[0] > 94 && array[0] < 123)
+                if (bytes[0] > 94 && bytes[0] < 123)
                 {
-                    return array[0] - 32;       // 大写
+                    return bytes[0] - 32;       // 大写
                 }
                 else
                 {
-                    return array[0];
+                    return bytes[0];
                 }
             }
         }
