@@ -53,16 +53,16 @@ public struct WEEKDAY_TIME
 		{
 			// DayOfWeek counts Sunday as 0; it is mapped to 7 so the week runs Monday 1 to Sunday
 			// 7.
-			int num = (int)date.DayOfWeek;
-			if (num == 0)
+			int dayOfWeek = (int)date.DayOfWeek;
+			if (dayOfWeek == 0)
 			{
-				num = 7;
+				dayOfWeek = 7;
 			}
-			if (num < this.weekday)
+			if (dayOfWeek < this.weekday)
 			{
 				return false;
 			}
-			if (num > this.weekday)
+			if (dayOfWeek > this.weekday)
 			{
 				return true;
 			}
