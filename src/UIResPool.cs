@@ -31,13 +31,13 @@ public class UIResPool {
     }
 
     protected UIRes CreateNewRes(GameObject oriObj) {
-        GameObject obj = UEMonoTools.Instantiate(oriObj) as GameObject;
+        GameObject clone = UEMonoTools.Instantiate(oriObj) as GameObject;
 
-        if (obj != null) {
-            UIRes res = obj.AddComponent<UIRes>();
+        if (clone != null) {
+            UIRes res = clone.AddComponent<UIRes>();
             res.Init(this);
             // Clones are parented under mParent and start inactive.
-            obj.transform.parent = mParent.transform;
+            clone.transform.parent = mParent.transform;
 
             return res;
         }
