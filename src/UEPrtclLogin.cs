@@ -257,8 +257,8 @@ public class UEPrtclLogin
 				UELogin.Get().EndLoginWait();
 				// When reconnecting, an offline client selects the remembered role at this point.
 				// An online client did that already in the online announce step.
-				bool flag = game != null && uemainFrame != null && uemainFrame.ClientState == UEMainFrame.CLIENT_STATE.RECONNECT;
-				if (flag)
+				bool isReconnecting = game != null && uemainFrame != null && uemainFrame.ClientState == UEMainFrame.CLIENT_STATE.RECONNECT;
+				if (isReconnecting)
 				{
 					if (game.OnlineType == UEGame.ONLINE_TYPE.NORMAL_LOCAL)
 					{
