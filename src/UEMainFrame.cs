@@ -711,9 +711,9 @@ public class UEMainFrame {
 			return;
 		}
 		
-		GameObject obj = UEMonoTools.Instantiate(prefab) as GameObject;
-        GameObject.DontDestroyOnLoad(obj);
-        EsyTouch = obj.GetComponent<EasyTouch>();
+		GameObject easyTouchObj = UEMonoTools.Instantiate(prefab) as GameObject;
+        GameObject.DontDestroyOnLoad(easyTouchObj);
+        EsyTouch = easyTouchObj.GetComponent<EasyTouch>();
         if(EsyTouch != null)
         {
             EsyTouch.enabledNGuiMode = true;
