@@ -936,33 +936,33 @@ public class UEImageEffect : MonoBehaviour
     /// <returns></returns>
     bool IsOnlyOneEffect()
     {
-        int num = 0;
+        int activeCount = 0;
         if (isShowGlow)
         {
-            num++;
+            activeCount++;
         }
         if (isQTE)
         {
-            num++;
+            activeCount++;
         }
         if (isDeadGray)
         {
-            num++;
+            activeCount++;
         }
         if (isBadHurt)
         {
-            num++;
+            activeCount++;
         }
         if (isBlackFade)
         {
-            num++;
+            activeCount++;
         }
         if (isShowBloom)
         {
-            num++;
+            activeCount++;
         }
 
-        if (num == 1)
+        if (activeCount == 1)
         {
             return true;
         }
