@@ -202,12 +202,12 @@ public class UEHostPackSet
         // A non-positive limit always allows taking.
         if (amount <= 0) return true;
         
-        int num = EquipPack.GetItemTotalNum(idItem);
-        num += Equipment.GetItemTotalNum(idItem);
-        num += TempPack.GetItemTotalNum(idItem);
+        int heldCount = EquipPack.GetItemTotalNum(idItem);
+        heldCount += Equipment.GetItemTotalNum(idItem);
+        heldCount += TempPack.GetItemTotalNum(idItem);
         // True while the held count, summed over EquipPack, Equipment and TempPack, is below the
         // amount. With an amount of 3 and 2 held, this returns true.
-        return num < amount;
+        return heldCount < amount;
     }
 
     public bool ArrangeInventory(IVTR_TYPE packType)
