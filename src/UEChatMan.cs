@@ -759,13 +759,13 @@ public class UEChatMan
         }
         SetVoiceItem(chatMsg, isLastSavedMsg);
 
-        List<ChatMsg> list;
-        if (!msFriendMsgs.TryGetValue(idPlayer, out list))
+        List<ChatMsg> msgs;
+        if (!msFriendMsgs.TryGetValue(idPlayer, out msgs))
         {
-            list = new List<ChatMsg>();
-            msFriendMsgs.Add(idPlayer, list);
+            msgs = new List<ChatMsg>();
+            msFriendMsgs.Add(idPlayer, msgs);
         }
-        AddToList(list, chatMsg, GetMaxMsgCount(USER_CHANNEL_TYPE.FRIEND));
+        AddToList(msgs, chatMsg, GetMaxMsgCount(USER_CHANNEL_TYPE.FRIEND));
         return chatMsg;
     }
 
@@ -783,13 +783,13 @@ public class UEChatMan
         mCachedNewMsgs.Remove(friendID);
         mSavedFriendNewMsgs.Remove(friendID);
 
-        List<ChatMsg> list;
-        msFriendMsgs.TryGetValue(friendID, out list);
+        List<ChatMsg> msgs;
+        msFriendMsgs.TryGetValue(friendID, out msgs);
 
         DlgChatOutput output = UEGlobal.GetUIMan().GetDialog<DlgChatOutput>();
         if (output != null)
         {
-            output.UpdateMsgs(list != null ? new List<ChatMsg>(list) : null);
+            output.UpdateMsgs(msgs != null ? new List<ChatMsg>(msgs) : null);
         }
     }
 
@@ -822,8 +822,8 @@ public class UEChatMan
     /// </summary>
     public bool IsFriendMsg(long roleID, ChatMsg msg)
     {
-        List<ChatMsg> list;
-        return msg != null && msFriendMsgs.TryGetValue(roleID, out list) && list.Contains(msg);
+        List<ChatMsg> msgs;
+        return msg != null && msFriendMsgs.TryGetValue(roleID, out msgs) && msgs.Contains(msg);
     }
 
     public void AddSavedFriendNewMsg(long friendID)
@@ -887,13 +887,13 @@ public class UEChatMan
 
     static List<ChatMsg> GetChannelMsgs(USER_CHANNEL_TYPE userChannel)
     {
-        List<ChatMsg> list;
-        if (!msChannelMsgs.TryGetValue(userChannel, out list))
+        List<ChatMsg> msgs;
+        if (!msChannelMsgs.TryGetValue(userChannel, out msgs))
         {
-            list = new List<ChatMsg>();
-            msChannelMsgs.Add(userChannel, list);
+            msgs = new List<ChatMsg>();
+            msChannelMsgs.Add(userChannel, msgs);
         }
-        return list;
+        return msgs;
     }
 
     static int GetMaxMsgCount(USER_CHANNEL_TYPE userChannel)
