@@ -93,8 +93,8 @@ public class SDKMan : MonoBehaviour
         DlgMainSendVoice mDlgMainSendVoice = UEGlobal.GetUIMan().GetDialog<DlgMainSendVoice>();
         if (mDlgMainSendVoice != null)
         {
-            float flag = 0f;
-            float.TryParse(msg, out flag);
+            float force = 0f;
+            float.TryParse(msg, out force);
 
             // While recording is already running, force updates are ignored. Recording is ended
             // only by Touch3DCancelCallBack.
@@ -116,7 +116,7 @@ public class SDKMan : MonoBehaviour
                     mDlgMainSendVoice.PressUpCallBack(false);
                     return;
                 }
-                if (flag < 0.1f)
+                if (force < 0.1f)
                 {
                     mTouch3DStartCheck = false;
                     mDlgMainSendVoice.PressUpCallBack(false);
