@@ -41,8 +41,8 @@ namespace OpenSSL.Core
         public void PrintRefCount()
         {
             IntPtr referencesOffset = GetReferencesOffset();
-            int num = Marshal.ReadInt32(referencesOffset);
-            Console.WriteLine("{0} ptr: {1}, ref_count: {2}", base.GetType().Name, ptr, num);
+            int refCount = Marshal.ReadInt32(referencesOffset);
+            Console.WriteLine("{0} ptr: {1}, ref_count: {2}", base.GetType().Name, ptr, refCount);
         }
 
         private IntPtr GetReferencesOffset()
