@@ -131,8 +131,8 @@ public class DlgWelfareBatchAwardCellBase : DlgScrollCell
 		if(VipLabel != null)
 		{
 			string format = UEGlobal.GetString("WELFARE_DOUBLE_VIP");
-			string text = string.Format(format, mBatchAward.GetDoubleVipLevel());
-			VipLabel.text = UIUtility.FormatVipText(text);
+			string vipText = string.Format(format, mBatchAward.GetDoubleVipLevel());
+			VipLabel.text = UIUtility.FormatVipText(vipText);
 		}
 		OnInitAward();
 	}
