@@ -136,9 +136,9 @@ public class DlgTip3DMan : DlgPanel
         DlgTip3DCell cell = null;
         if (mResPool != null)
         {
-            GameObject obj = mResPool.GetRes();
-            obj.SetActive(true);
-            cell = obj.GetComponent<DlgTip3DCell>();
+            GameObject cellObj = mResPool.GetRes();
+            cellObj.SetActive(true);
+            cell = cellObj.GetComponent<DlgTip3DCell>();
             cell.Init(msg, property.msgColor, property.bgWidth, property.bgColor, property.tweenGroupID, 
                  property.ShowObjNames, property.HideObjNames, StayTime, AlphaChangeTime);
             // Each cell taken from the pool counts here and is released in ReleaseTip, and the two
