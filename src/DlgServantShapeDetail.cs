@@ -175,15 +175,15 @@ public class DlgServantShapeDetail : DlgChild
 			{
 				cCell.SetLevel(unlockServant.req_servant_level);
 				cCell.SetStarNum(unlockServant.req_servant_star);
-				bool flag = servant.IsMeetUnlockShapeRequire(unlockServant);
+				bool meetsUnlockRequire = servant.IsMeetUnlockShapeRequire(unlockServant);
 				// Cell component 0 is the met marker; the met count only grows when that marker
 				// exists.
 				Component meetComp = cCell.GetCellComponent<Component>(0);
 				if (meetComp != null)
 				{
-					meetComp.gameObject.SetActive(flag);
-					cCell.SetShowGray(!flag);
-					if (flag)
+					meetComp.gameObject.SetActive(meetsUnlockRequire);
+					cCell.SetShowGray(!meetsUnlockRequire);
+					if (meetsUnlockRequire)
 						mCurMeetServantCount++;
 				}
 
