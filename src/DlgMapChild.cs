@@ -526,12 +526,12 @@ public class DlgMapChild : DlgChild
 
     private DlgMapPoint GetDlgMapPoint()
     {
-        GameObject obj = UEMonoTools.CreateChild(_mapPointRoot, _pointInstance.gameObject);
-        if (obj != null)
+        GameObject pointObj = UEMonoTools.CreateChild(_mapPointRoot, _pointInstance.gameObject);
+        if (pointObj != null)
         {
-            obj.SetActive(true);
-            DlgMapPoint point = obj.GetComponent<DlgMapPoint>();
-            obj.transform.parent = _mapPointRoot.transform;
+            pointObj.SetActive(true);
+            DlgMapPoint point = pointObj.GetComponent<DlgMapPoint>();
+            pointObj.transform.parent = _mapPointRoot.transform;
             return point;
         }
 
@@ -798,13 +798,13 @@ public class DlgMapChild : DlgChild
     /// (200,100) the world starts at scale 0.25 and offset (-50,-25), so the two views line up
     /// while crossfading.
     /// </summary>
-    public void ShowWorld(bool b)
+    public void ShowWorld(bool show)
     {
-        isShowWorld = b;
+        isShowWorld = show;
         _mapPointRoot.SetActive(false);
         _worldMapPointRoot.SetActive(false);
         
-        if (b)
+        if (show)
         {
             mWorldPosTween.from = new Vector3(- mMapPosInWorld.x / mScale, - mMapPosInWorld.y / mScale, 0);
             mWorldPosTween.to = new Vector3(0, 0, 0);
