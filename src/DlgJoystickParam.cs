@@ -12,11 +12,11 @@ public class DlgJoystickParam
 	{
 		// Arguments are x then y, so the angle is measured from +Y toward +X; (1, 0) gives 90
 		// degrees.
-		float num = Mathf.Atan2(this.joystickAxis.x, this.joystickAxis.y);
+		float angle = Mathf.Atan2(this.joystickAxis.x, this.joystickAxis.y);
 		if (inDegree)
 		{
-			return num * 57.29578f;
+			return angle * 57.29578f;
 		}
-		return num;
+		return angle;
 	}
 }
