@@ -36,7 +36,7 @@ internal class DlgInstanceDPSRankCell : DlgScrollCell
 		}
 		// Entry 0 is the top damage after the caller has sorted the list, so each bar is scaled
 		// relative to the leader.
-		int num = UEGlobal.GetDungeon().battleInfos[0].damage;
+		int topDamage = UEGlobal.GetDungeon().battleInfos[0].damage;
 		int allDamage = UEGlobal.GetDungeon().allDamage;
 		if (count == 0)
 		{
@@ -87,7 +87,7 @@ internal class DlgInstanceDPSRankCell : DlgScrollCell
 		}
 		if (harmProgress != null)
 		{
-			harmProgress.value = (float)info.damage / num;
+			harmProgress.value = (float)info.damage / topDamage;
 		}
 	}
 }
