@@ -107,13 +107,13 @@ public class DlgEquipCompose : DlgPanel
         _typeCheck.SetChecked(false,false);
     }
 
-    private void OnCheck(bool b)
+    private void OnCheck(bool isChecked)
     {
-        _typeView.Show(b);
-        _equipView.Show(!b);
+        _typeView.Show(isChecked);
+        _equipView.Show(!isChecked);
     }
 
-    private void OnMaterialCheck(bool b)
+    private void OnMaterialCheck(bool isChecked)
     {
         // Marks that this refresh comes from the checkbox, so material cells whose icon changes
         // play their swap tween; RefreshMaterial resets the flag afterwards.
@@ -201,34 +201,34 @@ public class DlgEquipCompose : DlgPanel
     {
         // The cell list comes from the grid set up once in OnInit, so its size caps how many
         // materials can be shown.
-        List<DlgGridCell> list = _materialView.GetCellList();
+        List<DlgGridCell> cells = _materialView.GetCellList();
         // With no equipment picked, every material cell is blanked but left active, and the cost
         // shows zero.
         if (mSelectEssence == null)
         {
             _equipName.gameObject.SetActive(false);
             _composeEquipBtn.Show(false);
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < cells.Count; i++)
             {
-                UISprite iconSprite = list[i].GetCellComponent<UISprite>(0);
+                UISprite iconSprite = cells[i].GetCellComponent<UISprite>(0);
                 if (iconSprite != null)
                 {
                     iconSprite.gameObject.SetActive(false);
                 }
 
-                UISprite iconAddMask = list[i].GetCellComponent<UISprite>(2);
+                UISprite iconAddMask = cells[i].GetCellComponent<UISprite>(2);
                 if (iconAddMask != null)
                 {
                     iconAddMask.gameObject.SetActive(false);
                 }
 
-                UILabel countLabel = list[i].GetCellComponent<UILabel>(1);
+                UILabel countLabel = cells[i].GetCellComponent<UILabel>(1);
                 if (countLabel != null)
                 {
                     countLabel.text = string.Empty;
                 }
 
-                UISprite lvSprite = list[i].GetCellComponent<UISprite>(3);
+                UISprite lvSprite = cells[i].GetCellComponent<UISprite>(3);
                 if (lvSprite != null)
                 {
                     lvSprite.gameObject.SetActive(false);
@@ -281,16 +281,16 @@ public class DlgEquipCompose : DlgPanel
             isEnoughMatrial = TempEnoughMatrial;
         }
         
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < cells.Count; i++)
         {
             if (i < mMatrialList.Count)
             {
-                onCreateMaterialCell(list[i], i);
-                list[i].gameObject.SetActive(true);
+                onCreateMaterialCell(cells[i], i);
+                cells[i].gameObject.SetActive(true);
             }
             else
             {
-                list[i].gameObject.SetActive(false);
+                cells[i].gameObject.SetActive(false);
             }
         }
 
@@ -458,12 +458,12 @@ public class DlgEquipCompose : DlgPanel
         }
         // Only the template ids of the listed materials are sent, in the order the forge manager
         // returned them.
-        uint[] array = new uint[mMatrialList.Count];
+        uint[] materialTids = new uint[mMatrialList.Count];
         for (int i = 0; i < mMatrialList.Count; i++)
         {
-            array[i] = mMatrialList[i].requireItem.Tid;
+            materialTids[i] = mMatrialList[i].requireItem.Tid;
         }
-        UEC2SCmd.CmdEquipCompose(mSelectEssence.id, array);
+        UEC2SCmd.CmdEquipCompose(mSelectEssence.id, materialTids);
     }
 
     /// <summary>
