@@ -58,8 +58,8 @@ public class DlgBattle : DlgPanel
         {
             // Ownership counts with the true flag; an item cost is shown only when the player
             // holds at least premise_item.cost of it.
-            int num = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.premise_item.id, true);
-            if (mConfig.premise_item.cost <= num)
+            int ownedNum = UEGlobal.GetHostPackSet() == null ? 0 : UEGlobal.GetHostPackSet().GetItemNum((uint)mConfig.premise_item.id, true);
+            if (mConfig.premise_item.cost <= ownedNum)
             {
                 itemCanUse = true;
                 DATA_TYPE dataType;
