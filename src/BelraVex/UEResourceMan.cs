@@ -97,12 +97,12 @@ namespace BelraVex
         /// </summary>
         public string GetDebugLoadLevelInfo()
         {
-            string str = "内存：" + UnityEngine.SystemInfo.systemMemorySize.ToString() + " MB";
+            string memoryText = "内存：" + UnityEngine.SystemInfo.systemMemorySize.ToString() + " MB";
             if (this.LoadingLevel == RESOURCE_LOADING_LEVEL.SLOW)
             {
-                return (str + " 用的是低配机的加载配置！");
+                return (memoryText + " 用的是低配机的加载配置！");
             }
-            return (str + " 用的是高配机的加载配置！");
+            return (memoryText + " 用的是高配机的加载配置！");
         }
 
         /// <summary>
