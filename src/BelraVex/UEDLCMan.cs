@@ -252,17 +252,17 @@ namespace BelraVex
         //如果没有加载会返回空
         internal object GetAsset(string assetname)
         {
-            object obj = null;
+            object asset = null;
             if (CompressedLoad)
             {
-                obj = CompressedAssetMan.GetAssetInTime(assetname);
+                asset = CompressedAssetMan.GetAssetInTime(assetname);
             }
             else
             {
-                obj = AssetMan.GetAssetInTime(assetname);
+                asset = AssetMan.GetAssetInTime(assetname);
             }
 
-            return obj;
+            return asset;
         }
 
         //加载资源
