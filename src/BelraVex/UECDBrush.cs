@@ -319,9 +319,9 @@ namespace BelraVex
                 if (pCollide == null)
                     continue;
 
-                int num = pCollide.GetCDBrushNum();
+                int brushNum = pCollide.GetCDBrushNum();
 
-                for (int j = 0; j < num; ++j)
+                for (int j = 0; j < brushNum; ++j)
                 {
                     CDBrush brush = pCollide.GetCDBrush(j);
 
