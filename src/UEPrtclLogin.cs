@@ -130,11 +130,11 @@ public class UEPrtclLogin
 			UELogin.Get().EndLoginWait();
 			return 1;
 		}
-		KeyExchange protocol2 = (KeyExchange)protocol;
+		KeyExchange keyExchange = (KeyExchange)protocol;
 		// The key material is written into the login object's osKey and isKey fields by reference,
 		// and the same protocol object is sent back.
-		session.NetManager.SetupKeyExchange(ref protocol2, ref UELogin.Get().osKey, ref UELogin.Get().isKey);
-		session.SendNetData(protocol2);
+		session.NetManager.SetupKeyExchange(ref keyExchange, ref UELogin.Get().osKey, ref UELogin.Get().isKey);
+		session.SendNetData(keyExchange);
 		return 0;
 	}
 
