@@ -178,13 +178,13 @@ public class DlgMarriageInfoEngagedSendInvite : DlgPanel
 		}
 		mIsFirstSend = isFirstSend;
 		int dayIndex = 0;
-		DateTime dateTime;
+		DateTime day;
 		// Builds the list of selectable days, mirroring MAX_SELECT_DAY (20). Index 0 is the base
 		// date itself, and the day wheel index maps back through mBaseDate.AddDays.
 		while (dayIndex < 20)
 		{
-			dateTime = mBaseDate.AddDays(dayIndex);
-			string item = string.Format(UEGlobal.GetString("STRING_DATE_MONTH_DAY"), dateTime.Month, dateTime.Day);
+			day = mBaseDate.AddDays(dayIndex);
+			string item = string.Format(UEGlobal.GetString("STRING_DATE_MONTH_DAY"), day.Month, day.Day);
 			mDayList.Add(item);
 			dayIndex++;
 		}
