@@ -24,13 +24,13 @@ namespace BelraVex
         }
 
         /// <summary>
-        /// Base cleanup clears ActionData first, so the recover step below finds no data.
+        /// The model and data are read before base cleanup, which clears ActionData and the bar.
         /// </summary>
         internal override void OnDestroy()
         {
-            base.OnDestroy();
             UEModel mode = GetModel();
             UEActionAttachHideData actionData = GetData<UEActionAttachHideData>();
+            base.OnDestroy();
             if (mode == null || actionData == null)
                 return;
             if (actionData.Recover)

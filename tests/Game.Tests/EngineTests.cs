@@ -196,4 +196,19 @@ public class EngineTests
         var over = new UERayTrace();
         Assert.False(terrain.RayTraceTerrain(new Vector3(-3.8f, 11f, -0.3f), new Vector3(4f, 0f, 4f), 1.0f, ref over));
     }
+
+    [Fact]
+    public void HideActionDestroyedAfterItRanCleansUp()
+    {
+        // OnDestroy is internal: the bar destroys its parts so (UELogicActionBar.DestroyActComponent).
+        var entity = new UEActorEntity();
+        var bar = new UELogicActionBar(new UEActionParam("hide"), entity.AddComponent<UEModel>());
+        var act = (UEAttachHideAction)UEActionBase.CreateActionBase(UEActionType.AttachVisible);
+        act.ActionBar = bar;
+        act.CreateActionData();
+        typeof(UEActionBase).GetMethod("OnDestroy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(act, null);
+        Assert.Null(act.ActionData);
+        Assert.Null(act.ActionBar);
+    }
 }
