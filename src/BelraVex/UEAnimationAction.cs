@@ -89,16 +89,16 @@ namespace BelraVex
             }
         }
         /// <summary>
-        /// Base cleanup runs first and nulls ActionData and the bar, so GetData returns null and
-        /// StopAnim is never reached.
+        /// The data and the bar are read before base cleanup, which nulls ActionData and the bar.
         /// </summary>
         internal override void OnDestroy()
         {
-            base.OnDestroy();
             UEActionAnimationData actionData = GetData<UEActionAnimationData>();
+            UELogicActionBar bar = ActionBar;
+            base.OnDestroy();
             if (actionData == null)
                 return;
-            ActionBar.StopAnim(actionData.Animation);
+            bar.StopAnim(actionData.Animation);
         }
 
         internal override bool HasMissing()
