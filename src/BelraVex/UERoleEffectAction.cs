@@ -67,9 +67,9 @@ namespace BelraVex
         /// </summary>
         internal override void OnDestroy()
         {
+            UEActionRoleEffectData Data = GetData<UEActionRoleEffectData>();
             base.OnDestroy();
 
-            UEActionRoleEffectData Data = GetData<UEActionRoleEffectData>();
             if (mEffectParam == null || Data == null)
             {
                 return;
