@@ -51,9 +51,9 @@ namespace BelraVex
 
         internal override void OnDestroy()
         {
+            UEActionSoundCompData Data = GetData<UEActionSoundCompData>();
             base.OnDestroy();
 
-            UEActionSoundCompData Data = GetData<UEActionSoundCompData>();
             // Only looped sounds are stopped; one-shot sounds play out on their own.
             if (Data != null && Data.Loop && BelraVexRoot.SoundMan != null)
             {
