@@ -1211,10 +1211,9 @@ namespace BelraVex
             this.mAnimName = pathname;
 
             // The play name is the last '&' segment of the path, e.g. "MapRes&Anim&idle" gives
-            // "idle". An empty path would give an empty array, so callers guard against an empty
-            // string first.
+            // "idle". An empty path gives an empty array and leaves the play name as it was.
             string[] names = mAnimName.Split(new string[] { "&" }, StringSplitOptions.RemoveEmptyEntries);
-            if (null != names)
+            if (names.Length > 0)
             {
                 this.mAnimDataClipName = names[names.Length - 1];
             }

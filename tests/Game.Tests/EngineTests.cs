@@ -211,4 +211,32 @@ public class EngineTests
         Assert.Null(act.ActionData);
         Assert.Null(act.ActionBar);
     }
+
+    [Fact]
+    public void ModelAnimationEntryNotYetNamedSavesAndLoadsBack()
+    {
+        var anim = new UEModelAnimation();
+        anim.CreateAnimationData();
+        string path = Path.Combine(Path.GetTempPath(), "enginetest_" + Guid.NewGuid() + ".bin");
+        try
+        {
+            var w = new UEBinaryFile(Encoding.Unicode);
+            Assert.True(w.OpenWrite(path, OPEN_MODE.OPEN_WRITE_CREATE));
+            Assert.True(anim.Save(w));
+            w.Close();
+
+            var r = new UEBinaryFile(Encoding.Unicode);
+            Assert.True(r.OpenRead(path));
+            var back = new UEModelAnimation();
+            Assert.True(back.Load(r, 11));
+            r.Close();
+            Assert.Single(back.ClipData);
+            Assert.Equal("", back.ClipData[0].AnimName);
+            Assert.Single(back.ClipData[0].AnimList);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
 }
