@@ -23,6 +23,8 @@ namespace BelraVex
 
         public override void StartMove(Vector3 vHost, Vector3 vTarget)
         {
+            base.StartMove(vHost, vTarget);
+
             // In area mode the start is scattered inside the emit shape, oriented along the
             // host-to-target direction.
             if (m_bArea)
@@ -53,6 +55,7 @@ namespace BelraVex
 
         public override bool TickMove(float dwDeltaTime, Vector3 vHostPos, Vector3 vTargetPos)
         {
+            base.TickMove(dwDeltaTime, vHostPos, vTargetPos);
             if (!m_bIsMoving)
             {
                 return true;

@@ -198,6 +198,24 @@ public class EngineTests
     }
 
     [Fact]
+    public void MissileThatCannotReachItsTargetEndsAtItsMaxFlyTime()
+    {
+        // The target runs away 50 m a tick. Half a second of a first flight, then a new start:
+        // the max fly time counts from the new start.
+        var move = new UEAttackActionMissibleMove(UEMoveMode.enumMissileMove);
+        move.SetMaxFlyTime(1f);
+        int ticks = 0;
+        for (int flight = 0; flight < 2; flight++)
+        {
+            move.StartMove(Vector3.zero, new Vector3(0f, 0f, 10f));
+            for (ticks = 0; ticks < 30 && !move.TickMove(0.1f, Vector3.zero, new Vector3(0f, 0f, 10f + 50f * ticks)); ticks++)
+                if (flight == 0 && ticks == 4)
+                    break;
+        }
+        Assert.InRange(ticks, 9, 10);
+    }
+
+    [Fact]
     public void HideActionDestroyedAfterItRanCleansUp()
     {
         // OnDestroy is internal: the bar destroys its parts so (UELogicActionBar.DestroyActComponent).
