@@ -64,12 +64,13 @@ namespace BelraVex
             // Direction counts as on target when the dot product exceeds cos 15°, about 0.966.
             float fDot = Mathf.Cos(15 * Mathf.Deg2Rad);
 
-            // TickMove here takes dwDeltaTime in milliseconds. The velocity and the rates are per
-            // second.
-            float delta_t = dwDeltaTime / 1000.0f;
+            // TickMove takes dwDeltaTime in seconds (the fly components pass
+            // BelraVexRoot.RealTime.DeltaTime), as the velocity and the rates are per second.
+            float delta_t = dwDeltaTime;
             Vector3 vTarget = vTargetPos - m_vPos;
             float fDis = m_fCurVel * delta_t;
             float fCurrLen = vTarget.magnitude;
+            vTarget.Normalize();
             // Clamp to the remaining distance and finish when this step would reach the target.
             if (fDis >= fCurrLen)
             {

@@ -198,6 +198,27 @@ public class EngineTests
     }
 
     [Fact]
+    public void MissileFliesInSecondsAndLandsOnTheTarget()
+    {
+        // Ticks come in seconds (BelraVexRoot.RealTime.DeltaTime). A target 3 m off is reached,
+        // each step no longer than the speed allows, and the missile lands on it.
+        var move = new UEAttackActionMissibleMove(UEMoveMode.enumMissileMove);
+        move.SetMaxFlyTime(10f);
+        Vector3 target = new Vector3(0f, 0f, 3f);
+        move.StartMove(Vector3.zero, target);
+        bool done = false;
+        float t = 0f;
+        while (!done && t < 10f)
+        {
+            Vector3 before = move.GetPos();
+            done = move.TickMove(0.02f, Vector3.zero, target);
+            t += 0.02f;
+            Assert.True((move.GetPos() - before).magnitude <= (5f + 20f * t) * 0.02f + 0.001f);
+        }
+        Assert.True((move.GetPos() - target).magnitude < 0.01f);
+    }
+
+    [Fact]
     public void MissileThatCannotReachItsTargetEndsAtItsMaxFlyTime()
     {
         // The target runs away 50 m a tick. Half a second of a first flight, then a new start:
