@@ -608,9 +608,8 @@ public class UEPrtclMisc
    		{
 	   		UEWelfareActivity.ServerDataInfo[] chargeArray = new UEWelfareActivity.ServerDataInfo[prtc.award.Count];
 	   		
-	   		// The welfare manager is called inside the loop, once per award, each time with the
-	   		// whole array; slots for later awards are still null on the earlier calls, as is any
-	   		// slot whose entry is not a ChargeAwardInfo.
+	   		// The welfare manager is called once, after the loop, with the whole array; a slot whose
+	   		// entry is not a ChargeAwardInfo stays null.
 	   		for(int i = 0 ; i < prtc.award.Count; i++)
 	   		{
 	   			LANRAREL.Rpcdata.ChargeAwardInfo chargeAwardInfo = prtc.award[i] as LANRAREL.Rpcdata.ChargeAwardInfo;
@@ -626,12 +625,12 @@ public class UEPrtclMisc
 					chargeArray[i].award_mask = chargeAwardInfo.award_mask;
 					chargeArray[i].last_award_time = chargeAwardInfo.last_award_time;
 				}
-				
-				if(null != UEGlobal.GetWelfareMan())
-				{
-					UEGlobal.GetWelfareMan().OnReceiveServerData(true, chargeArray, false);
-				}
 	   		}	
+	   		
+	   		if(null != UEGlobal.GetWelfareMan())
+	   		{
+	   			UEGlobal.GetWelfareMan().OnReceiveServerData(true, chargeArray, false);
+	   		}
    		}
    		return 0;
    }

@@ -633,6 +633,27 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AChargeAwardNoticeWithTwoAwardsTellsEachActivityOnce()
+    {
+        using (HostScope host = new HostScope())
+        {
+            // Two awards in one notice: the first activity's listener hears of its data once.
+            List<UEWelfareActivity> listed = host.User.WelfareMan.GetNormalActivitysInDate();
+            int told = 0;
+            listed[0].SetOnInfoChangeCallback(() => told++);
+            ChargeAwardNotify notice = new ChargeAwardNotify();
+            for (int i = 0; i < 2; i++)
+            {
+                ChargeAwardInfo info = new ChargeAwardInfo();
+                info.tid = listed[i].GetID();
+                notice.award.Add(info);
+            }
+            Receive(notice);
+            Assert.Equal(1, told);
+        }
+    }
+
+    [Fact]
     public void MessageCenterKeepsOneBallPerTypeAndExpiresOldInvites()
     {
         UEMessageCenterMan center = new UEMessageCenterMan();
