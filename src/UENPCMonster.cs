@@ -114,9 +114,8 @@ public class UENPCMonster : UENPC
 			{
 				return UEUtility.GetObjectNameColor((int)UEDef.OBJ_NAME_COLOR_TYPE.OBJ_NAME_COLOR_OTHER_PLAYER);
 			}
-			// The 16 bit, once masked, is either 0 or 16 and never 1, so this branch is taken for
-			// every NPC that does not have the 32 bit.
-			if ((CampMask & 16u) != 1u)
+			// An NPC without the 16 bit shows the other-camp colour; one with it falls through.
+			if ((CampMask & 16u) == 0u)
 			{
 				return UEUtility.GetObjectNameColor((int)UEDef.OBJ_NAME_COLOR_TYPE.OBJ_NAME_COLOR_CAMP_OTHER);
 			}

@@ -672,4 +672,20 @@ public class CombatItemTaskTests
         Assert.False(LoadConfig(new UEWeaponEnhanceConf(), UEXmlConfigMan.WEAPON_ENHANCE_CONF,
             "<root><prof id=\"1\"><level lv=\"2\"/><level lv=\"2\"/></prof></root>"));
     }
+
+    [Fact]
+    public void InTheBattlefieldAMonsterWithThe16CampBitKeepsItsUsualNameColour()
+    {
+        using (HostScope host = new HostScope())
+        {
+            host.Game.GameRun.HostPlayer = new UEHostPlayer(null);
+            host.User.Dungeon.CurTemplID = 6779;
+            Assert.Equal(UEDungeon.DUNGEON_TYPE.BATTLE, host.User.Dungeon.GetDungeonType());
+            UENPCMonster npc = new UENPCMonster(null);
+            npc.CampMask = 16u;
+            Assert.Equal(UEUtility.GetObjectNameColor((int)UEDef.OBJ_NAME_COLOR_TYPE.OBJ_NAME_COLOR_SAMELEVEL), npc.GetNameColor());
+            npc.CampMask = 0u;
+            Assert.Equal(UEUtility.GetObjectNameColor((int)UEDef.OBJ_NAME_COLOR_TYPE.OBJ_NAME_COLOR_CAMP_OTHER), npc.GetNameColor());
+        }
+    }
 }
