@@ -32,8 +32,7 @@ public class UESkillUtility
     }
 
     /// <summary>
-    /// A level with a tool count of 0 means the max level. A null learn record is not guarded here
-    /// and throws.
+    /// A level with a tool count of 0 means the max level, as does a skill with no learn record.
     /// </summary>
     public static bool IsUpgradeToMaxLevel(int skillId, int skillLevel)
     {
@@ -44,7 +43,7 @@ public class UESkillUtility
 
         SkillExpTypes.SKILL_LEARN skillLearn = UESkillUtility.GetSkillLearn((uint)skillId);
         int index = skillLevel - 1;
-        if (index >= 0 && index < skillLearn.upgradetool_num.Length)
+        if (skillLearn != null && index >= 0 && index < skillLearn.upgradetool_num.Length)
         {
             return skillLearn.upgradetool_num[index] == 0;
         }
@@ -58,7 +57,7 @@ public class UESkillUtility
     {
         SkillExpTypes.SKILL_LEARN skillLearn = UESkillUtility.GetSkillLearn((uint)skillId);
         int index = skillLevel - 1;
-        if (index >= 0 && index < skillLearn.upgradetool_num.Length)
+        if (skillLearn != null && index >= 0 && index < skillLearn.upgradetool_num.Length)
         {
             return skillLearn.upgradetool_num[index];
         }

@@ -674,6 +674,18 @@ public class CombatItemTaskTests
     }
 
     [Fact]
+    public void ASkillWithNoLearnRecordCountsAsAtItsMaxLevelWithNoUpgradeCost()
+    {
+        using (HostScope host = new HostScope())
+        {
+            // 99999 has no skill essence, so no learn record; at level 1 it has no level to go to.
+            Assert.Null(UESkillUtility.GetSkillLearn(99999));
+            Assert.True(UESkillUtility.IsUpgradeToMaxLevel(99999, 1));
+            Assert.Equal(0, UESkillUtility.GetUpgradeCostItemNum(99999, 1));
+        }
+    }
+
+    [Fact]
     public void InTheBattlefieldAMonsterWithThe16CampBitKeepsItsUsualNameColour()
     {
         using (HostScope host = new HostScope())
