@@ -289,9 +289,8 @@ public class UEPrtclAuction
                 auctionMan.AuctionList.RemoveAt(findItemIndex);
             }
 
+            auctionMan.CheckHaveSoldAuciton();
         }
-        // auctionMan is used here without the null check that guards the block above.
-        auctionMan.CheckHaveSoldAuciton();
         UEGlobal.GetUIMan().CloseDialog<DlgAuctionSellSetting>();
         DlgAuctionSell dlg = UEGlobal.GetUIMan().GetDialog<DlgAuctionSell>();
         if (dlg != null)

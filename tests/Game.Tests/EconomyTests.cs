@@ -166,6 +166,20 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AuctionMailAttachWithoutTheHostUserIsHandled()
+    {
+        using (HostScope host = new HostScope())
+        {
+            // A reply that comes in once the host user is gone (no auction manager).
+            host.Game.GameRun.HostUser = null;
+            GetAuctionMailAttach_Re attach = new GetAuctionMailAttach_Re();
+            attach.mail_id = 9;
+            attach.have_cash = 1;
+            Receive(attach);
+        }
+    }
+
+    [Fact]
     public void AuctionSearchOfOnePageSetsThePageSliderToItsStart()
     {
         using (new HostScope())
