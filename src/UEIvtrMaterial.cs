@@ -20,5 +20,8 @@ public class UEIvtrMaterial : UEIvtrItem
         DBEssence = pDM.GetData(tid, ID_SPACE.ID_SPACE_ESSENCE, out eType) as COMMON_MATERIAL_ESSENCE;
         if (null == DBEssence)
             return;
+
+        InitItemCommonData(DBEssence.item_prop);
+        Name = DBEssence.name;
     }
 }

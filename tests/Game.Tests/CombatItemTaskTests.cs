@@ -291,6 +291,19 @@ public class CombatItemTaskTests
     }
 
     [Fact]
+    public void AMaterialTakesItsNameAndPileLimitFromItsEssence()
+    {
+        using (new HostScope())
+        {
+            UEIvtrMaterial potion = new UEIvtrMaterial(21001, 0);
+            Assert.NotNull(potion.DBEssence);
+            Assert.Equal(potion.DBEssence.name, potion.Name);
+            Assert.False(string.IsNullOrEmpty(potion.Name));
+            Assert.Equal(99, potion.PileLimit);
+        }
+    }
+
+    [Fact]
     public void SwappingItemsFreezesBothSlotsAndSendsTheSwapCommand()
     {
         UEHostPackSet packs = new UEHostPackSet();
