@@ -107,10 +107,10 @@ namespace BelraVex
                 Release();
                 return true;
             }
+            mState = DLCFILE_STATE.LOADING;
             // One update runs at once, so a result that is ready now can be handled without
             // waiting a frame.
             mFileDownLoading.Update();
-            mState = DLCFILE_STATE.LOADING;
             return true;
         }
 
