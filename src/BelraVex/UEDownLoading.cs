@@ -292,6 +292,7 @@ namespace BelraVex
                 
             if (loading != null)
             {
+                mLstWaiting.Remove(loading);
                 loading.Release();
                 return true;
             }
@@ -299,6 +300,7 @@ namespace BelraVex
             loading = GetLoading(bundlename);
             if (loading != null)
             {
+                mLstLoading.Remove(loading);
                 loading.Release();
                 return true;
             }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using BelraVex;
@@ -195,5 +197,32 @@ public class EngineTests
         // The same ray a little higher than the bump passes over it.
         var over = new UERayTrace();
         Assert.False(terrain.RayTraceTerrain(new Vector3(-3.8f, 11f, -0.3f), new Vector3(4f, 0f, 4f), 1.0f, ref over));
+    }
+
+    // Calls a member the game keeps internal: its callers are all inside the game's assembly.
+    private static object Internal(object target, string name, params object[] args)
+    {
+        return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+    }
+
+    [Fact]
+    public void ReleasedDownloadsLeaveTheLoadingAndWaitingLists()
+    {
+        HostScope.LoadResources();
+        try
+        {
+            var man = new UEDownLoadingMan();
+            Internal(man, "AddLoader", new UELoadParam { Name = "Model.bundle" });
+            Internal(man, "Update");
+            Internal(man, "AddLoader", new UELoadParam { Name = "Texture.bundle" });
+            Assert.True((bool)Internal(man, "ReleaseDownLoading", "Model.bundle"));
+            Assert.True((bool)Internal(man, "ReleaseDownLoading", "Texture.bundle"));
+            Assert.Equal(0, (int)Internal(man, "GetDownLoadingCount"));
+            Assert.Equal(0, (int)Internal(man, "GetWaitingCount"));
+        }
+        finally
+        {
+            BelraVexRoot.Reset();
+        }
     }
 }
