@@ -431,6 +431,9 @@ namespace BelraVex
         /// </summary>
         internal void OnBundleLoaded(string bundlename, UEDownLoading loading)
         {
+            // The download is over either way, so a bundle that failed is loaded again on a later
+            // request.
+            mParent.RemoveLoadingBundle(bundlename);
             if (null == loading)
             {
                 ProcessLoadingBundle(bundlename, EFFECT_RES_LOADING_STATE.LOADING_BUNDLE_ERROR);
@@ -617,6 +620,11 @@ namespace BelraVex
             {
                 mDicBundle.Add(bundlename, bundle);
             }
+        }
+
+        internal void RemoveLoadingBundle(string bundlename)
+        {
+            mDicLoadingBundle.Remove(bundlename);
         }
 
         internal override void Release()

@@ -225,4 +225,23 @@ public class EngineTests
             BelraVexRoot.Reset();
         }
     }
+
+    [Fact]
+    public void FailedEffectBundleIsNoLongerTakenAsLoading()
+    {
+        HostScope.LoadResources();
+        try
+        {
+            UEEffectLoadingMan man = BelraVexRoot.ResMgr.DLCMan.EffectLoadingMan;
+            // An effect asks for Model.bundle, and its download ends with nothing loaded.
+            Internal(man, "AddLoadingBundle", "Model.bundle");
+            var failed = new UEDownLoading(new UELoadParam { Name = "Model.bundle" });
+            Internal(new UEEffectLoading(man), "OnBundleLoaded", "Model.bundle", failed);
+            Assert.False(man.InLoadingBundle("Model.bundle"), "a later request would wait for it for ever");
+        }
+        finally
+        {
+            BelraVexRoot.Reset();
+        }
+    }
 }
