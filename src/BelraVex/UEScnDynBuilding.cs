@@ -66,8 +66,8 @@ namespace BelraVex
         }
 
         /// <summary>
-        /// effectRadius is compared against a squared horizontal distance, so it acts as a squared
-        /// radius. For example, a value of 25 reaches 5 units.
+        /// effectRadius is a plain radius, squared before it is compared with the squared
+        /// horizontal distance. For example, a value of 5 reaches 5 units.
         /// </summary>
         public void OnEvent(UEScnSkillAffectedObjParam param)
         {
@@ -76,7 +76,7 @@ namespace BelraVex
                 if (param.power >= skillAni._activePower && !skillAni._isPlayed)
                 {
                     float sqrDist = UEMathUtil.SqrMagnitudeH(skillAni.transform.position - param.centerPos);
-                    if (sqrDist <= param.effectRadius)
+                    if (sqrDist <= param.effectRadius * param.effectRadius)
                     {
                         skillAni.OnEvent(param);
                     }

@@ -66,7 +66,7 @@ namespace BelraVex
 
 
         /// <summary>
-        /// Unlike IsInRange, effectRadius is compared directly with the squared distance.
+        /// Like IsInRange, effectRadius is a plain radius and is squared before the comparison.
         /// </summary>
         internal void OnEvent(UEScnSkillAffectedObjParam param)
         {
@@ -76,7 +76,7 @@ namespace BelraVex
                 if(!grassAni._isPlayed && grassAni._activePower <= param.power)
                 {
                     float sqrDist = UEMathUtil.SqrMagnitudeH(grassAni.transform.position - param.centerPos);
-                    if (sqrDist <= param.effectRadius)
+                    if (sqrDist <= param.effectRadius * param.effectRadius)
                     {
                         grassAni.OnEvent(param);
                     }

@@ -244,4 +244,34 @@ public class EngineTests
             BelraVexRoot.Reset();
         }
     }
+
+    // A scene object loaded over a new object x units east of the origin that plays its animation
+    // when a skill reaches it.
+    private static UEScnSkillAffectedPlayAniObj SkillAffected(UEScnObject obj, float x)
+    {
+        var go = new GameObject("Obj");
+        go.transform.position = new Vector3(x, 0, 0);
+        var ani = go.AddComponent<UEScnSkillAffectedPlayAniObj>();
+        Internal(obj, "Load", go);
+        return ani;
+    }
+
+    [Fact]
+    public void SkillEventPlaysGrassAndBuildingsWithinItsRadius()
+    {
+        UEScnGrass near = new UEScnGrass(), far = new UEScnGrass();
+        UEScnSkillAffectedPlayAniObj nearAni = SkillAffected(near, 3), farAni = SkillAffected(far, 5);
+        var grassMan = new UEScnGrassMan();
+        grassMan.Load(new Dictionary<uint, UEScnObject> { { 0, near }, { 1, far } });
+        var building = new UEScnDynBuilding();
+        UEScnSkillAffectedPlayAniObj buildingAni = SkillAffected(building, 3);
+
+        // A skill of radius 4 lands at the origin.
+        var hit = new UEScnSkillAffectedObjParam(4, 1, Vector3.zero);
+        grassMan.OnEvent(hit);
+        building.OnEvent(hit);
+        Assert.True(nearAni._isPlayed, "grass 3 away plays");
+        Assert.True(buildingAni._isPlayed, "a building 3 away plays");
+        Assert.False(farAni._isPlayed);
+    }
 }
