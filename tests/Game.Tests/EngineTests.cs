@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using BelraVex;
@@ -245,8 +247,7 @@ public class EngineTests
         var act = (UEAttachHideAction)UEActionBase.CreateActionBase(UEActionType.AttachVisible);
         act.ActionBar = bar;
         act.CreateActionData();
-        typeof(UEActionBase).GetMethod("OnDestroy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .Invoke(act, null);
+        Internal(act, "OnDestroy");
         Assert.Null(act.ActionData);
         Assert.Null(act.ActionBar);
     }
@@ -277,5 +278,81 @@ public class EngineTests
         {
             File.Delete(path);
         }
+    }
+
+    // Calls a member the game keeps internal: its callers are all inside the game's assembly.
+    private static object Internal(object target, string name, params object[] args)
+    {
+        return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+    }
+
+    [Fact]
+    public void ReleasedDownloadsLeaveTheLoadingAndWaitingLists()
+    {
+        HostScope.LoadResources();
+        try
+        {
+            var man = new UEDownLoadingMan();
+            Internal(man, "AddLoader", new UELoadParam { Name = "Model.bundle" });
+            Internal(man, "Update");
+            Internal(man, "AddLoader", new UELoadParam { Name = "Texture.bundle" });
+            Assert.True((bool)Internal(man, "ReleaseDownLoading", "Model.bundle"));
+            Assert.True((bool)Internal(man, "ReleaseDownLoading", "Texture.bundle"));
+            Assert.Equal(0, (int)Internal(man, "GetDownLoadingCount"));
+            Assert.Equal(0, (int)Internal(man, "GetWaitingCount"));
+        }
+        finally
+        {
+            BelraVexRoot.Reset();
+        }
+    }
+
+    [Fact]
+    public void FailedEffectBundleIsNoLongerTakenAsLoading()
+    {
+        HostScope.LoadResources();
+        try
+        {
+            UEEffectLoadingMan man = BelraVexRoot.ResMgr.DLCMan.EffectLoadingMan;
+            // An effect asks for Model.bundle, and its download ends with nothing loaded.
+            Internal(man, "AddLoadingBundle", "Model.bundle");
+            var failed = new UEDownLoading(new UELoadParam { Name = "Model.bundle" });
+            Internal(new UEEffectLoading(man), "OnBundleLoaded", "Model.bundle", failed);
+            Assert.False(man.InLoadingBundle("Model.bundle"), "a later request would wait for it for ever");
+        }
+        finally
+        {
+            BelraVexRoot.Reset();
+        }
+    }
+
+    // A scene object loaded over a new object x units east of the origin that plays its animation
+    // when a skill reaches it.
+    private static UEScnSkillAffectedPlayAniObj SkillAffected(UEScnObject obj, float x)
+    {
+        var go = new GameObject("Obj");
+        go.transform.position = new Vector3(x, 0, 0);
+        var ani = go.AddComponent<UEScnSkillAffectedPlayAniObj>();
+        Internal(obj, "Load", go);
+        return ani;
+    }
+
+    [Fact]
+    public void SkillEventPlaysGrassAndBuildingsWithinItsRadius()
+    {
+        UEScnGrass near = new UEScnGrass(), far = new UEScnGrass();
+        UEScnSkillAffectedPlayAniObj nearAni = SkillAffected(near, 3), farAni = SkillAffected(far, 5);
+        var grassMan = new UEScnGrassMan();
+        grassMan.Load(new Dictionary<uint, UEScnObject> { { 0, near }, { 1, far } });
+        var building = new UEScnDynBuilding();
+        UEScnSkillAffectedPlayAniObj buildingAni = SkillAffected(building, 3);
+
+        // A skill of radius 4 lands at the origin.
+        var hit = new UEScnSkillAffectedObjParam(4, 1, Vector3.zero);
+        grassMan.OnEvent(hit);
+        building.OnEvent(hit);
+        Assert.True(nearAni._isPlayed, "grass 3 away plays");
+        Assert.True(buildingAni._isPlayed, "a building 3 away plays");
+        Assert.False(farAni._isPlayed);
     }
 }
