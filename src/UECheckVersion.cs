@@ -166,7 +166,6 @@ public class UECheckVersion
 			return false;
 		}
 		MandatoryUpdate = mCheckVersionMan.ServerVersion.MandatoryUpdate;
-		mLoadType = SERVER_LINK_LOAD_TYPE.LOADED;
 		if (!mCheckVersionMan.IsTheRightPackage())
 		{
 			NeedUpdate = true;
@@ -178,6 +177,7 @@ public class UECheckVersion
 			NeedUpdate = true;
 			return true;
 		}
+		mLoadType = SERVER_LINK_LOAD_TYPE.LOADED;
 		return false;
 	}
 }
