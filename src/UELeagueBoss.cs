@@ -184,7 +184,7 @@ public class UELeagueBoss
 		{
 			return BossState.Finish;
 		}
-		// Any task state not handled above counts as finished.
-		return BossState.Finish;
+		// Any task state not handled above shows no state.
+		return BossState.Invilid;
 	}
 }

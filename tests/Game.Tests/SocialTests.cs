@@ -643,6 +643,22 @@ public class SocialTests
     }
 
     [Fact]
+    public void ABossWhoseGuideTaskCannotBeTakenYetIsNotShownFinished()
+    {
+        using (World w = new World())
+        {
+            // The chairman's view of a boss called once a week, neither called nor killed yet, whose
+            // guide task (the league donation task 736) a new role cannot take yet: no state shows.
+            UEHostPlayer player = new UEHostPlayer(null);
+            player.LeagueCaste = LEAGUE_CASTES.CASTE_CHAIRMAN;
+            w.game.GameRun.HostPlayer = player;
+            UELeagueBoss boss = new UELeagueBoss(new LEAGUE_ACTIVITY_CONFIG.LeagueBoss { call_times_per_week = 1, guide_task_id = 736 }, null);
+            Assert.Equal(UEHostTask.TaskState.NotOnSelf_Unacceptable_NotCompleted, UEGlobal.GetHostTaskMan().GetTaskState(736));
+            Assert.Equal(UELeagueBoss.BossState.Invilid, boss.GetState());
+        }
+    }
+
+    [Fact]
     public void LeagueActivityInfoAndExpFromTheGameServerBuildTheCurrentActivity()
     {
         using (World w = new World())
