@@ -236,11 +236,11 @@ public class DlgGeneralizeBind : DlgPanel
     }
 
     /// <summary>
-    /// LeaderData is set only on the bound path of UpdateUI. These handlers read it without a null
-    /// check.
+    /// LeaderData is set only on the bound path of UpdateUI. Until then these handlers do nothing.
     /// </summary>
     public void ObserveOnClicked()
     {
+        if (LeaderData == null) return;
         UEObserveMan.Get().Name = LeaderData.name.getString("UNICODE");
         UEObserveMan.Get().ObservePlayerId = LeaderData.roleid;
         UEC2SCmd.CmdPlayerEquipDetail(LeaderData.roleid);
@@ -250,7 +250,7 @@ public class DlgGeneralizeBind : DlgPanel
     {
         // If the leader is not a friend yet, a friend request is sent and the role ID is stored
         // for a private chat to follow.
-        if (LeaderData.roleid > 0)
+        if (LeaderData != null && LeaderData.roleid > 0)
         {
             if (UEGlobal.GetFriendMan() != null && UEGlobal.GetFriendMan().GetFriendByID(LeaderData.roleid) != null)
             {
@@ -269,6 +269,7 @@ public class DlgGeneralizeBind : DlgPanel
 
     public void FriendOnClicked()
     {
+        if (LeaderData == null) return;
         UEC2SDlv.AddFriend(LeaderData.roleid);
     }
 
@@ -282,6 +283,7 @@ public class DlgGeneralizeBind : DlgPanel
             return;
         }
 
+        if (LeaderData == null) return;
         UEC2SDlv.TeamInvite(LeaderData.roleid);
     }
 }

@@ -135,6 +135,33 @@ public class DialogTests
     }
 
     [Fact]
+    public void BindViewsButtonsTappedBeforeTheInvitersInfoCameDoNothing()
+    {
+        using (HostScope host = new HostScope())
+        {
+            host.Game.GameRun.HostPlayer = new UEHostPlayer(null);
+            HostScope.Register<DlgGeneralizeBind>();
+            DlgGeneralizeBind bind = UIManager.Instance.OpenDialog<DlgGeneralizeBind>(false);
+            try
+            {
+                // An inviter's code bound: the bound view shows at once, before the spread info comes
+                // (or with the info of a failed bind), and its buttons have no inviter to act on.
+                bind.CodeInput.value = "20004";
+                bind.GetAwardBtn.SimulateClick();
+                Assert.True(bind.GotAwardRoot.activeSelf);
+                bind.ViewBtn.SimulateClick();
+                bind.ChatBtn.SimulateClick();
+                bind.FriendBtn.SimulateClick();
+                bind.TeamBtn.SimulateClick();
+            }
+            finally
+            {
+                bind.Close();
+            }
+        }
+    }
+
+    [Fact]
     public void OpenDialogRefusesDialogOfAnotherStage()
     {
         // The stage table alone, as UIConfig.Register fills it for these two dialogs.
