@@ -237,6 +237,11 @@ namespace BelraVex
 			}
 		}
 
+		internal void RemoveLoadingBundle(string bundlename)
+		{
+			mDicLoadingBundle.Remove(bundlename);
+		}
+
 		internal void AddLoadedBundle(UEBundle bundle)
 		{
 			if (bundle == null)

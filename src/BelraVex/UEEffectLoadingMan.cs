@@ -622,11 +622,6 @@ namespace BelraVex
             }
         }
 
-        internal void RemoveLoadingBundle(string bundlename)
-        {
-            mDicLoadingBundle.Remove(bundlename);
-        }
-
         internal override void Release()
         {
             mLstWaiting.Clear();
