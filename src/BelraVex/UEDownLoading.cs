@@ -43,9 +43,9 @@ namespace BelraVex
             if (CallAction != null)
             {
 				CallAction(Name, loading);
-				loading.State = LoadState.Delete;
 				CallAction = null;
             }
+			loading.State = LoadState.Delete;
         }
 
         public void AddReferenceLoading(UEReferenceLoading loading)

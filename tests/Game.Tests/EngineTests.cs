@@ -308,6 +308,25 @@ public class EngineTests
     }
 
     [Fact]
+    public void AFinishedDownloadWithNoCallbackFreesItsSlot()
+    {
+        HostScope.LoadResources();
+        try
+        {
+            var man = new UEDownLoadingMan();
+            Internal(man, "AddLoader", new UELoadParam { Name = "Model.bundle" });
+            Internal(man, "Update");
+            PlayerLoop.RunFrame(1f / 30f);
+            Internal(man, "Update");
+            Assert.Equal(0, (int)Internal(man, "GetDownLoadingCount"));
+        }
+        finally
+        {
+            BelraVexRoot.Reset();
+        }
+    }
+
+    [Fact]
     public void FailedEffectBundleIsNoLongerTakenAsLoading()
     {
         HostScope.LoadResources();
