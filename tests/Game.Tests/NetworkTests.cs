@@ -96,6 +96,15 @@ public class NetworkTests
     }
 
     [Fact]
+    public void AGameServerCommandsStringReadsBackAfterItsLength()
+    {
+        OctetsStreamLE os = new UEGSC2SLeagueRename { name = "Dawn Guard" }.Marshal();
+        Assert.Equal(970, os.unmarshal_ushort());
+        Assert.Equal("Dawn Guard", os.unmarshal_String());
+        Assert.True(os.eos());
+    }
+
+    [Fact]
     public void Arc4FollowedByItsInverseGivesThePlaintextBack()
     {
         Octets key = new Octets(new byte[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 0, 11, 12, 13, 14, 15, 16 });

@@ -147,10 +147,10 @@ namespace LANRAREL.Common
 		{
 			try
 			{
-				marshal (
-					charset == null ? 
+				byte[] bytes = charset == null ? 
 					Encoding.Default.GetBytes(str) :
-					Encoding.GetEncoding(charset).GetBytes(str));
+					Encoding.GetEncoding(charset).GetBytes(str);
+				marshal ((uint)bytes.Length).marshal (bytes);
 			}
 			catch (Exception e)
 			{
